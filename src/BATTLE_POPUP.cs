@@ -1,0 +1,7 @@
+/// <summary>
+/// Battle popup kinds.
+/// </summary>
+public enum BATTLE_POPUP
+{
+	MATCH_WAIT
+}

@@ -1,0 +1,91 @@
+using UnityEngine;
+
+
+using Assets.Script.MiscFramework.Core.JSON;
+
+namespace CALRERO
+{
+	/// <summary>
+	/// Column names of an item table row; the four active trigger slots each hold a type and three
+	/// values.
+	/// </summary>
+	public enum ULTIMATE
+	{
+		DESCRIPTION,
+		EQUIP_CLASS,
+		TIER,
+		TRIGGER1_NAME,
+		TRIGGER2_NAME,
+		TRIGGER3_NAME,
+		TRIGGER4_NAME,
+		VIP_TRIGGER_NAME,
+		ACTIVE_TRIGGER_TYPE1,
+		ACTIVE_TRIGGER_TYPE1_VALUE1,
+		ACTIVE_TRIGGER_TYPE1_VALUE2,
+		ACTIVE_TRIGGER_TYPE1_VALUE3,
+		ACTIVE_TRIGGER_TYPE2,
+		ACTIVE_TRIGGER_TYPE2_VALUE1,
+		ACTIVE_TRIGGER_TYPE2_VALUE2,
+		ACTIVE_TRIGGER_TYPE2_VALUE3,
+		ACTIVE_TRIGGER_TYPE3,
+		ACTIVE_TRIGGER_TYPE3_VALUE1,
+		ACTIVE_TRIGGER_TYPE3_VALUE2,
+		ACTIVE_TRIGGER_TYPE3_VALUE3,
+		ACTIVE_TRIGGER_TYPE4,
+		ACTIVE_TRIGGER_TYPE4_VALUE1,
+		ACTIVE_TRIGGER_TYPE4_VALUE2,
+		ACTIVE_TRIGGER_TYPE4_VALUE3,
+		VIP_TRIGGER_TYPE1,
+		VIP_TRIGGER_TYPE1_VALUE1,
+		VIP_TRIGGER_TYPE1_VALUE2,
+		VIP_TRIGGER_TYPE1_VALUE3,
+		/// <summary>
+		/// Orb slots run from level 1 to level 6.
+		/// </summary>
+		ORB_SLOT_LV1,
+		ORB_SLOT_LV2,
+		ORB_SLOT_LV3,
+		ORB_SLOT_LV4,
+		ORB_SLOT_LV5,
+		ORB_SLOT_LV6,
+		RESOURCE_MODEL,
+		RESOURCE_TEXTURE,
+		RESOURCE_EFFECT,
+		ITEM_ICON_ATLAS,
+		ITEM_ICON_RESOURCE,
+		ITEM_EFFECT
+	}
+
+	public enum WEAPON_ATTACK_TYPE
+	{
+		MELEE,
+		RANGE,
+		FIST
+	}
+
+	public enum WEAPON_ATTACH_TYPE
+	{
+		LEFT_HAND,
+		RIGHT_HAND,
+		DUAL_HANDS,
+		DUAL_CLOW,
+		SWORD_SHIELD,
+	}
+
+	/// <summary>
+	/// NONE is 0, so an unset field reads as no tag or type.
+	/// </summary>
+	public enum eGlobalNoticeTag
+	{
+		NONE = 0,
+		SYSTEM,
+		EVENT,
+		PROMOTION,
+	}
+	public enum eGlobalNoticeType
+	{
+		NONE = 0,
+		HOT,
+		NEW,
+	}
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Kinds of camera path.
+/// </summary>
+public enum CAMERA_PATH_TYPE
+{
+	INTRO,
+	TRIGGER
+}

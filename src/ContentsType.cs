@@ -1,0 +1,9 @@
+/// <summary>
+/// Where content is loaded from.
+/// </summary>
+public enum ContentsType
+{
+	LocalResource,
+	DownloadFromLocal,
+	DownloadFromCDN
+}
