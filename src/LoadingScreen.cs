@@ -1,0 +1,34 @@
+using System.Collections;
+using UnityEngine;
+
+/// <summary>
+/// The "Loading" scene: shows the progress while it loads the scene the game is heading for, the
+/// named scene, the stage's scene or, with neither, the town.
+/// </summary>
+public class LoadingScreen : MonoBehaviour
+{
+	public const string TOWN_SCENE = "Town";
+	public UISlider ProgressBar;
+
+	private IEnumerator Start()
+	{
+		string sceneName = GAME.GetInstance().LoadSceneName;
+		if (string.IsNullOrEmpty(sceneName))
+		{
+			sceneName = TOWN_SCENE;
+			if (GAME.GetInstance().StageID > 0 && Data.GetInstance().Mission_Stage_Dic.ContainsKey(GAME.GetInstance().StageID))
+			{
+				sceneName = Data.GetInstance().Mission_Stage_Dic[GAME.GetInstance().StageID][4];
+			}
+		}
+		AsyncOperation loader = Application.LoadLevelAsync(sceneName);
+		while (!loader.isDone)
+		{
+			if (this.ProgressBar != null)
+			{
+				this.ProgressBar.value = loader.progress;
+			}
+			yield return null;
+		}
+	}
+}
