@@ -1,0 +1,4 @@
+// Stand-in for the iOS native plug-in's receipt verification answer (never sent: no store here).
+public class IOSStoreKitVerificationResponse
+{
+}
