@@ -1,0 +1,74 @@
+// Stand-in for the Unity engine: asset types that hold what callers set (blank placeholders when the
+// art is missing; nothing is drawn or played).
+namespace UnityEngine
+{
+	public class Material : Object
+	{
+		public Material(Shader shader)
+		{
+			this.shader = shader;
+			color = Color.white;
+		}
+
+		public Material(Material source)
+		{
+			shader = source.shader;
+			color = source.color;
+			mainTexture = source.mainTexture;
+		}
+
+		internal Material() : this((Shader)null)
+		{
+		}
+
+		public Shader shader { get; set; }
+		public Color color { get; set; }
+		public Texture mainTexture { get; set; }
+	}
+
+	public sealed class Shader : Object
+	{
+		public static Shader Find(string name)
+		{
+			Shader s = new Shader();
+			s.name = name;
+			return s;
+		}
+	}
+
+	public sealed class AudioClip : Object
+	{
+		public float length { get; set; }
+	}
+
+	public sealed class Font : Object
+	{
+	}
+
+	public sealed class Sprite : Object
+	{
+	}
+
+	public class AnimationClip : Object
+	{
+		public float length { get; set; }
+	}
+
+	public class RuntimeAnimatorController : Object
+	{
+	}
+
+	public sealed class Mesh : Object
+	{
+		public Vector3[] vertices { get; set; }
+		public int[] triangles { get; set; }
+		public Bounds bounds { get; set; }
+	}
+
+	public sealed class AssetBundle : Object
+	{
+		public Object Load(string name) { return Resources.Load(name); }
+		public Object Load(string name, System.Type type) { return Resources.Load(name, type); }
+		public void Unload(bool unloadAllLoadedObjects) { }
+	}
+}
