@@ -3,7 +3,7 @@ using System.Collections;
 using DeckCommand;
 using Dic = System.Collections.Generic.Dictionary<string, object>;
 using System.Collections.Generic;
-using Protocol;
+using static Protocol;
 using CALRERO;
 
 /// <summary>

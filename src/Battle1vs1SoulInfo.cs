@@ -2,7 +2,7 @@ using UnityEngine;
 using DeckCommand;
 using Dic = System.Collections.Generic.Dictionary<string, object>;
 using System.Collections.Generic;
-using Protocol;
+using static Protocol;
 using CALRERO;
 
 public class Battle1vs1SoulInfo : MonoBehaviour

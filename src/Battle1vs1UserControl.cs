@@ -1,6 +1,6 @@
 using UnityEngine;
 using CALRERO;
-using Protocol;
+using static Protocol;
 
 public class Battle1vs1UserControl : MonoBehaviour
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using dataTable;
 using System.Text;
-using Protocol;
+using static Protocol;
 using CALRERO;
 using System.Collections.Generic;
 

@@ -1844,7 +1844,7 @@ public class GAME : MonoBehaviour
 
 	public void StartLoadLevel()
 	{
-		if (ResManager.Instance.contentsType == ResManager.ContentsType.Commercial)
+		if (ResManager.Instance.contentsType == ContentsType.DownloadFromCDN)
 		{
 			Application.LoadLevel("Loading");
 		}
@@ -1856,7 +1856,7 @@ public class GAME : MonoBehaviour
 
 	public void LoadLevel()
 	{
-		if (ResManager.Instance.contentsType == ResManager.ContentsType.Commercial)
+		if (ResManager.Instance.contentsType == ContentsType.DownloadFromCDN)
 		{
 			Application.LoadLevel("Loading");
 		}

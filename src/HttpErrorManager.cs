@@ -109,7 +109,7 @@ public class HttpErrorManager : MonoBehaviour
 		}
 
         // Background replies never advance the tutorial.
-        if (result.url != CALRERO.HTTP.URL.REQUEST_BACKGROUND)
+        if (result.url != HTTP.URL.REQUEST_BACKGROUND)
         {
             // m_bIsWebReceive is a one-shot flag. The first foreground reply after it is set
             // clears it, and that reply skips the operation checks below.

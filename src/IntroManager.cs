@@ -54,8 +54,8 @@ public class IntroManager : MonoBehaviour
 	private IEnumerator CoPlayMovie()
 	{
 		yield return null;
-		// Only DEV content goes straight to Login; every other type goes through Patcher.
-		GAME.GetInstance().LoadSceneName = ((ResManager.Instance.contentsType != ResManager.ContentsType.DEV) ? "Patcher" : "Login");
+		// Only local-resource (DEV) content goes straight to Login; every other type goes through Patcher.
+		GAME.GetInstance().LoadSceneName = ((ResManager.Instance.contentsType != ContentsType.LocalResource) ? "Patcher" : "Login");
 		this.m_loader = Application.LoadLevelAsync(GAME.GetInstance().LoadSceneName);
 		this.m_loader.allowSceneActivation = false;
 		GameObject Movie = UnityEngine.Object.Instantiate(Resources.Load("appBundle/Game/MoviePlay")) as GameObject;

@@ -313,7 +313,7 @@ public partial class NetClient : MonoBehaviour
 			}
 			else
 			{
-				ShowPayErrorPopup("3rdparty", scData.Result);
+				ShowPayErrorPopup("3rdparty", (int)scData.Result);
 			}
 		}
 		else

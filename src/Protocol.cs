@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Net.Sockets;
 
-public class Protocol
+public partial class Protocol
 {
     public enum ID
     {
