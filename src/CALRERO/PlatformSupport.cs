@@ -9,7 +9,7 @@ using Debug = System.Diagnostics.Debug;
 
 namespace CALRERO
 {
-	internal static class PlatformSupport
+	internal static partial class PlatformSupport
 	{
 
 		/// <summary>
