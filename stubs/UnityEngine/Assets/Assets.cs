@@ -21,9 +21,19 @@ namespace UnityEngine
 		{
 		}
 
+		readonly System.Collections.Generic.Dictionary<string, float> m_Floats = new System.Collections.Generic.Dictionary<string, float>();
+
 		public Shader shader { get; set; }
 		public Color color { get; set; }
 		public Texture mainTexture { get; set; }
+		public int renderQueue { get; set; }
+		public void SetFloat(string propertyName, float value) { m_Floats[propertyName] = value; }
+
+		public float GetFloat(string propertyName)
+		{
+			float v;
+			return m_Floats.TryGetValue(propertyName, out v) ? v : 0f;
+		}
 	}
 
 	public sealed class Shader : Object
@@ -63,6 +73,12 @@ namespace UnityEngine
 		public Vector3[] vertices { get; set; }
 		public int[] triangles { get; set; }
 		public Bounds bounds { get; set; }
+		public int subMeshCount { get; set; }
+
+		public void CombineMeshes(CombineInstance[] combine, bool mergeSubMeshes, bool useMatrices)
+		{
+			subMeshCount = mergeSubMeshes ? 1 : combine.Length;
+		}
 	}
 
 	public sealed class AssetBundle : Object

@@ -43,6 +43,7 @@ namespace UnityEngine
 			}
 			c.m_GameObject = go;
 			go.m_Components.Add(c);
+			if (!go.m_IsAsset && c is Behaviour && !(c is MonoBehaviour) && type.GetMethod("Tick", AnyInstance).DeclaringType != typeof(Behaviour)) s_Tickers.Add((Behaviour)c);
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb != null && !go.m_IsAsset)
 			{

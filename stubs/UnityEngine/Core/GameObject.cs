@@ -55,10 +55,16 @@ namespace UnityEngine
 			Engine.RefreshTree(this);
 		}
 
+		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
+		public Collider collider { get { return GetComponent<Collider>(); } }
+		public Renderer renderer { get { return GetComponent<Renderer>(); } }
+		public Animation animation { get { return GetComponent<Animation>(); } }
+
 		public bool CompareTag(string tag) { return this.tag == tag; }
 
 		public Component AddComponent(Type componentType) { return Engine.AddComponent(this, componentType); }
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
+		public Component AddComponent(string className) { return AddComponent(Resources.FindType(className, typeof(Component))); }
 
 		public Component GetComponent(Type type)
 		{
