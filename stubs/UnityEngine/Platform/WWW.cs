@@ -99,8 +99,17 @@ namespace UnityEngine
 				HttpWebResponse response = e.Response as HttpWebResponse;
 				if (response != null)
 				{
-					using (response) Read(response);
-					m_Error = (int)response.StatusCode + " " + response.StatusDescription;
+					using (response)
+					{
+						m_Error = (int)response.StatusCode + " " + response.StatusDescription;
+						try
+						{
+							Read(response);
+						}
+						catch (Exception)
+						{
+						}
+					}
 				}
 				else
 				{
