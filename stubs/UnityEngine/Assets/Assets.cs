@@ -81,6 +81,7 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>A downloaded bundle holds no data: its assets are loaded from the resources folder by name.</summary>
 	public sealed class AssetBundle : Object
 	{
 		public Object Load(string name) { return Resources.Load(name); }

@@ -61,6 +61,9 @@ namespace UnityEngine
 		/// <summary>Length of one frame of Run, in seconds.</summary>
 		public static float FrameTime = 1f / 30f;
 
+		/// <summary>Application.version, the app's version as its player settings would give it.</summary>
+		public static string AppVersion = "1.0.0.0";
+
 		/// <summary>The last URL that Application.OpenURL was asked to open (nothing is opened).</summary>
 		public static string OpenedURL { get; set; }
 
@@ -141,6 +144,7 @@ namespace UnityEngine
 			s_PendingLoad = null;
 			s_LoadedScene = "";
 			s_Quit = false;
+			OpenedURL = null;
 			Resources.s_Cache.Clear();
 			Time.Reset();
 		}

@@ -15,6 +15,7 @@ namespace UnityEngine
 		public static SystemLanguage systemLanguage { get { return s_Language; } set { s_Language = value; } }
 		static SystemLanguage s_Language = SystemLanguage.English;
 		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
+		public static string version { get { return Engine.AppVersion; } }
 		public static string dataPath { get { return Engine.ResourcesPath; } }
 		public static string streamingAssetsPath { get { return Path.Combine(Engine.ResourcesPath, "StreamingAssets"); } }
 		public static string temporaryCachePath { get { return Path.GetTempPath(); } }

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine.SystemInfo, QualitySettings, RenderSettings, Caching,
 // Profiler, TouchScreenKeyboard): facts of this desktop, and settings that keep what callers set.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -47,12 +48,32 @@ namespace UnityEngine
 		ExponentialSquared = 3
 	}
 
+	/// <summary>Remembers the URL and version of each WWW.LoadFromCacheOrDownload that succeeded (nothing is stored on disk).</summary>
 	public sealed class Caching
 	{
+		static readonly HashSet<string> s_Cached = new HashSet<string>();
+
 		public static long maximumAvailableDiskSpace { get; set; }
 		public static long spaceFree { get { return maximumAvailableDiskSpace - spaceOccupied; } }
 		public static long spaceOccupied { get { return 0L; } }
-		public static bool CleanCache() { return true; }
+
+		internal static void Add(string url, int version)
+		{
+			lock (s_Cached) s_Cached.Add(version + " " + url);
+		}
+
+		public static bool IsVersionCached(string url, int version)
+		{
+			lock (s_Cached) return s_Cached.Contains(version + " " + url);
+		}
+
+		public static bool ClearCache()
+		{
+			lock (s_Cached) s_Cached.Clear();
+			return true;
+		}
+
+		public static bool CleanCache() { return ClearCache(); }
 	}
 
 	public sealed class Profiler

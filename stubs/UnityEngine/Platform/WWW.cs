@@ -17,6 +17,7 @@ namespace UnityEngine
 		string m_Error;
 		Dictionary<string, string> m_ResponseHeaders = new Dictionary<string, string>();
 		HttpWebRequest m_Request;
+		int? m_CacheVersion;
 
 		public WWW(string url) : this(url, null, null)
 		{
@@ -30,9 +31,14 @@ namespace UnityEngine
 		{
 		}
 
-		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
+		public WWW(string url, byte[] postData, Dictionary<string, string> headers) : this(url, postData, headers, null)
+		{
+		}
+
+		WWW(string url, byte[] postData, Dictionary<string, string> headers, int? cacheVersion)
 		{
 			m_Url = url;
+			m_CacheVersion = cacheVersion;
 			Thread worker = new Thread(() => Fetch(postData, headers));
 			worker.IsBackground = true;
 			worker.Start();
@@ -48,7 +54,21 @@ namespace UnityEngine
 		public string text { get { return Encoding.UTF8.GetString(bytes); } }
 		public Dictionary<string, string> responseHeaders { get { return m_ResponseHeaders; } }
 		public ThreadPriority threadPriority { get; set; }
-		public AssetBundle assetBundle { get { return null; } }
+		AssetBundle m_Bundle;
+
+		/// <summary>A downloaded bundle: its assets load from the resources folder (see AssetBundle).</summary>
+		public AssetBundle assetBundle
+		{
+			get
+			{
+				if (m_Bundle == null && m_Done && m_Error == null)
+				{
+					m_Bundle = new AssetBundle();
+					m_Bundle.name = Path.GetFileName(new Uri(m_Url).AbsolutePath);
+				}
+				return m_Bundle;
+			}
+		}
 
 		/// <summary>A texture of the downloaded image (a blank one: images are not decoded).</summary>
 		public Texture2D texture
@@ -122,6 +142,7 @@ namespace UnityEngine
 			}
 			finally
 			{
+				if (m_Error == null && m_CacheVersion.HasValue) Caching.Add(m_Url, m_CacheVersion.Value);
 				m_Done = true;
 			}
 		}
@@ -145,6 +166,11 @@ namespace UnityEngine
 
 		public static string EscapeURL(string s) { return s == null ? null : Uri.EscapeDataString(s).Replace("%20", "+"); }
 		public static string UnEscapeURL(string s) { return s == null ? null : Uri.UnescapeDataString(s.Replace("+", " ")); }
-		public static WWW LoadFromCacheOrDownload(string url, int version) { return new WWW(url); }
+		public static WWW LoadFromCacheOrDownload(string url, int version) { return LoadFromCacheOrDownload(url, version, 0u); }
+
+		public static WWW LoadFromCacheOrDownload(string url, int version, uint crc)
+		{
+			return new WWW(url, null, null, version);
+		}
 	}
 }
