@@ -88,7 +88,7 @@ namespace UnityEngine
 			foreach (Transform child in go.transform.m_Children.ToArray()) RefreshTree(child.gameObject);
 		}
 
-		static MethodInfo FindMethod(Type type, string name, int argCount)
+		static MethodInfo FindMethod(Type type, string name, int argCount, bool exact)
 		{
 			Dictionary<string, MethodInfo[]> byName;
 			if (!s_Methods.TryGetValue(type, out byName)) s_Methods[type] = byName = new Dictionary<string, MethodInfo[]>();
@@ -106,25 +106,23 @@ namespace UnityEngine
 				}
 				byName[name] = found;
 			}
-			return found[argCount] ?? found[1 - argCount];
+			return found[argCount] ?? (exact ? null : found[1 - argCount]);
 		}
 
 		/// <summary>Calls a message by reflection, as Unity does; an exception is logged. Returns what it returned.</summary>
 		internal static object Call(Object target, string name)
 		{
-			return Invoke(target, name, null, false);
+			return Invoke(FindMethod(target.GetType(), name, 0, true), target, null);
 		}
 
+		/// <summary>Calls a method taking the value, or else one taking nothing.</summary>
 		internal static object Invoke(Object target, string name, object value, bool withValue)
 		{
-			bool found;
-			return Invoke(target, name, value, withValue, out found);
+			return Invoke(FindMethod(target.GetType(), name, withValue ? 1 : 0, false), target, value);
 		}
 
-		static object Invoke(Object target, string name, object value, bool withValue, out bool found)
+		static object Invoke(MethodInfo m, Object target, object value)
 		{
-			MethodInfo m = FindMethod(target.GetType(), name, withValue ? 1 : 0);
-			found = m != null;
 			if (m == null) return null;
 			object[] args = null;
 			ParameterInfo[] ps = m.GetParameters();
@@ -154,9 +152,9 @@ namespace UnityEngine
 			foreach (Component c in go.m_Components.ToArray())
 			{
 				if (!(c is MonoBehaviour) || c.m_Destroyed) continue;
-				bool found;
-				Invoke(c, name, value, value != null, out found);
-				received |= found;
+				MethodInfo m = FindMethod(c.GetType(), name, value != null ? 1 : 0, false);
+				Invoke(m, c, value);
+				received |= m != null;
 			}
 			return received;
 		}
@@ -200,7 +198,9 @@ namespace UnityEngine
 		{
 			if (go.m_Destroyed) return;
 			foreach (Transform child in go.transform.m_Children.ToArray()) DestroyGameObject(child.gameObject);
-			foreach (Component c in go.m_Components.ToArray())
+			Component[] components = go.m_Components.ToArray();
+			foreach (Component c in components) Disable(c as MonoBehaviour);
+			foreach (Component c in components)
 			{
 				if (!(c is Transform)) DestroyComponent(c);
 			}
@@ -218,19 +218,25 @@ namespace UnityEngine
 			MonoBehaviour mb = c as MonoBehaviour;
 			if (mb != null)
 			{
-				StopCoroutines(mb, r => true);
-				s_Invokes.RemoveAll(i => ReferenceEquals(i.m_Owner, mb));
-				if (mb.m_OnEnabled)
-				{
-					mb.m_OnEnabled = false;
-					Call(mb, "OnDisable");
-				}
+				Disable(mb);
 				if (mb.m_Awoken) Call(mb, "OnDestroy");
 				s_Behaviours.Remove(mb);
 			}
 			if (c is Behaviour) s_Tickers.Remove((Behaviour)c);
 			c.m_GameObject.m_Components.Remove(c);
 			c.m_Destroyed = true;
+		}
+
+		static void Disable(MonoBehaviour mb)
+		{
+			if (mb == null) return;
+			StopCoroutines(mb, r => true);
+			s_Invokes.RemoveAll(i => ReferenceEquals(i.m_Owner, mb));
+			if (mb.m_OnEnabled)
+			{
+				mb.m_OnEnabled = false;
+				Call(mb, "OnDisable");
+			}
 		}
 
 		/// <summary>Instantiate: clones a GameObject (or a component's GameObject) with its components, the
