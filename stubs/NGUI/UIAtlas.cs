@@ -1,0 +1,43 @@
+// Stand-in for NGUI's UIAtlas: a named set of sprites with the material they are drawn with.
+// Written from the game's callers; nothing is drawn. The art is not here: an atlas that lists no
+// sprites is a blank placeholder and answers every name with a blank sprite of that name.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIAtlas : MonoBehaviour
+{
+	public Material spriteMaterial;
+	public List<UISpriteData> spriteList = new List<UISpriteData>();
+
+	[System.NonSerialized] List<UISpriteData> mBlank = new List<UISpriteData>();
+
+	public UISpriteData GetSprite(string name)
+	{
+		if (string.IsNullOrEmpty(name))
+		{
+			return null;
+		}
+		foreach (UISpriteData sprite in spriteList)
+		{
+			if (sprite != null && sprite.name == name)
+			{
+				return sprite;
+			}
+		}
+		if (spriteList.Count > 0)
+		{
+			return null;
+		}
+		foreach (UISpriteData sprite in mBlank)
+		{
+			if (sprite.name == name)
+			{
+				return sprite;
+			}
+		}
+		UISpriteData blank = new UISpriteData();
+		blank.name = name;
+		mBlank.Add(blank);
+		return blank;
+	}
+}
