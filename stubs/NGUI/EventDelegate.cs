@@ -80,11 +80,13 @@ public class EventDelegate
 	public MonoBehaviour target
 	{
 		get { return mTarget; }
+		set { mTarget = value; mCallback = null; mParameters = null; }
 	}
 
 	public string methodName
 	{
 		get { return mMethodName; }
+		set { mMethodName = value; mCallback = null; mParameters = null; }
 	}
 
 	public Parameter[] parameters
@@ -105,13 +107,35 @@ public class EventDelegate
 		}
 	}
 
+	/// <summary>
+	/// The target's method of that name. A target given as an object (as a prefab gives it) may be
+	/// another MonoBehaviour of that object than the one with the method: that one becomes the target.
+	/// </summary>
 	MethodInfo FindMethod()
 	{
-		if (ReferenceEquals(mTarget, null) || string.IsNullOrEmpty(mMethodName))
+		if (mTarget == null || string.IsNullOrEmpty(mMethodName))
 		{
 			return null;
 		}
-		for (Type type = mTarget.GetType(); type != null; type = type.BaseType)
+		MethodInfo method = FindMethod(mTarget.GetType());
+		if (method == null)
+		{
+			foreach (MonoBehaviour mb in mTarget.GetComponents<MonoBehaviour>())
+			{
+				method = FindMethod(mb.GetType());
+				if (method != null)
+				{
+					mTarget = mb;
+					break;
+				}
+			}
+		}
+		return method;
+	}
+
+	MethodInfo FindMethod(Type type)
+	{
+		for (; type != null; type = type.BaseType)
 		{
 			foreach (MethodInfo method in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
