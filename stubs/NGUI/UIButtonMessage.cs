@@ -18,7 +18,6 @@ public class UIButtonMessage : MonoBehaviour
 	public GameObject target;
 	public string functionName;
 	public Trigger trigger = Trigger.OnClick;
-	public bool includeChildren = false;
 
 	void OnClick()
 	{
@@ -59,16 +58,6 @@ public class UIButtonMessage : MonoBehaviour
 			return;
 		}
 		GameObject to = target != null ? target : gameObject;
-		if (includeChildren)
-		{
-			foreach (Transform t in to.GetComponentsInChildren<Transform>())
-			{
-				t.gameObject.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
-			}
-		}
-		else
-		{
-			to.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
-		}
+		to.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
 	}
 }

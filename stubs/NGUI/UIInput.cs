@@ -77,16 +77,11 @@ public class UIInput : MonoBehaviour
 		}
 	}
 
-	public bool isSelected
-	{
-		get { return selection == this; }
-	}
-
 	void UpdateLabel()
 	{
 		if (label != null)
 		{
-			label.text = string.IsNullOrEmpty(mValue) && !isSelected ? mDefaultText : mValue;
+			label.text = string.IsNullOrEmpty(mValue) && selection != this ? mDefaultText : mValue;
 		}
 	}
 
