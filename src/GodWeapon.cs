@@ -8,6 +8,13 @@ using UnityEngine;
 /// </summary>
 public class GodWeapon : MonoBehaviour
 {
+	/// <summary>
+	/// Slots of the lists GodWeaponUtil.GetOptionList returns, and its option-type and enchant-ID
+	/// arguments.
+	/// </summary>
+	public enum OPTION_TYPE { ATTACK_POWER, HP, MP, DEFENSE_POWER }
+	public enum WHICH { MAIN_GOD_WEAPON, SUB_GOD_WEAPON }
+	public enum WHERE { INVEN }
 	private int m_iWeaponIndex;
 	public GameObject[] m_kTabList;
 	public GameObject[] m_kWeaponList;
