@@ -585,7 +585,7 @@ public class InventoryItemInfo : MonoBehaviour
 	[UsedImplicitly]
 	private void OnClickMakeCape()
 	{
-		Character character = GAME.GetInstance().getSelectedCharacterInfo();
+		stCharacterInfo character = GAME.GetInstance().getSelectedCharacterInfo();
 		// The item is used on the server by its inventory sequence before the popup closes.
 		UINetManager.GetInstance().RequestUseItem(GAME.GetInstance().accountInfo.accountID, character.nCID, m_item.nInvenSeq );
 		Destroy( m_kPopup );

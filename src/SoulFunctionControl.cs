@@ -107,9 +107,9 @@ public class SoulFunctionControl : MonoBehaviour
 				{
 					// Opened through a shortcut, the soul manager's selected character is
 					// highlighted instead of the account's selected one.
-					if(AnimateUI.GetInstance().ShortCutType == ShortCut.NONE)
+					if(AnimateUI.GetInstance().ShortCutType == SHORTCUT_TYPE.NONE)
 						ClassIconInfos[i].InitClassIconInSoul(i + 1, j, GAME.GetInstance().accountInfo.nSelectedCharIndex);
-					else if(AnimateUI.GetInstance().ShortCutType != ShortCut.NONE)
+					else if(AnimateUI.GetInstance().ShortCutType != SHORTCUT_TYPE.NONE)
 						ClassIconInfos[i].InitClassIconInSoul(i + 1, j, GAME.GetInstance().SoulMgr.SelectedCharIndex);
 				}
 			}
@@ -117,7 +117,7 @@ public class SoulFunctionControl : MonoBehaviour
 
 		// Only a normal open resets the selection to the account's character; a shortcut keeps the
 		// one already chosen in the soul manager.
-		if (AnimateUI.GetInstance().ShortCutType == ShortCut.NONE)
+		if (AnimateUI.GetInstance().ShortCutType == SHORTCUT_TYPE.NONE)
 		{
 			GAME.GetInstance().SoulMgr.SelectedClass = GAME.GetInstance().getSelectedCharacterInfo().nClassType;
 			GAME.GetInstance().SoulMgr.SelectedCharIndex = GAME.GetInstance().accountInfo.nSelectedCharIndex;
