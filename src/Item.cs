@@ -90,7 +90,7 @@ public class Item
 
 	static void ReadOptions(JSONObject jo, string key, List<ItemOption> list)
 	{
-		if (!jo.HasKey(key))
+		if (!jo.Has(key))
 			return;
 		JSONObject options = jo[key];
 		for (int i = 0; i < options.Count; i++)
