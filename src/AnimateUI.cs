@@ -389,7 +389,7 @@ public class AnimateUI : MonoBehaviour
             go.transform.localScale = Vector3.one;
             go.transform.localPosition = Vector3.zero;
 
-            go.GetComponent<UIChatControl>().SetGmccMode((int)GMCC_MSG.START_ACCEPTED);
+            go.GetComponent<UIChatControl>().SetGmccMode((int)EGMCCChat.eGMCCChatEnter);
             GetInstance().Chatting = go;
             NetClient.GetInstance().bNeedGMCCOpenHome = false;
         }
@@ -4232,7 +4232,7 @@ public class AnimateUI : MonoBehaviour
 
         GAME.GetInstance().ItemMgr.ItemStateChange();
 
-        GAME.GetInstance().ItemMgr.MainTabIndex = (int)CALRERO.MAIN_TAB_TYPE.WEAPON;
+        GAME.GetInstance().ItemMgr.MainTabIndex = (int)CALRERO.INVEN_MAIN_TAB.WEAPON_TAB;
         GAME.GetInstance().NewInventory = false;
 
         StartCoroutine("DestroyUIPrefab", Inventory);

@@ -82,7 +82,7 @@ internal class AttendEvent : MonoBehaviour
 			if(GAME.GetInstance().nRewardCheckCount != GAME.GetInstance().nDailyCheckCount)
 			{
 				m_kSelectEffect = (GameObject)ResManager.Instance.Load("effect/EF_UI_Attend_Daycheck");
-				NGUITools.SetLayer(m_kSelectEffect, (int)CALRERO.UnityLayers.UI_Event);
+				NGUITools.SetLayer(m_kSelectEffect, (int)CALRERO.LAYERS.UI_Event);
 				m_kSelectEffect.transform.parent = m_kSelectObject.transform;
 				m_kSelectEffect.transform.localPosition = Vector3.zero;
 				m_kSelectEffect.transform.localScale = Vector3.one;
@@ -160,7 +160,7 @@ internal class AttendEvent : MonoBehaviour
         {
             PopupControl ctrl = PopupControl.OneButton(AnimateUI.GetInstance().transform);
             ctrl.Message = Data.GetString_MSG("STRING_MSG_EVENT_DAILYADD_FAIL_CHECK"); // 출석체크를 해야 사용할 수 있습니다.
-			NGUITools.SetLayer( ctrl.gameObject, (int)CALRERO.UnityLayers.UI_Popup );
+			NGUITools.SetLayer( ctrl.gameObject, (int)CALRERO.LAYERS.UI_Popup );
             return;
         }
 

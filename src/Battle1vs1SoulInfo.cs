@@ -20,9 +20,9 @@ public class Battle1vs1SoulInfo : MonoBehaviour
     {
         if (level == 0) level += 1;
         List<string> Soul = Data.GetInstance().SOUL_Dic[nSoulID];
-        Name.text = Data.GetString_NAMING(Soul[(int)DataSoulCSVIndex.NameId]);
-        Face.atlas = ResManager.Instance.LoadAtlas("Atlas/" + Soul[(int)DataSoulCSVIndex.IconPath]);
-        Face.spriteName = Soul[(int)DataSoulCSVIndex.IconId];
+        Name.text = Data.GetString_NAMING(Soul[(int)SOUL.NAMING_CN]);
+        Face.atlas = ResManager.Instance.LoadAtlas("Atlas/" + Soul[(int)SOUL.CARD_FACE_ATLAS]);
+        Face.spriteName = Soul[(int)SOUL.CARD_FACE_UI];
 
         //소울 Grade 숫자 표시
         GradeBg.spriteName = "itemslot02_0" + GAME.GetInstance().SoulMgr.GetSoulGradeName(nGrade);

@@ -4,5 +4,6 @@
 public enum CAMERA_PATH_TYPE
 {
 	INTRO,
-	TRIGGER
+	TRIGGER,
+	STAGE_START,
 }

@@ -18,12 +18,12 @@ public class DragSoulInfo : MonoBehaviour
 		// cards take both atlas and icon from SOUL_PASSIVE_Dic. Other card types leave the icon
 		// unchanged.
 		if(soul.eCardType == SLOT_STATE.ACTIVE) {
-			SkillIcon.atlas		= ResManager.Instance.LoadAtlas("Atlas/" + Data.GetInstance().SOUL_Dic[soul.nSoulID][(int)Data.SOUL.ICONATLAS]);
+			SkillIcon.atlas		= ResManager.Instance.LoadAtlas("Atlas/" + Data.GetInstance().SOUL_Dic[soul.nSoulID][(int)SOUL.SKILL_BTN_ATLAS]);
 			SkillIcon.spriteName= GAME.GetInstance().SoulMgr.GetSKillABtnByClass(m_soul.nSoulID, nClassType).ToUpper();
 		}
 		else if(soul.eCardType == SLOT_STATE.PASSIVE) {
-			SkillIcon.atlas		   	= ResManager.Instance.LoadAtlas("Atlas/" + Data.GetInstance().SOUL_PASSIVE_Dic[soul.nSoulID][(int)Data.SSOUL.ICONATLAS]);
-			SkillIcon.spriteName	= Data.GetInstance().SOUL_PASSIVE_Dic[soul.nSoulID][(int)Data.SSOUL.ICON];
+			SkillIcon.atlas		   	= ResManager.Instance.LoadAtlas("Atlas/" + Data.GetInstance().SOUL_PASSIVE_Dic[soul.nSoulID][(int)PASSIVE_SOUL.SKILL_BTN_ATLAS]);
+			SkillIcon.spriteName	= Data.GetInstance().SOUL_PASSIVE_Dic[soul.nSoulID][(int)PASSIVE_SOUL.SKILL_BTN_A_UI];
 		}
 	}
 }

@@ -34,7 +34,7 @@ public class EquipCompareInfo : MonoBehaviour
 
 		if(1 == item.nItemType)
 		{
-			Name.text = Data.GetString_NAMING(Data.GetInstance().ITEM_BASE_Dic[item.nItemID][(int)eITEM_BASE_XML_ELEMENT.NAME]);
+			Name.text = Data.GetString_NAMING(Data.GetInstance().ITEM_BASE_Dic[item.nItemID][(int)CALRERO.ITEM_BASE.NAME]);
 			ItemIcon.atlas = ResManager.Instance.LoadAtlas("Atlas/" + GAME.GetInstance().ItemMgr.GetItemIcon(item.nItemID, item.nEnchantLevel, item.nEnchantGrade, false));
 			ItemIcon.spriteName = GAME.GetInstance().ItemMgr.GetItemIcon(item.nItemID, item.nEnchantLevel, item.nEnchantGrade, true);
 			ItemIcon.MakePixelPerfect();
@@ -105,7 +105,7 @@ public class EquipCompareInfo : MonoBehaviour
 			Level.enabled = false;
 
 			List<string> Item_Data = Data.GetInstance().ITEM_COSTUME_Dic[item.nItemID];
-			Name.text = Data.GetString_NAMING(Data.GetInstance().ITEM_BASE_Dic[item.nItemID][(int)eITEM_BASE_XML_ELEMENT.NAME]);
+			Name.text = Data.GetString_NAMING(Data.GetInstance().ITEM_BASE_Dic[item.nItemID][(int)CALRERO.ITEM_BASE.NAME]);
 			ItemIcon.atlas = ResManager.Instance.LoadAtlas("Atlas/" + Item_Data[11]);
 			ItemIcon.spriteName = Item_Data[12].ToLower();
 			ItemIcon.MakePixelPerfect();

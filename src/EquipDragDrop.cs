@@ -55,7 +55,7 @@ public class EquipDragDrop : MonoBehaviour
 				// During the tutorial the pointer is raised in depth and layer so it draws above
 				// the tutorial overlay.
 				m_iconPointer.GetComponent<UIPanel>().depth			= 1700;
-				NGUITools.SetLayer(m_iconPointer, CALRERO.LAYER_ID.UI_ICON_UPPER);
+				NGUITools.SetLayer(m_iconPointer, (int)CALRERO.LAYERS.UI_UpperEffect);
 			}
 
 			SoulControl.GetInstance().SelectedSoul						= m_soul;

@@ -40,6 +40,7 @@ public enum PATCHER_TYPE
 	STAGE_UPDATE = 3,
 	LANGS_UPDATE = 4,
 	MAX = 5,
+	Single,
 }
 
 public enum QUALITY_CODE
@@ -54,6 +55,7 @@ public enum SKILL_TYPE
 	NORMAL = 0,
 	MIDDLE = 1,
 	HEAL = 2,
+	SKILL_TYPE_AUTO,
 }
 
 public enum SPAWN_POINT_TYPE
@@ -62,6 +64,7 @@ public enum SPAWN_POINT_TYPE
 	RESURRECTION = 1,
 	ITEM = 2,
 	PARTY_PC_SPAWN = 3,
+	START = 4,
 }
 
 public enum TUTORIAL_CONDITION_INDEX
@@ -125,6 +128,7 @@ public enum TUTORIAL_MODE
 	E_DEACTIVE_BG = 6,
 	E_DIE_BOSS = 7,
 	E_END = 8,
+	E_BTN = 9,
 }
 
 public enum TUTORIAL_ROOT
@@ -150,6 +154,9 @@ public enum TUTORIAL_SUB_MODE
 	E_WAIT_DESTROY_OBJECT = 6,
 	E_WAIT_DEACTIVE_BG = 7,
 	E_END = 8,
+	E_NONE = E_NORMAL,
+	E_ACTION_CLICK = E_WAIT_SELECT,
+	E_WAIT_TALK = 9,
 }
 
 public enum TUTORIAL_TEXT_MODE

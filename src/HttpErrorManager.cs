@@ -67,7 +67,7 @@ public class HttpErrorManager : MonoBehaviour
 
                 // This runs after the keep-open checks above and overrides them. When the soul
                 // book delay type is Non, the indicator closes even for background replies.
-                if (GAME.GetInstance().SoulMgr != null && GAME.GetInstance().SoulMgr.DelayType == CALRERO.eSoulBookDelayType.Non)
+                if (GAME.GetInstance().SoulMgr != null && GAME.GetInstance().SoulMgr.DelayType == CALRERO.SOUL_DELAY_TYPE.MAX)
                     closingit = true;
 
                 // This is checked last so it beats the soul book override. The indicator stays up

@@ -196,7 +196,7 @@ public class InventoryItemInfo : MonoBehaviour
 				int nEquipIndex = 0;
 				// The equip tab and the other inventory tabs map an item to its equip slot through
 				// different lookups; the result indexes EquipSlot directly.
-				if ( InventoryControl.GetInstance().m_eInvenType == InventoryControl.E_INVEN_TYPE.E_INVEN_EQUIP )
+				if ( InventoryControl.GetInstance().m_eInvenType == CALRERO.INVEN_TYPE.INVEN_WEAPON )
 				{
 					nEquipIndex = GAME.GetInstance().ItemMgr.getEquipItemIndex( (INVEN_MAIN_TAB)GAME.GetInstance().ItemMgr.MainTabIndex, item.nItemID );
 				}

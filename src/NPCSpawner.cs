@@ -234,19 +234,19 @@ public class NPCSpawner : MonoBehaviour
                 go.GetComponent<Pawn>().stat.HP = GAME.GetInstance().GetComponent<MissionChecker>().StartBossHP;
 				// The boss bar shows current HP over table MAX_HP as a fraction; for example 500
 				// of 1000 gives 0.5. The end-of-frame wait lets the player UI set up first.
-				StartCoroutine(DelaySetBossHP(go.GetComponent<Pawn>().stat.HP / float.Parse(Data.GetInstance().NPC_Dic[go.GetComponent<Pawn>().CODE][(int)Data.NPCDATA.MAX_HP])));
+				StartCoroutine(DelaySetBossHP(go.GetComponent<Pawn>().stat.HP / float.Parse(Data.GetInstance().NPC_Dic[go.GetComponent<Pawn>().CODE][(int)CALRERO.NPC.HP])));
                 go.GetComponent<Pawn>().IsRaidBoss = true;
             }
 			else if (Raidboss && GAME.GetInstance().playMode ==  CALRERO.PLAY_MODE.ELITE)
 			{
 				// Only NPC types 5 and 6 get the boss info bar, boss decal and ScenarioBoss slot
 				// in elite mode.
-				if(int.Parse(Data.GetInstance().NPC_Dic[data.aiCODE][(int)Data.NPCDATA.NPC_TYPE]) == 5 || int.Parse(Data.GetInstance().NPC_Dic[data.aiCODE][(int)Data.NPCDATA.NPC_TYPE]) == 6)
+				if(int.Parse(Data.GetInstance().NPC_Dic[data.aiCODE][(int)CALRERO.NPC.NPC_TYPE]) == 5 || int.Parse(Data.GetInstance().NPC_Dic[data.aiCODE][(int)CALRERO.NPC.NPC_TYPE]) == 6)
 				{
-					string strName = Data.GetString_NAMING(Data.GetInstance().NPC_Dic[data.aiCODE][(int)Data.NPCDATA.NAME_ID]);
-					GAME.GetInstance().Player.PlayerUi.spawnBossInfo(strName,Data.GetInstance().NPC_Dic[data.aiCODE][(int)Data.NPCDATA.GAUGE_ICON]);
+					string strName = Data.GetString_NAMING(Data.GetInstance().NPC_Dic[data.aiCODE][(int)CALRERO.NPC.NAMING_CN]);
+					GAME.GetInstance().Player.PlayerUi.spawnBossInfo(strName,Data.GetInstance().NPC_Dic[data.aiCODE][(int)CALRERO.NPC.GAUGE_ICON]);
 					GAME.GetInstance().GetComponent<MissionChecker>().ScenarioBoss = go.GetComponent<Pawn>();
-					go.GetComponent<Pawn>().showEffectBy("Effect/EF_BOSS_DECAL",  float.Parse(Data.GetInstance().NPC_Dic[data.aiCODE][(int)Data.NPCDATA.SHADER_Y]));
+					go.GetComponent<Pawn>().showEffectBy("Effect/EF_BOSS_DECAL",  float.Parse(Data.GetInstance().NPC_Dic[data.aiCODE][(int)CALRERO.NPC.SHADER_Y]));
 				}
 				
 			}

@@ -49,13 +49,13 @@ public partial class NetClient : MonoBehaviour
 				SlotIndex		= charIndex + 1,
 				ClassCode		= changeCharCode,
 
-				Pos				= new STPosition()
+				Pos				= new VECTOR3()
 				{
 					x = pos.x,
 					y = pos.y,
 					z = pos.z,
 				},
-				Rot				= new STRotation()
+				Rot				= new VECTOR4()
 				{
 					x = rot.x,
 					y = rot.y,
@@ -75,13 +75,13 @@ public partial class NetClient : MonoBehaviour
 				SlotIndex		= charIndex + 1,
 				ClassCode		= changeCharCode,
 
-				Pos				= new STPosition()
+				Pos				= new VECTOR3()
 				{
 					x = myPlayer.GO.transform.position.x,
 					y = myPlayer.GO.transform.position.y,
 					z = myPlayer.GO.transform.position.z,
 				},
-				Rot				= new STRotation()
+				Rot				= new VECTOR4()
 				{
 					x = myPlayer.GO.transform.rotation.x,
 					y = myPlayer.GO.transform.rotation.y,

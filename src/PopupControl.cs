@@ -233,6 +233,14 @@ public class PopupControl : MonoBehaviour
 		set { if(MiddleButton) MiddleButton.isEnabled = value; }
 	}
 
+	/// <summary>
+	/// The depth of the popup's own panel, or 0 without one.
+	/// </summary>
+	public int FrameDepth
+	{
+		get { var panel = GetComponent<UIPanel>(); return panel ? panel.depth : 0; }
+	}
+
 	public PopupControl SetDepth(int depth)
 	{
 		// This does nothing when there is no UIPanel on the popup's own object, but it still

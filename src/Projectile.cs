@@ -266,7 +266,7 @@ public class Projectile : MonoBehaviour
 					AddEffect(other);
 
 				// 타격시 타겟쪽으로 이동하는 경우 이동 코루틴 호출
-				if(owner.bNPC == false && (MoveTarget == true) && (owner.GetComponent<PlayerController>().netPlayerType == PLAYER_TYPE.Controller_CLIENT)) {
+				if(owner.bNPC == false && (MoveTarget == true) && (owner.GetComponent<PlayerController>().netPlayerType == NET_PLAYER.OWNER)) {
 					owner.GetComponent<PlayerController>().MoveToTargetStart(other, 30.0f, true, false, Vector3.one);
 				}
 
@@ -289,7 +289,7 @@ public class Projectile : MonoBehaviour
 		GameObject Effect = null;
 
 		// On low quality no hit effects are shown at all.
-		if (OptionManager.Instance.QUALITY == OptionManager.Quality.Low) {
+		if (OptionManager.Instance.QUALITY == QUALITY_CODE.LOW) {
 			return;
 		}
 

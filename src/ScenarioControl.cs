@@ -300,7 +300,7 @@ public class ScenarioControl : MonoBehaviour
 			for (int i = 0; i < array2.Length; i++)
 			{
 				CameraPathController cameraPathController = array2[i];
-				if (cameraPathController.cameraPathType == CameraPathController.CAMERA_PATH_TYPE.START)
+				if (cameraPathController.cameraPathType == CAMERA_PATH_TYPE.STAGE_START)
 				{
 					cameraPathController.playCameraPath();
 					// Only the first START camera path found plays.

@@ -14,7 +14,7 @@ public class SkillAbilityChangeInfo : MonoBehaviour {
 		int origin			= int.Parse(Data.GetInstance().SOUL_Dic[nOriginSoulID][PrimaryIndex]);						//	다음 진화 전 스킬ID
 		// The evolution target's own skill is looked up through the same primary-skill column, so
 		// both sides of the comparison use the class's primary skill.
-		int originNext		= int.Parse(Data.GetInstance().SOUL_Dic[nOriginSoulID][(int)Data.SOUL.EVOLUTION_TARGET]);	//	궁극 스킬강화 스킬ID
+		int originNext		= int.Parse(Data.GetInstance().SOUL_Dic[nOriginSoulID][(int)SOUL.NEXT_HON]);	//	궁극 스킬강화 스킬ID
 		int next			= int.Parse(Data.GetInstance().SOUL_Dic[originNext][PrimaryIndex]);							//	궁극 스킬강화 스킬 다음 단계 스킬ID
 		
 		List<string> originData			= Data.GetInstance().SKILL_Dic[origin];
@@ -22,7 +22,7 @@ public class SkillAbilityChangeInfo : MonoBehaviour {
 
 		// Walks every add-stat column from ADD_SKILL_ATTACK_POWER to ADD_BASE_DABUFFPER; these
 		// indices are also cast to SKILL_ADD_STAT, so the two enums must stay in the same order.
-		for(int i = (int)Data.SKILL.ADD_SKILL_ATTACK_POWER; i <= (int)Data.SKILL.ADD_BASE_DABUFFPER; i++) {			
+		for(int i = (int)SKILL_ADD_STAT.ATTACK_POWER; i <= (int)SKILL_ADD_STAT.CRI_PROB; i++) {			
 			float fOriginValue			= float.Parse(originData[i]);
 			float fNextValue			= float.Parse(nextData[i]);
 
@@ -45,7 +45,7 @@ public class SkillAbilityChangeInfo : MonoBehaviour {
 		List<string> originData			= GAME.GetInstance().SoulMgr.GetEvolutionDataWithSoulID(nOriginSoulID, nSoulStarLevel);
 		int origin						= int.Parse(originData[2]);
 
-		int originNext					= int.Parse(Data.GetInstance().SOUL_Dic[nOriginSoulID][(int)Data.SOUL.EVOLUTION_TARGET]);
+		int originNext					= int.Parse(Data.GetInstance().SOUL_Dic[nOriginSoulID][(int)SOUL.NEXT_HON]);
 		
 		// A card with no evolution target compares against itself at the next star level.
 		if(originNext == 0) {

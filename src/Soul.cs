@@ -68,7 +68,7 @@ public class Soul
 		eCardType = CALRERO.SLOT_STATE.ACTIVE;
 
         // Throws if nSoulID has no row in SOUL_Dic or the GROUP_ID cell is not a number.
-        nGroupID = int.Parse(Data.GetInstance().SOUL_Dic[nSoulID][(int)CALRERO.SOUL_COLUMN.GROUP_ID]);
+        nGroupID = int.Parse(Data.GetInstance().SOUL_Dic[nSoulID][(int)CALRERO.SOUL.SOUL_GROUP]);
 
         bNewMagicAbility = GAME.GetInstance().SoulMgr.LoadAbilityNewFlag(soulSeq, soulGrade, magicBuffID, CALRERO.SOUL_GRADE.MAGIC);
         bNewRareAbility = GAME.GetInstance().SoulMgr.LoadAbilityNewFlag(soulSeq, soulGrade, rareBuffID, CALRERO.SOUL_GRADE.RARE);
@@ -103,7 +103,7 @@ public class Soul
 
         List<string> SoulInfo = Data.GetInstance().SOUL_PASSIVE_Dic[soulID];
 
-		nGrade = int.Parse(SoulInfo[(int)CALRERO.PASSIVE_SOUL_COLUMN.GRADE]);
+		nGrade = int.Parse(SoulInfo[(int)CALRERO.PASSIVE_SOUL.GRADE]);
 
 		int buffIndex = GAME.GetInstance().SoulMgr.GetSubSoulBuffIndexByClass(classType);
 		// The class decides which column of the passive row holds the sub buff ID.
@@ -139,10 +139,10 @@ public class Soul
         float AddActiveCoolInfo = 0;
 
         List<string> activeInfo = Data.GetInstance().SKILL_Dic[_nPrimaryID];
-        nAddActiveWarPointInfo[0] += int.Parse(activeInfo[(int)CALRERO.SKILL_COLUMN.ADD_GRD_ATT_MIN]);
-        nAddActiveWarPointInfo[1] += int.Parse(activeInfo[(int)CALRERO.SKILL_COLUMN.ADD_GRD_HP_FIXED]);
-        nAddActiveWarPointInfo[2] += int.Parse(activeInfo[(int)CALRERO.SKILL_COLUMN.ADD_GRD_DMG_DEC_N_RATIO]);
-        AddActiveCoolInfo += float.Parse(activeInfo[(int)CALRERO.SKILL_COLUMN.ADD_GRD_CD_RATIO]);
+        nAddActiveWarPointInfo[0] += int.Parse(activeInfo[(int)CALRERO.SKILL_ADD_STAT.ATTACK_POWER]);
+        nAddActiveWarPointInfo[1] += int.Parse(activeInfo[(int)CALRERO.SKILL_ADD_STAT.ADD_HP]);
+        nAddActiveWarPointInfo[2] += int.Parse(activeInfo[(int)CALRERO.SKILL_ADD_STAT.DECREASE_DAMAGE]);
+        AddActiveCoolInfo += float.Parse(activeInfo[(int)CALRERO.SKILL_ADD_STAT.DECREASE_COOLTIME]);
 
         nWarPoint += ((nAddActiveWarPointInfo[0] + nAddActiveWarPointInfo[0]) / 2) * Data.GetConstInt("DAMAGE_TO_POWERLEVEL");
         nWarPoint += nAddActiveWarPointInfo[1] * Data.GetConstInt("HP_TO_POWERLEVEL");
@@ -162,10 +162,10 @@ public class Soul
 
         //장비옵션 options_add 가산합연산
         List<string> equipInfo = Data.GetInstance().SOUL_EQUIP_Dic[_nItemID];
-        nAddEquipWarPointInfo[0] += int.Parse(equipInfo[(int)CALRERO.SOUL_EQUIP_COLUMN.OPT_ADD_DAMAGE]);
-        nAddEquipWarPointInfo[1] += int.Parse(equipInfo[(int)CALRERO.SOUL_EQUIP_COLUMN.OPT_ADD_HP]);
-        nAddEquipWarPointInfo[2] += int.Parse(equipInfo[(int)CALRERO.SOUL_EQUIP_COLUMN.OPT_ADD_RMDMG]);
-        AddEquipCool += float.Parse(equipInfo[(int)CALRERO.SOUL_EQUIP_COLUMN.OPT_ADD_CD]);
+        nAddEquipWarPointInfo[0] += int.Parse(equipInfo[(int)CALRERO.SOUL_EQUIP.ATT_POWER]);
+        nAddEquipWarPointInfo[1] += int.Parse(equipInfo[(int)CALRERO.SOUL_EQUIP.ADD_HP]);
+        nAddEquipWarPointInfo[2] += int.Parse(equipInfo[(int)CALRERO.SOUL_EQUIP.DECREASE_DAMAGE]);
+        AddEquipCool += float.Parse(equipInfo[(int)CALRERO.SOUL_EQUIP.COOLTIME]);
 
         nWarPoint += ((nAddEquipWarPointInfo[0] + nAddEquipWarPointInfo[0]) / 2) * Data.GetConstInt("DAMAGE_TO_POWERLEVEL");
         nWarPoint += nAddEquipWarPointInfo[1] * Data.GetConstInt("HP_TO_POWERLEVEL");
@@ -289,7 +289,7 @@ public class Soul
 
     public void CalcSubSoulWP()
     {
-        int nRank = int.Parse(Data.GetInstance().SOUL_PASSIVE_Dic[nSoulID][(int)CALRERO.PASSIVE_SOUL_COLUMN.SUBSOUL_RANK]);
+        int nRank = int.Parse(Data.GetInstance().SOUL_PASSIVE_Dic[nSoulID][(int)CALRERO.PASSIVE_SOUL.SUBSOUL_RANK]);
         int nConstRank = 0;
 
         // A rank outside 1 to 3 leaves the base at 0, so power then comes only from the sub buff
@@ -307,7 +307,7 @@ public class Soul
             nConstRank = Data.GetConstInt("PASSIVE_SOUL_PRIMARY_WARPOINT_HIGH");
         }
 
-        int nSubBuffValue = CALRERO.SafeConvert.ToInt32(Data.GetInstance().SOUL_PASSIVE_Dic[nSoulID][(int)CALRERO.PASSIVE_SOUL_COLUMN.SUBSOUL_VALUE_1]);
+        int nSubBuffValue = CALRERO.SafeConvert.ToInt32(Data.GetInstance().SOUL_PASSIVE_Dic[nSoulID][(int)CALRERO.PASSIVE_SOUL.SUBSOUL_VALUE_1]);
 
         // Example: base 100, sub value 20 and a factor of 1.5 give 100 + 30 = 130, truncated
         // toward zero.

@@ -1613,7 +1613,7 @@ public class SoulManager : ScriptableObject
 			
 			switch(soul.eCardType)
 			{
-			case CALRERO.CARD_TYPE.CARD:
+			case CALRERO.SLOT_STATE.ACTIVE:
 				{
 					// Equipped souls go first and skip the bucket tests. Their slot number is
 					// taken from the character's slot index map.

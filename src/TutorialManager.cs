@@ -707,7 +707,7 @@ public class TutorialManager : MonoBehaviour {
 	{
 		switch (_kTutorialInfo.m_iConditionType)
 		{
-			case (int)CALRERO.TUTORIAL_CONDITION_TYPE.CLASS:
+			case (int)CALRERO.CONDITION_TYPE.CHARACTER_SELECT:
 				{
 					int classIndex = GAME.GetInstance().getSelectedCharacterInfo().nClassType;
 
@@ -1421,6 +1421,14 @@ public class TutorialManager : MonoBehaviour {
 	#endregion
 
 	#region 기타
+
+	/// <summary>
+	/// Passive tutorial steps that open a menu, as CheckOpen takes them.
+	/// </summary>
+	public static class TUTORIAL_ID
+	{
+		public const int ARMOR_INVENTORY_TUTORIAL = 20100;
+	}
 
 	public bool CheckOpen(int iIndex, bool bPopup = true)
 	{

@@ -492,7 +492,8 @@ public class UIChatControl : MonoBehaviour
         WHISP,
         SYSTEM,
         GM,
-        TYPE_MAX
+        TYPE_MAX,
+        NONE,
     }
 
     public bool bDontOpenBlock = false;

@@ -409,11 +409,11 @@ public class UIExpeditionStageInfo : MonoBehaviour
 		nItemIndex = int.Parse(Expedition_info[9 + charcterindex*2]);
 		grade 			= int.Parse(Expedition_info[10 + charcterindex*2]);
 		ItemInfo = Data.GetInstance().ITEM_BASE_Dic[nItemIndex];
-		ItemName1.text 	= Data.GetString_NAMING(ItemInfo[(int)eITEM_BASE_XML_ELEMENT.NAME]);
+		ItemName1.text 	= Data.GetString_NAMING(ItemInfo[(int)CALRERO.ITEM_BASE.NAME]);
 		
 		// Non-equipment items take atlas and sprite from columns 8 and 9 of the item base row, a
 		// plain slot and no rank star.
-		if(!ItemInfo[(int)eITEM_BASE_XML_ELEMENT.ItemClass].Equals("ItemClass_Equip"))
+		if(!ItemInfo[(int)CALRERO.ITEM_BASE.ITEM_CLASS].Equals("ItemClass_Equip"))
 		{
 			ItemIcon1.atlas = ResManager.Instance.LoadAtlas("Atlas/" + ItemInfo[8]);
 			ItemIcon1.spriteName = ItemInfo[9];
@@ -437,9 +437,9 @@ public class UIExpeditionStageInfo : MonoBehaviour
 		nItemIndex 	= int.Parse(Expedition_info[15  + charcterindex*2]);
 		grade 			= int.Parse(Expedition_info[16  + charcterindex*2]);
 		ItemInfo 		= Data.GetInstance().ITEM_BASE_Dic[nItemIndex];
-		ItemName2.text 	= Data.GetString_NAMING(ItemInfo[(int)eITEM_BASE_XML_ELEMENT.NAME]);
+		ItemName2.text 	= Data.GetString_NAMING(ItemInfo[(int)CALRERO.ITEM_BASE.NAME]);
 		
-		if(!ItemInfo[(int)eITEM_BASE_XML_ELEMENT.ItemClass].Equals("ItemClass_Equip"))
+		if(!ItemInfo[(int)CALRERO.ITEM_BASE.ITEM_CLASS].Equals("ItemClass_Equip"))
 		{
 			ItemIcon2.atlas = ResManager.Instance.LoadAtlas("Atlas/" + ItemInfo[8]);
 			ItemIcon2.spriteName = ItemInfo[9];

@@ -35,7 +35,7 @@ public partial class UINetManager : MonoBehaviour
         GameObject.DestroyObject(InventoryControl.GetInstance().EquipItemInfo);
         GameObject.DestroyObject(InventoryControl.GetInstance().InventoryItemInfo);
         // Weapon tab uses grid 0, and every other inventory tab uses grid 1.
-        int  tabIndex = InventoryControl.GetInstance().m_eInvenType == CALRERO.E_INVEN_TAB.INV_WEAPON ? 0 : 1;
+        int  tabIndex = InventoryControl.GetInstance().m_eInvenType == CALRERO.INVEN_TYPE.INVEN_WEAPON ? 0 : 1;
         InventoryTabGrid tabGrid = InventoryControl.GetInstance().Equip.GetComponent<EquipControl>().TabGrid[tabIndex].GetComponent<InventoryTabGrid>();
         // Selecting the same tabs again rebuilds the grid after the item has moved.
         tabGrid.SelectMainTab((int) GAME.GetInstance().ItemMgr.MainTabIndex, tabGrid.TabIndex);
@@ -112,7 +112,7 @@ public partial class UINetManager : MonoBehaviour
         
         GameObject.DestroyObject(InventoryControl.GetInstance().EquipItemInfo);
         GameObject.DestroyObject(InventoryControl.GetInstance().InventoryItemInfo);
-        int tabIndex = InventoryControl.GetInstance().m_eInvenType == CALRERO.E_INVEN_TAB.INV_WEAPON ? 0 : 1;
+        int tabIndex = InventoryControl.GetInstance().m_eInvenType == CALRERO.INVEN_TYPE.INVEN_WEAPON ? 0 : 1;
         InventoryTabGrid tabGrid = InventoryControl.GetInstance().Equip.GetComponent<EquipControl>().TabGrid[tabIndex].GetComponent<InventoryTabGrid>();
         tabGrid.SelectMainTab((int)GAME.GetInstance().ItemMgr.MainTabIndex, tabGrid.TabIndex);
 

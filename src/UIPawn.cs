@@ -53,7 +53,7 @@ public class UIPawn : Pawn
 
         _res.name = resname;
         _res.tag = "PAWN";
-        _res.layer = (int)CALRERO.LAYER.PLAYER;
+        _res.layer = (int)CALRERO.LAYERS.PC;
 
         //Spawner data
         List<CombineInstance> _listCombine = new List<CombineInstance>();
@@ -153,11 +153,11 @@ public class UIPawn : Pawn
         }
 
         // touch layer
-        _pc.weapon.gameObject.layer = (int)LAYER.PLAYER;
+        _pc.weapon.gameObject.layer = (int)LAYERS.PC;
 
         if (_pc.subWeapon != null)
         {
-            _pc.subWeapon.gameObject.layer = (int)LAYER.PLAYER;
+            _pc.subWeapon.gameObject.layer = (int)LAYERS.PC;
         }
 
         {
@@ -194,7 +194,7 @@ public class UIPawn : Pawn
 
         _res.name = resname;
         _res.tag = "PAWN";
-        _res.layer = (int)CALRERO.LAYER.PLAYER;
+        _res.layer = (int)CALRERO.LAYERS.PC;
 
         //Spawner data
         List<CombineInstance> _listCombine = new List<CombineInstance>();
@@ -286,7 +286,7 @@ public class UIPawn : Pawn
             GodWeaponItem godWeapon = GAME.GetInstance().getSelectedCharacterInfo().GetEquipGodWeapon();
             if (godWeapon != null)
             {
-                int grade = SafeConvert.ToInt32(Data.GetInstance().ITEM_ULTIMATE_Dic[godWeapon.m_iItemID][(int)Pawn.ULTIMATE_INDEX.ULTIMATE_GRADE]);
+                int grade = SafeConvert.ToInt32(Data.GetInstance().ITEM_ULTIMATE_Dic[godWeapon.m_iItemID][(int)ITEM_ULTIMATE.ENCHANT_LEVEL]);
                 weaponResName = Data.GetInstance().ULTIMATE_Dic[godWeapon.m_iBaseItemID][(int)AfterSkillManager.ITEM_ULTIMATE_INDEX.ULTIMATE_RESOURCE];
                 string etcResWeapon = Data.GetInstance().ULTIMATE_Dic[godWeapon.m_iBaseItemID][(int)AfterSkillManager.ITEM_ULTIMATE_INDEX.ULTIMATE_ETCRESOURCE];
                 makeWeapon(_res, _pc, weaponResName, null, code == (int)SLOT_IDX.RNG ? "ds" : string.Empty, grade, 0, etcResWeapon);
@@ -305,12 +305,12 @@ public class UIPawn : Pawn
         {
             // SetLayer also applies the layer to every child, so the whole weapon hierarchy
             // receives touches.
-            NGUITools.SetLayer(_pc.weapon.gameObject, (int)CALRERO.LAYER.PLAYER);
+            NGUITools.SetLayer(_pc.weapon.gameObject, (int)CALRERO.LAYERS.PC);
         }
 
         if (_pc.subWeapon != null)
         {
-            NGUITools.SetLayer(_pc.subWeapon.gameObject, (int)CALRERO.LAYER.PLAYER);
+            NGUITools.SetLayer(_pc.subWeapon.gameObject, (int)CALRERO.LAYERS.PC);
         }
 
         {

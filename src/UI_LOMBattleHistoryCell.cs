@@ -1,4 +1,5 @@
 using UnityEngine;
+using CALRERO;
 
 public class UI_LOMBattleHistoryCell : MonoBehaviour {
     public UILabel ResultLable;

@@ -228,7 +228,7 @@ public class Weapon : MonoBehaviour
                                     // suppressed during the boss-death FOV effect and on LOW
                                     // quality.
                                     if (MainCameraShake && !MainCameraShake.IsShaking() && GAME.GetInstance().CameracontrollerObj.GetComponent<CameraController>().BossdieFOV == 0f
-                                        && OptionManager.Instance.QUALITY != OptionManager.OPTION_QUALITY.LOW)
+                                        && OptionManager.Instance.QUALITY != QUALITY_CODE.LOW)
                                     {
                                         switch (CameraShaketype)
                                         {

@@ -111,6 +111,10 @@ namespace CALRERO
 		E_ITEM_EQUIP_CAPE,
 		E_ITEM_EQUIP_COSTUME,
 		E_ITEM_EQUIP_MAX,
+		SOUL_EQUIP,
+		NONE = E_ITEM_EQUIP_NONE,
+		E_ITEM_EQUIP_TYPE_NONE = E_ITEM_EQUIP_NONE,
+		ITEM_EQUIP_WEAPON = E_ITEM_EQUIP_WEAPON,
 	}
 
 	public enum E_ITEM_LIST_TYPE
@@ -179,6 +183,7 @@ namespace CALRERO
 		/// FUN_MAX is the count of function kinds (5).
 		/// </summary>
 		FUN_MAX,
+		END = FUN_MAX,
 	}
 
 	public enum GACHA
@@ -372,6 +377,13 @@ namespace CALRERO
 		ARMOR_TAB_ACCESSORY,
 		ARMOR_TAB_ETC,
 		ARMOR_TAB_MAX,
+
+		WEAPON_TAB = 0,
+		WEAPON_GEM_TAB,
+		WEAPON_EXP_TAB,
+		ARMOR_2_3_TAB = 0,
+		ARMOR_4_1_TAB,
+		ARTIFACT_TAB,
 	}
 
 	public enum INVEN_SORT 
@@ -925,6 +937,8 @@ namespace CALRERO
 		PC = 18,	///	캐릭터용
 		UI_Under = 19,
 		GlobalProjectorLayer = 20,
+		UI_Event = 21,
+		UI_Popup = 22,
 	}
 
 	public enum LOADING
@@ -961,6 +975,10 @@ namespace CALRERO
 		ONE_ON_ONE,
 		GUILD,
 		MAX,
+		BATTLE_FREE = FREE,
+		BATTLE_PARTY_1 = PARTY,
+		BATTLE_1VS1 = ONE_ON_ONE,
+		BATTLE_LOM = RANKING,
 	}
 
 	public enum MISSION_NAVI
@@ -1088,6 +1106,8 @@ namespace CALRERO
 		SCALE,
 		SUPERAMOR_DEFAULT,
 		DIE_SOUND,
+		GAUGE_ICON,
+		SHADER_Y,
 	}
 
 	public enum NewSTATUS

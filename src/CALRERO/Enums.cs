@@ -21,6 +21,7 @@ OBJPOOL_TYPE
 	PC_HIT,
 	COIN,
 	BLOOD,
+	NPC_RESPAWN,
 }
 
 //!< 설정 값들
@@ -42,6 +43,8 @@ public	enum	OPTION_CONTENT
 			/// it last.
 			/// </summary>
 			MAX,
+			SFX = EFFECT_SOUND,
+			PUSH = PUSH_ALRAM,
 }
 
 
@@ -197,6 +200,8 @@ PASSIVE_SOUL
 		ACC_EXP, // (string)
 		SOUL_FACE_BTN_ATLAS, // (string)
 		SOUL_FACE_BTN_UI, // (string)
+		SUBSOUL_RANK,
+		SUBSOUL_VALUE_1,
 }
 
 //!< player
@@ -273,6 +278,8 @@ public	enum	PLAY_MODE
 		HOME,
 		LOAD_OF_MASTER,
 		SCENE_TEST,
+		INIT,
+		TEST,
 }
 
 public	enum	PLAY_SUB_MODE
@@ -306,6 +313,8 @@ public	enum	PLAY_SUB_MODE
 		BATTLE_FREE_TUTORIAL,	//!< 자유전투 - 튜토리얼
 		
 		BATTLE_1VS1_BOT,			// 1vs1
+		BATTLE_GW,
+		BOSS_FREE,
 }
 //!< 튜토리얼 대사바
 
@@ -507,6 +516,7 @@ public	enum	RESPONSE_TYPE
 {
 			ATTACK,
 			NOT_ATTACK,
+			PASSIVE,
 }
 
 internal
@@ -687,6 +697,8 @@ public	enum	SHORTCUT_TYPE
 			GACHA,
 			ETC,			
 			MAX, 
+			NONE = DEFAULT,
+			NULL = DEFAULT,
 }
 
 
@@ -901,7 +913,9 @@ SLOT_STATE
 	ACTIVE, 
 	PASSIVE, 
 	CREATE, 
-	MAX
+	MAX,
+	EQUIP = ACTIVE,
+	NORMAL = ACTIVE,
 }
 
 public	
@@ -958,6 +972,7 @@ SOUL
 		SOUL_KIND1,
 		SOUL_KIND2,
 		SOUL_KIND3,		
+		SOUL_GROUP_ID = SOUL_GROUP,
 }
 
 public	
@@ -1012,6 +1027,7 @@ SOUL_DELAY_TYPE
 		SOUL_AUTO_GRADEUP,
 		
 		MAX,
+		ACTIVE_SOUL_REINFORCE,
 }
 
 public
@@ -1053,7 +1069,8 @@ SOUL_EQUIP_SLOT_TYPE //!< 장착할 수 있는 슬롯의 종류
 	END,
 	NOT_ENOUGH_LEVEL, //!< 장착할 수 있는 레벨이 아니라서 장착 불가능.
 	NOT_ENOUGH_MATERIAL, //!< 재료가 모자라서.
-	MAX
+	MAX,
+	EMPTY,
 }
 
 public
@@ -1069,6 +1086,7 @@ SOUL_EVOLUTION
 		BUFF1,
 		BUFF2,
 		BUFF3,
+		SKILL_GROUP_ID = SKILL_LEVEL_GROUP,
 }
 
 public	
@@ -1191,6 +1209,7 @@ STAGE_ICON_TYPE
 		BOSS,
 		
 		MAX,
+		FUN,
 }
 
 //!< 스테이지 타입
@@ -1273,6 +1292,8 @@ TEAM_TYPE
         PC_2,
         PC_3,
 	ALL_ENEMY,
+	ONE,
+	TWO,
 }
 
 public 

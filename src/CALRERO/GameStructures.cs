@@ -123,6 +123,8 @@ public enum eContentsType
 	PriceType_CombatPoint,			//	대결전 포인트
 	PriceType_RankingPoint,			//  ranking 포인트
 	PriceType_PayStack,	//	stack
+	PriceType_Crystal = PriceType_PayCash,
+	PriceType_Gold = PriceType_PayGold,
 }
 
 [SharedCode(SharedCodeElement.GameServer)]

@@ -144,6 +144,10 @@ namespace CALRERO
         KNOCK_BACK,
         KNOCK_UP,
         KNOCK_DOWN,
+        NONE,
+        NOTHING,
+        RANGE = 1,
+        RADIUS = 2,
     }
 
     internal enum ATTACK_TYPE

@@ -503,7 +503,7 @@ public class PointData : MonoBehaviour {
             // Appended after RespondShopList so the refreshed buy counts are stored before the
             // popup reads them. On an error result no popup opens.
             syncTimeHandler += (data) => {
-                if (data.resultcode == RESULT.ERR_OK)
+                if (data.resultcode == HTTP.ERRORCODE.SUCCESS)
                 {
                     AskQuickBuy_NoCheck(vipMaxBuy, buyInfo, message, buyHandler);
                 }

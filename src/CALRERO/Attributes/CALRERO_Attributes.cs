@@ -34,4 +34,24 @@ namespace CALRERO.Attributes
 	{
 		GameServer = 0,
 	}
+
+	/// <summary>
+	/// Marks what is used without a caller in the code (by reflection, messages or UI events).
+	/// </summary>
+	public sealed class UsedImplicitlyAttribute : Attribute
+	{
+	}
+
+	/// <summary>
+	/// Tags a type whose code is shared with the given element.
+	/// </summary>
+	public sealed class SharedCodeAttribute : Attribute
+	{
+		public SharedCodeAttribute(SharedCodeElement element)
+		{
+			Element = element;
+		}
+
+		public SharedCodeElement Element { get; private set; }
+	}
 }

@@ -1,0 +1,13 @@
+using System.Runtime.InteropServices;
+
+/// <summary>
+/// A rotation as packets carry it: the four floats of a quaternion, packed.
+/// </summary>
+[StructLayout(LayoutKind.Sequential, Pack = 1)]
+public struct VECTOR4
+{
+	public float x;
+	public float y;
+	public float z;
+	public float w;
+}
