@@ -16,10 +16,10 @@ public partial class NetClient : MonoBehaviour
 		if (!bShow && !callfromOk)
 			GAME.GetInstance().playMode = PLAY_MODE.HOME;
 
-		showPopup(bShow, BATTLE_POPUP.MATCH_WAIT);
+		showPopup(bShow, UINetManager.BATTLE_POPUP.MATCH_WAIT);
 	}
 	
-	void showPopup(bool bShow, BATTLE_POPUP popupID)
+	void showPopup(bool bShow, UINetManager.BATTLE_POPUP popupID)
 	{
 		// 배틀 결과 UI 이면 검은 UI 의 child 로 붙인다.(FadeOut 시 검은 배경에 붙으면 같이 사라짐.)
 		bool bShowingBlackScreen = false;
@@ -35,7 +35,7 @@ public partial class NetClient : MonoBehaviour
 		{
 			if (bShow)
 			{
-				if (popupID == BATTLE_POPUP.MATCH_WAIT)
+				if (popupID == UINetManager.BATTLE_POPUP.MATCH_WAIT)
 				{
 					battlePopupGO = (GameObject)ResManager.Instance.Load("UI/UI_Battle_Popup");
 					switch (GAME.GetInstance().playSubMode){

@@ -16,6 +16,10 @@ public class STAT
 	public int ATTACK_MIN;
 	public int ATTACK_MAX;
 	public int DEFENCE_POINT;
+	/// <summary>
+	/// Damage taken is cut by this many percent.
+	/// </summary>
+	public int DEFENCE_POWER;
 	public float CRITICAL;
 	public float CRITICAL_PROTECTION;
 	public float CRITICAL_RATING;
@@ -33,5 +37,15 @@ public class STAT
 	public float getMPPer()
 	{
 		return (float)MP / MPMax;
+	}
+
+	/// <summary>
+	/// Takes HP and MP given against other caps, as a character change passes them against the
+	/// previous character's, and keeps their share of this pawn's caps.
+	/// </summary>
+	public void changeStat(int hp, int maxHp, int mp, int maxMp)
+	{
+		HP = maxHp > 0 ? (int)((long)hp * HPMax / maxHp) : hp;
+		MP = maxMp > 0 ? (int)((long)mp * MPMax / maxMp) : mp;
 	}
 }

@@ -152,24 +152,24 @@ public partial class UINetManager : MonoBehaviour
 
                         // At the maximum level the experience display is zeroed, so no gain is
                         // shown.
-                        if (nLevel == CALRERO.Data.GetConstInt("DEF_CHARTER_MAX_LEVEL"))
+                        if (nLevel == Data.GetConstInt("DEF_CHARTER_MAX_LEVEL"))
                         {
                             nBAR = 0;
                             nExp = 0;
                         }
-                        else if (nLevel < CALRERO.Data.GetConstInt("DEF_CHARTER_MAX_LEVEL"))
+                        else if (nLevel < Data.GetConstInt("DEF_CHARTER_MAX_LEVEL"))
                         {
                             nBAR = (int)(nExp + bar);
                         }
                     }
                     else
                     {
-                        if (nLevel == CALRERO.Data.GetConstInt("DEF_CHARTER_MAX_LEVEL"))
+                        if (nLevel == Data.GetConstInt("DEF_CHARTER_MAX_LEVEL"))
                         {
                             nBAR = 0;
                             nExp = 0;
                         }
-                        else if (nLevel < CALRERO.Data.GetConstInt("DEF_CHARTER_MAX_LEVEL"))
+                        else if (nLevel < Data.GetConstInt("DEF_CHARTER_MAX_LEVEL"))
                         {
                             // Without a level-up the gain is the plain difference. Example: 450
                             // now minus 300 before gives 150.

@@ -424,6 +424,7 @@ namespace CALRERO
         /// it.
         /// </summary>
         MAX,
+        MAIN = DEFAULT,
     }
     public enum DROP_BOX
     {
