@@ -144,6 +144,10 @@ namespace CALRERO
         KNOCK_BACK,
         KNOCK_UP,
         KNOCK_DOWN,
+        NONE,
+        NOTHING,
+        RANGE = 1,
+        RADIUS = 2,
     }
 
     internal enum ATTACK_TYPE
@@ -420,6 +424,7 @@ namespace CALRERO
         /// it.
         /// </summary>
         MAX,
+        MAIN = DEFAULT,
     }
     public enum DROP_BOX
     {
