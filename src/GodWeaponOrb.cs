@@ -190,6 +190,7 @@ public class GodWeaponOrb : IWeaponBase
 			}
 			else
 			{
+				kSprite.atlas = ResManager.Instance.LoadAtlas("Atlas/" + ItemManager.GetITEM_BASE(kOrb.m_iOrbID, ITEM_BASE.ICON_ATLAS));
 				kSprite.spriteName = ItemManager.GetITEM_BASE(kOrb.m_iOrbID, ITEM_BASE.ICON_RESOURCE);
 				kLabel.text = Data.GetString_NAMING(ItemManager.GetITEM_BASE(kOrb.m_iOrbID, ITEM_BASE.NAME));
 			}
