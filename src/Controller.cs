@@ -82,7 +82,7 @@ public class Controller : MonoBehaviour
 	/// </summary>
 	public void applyGravity()
 	{
-		if ((this.collisionFlags & CollisionFlags.CollidedBelow) != 0)
+		if ((this.collisionFlags & CollisionFlags.Below) != 0)
 		{
 			this.verticalSpeed = 0f;
 		}
