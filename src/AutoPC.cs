@@ -115,7 +115,7 @@ public class AutoPC : MonoBehaviour
         // never leaves an attack animation driving the hero.
         if (prevState == AUTO_PC_STATE.ATTACKING)
         {
-            pc.CancelAttack(bJustAni: false, forceZeroTime: true);
+            pc.CancelAttack(false, true);
         }
 
         switch (state)
@@ -466,13 +466,13 @@ public class AutoPC : MonoBehaviour
                 pc.GetComponent<Pawn>().curState == CHAR_STATE.KNOCK_BACK ||
                 pc.GetComponent<Pawn>().curState == CHAR_STATE.KNOCK_UP)
             {
-                pc.CancelAttack(bJustAni: false, forceZeroTime: true);
+                pc.CancelAttack(false, true);
                 yield return new WaitForSeconds(ATTACKING_TICK_INTERVAL + PVP_INTERVAL);
                 StartCoroutine("AttackingTick");
             }
             else if (pc.BreakSync && pc.coroutineCount != 0)
             {
-                pc.CancelAttack(bJustAni: false, forceZeroTime: true);
+                pc.CancelAttack(false, true);
                 yield return new WaitForSeconds(ATTACKING_TICK_INTERVAL + PVP_INTERVAL);
                 StartCoroutine("AttackingTick");
             }
@@ -533,14 +533,14 @@ public class AutoPC : MonoBehaviour
             }
             else if (GetTargetStateNoAttackable(targetNPC))
             {
-                pc.CancelAttack(bJustAni: false, forceZeroTime: true);
+                pc.CancelAttack(false, true);
                 yield return new WaitForSeconds(ATTACKING_TICK_INTERVAL + PVP_INTERVAL);
                 calcTarget();
                 StartCoroutine("AttackingTick");
             }
             else if (targetNPC == null && targetList.Count != 0)
             {
-                pc.CancelAttack(bJustAni: false, forceZeroTime: true);
+                pc.CancelAttack(false, true);
                 yield return new WaitForSeconds(ATTACKING_TICK_INTERVAL + PVP_INTERVAL);
                 calcTarget();
                 StartCoroutine("AttackingTick");
@@ -554,7 +554,7 @@ public class AutoPC : MonoBehaviour
                 }
                 else
                 {
-                    pc.CancelAttack(bJustAni: false, forceZeroTime: true);
+                    pc.CancelAttack(false, true);
                     calcTarget();
                     decideState();
                 }
@@ -569,7 +569,7 @@ public class AutoPC : MonoBehaviour
                 }
                 else if (!pc.bEndlessAttack && !pc.bDoingSkill)
                 {
-                    pc.DoAttack(bContinuous: false, bCanInterrupt: true, bSkill: false);
+                    pc.DoAttack(false, true, false);
                 }
 
                 // After issuing an attack, if the animator falls back to idle within 0.2 seconds,
@@ -587,7 +587,7 @@ public class AutoPC : MonoBehaviour
                     }
                     else if (!pc.bDoingSkill)
                     {
-                        pc.DoAttack(bContinuous: false, bCanInterrupt: true, bSkill: false);
+                        pc.DoAttack(false, true, false);
                     }
                     yield return new WaitForSeconds(0.2f);
                     
@@ -688,7 +688,7 @@ public class AutoPC : MonoBehaviour
         // checked again.
         if (state == AUTO_PC_STATE.ATTACKING)
         {
-            pc.CancelAttack(bJustAni: false, forceZeroTime: true);
+            pc.CancelAttack(false, true);
             OnAttacking();
         }
     }

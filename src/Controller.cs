@@ -251,6 +251,36 @@ public class Controller : MonoBehaviour
 	}
 
 	/// <summary>
+	/// The server decided this networked character died.
+	/// </summary>
+	public void SimDie()
+	{
+		this.pawn.SimDie();
+	}
+
+	/// <summary>
+	/// An HP change from a buff, applied by the server.
+	/// </summary>
+	public void SimDotHp(int hp)
+	{
+		this.pawn.stat.HP = Mathf.Clamp(this.pawn.stat.HP + hp, 0, this.pawn.stat.HPMax);
+	}
+
+	/// <summary>
+	/// Damage over time from the server; a player's message also brings the HP left.
+	/// </summary>
+	public void SimDotDamage(int damage, int netCurHP = -1)
+	{
+		this.pawn.showDamageUI(damage, false, null, false, true);
+		this.pawn.stat.HP = (netCurHP >= 0) ? netCurHP : Mathf.Max(this.pawn.stat.HP - damage, 0);
+	}
+
+	public void SimDotMp(int mp)
+	{
+		this.pawn.stat.MP = Mathf.Clamp(this.pawn.stat.MP + mp, 0, this.pawn.stat.MPMax);
+	}
+
+	/// <summary>
 	/// Tints the character red for duration seconds.
 	/// </summary>
 	public void showHitEffect(float duration)

@@ -3332,7 +3332,7 @@ public class PlayerController : Controller
 	{
 		if (this.myHitproc && attackerPawn)
 		{
-			this.myHitproc.Hit(0, attackerPawn.gameObject, (ATTACK)attackType, pushDistance, 0f, true, (float)damage, 0f, isSuperArmored, isCritical, netCurHP, 0);
+			this.myHitproc.Hit(0, attackerPawn.gameObject, (ATTACK)attackType, pushDistance, 0f, true, damage, 0f, isSuperArmored, isCritical, netCurHP, 0);
 		}
 	}
 
