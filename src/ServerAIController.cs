@@ -98,7 +98,7 @@ public class ServerAIController : MonoBehaviour
     {
         //이동벡터 구하기
         int iterCount = 0;
-        Vector3 calcTargetPos = calcTargetPos(targetPos);
+        Vector3 calcTargetPos = this.calcTargetPos(targetPos);
         Vector3 directionV = Vector3.zero;
         // The search is capped at 10 steps, so the result may still overlap.
         while (isOverLappedWithOtherAIs(calcTargetPos, out directionV, 0.65f, 0.65f) && iterCount < 10)
