@@ -987,7 +987,7 @@ public class AnimateUI : MonoBehaviour
 
     public void OnClickFriend()
     {
-        UINetManager.GetInstance().RequestFriendList(GAME.GetInstance().accountInfo.accountID);
+        UINetManager.GetInstance().RequestFriendList(GAME.GetInstance().accountInfo.accountID, false);
     }
 
     public void OpenFriend(List<Friend> friendList)
