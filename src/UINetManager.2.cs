@@ -405,7 +405,7 @@ public partial class UINetManager : MonoBehaviour
         HttpManager.GetInstance().send2(new WebRequest()
         {
             url = HTTP.URL.GUILD,
-            handler = ReceiveGuildInfo,
+            handler = (WebRequest data) => { if (!HttpErrorManager.CheckErrorAndFinishUI(data)) ReceiveGuildNameCheck(data.result); },
             param = JSONObject.CreateObject()
             .Put("aid", aID)
             .Put("guildname", guildname)
