@@ -14,7 +14,7 @@ public class Controller : MonoBehaviour
 	public const float MOVESPEED = 0.1f;
 
 	// Skill table columns of the sounds: cast (slot 0), hit (slot 1) and voice (slot 2).
-	private const int SKILL_SOUND_COLUMN = 40;
+	private const int SKILL_SOUND_COLUMN = 46;
 	private const int SKILL_SOUND_SLOTS = 3;
 	private const float GRAVITY = 20f;
 
