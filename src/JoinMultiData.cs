@@ -9,6 +9,7 @@ public class JoinMultiData
 	public scJoinMulti scJoinMultiData;
 	public List<CharacterData> charDatas = new List<CharacterData>();
 	public int curSlot;
+	public List<int> dieSlotList = new List<int>();
 
 	public JoinMultiData(scJoinMulti data)
 	{
