@@ -55,7 +55,6 @@ public enum SKILL_TYPE
 	NORMAL = 0,
 	MIDDLE = 1,
 	HEAL = 2,
-	SKILL_TYPE_AUTO,
 }
 
 public enum SPAWN_POINT_TYPE

@@ -175,7 +175,7 @@ public class ItemTooltipControl : MonoBehaviour {
         // cell.
         Content.text = GAME.GetInstance().SoulMgr.GetAbilityString(int.Parse(GAME.GetInstance().SoulMgr.GetEvolutionData(int.Parse(soulInfoStringArray[3]), 1)[2]),
                                                 int.Parse(soulInfoStringArray[nPrimarySkillIdx]),
-                                                SKILL_TYPE.SKILL_TYPE_AUTO,
+                                                1,
                                                 GAME.GetInstance().getSelectedCharacterInfo().nClassType);
 
         #region tooltip_position_size

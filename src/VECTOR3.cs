@@ -1,4 +1,5 @@
 using System.Runtime.InteropServices;
+using UnityEngine;
 
 /// <summary>
 /// A position or direction as packets carry it: three floats, packed.
@@ -15,6 +16,11 @@ public struct VECTOR3
 		this.x = x;
 		this.y = y;
 		this.z = z;
+	}
+
+	public Vector3 ToVector3()
+	{
+		return new Vector3(x, y, z);
 	}
 
 	internal VECTOR3(SimpleBinaryReader reader)

@@ -1,4 +1,5 @@
 using System.Runtime.InteropServices;
+using UnityEngine;
 
 /// <summary>
 /// A rotation as packets carry it: the four floats of a quaternion, packed.
@@ -10,4 +11,9 @@ public struct VECTOR4
 	public float y;
 	public float z;
 	public float w;
+
+	public Quaternion ToQuaternion()
+	{
+		return new Quaternion(x, y, z, w);
+	}
 }
