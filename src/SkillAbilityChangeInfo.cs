@@ -20,8 +20,8 @@ public class SkillAbilityChangeInfo : MonoBehaviour {
 		List<string> originData			= Data.GetInstance().SKILL_Dic[origin];
 		List<string> nextData			= Data.GetInstance().SKILL_Dic[next];
 
-		// Walks every add-stat column from ADD_SKILL_ATTACK_POWER to ADD_BASE_DABUFFPER; these
-		// indices are also cast to SKILL_ADD_STAT, so the two enums must stay in the same order.
+		// Walks every add-stat column of the skill row, ATTACK_POWER to CRI_PROB; SKILL_ADD_STAT's
+		// values are those column indices.
 		for(int i = (int)SKILL_ADD_STAT.ATTACK_POWER; i <= (int)SKILL_ADD_STAT.CRI_PROB; i++) {			
 			float fOriginValue			= float.Parse(originData[i]);
 			float fNextValue			= float.Parse(nextData[i]);
