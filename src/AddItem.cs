@@ -192,6 +192,21 @@ public class AddItem : MonoBehaviour
         return SetItem(strPrefabPath, vecScale);
     }
 
+    public List<GameObject> SetItem(string strPrefabPath)
+    {
+        return SetItem(strPrefabPath, Vector3.one);
+    }
+
+    public List<GameObject> SetItem(int itemCount, string strPrefabPath)
+    {
+        return SetItem(itemCount, strPrefabPath, Vector3.one);
+    }
+
+    public List<GameObject> InitItems(int itemCount, GameObject source)
+    {
+        return InitItems(itemCount, source, Vector3.one);
+    }
+
     public List<GameObject> SetItem(string strPrefabPath, Vector3 vecScale, int diff)
     {
         if (m_listItem == null)

@@ -732,7 +732,7 @@ public class AnimateUI : MonoBehaviour
     /// stored as the tutorial's delegate so the gate can call it again when the step allows it. A
     /// second call while a delegate is set clears it instead.
     /// </summary>
-    public void OpenInventory(CALRERO.INVEN_TYPE eInvenType, int tabIndex, int subTabIndex)
+    public void OpenInventory(CALRERO.INVEN_TYPE eInvenType, int tabIndex = 0, int subTabIndex = 0)
     {
         if (eInvenType == CALRERO.INVEN_TYPE.INVEN_ARMOR)
         {
@@ -3338,7 +3338,7 @@ public class AnimateUI : MonoBehaviour
     /// Shows or hides the previous and next stage buttons once the stage popup has slid in. It
     /// bails out if a level-up alert is showing.
     /// </summary>
-    public IEnumerator DelaySetStageMoveBtn(float fTime)
+    public IEnumerator DelaySetStageMoveBtn(float fTime = 0f)
     {
         yield return new WaitForSeconds(fTime);
         if (LevelUpAlram != null)
@@ -4414,10 +4414,10 @@ public class AnimateUI : MonoBehaviour
     {
         if( CheapPackageShopList == null )
         {
-            UINetManager.GetInstance().RequestShopCheapPackageList( bEnableLoadingBarrier: false,
-                                                                    accountId: GAME.CurrentAID,
-                                                                    characterId: GAME.GetInstance().getSelectedCharacterInfo().nCID,
-                                                                    billingType: CALRERO.eBillingType.Global_aOS_Google );
+            UINetManager.GetInstance().RequestShopCheapPackageList( background: true,
+                                                                    aid: GAME.CurrentAID,
+                                                                    cid: GAME.GetInstance().getSelectedCharacterInfo().nCID,
+                                                                    billingtype: CALRERO.eBillingType.Global_aOS_Google );
         }
         else
         {

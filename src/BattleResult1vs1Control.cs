@@ -60,7 +60,7 @@ public class BattleResult1vs1Control : MonoBehaviour
     /// <summary>
     /// nResult is 1 for a win, 0 for a loss and 101 for a draw. Other values leave the title empty.
     /// </summary>
-    public void InitResult1vs1(int nResult, int straightWinCnt, int straightLoseCnt, int rankPoint, int totalRankPoint, int beforetotalRankPoint, int rubby, uint honorPoint,long enemyAID)
+    public void InitResult1vs1(int nResult, int straightWinCnt, int straightLoseCnt, int rankPoint, int totalRankPoint, int beforetotalRankPoint, long rubby, int honorPoint,long enemyAID)
     { 
         if (nResult == 0) LoseBG.enabled = true;
         else LoseBG.enabled = false;

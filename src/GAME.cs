@@ -1699,7 +1699,7 @@ public class GAME : MonoBehaviour
 		return true;
 	}
 
-	public void SetDailyEventInfo(JSONObject json, bool updateUI)
+	public void SetDailyEventInfo(JSONObject json, bool updateUI = false)
 	{
 		if (json == null)
 		{

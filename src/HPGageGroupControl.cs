@@ -74,7 +74,7 @@ public class HPGageGroupControl : MonoBehaviour {
         PlayerDic[entity].ShowCameraIcon(bShow);
     }
 
-    public void UseCameraSet(uint entity, bool buse) {
+    public void UseCameraSet(uint entity, bool buse = true) {
         PlayerDic[entity].UseCameraSet(buse);
     }
 }

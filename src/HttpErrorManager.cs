@@ -87,10 +87,10 @@ public class HttpErrorManager : MonoBehaviour
 			HttpManager.GetInstance().ShowRetryPopup(result.background);
 			return true;
 		}
-		else if ( result.resultcode != CALRERO.HTTP.ERRORCODE.SUCCESS &&
-				  result.resultcode != CALRERO.HTTP.ERRORCODE.E_OVERLOD_END_RESULT_NO_CHANGE_RANKING &&
-				  result.resultcode != CALRERO.HTTP.ERRORCODE.E_OVERLOD_END_RESULT_CHANGE_RANKING &&
-                  result.resultcode != CALRERO.HTTP.ERRORCODE.E_OVERLOD_END_RESULT_REGISTERED_NO_CHANGE_RANKING_BY_LOSE )
+		else if ( result.resultcode != HTTP.ERRORCODE.SUCCESS &&
+				  result.resultcode != HTTP.ERRORCODE.E_OVERLOD_END_RESULT_NO_CHANGE_RANKING &&
+				  result.resultcode != HTTP.ERRORCODE.E_OVERLOD_END_RESULT_CHANGE_RANKING &&
+                  result.resultcode != HTTP.ERRORCODE.E_OVERLOD_END_RESULT_REGISTERED_NO_CHANGE_RANKING_BY_LOSE )
 		{
 			// The three overlord end-result codes are excluded above. They are valid outcomes, so
 			// they fall through to the success handling.
@@ -569,50 +569,50 @@ public class HttpErrorManager : MonoBehaviour
 				message = Data.GetString_MSG("STRING_MSG_SOUL_GRADEUP_ERROR1");
 				break;
 
-			case CALRERO.HTTP.ERRORCODE.NO_SOULREGRANT_LOWGRADE:
+			case HTTP.ERRORCODE.NO_SOULREGRANT_LOWGRADE:
 				message = Data.GetString_MSG("STRING_MSG_SOUL_REMODEL_LOWGRADE");
 				break;
 
-			case CALRERO.HTTP.ERRORCODE.NOT_ENOUGH_SOULREGRANT_COST:
+			case HTTP.ERRORCODE.NOT_ENOUGH_SOULREGRANT_COST:
                 message = Data.GetString_MSG("STRING_MSG_GACHA_006");
                 goUI = UI_ID.SHOP_RUBY;
 				break;
 
-			case CALRERO.HTTP.ERRORCODE.CANT_SOULREGRANT_GRADE_MATERIAL:
+			case HTTP.ERRORCODE.CANT_SOULREGRANT_GRADE_MATERIAL:
 				break;
 
-			case CALRERO.HTTP.ERRORCODE.CANT_SOULREGRANT_GRADE_SOUL:
+			case HTTP.ERRORCODE.CANT_SOULREGRANT_GRADE_SOUL:
 				message = Data.GetString_MSG("STRING_MSG_SOUL_REMODEL_LOWGRADE");
 				break;
 
-            case CALRERO.HTTP.ERRORCODE.FAIL_SOULUPGRADE_DATA:
-            case CALRERO.HTTP.ERRORCODE.NOTEXIST_SOULSYNTHESIZE_INFO:
-            case CALRERO.HTTP.ERRORCODE.NOTEXIST_NEED_UPGRADE_GUAGE_INFO:
-            case CALRERO.HTTP.ERRORCODE.NOTEXIST_ACCOUNT_GOLD:
-            case CALRERO.HTTP.ERRORCODE.NOTEXIST_UPGRADE_SERVER_INFO:
-            case CALRERO.HTTP.ERRORCODE.NOTEXIST_UPGRADE_NEED_DATA:
+            case HTTP.ERRORCODE.FAIL_SOULUPGRADE_DATA:
+            case HTTP.ERRORCODE.NOTEXIST_SOULSYNTHESIZE_INFO:
+            case HTTP.ERRORCODE.NOTEXIST_NEED_UPGRADE_GUAGE_INFO:
+            case HTTP.ERRORCODE.NOTEXIST_ACCOUNT_GOLD:
+            case HTTP.ERRORCODE.NOTEXIST_UPGRADE_SERVER_INFO:
+            case HTTP.ERRORCODE.NOTEXIST_UPGRADE_NEED_DATA:
                 break;
 
-            case CALRERO.HTTP.ERRORCODE.NOTEXIST_GACHA_DATA:
+            case HTTP.ERRORCODE.NOTEXIST_GACHA_DATA:
 				message = Data.GetString_MSG("STRING_MSG_SHOP_005");
 				break;
 
-			case CALRERO.HTTP.ERRORCODE.NO_GACHA_REQUIRE_LEVEL:
+			case HTTP.ERRORCODE.NO_GACHA_REQUIRE_LEVEL:
 				message = Data.GetString_MSG("STRING_MSG_GACHA_008");
 				break;
 
-			case CALRERO.HTTP.ERRORCODE.NOT_ENOUGH_HONOR:
+			case HTTP.ERRORCODE.NOT_ENOUGH_HONOR:
 				message = Data.GetString_MSG("STRING_MSG_GACHA_005");
 				break;
 
-			case CALRERO.HTTP.ERRORCODE.NOT_ENOUGH_CASH:
+			case HTTP.ERRORCODE.NOT_ENOUGH_CASH:
                 message = Data.GetString_MSG("STRING_MSG_GACHA_006");
                 goUI = UI_ID.SHOP_RUBY;
 				break;
 
 			// The gold shortcut is offered only while AnimateUI exists. In a mission a different
 			// text is shown. With neither present, no popup appears.
-			case CALRERO.HTTP.ERRORCODE.NOT_ENOUGH_GOLD:
+			case HTTP.ERRORCODE.NOT_ENOUGH_GOLD:
                 if (AnimateUI.GetInstance())
                 {
                     message = Data.GetString_MSG("STRING_MSG_ERROR_GOLD_SHORTAGE");
@@ -624,16 +624,16 @@ public class HttpErrorManager : MonoBehaviour
                 }
 				break;
 
-			case CALRERO.HTTP.ERRORCODE.FAIL_RATE_TABLE_LOADING:
+			case HTTP.ERRORCODE.FAIL_RATE_TABLE_LOADING:
 				message = Data.GetString_MSG("STRING_MSG_DB_ERROR");
 				break;
 
-			case CALRERO.HTTP.ERRORCODE.CHARACTER_NOT_FOUND:
+			case HTTP.ERRORCODE.CHARACTER_NOT_FOUND:
 				message = Data.GetString_MSG("STRING_MSG_GACHA_007");
 				break;
 
-			case CALRERO.HTTP.ERRORCODE.ACCOUNT_ID_NOT_FOUND:
-			case CALRERO.HTTP.ERRORCODE.FRIEND_SEARCH_NO_RESULTS:
+			case HTTP.ERRORCODE.ACCOUNT_ID_NOT_FOUND:
+			case HTTP.ERRORCODE.FRIEND_SEARCH_NO_RESULTS:
 				message = Data.GetString_MSG("STRING_MSG_FRIEND_009");
 				break;
 
@@ -1152,7 +1152,7 @@ public class HttpErrorManager : MonoBehaviour
 				message = Data.GetString_MSG("STRING_MSG_GUILD_ENTRUST_ASK_CANCELED");
 				break;
 
-            case CALRERO.HTTP.ERRORCODE.GUILD_EXCESS_SHOPRESET_COUNT:
+            case HTTP.ERRORCODE.GUILD_EXCESS_SHOPRESET_COUNT:
 				break;
 
 			case HTTP.ERRORCODE.GUILD_ENTRUST_ALREADY:

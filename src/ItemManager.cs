@@ -993,7 +993,7 @@ public class ItemManager : ScriptableObject
 		return 0;
 	}
 
-	public string GetResModelByIDGradeNLevel(int nItemID, int nGrade, int nLevel)
+	public string GetResModelByIDGradeNLevel(int nItemID, int nGrade, int nLevel = 0)
 	{
 		int baseToTableID = this.GetBaseToTableID(nItemID);
 		if (baseToTableID != 0)
@@ -1055,11 +1055,11 @@ public class ItemManager : ScriptableObject
 		return null;
 	}
 
-	public string GetItemIcon(int nItemID, int iLevel, int iGrade, bool bIcon)
+	public string GetItemIcon(int nItemID, int iLevel = 0, int iGrade = 1, bool useSlice = false)
 	{
-		int num = (!bIcon) ? 0 : 1;
+		int num = (!useSlice) ? 0 : 1;
 		// An icon name longer than five characters in the base row overrides the table-derived
-		// icon. bIcon picks the next column (atlas instead of sprite).
+		// icon. useSlice picks the next column (the sprite instead of the atlas).
 		if (Data.GetInstance().ITEM_BASE_Dic[nItemID][8 + num].Length > 5)
 		{
 			return Data.GetInstance().ITEM_BASE_Dic[nItemID][8 + num];

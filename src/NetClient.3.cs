@@ -320,7 +320,7 @@ public partial class NetClient : MonoBehaviour
         }
     }
 
-    public void spawnPlayer(uint entity, uint playerIndex, CharacterData charData, bool itsMe, Vector3 newPos, Vector3 newDir, string userName, string guildName, bool bNanib)
+    public void spawnPlayer(uint entity, uint playerIndex, CharacterData charData, bool itsMe, Vector3 newPos, Vector3 newDir, string userName, string guildName, bool bNanib = false)
 	{
         // 시작 포인트 찾기
         SpawnPoint findPoint = null;

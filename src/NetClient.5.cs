@@ -374,7 +374,7 @@ public partial class NetClient : MonoBehaviour
 		_session.TcpSend(Packet.FromProtocol(Protocol.ID.CS_PING, new csPing(){ Entity = myEntity}, Packet.Tag.TcpSnd));
 	}
 	
-	public void SendCS_HIT(Pawn attacker, Pawn targetPawn, ATTACK attackType, float pushDistance, float damage, int isSuperArmored, int isCritical, int skillID, int countSkillID, int groupIndex, int chargingstep)
+	public void SendCS_HIT(Pawn attacker, Pawn targetPawn, ATTACK attackType, float pushDistance, float damage, int isSuperArmored, int isCritical, int skillID, int countSkillID = 0, int groupIndex = 0, int chargingstep = 0)
 	{
 		csHit csData = new csHit()
 		{

@@ -50,7 +50,7 @@ public class OptionLangControl : MonoBehaviour {
 		// Normal content, or languages not in IsBundleFont, apply at once. Korean, Japanese and
 		// Chinese need their downloaded content; if it is absent, the download is queued and the
 		// Patcher scene loads.
-		if( ResManager.Instance.contentsType == ResManager.ContentsType.LocalResource )
+		if( ResManager.Instance.contentsType == ContentsType.LocalResource )
 		{
 			OptionManager.Instance.ApplyNewLanguage();
 		}

@@ -23,6 +23,20 @@ public class Packet
 
 	private static int seedCounter = Environment.TickCount;
 
+	public Packet()
+	{
+	}
+
+	/// <summary>
+	/// A UDP packet whose body is the sender's entity, laid out as csUDPLogin.
+	/// </summary>
+	public Packet(Protocol.ID pid, uint entity)
+	{
+		body = CALRERO.CALRERO_Util.StructToBytes(new csUDPLogin { Entity = entity });
+		header = new Header { PID = (int)pid, Size = Header.SIZE + body.Length };
+		tag = Tag.UdpSnd;
+	}
+
 	public byte[] RawBytes
 	{
 		get { return body; }

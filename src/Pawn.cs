@@ -3908,7 +3908,7 @@ public class Pawn : MonoBehaviour
 	/// <summary>
 	/// A start-of-battle immunity of at least 2 s. Zero or negative means none.
 	/// </summary>
-	public void battleStartImmortal(float duration)
+	public void battleStartImmortal(float duration = 1f)
 	{
 		if (duration > 0f)
 		{

@@ -45,7 +45,7 @@ public class Soul
 
     //스킬소울 초기화
 	public void InitSkillSoul(long cID, int soulID, int soulSeq, int itemEA, int soulLevel, int soulGrade, int starLevel, 
-        int magicBuffID, int rareBuffID, int epicBuffID, int slotNum, bool activate, List<int> equipIDList, int _nClassType, bool _bHide)
+        int magicBuffID, int rareBuffID, int epicBuffID, int slotNum, bool activate, List<int> equipIDList, int _nClassType, bool _bHide = false)
 	{
         nCID = cID;
         nSoulID = soulID;

@@ -116,7 +116,7 @@ public class UIChatControl : MonoBehaviour
 		this.MsgInputLabel.text                                       = Data.GetString_UI("STRING_UI_CHATTING_ENTER");
     }
 
-    public void SetGmccMode(int type, string mode, bool bdirect = false)
+    public void SetGmccMode(int type, string mode = "", bool bdirect = false)
     {
         this.modename = mode;
         this.gmcctype = type;

@@ -771,7 +771,7 @@ public partial class UINetManager : MonoBehaviour
     }
 
 
-	public void RequestGlobalNotice( HttpManager.WebHandler handler, int notice_idx )
+	public void RequestGlobalNotice( HttpManager.WebHandler handler, int notice_idx = 0 )
 	{
 		GAME.GetInstance().OpenIndicator();
 		JSONObject param = JSONObject.CreateObject().Put( "op", "global_notice" );

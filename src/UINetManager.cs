@@ -714,7 +714,7 @@ public partial class UINetManager : MonoBehaviour
 	/// m_bFriendTabClick records whether the list was requested by a tab click, for the handler to
 	/// read.
 	/// </summary>
-	public void RequestFriendList(long aID, bool bClick)
+	public void RequestFriendList(long aID, bool bClick = false)
     {
 		m_bFriendTabClick = bClick;
 		GAME.GetInstance().OpenIndicator(INDICATOR_MODE.MIDDLE);

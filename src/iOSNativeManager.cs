@@ -478,7 +478,7 @@ public class stAccountInfo
         return (SubscriptionWeekShopId != 0) && SubscriptionWeekLeftDays > 0;
     }
 
-    public void SetGuildBuffInfo(int nExpBuff, int nSkillBuff) {
+    public void SetGuildBuffInfo(int nExpBuff = 0, int nSkillBuff = 0) {
         
     }
 

@@ -14,7 +14,7 @@ namespace CALRERO
 		/// <param name="go"></param>
 		/// <param name="path"></param>
 		/// <returns></returns>
-		public static T GetChildComponent<T>(this GameObject go, string path) where T : Component
+		public static T GetChildComponent<T>(this GameObject go, string path = null) where T : Component
 		{
 			return go.GetChildComponent<T>(path, false);
 		}

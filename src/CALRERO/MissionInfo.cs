@@ -104,7 +104,7 @@ namespace CALRERO
 		/// <summary>
 		/// Values other than 0 or 1 leave the flags unchanged.
 		/// </summary>
-		public void InitRewardInfo(int worldID, int rankCnt, int haldClear, int allClear)
+		public void InitRewardInfo(int worldID, int rankCnt, int haldClear = 0, int allClear = 0)
 		{ 
 			nWorldID 	= worldID;
 			nRankCnt 	= rankCnt;

@@ -51,6 +51,12 @@ namespace UnityEngine
 	{
 	}
 
+	public class GUIUtility
+	{
+		// The clipboard is kept in memory.
+		public static string systemCopyBuffer { get; set; }
+	}
+
 	public sealed class GUILayoutUtility
 	{
 		public static Rect GetLastRect() { return new Rect(0f, 0f, 1f, 1f); }
