@@ -987,7 +987,7 @@ public class AnimateUI : MonoBehaviour
 
     public void OnClickFriend()
     {
-        UINetManager.GetInstance().RequestFriendList(GAME.GetInstance().accountInfo.accountID, false);
+        UINetManager.GetInstance().RequestFriendList(GAME.GetInstance().accountInfo.accountID);
     }
 
     public void OpenFriend(List<Friend> friendList)
