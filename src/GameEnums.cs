@@ -40,7 +40,8 @@ public enum PATCHER_TYPE
 	STAGE_UPDATE = 3,
 	LANGS_UPDATE = 4,
 	MAX = 5,
-	Single,
+	// ResManager starts with Single: no stage asked for yet, so the patcher begins at the cache check.
+	Single = NOTING,
 }
 
 public enum QUALITY_CODE

@@ -120,7 +120,7 @@ public class LoginControl : MonoBehaviour {
 
 	IEnumerator DownloadAccoutInfoText()
 	{
-		string textPath = "http://203.0.113.10:20000/sg_account_lib.xml";
+		string textPath = "http://" + GAME.GetInstance().Server.GlobalServer + "/sg_account_lib.xml";
 		WWW www = new WWW(textPath);
 		yield return www;
 

@@ -131,10 +131,30 @@ namespace UnityEngine
 		}
 
 		/// <summary>Finds a type by its name or full name in the loaded assemblies.</summary>
+		static bool s_ScriptsLoaded;
+
+		// Unity loads every script assembly at start; here the assemblies beside the running program are loaded.
+		static void LoadScriptAssemblies()
+		{
+			if (s_ScriptsLoaded) return;
+			s_ScriptsLoaded = true;
+			foreach (string dll in Directory.GetFiles(AppDomain.CurrentDomain.BaseDirectory, "*.dll"))
+			{
+				try
+				{
+					Assembly.Load(AssemblyName.GetAssemblyName(dll));
+				}
+				catch (Exception)
+				{
+				}
+			}
+		}
+
 		internal static Type FindType(string name, Type baseType)
 		{
 			Type found;
 			if (s_Types.TryGetValue(name, out found)) return found;
+			LoadScriptAssemblies();
 			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
 			{
 				Type[] types;

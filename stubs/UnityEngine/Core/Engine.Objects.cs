@@ -41,6 +41,7 @@ namespace UnityEngine
 			{
 				s_Constructing = previous;
 			}
+			if (c is MonoBehaviour) FillSerialized(c, 0);
 			c.m_GameObject = go;
 			go.m_Components.Add(c);
 			if (!go.m_IsAsset && c is Behaviour && !(c is MonoBehaviour) && type.GetMethod("Tick", AnyInstance).DeclaringType != typeof(Behaviour)) s_Tickers.Add((Behaviour)c);
@@ -327,6 +328,22 @@ namespace UnityEngine
 			}
 			s_Fields[type] = fields = list.ToArray();
 			return fields;
+		}
+
+		/// <summary>As Unity's serializer does, a serialized array or list left null is made empty and a
+		/// serializable class left null is made, down a few levels.</summary>
+		static void FillSerialized(object target, int depth)
+		{
+			if (depth > 3) return;
+			foreach (FieldInfo f in SerializedFields(target.GetType()))
+			{
+				Type ft = f.FieldType;
+				if (f.GetValue(target) != null || ft == typeof(string) || typeof(Object).IsAssignableFrom(ft) || ft.IsValueType) continue;
+				object value = ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : ft.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(ft) : null;
+				if (value == null) continue;
+				f.SetValue(target, value);
+				if (!ft.IsArray && !ft.IsGenericType) FillSerialized(value, depth + 1);
+			}
 		}
 
 		internal static bool CanSerialize(Type t)
