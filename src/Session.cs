@@ -137,10 +137,9 @@ public class Session
         Exception ex;
         try 
         {
-            // The connect runs non-blocking, and the socket is switched back to blocking once
-            // connected. The read and write threads then block on Receive and Send, bounded by the
+            // The connect blocks this thread, bounded by the timeout thread, which closes the
+            // socket. The read and write threads then block on Receive and Send, bounded by the
             // socket timeouts.
-            mTcpSocket.Blocking = false;
             mTcpSocket.Connect(new IPAddress[] { addr }, port);
             ex = null;
         }
