@@ -3,7 +3,7 @@ using CALRERO;
 
 public partial class UINetManager : MonoBehaviour
 {
-	public enum BATTLE_POPUP { DRAW_COIN = 0, MAX, MATCH_WAIT }
+	public enum BATTLE_POPUP { DRAW_COIN = 0, MAX, MATCH_WAIT = DRAW_COIN }
 	public int GachaTryCnt { get { return m_nGachaTryCount; } }
 
 	[System.NonSerialized] public MissionRootMgr InGameMission = null;
