@@ -75,7 +75,7 @@ namespace UnityEngine
 			s_Scenes[name] = build;
 		}
 
-		/// <summary>Runs one frame: scene load, Start, Invoke, Update, coroutines, LateUpdate, end of frame, destruction.</summary>
+		/// <summary>Runs one frame: scene load, Start, FixedUpdate, Invoke, Update, coroutines, LateUpdate, end of frame, destruction.</summary>
 		public static void Step(float seconds)
 		{
 			Time.Advance(seconds);
@@ -87,6 +87,7 @@ namespace UnityEngine
 				IEnumerator routine = Call(mb, "Start") as IEnumerator;
 				if (routine != null) StartCoroutine(mb, routine, null);
 			}
+			CallAll("FixedUpdate");
 			RunInvokes();
 			CallAll("Update");
 			ResumeCoroutines(false);
