@@ -1,0 +1,270 @@
+// Stands in for the game's web API server: the in-memory record of one account (currencies,
+// characters, items, souls, mail, friends) that the ops read and change, and its JSON shapes as the
+// client's Receive handlers read them.
+using System;
+using System.Collections.Generic;
+
+namespace Servers.Web
+{
+	public class PlayerRecord
+	{
+		// What a new account starts with: the stand-in's own choice.
+		public const int StartGold = 100000;
+		public const int StartCash = 1000;
+		public const int KeyMax = 50;
+		public const int TicketMax = 10;
+
+		public long Aid;
+		public string Name = string.Empty;
+		public string CountryCode = string.Empty;
+		public int Gold = StartGold;
+		public int Cash = StartCash;
+		public int Stone;
+		public int Medal;
+		public int Honor;
+		public int Key = KeyMax;
+		public int Ticket = TicketMax;
+		public int CharacterSlot = 3;
+		public int LastStageId;
+		public int LoginDay;
+		public int AttendCount;
+		public int AttendBought;
+		public int AttendRewarded;
+		public DateTime LastLogin;
+		public int TutorialDone;
+		public int TutorialStep;
+		public long GuildId;
+		public readonly Dictionary<string, int> Points = new Dictionary<string, int>();
+		public readonly List<CharacterRecord> Characters = new List<CharacterRecord>();
+		public readonly List<ItemRecord> Items = new List<ItemRecord>();
+		public readonly List<SoulRecord> Souls = new List<SoulRecord>();
+		public readonly List<long> Friends = new List<long>();
+		public readonly List<long> FriendRequests = new List<long>();
+		public readonly List<long> ChatBlocks = new List<long>();
+		public readonly Dictionary<long, int> GiftSent = new Dictionary<long, int>();
+		public readonly List<MailRecord> Mails = new List<MailRecord>();
+		public readonly Dictionary<int, int> ShopBuys = new Dictionary<int, int>();
+		public readonly Dictionary<int, int> SoulEquipItems = new Dictionary<int, int>();
+		public readonly long[] Group = new long[3];
+		int lastSeq;
+
+		public PlayerRecord(long aid, string name, string countryCode)
+		{
+			Aid = aid;
+			Name = name ?? string.Empty;
+			CountryCode = countryCode ?? string.Empty;
+		}
+
+		/// <summary>
+		/// Counts a login day and an attendance when this is the first login of the day.
+		/// </summary>
+		public void CheckIn()
+		{
+			if (LastLogin.Date == DateTime.Now.Date)
+				return;
+			LastLogin = DateTime.Now;
+			LoginDay++;
+			AttendCount++;
+		}
+
+		public int NextSeq()
+		{
+			return ++lastSeq;
+		}
+
+		public static int Now
+		{
+			get { return (int)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds; }
+		}
+
+		public int Point(string name)
+		{
+			int value;
+			return Points.TryGetValue(name, out value) ? value : 0;
+		}
+
+		/// <summary>
+		/// The character with this cid, or the selected one when cid is 0 or unknown.
+		/// </summary>
+		public CharacterRecord Character(long cid)
+		{
+			return Characters.Find(c => c.Cid == cid) ?? Characters.Find(c => c.Selected) ?? (Characters.Count > 0 ? Characters[0] : null);
+		}
+
+		public ItemRecord Item(int seq)
+		{
+			return Items.Find(i => i.Seq == seq);
+		}
+
+		public SoulRecord Soul(int seq)
+		{
+			return Souls.Find(s => s.Seq == seq);
+		}
+
+		/// <summary>
+		/// The account object of login, refresh and every reply that carries "account".
+		/// </summary>
+		public JSONObject AccountJson()
+		{
+			return JSONObject.CreateObject()
+				.Put("aid", Aid)
+				.Put("accountname", Name)
+				.Put("countrycode", CountryCode)
+				.Put("cash", Cash)
+				.Put("gold", Gold)
+				.Put("honorpoint", Honor)
+				.Put("stone", Stone)
+				.Put("characterslot", CharacterSlot)
+				.Put("charactercount", Characters.Count)
+				.Put("key", Key)
+				.Put("keyfillmax", KeyMax)
+				.Put("keyremainchargesec", 0)
+				.Put("ticket", Ticket)
+				.Put("ticketfillmax", TicketMax)
+				.Put("ticketremainchargesec", 0)
+				.Put("servertime", Now)
+				.Put("medal", Medal)
+				.Put("laststageid", LastStageId)
+				.Put("vipinfo", JSONObject.CreateObject().Put("viplevel", 0).Put("vippoint", 0).Put("totalvippoint", 0))
+				.Put("contribution_point", Point("contribution_point"))
+				.Put("honor_point", Point("honor_point"))
+				.Put("partydungeon_point", Point("partydungeon_point"))
+				.Put("combat_point", Point("combat_point"))
+				.Put("blackmarket_point", Point("blackmarket_point"))
+				.Put("overlord_point", Point("overlord_point"))
+				.Put("expedition_point", Point("expedition_point"))
+				.Put("login_day", LoginDay)
+				.Put("guildstate", GuildId != 0 ? "Y" : "N")
+				.Put("tutorial", TutorialDone);
+		}
+
+		public JSONObject ItemList(Predicate<ItemRecord> which)
+		{
+			JSONObject list = JSONObject.CreateArray();
+			foreach (ItemRecord item in Items)
+			{
+				if (which(item))
+					list.Put(item.ToJson());
+			}
+			return list;
+		}
+
+		public JSONObject SoulList(Predicate<SoulRecord> which)
+		{
+			JSONObject list = JSONObject.CreateArray();
+			foreach (SoulRecord soul in Souls)
+			{
+				if (which(soul))
+					list.Put(soul.ToJson());
+			}
+			return list;
+		}
+
+		/// <summary>
+		/// A character as the friend, ranking and town lists show it: class, level and what it wears.
+		/// </summary>
+		public JSONObject CharInfo(CharacterRecord c)
+		{
+			JSONObject info = JSONObject.CreateObject();
+			if (c == null)
+				return info.Put("cid", 0).Put("Class", 1).Put("level", 1).Put("exp", 0).Put("equiplist", JSONObject.CreateArray());
+			return info.Put("cid", c.Cid).Put("Class", c.Class).Put("level", c.Level).Put("exp", c.Exp)
+				.Put("equiplist", ItemList(i => i.EquipCid == c.Cid));
+		}
+	}
+
+	public class CharacterRecord
+	{
+		public long Cid;
+		public int Class;
+		public int Level = 1;
+		public long Exp;
+		public int PassiveSoulExp;
+		public bool Selected;
+		public int ActiveSlot = 3;
+		public int PassiveSlot = 3;
+
+		public JSONObject ToJson(PlayerRecord owner)
+		{
+			return JSONObject.CreateObject()
+				.Put("cid", Cid)
+				.Put("Class", Class)
+				.Put("level", Level)
+				.Put("exp", Exp)
+				.Put("passivesoulexp", PassiveSoulExp)
+				.Put("equipflag", Selected ? "Y" : "N")
+				.Put("activeslot", ActiveSlot)
+				.Put("passiveslot", PassiveSlot)
+				.Put("equiplist", owner.ItemList(i => i.EquipCid == Cid))
+				.Put("equip_active_soul", owner.SoulList(s => !s.Passive && s.Cid == Cid && s.Slot > 0))
+				.Put("equip_passive_soul", owner.SoulList(s => s.Passive && s.Cid == Cid && s.Slot > 0));
+		}
+	}
+
+	public class ItemRecord
+	{
+		public int Seq;
+		public int ItemId;
+		public int Count = 1;
+		public int Grade = 1;
+		public int Level;
+		public long EquipCid;
+		public bool New = true;
+
+		public JSONObject ToJson()
+		{
+			return JSONObject.CreateObject()
+				.Put("itemseq", Seq)
+				.Put("itemid", ItemId)
+				.Put("itemea", Count)
+				.Put("itemgrade", Grade)
+				.Put("itemlevel", Level)
+				.Put("equipflag", EquipCid != 0 ? "Y" : "N")
+				.Put("newflag", New ? "Y" : "N");
+		}
+
+		/// <summary>
+		/// An entry of "deletedlist": the count left, 0 when the item is gone.
+		/// </summary>
+		public JSONObject DeletedJson()
+		{
+			return JSONObject.CreateObject().Put("itemseq", Seq).Put("itemid", ItemId).Put("itemea", Count);
+		}
+	}
+
+	/// <summary>
+	/// An active (skill) soul or a passive (sub) soul of one character; Slot 0 is not equipped.
+	/// </summary>
+	public class SoulRecord
+	{
+		public int Seq;
+		public int SoulId;
+		public long Cid;
+		public int ClassType;
+		public bool Passive;
+		public int Level = 1;
+		public int Grade = 1;
+		public int StarLevel;
+		public int Parts;
+		public int Slot;
+
+		public JSONObject ToJson()
+		{
+			JSONObject json = JSONObject.CreateObject()
+				.Put("cid", Cid)
+				.Put("soulid", SoulId)
+				.Put("soulseq", Seq)
+				.Put("level", Level)
+				.Put("slot_num", Slot);
+			if (Passive)
+				return json.Put("class_type", ClassType);
+			return json.Put("soulparts_ea", Parts)
+				.Put("grade", Grade)
+				.Put("starlevel", StarLevel)
+				.Put("special_buffid1", 0)
+				.Put("special_buffid2", 0)
+				.Put("special_buffid3", 0)
+				.Put("soulequip_id_list", JSONObject.CreateArray());
+		}
+	}
+}

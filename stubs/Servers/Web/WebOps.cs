@@ -1,0 +1,149 @@
+// Stands in for the game's web API server: the op table. Each Ops.<Group>.cs file is a part of this
+// class and marks its handlers with [Op(path, op)]; the table finds them by reflection, so a new group
+// of ops needs no other registration. A handler reads the request (Call.Param), works on the
+// account's PlayerRecord and fills Call.Reply.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using HTTP;
+
+namespace Servers.Web
+{
+	[AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
+	public class OpAttribute : Attribute
+	{
+		public string Path { get; private set; }
+		public string Op { get; private set; }
+
+		public OpAttribute(string path, string op)
+		{
+			Path = path;
+			Op = op;
+		}
+	}
+
+	public partial class WebOps
+	{
+		readonly Dictionary<string, Action<Call>> table = new Dictionary<string, Action<Call>>();
+		readonly Dictionary<long, PlayerRecord> players = new Dictionary<long, PlayerRecord>();
+		readonly string webServer;
+		readonly string gameServer;
+		readonly GameTables tables;
+
+		public WebOps(string webServer, string gameServer, GameTables tables)
+		{
+			this.webServer = webServer;
+			this.gameServer = gameServer;
+			this.tables = tables;
+			foreach (MethodInfo method in GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				foreach (OpAttribute op in method.GetCustomAttributes(typeof(OpAttribute), false))
+					table[op.Path + "/" + op.Op] = (Action<Call>)Delegate.CreateDelegate(typeof(Action<Call>), this, method);
+			}
+		}
+
+		/// <summary>
+		/// The account's record, or null before the account is made.
+		/// </summary>
+		public PlayerRecord Player(long aid)
+		{
+			PlayerRecord player;
+			return players.TryGetValue(aid, out player) ? player : null;
+		}
+
+		/// <summary>
+		/// Answers one decrypted request. An op the stand-in does not know answers
+		/// System_Unknown_Operation, which the client shows as an error.
+		/// </summary>
+		public JSONObject Dispatch(string path, long aid, JSONObject param)
+		{
+			string op = param.OptString("op");
+			long paramAid = param.OptLong("aid", aid);
+			Call call = new Call(param, Player(paramAid != 0 ? paramAid : aid), op);
+			Action<Call> handler;
+			if (!table.TryGetValue(path + "/" + op, out handler))
+			{
+				Console.WriteLine("WebApiServer: unknown op " + path + "/" + op);
+				call.Fail(ERRORCODE.System_Unknown_Operation);
+			}
+			else if (call.Player == null && path != "server_list" && path != "global_notice" && path != "create_account")
+			{
+				call.Fail(ERRORCODE.ACCOUNT_ID_NOT_FOUND);
+			}
+			else
+			{
+				try
+				{
+					handler(call);
+				}
+				catch (Exception e)
+				{
+					Console.WriteLine("WebApiServer: " + path + "/" + op + ": " + e);
+					call.Fail(ERRORCODE.SYSTEM_PARAM_ERROR);
+				}
+			}
+			return call.Reply;
+		}
+	}
+
+	/// <summary>
+	/// One request: its parameters, the account's record and the reply being built (resultcode 0
+	/// and the op's name as "operation" until a handler says otherwise).
+	/// </summary>
+	public class Call
+	{
+		public JSONObject Param { get; private set; }
+		public PlayerRecord Player { get; private set; }
+		public JSONObject Reply { get; private set; }
+
+		public Call(JSONObject param, PlayerRecord player, string op)
+		{
+			Param = param;
+			Player = player;
+			Reply = JSONObject.CreateObject().Put("resultcode", (int)ERRORCODE.SUCCESS).Put("operation", op);
+		}
+
+		public void Fail(ERRORCODE code)
+		{
+			Reply.Put("resultcode", (int)code);
+		}
+
+		public int Int(string key)
+		{
+			return Param.OptInt(key);
+		}
+
+		public long Long(string key)
+		{
+			return Param.OptLong(key);
+		}
+
+		public string Str(string key)
+		{
+			return Param.OptString(key);
+		}
+
+		/// <summary>
+		/// The character named by "cid", or the selected one.
+		/// </summary>
+		public CharacterRecord Character
+		{
+			get { return Player.Character(Long("cid")); }
+		}
+
+		public void Put(string key, JSONObject value)
+		{
+			Reply.Put(key, value);
+		}
+
+		public void Put(string key, long value)
+		{
+			Reply.Put(key, value);
+		}
+
+		public void Put(string key, string value)
+		{
+			Reply.Put(key, value);
+		}
+	}
+}
