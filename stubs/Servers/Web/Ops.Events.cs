@@ -1,0 +1,76 @@
+// Stands in for the game's web API server: the daily attendance event. Each day an account logs in
+// counts one attendance; each attendance pays that day's reward once. Missed days can be bought.
+using HTTP;
+
+namespace Servers.Web
+{
+	public partial class WebOps
+	{
+		// The stand-in's calendar: day n of the week pays n times this much gold; a bought day
+		// costs AttendanceBuyPrice crystal, at most AttendanceBuyMax a week.
+		const int AttendanceGold = 1000;
+		const int AttendanceDays = 7;
+		const int AttendanceBuyPrice = 10;
+		const int AttendanceBuyMax = 3;
+
+		static JSONObject AttendanceRewards()
+		{
+			JSONObject days = JSONObject.CreateArray();
+			for (int day = 1; day <= AttendanceDays; ++day)
+			{
+				days.Put(JSONObject.CreateArray().Put(JSONObject.CreateObject().Put("itemid", GoldItem)
+					.Put("itemgrade", 1).Put("itemea", AttendanceGold * day).Put("viplevel", 0)));
+			}
+			return days;
+		}
+
+		static JSONObject DailyEvent(PlayerRecord p)
+		{
+			return JSONObject.CreateObject().Put("first_pay_flag", "N").Put("checkcount", p.AttendCount)
+				.Put("addcount", p.AttendBought).Put("max_addcount", AttendanceBuyMax).Put("add_limit", AttendanceBuyMax)
+				.Put("rewardcount", p.AttendRewarded);
+		}
+
+		/// <summary>
+		/// Pays the next attendance that is not paid yet.
+		/// </summary>
+		[Op("request_event", "event_daily_count")]
+		void AttendanceReward(Call c)
+		{
+			PlayerRecord p = c.Player;
+			if (p.AttendRewarded >= p.AttendCount || p.AttendRewarded >= AttendanceDays)
+			{
+				c.Fail(ERRORCODE.TRIGGER_EVENT_DAILY_REWARD_COUNT_OVER);
+				return;
+			}
+			p.AttendRewarded++;
+			c.Put("getitem", JSONObject.CreateArray().Put(Grant(p, GoldItem, AttendanceGold * p.AttendRewarded)));
+			c.Put("account", p.AccountJson());
+			c.Put("my_daily_event", DailyEvent(p));
+		}
+
+		/// <summary>
+		/// Buys buy_count attendances for crystal and pays the next one.
+		/// </summary>
+		[Op("request_event", "event_daily_count_buy")]
+		void AttendanceBuy(Call c)
+		{
+			PlayerRecord p = c.Player;
+			int count = System.Math.Max(1, c.Int("buy_count"));
+			if (p.AttendBought + count > AttendanceBuyMax || p.AttendCount + count > AttendanceDays)
+			{
+				c.Fail(ERRORCODE.TRIGGER_EVENT_DAILY_ADD_COUNT_OVER);
+				return;
+			}
+			if (p.Cash < AttendanceBuyPrice * count)
+			{
+				c.Fail(ERRORCODE.NOT_ENOUGH_CASH);
+				return;
+			}
+			p.Cash -= AttendanceBuyPrice * count;
+			p.AttendBought += count;
+			p.AttendCount += count;
+			AttendanceReward(c);
+		}
+	}
+}

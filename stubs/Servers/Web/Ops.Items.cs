@@ -1,0 +1,218 @@
+// Stands in for the game's web API server: the inventory ops (list, equip, unequip, sell, use, enchant)
+// and the granting of rewards, which every other group uses.
+using System.Collections.Generic;
+using HTTP;
+
+namespace Servers.Web
+{
+	public partial class WebOps
+	{
+		// The currencies that rewards name as info items (the client's ItemSharedControl).
+		public const int GoldItem = 303000001;
+		public const int KeyItem = 303000002;
+		public const int TicketItem = 303000003;
+		public const int HonorItem = 303000004;
+		public const int CashItem = 303000005;
+
+		// The stand-in's own enchant rule: each step costs this much gold times the level reached.
+		const int EnchantGold = 1000;
+
+		/// <summary>
+		/// Gives the account count of an item (a currency, a soul equip item, a stack or new items)
+		/// and returns its "getitem" entry.
+		/// </summary>
+		public JSONObject Grant(PlayerRecord p, int itemId, int count)
+		{
+			switch (itemId)
+			{
+			case GoldItem: p.Gold += count; break;
+			case KeyItem: p.Key += count; break;
+			case TicketItem: p.Ticket += count; break;
+			case HonorItem: p.Honor += count; break;
+			case CashItem: p.Cash += count; break;
+			default:
+				if (tables.ItemClass(itemId) == "Soul_Equip")
+				{
+					int have;
+					p.SoulEquipItems.TryGetValue(itemId, out have);
+					p.SoulEquipItems[itemId] = have + count;
+					break;
+				}
+				ItemRecord item = tables.Stacks(itemId) ? p.Items.Find(i => i.ItemId == itemId) : null;
+				if (item != null)
+				{
+					item.Count += count;
+					return item.ToJson();
+				}
+				item = new ItemRecord { Seq = p.NextSeq(), ItemId = itemId, Count = count };
+				p.Items.Add(item);
+				return item.ToJson();
+			}
+			return JSONObject.CreateObject().Put("itemseq", 0).Put("itemid", itemId).Put("itemea", count).Put("itemgrade", 1).Put("itemlevel", 0);
+		}
+
+		/// <summary>
+		/// Takes count of a stacked item (or the whole item) and returns its "deletedlist" entry.
+		/// </summary>
+		static JSONObject Take(PlayerRecord p, ItemRecord item, int count)
+		{
+			item.Count -= count;
+			if (item.Count <= 0)
+			{
+				item.Count = 0;
+				p.Items.Remove(item);
+			}
+			return item.DeletedJson();
+		}
+
+		static JSONObject SoulEquipItemList(PlayerRecord p)
+		{
+			JSONObject list = JSONObject.CreateArray();
+			foreach (KeyValuePair<int, int> pair in p.SoulEquipItems)
+				list.Put(JSONObject.CreateObject().Put("equipinvenseq", pair.Key).Put("itemid", pair.Key).Put("itemea", pair.Value));
+			return list;
+		}
+
+		[Op("request_item", "getinven")]
+		void GetInven(Call c)
+		{
+			c.Put("accountinven", c.Player.ItemList(i => i.EquipCid == 0));
+			c.Put("characterinven", c.Player.ItemList(i => false));
+		}
+
+		/// <summary>
+		/// Wears the item on the character; what the character wore in the same place goes back to
+		/// the inventory.
+		/// </summary>
+		[Op("request_item", "equipitem")]
+		void EquipItem(Call c)
+		{
+			PlayerRecord p = c.Player;
+			CharacterRecord character = c.Character;
+			ItemRecord item = p.Item(c.Int("itemseq"));
+			if (item == null || character == null)
+			{
+				c.Fail(ERRORCODE.ITEM_EQUIP_INFO_NOT_FOUND);
+				return;
+			}
+			string pos = tables.EquipPos(item.ItemId);
+			foreach (ItemRecord worn in p.Items)
+			{
+				if (worn.EquipCid == character.Cid && pos.Length > 0 && tables.EquipPos(worn.ItemId) == pos)
+					worn.EquipCid = 0;
+			}
+			item.EquipCid = character.Cid;
+			item.New = false;
+		}
+
+		[Op("request_item", "unequipitem")]
+		void UnequipItem(Call c)
+		{
+			ItemRecord item = c.Player.Item(c.Int("itemseq"));
+			if (item == null || item.EquipCid == 0)
+			{
+				c.Fail(ERRORCODE.ITEM_EQUIP_INFO_NOT_FOUND);
+				return;
+			}
+			item.EquipCid = 0;
+		}
+
+		/// <summary>
+		/// Sells the listed items ("[seq,seq]"), sellcount of a stack, at the table's sell price.
+		/// </summary>
+		[Op("request_item", "sellitem")]
+		void SellItem(Call c)
+		{
+			PlayerRecord p = c.Player;
+			List<ItemRecord> sold = new List<ItemRecord>();
+			foreach (string seq in c.Str("sourceseq").Trim('[', ']').Split(','))
+			{
+				int n;
+				ItemRecord item = int.TryParse(seq.Trim(), out n) ? p.Item(n) : null;
+				if (item == null || item.EquipCid != 0)
+				{
+					c.Fail(ERRORCODE.SELLITEM_NOT_FOUND);
+					return;
+				}
+				sold.Add(item);
+			}
+			int count = System.Math.Max(1, c.Int("sellcount"));
+			int price = 0;
+			JSONObject deleted = JSONObject.CreateArray();
+			foreach (ItemRecord item in sold)
+			{
+				int n = System.Math.Min(count, item.Count);
+				price += tables.SellPrice(item.ItemId) * n;
+				deleted.Put(Take(p, item, n));
+			}
+			p.Gold += price;
+			c.Put("retgold", p.Gold);
+			c.Put("sellprice", price);
+			c.Put("deletedlist", deleted);
+		}
+
+		/// <summary>
+		/// Uses one of a use item: it turns into what its ITEM_USE row names.
+		/// </summary>
+		[Op("request_item", "useitem")]
+		void UseItem(Call c)
+		{
+			PlayerRecord p = c.Player;
+			ItemRecord item = p.Item(c.Int("itemseq"));
+			int target = item == null ? 0 : tables.Int("ITEM_USE", item.ItemId, "TARGET_INDEXID");
+			if (item == null)
+			{
+				c.Fail(ERRORCODE.NOT_ENOUGH_USE_ITEM);
+				return;
+			}
+			if (target == 0)
+			{
+				c.Fail(ERRORCODE.USE_ITEM_TYPE_INVALIDE);
+				return;
+			}
+			int count = System.Math.Max(1, tables.Int("ITEM_USE", item.ItemId, "ITEM_COUNT"));
+			c.Put("deletedlist", JSONObject.CreateArray().Put(Take(p, item, 1)));
+			c.Put("getitem", JSONObject.CreateArray().Put(Grant(p, target, count)));
+		}
+
+		/// <summary>
+		/// Raises the item's enchant level by one for gold (the stand-in's rule, see EnchantGold);
+		/// evolution raises its grade the same way.
+		/// </summary>
+		[Op("request_item", "enchantweapon")]
+		[Op("request_item", "enchantcape")]
+		[Op("request_item", "enchantarmor")]
+		[Op("request_item", "evolutionarmor")]
+		[Op("request_item", "metalworkarmor")]
+		void Enchant(Call c)
+		{
+			PlayerRecord p = c.Player;
+			ItemRecord item = p.Item(c.Int("itemseq"));
+			if (item == null)
+			{
+				c.Fail(ERRORCODE.ITEM_ID_NOT_FOUND);
+				return;
+			}
+			bool evolve = c.Str("op") != "enchantweapon" && c.Str("op") != "enchantcape" && c.Str("op") != "enchantarmor";
+			int tries = System.Math.Max(1, c.Int("try_count"));
+			int cost = 0;
+			for (int i = 1; i <= tries; ++i)
+				cost += EnchantGold * ((evolve ? item.Grade : item.Level) + i);
+			if (p.Gold < cost)
+			{
+				c.Fail(ERRORCODE.NOMONEY_REQUIREENCHANT);
+				return;
+			}
+			p.Gold -= cost;
+			if (evolve)
+				item.Grade += tries;
+			else
+				item.Level += tries;
+			c.Put("retgold", p.Gold);
+			c.Put("retruby", p.Cash);
+			c.Put("success", 1);
+			c.Put("deletedlist", JSONObject.CreateArray());
+			c.Put("update_item_info", item.ToJson());
+		}
+	}
+}
