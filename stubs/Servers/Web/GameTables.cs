@@ -30,6 +30,22 @@ namespace Servers.Web
 			return string.Empty;
 		}
 
+		/// <summary>
+		/// The keys of the rows whose column holds value.
+		/// </summary>
+		public List<int> Ids(string table, string column, string value)
+		{
+			List<int> ids = new List<int>();
+			foreach (KeyValuePair<string, Dictionary<string, string>> row in Table(table))
+			{
+				string cell;
+				int id;
+				if (row.Value.TryGetValue(column, out cell) && cell == value && int.TryParse(row.Key, out id))
+					ids.Add(id);
+			}
+			return ids;
+		}
+
 		public int Int(string table, long id, string column)
 		{
 			int value;

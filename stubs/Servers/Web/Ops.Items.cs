@@ -1,5 +1,6 @@
 // Stands in for the game's web API server: the inventory ops (list, equip, unequip, sell, use, enchant)
 // and the granting of rewards, which every other group uses.
+using System;
 using System.Collections.Generic;
 using HTTP;
 
@@ -31,6 +32,18 @@ namespace Servers.Web
 			case HonorItem: p.Honor += count; break;
 			case CashItem: p.Cash += count; break;
 			default:
+				if (tables.ItemClass(itemId) == "Soul_Parts")
+				{
+					// Parts go to the account's souls of the parts' soul group.
+					string group = tables.Cell("SOUL_PARTS", itemId, "SOUL_GROUP");
+					int value = Math.Max(1, tables.Int("SOUL_PARTS", itemId, "SOUL_PARTS_VALUE"));
+					foreach (SoulRecord soul in p.Souls)
+					{
+						if (!soul.Passive && tables.Cell("SOUL", soul.SoulId, "SOUL_GROUP") == group)
+							soul.Parts += value * count;
+					}
+					break;
+				}
 				if (tables.ItemClass(itemId) == "Soul_Equip")
 				{
 					int have;
@@ -136,12 +149,12 @@ namespace Servers.Web
 				}
 				sold.Add(item);
 			}
-			int count = System.Math.Max(1, c.Int("sellcount"));
+			int count = Math.Max(1, c.Int("sellcount"));
 			int price = 0;
 			JSONObject deleted = JSONObject.CreateArray();
 			foreach (ItemRecord item in sold)
 			{
-				int n = System.Math.Min(count, item.Count);
+				int n = Math.Min(count, item.Count);
 				price += tables.SellPrice(item.ItemId) * n;
 				deleted.Put(Take(p, item, n));
 			}
@@ -170,7 +183,7 @@ namespace Servers.Web
 				c.Fail(ERRORCODE.USE_ITEM_TYPE_INVALIDE);
 				return;
 			}
-			int count = System.Math.Max(1, tables.Int("ITEM_USE", item.ItemId, "ITEM_COUNT"));
+			int count = Math.Max(1, tables.Int("ITEM_USE", item.ItemId, "ITEM_COUNT"));
 			c.Put("deletedlist", JSONObject.CreateArray().Put(Take(p, item, 1)));
 			c.Put("getitem", JSONObject.CreateArray().Put(Grant(p, target, count)));
 		}
@@ -194,7 +207,7 @@ namespace Servers.Web
 				return;
 			}
 			bool evolve = c.Str("op") != "enchantweapon" && c.Str("op") != "enchantcape" && c.Str("op") != "enchantarmor";
-			int tries = System.Math.Max(1, c.Int("try_count"));
+			int tries = Math.Max(1, c.Int("try_count"));
 			int cost = 0;
 			for (int i = 1; i <= tries; ++i)
 				cost += EnchantGold * ((evolve ? item.Grade : item.Level) + i);

@@ -43,6 +43,8 @@ namespace Servers.Web
 		public readonly List<long> ChatBlocks = new List<long>();
 		public readonly Dictionary<long, int> GiftSent = new Dictionary<long, int>();
 		public readonly List<MailRecord> Mails = new List<MailRecord>();
+		public readonly Dictionary<int, StageRecord> Stages = new Dictionary<int, StageRecord>();
+		public readonly Dictionary<int, int> WorldRewards = new Dictionary<int, int>();
 		public readonly Dictionary<int, int> ShopBuys = new Dictionary<int, int>();
 		public readonly Dictionary<int, int> SoulEquipItems = new Dictionary<int, int>();
 		public readonly long[] Group = new long[3];
