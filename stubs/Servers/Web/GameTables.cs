@@ -78,6 +78,21 @@ namespace Servers.Web
 			return rows;
 		}
 
+		/// <summary>
+		/// A CONST value by its key (the table's KEY column), or fallback.
+		/// </summary>
+		public int Const(string key, int fallback)
+		{
+			foreach (Dictionary<string, string> row in Table("CONST").Values)
+			{
+				string name, value;
+				int n;
+				if (row.TryGetValue("KEY", out name) && name == key && row.TryGetValue("VALUE", out value) && int.TryParse(value, out n))
+					return n;
+			}
+			return fallback;
+		}
+
 		public string ItemClass(int itemId)
 		{
 			return Cell("ITEM_BASE", itemId, "ITEM_CLASS");

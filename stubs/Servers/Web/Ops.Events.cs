@@ -1,5 +1,6 @@
-// Stands in for the game's web API server: the daily attendance event. Each day an account logs in
-// counts one attendance; each attendance pays that day's reward once. Missed days can be bought.
+// Stands in for the game's web API server: the events. Each day an account logs in counts one
+// attendance; each attendance pays that day's reward once, and missed days can be bought. No other
+// event or achievement is running, and nothing was ever paid for.
 using HTTP;
 
 namespace Servers.Web
@@ -71,6 +72,49 @@ namespace Servers.Web
 			p.AttendBought += count;
 			p.AttendCount += count;
 			AttendanceReward(c);
+		}
+
+		[Op("request_event", "get_user_event_info")]
+		void UserEventInfo(Call c)
+		{
+			c.Put("my_daily_event", DailyEvent(c.Player));
+		}
+
+		[Op("request_event", "event_type_list")]
+		void EventTypeList(Call c)
+		{
+			c.Put("event_type_info_list", JSONObject.CreateArray());
+		}
+
+		[Op("request_event", "achieve_list")]
+		void AchieveList(Call c)
+		{
+			c.Put("achieve_list", JSONObject.CreateArray());
+		}
+
+		[Op("request_event", "get_achive_reward")]
+		[Op("request_event", "get_achive_reward_all")]
+		[Op("request_event", "get_event_reward")]
+		void EventReward(Call c)
+		{
+			c.Fail(ERRORCODE.NOTEXIST_ACHIEVEMENT_INFO);
+		}
+
+		/// <summary>
+		/// The crystal bought with money so far: none, as billing never pays.
+		/// </summary>
+		[Op("request_event", "event_buy_num")]
+		void BuyEventInfo(Call c)
+		{
+			c.Put("allCash", 0);
+		}
+
+		[Op("request_event", "get_firstbuy_reward")]
+		[Op("request_event", "get_secondbuy_reward")]
+		[Op("request_event", "get_thirdbuy_reward")]
+		void FirstBuyReward(Call c)
+		{
+			c.Fail(ERRORCODE.TRIGGER_EVENT_FIRSTPAY_NOT_FOUND);
 		}
 	}
 }

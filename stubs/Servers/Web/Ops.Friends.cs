@@ -16,7 +16,7 @@ namespace Servers.Web
 			me.GiftSent.TryGetValue(other.Aid, out sent);
 			return JSONObject.CreateObject().Put("friendaid", other.Aid).Put("friendname", other.Name)
 				.Put("friendlastconntime", 0)
-				.Put("keysendremaintime", System.Math.Max(0, sent + GiftInterval - PlayerRecord.Now))
+				.Put("keysendremaintime", System.Math.Max(0, sent + GiftInterval - PlayerRecord.Now)).Put("lastgiftsend", sent)
 				.Put("charinfo", other.CharInfo(other.Character(0)));
 		}
 

@@ -1,4 +1,6 @@
-// Stands in for the game's web API server: guilds of this server's accounts.
+// Stands in for the game's web API server: guilds of this server's accounts (name check, founding,
+// info, search, joining, join requests, leaving and expelling, notices, attendance, donations,
+// disbanding).
 using System.Collections.Generic;
 using HTTP;
 
@@ -9,16 +11,30 @@ namespace Servers.Web
 		public long Id;
 		public string Name = string.Empty;
 		public int Mark;
+		public int Type;
 		public long MasterAid;
+		public string Introduce = string.Empty;
 		public string Notice = string.Empty;
-		public bool Public = true;
+		public int Level = 1;
+		public int Exp;
 		public readonly List<long> Members = new List<long>();
 		public readonly List<long> Joiners = new List<long>();
+		public readonly List<long> Attended = new List<long>();
+		public readonly Dictionary<long, int> Donated = new Dictionary<long, int>();
 	}
 
 	public partial class WebOps
 	{
+		// The stand-in's guild rules: founding price, size, and the donations (gold or crystal)
+		// with the contribution points and guild exp each gives.
+		const int GuildCreateGold = 10000;
+		const int GuildMaxMembers = 30;
+		static readonly int[] DonationGold = { 0, 10000, 0, 0 };
+		static readonly int[] DonationCash = { 0, 0, 20, 50 };
+		static readonly int[] DonationExp = { 0, 10, 30, 80 };
+
 		readonly Dictionary<long, GuildRecord> guilds = new Dictionary<long, GuildRecord>();
+		long lastGuildId;
 
 		GuildRecord Guild(PlayerRecord p)
 		{
@@ -36,6 +52,284 @@ namespace Servers.Web
 		{
 			GuildRecord guild = Guild(p);
 			return guild != null ? guild.Mark : 0;
+		}
+
+		JSONObject Joiners(GuildRecord guild, List<long> aids)
+		{
+			JSONObject list = JSONObject.CreateArray();
+			foreach (long aid in aids)
+			{
+				PlayerRecord member = Player(aid);
+				int donated;
+				guild.Donated.TryGetValue(aid, out donated);
+				CharacterRecord character = member.Character(0);
+				list.Put(JSONObject.CreateObject().Put("joineraid", aid).Put("joinername", member.Name)
+					.Put("joinerlevel", character != null ? character.Level : 1).Put("joinerpoint", member.Point("contribution_point"))
+					.Put("joinerdonationexp", donated));
+			}
+			return list;
+		}
+
+		JSONObject DonationList(GuildRecord guild)
+		{
+			JSONObject list = JSONObject.CreateArray();
+			foreach (KeyValuePair<long, int> pair in guild.Donated)
+				list.Put(JSONObject.CreateObject().Put("joinername", Player(pair.Key).Name).Put("donationtype", pair.Value));
+			return list;
+		}
+
+		void GuildInfoReply(Call c, GuildRecord guild, bool mine)
+		{
+			PlayerRecord master = Player(guild.MasterAid);
+			c.Put("myguildinfo", mine);
+			c.Put("guildid", guild.Id);
+			c.Put("guildname", guild.Name);
+			c.Put("guildmark", guild.Mark);
+			c.Put("guildstate", guild.Type);
+			c.Put("guildlevel", guild.Level);
+			c.Put("guildexp", guild.Exp);
+			c.Put("masteraid", guild.MasterAid);
+			c.Put("mastername", master != null ? master.Name : string.Empty);
+			c.Put("guildintroduce", guild.Introduce);
+			c.Put("guildnotice", guild.Notice);
+			c.Put("guildusercnt", guild.Members.Count);
+			c.Put("guildmaxusercnt", GuildMaxMembers);
+			c.Put("guildrank", 0);
+			c.Put("guildrankingpoint", 0);
+			c.Put("yesterdaycheck", 0);
+			c.Put("todaycheck", guild.Attended.Count);
+			c.Put("isattend", guild.Attended.Contains(c.Player.Aid) ? "Y" : "N");
+			c.Put("isdonate", guild.Donated.ContainsKey(c.Player.Aid) ? "Y" : "N");
+			c.Put("guilddonationpoint", c.Player.Point("contribution_point"));
+			c.Put("guildexpbuff", 0);
+			c.Put("guildskillbuff", 0);
+			c.Put("popuptype", 0);
+			c.Put("resultaid", 0);
+			c.Put("guildjoiner", Joiners(guild, guild.Members));
+			c.Put("donationlist", DonationList(guild));
+		}
+
+		GuildRecord MyGuild(Call c)
+		{
+			GuildRecord guild = Guild(c.Player);
+			if (guild == null)
+				c.Fail(ERRORCODE.GUILD_NOEXIST_INFO);
+			return guild;
+		}
+
+		[Op("guild", "guild_name_check")]
+		void GuildNameCheck(Call c)
+		{
+			foreach (GuildRecord guild in guilds.Values)
+			{
+				if (guild.Name == c.Str("guildname"))
+				{
+					c.Fail(ERRORCODE.ALREADY_EXIST_NICKNAME);
+					return;
+				}
+			}
+		}
+
+		[Op("guild", "guild_create")]
+		void GuildCreate(Call c)
+		{
+			PlayerRecord p = c.Player;
+			if (Guild(p) != null)
+			{
+				c.Fail(ERRORCODE.GUILD_ALREADY_JOIN);
+				return;
+			}
+			GuildNameCheck(c);
+			if (c.Reply.GetInt("resultcode") != 0)
+				return;
+			if (p.Gold < GuildCreateGold)
+			{
+				c.Fail(ERRORCODE.NOT_ENOUGH_GOLD);
+				return;
+			}
+			p.Gold -= GuildCreateGold;
+			GuildRecord created = new GuildRecord { Id = ++lastGuildId, Name = c.Str("guildname"), Mark = c.Int("markindex"), Type = c.Int("guildtype"), MasterAid = p.Aid };
+			created.Members.Add(p.Aid);
+			guilds[created.Id] = created;
+			p.GuildId = created.Id;
+			c.Put("gold", p.Gold);
+			c.Put("guildid", created.Id);
+		}
+
+		/// <summary>
+		/// The account's own guild, or the one guildid names; nothing when the account has none.
+		/// </summary>
+		[Op("guild", "guild_info")]
+		void GuildInfo(Call c)
+		{
+			long id;
+			GuildRecord guild;
+			if (long.TryParse(c.Str("guildid"), out id) && id != 0 && guilds.TryGetValue(id, out guild))
+				GuildInfoReply(c, guild, guild.Id == c.Player.GuildId);
+			else if ((guild = Guild(c.Player)) != null)
+				GuildInfoReply(c, guild, true);
+		}
+
+		[Op("guild", "guild_recommend")]
+		void GuildRecommend(Call c)
+		{
+			JSONObject list = JSONObject.CreateArray();
+			string name = c.Str("guildname");
+			foreach (GuildRecord guild in guilds.Values)
+			{
+				if (name.Length > 0 && !guild.Name.Contains(name))
+					continue;
+				PlayerRecord master = Player(guild.MasterAid);
+				list.Put(JSONObject.CreateObject().Put("guildid", guild.Id).Put("guildmark", guild.Mark).Put("guildlevel", guild.Level)
+					.Put("guildname", guild.Name).Put("mastername", master != null ? master.Name : string.Empty)
+					.Put("guildintroduce", guild.Introduce).Put("isjoinrequest", guild.Joiners.Contains(c.Player.Aid) ? "Y" : "N")
+					.Put("guildstate", guild.Type));
+			}
+			c.Put("guildlist", list);
+		}
+
+		/// <summary>
+		/// Joins a public guild (guild type 0) at once, guildstate 0; asks a private one to accept,
+		/// guildstate 1.
+		/// </summary>
+		[Op("guild", "guild_join")]
+		void GuildJoin(Call c)
+		{
+			PlayerRecord p = c.Player;
+			GuildRecord guild;
+			if (Guild(p) != null)
+				c.Fail(ERRORCODE.GUILD_ALREADY_JOIN);
+			else if (!guilds.TryGetValue(c.Long("guildid"), out guild))
+				c.Fail(ERRORCODE.GUILD_NOEXIST_INFO);
+			else if (guild.Members.Count >= GuildMaxMembers)
+				c.Fail(guild.Type == 0 ? ERRORCODE.GUILD_CANT_JOIN_FULL_PUBLIC : ERRORCODE.GUILD_CANT_JOIN_FULL_PRIVATE);
+			else if (guild.Type == 0)
+			{
+				guild.Members.Add(p.Aid);
+				p.GuildId = guild.Id;
+				c.Put("guildstate", 0);
+			}
+			else
+			{
+				if (!guild.Joiners.Contains(p.Aid))
+					guild.Joiners.Add(p.Aid);
+				c.Put("guildstate", 1);
+			}
+		}
+
+		/// <summary>
+		/// The master's lists: members (managetype 1) or join requests (2).
+		/// </summary>
+		[Op("guild", "guild_managed")]
+		void GuildManage(Call c)
+		{
+			GuildRecord guild = MyGuild(c);
+			if (guild != null)
+				c.Put("guildjoiner", Joiners(guild, c.Int("managetype") == 2 ? guild.Joiners : guild.Members));
+		}
+
+		/// <summary>
+		/// changetype 1 accepts a join request, 2 declines it, 3 leaves the guild, 4 expels a member.
+		/// </summary>
+		[Op("guild", "guild_joiner_state_change")]
+		void GuildJoinerChange(Call c)
+		{
+			GuildRecord guild = MyGuild(c);
+			if (guild == null)
+				return;
+			int type = c.Int("changetype");
+			PlayerRecord joiner = Player(type == 3 ? c.Player.Aid : c.Long("joineraid"));
+			bool master = guild.MasterAid == c.Player.Aid;
+			if (joiner == null || (type != 3 && !master) || (type == 3 && master))
+			{
+				c.Fail(ERRORCODE.ONLY_GUILD_MASTER);
+				return;
+			}
+			if (type == 1 || type == 2)
+			{
+				if (!guild.Joiners.Remove(joiner.Aid))
+				{
+					c.Fail(ERRORCODE.GUILD_JOIN_CANCEL);
+					return;
+				}
+				if (type == 1 && Guild(joiner) == null)
+				{
+					guild.Members.Add(joiner.Aid);
+					joiner.GuildId = guild.Id;
+				}
+			}
+			else if (type == 3 || type == 4)
+			{
+				guild.Members.Remove(joiner.Aid);
+				joiner.GuildId = 0;
+			}
+			c.Put("changetype", type);
+			c.Put("guildname", guild.Name);
+		}
+
+		/// <summary>
+		/// changetype 2 and 3 set the introduction and the notice (master), 4 attends, 5 disbands
+		/// (master), 6 donates (changedata: donation 1 to 3).
+		/// </summary>
+		[Op("guild", "guild_state_change")]
+		void GuildStateChange(Call c)
+		{
+			PlayerRecord p = c.Player;
+			GuildRecord guild = MyGuild(c);
+			if (guild == null)
+				return;
+			int type = c.Int("changetype");
+			bool master = guild.MasterAid == p.Aid;
+			c.Put("changetype", type);
+			if ((type == 2 || type == 3 || type == 5) && !master)
+			{
+				c.Fail(ERRORCODE.ONLY_GUILD_MASTER);
+			}
+			else if (type == 2)
+			{
+				guild.Introduce = c.Str("changedata");
+			}
+			else if (type == 3)
+			{
+				guild.Notice = c.Str("changedata");
+			}
+			else if (type == 4 && !guild.Attended.Contains(p.Aid))
+			{
+				guild.Attended.Add(p.Aid);
+			}
+			else if (type == 5)
+			{
+				foreach (long aid in guild.Members)
+					Player(aid).GuildId = 0;
+				guilds.Remove(guild.Id);
+			}
+			else if (type == 6)
+			{
+				int kind;
+				int.TryParse(c.Str("changedata"), out kind);
+				if (kind < 1 || kind >= DonationExp.Length || guild.Donated.ContainsKey(p.Aid))
+				{
+					c.Fail(ERRORCODE.SYSTEM_PARAM_ERROR);
+					return;
+				}
+				if (p.Gold < DonationGold[kind] || p.Cash < DonationCash[kind])
+				{
+					c.Fail(DonationGold[kind] > 0 ? ERRORCODE.NOT_ENOUGH_GOLD : ERRORCODE.NOT_ENOUGH_CASH);
+					return;
+				}
+				p.Gold -= DonationGold[kind];
+				p.Cash -= DonationCash[kind];
+				p.Points["contribution_point"] = p.Point("contribution_point") + DonationExp[kind];
+				guild.Exp += DonationExp[kind];
+				guild.Donated[p.Aid] = kind;
+				c.Put("resultcash", p.Cash);
+				c.Put("resultgold", p.Gold);
+				c.Put("contributionpoint", p.Point("contribution_point"));
+				c.Put("guildexp", guild.Exp);
+				c.Put("guildlv", guild.Level);
+				c.Put("donationexp", DonationExp[kind]);
+				c.Put("donationlist", DonationList(guild));
+			}
 		}
 	}
 }

@@ -187,7 +187,7 @@ namespace Servers.Web
 		void CheckRefresh(Call c)
 		{
 			PlayerRecord p = c.Player;
-			c.Put("pvp_server_time", PlayerRecord.Now);
+			c.Put("pvp_server_time", SecondsOfDay);
 			c.Put("time_string", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
 			c.Put("login_day", p.LoginDay);
 			c.Put("packagelist", JSONObject.CreateArray());

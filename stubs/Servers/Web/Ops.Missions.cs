@@ -82,13 +82,20 @@ namespace Servers.Web
 		{
 			PlayerRecord p = c.Player;
 			int keys = StageKeys(c.Int("stageid"));
+			StageRecord stage = Stage(p, c.Int("worldid"), c.Int("stageid"));
+			int tries = tables.Const("DEF_SENARIO_AUTOCLEAR_COUNT", 0);
+			if (tries > 0 && stage.Count >= tries)
+			{
+				c.Fail(ERRORCODE.MISSION_TRY_COUNT_MAX);
+				return;
+			}
 			if (p.Key < keys)
 			{
 				c.Fail(ERRORCODE.NO_KEY_ENTERDUNGEON);
 				return;
 			}
 			p.Key -= keys;
-			Stage(p, c.Int("worldid"), c.Int("stageid")).Count++;
+			stage.Count++;
 			c.Put("key", p.Key);
 			c.Put("keyremainchargesec", 0);
 			c.Put("gold", p.Gold);
@@ -275,6 +282,22 @@ namespace Servers.Web
 			c.Put("checkContents", 0);
 			c.Put("openStart", 0);
 			c.Put("openEnd", 0);
+		}
+
+		/// <summary>
+		/// Revives the fallen character for DEF_PC_REVIVE_PRICE_RUBY crystal, which the client takes
+		/// off its own count.
+		/// </summary>
+		[Op("request_scenario", "pve_revival")]
+		void Revive(Call c)
+		{
+			int price = tables.Const("DEF_PC_REVIVE_PRICE_RUBY", 0);
+			if (c.Player.Cash < price)
+			{
+				c.Fail(ERRORCODE.NOT_ENOUGH_CASH);
+				return;
+			}
+			c.Player.Cash -= price;
 		}
 	}
 }

@@ -1,6 +1,7 @@
 // Stands in for the game's web API server: the shops. The goods are the stand-in's own small
 // catalogue; buying checks and spends the price's currency and gives the goods. Real-money goods
 // go through billing, which answers unpaid.
+using System;
 using System.Collections.Generic;
 using CALRERO;
 using HTTP;
@@ -83,27 +84,96 @@ namespace Servers.Web
 			return list;
 		}
 
-		/// <summary>
-		/// No gacha was drawn for free yet and the free draws are ready.
-		/// </summary>
+		// The stand-in's gacha: a draw gives soul parts of a SOUL_PARTS row, for gold (normal, one
+		// free draw a day) or crystal (special, one free draw every two days); the ten-draws give ten.
+		const int GachaGold = 1000;
+		const int GachaCash = 100;
+		const int PremiumFreeInterval = 2 * 24 * 60 * 60;
+		const int ShopResetCash = 20;
+		readonly Random gachaRandom = new Random();
+
+		static int SecondsToMidnight
+		{
+			get { return (int)(DateTime.Today.AddDays(1) - DateTime.Now).TotalSeconds; }
+		}
+
 		static JSONObject GachaInfo(PlayerRecord p)
 		{
-			return JSONObject.CreateObject().Put("use_freecount", 0).Put("free_left_time", 0).Put("premium_left_time", 0);
+			bool usedToday = p.FreeGachaDay == DateTime.Today;
+			return JSONObject.CreateObject().Put("use_freecount", usedToday ? 1 : 0).Put("free_left_time", usedToday ? SecondsToMidnight : 0)
+				.Put("premium_left_time", Math.Max(0, p.PremiumFreeAt - PlayerRecord.Now));
+		}
+
+		[Op("request_shop", "draw_gacha")]
+		[Op("request_shop", "free_gacha")]
+		[Op("request_shop", "free_premium_gacha")]
+		void DrawGacha(Call c)
+		{
+			PlayerRecord p = c.Player;
+			GACHA_TYPE type = (GACHA_TYPE)c.Int("gacha_type");
+			bool special = type == GACHA_TYPE.TreasureRateType_Special_1 || type == GACHA_TYPE.TreasureRateType_Special_10 || type == GACHA_TYPE.TreasureRateType_VIP;
+			int draws = type == GACHA_TYPE.TreasureRateType_Normal_10 || type == GACHA_TYPE.TreasureRateType_Special_10 ? 10 : 1;
+			List<int> pool = tables.Ids("SOUL_PARTS", "CREATE_STAR_LEVEL", "1");
+			if (pool.Count == 0)
+			{
+				c.Fail(ERRORCODE.NOTEXIST_GACHA_DATA);
+				return;
+			}
+			string op = c.Str("op");
+			if (op == "free_gacha")
+			{
+				if (p.FreeGachaDay == DateTime.Today)
+				{
+					c.Fail(ERRORCODE.SHOP_FREE_GACHA_COUNT_OVER);
+					return;
+				}
+				p.FreeGachaDay = DateTime.Today;
+			}
+			else if (op == "free_premium_gacha")
+			{
+				if (p.PremiumFreeAt > PlayerRecord.Now)
+				{
+					c.Fail(ERRORCODE.SHOP_FREE_PREMIUM_GACHA_LEFT_TIME_OVER);
+					return;
+				}
+				p.PremiumFreeAt = PlayerRecord.Now + PremiumFreeInterval;
+			}
+			else if (special ? p.Cash < GachaCash * draws : p.Gold < GachaGold * draws)
+			{
+				c.Fail(special ? ERRORCODE.NOT_ENOUGH_CASH : ERRORCODE.NOT_ENOUGH_GOLD);
+				return;
+			}
+			else if (special)
+			{
+				p.Cash -= GachaCash * draws;
+			}
+			else
+			{
+				p.Gold -= GachaGold * draws;
+			}
+			JSONObject got = JSONObject.CreateArray();
+			for (int i = 0; i < draws; ++i)
+				got.Put(Grant(p, pool[gachaRandom.Next(pool.Count)], 1));
+			c.Put("account", p.AccountJson());
+			c.Put("getitem", got);
+			c.Put("gacha_info", GachaInfo(p));
 		}
 
 		[Op("request_shop", "shop_list")]
 		void ShopList(Call c)
 		{
 			c.Put("shopitemlist", ShopItemList(c.Player, (SHOP_TYPE)c.Int("shoptype")));
-			c.Put("currentresetcount", 0);
+			int resets;
+			c.Player.ShopResets.TryGetValue(c.Int("shoptype"), out resets);
+			c.Put("currentresetcount", resets);
 		}
 
 		[Op("request_shop", "buy_shop_item")]
 		void BuyShopItem(Call c)
 		{
 			PlayerRecord p = c.Player;
-			Goods g = System.Array.Find(catalogue, x => x.Id == c.Int("shop_item_id"));
-			int count = System.Math.Max(1, c.Int("buy_count"));
+			Goods g = Array.Find(catalogue, x => x.Id == c.Int("shop_item_id"));
+			int count = Math.Max(1, c.Int("buy_count"));
 			if (g == null)
 			{
 				c.Fail(ERRORCODE.SHOP_ID_NOT_FOUND);
@@ -139,6 +209,59 @@ namespace Servers.Web
 		void CreateBillingId(Call c)
 		{
 			c.Fail(ERRORCODE.SHOP_BILLING_ID_NOT_FOUND);
+		}
+
+		/// <summary>
+		/// A payment that billing would have made: billing never pays here.
+		/// </summary>
+		[Op("request_shop", "buy_billing_cash")]
+		[Op("request_shop", "buy_cheap_package")]
+		void BuyBilled(Call c)
+		{
+			c.Fail(ERRORCODE.SHOP_BILLING_ID_NOT_FOUND);
+		}
+
+		/// <summary>
+		/// The stand-in sells no packages.
+		/// </summary>
+		[Op("request_shop", "buy_package")]
+		void BuyPackage(Call c)
+		{
+			c.Fail(ERRORCODE.SHOP_ID_NOT_FOUND);
+		}
+
+		/// <summary>
+		/// Clears what was bought in one shop, for crystal.
+		/// </summary>
+		[Op("request_shop", "shop_buy_count_reset")]
+		void ShopReset(Call c)
+		{
+			PlayerRecord p = c.Player;
+			if (p.Cash < ShopResetCash)
+			{
+				c.Fail(ERRORCODE.NOT_ENOUGH_CASH);
+				return;
+			}
+			p.Cash -= ShopResetCash;
+			foreach (Goods g in catalogue)
+			{
+				if ((int)g.Shop == c.Int("shoptype"))
+					p.ShopBuys.Remove(g.Id);
+			}
+			int resets;
+			p.ShopResets.TryGetValue(c.Int("shoptype"), out resets);
+			p.ShopResets[c.Int("shoptype")] = ++resets;
+			c.Put("retruby", p.Cash);
+			c.Put("currentresetcount", resets);
+		}
+
+		/// <summary>
+		/// VIP levels are never reached here (nothing is paid), so there is no VIP reward.
+		/// </summary>
+		[Op("request_shop", "get_vip_reward")]
+		void VipReward(Call c)
+		{
+			c.Fail(ERRORCODE.VIP_REWARD_LEVEL_INVALID);
 		}
 
 		[Op("request_shop", "shop_package_list")]

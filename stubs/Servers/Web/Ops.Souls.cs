@@ -15,6 +15,8 @@ namespace Servers.Web
 		const int SoulGradeGold = 5000;
 		const int PassiveSoulStone = 10;
 		const int PassiveSoulExp = 100;
+		const int SoulSlotCash = 50;
+		const int SoulSlotMax = 4;
 
 		/// <summary>
 		/// The new character's souls: every active soul of its class, not activated yet.
@@ -267,6 +269,35 @@ namespace Servers.Web
 			soul.Level += tries;
 			c.Put("passive_soul_info", soul.ToJson());
 			c.Put("ret_passive_exp", character.PassiveSoulExp);
+		}
+
+		/// <summary>
+		/// Opens one more active (soul_type 1) or passive (2) soul slot of the character for crystal.
+		/// </summary>
+		[Op("request_soul", "buy_soul_slot")]
+		void BuySoulSlot(Call c)
+		{
+			PlayerRecord p = c.Player;
+			CharacterRecord character = c.Character;
+			bool passive = c.Int("soul_type") == 2;
+			if ((passive ? character.PassiveSlot : character.ActiveSlot) >= SoulSlotMax)
+			{
+				c.Fail(ERRORCODE.SOUL_MAX_SLOT);
+				return;
+			}
+			if (p.Cash < SoulSlotCash)
+			{
+				c.Fail(ERRORCODE.NOT_ENOUGH_CASH);
+				return;
+			}
+			p.Cash -= SoulSlotCash;
+			if (passive)
+				character.PassiveSlot++;
+			else
+				character.ActiveSlot++;
+			c.Put("retruby", p.Cash);
+			c.Put("ret_active_soul_slot", character.ActiveSlot);
+			c.Put("ret_passive_soul_slot", character.PassiveSlot);
 		}
 	}
 }

@@ -45,6 +45,10 @@ namespace Servers.Web
 		public readonly List<MailRecord> Mails = new List<MailRecord>();
 		public readonly Dictionary<int, StageRecord> Stages = new Dictionary<int, StageRecord>();
 		public readonly Dictionary<int, int> WorldRewards = new Dictionary<int, int>();
+		public readonly Dictionary<int, int[]> PvpScores = new Dictionary<int, int[]>();
+		public readonly Dictionary<int, int> ShopResets = new Dictionary<int, int>();
+		public DateTime FreeGachaDay;
+		public int PremiumFreeAt;
 		public readonly Dictionary<int, int> ShopBuys = new Dictionary<int, int>();
 		public readonly Dictionary<int, int> SoulEquipItems = new Dictionary<int, int>();
 		public readonly long[] Group = new long[3];
@@ -77,6 +81,17 @@ namespace Servers.Web
 		public static int Now
 		{
 			get { return (int)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds; }
+		}
+
+		/// <summary>
+		/// Points, wins and losses in a PvP type.
+		/// </summary>
+		public int[] Pvp(int type)
+		{
+			int[] score;
+			if (!PvpScores.TryGetValue(type, out score))
+				PvpScores[type] = score = new int[3];
+			return score;
 		}
 
 		public int Point(string name)

@@ -145,5 +145,10 @@ namespace Servers.Web
 		{
 			Reply.Put(key, value);
 		}
+
+		public void Put(string key, bool value)
+		{
+			Reply.Put(key, value);
+		}
 	}
 }

@@ -1,0 +1,90 @@
+// Stands in for the game's web API server: PvP opening times and the rankings, made from the records
+// of this server's accounts (PvP points, wins and losses by PvP type; levels for the character
+// ranking).
+using System;
+using System.Collections.Generic;
+using CALRERO;
+
+namespace Servers.Web
+{
+	public partial class WebOps
+	{
+		static int SecondsOfDay
+		{
+			get { return (int)DateTime.Now.TimeOfDay.TotalSeconds; }
+		}
+
+		/// <summary>
+		/// Every PvP mode is open all day.
+		/// </summary>
+		[Op("request_pvp", "get_pvp_open")]
+		void PvpOpen(Call c)
+		{
+			JSONObject times = JSONObject.CreateArray();
+			foreach (PVP_TYPE type in new[] { PVP_TYPE.MATCH_FREE, PVP_TYPE.MATCH_1VS1, PVP_TYPE.MATCH_GUILD, PVP_TYPE.MATCH_RUBY_PVP, PVP_TYPE.MATCH_FRIEND_1VS1, PVP_TYPE.MATCH_PARTY, PVP_TYPE.MATCH_OVERLORD, PVP_TYPE.MATCH_TEAM })
+				times.Put(JSONObject.CreateObject().Put("pvp_type", (int)type).Put("starttime", 0).Put("endtime", 24 * 60 * 60 - 1));
+			c.Put("pvp_server_time", SecondsOfDay);
+			c.Put("pvp_open_time", times);
+		}
+
+		/// <summary>
+		/// The accounts with characters, best first: by the PvP type's points, or by level for
+		/// WARPOINT.
+		/// </summary>
+		List<PlayerRecord> Ranked(int type, Predicate<PlayerRecord> which)
+		{
+			List<PlayerRecord> list = new List<PlayerRecord>();
+			foreach (PlayerRecord p in players.Values)
+			{
+				if (p.Characters.Count > 0 && which(p))
+					list.Add(p);
+			}
+			list.Sort((a, b) => type == (int)PVP_TYPE.WARPOINT ? b.Character(0).Level.CompareTo(a.Character(0).Level) : b.Pvp(type)[0].CompareTo(a.Pvp(type)[0]));
+			return list;
+		}
+
+		static JSONObject RankEntry(PlayerRecord p, int type, int rank)
+		{
+			int[] score = p.Pvp(type);
+			CharacterRecord character = p.Character(0);
+			return JSONObject.CreateObject().Put("aid", p.Aid).Put("username", p.Name).Put("rank", rank)
+				.Put("point", type == (int)PVP_TYPE.WARPOINT ? character.Level : score[0]).Put("first_value", score[1]).Put("second_value", score[2])
+				.Put("level", character.Level).Put("Class", character.Class);
+		}
+
+		void RankReply(Call c, string listKey, int type, List<PlayerRecord> ranked, int from, int count)
+		{
+			JSONObject list = JSONObject.CreateArray();
+			for (int i = Math.Max(0, from); i < ranked.Count && list.Count < count; ++i)
+				list.Put(RankEntry(ranked[i], type, i + 1));
+			int mine = ranked.IndexOf(c.Player);
+			c.Put(listKey, list);
+			c.Put("my_pvp_rank", RankEntry(c.Player, type, mine + 1));
+			c.Put("my_pvp_play_info", JSONObject.CreateObject().Put("total_rank_player", ranked.Count));
+			c.Put("my_pvp_play_last_week_info", RankEntry(c.Player, type, 0));
+			c.Put("achieve_pvp_new", 0);
+		}
+
+		[Op("request_pvp", "pvp_rank")]
+		[Op("request_pvp", "pvp_rank_lastweek")]
+		void PvpRank(Call c)
+		{
+			int type = c.Int("pvp_type");
+			int count = c.Int("rank_count") > 0 ? c.Int("rank_count") : 100;
+			RankReply(c, "top_pvp_rank_list", type, Ranked(type, p => true), c.Int("rank_pos") - 1, count);
+		}
+
+		[Op("request_pvp", "character_rank")]
+		void CharacterRank(Call c)
+		{
+			RankReply(c, "top_pvp_rank_list", (int)PVP_TYPE.WARPOINT, Ranked((int)PVP_TYPE.WARPOINT, p => true), 0, 100);
+		}
+
+		[Op("request_pvp", "friend_rank")]
+		void FriendRank(Call c)
+		{
+			int type = c.Int("rank_type");
+			RankReply(c, "friend_pvp_rank_list", type, Ranked(type, p => p == c.Player || c.Player.Friends.Contains(p.Aid)), 0, 100);
+		}
+	}
+}
