@@ -40,7 +40,8 @@ namespace Servers.Web
 			List<long> aids = new List<long>();
 			foreach (PlayerRecord other in players.Values)
 			{
-				if (other != me && other.Characters.Count > 0 && !me.Friends.Contains(other.Aid) && !other.FriendRequests.Contains(me.Aid))
+				if (other != me && other.Characters.Count > 0 && !me.Friends.Contains(other.Aid)
+					&& !other.FriendRequests.Contains(me.Aid) && !me.FriendRequests.Contains(other.Aid))
 					aids.Add(other.Aid);
 			}
 			return FriendList(aids, me);

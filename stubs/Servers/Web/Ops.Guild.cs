@@ -20,6 +20,7 @@ namespace Servers.Web
 		public readonly List<long> Members = new List<long>();
 		public readonly List<long> Joiners = new List<long>();
 		public readonly List<long> Attended = new List<long>();
+		// The donation (1 to 3) each member made; one each.
 		public readonly Dictionary<long, int> Donated = new Dictionary<long, int>();
 	}
 
@@ -65,7 +66,7 @@ namespace Servers.Web
 				CharacterRecord character = member.Character(0);
 				list.Put(JSONObject.CreateObject().Put("joineraid", aid).Put("joinername", member.Name)
 					.Put("joinerlevel", character != null ? character.Level : 1).Put("joinerpoint", member.Point("contribution_point"))
-					.Put("joinerdonationexp", donated));
+					.Put("joinerdonationexp", DonationExp[donated]));
 			}
 			return list;
 		}
@@ -124,6 +125,7 @@ namespace Servers.Web
 			{
 				if (guild.Name == c.Str("guildname"))
 				{
+					// The client shows this code as "the guild name is taken".
 					c.Fail(ERRORCODE.ALREADY_EXIST_NICKNAME);
 					return;
 				}
@@ -330,6 +332,29 @@ namespace Servers.Web
 				c.Put("donationexp", DonationExp[kind]);
 				c.Put("donationlist", DonationList(guild));
 			}
+		}
+
+		/// <summary>
+		/// The guilds by guild exp, or the one named.
+		/// </summary>
+		[Op("request_pvp", "guild_rank")]
+		void GuildRank(Call c)
+		{
+			List<GuildRecord> ranked = new List<GuildRecord>(guilds.Values);
+			ranked.Sort((a, b) => b.Exp.CompareTo(a.Exp));
+			JSONObject list = JSONObject.CreateArray();
+			string name = c.Str("guild_name");
+			for (int i = 0; i < ranked.Count; ++i)
+			{
+				GuildRecord guild = ranked[i];
+				if (name.Length > 0 && guild.Name != name)
+					continue;
+				PlayerRecord master = Player(guild.MasterAid);
+				list.Put(JSONObject.CreateObject().Put("gid", guild.Id).Put("guild_level", guild.Level).Put("point", guild.Exp)
+					.Put("last_point", 0).Put("rank", i + 1).Put("aid", guild.MasterAid).Put("guild_mark", guild.Mark)
+					.Put("guild_name", guild.Name).Put("username", master != null ? master.Name : string.Empty));
+			}
+			c.Put("top_pvp_rank_list", list);
 		}
 	}
 }

@@ -57,7 +57,7 @@ namespace Servers.Web
 			{
 				if (other.Name == name)
 				{
-					c.Fail(ERRORCODE.ALREADY_EXIST_NICKNAME);
+					c.Fail(ERRORCODE.ACCOUNT_NICKNAME_DUPLICATED);
 					return;
 				}
 			}
