@@ -46,7 +46,7 @@ namespace Servers.Web
 		[Op("create_account", "createaccount")]
 		void CreateAccount(Call c)
 		{
-			long aid = c.Long("aid");
+			long aid = c.Aid;
 			string name = c.Str("username");
 			if (Player(aid) != null)
 			{

@@ -52,14 +52,15 @@ namespace Servers.Web
 		}
 
 		/// <summary>
-		/// Answers one decrypted request. An op the stand-in does not know answers
+		/// Answers one decrypted request of account aid (the form's "aid"). An op the stand-in does not know answers
 		/// System_Unknown_Operation, which the client shows as an error.
 		/// </summary>
 		public JSONObject Dispatch(string path, long aid, JSONObject param)
 		{
 			string op = param.OptString("op");
-			long paramAid = param.OptLong("aid", aid);
-			Call call = new Call(param, Player(paramAid != 0 ? paramAid : aid), op);
+			// The account is the one whose key the request came under; else the one it names.
+			long id = aid != 0 ? aid : param.OptLong("aid");
+			Call call = new Call(param, id, Player(id), op);
 			Action<Call> handler;
 			if (!table.TryGetValue(path + "/" + op, out handler))
 			{
@@ -87,18 +88,20 @@ namespace Servers.Web
 	}
 
 	/// <summary>
-	/// One request: its parameters, the account's record and the reply being built (resultcode 0
+	/// One request: its parameters, its account (aid and record) and the reply being built (resultcode 0
 	/// and the op's name as "operation" until a handler says otherwise).
 	/// </summary>
 	public class Call
 	{
 		public JSONObject Param { get; private set; }
+		public long Aid { get; private set; }
 		public PlayerRecord Player { get; private set; }
 		public JSONObject Reply { get; private set; }
 
-		public Call(JSONObject param, PlayerRecord player, string op)
+		public Call(JSONObject param, long aid, PlayerRecord player, string op)
 		{
 			Param = param;
+			Aid = aid;
 			Player = player;
 			Reply = JSONObject.CreateObject().Put("resultcode", (int)ERRORCODE.SUCCESS).Put("operation", op);
 		}
