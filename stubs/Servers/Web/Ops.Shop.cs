@@ -1,0 +1,274 @@
+// Stands in for the game's web API server: the shops. The goods are the stand-in's own small
+// catalogue; buying checks and spends the price's currency and gives the goods. Real-money goods
+// go through billing, which answers unpaid.
+using System;
+using System.Collections.Generic;
+using CALRERO;
+using HTTP;
+
+namespace Servers.Web
+{
+	public partial class WebOps
+	{
+		class Goods
+		{
+			public int Id;
+			public SHOP_TYPE Shop;
+			public int ItemId;
+			public int Count;
+			public eItemBuyPriceType PriceType;
+			public int Price;
+			public int MaxBuy;
+			public string ProductId = string.Empty;
+		}
+
+		static readonly Goods[] catalogue =
+		{
+			new Goods { Id = 1, Shop = SHOP_TYPE.SHOP_BILLING, ItemId = CashItem, Count = 100, PriceType = eItemBuyPriceType.PriceType_PayReal, Price = 1, ProductId = "crystal_100" },
+			new Goods { Id = 101, Shop = SHOP_TYPE.SHOP_CASH, ItemId = GoldItem, Count = 10000, PriceType = eItemBuyPriceType.PriceType_PayCash, Price = 100 },
+			new Goods { Id = 102, Shop = SHOP_TYPE.SHOP_CASH, ItemId = KeyItem, Count = 10, PriceType = eItemBuyPriceType.PriceType_PayCash, Price = 50 },
+			new Goods { Id = 103, Shop = SHOP_TYPE.SHOP_CASH, ItemId = TicketItem, Count = 5, PriceType = eItemBuyPriceType.PriceType_PayCash, Price = 50 },
+			new Goods { Id = 201, Shop = SHOP_TYPE.SHOP_GUILD, ItemId = KeyItem, Count = 5, PriceType = eItemBuyPriceType.PriceType_PayGuildPoint, Price = 100, MaxBuy = 5 },
+			new Goods { Id = 301, Shop = SHOP_TYPE.SHOP_EXPEDITION, ItemId = GoldItem, Count = 5000, PriceType = eItemBuyPriceType.PriceType_PayExpeditionPoint, Price = 100, MaxBuy = 5 },
+			new Goods { Id = 401, Shop = SHOP_TYPE.BATTLE_1VS1, ItemId = GoldItem, Count = 5000, PriceType = eItemBuyPriceType.PriceType_PayMedal, Price = 100, MaxBuy = 5 },
+			new Goods { Id = 501, Shop = SHOP_TYPE.BATTLE_FREE, ItemId = GoldItem, Count = 5000, PriceType = eItemBuyPriceType.PriceType_HonorPoint, Price = 100, MaxBuy = 5 },
+			new Goods { Id = 601, Shop = SHOP_TYPE.SHOP_PARTY, ItemId = GoldItem, Count = 5000, PriceType = eItemBuyPriceType.PriceType_PartyDungeonPoint, Price = 100, MaxBuy = 5 },
+			new Goods { Id = 701, Shop = SHOP_TYPE.SHOP_LOM, ItemId = GoldItem, Count = 5000, PriceType = eItemBuyPriceType.PriceType_RankingPoint, Price = 100, MaxBuy = 5 },
+		};
+
+		/// <summary>
+		/// Changes the balance that a price type is paid from and returns it.
+		/// </summary>
+		static int Balance(PlayerRecord p, eItemBuyPriceType type, int change)
+		{
+			string point = null;
+			switch (type)
+			{
+			case eItemBuyPriceType.PriceType_PayCash: return p.Cash += change;
+			case eItemBuyPriceType.PriceType_PayGold: return p.Gold += change;
+			case eItemBuyPriceType.PriceType_PayMedal: return p.Medal += change;
+			case eItemBuyPriceType.PriceType_HonorPoint: return p.Honor += change;
+			case eItemBuyPriceType.PriceType_PayGuildPoint: point = "contribution_point"; break;
+			case eItemBuyPriceType.PriceType_PayExpeditionPoint: point = "expedition_point"; break;
+			case eItemBuyPriceType.PriceType_PartyDungeonPoint: point = "partydungeon_point"; break;
+			case eItemBuyPriceType.PriceType_CombatPoint: point = "combat_point"; break;
+			case eItemBuyPriceType.PriceType_RankingPoint: point = "overlord_point"; break;
+			default: return 0;
+			}
+			return p.Points[point] = p.Point(point) + change;
+		}
+
+		static JSONObject GoodsJson(PlayerRecord p, Goods g)
+		{
+			int bought;
+			p.ShopBuys.TryGetValue(g.Id, out bought);
+			return JSONObject.CreateObject()
+				.Put("shop_item_id", g.Id).Put("group_id", (int)g.Shop).Put("buy_group_id", g.MaxBuy > 0 ? g.Id : 0)
+				.Put("buy_count", bought).Put("max_buy_count", g.MaxBuy).Put("total_buy_count", bought)
+				.Put("sale_rate", 0).Put("name_cn1", "ITEM_NAME_" + g.ItemId).Put("name_cn2", string.Empty).Put("tooltip_cn", string.Empty)
+				.Put("item_id", g.ItemId).Put("item_num", g.Count).Put("bonus_item_id", 0).Put("bonus_item_num", 0)
+				.Put("buy_price_type", (int)g.PriceType).Put("buy_price_value", g.Price)
+				.Put("sale_starttime", 0).Put("sale_endtime", 0).Put("sale_type", (int)eShopSaleType.RegularSale)
+				.Put("use_guild_lv", 0).Put("productid", g.ProductId).Put("DoubleSwitch", 0).Put("Discount", 0)
+				.Put("Shop_Icon_Atlas", string.Empty);
+		}
+
+		static JSONObject ShopItemList(PlayerRecord p, SHOP_TYPE shop = SHOP_TYPE.SHOP_CASH)
+		{
+			JSONObject list = JSONObject.CreateArray();
+			foreach (Goods g in catalogue)
+			{
+				if (g.Shop == shop)
+					list.Put(GoodsJson(p, g));
+			}
+			return list;
+		}
+
+		// The stand-in's gacha: a draw gives soul parts of a SOUL_PARTS row, for gold (normal, one
+		// free draw a day) or crystal (special, one free draw every two days); the ten-draws give ten.
+		const int GachaGold = 1000;
+		const int GachaCash = 100;
+		const int PremiumFreeInterval = 2 * 24 * 60 * 60;
+		const int ShopResetCash = 20;
+		readonly Random gachaRandom = new Random();
+
+		static int SecondsToMidnight
+		{
+			get { return (int)(DateTime.Today.AddDays(1) - DateTime.Now).TotalSeconds; }
+		}
+
+		static JSONObject GachaInfo(PlayerRecord p)
+		{
+			bool usedToday = p.FreeGachaDay == DateTime.Today;
+			return JSONObject.CreateObject().Put("use_freecount", usedToday ? 1 : 0).Put("free_left_time", usedToday ? SecondsToMidnight : 0)
+				.Put("premium_left_time", Math.Max(0, p.PremiumFreeAt - PlayerRecord.Now));
+		}
+
+		[Op("request_shop", "draw_gacha")]
+		[Op("request_shop", "free_gacha")]
+		[Op("request_shop", "free_premium_gacha")]
+		void DrawGacha(Call c)
+		{
+			PlayerRecord p = c.Player;
+			GACHA_TYPE type = (GACHA_TYPE)c.Int("gacha_type");
+			bool special = type == GACHA_TYPE.TreasureRateType_Special_1 || type == GACHA_TYPE.TreasureRateType_Special_10 || type == GACHA_TYPE.TreasureRateType_VIP;
+			int draws = type == GACHA_TYPE.TreasureRateType_Normal_10 || type == GACHA_TYPE.TreasureRateType_Special_10 ? 10 : 1;
+			List<int> pool = tables.Ids("SOUL_PARTS", "CREATE_STAR_LEVEL", "1");
+			if (pool.Count == 0)
+			{
+				c.Fail(ERRORCODE.NOTEXIST_GACHA_DATA);
+				return;
+			}
+			string op = c.Str("op");
+			if (op == "free_gacha")
+			{
+				if (p.FreeGachaDay == DateTime.Today)
+				{
+					c.Fail(ERRORCODE.SHOP_FREE_GACHA_COUNT_OVER);
+					return;
+				}
+				p.FreeGachaDay = DateTime.Today;
+			}
+			else if (op == "free_premium_gacha")
+			{
+				if (p.PremiumFreeAt > PlayerRecord.Now)
+				{
+					c.Fail(ERRORCODE.SHOP_FREE_PREMIUM_GACHA_LEFT_TIME_OVER);
+					return;
+				}
+				p.PremiumFreeAt = PlayerRecord.Now + PremiumFreeInterval;
+			}
+			else if (special ? p.Cash < GachaCash * draws : p.Gold < GachaGold * draws)
+			{
+				c.Fail(special ? ERRORCODE.NOT_ENOUGH_CASH : ERRORCODE.NOT_ENOUGH_GOLD);
+				return;
+			}
+			else if (special)
+			{
+				p.Cash -= GachaCash * draws;
+			}
+			else
+			{
+				p.Gold -= GachaGold * draws;
+			}
+			JSONObject got = JSONObject.CreateArray();
+			for (int i = 0; i < draws; ++i)
+				got.Put(Grant(p, pool[gachaRandom.Next(pool.Count)], 1));
+			c.Put("account", p.AccountJson());
+			c.Put("getitem", got);
+			c.Put("gacha_info", GachaInfo(p));
+		}
+
+		[Op("request_shop", "shop_list")]
+		void ShopList(Call c)
+		{
+			c.Put("shopitemlist", ShopItemList(c.Player, (SHOP_TYPE)c.Int("shoptype")));
+			int resets;
+			c.Player.ShopResets.TryGetValue(c.Int("shoptype"), out resets);
+			c.Put("currentresetcount", resets);
+		}
+
+		[Op("request_shop", "buy_shop_item")]
+		void BuyShopItem(Call c)
+		{
+			PlayerRecord p = c.Player;
+			Goods g = Array.Find(catalogue, x => x.Id == c.Int("shop_item_id"));
+			int count = Math.Max(1, c.Int("buy_count"));
+			if (g == null)
+			{
+				c.Fail(ERRORCODE.SHOP_ID_NOT_FOUND);
+				return;
+			}
+			if (g.PriceType == eItemBuyPriceType.PriceType_PayReal)
+			{
+				c.Fail(ERRORCODE.SHOP_UNKNOWN_BUY_TYPE);
+				return;
+			}
+			int bought;
+			p.ShopBuys.TryGetValue(g.Id, out bought);
+			if (g.MaxBuy > 0 && bought + count > g.MaxBuy)
+			{
+				c.Fail(ERRORCODE.SHOP_BUY_MAX_COUNT_OVER);
+				return;
+			}
+			if (Balance(p, g.PriceType, 0) < g.Price * count)
+			{
+				c.Fail(g.PriceType == eItemBuyPriceType.PriceType_PayGold ? ERRORCODE.NOT_ENOUGH_GOLD : ERRORCODE.NOT_ENOUGH_CASH);
+				return;
+			}
+			Balance(p, g.PriceType, -g.Price * count);
+			p.ShopBuys[g.Id] = bought + count;
+			c.Put("getitem", JSONObject.CreateArray().Put(Grant(p, g.ItemId, g.Count * count)));
+			c.Put("account", p.AccountJson());
+		}
+
+		/// <summary>
+		/// Billing: no payment can be made here, so no billing id is handed out.
+		/// </summary>
+		[Op("request_shop", "create_billing_id")]
+		void CreateBillingId(Call c)
+		{
+			c.Fail(ERRORCODE.SHOP_BILLING_ID_NOT_FOUND);
+		}
+
+		/// <summary>
+		/// A payment that billing would have made: billing never pays here.
+		/// </summary>
+		[Op("request_shop", "buy_billing_cash")]
+		[Op("request_shop", "buy_cheap_package")]
+		void BuyBilled(Call c)
+		{
+			c.Fail(ERRORCODE.SHOP_BILLING_ID_NOT_FOUND);
+		}
+
+		/// <summary>
+		/// The stand-in sells no packages.
+		/// </summary>
+		[Op("request_shop", "buy_package")]
+		void BuyPackage(Call c)
+		{
+			c.Fail(ERRORCODE.SHOP_ID_NOT_FOUND);
+		}
+
+		/// <summary>
+		/// Clears what was bought in one shop, for crystal.
+		/// </summary>
+		[Op("request_shop", "shop_buy_count_reset")]
+		void ShopReset(Call c)
+		{
+			PlayerRecord p = c.Player;
+			if (p.Cash < ShopResetCash)
+			{
+				c.Fail(ERRORCODE.NOT_ENOUGH_CASH);
+				return;
+			}
+			p.Cash -= ShopResetCash;
+			foreach (Goods g in catalogue)
+			{
+				if ((int)g.Shop == c.Int("shoptype"))
+					p.ShopBuys.Remove(g.Id);
+			}
+			int resets;
+			p.ShopResets.TryGetValue(c.Int("shoptype"), out resets);
+			p.ShopResets[c.Int("shoptype")] = ++resets;
+			c.Put("retruby", p.Cash);
+			c.Put("currentresetcount", resets);
+		}
+
+		/// <summary>
+		/// VIP levels are never reached here (nothing is paid), so there is no VIP reward.
+		/// </summary>
+		[Op("request_shop", "get_vip_reward")]
+		void VipReward(Call c)
+		{
+			c.Fail(ERRORCODE.VIP_REWARD_LEVEL_INVALID);
+		}
+
+		[Op("request_shop", "shop_package_list")]
+		[Op("request_shop", "shop_cheap_package_list")]
+		void PackageList(Call c)
+		{
+			c.Put("packagelist", JSONObject.CreateArray());
+		}
+	}
+}
