@@ -61,16 +61,6 @@ namespace Servers
 
 		public int Port { get; private set; }
 
-		/// <summary>The web API key that the login gave this account, or null.</summary>
-		public string WebKeyOf(long aid)
-		{
-			lock (gate)
-			{
-				Account account;
-				return accounts.TryGetValue(aid, out account) ? account.WebKey : null;
-			}
-		}
-
 		public void Dispose()
 		{
 			lock (gate)
@@ -271,7 +261,7 @@ namespace Servers
 
 		Account NewAccount(long aid)
 		{
-			Account account = new Account { AID = aid, WebKey = Guid.NewGuid().ToString("N") };
+			Account account = new Account { AID = aid, WebKey = Web.WebSessionKeys.Issue(aid) };
 			accounts[aid] = account;
 			nextAID = Math.Max(nextAID, aid);
 			return account;

@@ -1,0 +1,54 @@
+using System;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// One launch of the game through the start, shared by the job tests: the game's singletons live
+/// for the whole process, as they do on a device. Each job test goes on from where the launch
+/// (and the jobs before it) left the game.
+/// </summary>
+public sealed class GameSession : IDisposable
+{
+	readonly IDisposable servers;
+	public string LoginLabelAtLaunch;
+
+	public GameSession()
+	{
+		string root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
+		string data = Path.Combine(Path.GetTempPath(), "GameClientTests-" + Guid.NewGuid().ToString("N"));
+		servers = Program.Launch(root, data);
+	}
+
+	/// <summary>Runs frames (a tenth of a second each) until the condition holds; false after maxFrames.</summary>
+	public static bool Until(Func<bool> condition, int maxFrames = 600)
+	{
+		for (int i = 0; i < maxFrames; i++)
+		{
+			if (condition())
+				return true;
+			Engine.Step(0.1f);
+			Thread.Sleep(5);
+		}
+		return condition();
+	}
+
+	/// <summary>A touch on the object: NGUI sends it OnClick.</summary>
+	public static void Click(Component widget)
+	{
+		widget.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+	}
+
+	public void Dispose()
+	{
+		servers.Dispose();
+	}
+}
+
+[CollectionDefinition("Game")]
+public class GameCollection : ICollectionFixture<GameSession>
+{
+}
