@@ -14,13 +14,25 @@ using Xunit;
 public sealed class GameSession : IDisposable
 {
 	readonly IDisposable servers;
-	public string LoginLabelAtLaunch;
+
+	/// <summary>What the login screen showed when the launch reached it (later jobs move on).</summary>
+	public readonly string LaunchScene, EnterLabel, NoticeLabel, ServerLabel;
+	public readonly bool EnterEnabled;
 
 	public GameSession()
 	{
 		string root = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../.."));
 		string data = Path.Combine(Path.GetTempPath(), "GameClientTests-" + Guid.NewGuid().ToString("N"));
 		servers = Program.Launch(root, data);
+		if (Until(() => LoginControl.GetInstance() != null && LoginControl.GetInstance().LoginBtnPanel.activeSelf))
+		{
+			LoginControl login = LoginControl.GetInstance();
+			LaunchScene = Engine.LoadedScene;
+			EnterLabel = login.EnterGameBtn.title.text;
+			NoticeLabel = login.NoticeBtn.title.text;
+			ServerLabel = login.ChangeServerBtn.transform.Find("Label").GetComponent<UILabel>().text;
+			EnterEnabled = login.EnterGameBtn.isEnabled;
+		}
 	}
 
 	/// <summary>Runs frames (a tenth of a second each) until the condition holds; false after maxFrames.</summary>

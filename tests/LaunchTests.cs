@@ -1,4 +1,3 @@
-using UnityEngine;
 using Xunit;
 
 [Collection("Game")]
@@ -14,12 +13,10 @@ public class LaunchTests
 	[Fact]
 	public void LaunchGoesFromIntroThroughPatcherToTheLoginScreen()
 	{
-		Assert.True(GameSession.Until(() => LoginControl.GetInstance() != null && LoginControl.GetInstance().LoginBtnPanel.activeSelf));
-		LoginControl login = LoginControl.GetInstance();
-		Assert.Equal("Login", Engine.LoadedScene);
-		Assert.Equal("Enter Game", login.EnterGameBtn.title.text);
-		Assert.Equal("Notice", login.NoticeBtn.title.text);
-		Assert.True(login.EnterGameBtn.isEnabled);
-		Assert.Equal("Local", login.ChangeServerBtn.transform.Find("Label").GetComponent<UILabel>().text);
+		Assert.Equal("Login", session.LaunchScene);
+		Assert.Equal("Enter Game", session.EnterLabel);
+		Assert.Equal("Notice", session.NoticeLabel);
+		Assert.Equal("Local", session.ServerLabel);
+		Assert.True(session.EnterEnabled);
 	}
 }
