@@ -35,6 +35,15 @@ public sealed class GameSession : IDisposable
 		}
 	}
 
+	/// <summary>
+	/// Logs in from the login screen and waits for the Town, once; the job tests of the lobby's
+	/// screens start from there and leave the game in the Town with their screens closed.
+	/// </summary>
+	public void EnterTown()
+	{
+		throw new NotImplementedException("the login job writes this");
+	}
+
 	/// <summary>Runs frames (a tenth of a second each) until the condition holds; false after maxFrames.</summary>
 	public static bool Until(Func<bool> condition, int maxFrames = 600)
 	{
