@@ -1,12 +1,17 @@
+using System.Collections.Generic;
 using CALRERO;
 using UnityEngine;
 
 /// <summary>
-/// The function buttons under a soul's information: grade up and star up for a skill soul, grind
-/// for a sub soul, and close. A soul shown as a popup (another player's) gets no functions.
+/// The function buttons under a soul's information: level up, grade up and star up for a skill soul,
+/// grind for a sub soul, and close. A soul shown as a popup (another player's) gets no functions.
+/// Level ups are stacked on the soul and the gold shown, and SoulInfoControl sends the stack when
+/// the information closes (or before an action that needs the new level).
 /// </summary>
 public class SoulInfoFuncControl : MonoBehaviour
 {
+	public UIButton LevelUpBtn;
+	public UILabel LevelUpGold;
 	public UIButton GradeUpBtn;
 	public UIButton StarUpBtn;
 	public UIButton GrindBtn;
@@ -17,14 +22,20 @@ public class SoulInfoFuncControl : MonoBehaviour
 	public void InitFunctionBtn(Soul soul, bool bPopup)
 	{
 		this.m_soul = soul;
+		this.LevelUpBtn.gameObject.SetActive(!bPopup && soul.bActivate);
 		this.GradeUpBtn.gameObject.SetActive(!bPopup);
 		this.StarUpBtn.gameObject.SetActive(!bPopup);
 		this.GrindBtn.gameObject.SetActive(false);
+
+		int nGold = this.LevelUpGoldOf(soul);
+		this.LevelUpGold.text = nGold < 0 ? string.Empty : nGold.ToString();
+		this.LevelUpBtn.isEnabled = nGold >= 0 && nGold <= GAME.GetInstance().accountInfo.nGold - GAME.GetInstance().SoulMgr.SkillSoulLevelUpGoldStack;
 	}
 
 	public void InitSubFunctionBtn(Soul soul, bool bLevelUpRefresh)
 	{
 		this.m_soul = soul;
+		this.LevelUpBtn.gameObject.SetActive(false);
 		this.GradeUpBtn.gameObject.SetActive(false);
 		this.StarUpBtn.gameObject.SetActive(false);
 		this.GrindBtn.gameObject.SetActive(true);
@@ -32,10 +43,27 @@ public class SoulInfoFuncControl : MonoBehaviour
 
 	public void SetButtonState(bool bEnable)
 	{
+		this.LevelUpBtn.isEnabled = bEnable;
 		this.GradeUpBtn.isEnabled = bEnable;
 		this.StarUpBtn.isEnabled = bEnable;
 		this.GrindBtn.isEnabled = bEnable;
 		this.CloseBtn.isEnabled = bEnable;
+	}
+
+	/// <summary>
+	/// The gold of the soul's next level (the SKILL_LEVEL row of its level, in the skill level group
+	/// of its star level), or -1 when there is no next level.
+	/// </summary>
+	private int LevelUpGoldOf(Soul soul)
+	{
+		if (!soul.bActivate)
+			return -1;
+		SoulManager soulMgr = GAME.GetInstance().SoulMgr;
+		int nSkillLevelID = int.Parse(soulMgr.GetEvolutionDataWithSoulID(soul.nSoulID, soul.nStarLevel)[(int)SOUL_EVOLUTION.SKILL_LEVEL_GROUP]);
+		List<string> level = soulMgr.GetSkillLevelData(nSkillLevelID, soul.nLevel);
+		if (level == null || soulMgr.GetSkillLevelData(nSkillLevelID, soul.nLevel + 1) == null)
+			return -1;
+		return int.Parse(level[9]);
 	}
 
 	private long SelectedCID()
@@ -44,14 +72,46 @@ public class SoulInfoFuncControl : MonoBehaviour
 		return GAME.GetInstance().accountInfo.stCharInfo[GAME.GetInstance().SoulMgr.SelectedCharIndex].nCID;
 	}
 
+	/// <summary>
+	/// One more level on the stack: the soul shows it and the gold it costs is set aside.
+	/// </summary>
+	public void OnClickLevelUp()
+	{
+		SoulManager soulMgr = GAME.GetInstance().SoulMgr;
+		int nGold = this.LevelUpGoldOf(this.m_soul);
+		if (nGold < 0 || nGold > GAME.GetInstance().accountInfo.nGold - soulMgr.SkillSoulLevelUpGoldStack)
+			return;
+		soulMgr.BaseSoul = this.m_soul;
+		soulMgr.SkillSoulLevelUpStack++;
+		soulMgr.SkillSoulLevelUpGoldStack += nGold;
+		this.m_soul.nLevel++;
+		AnimateUI.GetInstance().HomeUpperBtn.GetComponentInChildren<PointData>().PointUpdate("Gold", GAME.GetInstance().accountInfo.nGold - soulMgr.SkillSoulLevelUpGoldStack);
+		SoulInfoControl.GetInstance().InitSoulInfo(this.m_soul, false);
+	}
+
+	/// <summary>
+	/// Sends the stacked level ups first, if any; their reply then sends the request of eDelay.
+	/// </summary>
+	private bool SendLevelUpStack(SOUL_DELAY_TYPE eDelay)
+	{
+		SoulManager soulMgr = GAME.GetInstance().SoulMgr;
+		if (soulMgr.SkillSoulLevelUpStack == 0)
+			return false;
+		soulMgr.DelayType = eDelay;
+		UINetManager.GetInstance().RequestSkillSoulLevelUp(GAME.CurrentAID, this.SelectedCID(), this.m_soul.nSoulSeq, soulMgr.SkillSoulLevelUpStack);
+		return true;
+	}
+
 	public void OnClickGradeUp()
 	{
-		UINetManager.GetInstance().RequestSkillSoulGradeUp(GAME.CurrentAID, this.SelectedCID(), this.m_soul.nSoulSeq);
+		if (!this.SendLevelUpStack(SOUL_DELAY_TYPE.SOUL_GRADEUP))
+			UINetManager.GetInstance().RequestSkillSoulGradeUp(GAME.CurrentAID, this.SelectedCID(), this.m_soul.nSoulSeq);
 	}
 
 	public void OnClickStarUp()
 	{
-		UINetManager.GetInstance().RequestSkillSoulStarLevelUp(GAME.CurrentAID, this.SelectedCID(), this.m_soul.nSoulSeq);
+		if (!this.SendLevelUpStack(SOUL_DELAY_TYPE.SOUL_STAR_LEVELUP))
+			UINetManager.GetInstance().RequestSkillSoulStarLevelUp(GAME.CurrentAID, this.SelectedCID(), this.m_soul.nSoulSeq);
 	}
 
 	public void OnClickGrind()

@@ -1,6 +1,9 @@
 // Stands in for the game's web API server: souls. Each character holds the active souls of its class
-// (from the SOUL table, not yet activated) and the passive souls it made. Soul parts activate a soul;
-// gold raises its level, parts its star level, gold its grade (the stand-in's own prices below).
+// (the grade 1 rows of the SOUL table whose CLASS_TYPE is "pc" and the class; the first one activated,
+// as a new player's first soul) and the passive souls it made. The tables set the prices as the
+// client reads them: soul parts activate a soul (SOUL_PARTS), gold raises its level (SKILL_LEVEL of its
+// star's SOUL_EVOLUTION row), parts its star level (SOUL_EVOLUTION) and gold its grade to the next
+// grade's SOUL row (GRADEUP_GOLD); slots open with the character's level or for crystal (CONST).
 using System;
 using System.Collections.Generic;
 using HTTP;
@@ -9,22 +12,55 @@ namespace Servers.Web
 {
 	public partial class WebOps
 	{
-		const int SoulActivateParts = 10;
-		const int SoulLevelGold = 500;
-		const int SoulStarParts = 20;
-		const int SoulGradeGold = 5000;
 		const int PassiveSoulStone = 10;
 		const int PassiveSoulExp = 100;
-		const int SoulSlotCash = 50;
 		const int SoulSlotMax = 4;
 
 		/// <summary>
-		/// The new character's souls: every active soul of its class, not activated yet.
+		/// The new character's souls: every grade 1 active soul of its class, the first one activated.
 		/// </summary>
 		void GiveClassSouls(PlayerRecord p, CharacterRecord character)
 		{
-			foreach (int soulId in tables.Ids("SOUL", "CLASS_TYPE", character.Class.ToString()))
-				p.Souls.Add(new SoulRecord { Seq = p.NextSeq(), SoulId = soulId, Cid = character.Cid, ClassType = character.Class, Level = 0 });
+			List<int> ids = tables.Ids("SOUL", "CLASS_TYPE", "pc" + character.Class);
+			ids.RemoveAll(id => tables.Int("SOUL", id, "GRADE") != 1);
+			ids.Sort();
+			foreach (int soulId in ids)
+			{
+				bool first = soulId == ids[0];
+				p.Souls.Add(new SoulRecord { Seq = p.NextSeq(), SoulId = soulId, Cid = character.Cid, ClassType = character.Class, Level = first ? 1 : 0, StarLevel = first ? 1 : 0 });
+			}
+		}
+
+		/// <summary>
+		/// The id of the table's row whose two columns hold the two values, or 0.
+		/// </summary>
+		int RowOf(string table, string column1, int value1, string column2, int value2)
+		{
+			foreach (int id in tables.Ids(table, column1, value1.ToString()))
+			{
+				if (tables.Int(table, id, column2) == value2)
+					return id;
+			}
+			return 0;
+		}
+
+		int SoulGroup(SoulRecord soul)
+		{
+			return tables.Int("SOUL", soul.SoulId, "SOUL_GROUP");
+		}
+
+		/// <summary>
+		/// The soul's SOUL_EVOLUTION row at a star level (star level 0 reads as 1, as the client does).
+		/// </summary>
+		int Evolution(SoulRecord soul, int star)
+		{
+			return RowOf("SOUL_EVOLUTION", "SOUL_GROUP", SoulGroup(soul), "SOUL_STAR_LEVEL", Math.Max(1, star));
+		}
+
+		int ConstValue(string key)
+		{
+			List<int> ids = tables.Ids("CONST", "KEY", key);
+			return ids.Count > 0 ? tables.Int("CONST", ids[0], "VALUE") : 0;
 		}
 
 		void SoulReply(Call c, SoulRecord soul)
@@ -90,7 +126,7 @@ namespace Servers.Web
 
 		/// <summary>
 		/// Sets every character's slots of one soul type (1 active, 2 passive) from equiplist
-		/// ({soulseq, slotnum, cid}, soulseq 0 for an empty slot).
+		/// ({soulseq, slotnum, cid}, soulseq 0 for an empty slot); a soul goes only into an open slot.
 		/// </summary>
 		[Op("request_soul", "equip_soul_new")]
 		void EquipSouls(Call c)
@@ -114,6 +150,11 @@ namespace Servers.Web
 					c.Fail(ERRORCODE.FAIL_EQUIP_SOUL);
 					return;
 				}
+				if (!SlotOpen(p.Character(cid), passive, list[i].GetInt("slotnum")))
+				{
+					c.Fail(ERRORCODE.SOUL_EQUIPSLOT_LIMIT_LEVEL_NOT_ENOUGH);
+					return;
+				}
 				equip.Add(soul);
 			}
 			foreach (SoulRecord soul in p.Souls)
@@ -130,7 +171,20 @@ namespace Servers.Web
 		}
 
 		/// <summary>
-		/// Activates a soul whose parts are gathered.
+		/// A slot (1 to 4) is open when it was bought or the character has its EXPAND_LEVEL, as the
+		/// client's slots show it.
+		/// </summary>
+		bool SlotOpen(CharacterRecord character, bool passive, int slot)
+		{
+			if (slot < 1 || slot > SoulSlotMax)
+				return false;
+			return slot <= (passive ? character.PassiveSlot : character.ActiveSlot)
+				|| character.Level >= ConstValue("DEF_" + (passive ? "PASSIVE" : "ACTIVE") + "_SOUL_EQUIPSLOT" + slot + "_EXPAND_LEVEL");
+		}
+
+		/// <summary>
+		/// Activates a soul whose parts are gathered (SOUL_PARTS_VALUE of its group), at the group's
+		/// CREATE_STAR_LEVEL.
 		/// </summary>
 		[Op("request_soul", "soul_activation")]
 		void SoulActivate(Call c)
@@ -143,17 +197,22 @@ namespace Servers.Web
 				c.Fail(ERRORCODE.SOUL_ALREADY_ACTIVATE);
 				return;
 			}
-			if (soul.Parts < SoulActivateParts)
+			int need = tables.Int("SOUL_PARTS", SoulGroup(soul), "SOUL_PARTS_VALUE");
+			if (soul.Parts < need)
 			{
 				c.Fail(ERRORCODE.SOUL_PARTS_NOT_ENOUGH);
 				return;
 			}
-			soul.Parts -= SoulActivateParts;
+			soul.Parts -= need;
 			soul.Level = 1;
-			soul.StarLevel = 1;
+			soul.StarLevel = Math.Max(1, tables.Int("SOUL_PARTS", SoulGroup(soul), "CREATE_STAR_LEVEL"));
 			c.Put("active_soul_info", soul.ToJson());
 		}
 
+		/// <summary>
+		/// Raises the level try_count times; each step costs the LEVELUP_GOLD of the SKILL_LEVEL row at
+		/// the level it leaves, and the level reached must have a row.
+		/// </summary>
 		[Op("request_soul", "active_soul_levelup")]
 		void SoulLevelUp(Call c)
 		{
@@ -165,48 +224,76 @@ namespace Servers.Web
 				c.Fail(ERRORCODE.SOUL_NOT_ACTIVATED);
 				return;
 			}
-			int tries = Math.Max(1, c.Int("try_count"));
+			int group = tables.Int("SOUL_EVOLUTION", Evolution(soul, soul.StarLevel), "SKILL_LEVEL_GROUP");
 			int cost = 0;
-			for (int i = 0; i < tries; ++i)
-				cost += SoulLevelGold * (soul.Level + i);
+			for (int level = soul.Level; level < soul.Level + Math.Max(1, c.Int("try_count")); ++level)
+			{
+				if (RowOf("SKILL_LEVEL", "SKILL_LEVEL_ID", group, "SKILL_LEVEL", level + 1) == 0)
+				{
+					c.Fail(ERRORCODE.SOUL_ENHANCE_LEVEL_MAX);
+					return;
+				}
+				cost += tables.Int("SKILL_LEVEL", RowOf("SKILL_LEVEL", "SKILL_LEVEL_ID", group, "SKILL_LEVEL", level), "LEVELUP_GOLD");
+			}
 			if (c.Player.Gold < cost)
 			{
 				c.Fail(ERRORCODE.NOT_ENOUGH_LEVELUP_GOLD);
 				return;
 			}
 			c.Player.Gold -= cost;
-			soul.Level += tries;
+			soul.Level += Math.Max(1, c.Int("try_count"));
 			SoulReply(c, soul);
 		}
 
+		/// <summary>
+		/// Raises the star level for the NEED_SOUL_PARTS of the soul's SOUL_EVOLUTION row; the next star
+		/// level must have a row.
+		/// </summary>
 		[Op("request_soul", "active_soul_starup")]
 		void SoulStarUp(Call c)
 		{
 			SoulRecord soul = ActiveSoul(c);
 			if (soul == null)
 				return;
-			if (soul.Level == 0 || soul.Parts < SoulStarParts)
+			if (soul.Level == 0 || Evolution(soul, soul.StarLevel + 1) == 0)
+			{
+				c.Fail(soul.Level == 0 ? ERRORCODE.SOUL_NOT_ACTIVATED : ERRORCODE.SOUL_ENHANCE_STARLEVEL_MAX);
+				return;
+			}
+			int need = tables.Int("SOUL_EVOLUTION", Evolution(soul, soul.StarLevel), "NEED_SOUL_PARTS");
+			if (soul.Parts < need)
 			{
 				c.Fail(ERRORCODE.SOUL_ENHANCE_STAR_UP_NOT_ENOUGH_PARTS);
 				return;
 			}
-			soul.Parts -= SoulStarParts;
-			soul.StarLevel++;
+			soul.Parts -= need;
+			soul.StarLevel = Math.Max(1, soul.StarLevel) + 1;
 			SoulReply(c, soul);
 		}
 
+		/// <summary>
+		/// Turns the soul into its group's row of the next grade for the GRADEUP_GOLD of its row.
+		/// </summary>
 		[Op("request_soul", "active_soul_gradeup")]
 		void SoulGradeUp(Call c)
 		{
 			SoulRecord soul = ActiveSoul(c);
 			if (soul == null)
 				return;
-			if (soul.Level == 0 || c.Player.Gold < SoulGradeGold * soul.Grade)
+			int next = RowOf("SOUL", "SOUL_GROUP", SoulGroup(soul), "GRADE", soul.Grade + 1);
+			int cost = tables.Int("SOUL", soul.SoulId, "GRADEUP_GOLD");
+			if (soul.Level == 0 || next == 0)
+			{
+				c.Fail(soul.Level == 0 ? ERRORCODE.SOUL_NOT_ACTIVATED : ERRORCODE.CANT_SOULUPGRADE_MAX);
+				return;
+			}
+			if (c.Player.Gold < cost)
 			{
 				c.Fail(ERRORCODE.NOT_ENOUGH_SOULUPGRADE_COST);
 				return;
 			}
-			c.Player.Gold -= SoulGradeGold * soul.Grade;
+			c.Player.Gold -= cost;
+			soul.SoulId = next;
 			soul.Grade++;
 			SoulReply(c, soul);
 		}
@@ -272,7 +359,8 @@ namespace Servers.Web
 		}
 
 		/// <summary>
-		/// Opens one more active (soul_type 1) or passive (2) soul slot of the character for crystal.
+		/// Opens one more active (soul_type 1) or passive (2) soul slot of the character for the crystal
+		/// of its EXPAND_COST constant.
 		/// </summary>
 		[Op("request_soul", "buy_soul_slot")]
 		void BuySoulSlot(Call c)
@@ -285,12 +373,14 @@ namespace Servers.Web
 				c.Fail(ERRORCODE.SOUL_MAX_SLOT);
 				return;
 			}
-			if (p.Cash < SoulSlotCash)
+			int open = passive ? character.PassiveSlot : character.ActiveSlot;
+			int cost = ConstValue("DEF_" + (passive ? "PASSIVE" : "ACTIVE") + "_SOUL_EQUIPSLOT" + (open + 1) + "_EXPAND_COST");
+			if (p.Cash < cost)
 			{
 				c.Fail(ERRORCODE.NOT_ENOUGH_CASH);
 				return;
 			}
-			p.Cash -= SoulSlotCash;
+			p.Cash -= cost;
 			if (passive)
 				character.PassiveSlot++;
 			else
