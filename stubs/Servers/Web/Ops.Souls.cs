@@ -3,7 +3,7 @@
 // as a new player's first soul) and the passive souls it made. The tables set the prices as the
 // client reads them: soul parts activate a soul (SOUL_PARTS), gold raises its level (SKILL_LEVEL of its
 // star's SOUL_EVOLUTION row), parts its star level (SOUL_EVOLUTION) and gold its grade to the next
-// grade's SOUL row (GRADEUP_GOLD); slots open with the character's level or for crystal (CONST).
+// grade's SOUL row (GRADEUP_GOLD, NEXT_HON); slots open with the character's level or for crystal (CONST).
 using System;
 using System.Collections.Generic;
 using HTTP;
@@ -272,7 +272,7 @@ namespace Servers.Web
 		}
 
 		/// <summary>
-		/// Turns the soul into its group's row of the next grade for the GRADEUP_GOLD of its row.
+		/// Turns the soul into the next grade's row (NEXT_HON of its row) for the GRADEUP_GOLD of its row.
 		/// </summary>
 		[Op("request_soul", "active_soul_gradeup")]
 		void SoulGradeUp(Call c)
@@ -280,7 +280,7 @@ namespace Servers.Web
 			SoulRecord soul = ActiveSoul(c);
 			if (soul == null)
 				return;
-			int next = RowOf("SOUL", "SOUL_GROUP", SoulGroup(soul), "GRADE", soul.Grade + 1);
+			int next = tables.Int("SOUL", soul.SoulId, "NEXT_HON");
 			int cost = tables.Int("SOUL", soul.SoulId, "GRADEUP_GOLD");
 			if (soul.Level == 0 || next == 0)
 			{
