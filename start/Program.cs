@@ -19,6 +19,9 @@ public static class Program
 		new[] { "Intro", "Scenes/Intro" },
 		new[] { "Patcher", "Scenes/Patcher" },
 		new[] { "Login", "Scenes/Login" },
+		new[] { "Lobby", "Scenes/Lobby" },
+		new[] { "Loading", "Scenes/Loading" },
+		new[] { "Town", "Scenes/TownMap", "Scenes/Town" },
 	};
 
 	public static int Main(string[] args)
@@ -64,10 +67,16 @@ public static class Program
 		return int.Parse(address.Substring(address.LastIndexOf(':') + 1));
 	}
 
-	sealed class RunningServers : IDisposable
+	public sealed class RunningServers : IDisposable
 	{
 		readonly WebApiServer web;
 		readonly GameSocketServer game;
+
+		/// <summary>The web API stand-in, whose records the tests read.</summary>
+		public WebApiServer Web
+		{
+			get { return web; }
+		}
 
 		public RunningServers(WebApiServer web, GameSocketServer game)
 		{

@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Threading;
+using Servers.Web;
 using UnityEngine;
 using Xunit;
 
@@ -14,6 +15,10 @@ using Xunit;
 public sealed class GameSession : IDisposable
 {
 	readonly IDisposable servers;
+	bool inTown;
+
+	/// <summary>The nickname EnterTown gives the new account.</summary>
+	public const string PlayerName = "Hero1";
 
 	/// <summary>What the login screen showed when the launch reached it (later jobs move on).</summary>
 	public readonly string LaunchScene, EnterLabel, NoticeLabel, ServerLabel;
@@ -35,13 +40,40 @@ public sealed class GameSession : IDisposable
 		}
 	}
 
+	/// <summary>The server's record of the logged-in account.</summary>
+	public PlayerRecord Record
+	{
+		get { return ((Program.RunningServers)servers).Web.Ops.Player(GAME.CurrentAID); }
+	}
+
 	/// <summary>
 	/// Logs in from the login screen and waits for the Town, once; the job tests of the lobby's
 	/// screens start from there and leave the game in the Town with their screens closed.
 	/// </summary>
 	public void EnterTown()
 	{
-		throw new NotImplementedException("the login job writes this");
+		if (inTown)
+			return;
+		// This device has played the opening tutorial level, so a new character goes to the Town.
+		PlayerPrefs.SetInt("PlayTutorial", 1);
+		Click(LoginControl.GetInstance().EnterGameBtn);
+		Until(() => LobbyControl.GetInstance() != null || AnimateUI.GetInstance() != null);
+		LobbyControl lobby = LobbyControl.GetInstance();
+		if (lobby != null)
+		{
+			// A new account: a nickname, then a class and its create button.
+			lobby.IDField.value = PlayerName;
+			Until(() => lobby.ConfirmBtn.isEnabled);
+			Click(lobby.ConfirmBtn);
+			Until(() => UnityEngine.Object.FindObjectOfType<ClassSelectControl>() != null);
+			Click(UnityEngine.Object.FindObjectOfType<ClassSelectControl>().Classes[0]);
+			Until(() => UnityEngine.Object.FindObjectOfType<ClassInfoControl>() != null);
+			Click(UnityEngine.Object.FindObjectOfType<ClassInfoControl>().Classes[0].transform.Find("Create"));
+		}
+		inTown = Until(() => Engine.LoadedScene == "Town" && AnimateUI.GetInstance() != null, 900);
+		Until(() => false, 100);
+		if (!inTown)
+			throw new InvalidOperationException("the game did not reach the Town (scene " + Engine.LoadedScene + ")");
 	}
 
 	/// <summary>Runs frames (a tenth of a second each) until the condition holds; false after maxFrames.</summary>

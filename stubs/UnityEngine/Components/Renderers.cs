@@ -81,6 +81,11 @@ namespace UnityEngine
 		public int subMeshIndex { get; set; }
 	}
 
+	public sealed class ParticleSystemRenderer : Renderer
+	{
+	}
+
+	[RequireComponent(typeof(ParticleSystemRenderer))]
 	public sealed class ParticleSystem : Component
 	{
 		bool m_Playing;

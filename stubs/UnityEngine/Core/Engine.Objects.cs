@@ -387,7 +387,8 @@ namespace UnityEngine
 				foreach (object item in (IList)value) copy.Add(CopyValue(item, map, depth + 1));
 				return copy;
 			}
-			object result = t.IsValueType ? value : FormatterServices.GetUninitializedObject(t);
+			// As Unity's serializer does, a class is made by its default constructor (its other fields keep their initial values).
+			object result = t.IsValueType ? value : t.GetConstructor(AnyInstance, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(t, true) : FormatterServices.GetUninitializedObject(t);
 			CopyFields(value, result, map, depth + 1);
 			return result;
 		}

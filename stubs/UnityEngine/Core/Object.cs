@@ -86,7 +86,10 @@ namespace UnityEngine
 					if (type.IsInstanceOfType(c)) found.Add(c);
 				}
 			}
-			return found.ToArray();
+			// An array of the type asked for, as Unity gives (callers cast it with "as T[]").
+			Object[] result = (Object[])Array.CreateInstance(type, found.Count);
+			found.CopyTo(result);
+			return result;
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object

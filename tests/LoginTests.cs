@@ -1,0 +1,30 @@
+using Servers.Web;
+using UnityEngine;
+using Xunit;
+
+[Collection("Game")]
+public class LoginTests
+{
+	readonly GameSession session;
+
+	public LoginTests(GameSession session)
+	{
+		this.session = session;
+	}
+
+	[Fact]
+	public void LoginCreatesTheHeroAndTheLobbyShowsTheAccount()
+	{
+		session.EnterTown();
+		PlayerRecord record = session.Record;
+		Assert.Equal(GameSession.PlayerName, record.Name);
+		Assert.Equal(1, record.Characters.Count);
+		AnimateUI town = AnimateUI.GetInstance();
+		CharacterBaseInfo info = town.HomeCharacterInfo.GetComponent<CharacterBaseInfo>();
+		Assert.Equal(record.Name, info.Name.text);
+		Assert.Equal(record.Characters[0].Level.ToString(), info.Level.text);
+		Transform upper = town.HomeUpperBtn.transform.GetChild(0);
+		Assert.Equal(record.Gold.ToString(), upper.Find("Gold/Gold").GetComponent<UILabel>().text);
+		Assert.Equal(record.Cash.ToString(), upper.Find("Cash/Cash").GetComponent<UILabel>().text);
+	}
+}
