@@ -71,7 +71,14 @@ public sealed class GameSession : IDisposable
 			Click(UnityEngine.Object.FindObjectOfType<ClassInfoControl>().Classes[0].transform.Find("Create"));
 		}
 		inTown = Until(() => Engine.LoadedScene == "Town" && AnimateUI.GetInstance() != null, 900);
-		Until(() => false, 100);
+		// A new account is offered the first purchase bonus, then its attendance: the player
+		// closes both.
+		AnimateUI town = AnimateUI.GetInstance();
+		Until(() => town.BuyEvent != null);
+		Click(town.BuyEvent.transform.Find("Close"));
+		Until(() => town.m_kAttendEvent != null);
+		Click(town.m_kAttendEvent.transform.Find("Close"));
+		Until(() => false, 20);
 		if (!inTown)
 			throw new InvalidOperationException("the game did not reach the Town (scene " + Engine.LoadedScene + ")");
 	}
