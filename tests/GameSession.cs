@@ -71,16 +71,16 @@ public sealed class GameSession : IDisposable
 			Click(UnityEngine.Object.FindObjectOfType<ClassInfoControl>().Classes[0].transform.Find("Create"));
 		}
 		inTown = Until(() => Engine.LoadedScene == "Town" && AnimateUI.GetInstance() != null, 900);
+		if (!inTown)
+			throw new InvalidOperationException("the game did not reach the Town (scene " + Engine.LoadedScene + ")");
 		// A new account is offered the first purchase bonus, then its attendance: the player
 		// closes both.
 		AnimateUI town = AnimateUI.GetInstance();
-		Until(() => town.BuyEvent != null);
-		Click(town.BuyEvent.transform.Find("Close"));
-		Until(() => town.m_kAttendEvent != null);
-		Click(town.m_kAttendEvent.transform.Find("Close"));
-		Until(() => false, 20);
-		if (!inTown)
-			throw new InvalidOperationException("the game did not reach the Town (scene " + Engine.LoadedScene + ")");
+		if (Until(() => town.BuyEvent != null, 100))
+			Click(town.BuyEvent.transform.Find("Close"));
+		if (Until(() => town.m_kAttendEvent != null, 100))
+			Click(town.m_kAttendEvent.transform.Find("Close"));
+		Until(() => town.BuyEvent == null && town.m_kAttendEvent == null);
 	}
 
 	/// <summary>Runs frames (a tenth of a second each) until the condition holds; false after maxFrames.</summary>
