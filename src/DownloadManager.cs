@@ -5,7 +5,7 @@ using UnityEngine;
 
 /// <summary>
 /// Fetches the game's asset bundles from the patch server and keeps them loaded. The patch server's
-/// address is the text of the resource appBundle/Net/PatchUrl. Under it, version.txt holds the
+/// address is the GAME prefab's Server.PatchUrl setting. Under it, version.txt holds the
 /// newest app version ("model.major.minor.patch") and on its second line the store page to update
 /// from; bundles.txt holds one bundle a line: name, version, CRC, then its asset files separated by
 /// commas, all separated by tabs.
@@ -56,9 +56,7 @@ public class DownloadManager : MonoBehaviour
 	/// </summary>
 	public IEnumerator GetPatchUrl(UIPatcher uiPatcher)
 	{
-		TextAsset setting = Resources.Load("appBundle/Net/PatchUrl") as TextAsset;
-		if (setting != null)
-			patchUrl = setting.text.Trim();
+		patchUrl = GAME.GetInstance().Server.PatchUrl ?? string.Empty;
 
 		yield return null;
 		uiPatcher.ChangeToCacheCheck();

@@ -1,7 +1,7 @@
 using System;
 
 /// <summary>
-/// Server addresses ("host:port") that the GAME prefab sets, and the server clock last received.
+/// Server addresses ("host:port", and the patch server's URL) that the GAME prefab sets, and the server clock last received.
 /// </summary>
 [Serializable]
 public class IPPort
@@ -18,6 +18,7 @@ public class IPPort
 	public string GameServer;
 	public string WebServer;
 	public string GlobalServer;
+	public string PatchUrl;
 	public string[] GlobalServerList = new string[0];
 	public CustomServer[] CustomServerList = new CustomServer[0];
 

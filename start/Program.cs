@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using Servers;
 using Servers.Web;
 using UnityEngine;
@@ -7,8 +9,8 @@ using UnityEngine;
 /// <summary>
 /// The start: does Unity's part and no more. It fills the scene table (each scene name the game
 /// loads to the root objects that start that scene's flow, kept as prefabs under Scenes/ in the
-/// resources folder), starts the stand-in servers on this machine at the addresses of the GAME
-/// prefab's settings, loads Intro as a player's launch does, and runs the frame loop until
+/// resources folder), starts the stand-in servers on free ports of this machine and points the
+/// GAME prefab's settings at them, loads Intro as a player's launch does, and runs the frame loop until
 /// Application.Quit or the frame limit.
 /// Usage: Start [frames] [data folder]
 /// </summary>
@@ -50,18 +52,35 @@ public static class Program
 			});
 		}
 
+		// The stand-ins take free ports of this machine; the GAME prefab's settings are pointed at them.
 		IPPort settings = ((GameObject)Resources.Load("appBundle/Game/GAME")).GetComponent<GAME>().Server;
-		WebApiServer web = new WebApiServer(Port(settings.WebServer), Path.Combine(root, "stubs/Servers/Web/patch"), settings.GameServer, Path.Combine(root, "src/Resources/Data"));
+		GameSocketServer game = new GameSocketServer(0);
+		string gameServer = Host(settings.GameServer) + ":" + game.Port;
+		int webPort = FreePort();
+		WebApiServer web = new WebApiServer(webPort, Path.Combine(root, "stubs/Servers/Web/patch"), gameServer, Path.Combine(root, "src/Resources/Data"));
 		web.Start();
-		GameSocketServer game = new GameSocketServer(Port(settings.GameServer));
+		string webServer = Host(settings.WebServer) + ":" + webPort;
+		settings.GameServer = gameServer;
+		settings.WebServer = settings.GlobalServer = webServer;
+		settings.GlobalServerList = new[] { webServer };
+		settings.PatchUrl = "http://" + webServer + "/patch/";
 
 		Application.LoadLevel("Intro");
 		return new RunningServers(web, game);
 	}
 
-	static int Port(string address)
+	static string Host(string address)
 	{
-		return int.Parse(address.Substring(address.LastIndexOf(':') + 1));
+		return address.Substring(0, address.LastIndexOf(':'));
+	}
+
+	static int FreePort()
+	{
+		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+		probe.Start();
+		int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+		probe.Stop();
+		return port;
 	}
 
 	sealed class RunningServers : IDisposable
