@@ -12,49 +12,93 @@ public class SoulTests
 		this.session = session;
 	}
 
+	SoulControl OpenSouls()
+	{
+		session.EnterTown();
+		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.SoulBtn);
+		Assert.True(GameSession.Until(() => SoulControl.GetInstance() != null && SoulControl.GetInstance().SoulWindow.activeSelf));
+		return SoulControl.GetInstance();
+	}
+
+	static SoulCardInfo[] Cards(SoulControl window)
+	{
+		SoulGridControl grid = window.SoulFunc.ActiveTable;
+		return grid.ActivateObjs.Concat(grid.DeactivateObjs).Select(o => o.GetComponent<SoulCardInfo>()).ToArray();
+	}
+
+	static void Close(SoulControl window)
+	{
+		GameSession.Click(window.SoulFunc.CloseBtn.GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => SoulControl.GetInstance() == null && AnimateUI.GetInstance().SoulWindow == null));
+	}
+
 	[Fact]
 	public void FromTheTownASoulIsEquippedIntoASlotAndLevelledUp()
 	{
-		session.EnterTown();
-		AnimateUI town = AnimateUI.GetInstance();
-		GameSession.Click(town.SideFuncBtn.SoulBtn);
-		Assert.True(GameSession.Until(() => SoulControl.GetInstance() != null && SoulControl.GetInstance().SoulWindow.activeSelf));
-		SoulControl window = SoulControl.GetInstance();
+		SoulControl window = OpenSouls();
 		Assert.Equal("Souls", window.Title.text);
 
 		// The new character's first soul is active, its other soul waits for its parts.
-		SoulCardInfo[] cards = window.SoulFunc.ActiveTable.DeactivateObjs.Select(o => o.GetComponent<SoulCardInfo>()).ToArray();
-		SoulCardInfo card = cards.Single(c => c.Soul.bActivate);
+		SoulCardInfo card = Cards(window).Single(c => c.Soul.bActivate);
 		Assert.Equal("Flame Knight", card.SoulName.text);
-		Assert.Equal("1", card.Level.text);
-		Assert.Contains(cards, c => c.SoulName.text == "Stone Warden" && c.SoulPiece.text == "0/10");
-		int seq = card.Soul.nSoulSeq;
+		Assert.Contains(Cards(window), c => c.SoulName.text == "Stone Warden" && c.SoulPiece.text == "0/10" && !c.Soul.bActivate);
+		SoulRecord soul = session.Record.Soul(card.Soul.nSoulSeq);
+		int level = soul.Level;
+		Assert.Equal(level.ToString(), card.Level.text);
 
 		// A press on the soul's skill icon picks it, a touch on the first slot equips it.
 		card.EquipAction.SendMessage("OnPress");
 		card.EquipAction.SendMessage("OnPress");
 		SkillSlotInfoAtHome slot = window.SkillSlots.SkillButtons[0].GetComponent<SkillSlotInfoAtHome>();
 		GameSession.Click(slot);
-		Assert.Equal(seq, slot.Soul.nSoulSeq);
+		Assert.Equal(soul.Seq, slot.Soul.nSoulSeq);
 		card = window.SoulFunc.ActiveTable.ActivateObjs.Single().GetComponent<SoulCardInfo>();
 		Assert.True(card.EquipMark.enabled);
 
-		// Its information (the equip goes to the server), one level up, and back to the list.
+		// Its information (the equip goes to the server), one level up for the SKILL_LEVEL gold,
+		// and back to the list, which sends the level up.
 		int gold = session.Record.Gold;
 		GameSession.Click(card);
 		SoulInfoControl info = window.SoulInfo;
 		Assert.True(info.gameObject.activeSelf);
-		Assert.Equal("500", info.InfoFunc.LevelUpGold.text);
+		int price = int.Parse(info.InfoFunc.LevelUpGold.text);
+		Assert.Equal(500 * level, price);
 		GameSession.Click(info.InfoFunc.LevelUpBtn);
-		Assert.Equal("2", info.Info.Level.text);
+		Assert.Equal((level + 1).ToString(), info.Info.Level.text);
 		GameSession.Click(info.InfoFunc.CloseBtn);
-		SoulRecord soul = session.Record.Soul(seq);
-		Assert.True(GameSession.Until(() => soul.Level == 2 && window.SoulFunc.ActiveTable.ActivateObjs[0].GetComponent<SoulCardInfo>().Level.text == "2"));
+		Assert.True(GameSession.Until(() => soul.Level == level + 1 && window.SoulFunc.ActiveTable.ActivateObjs[0].GetComponent<SoulCardInfo>().Level.text == (level + 1).ToString()));
 		Assert.Equal(1, soul.Slot);
-		Assert.Equal(gold - 500, session.Record.Gold);
-		Assert.Equal(gold - 500, GAME.GetInstance().accountInfo.nGold);
+		Assert.Equal(gold - price, session.Record.Gold);
+		Assert.Equal(gold - price, GAME.GetInstance().accountInfo.nGold);
 
-		GameSession.Click(window.SoulFunc.CloseBtn.GetComponent<UIButton>());
-		Assert.True(GameSession.Until(() => SoulControl.GetInstance() == null && town.SoulWindow == null));
+		Close(window);
+	}
+
+	[Fact]
+	public void AGradeUpSendsTheStackedLevelUpFirstAndTurnsTheSoulIntoItsNextGrade()
+	{
+		SoulControl window = OpenSouls();
+		SoulCardInfo card = Cards(window).Single(c => c.Soul.bActivate);
+		SoulRecord soul = session.Record.Soul(card.Soul.nSoulSeq);
+		int level = soul.Level, gold = session.Record.Gold;
+
+		GameSession.Click(card);
+		SoulInfoControl info = window.SoulInfo;
+		int price = int.Parse(info.InfoFunc.LevelUpGold.text);
+		GameSession.Click(info.InfoFunc.LevelUpBtn);
+		GameSession.Click(info.InfoFunc.GradeUpBtn);
+		SoulGradeUpControl result = null;
+		Assert.True(GameSession.Until(() => (result = UnityEngine.Object.FindObjectOfType<SoulGradeUpControl>()) != null));
+		Assert.Equal(100102, soul.SoulId);
+		Assert.Equal(2, soul.Grade);
+		Assert.Equal(level + 1, soul.Level);
+		Assert.Equal(gold - price - 1000, session.Record.Gold);
+		Assert.Equal("Uncommon", info.Info.Grade.text);
+		Assert.Equal("Blazing Slash", info.SkillInfo.SkillName.text);
+
+		GameSession.Click(result.ConfirmBtn);
+		Assert.True(info.InfoFunc.CloseBtn.isEnabled);
+		GameSession.Click(info.InfoFunc.CloseBtn);
+		Close(window);
 	}
 }
