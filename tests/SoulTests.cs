@@ -101,4 +101,29 @@ public class SoulTests
 		GameSession.Click(info.InfoFunc.CloseBtn);
 		Close(window);
 	}
+
+	[Fact]
+	public void TheLockedFourthSlotOpensForItsCrystalsAndItsPopupsClose()
+	{
+		SoulControl window = OpenSouls();
+		SkillSlotInfoAtHome slot = window.SkillSlots.SkillButtons[3].GetComponent<SkillSlotInfoAtHome>();
+		Assert.True(slot.Lock.gameObject.activeSelf);
+		int cash = session.Record.Cash;
+
+		GameSession.Click(slot);
+		PopupControl ask = UnityEngine.Object.FindObjectOfType<PopupControl>();
+		Assert.Equal("Open this slot for 50 crystals?", ask.Message);
+		GameSession.Click(ask.ConfirmButton);
+		Assert.True(GameSession.Until(() => ask == null));
+		PopupControl done = null;
+		Assert.True(GameSession.Until(() => (done = UnityEngine.Object.FindObjectOfType<PopupControl>()) != null));
+		Assert.Equal("A new soul slot is open.", done.Message);
+		Assert.Equal(cash - 50, session.Record.Cash);
+		Assert.Equal(4, session.Record.Character(0).ActiveSlot);
+		Assert.False(slot.Lock.gameObject.activeSelf);
+		GameSession.Click(done.ConfirmButton);
+		Assert.True(GameSession.Until(() => done == null));
+
+		Close(window);
+	}
 }
