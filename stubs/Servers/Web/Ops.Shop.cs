@@ -1,6 +1,7 @@
 // Stands in for the game's web API server: the shops. The goods are the stand-in's own small
 // catalogue; buying checks and spends the price's currency and gives the goods. Real-money goods
-// go through billing, which answers unpaid.
+// go through billing, which answers unpaid. The regular shop's crystal and goods tabs share one
+// list, which the client filters by goods group.
 using System;
 using System.Collections.Generic;
 using CALRERO;
@@ -22,12 +23,15 @@ namespace Servers.Web
 			public string ProductId = string.Empty;
 		}
 
+		const int RefiningStone = 304000101;
+
 		static readonly Goods[] catalogue =
 		{
 			new Goods { Id = 1, Shop = SHOP_TYPE.SHOP_BILLING, ItemId = CashItem, Count = 100, PriceType = eItemBuyPriceType.PriceType_PayReal, Price = 1, ProductId = "crystal_100" },
 			new Goods { Id = 101, Shop = SHOP_TYPE.SHOP_CASH, ItemId = GoldItem, Count = 10000, PriceType = eItemBuyPriceType.PriceType_PayCash, Price = 100 },
 			new Goods { Id = 102, Shop = SHOP_TYPE.SHOP_CASH, ItemId = KeyItem, Count = 10, PriceType = eItemBuyPriceType.PriceType_PayCash, Price = 50 },
 			new Goods { Id = 103, Shop = SHOP_TYPE.SHOP_CASH, ItemId = TicketItem, Count = 5, PriceType = eItemBuyPriceType.PriceType_PayCash, Price = 50 },
+			new Goods { Id = 104, Shop = SHOP_TYPE.SHOP_CASH, ItemId = RefiningStone, Count = 1, PriceType = eItemBuyPriceType.PriceType_PayGold, Price = 5000 },
 			new Goods { Id = 201, Shop = SHOP_TYPE.SHOP_GUILD, ItemId = KeyItem, Count = 5, PriceType = eItemBuyPriceType.PriceType_PayGuildPoint, Price = 100, MaxBuy = 5 },
 			new Goods { Id = 301, Shop = SHOP_TYPE.SHOP_EXPEDITION, ItemId = GoldItem, Count = 5000, PriceType = eItemBuyPriceType.PriceType_PayExpeditionPoint, Price = 100, MaxBuy = 5 },
 			new Goods { Id = 401, Shop = SHOP_TYPE.BATTLE_1VS1, ItemId = GoldItem, Count = 5000, PriceType = eItemBuyPriceType.PriceType_PayMedal, Price = 100, MaxBuy = 5 },
@@ -58,14 +62,14 @@ namespace Servers.Web
 			return p.Points[point] = p.Point(point) + change;
 		}
 
-		static JSONObject GoodsJson(PlayerRecord p, Goods g)
+		JSONObject GoodsJson(PlayerRecord p, Goods g)
 		{
 			int bought;
 			p.ShopBuys.TryGetValue(g.Id, out bought);
 			return JSONObject.CreateObject()
 				.Put("shop_item_id", g.Id).Put("group_id", (int)g.Shop).Put("buy_group_id", g.MaxBuy > 0 ? g.Id : 0)
 				.Put("buy_count", bought).Put("max_buy_count", g.MaxBuy).Put("total_buy_count", bought)
-				.Put("sale_rate", 0).Put("name_cn1", "ITEM_NAME_" + g.ItemId).Put("name_cn2", string.Empty).Put("tooltip_cn", string.Empty)
+				.Put("sale_rate", 0).Put("name_cn1", tables.Cell("ITEM_BASE", g.ItemId, "NAME")).Put("name_cn2", string.Empty).Put("tooltip_cn", string.Empty)
 				.Put("item_id", g.ItemId).Put("item_num", g.Count).Put("bonus_item_id", 0).Put("bonus_item_num", 0)
 				.Put("buy_price_type", (int)g.PriceType).Put("buy_price_value", g.Price)
 				.Put("sale_starttime", 0).Put("sale_endtime", 0).Put("sale_type", (int)eShopSaleType.RegularSale)
@@ -73,12 +77,13 @@ namespace Servers.Web
 				.Put("Shop_Icon_Atlas", string.Empty);
 		}
 
-		static JSONObject ShopItemList(PlayerRecord p, SHOP_TYPE shop = SHOP_TYPE.SHOP_CASH)
+		JSONObject ShopItemList(PlayerRecord p, SHOP_TYPE shop = SHOP_TYPE.SHOP_CASH)
 		{
+			bool regular = shop == SHOP_TYPE.SHOP_BILLING || shop == SHOP_TYPE.SHOP_CASH;
 			JSONObject list = JSONObject.CreateArray();
 			foreach (Goods g in catalogue)
 			{
-				if (g.Shop == shop)
+				if (g.Shop == shop || regular && (g.Shop == SHOP_TYPE.SHOP_BILLING || g.Shop == SHOP_TYPE.SHOP_CASH))
 					list.Put(GoodsJson(p, g));
 			}
 			return list;
