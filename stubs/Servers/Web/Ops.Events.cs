@@ -1,6 +1,7 @@
 // Stands in for the game's web API server: the events. Each day an account logs in counts one
-// attendance; each attendance pays that day's reward once, and missed days can be bought. No other
-// event or achievement is running, and nothing was ever paid for.
+// attendance; each attendance pays that day's reward once, and missed days can be bought. The one
+// other event running is a login gift in the event list's first group; no achievement is running,
+// and nothing was ever paid for.
 using HTTP;
 
 namespace Servers.Web
@@ -80,6 +81,58 @@ namespace Servers.Web
 			c.Put("my_daily_event", DailyEvent(c.Player));
 		}
 
+		// The login gift: cleared by the first login, it pays LoginGiftGold once.
+		const int EventGroup = 1;
+		const int LoginGiftEvent = 1;
+		const int LoginGiftGold = 5000;
+		const string LoginGiftType = "Login_Gift";
+
+		static JSONObject LoginGift(PlayerRecord p)
+		{
+			bool claimed = p.EventRewards.Contains(LoginGiftEvent);
+			return JSONObject.CreateObject().Put("user_event_idx", LoginGiftEvent).Put("event_id", LoginGiftEvent)
+				.Put("event_type", LoginGiftType).Put("event_loop_type", 0).Put("lefttime", 0)
+				.Put("currentvalue1", System.Math.Min(p.LoginDay, 1)).Put("max_value1", 1).Put("currentvalue2", 0).Put("max_value2", 0)
+				.Put("clearflag", p.LoginDay > 0 ? "Y" : "N").Put("rewardflag", claimed ? "Y" : "N").Put("event_price_ruby", 0)
+				.Put("event_name", "#STRING_NAMING_EVENT_LOGIN_GIFT")
+				.Put("reward_item", JSONObject.CreateArray().Put(JSONObject.CreateObject().Put("itemid", GoldItem).Put("itemea", LoginGiftGold).Put("itemgrade", 1)));
+		}
+
+		[Op("request_event", "event_list")]
+		void EventList(Call c)
+		{
+			if (c.Int("group_type") != EventGroup)
+			{
+				c.Fail(ERRORCODE.TRIGGER_EVENT_TYPE_EMPTY);
+				return;
+			}
+			bool claimable = c.Player.LoginDay > 0 && !c.Player.EventRewards.Contains(LoginGiftEvent);
+			c.Put("event_type_info_list", JSONObject.CreateArray().Put(JSONObject.CreateObject().Put("event_group_type", EventGroup)
+				.Put("event_title", "#STRING_NAMING_EVENT_LOGIN_TITLE").Put("event_intro", "#STRING_NAMING_EVENT_LOGIN_INTRO")
+				.Put("Event_Time", string.Empty).Put("event_type", LoginGiftType).Put("order_index", 1).Put("nflag", claimable ? 1 : 0)));
+			c.Put("event_list", JSONObject.CreateArray().Put(LoginGift(c.Player)));
+		}
+
+		[Op("request_event", "get_event_reward")]
+		void EventReward(Call c)
+		{
+			PlayerRecord p = c.Player;
+			if (c.Int("user_event_idx") != LoginGiftEvent || p.LoginDay == 0)
+			{
+				c.Fail(ERRORCODE.TRIGGER_REWARD_NOT_FOUND);
+				return;
+			}
+			if (p.EventRewards.Contains(LoginGiftEvent))
+			{
+				c.Fail(ERRORCODE.ALREADY_GIVE_REWARD);
+				return;
+			}
+			p.EventRewards.Add(LoginGiftEvent);
+			c.Put("getitem", JSONObject.CreateArray().Put(Grant(p, GoldItem, LoginGiftGold)));
+			c.Put("account", p.AccountJson());
+			c.Put("reward_event_info", JSONObject.CreateObject().Put("user_event_idx", LoginGiftEvent).Put("event_type", LoginGiftType));
+		}
+
 		[Op("request_event", "event_type_list")]
 		void EventTypeList(Call c)
 		{
@@ -94,8 +147,7 @@ namespace Servers.Web
 
 		[Op("request_event", "get_achive_reward")]
 		[Op("request_event", "get_achive_reward_all")]
-		[Op("request_event", "get_event_reward")]
-		void EventReward(Call c)
+		void AchieveReward(Call c)
 		{
 			c.Fail(ERRORCODE.NOTEXIST_ACHIEVEMENT_INFO);
 		}

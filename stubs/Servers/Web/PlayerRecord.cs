@@ -50,6 +50,7 @@ namespace Servers.Web
 		public DateTime FreeGachaDay;
 		public int PremiumFreeAt;
 		public readonly Dictionary<int, int> ShopBuys = new Dictionary<int, int>();
+		public readonly List<int> EventRewards = new List<int>();
 		public readonly Dictionary<int, int> SoulEquipItems = new Dictionary<int, int>();
 		public readonly long[] Group = new long[3];
 		int lastSeq;
