@@ -69,7 +69,7 @@ namespace Servers.Web
 			return JSONObject.CreateObject()
 				.Put("shop_item_id", g.Id).Put("group_id", (int)g.Shop).Put("buy_group_id", g.MaxBuy > 0 ? g.Id : 0)
 				.Put("buy_count", bought).Put("max_buy_count", g.MaxBuy).Put("total_buy_count", bought)
-				.Put("sale_rate", 0).Put("name_cn1", tables.Cell("ITEM_BASE", g.ItemId, "NAME")).Put("name_cn2", string.Empty).Put("tooltip_cn", string.Empty)
+				.Put("sale_rate", 0).Put("name_cn1", tables.Cell("ITEM_BASE", g.ItemId, "NAME")).Put("name_cn2", "xxx").Put("tooltip_cn", "xxx")
 				.Put("item_id", g.ItemId).Put("item_num", g.Count).Put("bonus_item_id", 0).Put("bonus_item_num", 0)
 				.Put("buy_price_type", (int)g.PriceType).Put("buy_price_value", g.Price)
 				.Put("sale_starttime", 0).Put("sale_endtime", 0).Put("sale_type", (int)eShopSaleType.RegularSale)
