@@ -64,10 +64,15 @@ public static class Program
 		return int.Parse(address.Substring(address.LastIndexOf(':') + 1));
 	}
 
-	sealed class RunningServers : IDisposable
+	public sealed class RunningServers : IDisposable
 	{
 		readonly WebApiServer web;
 		readonly GameSocketServer game;
+
+		public WebApiServer Web
+		{
+			get { return web; }
+		}
 
 		public RunningServers(WebApiServer web, GameSocketServer game)
 		{

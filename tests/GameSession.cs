@@ -63,6 +63,12 @@ public sealed class GameSession : IDisposable
 		widget.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 	}
 
+	/// <summary>The web API stand-in's record of the account the game plays.</summary>
+	public Servers.Web.PlayerRecord Record
+	{
+		get { return ((Program.RunningServers)servers).Web.Ops.Player(GAME.CurrentAID); }
+	}
+
 	public void Dispose()
 	{
 		servers.Dispose();

@@ -2,6 +2,7 @@
 // attendance; each attendance pays that day's reward once, and missed days can be bought. The one
 // other event running is a login gift in the event list's first group; no achievement is running,
 // and nothing was ever paid for.
+using System;
 using HTTP;
 
 namespace Servers.Web
@@ -58,7 +59,7 @@ namespace Servers.Web
 		void AttendanceBuy(Call c)
 		{
 			PlayerRecord p = c.Player;
-			int count = System.Math.Max(1, c.Int("buy_count"));
+			int count = Math.Max(1, c.Int("buy_count"));
 			if (p.AttendBought + count > AttendanceBuyMax || p.AttendCount + count > AttendanceDays)
 			{
 				c.Fail(ERRORCODE.TRIGGER_EVENT_DAILY_ADD_COUNT_OVER);
@@ -81,36 +82,42 @@ namespace Servers.Web
 			c.Put("my_daily_event", DailyEvent(c.Player));
 		}
 
-		// The login gift: cleared by the first login, it pays LoginGiftGold once.
+		// The login gift: cleared by the first login, it pays LoginGiftGold once. The update reward
+		// group (4) holds one entry for version 0, which no client runs: no update reward is out.
 		const int EventGroup = 1;
+		const int UpdateRewardGroup = 4;
 		const int LoginGiftEvent = 1;
 		const int LoginGiftGold = 5000;
 		const string LoginGiftType = "Login_Gift";
 
-		static JSONObject LoginGift(PlayerRecord p)
+		static JSONObject EventJson(int idx, string type, int current, bool clear, bool rewarded, string name, JSONObject rewards)
 		{
-			bool claimed = p.EventRewards.Contains(LoginGiftEvent);
-			return JSONObject.CreateObject().Put("user_event_idx", LoginGiftEvent).Put("event_id", LoginGiftEvent)
-				.Put("event_type", LoginGiftType).Put("event_loop_type", 0).Put("lefttime", 0)
-				.Put("currentvalue1", System.Math.Min(p.LoginDay, 1)).Put("max_value1", 1).Put("currentvalue2", 0).Put("max_value2", 0)
-				.Put("clearflag", p.LoginDay > 0 ? "Y" : "N").Put("rewardflag", claimed ? "Y" : "N").Put("event_price_ruby", 0)
-				.Put("event_name", "#STRING_NAMING_EVENT_LOGIN_GIFT")
-				.Put("reward_item", JSONObject.CreateArray().Put(JSONObject.CreateObject().Put("itemid", GoldItem).Put("itemea", LoginGiftGold).Put("itemgrade", 1)));
+			return JSONObject.CreateObject().Put("user_event_idx", idx).Put("event_id", idx).Put("event_type", type)
+				.Put("event_loop_type", 0).Put("lefttime", 0).Put("currentvalue1", current).Put("max_value1", 1)
+				.Put("currentvalue2", 0).Put("max_value2", 0).Put("clearflag", clear ? "Y" : "N").Put("rewardflag", rewarded ? "Y" : "N")
+				.Put("event_price_ruby", 0).Put("event_name", name).Put("reward_item", rewards);
 		}
 
 		[Op("request_event", "event_list")]
 		void EventList(Call c)
 		{
-			if (c.Int("group_type") != EventGroup)
+			PlayerRecord p = c.Player;
+			int group = c.Int("group_type");
+			string type = group == EventGroup ? LoginGiftType : "Update_Reward";
+			bool claimed = p.EventRewards.Contains(LoginGiftEvent);
+			if (group != EventGroup && group != UpdateRewardGroup)
 			{
 				c.Fail(ERRORCODE.TRIGGER_EVENT_TYPE_EMPTY);
 				return;
 			}
-			bool claimable = c.Player.LoginDay > 0 && !c.Player.EventRewards.Contains(LoginGiftEvent);
-			c.Put("event_type_info_list", JSONObject.CreateArray().Put(JSONObject.CreateObject().Put("event_group_type", EventGroup)
+			c.Put("event_type_info_list", JSONObject.CreateArray().Put(JSONObject.CreateObject().Put("event_group_type", group)
 				.Put("event_title", "#STRING_NAMING_EVENT_LOGIN_TITLE").Put("event_intro", "#STRING_NAMING_EVENT_LOGIN_INTRO")
-				.Put("Event_Time", string.Empty).Put("event_type", LoginGiftType).Put("order_index", 1).Put("nflag", claimable ? 1 : 0)));
-			c.Put("event_list", JSONObject.CreateArray().Put(LoginGift(c.Player)));
+				.Put("Event_Time", string.Empty).Put("event_type", type).Put("order_index", 1)
+				.Put("nflag", group == EventGroup && p.LoginDay > 0 && !claimed ? 1 : 0)));
+			c.Put("event_list", JSONObject.CreateArray().Put(group == EventGroup
+				? EventJson(LoginGiftEvent, type, Math.Min(p.LoginDay, 1), p.LoginDay > 0, claimed, "#STRING_NAMING_EVENT_LOGIN_GIFT",
+					JSONObject.CreateArray().Put(JSONObject.CreateObject().Put("itemid", GoldItem).Put("itemea", LoginGiftGold).Put("itemgrade", 1)))
+				: EventJson(0, type, 0, true, true, string.Empty, JSONObject.CreateArray())));
 		}
 
 		[Op("request_event", "get_event_reward")]

@@ -1,0 +1,91 @@
+using System;
+using Servers.Web;
+using UnityEngine;
+using Xunit;
+
+[Collection("Game")]
+public class ShopTests
+{
+	const int RefiningStone = 304000101;
+
+	readonly GameSession session;
+
+	public ShopTests(GameSession session)
+	{
+		this.session = session;
+	}
+
+	static T Find<T>(Func<T, bool> which) where T : Component
+	{
+		return Array.Find(UnityEngine.Object.FindObjectsOfType<T>(), x => which(x));
+	}
+
+	static PopupControl Popup(string message)
+	{
+		PopupControl popup = null;
+		Assert.True(GameSession.Until(() => (popup = Find<PopupControl>(p => p.Message == message)) != null), "no popup: " + message);
+		return popup;
+	}
+
+	[Fact]
+	public void AGoodIsBoughtWithGoldAndACashPurchaseAnswersUnpaid()
+	{
+		session.EnterTown();
+		PlayerRecord record = session.Record;
+		int gold = record.Gold, cash = record.Cash;
+
+		AnimateUI.GetInstance().OnClickOpenShop();
+		Assert.True(GameSession.Until(() => ShopMainControl.GetInstance() != null));
+		ShopMainControl shop = ShopMainControl.GetInstance();
+		GameSession.Click(shop.Tabs[1].sprite);
+		ShopComponents stone = null;
+		Assert.True(GameSession.Until(() => (stone = Find<ShopComponents>(c => c.ItemNameLabel.text == "Refining Stone")) != null));
+		Assert.Equal("5,000", stone.ValueLabel.text);
+
+		GameSession.Click(stone);
+		ShopItemCountPopupControl count = null;
+		Assert.True(GameSession.Until(() => (count = UnityEngine.Object.FindObjectOfType<ShopItemCountPopupControl>()) != null));
+		GameSession.Click(count.BuyButton.transform);
+		Popup(Data.GetString_MSG("STRING_MSG_LOBBY_002")).ClosePopup();
+		Assert.Equal(gold - 5000, record.Gold);
+		Assert.Contains(record.Items, i => i.ItemId == RefiningStone && i.Count == 1);
+		Assert.Equal(gold - 5000, GAME.GetInstance().accountInfo.nGold);
+		Assert.Equal((gold - 5000).ToString("N0"), Find<UILabel>(l => l.name == "Gold").text);
+
+		GameSession.Click(shop.Tabs[0].sprite);
+		ShopComponents crystals = null;
+		Assert.True(GameSession.Until(() => (crystals = Find<ShopComponents>(c => c.ItemNameLabel.text == "Crystal")) != null));
+		GameSession.Click(crystals);
+		GameSession.Click(Popup("Buy Crystal with real money?").ConfirmButton);
+		Popup("The payment was not completed. Nothing was charged.").ClosePopup();
+		Assert.Equal(cash, record.Cash);
+		Assert.Equal(cash, GAME.GetInstance().accountInfo.nCash);
+
+		GameSession.Click(AnimateUI.GetInstance().Shop.GetComponent<ShopControl>().ReturnBtn.transform);
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Shop == null && ShopMainControl.GetInstance() == null));
+	}
+
+	[Fact]
+	public void AttendanceChecksInAndPaysTheDaysReward()
+	{
+		session.EnterTown();
+		PlayerRecord record = session.Record;
+		int gold = record.Gold;
+
+		if (AnimateUI.GetInstance().m_kAttendEvent == null)
+			AnimateUI.GetInstance().OpenAttendEvent();
+		Transform attend = AnimateUI.GetInstance().m_kAttendEvent.transform;
+		Transform today = attend.Find("Days").GetChild(GAME.GetInstance().nRewardCheckCount);
+		GameSession.Click(today);
+		CommonReward reward = null;
+		Assert.True(GameSession.Until(() => (reward = UnityEngine.Object.FindObjectOfType<CommonReward>()) != null));
+		Assert.Equal("1000 Gold", reward.ctrl.ItemList[0].GetComponent<CommonResultItemCell>().ItemName.text);
+		Assert.Equal(1, record.AttendRewarded);
+		Assert.Equal(gold + 1000, record.Gold);
+		Assert.True(today.Find("Check").gameObject.activeSelf);
+
+		GameSession.Click(reward.OkBtn);
+		GameSession.Click(attend.Find("CloseBtn"));
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().m_kAttendEvent == null && UnityEngine.Object.FindObjectOfType<CommonReward>() == null));
+	}
+}
