@@ -44,7 +44,7 @@ namespace CALRERO
 					int value1 = Int32.Parse(d[3]);
 					int value2 = Int32.Parse(d[4]);
 
-					this._priceType = value2 == 0 ? eItemBuyPriceType.PriceType_Crystal : eItemBuyPriceType.PriceType_Gold;
+					this._priceType = value2 == 0 ? eItemBuyPriceType.PriceType_Gold : eItemBuyPriceType.PriceType_Crystal;
 					this._price = value2 == 0 ? value1 : value2;
 
 					break;
