@@ -20,6 +20,12 @@ public class ShopTests
 		return Array.Find(UnityEngine.Object.FindObjectsOfType<T>(), x => which(x));
 	}
 
+	/// <summary>No request is waiting for its answer (the indicator that blocks touches is down).</summary>
+	static bool Idle()
+	{
+		return GAME.GetInstance().Indicator == null || !GAME.GetInstance().Indicator.activeSelf;
+	}
+
 	static PopupControl Popup(string message)
 	{
 		PopupControl popup = null;
@@ -35,7 +41,7 @@ public class ShopTests
 		int gold = record.Gold, cash = record.Cash;
 
 		AnimateUI.GetInstance().OnClickOpenShop();
-		Assert.True(GameSession.Until(() => ShopMainControl.GetInstance() != null));
+		Assert.True(GameSession.Until(() => Idle() && Find<ShopComponents>(c => c.ItemNameLabel.text == "Crystal") != null));
 		ShopMainControl shop = ShopMainControl.GetInstance();
 		GameSession.Click(shop.Tabs[1].sprite);
 		ShopComponents stone = null;
@@ -50,8 +56,10 @@ public class ShopTests
 		Assert.Equal(gold - 5000, record.Gold);
 		Assert.Contains(record.Items, i => i.ItemId == RefiningStone && i.Count == 1);
 		Assert.Equal(gold - 5000, GAME.GetInstance().accountInfo.nGold);
-		Assert.Equal((gold - 5000).ToString("N0"), Find<UILabel>(l => l.name == "Gold").text);
+		Assert.Equal((gold - 5000).ToString(), Find<UILabel>(l => l.name == "Gold").text);
 
+		// The purchase reloads the list; the tab is touched once the new list shows.
+		Assert.True(GameSession.Until(() => Idle() && Find<ShopComponents>(c => c.ItemNameLabel.text == "Refining Stone" && c != stone) != null));
 		GameSession.Click(shop.Tabs[0].sprite);
 		ShopComponents crystals = null;
 		Assert.True(GameSession.Until(() => (crystals = Find<ShopComponents>(c => c.ItemNameLabel.text == "Crystal")) != null));
