@@ -40,7 +40,7 @@ public class ShopTests
 		PlayerRecord record = session.Record;
 		int gold = record.Gold, cash = record.Cash;
 
-		AnimateUI.GetInstance().OnClickOpenShop();
+		GameSession.Click(SideBtnControl.GetInstance().ShopBtn);
 		Assert.True(GameSession.Until(() => Idle() && Find<ShopComponents>(c => c.ItemNameLabel.text == "Crystal") != null));
 		ShopMainControl shop = ShopMainControl.GetInstance();
 		GameSession.Click(shop.Tabs[1].sprite);
@@ -80,10 +80,10 @@ public class ShopTests
 		PlayerRecord record = session.Record;
 		int gold = record.Gold;
 
-		if (AnimateUI.GetInstance().m_kAttendEvent == null)
-			AnimateUI.GetInstance().OpenAttendEvent();
+		GameSession.Click(SideBtnControl.GetInstance().AttendanceBtn);
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().m_kAttendEvent != null));
 		Transform attend = AnimateUI.GetInstance().m_kAttendEvent.transform;
-		Transform today = attend.Find("Days").GetChild(GAME.GetInstance().nRewardCheckCount);
+		Transform today = attend.Find("Grid").GetChild(GAME.GetInstance().nRewardCheckCount);
 		GameSession.Click(today);
 		CommonReward reward = null;
 		Assert.True(GameSession.Until(() => (reward = UnityEngine.Object.FindObjectOfType<CommonReward>()) != null));
@@ -93,7 +93,7 @@ public class ShopTests
 		Assert.True(today.Find("Check").gameObject.activeSelf);
 
 		GameSession.Click(reward.OkBtn);
-		GameSession.Click(attend.Find("CloseBtn"));
+		GameSession.Click(attend.Find("Close"));
 		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().m_kAttendEvent == null && UnityEngine.Object.FindObjectOfType<CommonReward>() == null));
 	}
 }

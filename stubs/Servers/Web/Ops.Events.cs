@@ -15,7 +15,6 @@ namespace Servers.Web
 		const int AttendanceDays = 7;
 		const int AttendanceBuyPrice = 10;
 		const int AttendanceBuyMax = 3;
-		const int UpdateRewardGroup = 4;
 
 		static JSONObject AttendanceRewards()
 		{
@@ -145,28 +144,6 @@ namespace Servers.Web
 		void EventTypeList(Call c)
 		{
 			c.Put("event_type_info_list", JSONObject.CreateArray());
-		}
-
-		/// <summary>
-		/// The events of a group: only the update reward (group 4) has one, the reward of version 0,
-		/// which no client is older than, so no update reward is pending.
-		/// </summary>
-		[Op("request_event", "event_list")]
-		void EventList(Call c)
-		{
-			JSONObject types = JSONObject.CreateArray(), events = JSONObject.CreateArray();
-			if (c.Int("group_type") == UpdateRewardGroup)
-			{
-				types.Put(JSONObject.CreateObject().Put("event_group_type", UpdateRewardGroup).Put("event_title", string.Empty)
-					.Put("event_intro", string.Empty).Put("Event_Time", string.Empty).Put("event_type", "update")
-					.Put("order_index", 1).Put("nflag", 0));
-				events.Put(JSONObject.CreateObject().Put("user_event_idx", 1).Put("event_id", 1).Put("event_type", "update")
-					.Put("event_loop_type", 0).Put("lefttime", 0).Put("currentvalue1", 0).Put("max_value1", 0)
-					.Put("currentvalue2", 0).Put("max_value2", 0).Put("clearflag", "Y").Put("rewardflag", "Y")
-					.Put("event_price_ruby", 0).Put("event_name", string.Empty).Put("reward_item", JSONObject.CreateArray()));
-			}
-			c.Put("event_type_info_list", types);
-			c.Put("event_list", events);
 		}
 
 		[Op("request_event", "achieve_list")]
