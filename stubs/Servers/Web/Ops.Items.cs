@@ -34,13 +34,12 @@ namespace Servers.Web
 			default:
 				if (tables.ItemClass(itemId) == "Soul_Parts")
 				{
-					// Parts go to the account's souls of the parts' soul group.
-					string group = tables.Cell("SOUL_PARTS", itemId, "SOUL_GROUP");
-					int value = Math.Max(1, tables.Int("SOUL_PARTS", itemId, "SOUL_PARTS_VALUE"));
+					// Each part goes to the account's souls of the soul group of the item's SOUL_PARTS row.
+					string group = tables.Cell("SOUL_PARTS", tables.Int("ITEM_BASE", itemId, "CLASS_INDEXID"), "SOUL_GROUP");
 					foreach (SoulRecord soul in p.Souls)
 					{
 						if (!soul.Passive && tables.Cell("SOUL", soul.SoulId, "SOUL_GROUP") == group)
-							soul.Parts += value * count;
+							soul.Parts += count;
 					}
 					break;
 				}

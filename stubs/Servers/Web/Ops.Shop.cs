@@ -89,8 +89,8 @@ namespace Servers.Web
 			return list;
 		}
 
-		// The stand-in's gacha: a draw gives soul parts of a SOUL_PARTS row, for gold (normal, one
-		// free draw a day) or crystal (special, one free draw every two days); the ten-draws give ten.
+		// The stand-in's gacha: a draw gives a soul parts item (ITEM_BASE, whose SOUL_PARTS row has star
+		// level 1), for gold (normal, one free draw a day) or crystal (special, one free draw every two days); the ten-draws give ten.
 		const int GachaGold = 1000;
 		const int GachaCash = 100;
 		const int PremiumFreeInterval = 2 * 24 * 60 * 60;
@@ -118,7 +118,8 @@ namespace Servers.Web
 			GACHA_TYPE type = (GACHA_TYPE)c.Int("gacha_type");
 			bool special = type == GACHA_TYPE.TreasureRateType_Special_1 || type == GACHA_TYPE.TreasureRateType_Special_10 || type == GACHA_TYPE.TreasureRateType_VIP;
 			int draws = type == GACHA_TYPE.TreasureRateType_Normal_10 || type == GACHA_TYPE.TreasureRateType_Special_10 ? 10 : 1;
-			List<int> pool = tables.Ids("SOUL_PARTS", "CREATE_STAR_LEVEL", "1");
+			List<int> pool = tables.Ids("ITEM_BASE", "ITEM_CLASS", "Soul_Parts");
+			pool.RemoveAll(id => tables.Int("SOUL_PARTS", tables.Int("ITEM_BASE", id, "CLASS_INDEXID"), "CREATE_STAR_LEVEL") != 1);
 			if (pool.Count == 0)
 			{
 				c.Fail(ERRORCODE.NOTEXIST_GACHA_DATA);
