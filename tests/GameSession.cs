@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using Servers.Web;
@@ -83,15 +84,23 @@ public sealed class GameSession : IDisposable
 		Until(() => town.BuyEvent == null && town.m_kAttendEvent == null);
 	}
 
-	/// <summary>Runs frames (a tenth of a second each) until the condition holds; false after maxFrames.</summary>
+	/// <summary>
+	/// Runs frames (a tenth of a second each) until the condition holds; false after maxFrames.
+	/// While a web request is on its way, frames run without game time, so the game's own
+	/// timeouts never outrun the servers' answers (up to a minute of the wall clock).
+	/// </summary>
 	public static bool Until(Func<bool> condition, int maxFrames = 600)
 	{
-		for (int i = 0; i < maxFrames; i++)
+		Stopwatch clock = Stopwatch.StartNew();
+		for (int i = 0; i < maxFrames && clock.Elapsed.TotalSeconds < 60; i++)
 		{
 			if (condition())
 				return true;
-			Engine.Step(0.1f);
+			bool waiting = Engine.RequestsInFlight > 0;
+			Engine.Step(waiting ? 0f : 0.1f);
 			Thread.Sleep(5);
+			if (waiting)
+				i--;
 		}
 		return condition();
 	}

@@ -21,18 +21,32 @@ namespace UnityEngine
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			Type type = systemTypeInstance ?? typeof(Object);
-			string basePath = Path.Combine(Engine.ResourcesPath, path.Replace('\\', '/'));
-			string dir = Path.GetDirectoryName(basePath), name = Path.GetFileName(basePath);
-			if (Directory.Exists(dir))
+			string relative = path.Replace('\\', '/');
+			int slash = relative.LastIndexOf('/');
+			string dir = FindDirectory(slash < 0 ? "" : relative.Substring(0, slash)), name = relative.Substring(slash + 1);
+			if (dir != null)
 			{
-				foreach (string file in Directory.GetFiles(dir, name + ".*"))
+				foreach (string file in Directory.GetFiles(dir))
 				{
-					if (Path.GetFileNameWithoutExtension(file) != name) continue;
+					if (!string.Equals(Path.GetFileNameWithoutExtension(file), name, StringComparison.OrdinalIgnoreCase)) continue;
 					Object asset = LoadFile(file, type);
 					if (asset != null) return asset;
 				}
 			}
 			return Placeholder(path, type);
+		}
+
+		// Resource paths are not case-sensitive, as in Unity.
+		static string FindDirectory(string relative)
+		{
+			string dir = Engine.ResourcesPath;
+			foreach (string part in relative.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+			{
+				if (!Directory.Exists(dir)) return null;
+				dir = Array.Find(Directory.GetDirectories(dir), d => string.Equals(Path.GetFileName(d), part, StringComparison.OrdinalIgnoreCase));
+				if (dir == null) return null;
+			}
+			return Directory.Exists(dir) ? dir : null;
 		}
 
 		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
@@ -41,8 +55,8 @@ namespace UnityEngine
 		public static Object[] LoadAll(string path, Type systemTypeInstance)
 		{
 			List<Object> found = new List<Object>();
-			string dir = Path.Combine(Engine.ResourcesPath, path.Replace('\\', '/'));
-			if (Directory.Exists(dir))
+			string dir = FindDirectory(path.Replace('\\', '/'));
+			if (dir != null)
 			{
 				foreach (string file in Directory.GetFiles(dir, "*", SearchOption.AllDirectories))
 				{

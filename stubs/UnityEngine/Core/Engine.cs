@@ -66,6 +66,11 @@ namespace UnityEngine
 		/// <summary>The last URL that Application.OpenURL was asked to open (nothing is opened).</summary>
 		public static string OpenedURL { get; set; }
 
+		internal static int s_RequestsInFlight;
+
+		/// <summary>WWW requests not answered yet; a driver may hold game time while they are on their way.</summary>
+		public static int RequestsInFlight { get { return s_RequestsInFlight; } }
+
 		public static bool QuitRequested { get { return s_Quit; } }
 		public static string LoadedScene { get { return s_LoadedScene; } }
 

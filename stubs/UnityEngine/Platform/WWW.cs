@@ -39,6 +39,7 @@ namespace UnityEngine
 		{
 			m_Url = url;
 			m_CacheVersion = cacheVersion;
+			Interlocked.Increment(ref Engine.s_RequestsInFlight);
 			Thread worker = new Thread(() => Fetch(postData, headers));
 			worker.IsBackground = true;
 			worker.Start();
@@ -144,6 +145,7 @@ namespace UnityEngine
 			{
 				if (m_Error == null && m_CacheVersion.HasValue) Caching.Add(m_Url, m_CacheVersion.Value);
 				m_Done = true;
+				Interlocked.Decrement(ref Engine.s_RequestsInFlight);
 			}
 		}
 
