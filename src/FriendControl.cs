@@ -84,6 +84,11 @@ public class FriendControl : MonoBehaviour
 		}
 	}
 
+	public void OnClickClose()
+	{
+		AnimateUI.GetInstance().CloseFriend();
+	}
+
 	public void OpenFriendBattleAccept(long friendAID, string friendName)
 	{
 		GameObject popup = (GameObject)ResManager.Instance.Load("UI/UI_FriendBattleApply");

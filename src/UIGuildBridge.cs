@@ -86,6 +86,11 @@ public class UIGuildBridge : MonoBehaviour
 		this.SelectTap(TAP_RANKING, true);
 	}
 
+	public void OnClickClose()
+	{
+		AnimateUI.GetInstance().CloseGuildMain();
+	}
+
 	public void InfoTapMemberCountSet(int count, int maxCount)
 	{
 		this.MemberCount.text = string.Format("{0} / {1}", count, maxCount);
