@@ -64,10 +64,16 @@ public static class Program
 		return int.Parse(address.Substring(address.LastIndexOf(':') + 1));
 	}
 
-	sealed class RunningServers : IDisposable
+	public sealed class RunningServers : IDisposable
 	{
 		readonly WebApiServer web;
 		readonly GameSocketServer game;
+
+		/// <summary>The web API stand-in, whose record (Ops) a test may reach for a second account.</summary>
+		public WebApiServer Web
+		{
+			get { return web; }
+		}
 
 		public RunningServers(WebApiServer web, GameSocketServer game)
 		{

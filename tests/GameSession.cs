@@ -63,6 +63,12 @@ public sealed class GameSession : IDisposable
 		widget.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 	}
 
+	/// <summary>The web API stand-in's op table and record: a test makes other accounts through it.</summary>
+	public Servers.Web.WebOps Web
+	{
+		get { return ((Program.RunningServers)servers).Web.Ops; }
+	}
+
 	public void Dispose()
 	{
 		servers.Dispose();

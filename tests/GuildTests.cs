@@ -1,0 +1,68 @@
+using Servers.Web;
+using UnityEngine;
+using Xunit;
+
+[Collection("Game")]
+public class GuildTests
+{
+	readonly GameSession session;
+
+	public GuildTests(GameSession session)
+	{
+		this.session = session;
+	}
+
+	static void Confirm(PopupControl popup)
+	{
+		GameSession.Click(popup.ConfirmButton);
+	}
+
+	[Fact]
+	public void GuildIsFoundedShownWithItsMembersAndDisbanded()
+	{
+		session.EnterTown();
+		WebOps web = session.Web;
+		PlayerRecord me = web.Player(GAME.CurrentAID);
+		int gold = me.Gold;
+
+		AnimateUI.GetInstance().OnClickGuild();
+		UIGuildBridge bridge = AnimateUI.GetInstance().Guild.GetComponent<UIGuildBridge>();
+		Assert.True(GameSession.Until(() => bridge.Pages[0].activeSelf && !GAME.GetInstance().Indicator.activeSelf));
+		Assert.False(bridge.Pages[1].activeSelf);
+
+		// The name is checked first; the create button waits for the check, then asks to confirm.
+		UIGuildCreate create = bridge.GetComponentInChildren<UIGuildCreate>();
+		create.NameInput.value = "Oakhold";
+		Assert.False(create.CreateBtn.isEnabled);
+		GameSession.Click(create.transform.Find("NameCheckBtn"));
+		Assert.True(GameSession.Until(() => create.CreateBtn.isEnabled));
+		GameSession.Click(create.CreateBtn);
+		Assert.Equal("Found the guild Oakhold? This costs gold.", bridge.TwoButtonPop.Message);
+		Confirm(bridge.TwoButtonPop);
+
+		// The guild page: its name, one member of thirty, the founder as master; the gold is spent.
+		Assert.True(GameSession.Until(() => bridge.Pages[1].activeSelf && !GAME.GetInstance().Indicator.activeSelf));
+		UIGuildInfo info = bridge.GetComponentInChildren<UIGuildInfo>();
+		Assert.Equal("Oakhold", info.GuildName.text);
+		Assert.Equal("Lv.1", info.GuildLevel.text);
+		Assert.Equal("1 / 30", bridge.MemberCount.text);
+		Assert.Equal("Manage", info.GuildManageBtn.title.text);
+		UIGuildMemberCell member = info.GridCtrl.GetComponentInChildren<UIGuildMemberCell>();
+		Assert.Equal(me.Name, member.Name.text);
+		Assert.True(member.MasterMark.enabled);
+		Assert.Equal(gold - 10000, me.Gold);
+		Assert.Equal(me.Gold, GAME.GetInstance().accountInfo.nGold);
+		Assert.NotEqual(0L, me.GuildId);
+		Assert.True(GAME.GetInstance().guildInfo.bIsMaster);
+
+		// Management lists the members; disbanding (confirmed) closes the window and ends the guild.
+		GameSession.Click(info.GuildManageBtn);
+		Assert.True(GameSession.Until(() => info.GuildManager != null && info.GuildManager.GetComponentInChildren<UIGuildMemberCell>() != null));
+		GameSession.Click(info.GuildManager.transform.Find("Members/Disband"));
+		Confirm(bridge.TwoButtonPop);
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Guild == null));
+		Assert.Equal(0L, me.GuildId);
+		Assert.False(GAME.GetInstance().guildInfo.bHaveGuild);
+		Assert.Equal(0, web.Dispatch("guild", me.Aid, JSONObject.CreateObject().Put("op", "guild_recommend").Put("guildname", "Oakhold"))["guildlist"].Count);
+	}
+}
