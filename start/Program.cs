@@ -19,6 +19,9 @@ public static class Program
 		new[] { "Intro", "Scenes/Intro" },
 		new[] { "Patcher", "Scenes/Patcher" },
 		new[] { "Login", "Scenes/Login" },
+		new[] { "Lobby", "Scenes/Lobby" },
+		new[] { "Loading", "Scenes/Loading" },
+		new[] { "Town", "Scenes/TownMap", "Scenes/Town" },
 	};
 
 	public static int Main(string[] args)
@@ -69,7 +72,7 @@ public static class Program
 		readonly WebApiServer web;
 		readonly GameSocketServer game;
 
-		/// <summary>The web API stand-in, whose record (Ops) a test may reach for a second account.</summary>
+		/// <summary>The web API stand-in, whose records the tests read.</summary>
 		public WebApiServer Web
 		{
 			get { return web; }
