@@ -2,7 +2,7 @@ using CALRERO;
 using UnityEngine;
 
 /// <summary>
-/// The friend list tab: the grid of friends and the count of them.
+/// The friend list tab: the grid of friends; the count of them is brought up to date with it.
 /// </summary>
 public class FriendListControl : MonoBehaviour
 {
@@ -17,6 +17,7 @@ public class FriendListControl : MonoBehaviour
 		{
 			this.EmptyMsg.enabled = FriendControl.GetInstance().FriendList.Count == 0;
 		}
+		FriendControl.GetInstance().Function.GetComponent<FriendListSortControl>().RecheckFunction();
 		FriendControl.GetInstance().KeyIsAllSend();
 	}
 }

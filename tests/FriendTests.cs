@@ -41,7 +41,7 @@ public class FriendTests
 		long tobin = Account(web, 7102, "Tobin");
 		web.Dispatch("request_friend", tobin, JSONObject.CreateObject().Put("op", "invite_friend").Put("friend_aid", me));
 
-		AnimateUI.GetInstance().OnClickFriend();
+		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.FriendBtn);
 		Assert.True(GameSession.Until(() => FriendControl.GetInstance() != null));
 		FriendControl friends = FriendControl.GetInstance();
 		FriendListControl list = friends.Mode[0].GetComponent<FriendListControl>();

@@ -25,7 +25,7 @@ public class GuildTests
 		PlayerRecord me = web.Player(GAME.CurrentAID);
 		int gold = me.Gold;
 
-		AnimateUI.GetInstance().OnClickGuild();
+		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.GuildBtn);
 		UIGuildBridge bridge = AnimateUI.GetInstance().Guild.GetComponent<UIGuildBridge>();
 		Assert.True(GameSession.Until(() => bridge.Pages[0].activeSelf && !GAME.GetInstance().Indicator.activeSelf));
 		Assert.False(bridge.Pages[1].activeSelf);
