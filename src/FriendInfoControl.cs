@@ -81,6 +81,11 @@ public class FriendInfoControl : MonoBehaviour
 		this.AddFriendBtn.isEnabled = false;
 	}
 
+	public void OnClickClose()
+	{
+		AnimateUI.GetInstance().CloseFriendInfo();
+	}
+
 	public void OnClickAddFriend()
 	{
 		PopupControl popup = PopupControl.TwoButton(base.transform);

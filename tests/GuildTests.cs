@@ -65,4 +65,40 @@ public class GuildTests
 		Assert.False(GAME.GetInstance().guildInfo.bHaveGuild);
 		Assert.Equal(0, web.Dispatch("guild", me.Aid, JSONObject.CreateObject().Put("op", "guild_recommend").Put("guildname", "Oakhold"))["guildlist"].Count);
 	}
+
+	[Fact]
+	public void MemberJoinsAnOpenGuildFromTheListAndLeavesIt()
+	{
+		session.EnterTown();
+		WebOps web = session.Web;
+		long master = FriendTests.Account(web, 7103, "Wren");
+		web.Dispatch("guild", master, JSONObject.CreateObject().Put("op", "guild_create").Put("guildname", "Ravens").Put("markindex", 3).Put("guildtype", 0));
+		long guildId = web.Player(master).GuildId;
+
+		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.GuildBtn);
+		UIGuildBridge bridge = AnimateUI.GetInstance().Guild.GetComponent<UIGuildBridge>();
+		Assert.True(GameSession.Until(() => bridge.GetComponentInChildren<UIGuildInfoCell>() != null && !GAME.GetInstance().Indicator.activeSelf));
+		UIGuildInfoCell cell = null;
+		foreach (UIGuildInfoCell c in bridge.GetComponentsInChildren<UIGuildInfoCell>())
+			if (c.GuildName1.text == "Ravens")
+				cell = c;
+		Assert.Equal("Master : Wren", cell.MasterName1.text);
+		Assert.Equal("Join", cell.JoinBtn.title.text);
+
+		// An open guild takes the player at once: its page shows both members, and the player may leave.
+		GameSession.Click(cell.JoinBtn);
+		Assert.True(GameSession.Until(() => bridge.Pages[1].activeSelf && !GAME.GetInstance().Indicator.activeSelf));
+		UIGuildInfo info = bridge.GetComponentInChildren<UIGuildInfo>();
+		Assert.Equal("Ravens", info.GuildName.text);
+		Assert.Equal("2 / 30", bridge.MemberCount.text);
+		Assert.Equal("Leave", info.GuildManageBtn.title.text);
+		Assert.Equal(guildId, session.Record.GuildId);
+
+		GameSession.Click(info.GuildManageBtn);
+		Confirm(bridge.TwoButtonPop);
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Guild == null));
+		Assert.Equal(0L, session.Record.GuildId);
+		Assert.False(GAME.GetInstance().guildInfo.bHaveGuild);
+		Assert.Equal(guildId, web.Player(master).GuildId);
+	}
 }
