@@ -52,6 +52,7 @@ public class GuildTests
 		Assert.True(member.MasterMark.enabled);
 		Assert.Equal(gold - 10000, me.Gold);
 		Assert.Equal(me.Gold, GAME.GetInstance().accountInfo.nGold);
+		Assert.Equal(me.Gold.ToString(), AnimateUI.GetInstance().HomeUpperBtn.GetComponentInChildren<PointData>().transform.Find("Gold").GetComponent<UILabel>().text);
 		Assert.NotEqual(0L, me.GuildId);
 		Assert.True(GAME.GetInstance().guildInfo.bIsMaster);
 
