@@ -47,6 +47,12 @@ public sealed class GameSession : IDisposable
 		get { return ((Program.RunningServers)servers).Web.Ops.Player(GAME.CurrentAID); }
 	}
 
+	/// <summary>The web API stand-in's op table and record: a test makes other accounts through it.</summary>
+	public WebOps Web
+	{
+		get { return ((Program.RunningServers)servers).Web.Ops; }
+	}
+
 	/// <summary>
 	/// Logs in from the login screen and waits for the Town, once; the job tests of the lobby's
 	/// screens start from there and leave the game in the Town with their screens closed.
