@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The small chat line beside the screen: the newest chat message, kept in a row like the chat
-/// window's. A message that came while no box was shown is shown when one appears.
+/// window's. A message that came while no box was shown is shown when one appears. Its button
+/// opens the chat window.
 /// </summary>
 public class ChatBoxControl : MonoBehaviour
 {
@@ -41,6 +42,28 @@ public class ChatBoxControl : MonoBehaviour
 	{
 		NetClient.GetInstance().bChatNeedShow = false;
 		int nameEnd = msg.message.IndexOf(" : ");
-		this.MsgRow.InitMsgInfo(msg, (nameEnd >= 0) ? msg.message.Substring(0, nameEnd) : string.Empty);
+		string name = (nameEnd >= 0) ? msg.message.Substring(0, nameEnd) : string.Empty;
+		if (name.Length > 0 && GAME.GetInstance().CheckBlockList(name, msg.chatType))
+		{
+			return;
+		}
+		this.MsgRow.InitMsgInfo(msg, name);
+	}
+
+	/// <summary>
+	/// Opens the chat window on the tab last chosen, over the lobby screen.
+	/// </summary>
+	public void OnClickOpenChat()
+	{
+		AnimateUI lobby = AnimateUI.GetInstance();
+		if (lobby.Chatting != null)
+		{
+			return;
+		}
+		GameObject chat = (GameObject)ResManager.Instance.Load("UI/UI_Chat_S");
+		chat.transform.parent = lobby.transform;
+		chat.transform.localScale = Vector3.one;
+		chat.transform.localPosition = Vector3.zero;
+		lobby.Chatting = chat;
 	}
 }

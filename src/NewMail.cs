@@ -94,11 +94,17 @@ public class NewMail : MonoBehaviour
 	}
 
 	/// <summary>
-	/// One item a mail gave during take-all.
+	/// One item a mail gave during take-all; the same item from several mails is shown once, with
+	/// the counts added.
 	/// </summary>
 	public void GetItem(JSONObject _kItemJson)
 	{
-		m_kTakeItems.Add(Item.FromJson(_kItemJson));
+		Item kItem = Item.FromJson(_kItemJson);
+		Item kSame = m_kTakeItems.Find((Item item) => item.nItemID == kItem.nItemID);
+		if (kSame != null)
+			kSame.nItemCnt += kItem.nItemCnt;
+		else
+			m_kTakeItems.Add(kItem);
 	}
 
 	/// <summary>

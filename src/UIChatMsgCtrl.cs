@@ -21,13 +21,14 @@ public class UIChatMsgCtrl : MonoBehaviour
 
 	public void SetChatMsg(UIChatControl.ChatBtnType tab, ChatData msg, bool bInit, int layer)
 	{
-		if (!UIChatMsgCtrl.IsShown(tab, msg.chatType))
+		// A player's line reads "name : text" ("sender@target : text" for a whisper); lines of a
+		// blocked player are left out.
+		int nameEnd = msg.message.IndexOf(" : ");
+		string name = (nameEnd >= 0) ? msg.message.Substring(0, nameEnd) : string.Empty;
+		if (!UIChatMsgCtrl.IsShown(tab, msg.chatType) || (name.Length > 0 && GAME.GetInstance().CheckBlockList(name, msg.chatType)))
 		{
 			return;
 		}
-		// A player's line reads "name : text".
-		int nameEnd = msg.message.IndexOf(" : ");
-		string name = (nameEnd >= 0) ? msg.message.Substring(0, nameEnd) : string.Empty;
 		this.AddRow(layer).InitMsgInfo(msg, name);
 	}
 

@@ -296,13 +296,19 @@ namespace Servers
 		}
 
 		/// <summary>
-		/// A whisper (the longer packet, with a target name) reaches the sender and the target; any
-		/// other chat reaches everyone logged in on the sender's channel, the sender included.
+		/// A whisper (the longer packet, with a target name) reaches the sender and the target, or
+		/// tells the sender that no one of that name is logged in; any other chat reaches everyone
+		/// logged in on the sender's channel, the sender included.
 		/// </summary>
 		void Chat(Client c, byte[] body)
 		{
 			csChatWhispClient chat = Read<csChatWhispClient>(body);
 			bool whisper = body.Length >= Marshal.SizeOf(typeof(csChatWhispClient));
+			if (whisper && !clients.Exists(to => to.Entity != 0 && to.Name == chat.target))
+			{
+				Send(c, Protocol.ID.SC_CHAT, new scChatClient { chatType = chat.chatType, message = "STRING_MSG_CHATTING_NO_CONNECT" });
+				return;
+			}
 			byte[] frame = Frame(Protocol.ID.SC_CHAT, new scChatClient { chatType = chat.chatType, nAID = chat.nAID, nCID = chat.nCID, message = chat.message });
 			foreach (Client to in clients)
 			{
