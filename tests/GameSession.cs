@@ -46,6 +46,12 @@ public sealed class GameSession : IDisposable
 		get { return ((Program.RunningServers)servers).Web.Ops.Player(GAME.CurrentAID); }
 	}
 
+	/// <summary>The web API stand-in's ops and records; the server answers under its lock.</summary>
+	public WebOps Web
+	{
+		get { return ((Program.RunningServers)servers).Web.Ops; }
+	}
+
 	/// <summary>
 	/// Logs in from the login screen and waits for the Town, once; the job tests of the lobby's
 	/// screens start from there and leave the game in the Town with their screens closed.

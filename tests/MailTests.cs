@@ -26,9 +26,12 @@ public class MailTests
 		AnimateUI town = AnimateUI.GetInstance();
 		PlayerRecord record = session.Record;
 		int gold = record.Gold;
-		WebOps.SendMail(record, 0, "Keeper", "Gold for you", WebOps.GoldItem, 500);
-		WebOps.SendMail(record, 0, "Keeper", "A potion", Potion, 2);
-		WebOps.SendMail(record, 0, "Keeper", "More gold", WebOps.GoldItem, 300);
+		lock (session.Web)
+		{
+			WebOps.SendMail(record, 0, "Keeper", "Gold for you", WebOps.GoldItem, 500);
+			WebOps.SendMail(record, 0, "Keeper", "A potion", Potion, 2);
+			WebOps.SendMail(record, 0, "Keeper", "More gold", WebOps.GoldItem, 300);
+		}
 
 		GameSession.Click(town.SideFuncBtn.MailBtn);
 		Assert.True(GameSession.Until(() => town.m_kMail != null));
