@@ -47,7 +47,8 @@ public sealed class GameSession : IDisposable
 		get { return ((Program.RunningServers)servers).Web.Ops.Player(GAME.CurrentAID); }
 	}
 
-	/// <summary>The web API stand-in's op table and record: a test makes other accounts through it.</summary>
+	/// <summary>The web API stand-in's ops and records (the server answers under their lock): a test
+	/// makes other accounts through them.</summary>
 	public WebOps Web
 	{
 		get { return ((Program.RunningServers)servers).Web.Ops; }
