@@ -90,7 +90,8 @@ namespace Servers.Web
 		}
 
 		// The stand-in's gacha: a draw gives a soul parts item (ITEM_BASE, whose SOUL_PARTS row has star
-		// level 1), for gold (normal, one free draw a day) or crystal (special, one free draw every two days); the ten-draws give ten.
+		// level 1), for gold (normal, one free draw a day) or crystal (special, one free draw every two
+		// days); the ten-draws give ten.
 		const int GachaGold = 1000;
 		const int GachaCash = 100;
 		const int PremiumFreeInterval = 2 * 24 * 60 * 60;
