@@ -63,6 +63,8 @@ public class ShopTests
 		GameSession.Click(shop.Tabs[0].sprite);
 		ShopComponents crystals = null;
 		Assert.True(GameSession.Until(() => Idle() && (crystals = Find<ShopComponents>(c => c.ItemNameLabel.text == "Crystal")) != null));
+		// The shop takes a new purchase half a second after the last one.
+		GameSession.Until(() => false, 6);
 		GameSession.Click(crystals);
 		GameSession.Click(Popup("Buy Crystal with real money?").ConfirmButton);
 		Popup("The payment was not completed. Nothing was charged.").ClosePopup();
