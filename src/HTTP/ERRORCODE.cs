@@ -2,7 +2,7 @@ namespace HTTP
 {
 	/// <summary>
 	/// Result codes of the web API (the reply's "resultcode") and of the socket server's errors.
-	/// SUCCESS is 0; the others follow in order.
+	/// SUCCESS is 0; the others follow in order, the soul codes from 1700.
 	/// </summary>
 	public enum ERRORCODE
 	{
@@ -284,7 +284,9 @@ namespace HTTP
 		SHOP_NOT_ENOUGH_PARTY_DUNGEON_POINT,
 		SHOP_SOUL_SEQ_EMPTY_OR_INVALIDE,
 		SHOP_UNKNOWN_BUY_TYPE,
-		SOUL_ACTIVE_BUFF_ID_NOT_FOUND,
+		// The soul codes take 1700 to 1799, the range in which HttpErrorManager resets a stacked
+		// soul level up.
+		SOUL_ACTIVE_BUFF_ID_NOT_FOUND = 1700,
 		SOUL_ACTIVE_BUFF_POS_INVALIDE,
 		SOUL_ALREADY_ACTIVATE,
 		SOUL_ENHANCE_CANT_OVER_CHAR_LEVEL,
@@ -312,7 +314,7 @@ namespace HTTP
 		SOUL_PASSIVE_STORAGE_MAX,
 		SOUL_SLOT_TYPE_INVALIDE,
 		SOUL_SYSTEM_INFO_NOT_FOUND,
-		SUCCESS_BUT_RATE_CHECK_FAIL,
+		SUCCESS_BUT_RATE_CHECK_FAIL = 1800,
 		SYSTEM_HACK_DETECTED,
 		SYSTEM_PARAM_ERROR,
 		System_Exception,
