@@ -3,7 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// The "Loading" scene: shows the progress while it loads the scene the game is heading for, the
-/// named scene, the stage's scene or, with neither, the town.
+/// named scene, the stage's scene or, with neither, the town. Going into a battle it stays up over
+/// the loaded scene as "UI_Loading" (NetClient takes it down once the match starts) and hands the
+/// loaded scene on to NetClient, which joins the match.
 /// </summary>
 public class LoadingScreen : MonoBehaviour
 {
@@ -21,6 +23,12 @@ public class LoadingScreen : MonoBehaviour
 				sceneName = Data.GetInstance().Mission_Stage_Dic[GAME.GetInstance().StageID][4];
 			}
 		}
+		bool battle = GAME.GetInstance().playMode == CALRERO.PLAY_MODE.BATTLE;
+		if (battle)
+		{
+			gameObject.name = "UI_Loading";
+			DontDestroyOnLoad(gameObject);
+		}
 		AsyncOperation loader = Application.LoadLevelAsync(sceneName);
 		while (!loader.isDone)
 		{
@@ -29,6 +37,10 @@ public class LoadingScreen : MonoBehaviour
 				this.ProgressBar.value = loader.progress;
 			}
 			yield return null;
+		}
+		if (battle)
+		{
+			NetClient.GetInstance().OnLoadSceneCompleted();
 		}
 	}
 }
