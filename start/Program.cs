@@ -55,6 +55,19 @@ public static class Program
 		WebApiServer web = new WebApiServer(Port(settings.WebServer), Path.Combine(root, "stubs/Servers/Web/patch"), settings.GameServer, Path.Combine(root, "src/Resources/Data"));
 		web.Start();
 		GameSocketServer game = new GameSocketServer(Port(settings.GameServer));
+		// A 1vs1 result is the web record's 1vs1 ranking entry: total points, wins and losses.
+		game.Result1vs1 = (aid, result, total) =>
+		{
+			PlayerRecord player = web.Ops.Player(aid);
+			if (player == null)
+				return;
+			int[] score = player.Pvp((int)CALRERO.PVP_TYPE.MATCH_1VS1);
+			score[0] = total;
+			if (result == 1)
+				score[1]++;
+			else if (result == 0)
+				score[2]++;
+		};
 
 		Application.LoadLevel("Intro");
 		return new RunningServers(web, game);

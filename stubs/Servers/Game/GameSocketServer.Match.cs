@@ -15,7 +15,7 @@ namespace Servers
 		// E_MATCH_RESULT and E_JOIN_RESULT values (internal to the game assembly).
 		const short MATCH_ALREADY_JOIN_ROOM = 4, MATCH_NOT_SET_AID = 11, MATCH_INVALID_PVPTYPE = 17, MATCH_SUCCESS_WAIT = 1892;
 		const int MATCH_CANCEL_SUCCESS = 21, MATCH_CANCEL_FAIL = 22, JOIN_ROOM_NOT_EXISTS = 6;
-		const int READY_SECONDS = 5, RESURRECT_SECONDS = 5, FREE_BATTLE_MEMBERS = 8, WIN = 1, LOSE = 0, DRAW = 2;
+		const int READY_SECONDS = 5, RESURRECT_SECONDS = 5, FREE_BATTLE_MEMBERS = 8, WIN = 1, LOSE = 0, DRAW = 101;
 
 		/// <summary>Seconds of play of a match, after its ready time.</summary>
 		public int PlaySeconds = 90;
@@ -26,6 +26,13 @@ namespace Servers
 		/// parts, souls; arrays of the declared lengths). Unset, a character is what its join says.
 		/// </summary>
 		public Func<long, long, stJoinCharacter, stJoinCharacter> CharacterGear;
+
+		/// <summary>
+		/// The account store's side of a 1vs1 result (its ranking): given the AID, the result (1 a
+		/// win, 0 a loss, 101 a draw) and the account's new total rank points. Unset, the results stay
+		/// on this server.
+		/// </summary>
+		public Action<long, int, int> Result1vs1;
 
 		sealed class Member
 		{
@@ -359,6 +366,8 @@ namespace Servers
 						account.WinStreak = 0;
 						account.RankPoint = Math.Max(0, account.RankPoint - 10);
 					}
+					if (Result1vs1 != null)
+						Result1vs1(account.AID, result, account.RankPoint);
 					Member enemy = r.Members.Find(y => y != x);
 					if (!x.Left)
 						Send(x.Client, Protocol.ID.SC_MATCH_RESULT_1VS1, new scMatchResult1vs1 { WinResult = result, StraightWinCount = (uint)account.WinStreak,
