@@ -15,14 +15,17 @@ namespace Servers.Web
 		}
 
 		/// <summary>
-		/// Every PvP mode is open all day.
+		/// Every PvP mode is open all day, in two windows (the 1vs1 lobby shows the second one).
 		/// </summary>
 		[Op("request_pvp", "get_pvp_open")]
 		void PvpOpen(Call c)
 		{
 			JSONObject times = JSONObject.CreateArray();
 			foreach (PVP_TYPE type in new[] { PVP_TYPE.MATCH_FREE, PVP_TYPE.MATCH_1VS1, PVP_TYPE.MATCH_GUILD, PVP_TYPE.MATCH_RUBY_PVP, PVP_TYPE.MATCH_FRIEND_1VS1, PVP_TYPE.MATCH_PARTY, PVP_TYPE.MATCH_OVERLORD, PVP_TYPE.MATCH_TEAM })
-				times.Put(JSONObject.CreateObject().Put("pvp_type", (int)type).Put("starttime", 0).Put("endtime", 24 * 60 * 60 - 1));
+			{
+				times.Put(JSONObject.CreateObject().Put("pvp_type", (int)type).Put("starttime", 0).Put("endtime", 12 * 60 * 60 - 1));
+				times.Put(JSONObject.CreateObject().Put("pvp_type", (int)type).Put("starttime", 12 * 60 * 60).Put("endtime", 24 * 60 * 60 - 1));
+			}
 			c.Put("pvp_server_time", SecondsOfDay);
 			c.Put("pvp_open_time", times);
 		}
