@@ -22,17 +22,33 @@ namespace UnityEngine
 		{
 			Type type = systemTypeInstance ?? typeof(Object);
 			string basePath = Path.Combine(Engine.ResourcesPath, path.Replace('\\', '/'));
-			string dir = Path.GetDirectoryName(basePath), name = Path.GetFileName(basePath);
-			if (Directory.Exists(dir))
+			string dir = Caseless(Path.GetDirectoryName(basePath)), name = Path.GetFileName(basePath);
+			if (dir != null)
 			{
-				foreach (string file in Directory.GetFiles(dir, name + ".*"))
+				foreach (string file in Directory.GetFiles(dir))
 				{
-					if (Path.GetFileNameWithoutExtension(file) != name) continue;
+					if (!string.Equals(Path.GetFileNameWithoutExtension(file), name, StringComparison.OrdinalIgnoreCase)) continue;
 					Object asset = LoadFile(file, type);
 					if (asset != null) return asset;
 				}
 			}
 			return Placeholder(path, type);
+		}
+
+		/// <summary>The folder under the resources folder whose path matches dir but for case (resource paths ignore case), or null.</summary>
+		static string Caseless(string dir)
+		{
+			if (Directory.Exists(dir)) return dir;
+			string root = Path.GetFullPath(Engine.ResourcesPath).TrimEnd('/');
+			string full = Path.GetFullPath(dir);
+			if (!full.StartsWith(root)) return null;
+			string found = root;
+			foreach (string part in full.Substring(root.Length).Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+			{
+				found = Array.Find(Directory.GetDirectories(found), d => string.Equals(Path.GetFileName(d), part, StringComparison.OrdinalIgnoreCase));
+				if (found == null) return null;
+			}
+			return found;
 		}
 
 		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }

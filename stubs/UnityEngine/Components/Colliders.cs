@@ -11,8 +11,10 @@ namespace UnityEngine
 
 		public bool enabled { get; set; }
 		public bool isTrigger { get; set; }
-		public PhysicMaterial material { get; set; }
-		public PhysicMaterial sharedMaterial { get { return material; } set { material = value; } }
+		PhysicMaterial m_Material;
+		/// <summary>As in Unity, reading the material gives the collider its own one when it has none.</summary>
+		public PhysicMaterial material { get { return m_Material ?? (m_Material = new PhysicMaterial()); } set { m_Material = value; } }
+		public PhysicMaterial sharedMaterial { get { return m_Material; } set { m_Material = value; } }
 		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 
 		/// <summary>The world-space box around the collider.</summary>

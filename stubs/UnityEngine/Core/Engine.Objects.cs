@@ -330,14 +330,15 @@ namespace UnityEngine
 			return fields;
 		}
 
-		/// <summary>As Unity's serializer does, a serialized array or list left null is made empty and a
-		/// serializable class left null is made, down a few levels.</summary>
+		/// <summary>As Unity's serializer does, a serialized string left null is made empty, a serialized
+		/// array or list left null is made empty and a serializable class left null is made, down a few levels.</summary>
 		static void FillSerialized(object target, int depth)
 		{
 			if (depth > 3) return;
 			foreach (FieldInfo f in SerializedFields(target.GetType()))
 			{
 				Type ft = f.FieldType;
+				if (ft == typeof(string) && f.GetValue(target) == null) f.SetValue(target, string.Empty);
 				if (f.GetValue(target) != null || ft == typeof(string) || typeof(Object).IsAssignableFrom(ft) || ft.IsValueType) continue;
 				object value = ft.IsArray ? Array.CreateInstance(ft.GetElementType(), 0) : ft.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(ft) : null;
 				if (value == null) continue;
@@ -387,7 +388,10 @@ namespace UnityEngine
 				foreach (object item in (IList)value) copy.Add(CopyValue(item, map, depth + 1));
 				return copy;
 			}
-			object result = t.IsValueType ? value : FormatterServices.GetUninitializedObject(t);
+			// As Unity's serializer does, the copy is built by its constructor (so fields that are not
+			// serialized keep their initial values) and then takes the serialized fields.
+			object result = t.IsValueType ? value : t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+				? Activator.CreateInstance(t, true) : FormatterServices.GetUninitializedObject(t);
 			CopyFields(value, result, map, depth + 1);
 			return result;
 		}
