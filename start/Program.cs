@@ -19,6 +19,7 @@ public static class Program
 		new[] { "Intro", "Scenes/Intro" },
 		new[] { "Patcher", "Scenes/Patcher" },
 		new[] { "Login", "Scenes/Login" },
+		new[] { "Level_Scenario_01", "Scenes/Level_Scenario_01" },
 	};
 
 	public static int Main(string[] args)
