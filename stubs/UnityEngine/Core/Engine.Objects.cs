@@ -388,10 +388,8 @@ namespace UnityEngine
 				foreach (object item in (IList)value) copy.Add(CopyValue(item, map, depth + 1));
 				return copy;
 			}
-			// As Unity's serializer does, the copy is built by its constructor (so fields that are not
-			// serialized keep their initial values) and then takes the serialized fields.
-			object result = t.IsValueType ? value : t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
-				? Activator.CreateInstance(t, true) : FormatterServices.GetUninitializedObject(t);
+			// As Unity's serializer does, a class is made by its default constructor (its other fields keep their initial values).
+			object result = t.IsValueType ? value : t.GetConstructor(AnyInstance, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(t, true) : FormatterServices.GetUninitializedObject(t);
 			CopyFields(value, result, map, depth + 1);
 			return result;
 		}

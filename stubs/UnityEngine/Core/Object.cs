@@ -86,10 +86,10 @@ namespace UnityEngine
 					if (type.IsInstanceOfType(c)) found.Add(c);
 				}
 			}
-			// As Unity does, the array's element type is the type asked for, so callers may cast it.
-			Object[] typed = (Object[])Array.CreateInstance(type, found.Count);
-			found.CopyTo(typed);
-			return typed;
+			// An array of the type asked for, as Unity gives (callers cast it with "as T[]").
+			Object[] result = (Object[])Array.CreateInstance(type, found.Count);
+			found.CopyTo(result);
+			return result;
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object
