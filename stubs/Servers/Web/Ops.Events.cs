@@ -1,6 +1,8 @@
 // Stands in for the game's web API server: the events. Each day an account logs in counts one
-// attendance; each attendance pays that day's reward once, and missed days can be bought. No other
-// event or achievement is running, and nothing was ever paid for.
+// attendance; each attendance pays that day's reward once, and missed days can be bought. The one
+// other event running is a login gift in the event list's first group; no achievement is running,
+// and nothing was ever paid for.
+using System;
 using HTTP;
 
 namespace Servers.Web
@@ -13,7 +15,6 @@ namespace Servers.Web
 		const int AttendanceDays = 7;
 		const int AttendanceBuyPrice = 10;
 		const int AttendanceBuyMax = 3;
-		const int UpdateRewardGroup = 4;
 
 		static JSONObject AttendanceRewards()
 		{
@@ -58,7 +59,7 @@ namespace Servers.Web
 		void AttendanceBuy(Call c)
 		{
 			PlayerRecord p = c.Player;
-			int count = System.Math.Max(1, c.Int("buy_count"));
+			int count = Math.Max(1, c.Int("buy_count"));
 			if (p.AttendBought + count > AttendanceBuyMax || p.AttendCount + count > AttendanceDays)
 			{
 				c.Fail(ERRORCODE.TRIGGER_EVENT_DAILY_ADD_COUNT_OVER);
@@ -81,32 +82,68 @@ namespace Servers.Web
 			c.Put("my_daily_event", DailyEvent(c.Player));
 		}
 
+		// The login gift: cleared by the first login, it pays LoginGiftGold once. The update reward
+		// group (4) holds one entry for version 0, which no client runs: no update reward is out.
+		const int EventGroup = 1;
+		const int UpdateRewardGroup = 4;
+		const int LoginGiftEvent = 1;
+		const int LoginGiftGold = 5000;
+		const string LoginGiftType = "Login_Gift";
+
+		static JSONObject EventJson(int idx, string type, int current, bool clear, bool rewarded, string name, JSONObject rewards)
+		{
+			return JSONObject.CreateObject().Put("user_event_idx", idx).Put("event_id", idx).Put("event_type", type)
+				.Put("event_loop_type", 0).Put("lefttime", 0).Put("currentvalue1", current).Put("max_value1", 1)
+				.Put("currentvalue2", 0).Put("max_value2", 0).Put("clearflag", clear ? "Y" : "N").Put("rewardflag", rewarded ? "Y" : "N")
+				.Put("event_price_ruby", 0).Put("event_name", name).Put("reward_item", rewards);
+		}
+
+		[Op("request_event", "event_list")]
+		void EventList(Call c)
+		{
+			PlayerRecord p = c.Player;
+			int group = c.Int("group_type");
+			string type = group == EventGroup ? LoginGiftType : "Update_Reward";
+			bool claimed = p.EventRewards.Contains(LoginGiftEvent);
+			if (group != EventGroup && group != UpdateRewardGroup)
+			{
+				c.Fail(ERRORCODE.TRIGGER_EVENT_TYPE_EMPTY);
+				return;
+			}
+			c.Put("event_type_info_list", JSONObject.CreateArray().Put(JSONObject.CreateObject().Put("event_group_type", group)
+				.Put("event_title", "#STRING_NAMING_EVENT_LOGIN_TITLE").Put("event_intro", "#STRING_NAMING_EVENT_LOGIN_INTRO")
+				.Put("Event_Time", string.Empty).Put("event_type", type).Put("order_index", 1)
+				.Put("nflag", group == EventGroup && p.LoginDay > 0 && !claimed ? 1 : 0)));
+			c.Put("event_list", JSONObject.CreateArray().Put(group == EventGroup
+				? EventJson(LoginGiftEvent, type, Math.Min(p.LoginDay, 1), p.LoginDay > 0, claimed, "#STRING_NAMING_EVENT_LOGIN_GIFT",
+					JSONObject.CreateArray().Put(JSONObject.CreateObject().Put("itemid", GoldItem).Put("itemea", LoginGiftGold).Put("itemgrade", 1)))
+				: EventJson(0, type, 0, true, true, string.Empty, JSONObject.CreateArray())));
+		}
+
+		[Op("request_event", "get_event_reward")]
+		void EventReward(Call c)
+		{
+			PlayerRecord p = c.Player;
+			if (c.Int("user_event_idx") != LoginGiftEvent || p.LoginDay == 0)
+			{
+				c.Fail(ERRORCODE.TRIGGER_REWARD_NOT_FOUND);
+				return;
+			}
+			if (p.EventRewards.Contains(LoginGiftEvent))
+			{
+				c.Fail(ERRORCODE.ALREADY_GIVE_REWARD);
+				return;
+			}
+			p.EventRewards.Add(LoginGiftEvent);
+			c.Put("getitem", JSONObject.CreateArray().Put(Grant(p, GoldItem, LoginGiftGold)));
+			c.Put("account", p.AccountJson());
+			c.Put("reward_event_info", JSONObject.CreateObject().Put("user_event_idx", LoginGiftEvent).Put("event_type", LoginGiftType));
+		}
+
 		[Op("request_event", "event_type_list")]
 		void EventTypeList(Call c)
 		{
 			c.Put("event_type_info_list", JSONObject.CreateArray());
-		}
-
-		/// <summary>
-		/// The events of a group: only the update reward (group 4) has one, the reward of version 0,
-		/// which no client is older than, so no update reward is pending.
-		/// </summary>
-		[Op("request_event", "event_list")]
-		void EventList(Call c)
-		{
-			JSONObject types = JSONObject.CreateArray(), events = JSONObject.CreateArray();
-			if (c.Int("group_type") == UpdateRewardGroup)
-			{
-				types.Put(JSONObject.CreateObject().Put("event_group_type", UpdateRewardGroup).Put("event_title", string.Empty)
-					.Put("event_intro", string.Empty).Put("Event_Time", string.Empty).Put("event_type", "update")
-					.Put("order_index", 1).Put("nflag", 0));
-				events.Put(JSONObject.CreateObject().Put("user_event_idx", 1).Put("event_id", 1).Put("event_type", "update")
-					.Put("event_loop_type", 0).Put("lefttime", 0).Put("currentvalue1", 0).Put("max_value1", 0)
-					.Put("currentvalue2", 0).Put("max_value2", 0).Put("clearflag", "Y").Put("rewardflag", "Y")
-					.Put("event_price_ruby", 0).Put("event_name", string.Empty).Put("reward_item", JSONObject.CreateArray()));
-			}
-			c.Put("event_type_info_list", types);
-			c.Put("event_list", events);
 		}
 
 		[Op("request_event", "achieve_list")]
@@ -117,8 +154,7 @@ namespace Servers.Web
 
 		[Op("request_event", "get_achive_reward")]
 		[Op("request_event", "get_achive_reward_all")]
-		[Op("request_event", "get_event_reward")]
-		void EventReward(Call c)
+		void AchieveReward(Call c)
 		{
 			c.Fail(ERRORCODE.NOTEXIST_ACHIEVEMENT_INFO);
 		}
