@@ -24,6 +24,7 @@ public static class Program
 		new[] { "Lobby", "Scenes/Lobby" },
 		new[] { "Loading", "Scenes/Loading" },
 		new[] { "Town", "Scenes/TownMap", "Scenes/Town" },
+		new[] { "Level_Scenario_01", "Scenes/Level_Scenario_01" },
 		new[] { "Level_Arena_01", "Scenes/Level_Arena_01" },
 	};
 
