@@ -34,5 +34,9 @@ public class PvpTests
 
 		GameSession.Click(lobby.EngageBtn);
 		Assert.True(GameSession.Until(() => Engine.LoadedScene == "Level_Arena_01"), "no arena");
+		NetClient net = NetClient.GetInstance();
+		Assert.True(GameSession.Until(() => net.battle1vs1Control != null && net.battle1vs1Control.readyTime > 0), "the match did not start");
+		Assert.Equal(GameSession.PlayerName, net.battle1vs1Control.LeftPlayerInfo.GetComponent<Battle1vs1UserControl>().Name.text);
+		Assert.Equal(GameSession.PlayerName + "'", net.battle1vs1Control.RightPlayerInfo.GetComponent<Battle1vs1UserControl>().Name.text);
 	}
 }
