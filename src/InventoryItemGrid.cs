@@ -39,11 +39,11 @@ public class InventoryItemGrid : MonoBehaviour
 		GameObject gridTab = null;
 		if(eInvenType == CALRERO.INVEN_TYPE.INVEN_ARMOR)
 		{
-			gridTab = NGUITools.FindInParents<EquipControl>(gameObject).TabGrid[0];
+			gridTab = NGUITools.FindInParents<EquipControl>(gameObject).TabGrid[1];
 		}
 		else
 		{
-			gridTab = NGUITools.FindInParents<EquipControl>(gameObject).TabGrid[1];
+			gridTab = NGUITools.FindInParents<EquipControl>(gameObject).TabGrid[0];
 		}
 		
 		// This is the tab grid's own list, not a copy. Sorting, pinning and removing equipped
