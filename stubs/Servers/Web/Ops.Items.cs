@@ -15,7 +15,7 @@ namespace Servers.Web
 		public const int HonorItem = 303000004;
 		public const int CashItem = 303000005;
 
-		// The stand-in's own enchant rule: each step costs this much gold times the level reached.
+		// The stand-in's own armor enchant rule: each step costs this much gold times the level reached.
 		const int EnchantGold = 1000;
 
 		/// <summary>
@@ -189,11 +189,99 @@ namespace Servers.Web
 		}
 
 		/// <summary>
-		/// Raises the item's enchant level by one for gold (the stand-in's rule, see EnchantGold);
-		/// evolution raises its grade the same way.
+		/// Enchants a weapon or cape one level at the price of its ITEM_ENCHANT row (the item's growth
+		/// table plus its level): the row's gold and materials, crystals standing in for the first
+		/// material that is missing (DEF_RUBYTRADE_METAL or _THREAD of it a crystal), and charms
+		/// (DEF_WPNINCHANT_PROBUP_ID) that each add DEF_WPNINCHANT_PROBUP_VALUE to the row's success
+		/// rate. A failed roll spends them too and leaves the level.
 		/// </summary>
 		[Op("request_item", "enchantweapon")]
 		[Op("request_item", "enchantcape")]
+		void EnchantWeapon(Call c)
+		{
+			PlayerRecord p = c.Player;
+			ItemRecord item = p.Item(c.Int("itemseq"));
+			if (item == null)
+			{
+				c.Fail(ERRORCODE.ITEM_ID_NOT_FOUND);
+				return;
+			}
+			if (item.Level >= tables.Const("DEF_ITEM_MAX_ENCHANT_CNT", 0))
+			{
+				c.Fail(ERRORCODE.ITEM_ENCHANCE_LEVEL_MAX);
+				return;
+			}
+			int row = Growth(item.ItemId) + item.Level;
+			int gold = tables.Int("ITEM_ENCHANT", row, "ENCHANT_NEEDGOLD");
+			int ruby = Math.Max(0, c.Int("useruby"));
+			int charms = Math.Max(0, c.Int("usetalisman"));
+			if (p.Gold < gold)
+			{
+				c.Fail(ERRORCODE.NOMONEY_REQUIREENCHANT);
+				return;
+			}
+			if (p.Cash < ruby)
+			{
+				c.Fail(ERRORCODE.NOT_ENOUGH_CASH);
+				return;
+			}
+			// What the enchant takes: its two materials, the first less what the crystals buy, and the charms.
+			int perRuby = Math.Max(1, tables.Const(c.Str("op") == "enchantweapon" ? "DEF_RUBYTRADE_METAL" : "DEF_RUBYTRADE_THREAD", 1));
+			Dictionary<int, int> take = new Dictionary<int, int>();
+			for (int i = 1; i <= 2; ++i)
+			{
+				int id = tables.Int("ITEM_ENCHANT", row, "ENCHANT_NEEDITEMID_" + i);
+				if (id != 0)
+					take[id] = Math.Max(0, tables.Int("ITEM_ENCHANT", row, "ENCHANT_NEED_COUNT_" + i) - (i == 1 ? ruby * perRuby : 0));
+			}
+			int charm = tables.Const("DEF_WPNINCHANT_PROBUP_ID", 0);
+			if (charms > 0)
+				take[charm] = charms;
+			foreach (KeyValuePair<int, int> need in take)
+			{
+				ItemRecord have = p.Items.Find(i => i.ItemId == need.Key);
+				if (need.Value > 0 && (have == null || have.Count < need.Value))
+				{
+					c.Fail(ERRORCODE.NOT_ENOUGH_USE_ITEM);
+					return;
+				}
+			}
+			JSONObject deleted = JSONObject.CreateArray();
+			foreach (KeyValuePair<int, int> need in take)
+			{
+				if (need.Value > 0)
+					deleted.Put(Take(p, p.Items.Find(i => i.ItemId == need.Key), need.Value));
+			}
+			p.Gold -= gold;
+			p.Cash -= ruby;
+			int rate = tables.Int("ITEM_ENCHANT", row, "ENCHANT_SUCCESS_RATE") + charms * tables.Const("DEF_WPNINCHANT_PROBUP_VALUE", 0);
+			bool success = enchantRandom.Next(100) < rate;
+			if (success)
+				item.Level++;
+			c.Put("retgold", p.Gold);
+			c.Put("retruby", p.Cash);
+			c.Put("success", success ? 1 : 0);
+			c.Put("deletedlist", deleted);
+			c.Put("update_item_info", item.ToJson());
+		}
+
+		readonly Random enchantRandom = new Random();
+
+		/// <summary>
+		/// The item's growth table (ITEM_EQUIP.GROWTH_TABLE1, else GROWTH_TABLE2), as the client's
+		/// ItemManager.GetEquipGrowthID reads it.
+		/// </summary>
+		int Growth(int itemId)
+		{
+			int equip = tables.Int("ITEM_BASE", itemId, "CLASS_INDEXID");
+			int growth = tables.Int("ITEM_EQUIP", equip, "GROWTH_TABLE1");
+			return growth != 0 ? growth : tables.Int("ITEM_EQUIP", equip, "GROWTH_TABLE2");
+		}
+
+		/// <summary>
+		/// Raises an armor piece's enchant level by one for gold (the stand-in's rule, see
+		/// EnchantGold); evolution raises its grade the same way.
+		/// </summary>
 		[Op("request_item", "enchantarmor")]
 		[Op("request_item", "evolutionarmor")]
 		[Op("request_item", "metalworkarmor")]
@@ -206,7 +294,7 @@ namespace Servers.Web
 				c.Fail(ERRORCODE.ITEM_ID_NOT_FOUND);
 				return;
 			}
-			bool evolve = c.Str("op") != "enchantweapon" && c.Str("op") != "enchantcape" && c.Str("op") != "enchantarmor";
+			bool evolve = c.Str("op") != "enchantarmor";
 			int tries = Math.Max(1, c.Int("try_count"));
 			int cost = 0;
 			for (int i = 1; i <= tries; ++i)
