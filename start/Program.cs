@@ -69,7 +69,9 @@ public static class Program
 		settings.WebServer = settings.GlobalServer = webServer;
 		settings.GlobalServerList = new[] { webServer };
 		settings.PatchUrl = "http://" + webServer + "/patch/";
-		// A 1vs1 result is the web record's 1vs1 ranking entry: total points, wins and losses.
+		// A battle's characters come with the gear they wear in the web record, and a 1vs1 result is
+		// the web record's 1vs1 ranking entry: total points, wins and losses.
+		game.CharacterGear = web.Ops.JoinGear;
 		game.Result1vs1 = (aid, result, total) =>
 		{
 			PlayerRecord player = web.Ops.Player(aid);

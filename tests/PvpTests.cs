@@ -1,15 +1,44 @@
 using System;
+using Servers.Web;
 using UnityEngine;
 using Xunit;
 
 [Collection("Game")]
 public class PvpTests
 {
+	const int BronzeSword = 101000101;
+
 	readonly GameSession session;
 
 	public PvpTests(GameSession session)
 	{
 		this.session = session;
+	}
+
+	/// <summary>
+	/// The Warrior fights with a sword: unless one is worn already, the server gives the account one
+	/// (as a reward would) and it goes on through the inventory's item popup.
+	/// </summary>
+	void WearASword()
+	{
+		if (GAME.GetInstance().accountInfo.convertCharData().weaponIDGL.ID != 0)
+			return;
+		PlayerRecord record = session.Record;
+		UINetManager.GetInstance().OnRequestTutorialEnd(GAME.CurrentAID);
+		record.Items.Add(new ItemRecord { Seq = record.NextSeq(), ItemId = BronzeSword });
+		UINetManager.GetInstance().OnRequestItemInfo(GAME.CurrentAID, GAME.GetInstance().getSelectedCharacterInfo().nCID);
+		Assert.True(GameSession.Until(() => GAME.GetInstance().m_bTutorial && GAME.GetInstance().ItemMgr.GetItemToID(CALRERO.E_ITEM_LIST_TYPE.E_ITEM_LIST_EQUIP, BronzeSword) != null));
+		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.WeaponBtn);
+		Assert.True(GameSession.Until(() => InventoryControl.GetInstance() != null));
+		InventoryItemInfo cell = new GameObject("Cell").AddComponent<InventoryItemInfo>();
+		cell.InitOrbInfo(GAME.GetInstance().ItemMgr.GetItemToID(CALRERO.E_ITEM_LIST_TYPE.E_ITEM_LIST_EQUIP, BronzeSword));
+		cell.SendMessage("OnClickItem");
+		UnityEngine.Object.Destroy(cell.gameObject);
+		GameSession.Until(() => false, 2);
+		GameSession.Click(InventoryControl.GetInstance().InventoryItemInfo.GetComponent<EquipItemInfo>().EquipBtn.GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => GAME.GetInstance().accountInfo.convertCharData().weaponIDGL.ID == BronzeSword), "no sword");
+		GameSession.Click(InventoryControl.GetInstance().ReturnBtn.GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Inventory == null));
 	}
 
 	static T Find<T>(Func<T, bool> which) where T : Component
@@ -21,6 +50,7 @@ public class PvpTests
 	public void AOneOnOneMatchIsWonAgainstTheMirrorBotAndTheGameComesBackToTheTown()
 	{
 		session.EnterTown();
+		WearASword();
 		// The arena button walks the town character to the arena, which then opens the battle bridge.
 		AnimateUI.GetInstance().OpenBattleBridge();
 		ModeMainItemInfo tile = null;
@@ -38,5 +68,29 @@ public class PvpTests
 		Assert.True(GameSession.Until(() => net.battle1vs1Control != null && net.battle1vs1Control.readyTime > 0), "the match did not start");
 		Assert.Equal(GameSession.PlayerName, net.battle1vs1Control.LeftPlayerInfo.GetComponent<Battle1vs1UserControl>().Name.text);
 		Assert.Equal(GameSession.PlayerName + "'", net.battle1vs1Control.RightPlayerInfo.GetComponent<Battle1vs1UserControl>().Name.text);
+
+		// The count down and the camera walk, then the attack button is held until the bot falls.
+		BattleUIControl hud = null;
+		Assert.True(GameSession.Until(() => (hud = BattleUIControl.GetInstance()) != null && hud.Button.activeSelf), "the fight did not open");
+		hud.Attack.SendMessage("OnPress", true);
+		BattleResult1vs1Control result = null;
+		Assert.True(GameSession.Until(() => (result = UnityEngine.Object.FindObjectOfType<BattleResult1vs1Control>()) != null, 4000), "no result");
+		Assert.True(GameSession.Until(() => result.ResultTitle.text != ""), "no result shown");
+		Assert.Equal("Victory", result.ResultTitle.text);
+		Assert.Equal("Points [FFD200]+10[-]", result.VsPlayerPoint.text);
+		Assert.Equal("( Total 10 )", result.VsPlayerCurPoint.text);
+		Assert.Equal(new[] { 10, 1, 0 }, session.Record.Pvp((int)CALRERO.PVP_TYPE.MATCH_1VS1));
+
+		// Back to the Town, where the 1vs1 lobby opens again on the new ranking.
+		GameSession.Click(result.VsPlayerCloseBtn);
+		Assert.True(GameSession.Until(() => Engine.LoadedScene == "Town" && BattleModeControl.GetInstance() != null, 900), "not back in the Town's 1vs1 lobby");
+		Assert.True(GameSession.Until(() => BattleModeControl.GetInstance().History.Score.text == "10"), "no new rank points");
+		Assert.Equal("1", BattleModeControl.GetInstance().History.Rank.text);
+
+		GameSession.Click(BattleModeControl.GetInstance().ReturnBtn);
+		Assert.True(GameSession.Until(() => BattleModeControl.GetInstance() == null && ModeBridgeControl.GetInstance() != null), "the lobby did not close");
+		GameSession.Click(ModeBridgeControl.GetInstance().CloseBtn);
+		Assert.True(GameSession.Until(() => ModeBridgeControl.GetInstance() == null), "the bridge did not close");
+		Assert.Equal(CALRERO.PLAY_MODE.HOME, GAME.GetInstance().playMode);
 	}
 }

@@ -1,6 +1,6 @@
 // Stands in for the game's web API server: PvP opening times and the rankings, made from the records
 // of this server's accounts (PvP points, wins and losses by PvP type; levels for the character
-// ranking).
+// ranking), and the gear a character brings into a battle of the socket game server.
 using System;
 using System.Collections.Generic;
 using CALRERO;
@@ -88,6 +88,29 @@ namespace Servers.Web
 		{
 			int type = c.Int("rank_type");
 			RankReply(c, "friend_pvp_rank_list", type, Ranked(type, p => p == c.Player || c.Player.Friends.Contains(p.Aid)), 0, 100);
+		}
+
+		/// <summary>
+		/// The gear a character joins a battle with (the socket game server's CharacterGear): the
+		/// weapon and the other pieces it wears in the account's record.
+		/// </summary>
+		public stJoinCharacter JoinGear(long aid, long cid, stJoinCharacter character)
+		{
+			PlayerRecord p = Player(aid);
+			if (p == null)
+				return character;
+			int part = 0;
+			foreach (ItemRecord item in p.Items.ToArray())
+			{
+				if (item.EquipCid != cid)
+					continue;
+				IDGL gear = new IDGL(item.ItemId, item.Grade, item.Level);
+				if (tables.EquipPos(item.ItemId) == "EquipPosition_Weapon")
+					character.weapon = gear;
+				else if (part < character.parts.Length)
+					character.parts[part++] = gear;
+			}
+			return character;
 		}
 	}
 }

@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine: asset types that hold what callers set (blank placeholders when the
 // art is missing; nothing is drawn or played).
+using System;
+
 namespace UnityEngine
 {
 	public class Material : Object
@@ -64,8 +66,42 @@ namespace UnityEngine
 		public float length { get; set; }
 	}
 
+	/// <summary>
+	/// An animator controller's state machine, read from a ".controller" text file of the resources
+	/// folder (the art's own asset is not used), one statement a line ("#" starts a comment):
+	///   start = state          the state the animator enters first
+	///   on parameter = state   a trigger (or a bool set true) moves any state to this one
+	///   after state = next     the state moves on when its clip has played once
+	///   after state if parameter value = next
+	///                          ... if the integer parameter has that value (the first match wins)
+	/// A blank controller (missing art) has no states.
+	/// </summary>
 	public class RuntimeAnimatorController : Object
 	{
+		internal string m_Start = "";
+		internal readonly System.Collections.Generic.Dictionary<int, string> m_On = new System.Collections.Generic.Dictionary<int, string>();
+		internal readonly System.Collections.Generic.List<string[]> m_After = new System.Collections.Generic.List<string[]>();
+
+		internal static RuntimeAnimatorController Read(string text)
+		{
+			RuntimeAnimatorController controller = new RuntimeAnimatorController();
+			foreach (string raw in text.Split('\n'))
+			{
+				string line = raw.Trim();
+				int eq = line.IndexOf('=');
+				if (line.Length == 0 || line.StartsWith("#") || eq < 0) continue;
+				string key = line.Substring(0, eq).Trim(), state = line.Substring(eq + 1).Trim();
+				if (key == "start") controller.m_Start = state;
+				else if (key.StartsWith("on ")) controller.m_On[Animator.StringToHash(key.Substring(3).Trim())] = state;
+				else if (key.StartsWith("after "))
+				{
+					// from state, then the condition's parameter and value if any, then the next state
+					string[] words = key.Substring(6).Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+					controller.m_After.Add(words.Length == 4 && words[1] == "if" ? new[] { words[0], words[2], words[3], state } : new[] { words[0], null, null, state });
+				}
+			}
+			return controller;
+		}
 	}
 
 	public sealed class Mesh : Object

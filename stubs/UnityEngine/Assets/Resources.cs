@@ -101,6 +101,10 @@ namespace UnityEngine
 				{
 					asset = new TextAsset(File.ReadAllBytes(file));
 				}
+				else if (ext == ".controller")
+				{
+					asset = RuntimeAnimatorController.Read(File.ReadAllText(file));
+				}
 				else
 				{
 					Type art = ext == ".png" || ext == ".jpg" || ext == ".jpeg" || ext == ".tga" || ext == ".psd" ? typeof(Texture2D)

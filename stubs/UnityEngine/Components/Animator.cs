@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine.Animator): keeps its parameters and the state last played;
-// the state's normalized time runs on with the frame loop (one second a loop). No controller runs.
+// the state's normalized time runs on with the frame loop (one second a loop). Its controller's state
+// machine (RuntimeAnimatorController) picks the first state, takes the transitions that a trigger or a
+// bool starts and moves a state on when its clip has played.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -17,11 +19,42 @@ namespace UnityEngine
 
 		public float speed { get; set; }
 		public bool applyRootMotion { get; set; }
-		public RuntimeAnimatorController runtimeAnimatorController { get; set; }
+		RuntimeAnimatorController m_Controller;
+
+		public RuntimeAnimatorController runtimeAnimatorController
+		{
+			get { return m_Controller; }
+			set
+			{
+				m_Controller = value;
+				if (value != null && value.m_Start.Length > 0) Play(value.m_Start);
+			}
+		}
 		public AnimatorCullingMode cullingMode { get; set; }
 		public int layerCount { get { return 1; } }
 
-		internal override void Tick() { m_Time += Time.deltaTime * speed; }
+		internal override void Tick()
+		{
+			m_Time += Time.deltaTime * speed;
+			if (m_Controller == null || m_Time < 1f) return;
+			foreach (string[] after in m_Controller.m_After)
+			{
+				if (after[0] == m_State && (after[1] == null || GetInteger(after[1]).ToString() == after[2]))
+				{
+					Play(after[3]);
+					return;
+				}
+			}
+		}
+
+		/// <summary>A trigger, or a bool set true, that starts one of the controller's transitions moves to its state.</summary>
+		bool Transit(int id)
+		{
+			string state;
+			if (m_Controller == null || !m_Controller.m_On.TryGetValue(id, out state)) return false;
+			Play(state);
+			return true;
+		}
 
 		public static int StringToHash(string name)
 		{
@@ -46,16 +79,26 @@ namespace UnityEngine
 		public float GetFloat(int id) { return Get<float>(id); }
 		public int GetInteger(string name) { return Get<int>(StringToHash(name)); }
 		public int GetInteger(int id) { return Get<int>(id); }
-		public void SetBool(string name, bool value) { m_Parameters[StringToHash(name)] = value; }
-		public void SetBool(int id, bool value) { m_Parameters[id] = value; }
+		public void SetBool(string name, bool value) { SetBool(StringToHash(name), value); }
+
+		public void SetBool(int id, bool value)
+		{
+			m_Parameters[id] = value;
+			if (value) Transit(id);
+		}
 		public void SetFloat(string name, float value) { m_Parameters[StringToHash(name)] = value; }
 		public void SetFloat(int id, float value) { m_Parameters[id] = value; }
 		public void SetFloat(string name, float value, float dampTime, float deltaTime) { SetFloat(name, value); }
 		public void SetFloat(int id, float value, float dampTime, float deltaTime) { SetFloat(id, value); }
 		public void SetInteger(string name, int value) { m_Parameters[StringToHash(name)] = value; }
 		public void SetInteger(int id, int value) { m_Parameters[id] = value; }
-		public void SetTrigger(string name) { SetBool(name, true); }
-		public void SetTrigger(int id) { SetBool(id, true); }
+		public void SetTrigger(string name) { SetTrigger(StringToHash(name)); }
+
+		public void SetTrigger(int id)
+		{
+			// A trigger that starts a transition is used up by it.
+			m_Parameters[id] = !Transit(id);
+		}
 		public void ResetTrigger(string name) { SetBool(name, false); }
 		public void ResetTrigger(int id) { SetBool(id, false); }
 
