@@ -15,32 +15,6 @@ public class PvpTests
 		this.session = session;
 	}
 
-	/// <summary>
-	/// The Warrior fights with a sword: unless one is worn already, the server gives the account one
-	/// (as a reward would) and it goes on through the inventory's item popup.
-	/// </summary>
-	void WearASword()
-	{
-		if (GAME.GetInstance().accountInfo.convertCharData().weaponIDGL.ID != 0)
-			return;
-		PlayerRecord record = session.Record;
-		UINetManager.GetInstance().OnRequestTutorialEnd(GAME.CurrentAID);
-		record.Items.Add(new ItemRecord { Seq = record.NextSeq(), ItemId = BronzeSword });
-		UINetManager.GetInstance().OnRequestItemInfo(GAME.CurrentAID, GAME.GetInstance().getSelectedCharacterInfo().nCID);
-		Assert.True(GameSession.Until(() => GAME.GetInstance().m_bTutorial && GAME.GetInstance().ItemMgr.GetItemToID(CALRERO.E_ITEM_LIST_TYPE.E_ITEM_LIST_EQUIP, BronzeSword) != null));
-		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.WeaponBtn);
-		Assert.True(GameSession.Until(() => InventoryControl.GetInstance() != null));
-		InventoryItemInfo cell = new GameObject("Cell").AddComponent<InventoryItemInfo>();
-		cell.InitOrbInfo(GAME.GetInstance().ItemMgr.GetItemToID(CALRERO.E_ITEM_LIST_TYPE.E_ITEM_LIST_EQUIP, BronzeSword));
-		cell.SendMessage("OnClickItem");
-		UnityEngine.Object.Destroy(cell.gameObject);
-		GameSession.Until(() => false, 2);
-		GameSession.Click(InventoryControl.GetInstance().InventoryItemInfo.GetComponent<EquipItemInfo>().EquipBtn.GetComponent<UIButton>());
-		Assert.True(GameSession.Until(() => GAME.GetInstance().accountInfo.convertCharData().weaponIDGL.ID == BronzeSword), "no sword");
-		GameSession.Click(InventoryControl.GetInstance().ReturnBtn.GetComponent<UIButton>());
-		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Inventory == null));
-	}
-
 	static T Find<T>(Func<T, bool> which) where T : Component
 	{
 		return Array.Find(UnityEngine.Object.FindObjectsOfType<T>(), x => which(x));
@@ -50,7 +24,10 @@ public class PvpTests
 	public void AOneOnOneMatchIsWonAgainstTheMirrorBotAndTheGameComesBackToTheTown()
 	{
 		session.EnterTown();
-		WearASword();
+		// The Warrior fights with a sword that it wears on the server (the battle's characters come
+		// with their server gear); it goes again at the end.
+		ItemRecord sword = new ItemRecord { Seq = session.Record.NextSeq(), ItemId = BronzeSword, EquipCid = GAME.GetInstance().getSelectedCharacterInfo().nCID };
+		session.Record.Items.Add(sword);
 		// The arena button walks the town character to the arena, which then opens the battle bridge.
 		AnimateUI.GetInstance().OpenBattleBridge();
 		ModeMainItemInfo tile = null;
@@ -92,5 +69,6 @@ public class PvpTests
 		GameSession.Click(ModeBridgeControl.GetInstance().CloseBtn);
 		Assert.True(GameSession.Until(() => ModeBridgeControl.GetInstance() == null), "the bridge did not close");
 		Assert.Equal(CALRERO.PLAY_MODE.HOME, GAME.GetInstance().playMode);
+		session.Record.Items.Remove(sword);
 	}
 }
