@@ -21,8 +21,9 @@ namespace UnityEngine
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			Type type = systemTypeInstance ?? typeof(Object);
-			string basePath = Path.Combine(Engine.ResourcesPath, path.Replace('\\', '/'));
-			string dir = Caseless(Path.GetDirectoryName(basePath)), name = Path.GetFileName(basePath);
+			string relative = path.Replace('\\', '/');
+			int slash = relative.LastIndexOf('/');
+			string dir = FindDirectory(slash < 0 ? "" : relative.Substring(0, slash)), name = relative.Substring(slash + 1);
 			if (dir != null)
 			{
 				foreach (string file in Directory.GetFiles(dir))
@@ -35,20 +36,17 @@ namespace UnityEngine
 			return Placeholder(path, type);
 		}
 
-		/// <summary>The folder under the resources folder whose path matches dir but for case (resource paths ignore case), or null.</summary>
-		static string Caseless(string dir)
+		// Resource paths are not case-sensitive, as in Unity.
+		static string FindDirectory(string relative)
 		{
-			if (Directory.Exists(dir)) return dir;
-			string root = Path.GetFullPath(Engine.ResourcesPath).TrimEnd('/');
-			string full = Path.GetFullPath(dir);
-			if (!full.StartsWith(root)) return null;
-			string found = root;
-			foreach (string part in full.Substring(root.Length).Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+			string dir = Engine.ResourcesPath;
+			foreach (string part in relative.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
 			{
-				found = Array.Find(Directory.GetDirectories(found), d => string.Equals(Path.GetFileName(d), part, StringComparison.OrdinalIgnoreCase));
-				if (found == null) return null;
+				if (!Directory.Exists(dir)) return null;
+				dir = Array.Find(Directory.GetDirectories(dir), d => string.Equals(Path.GetFileName(d), part, StringComparison.OrdinalIgnoreCase));
+				if (dir == null) return null;
 			}
-			return found;
+			return Directory.Exists(dir) ? dir : null;
 		}
 
 		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
@@ -57,8 +55,8 @@ namespace UnityEngine
 		public static Object[] LoadAll(string path, Type systemTypeInstance)
 		{
 			List<Object> found = new List<Object>();
-			string dir = Path.Combine(Engine.ResourcesPath, path.Replace('\\', '/'));
-			if (Directory.Exists(dir))
+			string dir = FindDirectory(path.Replace('\\', '/'));
+			if (dir != null)
 			{
 				foreach (string file in Directory.GetFiles(dir, "*", SearchOption.AllDirectories))
 				{
