@@ -63,6 +63,9 @@ public class PvpTests
 		Assert.True(GameSession.Until(() => Engine.LoadedScene == "Town" && BattleModeControl.GetInstance() != null, 900), "not back in the Town's 1vs1 lobby");
 		Assert.True(GameSession.Until(() => BattleModeControl.GetInstance().History.Score.text == "10"), "no new rank points");
 		Assert.Equal("1", BattleModeControl.GetInstance().History.Rank.text);
+		RankingInfo top = BattleModeControl.GetInstance().Ranking.WrapContent.transform.GetChild(0).GetComponent<RankingInfo>();
+		Assert.True(GameSession.Until(() => top.Name.text == GameSession.PlayerName), "the ranking does not list the player");
+		Assert.Equal("10", top.Score.text);
 
 		GameSession.Click(BattleModeControl.GetInstance().ReturnBtn);
 		Assert.True(GameSession.Until(() => BattleModeControl.GetInstance() == null && ModeBridgeControl.GetInstance() != null), "the lobby did not close");
