@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine: asset types that hold what callers set (blank placeholders when the
 // art is missing; nothing is drawn or played).
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -79,8 +80,8 @@ namespace UnityEngine
 	public class RuntimeAnimatorController : Object
 	{
 		internal string m_Start = "";
-		internal readonly System.Collections.Generic.Dictionary<int, string> m_On = new System.Collections.Generic.Dictionary<int, string>();
-		internal readonly System.Collections.Generic.List<string[]> m_After = new System.Collections.Generic.List<string[]>();
+		internal readonly Dictionary<int, string> m_On = new Dictionary<int, string>();
+		internal readonly List<string[]> m_After = new List<string[]>();
 
 		internal static RuntimeAnimatorController Read(string text)
 		{
