@@ -24,6 +24,8 @@ public static class Program
 		new[] { "Lobby", "Scenes/Lobby" },
 		new[] { "Loading", "Scenes/Loading" },
 		new[] { "Town", "Scenes/TownMap", "Scenes/Town" },
+		new[] { "Level_Scenario_01", "Scenes/Level_Scenario_01" },
+		new[] { "Level_Arena_01", "Scenes/Level_Arena_01" },
 	};
 
 	public static int Main(string[] args)
@@ -67,6 +69,21 @@ public static class Program
 		settings.WebServer = settings.GlobalServer = webServer;
 		settings.GlobalServerList = new[] { webServer };
 		settings.PatchUrl = "http://" + webServer + "/patch/";
+		// A battle's characters come with the gear they wear in the web record, and a 1vs1 result is
+		// the web record's 1vs1 ranking entry: total points, wins and losses.
+		game.CharacterGear = web.Ops.JoinGear;
+		game.Result1vs1 = (aid, result, total) =>
+		{
+			PlayerRecord player = web.Ops.Player(aid);
+			if (player == null)
+				return;
+			int[] score = player.Pvp((int)CALRERO.PVP_TYPE.MATCH_1VS1);
+			score[0] = total;
+			if (result == 1)
+				score[1]++;
+			else if (result == 0)
+				score[2]++;
+		};
 
 		Application.LoadLevel("Intro");
 		return new RunningServers(web, game);
