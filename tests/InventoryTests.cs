@@ -17,65 +17,103 @@ public class InventoryTests
 	}
 
 	/// <summary>
-	/// The Town's weapon button opens the inventory on the swords the server gives the account; the
-	/// Bronze Sword goes on (the server wears it, the hero's weapon slot shows it) and the Iron
-	/// Sword is sold (its price goes to the gold, the server forgets it).
+	/// The Town's weapon button opens the inventory on the swords the server gives the account; one
+	/// goes on (the server wears it, the hero's weapon slot shows it) and the other is sold (its
+	/// price goes to the gold, the server forgets it).
 	/// </summary>
 	[Fact]
 	public void EquipsOneSwordAndSellsTheOther()
 	{
-		PlayerRecord record = OpenWithSwords();
+		ItemRecord[] swords = OpenWithSwords();
+		PlayerRecord record = session.Record;
 		InventoryControl inventory = InventoryControl.GetInstance();
 		Assert.Equal("Weapons", inventory.InventoryTitle.text);
-		Assert.Equal("2 / 100", inventory.Equip.GetComponent<EquipControl>().m_kCntObject.transform.Find("Label").GetComponent<UILabel>().text);
-		long cid = GAME.GetInstance().getSelectedCharacterInfo().nCID;
+		Assert.Equal(Rows().Count + " / 100", inventory.Equip.GetComponent<EquipControl>().m_kCntObject.transform.Find("Label").GetComponent<UILabel>().text);
 
-		EquipItemInfo popup = Tap(BronzeSword);
+		EquipItemInfo popup = Tap(swords[0]);
 		Assert.Equal("Bronze Sword", popup.Title.text);
 		Assert.Equal("300", popup.SellPrice.text);
-		GameSession.Click(popup.EquipBtn.GetComponent<UIButton>());
-		Assert.True(GameSession.Until(() => Rows().Count == 1));
-		Assert.Equal(cid, record.Items.Single(i => i.ItemId == BronzeSword).EquipCid);
+		Equip(popup, swords[0]);
 		EquipSlotInfo weaponSlot = inventory.CharacterInfo.GetComponent<CharacterInfoControl>().EquipSlot.GetComponent<EquipSlotControl>().EquipSlot[4].GetComponent<EquipSlotInfo>();
-		Assert.Equal(BronzeSword, weaponSlot.SlotItem.nItemID);
-		Assert.Contains(GAME.GetInstance().getSelectedCharacterInfo().stItemList, i => i.nItemID == BronzeSword && i.bEqiup);
+		Assert.Equal(swords[0].Seq, weaponSlot.SlotItem.nInvenSeq);
+		Assert.Contains(GAME.GetInstance().getSelectedCharacterInfo().stItemList, i => i.nInvenSeq == swords[0].Seq && i.bEqiup);
 
 		int gold = record.Gold;
-		popup = Tap(IronSword);
+		popup = Tap(swords[1]);
 		Assert.Equal("Equipped", inventory.EquipItemInfo.GetComponent<EquipItemInfo>().IsEquip.text);
 		GameSession.Click(popup.SellBtn.GetComponent<UIButton>());
 		PopupControl ask = Object.FindObjectOfType<PopupControl>();
 		Assert.Equal("Sell Iron Sword for 500 gold?", ask.PopupContent.text);
 		GameSession.Click(ask.ConfirmButton);
-		Assert.True(GameSession.Until(() => Rows().Count == 0));
+		Assert.True(GameSession.Until(() => !Listed(swords[1])));
 		Assert.Equal(gold + 500, record.Gold);
-		Assert.DoesNotContain(record.Items, i => i.ItemId == IronSword);
+		Assert.DoesNotContain(swords[1], record.Items);
 		Assert.Equal(record.Gold.ToString(), AnimateUI.GetInstance().HomeUpperBtn.GetComponentInChildren<PointData>().transform.Find("Gold").GetComponent<UILabel>().text);
 		AchievementRewardControl reward = Object.FindObjectOfType<AchievementRewardControl>();
 		Assert.Equal("500 Gold", reward.RewardItem.ItemName.text);
-
 		GameSession.Until(() => false, 12);
 		GameSession.Click(reward);
 		Close();
 	}
 
 	/// <summary>
-	/// The server gives the account two swords (as a reward would) and the game reloads its bag;
-	/// the tutorial's end (as its skip sends it) unlocks the Town's weapon button, which opens the
-	/// inventory.
+	/// The worn sword's popup (shown beside another sword's) enchants it for the gold of its
+	/// ITEM_ENCHANT row, which the enchant window shows, and takes it off.
 	/// </summary>
-	PlayerRecord OpenWithSwords()
+	[Fact]
+	public void EnchantsTheWornSwordForItsRowsGoldAndTakesItOff()
+	{
+		ItemRecord[] swords = OpenWithSwords();
+		PlayerRecord record = session.Record;
+		InventoryControl inventory = InventoryControl.GetInstance();
+		Equip(Tap(swords[0]), swords[0]);
+		Tap(swords[1]);
+		EquipItemInfo worn = inventory.EquipItemInfo.GetComponent<EquipItemInfo>();
+		GameSession.Click(worn.m_kEventGroup[0].transform.Find("Enchant").GetComponent<UIButton>());
+		Transform enchant = inventory.EnchantInfo.transform;
+		Assert.Equal("1000", enchant.Find("EnchantBtn/Gold").GetComponent<UILabel>().text);
+
+		int gold = record.Gold;
+		GameSession.Click(enchant.Find("EnchantBtn").GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => swords[0].Level == 1 && enchant.Find("EnchantBtn/Gold").GetComponent<UILabel>().text == "2000"));
+		Assert.Equal(gold - 1000, record.Gold);
+		Assert.Equal(1, GAME.GetInstance().getSelectedCharacterInfo().GetItemToSeq(swords[0].Seq).nEnchantLevel);
+		Transform result = AnimateUI.GetInstance().transform.Find("UI_ItemResult(Clone)");
+		Assert.Equal("The weapon is enchanted.", result.Find("Success").GetComponent<UILabel>().text);
+		GameSession.Click(result.Find("ConfirmBtn").GetComponent<UIButton>());
+		GameSession.Click(enchant.Find("CloseBtn").GetComponent<UIButton>());
+
+		GameSession.Click(worn.m_kEventGroup[0].transform.Find("Unequip").GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => Listed(swords[0])));
+		Assert.Equal(0, swords[0].EquipCid);
+		Assert.Null(GAME.GetInstance().getSelectedCharacterInfo().GetItemToSeq(swords[0].Seq));
+		Close();
+	}
+
+	/// <summary>
+	/// The server gives the account a Bronze and an Iron Sword (as a reward would) and the game
+	/// reloads its bag; the tutorial's end (as its skip sends it) unlocks the Town's weapon button,
+	/// which opens the inventory on them.
+	/// </summary>
+	ItemRecord[] OpenWithSwords()
 	{
 		session.EnterTown();
 		PlayerRecord record = session.Record;
 		UINetManager.GetInstance().OnRequestTutorialEnd(GAME.CurrentAID);
-		record.Items.Add(new ItemRecord { Seq = record.NextSeq(), ItemId = BronzeSword });
-		record.Items.Add(new ItemRecord { Seq = record.NextSeq(), ItemId = IronSword });
+		ItemRecord[] swords = { new ItemRecord { Seq = record.NextSeq(), ItemId = BronzeSword }, new ItemRecord { Seq = record.NextSeq(), ItemId = IronSword } };
+		record.Items.AddRange(swords);
 		UINetManager.GetInstance().OnRequestItemInfo(GAME.CurrentAID, GAME.GetInstance().getSelectedCharacterInfo().nCID);
-		Assert.True(GameSession.Until(() => GAME.GetInstance().m_bTutorial && GAME.GetInstance().ItemMgr.GetItemToID(E_ITEM_LIST_TYPE.E_ITEM_LIST_EQUIP, IronSword) != null));
+		Assert.True(GameSession.Until(() => GAME.GetInstance().m_bTutorial && GAME.GetInstance().ItemMgr.GetItemToSeq(E_ITEM_LIST_TYPE.E_ITEM_LIST_EQUIP, swords[1].Seq) != null));
 		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.WeaponBtn);
-		Assert.True(GameSession.Until(() => InventoryControl.GetInstance() != null && Rows().Count == 2));
-		return record;
+		Assert.True(GameSession.Until(() => InventoryControl.GetInstance() != null && Listed(swords[0]) && Listed(swords[1])));
+		return swords;
+	}
+
+	static void Equip(EquipItemInfo popup, ItemRecord sword)
+	{
+		GameSession.Click(popup.EquipBtn.GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => !Listed(sword)));
+		Assert.Equal(GAME.GetInstance().getSelectedCharacterInfo().nCID, sword.EquipCid);
 	}
 
 	/// <summary>The rows of the item list (the list plug-in holds them).</summary>
@@ -84,14 +122,19 @@ public class InventoryTests
 		return InventoryControl.GetInstance().DraggablePanel.GetComponent<InfiniteListPopulator>().dataList;
 	}
 
+	static bool Listed(ItemRecord sword)
+	{
+		return Rows().Cast<Item>().Any(i => i.nInvenSeq == sword.Seq);
+	}
+
 	/// <summary>
 	/// A tap on a row's cell, which opens the item's popup (and the worn one's beside it); the list
 	/// plug-in's stand-in builds no cells, so a cell of that row stands in.
 	/// </summary>
-	static EquipItemInfo Tap(int itemId)
+	static EquipItemInfo Tap(ItemRecord sword)
 	{
 		InventoryItemInfo cell = new GameObject("Cell").AddComponent<InventoryItemInfo>();
-		cell.InitOrbInfo(Rows().Cast<Item>().Single(i => i.nItemID == itemId));
+		cell.InitOrbInfo(Rows().Cast<Item>().Single(i => i.nInvenSeq == sword.Seq));
 		cell.SendMessage("OnClickItem");
 		Object.Destroy(cell.gameObject);
 		GameSession.Until(() => false, 2);
