@@ -7,7 +7,7 @@ using Xunit;
 [Collection("Game")]
 public class InventoryTests
 {
-	const int BronzeSword = 101000101, IronSword = 101000201;
+	const int BronzeSword = 101000101, IronSword = 101000201, LeatherCap = 110000100;
 
 	readonly GameSession session;
 
@@ -87,6 +87,38 @@ public class InventoryTests
 		Assert.True(GameSession.Until(() => Listed(swords[0])));
 		Assert.Equal(0, swords[0].EquipCid);
 		Assert.Null(GAME.GetInstance().getSelectedCharacterInfo().GetItemToSeq(swords[0].Seq));
+		Close();
+	}
+
+	/// <summary>
+	/// The Town's armor button opens the inventory on the worn cap (a new hero wears a piece in each
+	/// armor place); its enchant steps count up on the screen and reach the server, for the gold of
+	/// their ITEM_ENCHANT_ARM rows, when the player turns to the body's tab.
+	/// </summary>
+	[Fact]
+	public void EnchantsTheCapInTheArmorTab()
+	{
+		session.EnterTown();
+		UINetManager.GetInstance().OnRequestTutorialEnd(GAME.CurrentAID);
+		Assert.True(GameSession.Until(() => GAME.GetInstance().m_bTutorial));
+		PlayerRecord record = session.Record;
+		ItemRecord cap = record.Items.Single(i => i.ItemId == LeatherCap);
+		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.InventoryBtn);
+		Assert.True(GameSession.Until(() => InventoryControl.GetInstance() != null && InventoryControl.GetInstance().m_kArmorInfo.activeSelf));
+		InventoryControl inventory = InventoryControl.GetInstance();
+		Transform armor = inventory.m_kArmorInfo.transform;
+		Assert.Equal("Armor", inventory.InventoryTitle.text);
+		Assert.Equal("Leather Cap", armor.Find("Name").GetComponent<UILabel>().text);
+
+		int level = cap.Level, gold = record.Gold;
+		int price = int.Parse(armor.Find("Material/Gold/Value").GetComponent<UILabel>().text);
+		GameSession.Click(armor.Find("Buttons/Enchant").GetComponent<UIButton>());
+		Assert.Equal((level + 1) / 5f, armor.Find("Gauge").GetComponent<UISprite>().fillAmount);
+		Assert.Equal(level, cap.Level);
+		GameSession.Click(inventory.Equip.GetComponent<EquipControl>().TabGrid[1].transform.GetChild(1).GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => cap.Level == level + 1));
+		Assert.Equal(gold - price, record.Gold);
+		Assert.Equal("Leather Tunic", armor.Find("Name").GetComponent<UILabel>().text);
 		Close();
 	}
 

@@ -2,6 +2,7 @@
 // and the granting of rewards, which every other group uses.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using HTTP;
 
 namespace Servers.Web
@@ -15,7 +16,7 @@ namespace Servers.Web
 		public const int HonorItem = 303000004;
 		public const int CashItem = 303000005;
 
-		// The stand-in's own armor enchant rule: each step costs this much gold times the level reached.
+		// The stand-in's own armor evolution rule: each step costs this much gold times the grade reached.
 		const int EnchantGold = 1000;
 
 		/// <summary>
@@ -76,6 +77,21 @@ namespace Servers.Web
 				p.Items.Remove(item);
 			}
 			return item.DeletedJson();
+		}
+
+		/// <summary>
+		/// A new character wears an armor piece in each armor place (the first ITEM_EQUIP row of
+		/// each), as the inventory's armor tab, which shows the worn piece of each place, expects.
+		/// </summary>
+		void GiveArmor(PlayerRecord p, CharacterRecord character)
+		{
+			foreach (string pos in new[] { "EquipPosition_Head", "EquipPosition_Body", "EquipPosition_Hand", "EquipPosition_Foot" })
+			{
+				List<int> equips = tables.Ids("ITEM_EQUIP", "EQUIP_POS", pos);
+				List<int> items = equips.Count > 0 ? tables.Ids("ITEM_BASE", "CLASS_INDEXID", equips.Min().ToString()) : equips;
+				if (items.Count > 0)
+					p.Items.Add(new ItemRecord { Seq = p.NextSeq(), ItemId = items.Min(), EquipCid = character.Cid, New = false });
+			}
 		}
 
 		static JSONObject SoulEquipItemList(PlayerRecord p)
@@ -279,10 +295,76 @@ namespace Servers.Web
 		}
 
 		/// <summary>
-		/// Raises an armor piece's enchant level by one for gold (the stand-in's rule, see
-		/// EnchantGold); evolution raises its grade the same way.
+		/// Enchants an armor piece try_count levels (the steps the armor tab counted up) at the price
+		/// of their ITEM_ENCHANT_ARM rows (the item's growth table, six rows a grade, one a level):
+		/// each row's gold and material. Armor goes no further than level 5, nor past a row that
+		/// asks level -1; a row's level is the character's it asks.
 		/// </summary>
 		[Op("request_item", "enchantarmor")]
+		void EnchantArmor(Call c)
+		{
+			PlayerRecord p = c.Player;
+			ItemRecord item = p.Item(c.Int("itemseq"));
+			if (item == null)
+			{
+				c.Fail(ERRORCODE.ITEM_ID_NOT_FOUND);
+				return;
+			}
+			int tries = Math.Max(1, c.Int("try_count"));
+			int gold = 0;
+			Dictionary<int, int> take = new Dictionary<int, int>();
+			for (int level = item.Level; level < item.Level + tries; ++level)
+			{
+				int row = Growth(item.ItemId) + (item.Grade - 1) * 6 + level;
+				int needLevel = tables.Int("ITEM_ENCHANT_ARM", row, "NEED_LEVEL");
+				if (level >= 5 || needLevel < 0 || tables.Cell("ITEM_ENCHANT_ARM", row, "NEED_LEVEL").Length == 0)
+				{
+					c.Fail(ERRORCODE.ITEM_ENCHANCE_LEVEL_MAX);
+					return;
+				}
+				if (c.Character.Level < needLevel)
+				{
+					c.Fail(ERRORCODE.ITEM_EQUIP_NOT_ENOUGH_LEVEL);
+					return;
+				}
+				gold += tables.Int("ITEM_ENCHANT_ARM", row, "NEED_GOLD");
+				int material = tables.Int("ITEM_ENCHANT_ARM", row, "NEED_ITEM");
+				if (material != 0)
+				{
+					int count;
+					take.TryGetValue(material, out count);
+					take[material] = count + tables.Int("ITEM_ENCHANT_ARM", row, "NEED_ITEM_COUNT");
+				}
+			}
+			if (p.Gold < gold)
+			{
+				c.Fail(ERRORCODE.NOMONEY_REQUIREENCHANT);
+				return;
+			}
+			foreach (KeyValuePair<int, int> need in take)
+			{
+				ItemRecord have = p.Items.Find(i => i.ItemId == need.Key);
+				if (have == null || have.Count < need.Value)
+				{
+					c.Fail(ERRORCODE.NOT_ENOUGH_USE_ITEM);
+					return;
+				}
+			}
+			JSONObject deleted = JSONObject.CreateArray();
+			foreach (KeyValuePair<int, int> need in take)
+				deleted.Put(Take(p, p.Items.Find(i => i.ItemId == need.Key), need.Value));
+			p.Gold -= gold;
+			item.Level += tries;
+			c.Put("retgold", p.Gold);
+			c.Put("retruby", p.Cash);
+			c.Put("success", 1);
+			c.Put("deletedlist", deleted);
+			c.Put("update_item_info", item.ToJson());
+		}
+
+		/// <summary>
+		/// Raises an armor piece's grade by one for gold (the stand-in's rule, see EnchantGold).
+		/// </summary>
 		[Op("request_item", "evolutionarmor")]
 		[Op("request_item", "metalworkarmor")]
 		void Enchant(Call c)
@@ -294,21 +376,17 @@ namespace Servers.Web
 				c.Fail(ERRORCODE.ITEM_ID_NOT_FOUND);
 				return;
 			}
-			bool evolve = c.Str("op") != "enchantarmor";
 			int tries = Math.Max(1, c.Int("try_count"));
 			int cost = 0;
 			for (int i = 1; i <= tries; ++i)
-				cost += EnchantGold * ((evolve ? item.Grade : item.Level) + i);
+				cost += EnchantGold * (item.Grade + i);
 			if (p.Gold < cost)
 			{
 				c.Fail(ERRORCODE.NOMONEY_REQUIREENCHANT);
 				return;
 			}
 			p.Gold -= cost;
-			if (evolve)
-				item.Grade += tries;
-			else
-				item.Level += tries;
+			item.Grade += tries;
 			c.Put("retgold", p.Gold);
 			c.Put("retruby", p.Cash);
 			c.Put("success", 1);

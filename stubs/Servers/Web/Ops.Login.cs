@@ -93,6 +93,7 @@ namespace Servers.Web
 			CharacterRecord character = new CharacterRecord { Cid = p.Aid * 100 + p.Characters.Count + 1, Class = cls, Selected = p.Characters.Count == 0 };
 			p.Characters.Add(character);
 			GiveClassSouls(p, character);
+			GiveArmor(p, character);
 			int free = Array.IndexOf(p.Group, 0L);
 			if (free >= 0)
 				p.Group[free] = character.Cid;
