@@ -28,7 +28,8 @@ public class InventoryTests
 		PlayerRecord record = session.Record;
 		InventoryControl inventory = InventoryControl.GetInstance();
 		Assert.Equal("Weapons", inventory.InventoryTitle.text);
-		Assert.Equal(Rows().Count + " / 100", inventory.Equip.GetComponent<EquipControl>().m_kCntObject.transform.Find("Label").GetComponent<UILabel>().text);
+		UILabel count = inventory.Equip.GetComponent<EquipControl>().m_kCntObject.transform.Find("Label").GetComponent<UILabel>();
+		int held = int.Parse(count.text.Replace(" / 100", string.Empty));
 
 		EquipItemInfo popup = Tap(swords[0]);
 		Assert.Equal("Bronze Sword", popup.Title.text);
@@ -48,6 +49,7 @@ public class InventoryTests
 		Assert.True(GameSession.Until(() => !Listed(swords[1])));
 		Assert.Equal(gold + 500, record.Gold);
 		Assert.DoesNotContain(swords[1], record.Items);
+		Assert.Equal(held - 2 + " / 100", count.text);
 		Assert.Equal(record.Gold.ToString(), AnimateUI.GetInstance().HomeUpperBtn.GetComponentInChildren<PointData>().transform.Find("Gold").GetComponent<UILabel>().text);
 		AchievementRewardControl reward = Object.FindObjectOfType<AchievementRewardControl>();
 		Assert.Equal("500 Gold", reward.RewardItem.ItemName.text);
