@@ -126,8 +126,8 @@ public class InventoryTests
 
 	/// <summary>
 	/// The server gives the account a Bronze and an Iron Sword (as a reward would) and the game
-	/// reloads its bag; the tutorial's end (as its skip sends it) unlocks the Town's weapon button,
-	/// which opens the inventory on them.
+	/// reloads its bag; the game's tutorial-end request marks the tutorial done, which unlocks the
+	/// Town's weapon button, and the button opens the inventory on them.
 	/// </summary>
 	ItemRecord[] OpenWithSwords()
 	{
