@@ -53,7 +53,14 @@ public class InventoryTests
 		Assert.Equal(record.Gold.ToString(), AnimateUI.GetInstance().HomeUpperBtn.GetComponentInChildren<PointData>().transform.Find("Gold").GetComponent<UILabel>().text);
 		AchievementRewardControl reward = Object.FindObjectOfType<AchievementRewardControl>();
 		Assert.Equal("500 Gold", reward.RewardItem.ItemName.text);
+		// Holding the reward's icon shows its tooltip; letting go closes it.
+		reward.RewardItem.ItemTooltip.SendMessage("OnPress", true);
+		ItemTooltipControl tooltip = Object.FindObjectOfType<ItemTooltipControl>();
+		Assert.Equal("Gold", tooltip.Index[0].text);
+		Assert.Equal(record.Gold.ToString(), tooltip.Value[1].text);
+		reward.RewardItem.ItemTooltip.SendMessage("OnPress", false);
 		GameSession.Until(() => false, 12);
+		Assert.Null(Object.FindObjectOfType<ItemTooltipControl>());
 		GameSession.Click(reward);
 		Close();
 	}
