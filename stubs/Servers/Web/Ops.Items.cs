@@ -1,5 +1,5 @@
-// Stands in for the game's web API server: the inventory ops (list, equip, unequip, sell, use, enchant)
-// and the granting of rewards, which every other group uses.
+// Stands in for the game's web API server: the inventory ops (list, equip, unequip, sell, use, enchant),
+// a new hero's armor and the granting of rewards, which every other group uses.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,6 +18,9 @@ namespace Servers.Web
 
 		// The stand-in's own armor evolution rule: each step costs this much gold times the grade reached.
 		const int EnchantGold = 1000;
+
+		// Rolls a weapon or cape enchant against its success rate.
+		readonly Random enchantRandom = new Random();
 
 		/// <summary>
 		/// Gives the account count of an item (a currency, a soul equip item, a stack or new items)
@@ -279,8 +282,6 @@ namespace Servers.Web
 			c.Put("deletedlist", deleted);
 			c.Put("update_item_info", item.ToJson());
 		}
-
-		readonly Random enchantRandom = new Random();
 
 		/// <summary>
 		/// The item's growth table (ITEM_EQUIP.GROWTH_TABLE1, else GROWTH_TABLE2), as the client's
