@@ -31,6 +31,7 @@ public class InventoryTests
 		UILabel count = inventory.Equip.GetComponent<EquipControl>().m_kCntObject.transform.Find("Label").GetComponent<UILabel>();
 		int held = int.Parse(count.text.Replace(" / 100", string.Empty));
 
+		Assert.Equal("Bronze Sword", Cell(swords[0]).Name.text);
 		EquipItemInfo popup = Tap(swords[0]);
 		Assert.Equal("Bronze Sword", popup.Title.text);
 		Assert.Equal("300", popup.SellPrice.text);
@@ -157,27 +158,26 @@ public class InventoryTests
 		Assert.Equal(GAME.GetInstance().getSelectedCharacterInfo().nCID, sword.EquipCid);
 	}
 
-	/// <summary>The rows of the item list (the list plug-in holds them).</summary>
-	static System.Collections.ArrayList Rows()
+	/// <summary>The cells of the item list (the list plug-in builds one a row).</summary>
+	static InventoryItemInfo[] Cells()
 	{
-		return InventoryControl.GetInstance().DraggablePanel.GetComponent<InfiniteListPopulator>().dataList;
+		return InventoryControl.GetInstance().Equip.GetComponent<EquipControl>().ItemGrid.GetComponentsInChildren<InventoryItemInfo>();
 	}
 
 	static bool Listed(ItemRecord sword)
 	{
-		return Rows().Cast<Item>().Any(i => i.nInvenSeq == sword.Seq);
+		return Cells().Any(c => c.ItemInfo.nInvenSeq == sword.Seq);
 	}
 
-	/// <summary>
-	/// A tap on a row's cell, which opens the item's popup (and the worn one's beside it); the list
-	/// plug-in's stand-in builds no cells, so a cell of that row stands in.
-	/// </summary>
+	static InventoryItemInfo Cell(ItemRecord sword)
+	{
+		return Cells().Single(c => c.ItemInfo.nInvenSeq == sword.Seq);
+	}
+
+	/// <summary>A tap on the sword's cell, which opens its popup (and the worn one's beside it).</summary>
 	static EquipItemInfo Tap(ItemRecord sword)
 	{
-		InventoryItemInfo cell = new GameObject("Cell").AddComponent<InventoryItemInfo>();
-		cell.InitOrbInfo(Rows().Cast<Item>().Single(i => i.nInvenSeq == sword.Seq));
-		cell.SendMessage("OnClickItem");
-		Object.Destroy(cell.gameObject);
+		GameSession.Click(Cell(sword));
 		GameSession.Until(() => false, 2);
 		return InventoryControl.GetInstance().InventoryItemInfo.GetComponent<EquipItemInfo>();
 	}
