@@ -76,8 +76,8 @@ namespace UnityEngine
 			float left = to.magnitude, step = speed * Time.deltaTime;
 			if (left <= Mathf.Max(stoppingDistance, step))
 			{
+				// As in Unity, the agent keeps its path at the end of it (remainingDistance near 0).
 				if (updatePosition && left <= step) transform.position = destination;
-				hasPath = false;
 				velocity = Vector3.zero;
 				return;
 			}
