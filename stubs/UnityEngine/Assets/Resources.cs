@@ -22,8 +22,8 @@ namespace UnityEngine
 		{
 			Type type = systemTypeInstance ?? typeof(Object);
 			string basePath = Path.Combine(Engine.ResourcesPath, path.Replace('\\', '/'));
-			string dir = Caseless(Path.GetDirectoryName(basePath)), name = Path.GetFileName(basePath);
-			if (dir != null)
+			string name = Path.GetFileName(basePath);
+			foreach (string dir in Caseless(Path.GetDirectoryName(basePath)))
 			{
 				foreach (string file in Directory.GetFiles(dir))
 				{
@@ -35,18 +35,20 @@ namespace UnityEngine
 			return Placeholder(path, type);
 		}
 
-		/// <summary>The folder under the resources folder whose path matches dir but for case (resource paths ignore case), or null.</summary>
-		static string Caseless(string dir)
+		/// <summary>The folders under the resources folder whose path matches dir but for case (resource paths ignore case).</summary>
+		static List<string> Caseless(string dir)
 		{
-			if (Directory.Exists(dir)) return dir;
+			List<string> found = new List<string>();
 			string root = Path.GetFullPath(Engine.ResourcesPath).TrimEnd('/');
 			string full = Path.GetFullPath(dir);
-			if (!full.StartsWith(root)) return null;
-			string found = root;
+			if (!full.StartsWith(root)) return found;
+			found.Add(root);
 			foreach (string part in full.Substring(root.Length).Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
 			{
-				found = Array.Find(Directory.GetDirectories(found), d => string.Equals(Path.GetFileName(d), part, StringComparison.OrdinalIgnoreCase));
-				if (found == null) return null;
+				List<string> next = new List<string>();
+				foreach (string d in found)
+					next.AddRange(Array.FindAll(Directory.GetDirectories(d), c => string.Equals(Path.GetFileName(c), part, StringComparison.OrdinalIgnoreCase)));
+				found = next;
 			}
 			return found;
 		}
