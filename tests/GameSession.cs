@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using Servers.Web;
@@ -46,6 +47,13 @@ public sealed class GameSession : IDisposable
 		get { return ((Program.RunningServers)servers).Web.Ops.Player(GAME.CurrentAID); }
 	}
 
+	/// <summary>The web API stand-in's ops and records (the server answers under their lock): a test
+	/// makes other accounts through them.</summary>
+	public WebOps Web
+	{
+		get { return ((Program.RunningServers)servers).Web.Ops; }
+	}
+
 	/// <summary>
 	/// Logs in from the login screen and waits for the Town, once; the job tests of the lobby's
 	/// screens start from there and leave the game in the Town with their screens closed.
@@ -83,15 +91,23 @@ public sealed class GameSession : IDisposable
 		Until(() => town.BuyEvent == null && town.m_kAttendEvent == null);
 	}
 
-	/// <summary>Runs frames (a tenth of a second each) until the condition holds; false after maxFrames.</summary>
+	/// <summary>
+	/// Runs frames (a tenth of a second each) until the condition holds; false after maxFrames.
+	/// While a web request is on its way, frames run without game time, so the game's own
+	/// timeouts never outrun the servers' answers (up to a minute of the wall clock).
+	/// </summary>
 	public static bool Until(Func<bool> condition, int maxFrames = 600)
 	{
-		for (int i = 0; i < maxFrames; i++)
+		Stopwatch clock = Stopwatch.StartNew();
+		for (int i = 0; i < maxFrames && clock.Elapsed.TotalSeconds < 60; i++)
 		{
 			if (condition())
 				return true;
-			Engine.Step(0.1f);
+			bool waiting = Engine.RequestsInFlight > 0;
+			Engine.Step(waiting ? 0f : 0.1f);
 			Thread.Sleep(5);
+			if (waiting)
+				i--;
 		}
 		return condition();
 	}

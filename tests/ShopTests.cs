@@ -20,10 +20,10 @@ public class ShopTests
 		return Array.Find(UnityEngine.Object.FindObjectsOfType<T>(), x => which(x));
 	}
 
-	/// <summary>No request is waiting for its answer (the indicator that blocks touches is down).</summary>
+	/// <summary>No request is waiting for its answer (and the indicator that blocks touches is down).</summary>
 	static bool Idle()
 	{
-		return GAME.GetInstance().Indicator == null || !GAME.GetInstance().Indicator.activeSelf;
+		return Engine.RequestsInFlight == 0 && (GAME.GetInstance().Indicator == null || !GAME.GetInstance().Indicator.activeSelf);
 	}
 
 	static PopupControl Popup(string message)
@@ -62,7 +62,7 @@ public class ShopTests
 		Assert.True(GameSession.Until(() => Idle() && Find<ShopComponents>(c => c.ItemNameLabel.text == "Refining Stone" && c != stone) != null));
 		GameSession.Click(shop.Tabs[0].sprite);
 		ShopComponents crystals = null;
-		Assert.True(GameSession.Until(() => (crystals = Find<ShopComponents>(c => c.ItemNameLabel.text == "Crystal")) != null));
+		Assert.True(GameSession.Until(() => Idle() && (crystals = Find<ShopComponents>(c => c.ItemNameLabel.text == "Crystal")) != null));
 		GameSession.Click(crystals);
 		GameSession.Click(Popup("Buy Crystal with real money?").ConfirmButton);
 		Popup("The payment was not completed. Nothing was charged.").ClosePopup();

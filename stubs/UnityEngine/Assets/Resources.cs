@@ -21,9 +21,10 @@ namespace UnityEngine
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			Type type = systemTypeInstance ?? typeof(Object);
-			string basePath = Path.Combine(Engine.ResourcesPath, path.Replace('\\', '/'));
-			string name = Path.GetFileName(basePath);
-			foreach (string dir in Caseless(Path.GetDirectoryName(basePath)))
+			string relative = path.Replace('\\', '/');
+			int slash = relative.LastIndexOf('/');
+			string dir = FindDirectory(slash < 0 ? "" : relative.Substring(0, slash)), name = relative.Substring(slash + 1);
+			if (dir != null)
 			{
 				foreach (string file in Directory.GetFiles(dir))
 				{
@@ -35,22 +36,17 @@ namespace UnityEngine
 			return Placeholder(path, type);
 		}
 
-		/// <summary>The folders under the resources folder whose path matches dir but for case (resource paths ignore case).</summary>
-		static List<string> Caseless(string dir)
+		// Resource paths are not case-sensitive, as in Unity.
+		static string FindDirectory(string relative)
 		{
-			List<string> found = new List<string>();
-			string root = Path.GetFullPath(Engine.ResourcesPath).TrimEnd('/');
-			string full = Path.GetFullPath(dir);
-			if (!full.StartsWith(root)) return found;
-			found.Add(root);
-			foreach (string part in full.Substring(root.Length).Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
+			string dir = Engine.ResourcesPath;
+			foreach (string part in relative.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries))
 			{
-				List<string> next = new List<string>();
-				foreach (string d in found)
-					next.AddRange(Array.FindAll(Directory.GetDirectories(d), c => string.Equals(Path.GetFileName(c), part, StringComparison.OrdinalIgnoreCase)));
-				found = next;
+				if (!Directory.Exists(dir)) return null;
+				dir = Array.Find(Directory.GetDirectories(dir), d => string.Equals(Path.GetFileName(d), part, StringComparison.OrdinalIgnoreCase));
+				if (dir == null) return null;
 			}
-			return found;
+			return Directory.Exists(dir) ? dir : null;
 		}
 
 		public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
@@ -59,8 +55,8 @@ namespace UnityEngine
 		public static Object[] LoadAll(string path, Type systemTypeInstance)
 		{
 			List<Object> found = new List<Object>();
-			string dir = Path.Combine(Engine.ResourcesPath, path.Replace('\\', '/'));
-			if (Directory.Exists(dir))
+			string dir = FindDirectory(path.Replace('\\', '/'));
+			if (dir != null)
 			{
 				foreach (string file in Directory.GetFiles(dir, "*", SearchOption.AllDirectories))
 				{
