@@ -1,0 +1,133 @@
+using System;
+using Servers.Web;
+using UnityEngine;
+using Xunit;
+
+[Collection("Game")]
+public class MissionTests
+{
+	readonly GameSession session;
+
+	public MissionTests(GameSession session)
+	{
+		this.session = session;
+	}
+
+	static T Find<T>(Func<T, bool> which = null) where T : Component
+	{
+		return Array.Find(UnityEngine.Object.FindObjectsOfType<T>(), x => which == null || which(x));
+	}
+
+	/// <summary>The dungeon button walks the hero to the gate, then the scenario tile opens the stage map.</summary>
+	static MissionControl OpenStageMap()
+	{
+		GameSession.Click(SideBtnControl.GetInstance().DungeonBtn);
+		ModeMainItemInfo tile = null;
+		Assert.True(GameSession.Until(() => (tile = Find<ModeMainItemInfo>(t => t.ModeType == CALRERO.MAIN_MODE_ITEM_TYPE.SCENARIO)) != null), "no scenario tile");
+		Assert.Equal("Scenario", tile.TypeName.text);
+		GameSession.Click(tile);
+		Assert.True(GameSession.Until(() => MissionControl.GetInstance() != null), "no stage map");
+		Assert.Equal("Training Grounds", MissionControl.GetInstance().WorldMapName.text);
+		return MissionControl.GetInstance();
+	}
+
+	/// <summary>A touch on the stage's icon opens its info once the server has told its tasks.</summary>
+	static MissionPopupControl OpenStage(MissionControl map, int index)
+	{
+		GameSession.Click(map.CurrentPlate.MissionIconInfos[index]);
+		Assert.True(GameSession.Until(() => MissionPopupControl.GetInstance() != null && MissionPopupControl.GetInstance().IsOpen), "no stage info");
+		return MissionPopupControl.GetInstance();
+	}
+
+	/// <summary>The Town is loaded and its hero stands ready to walk to the gates.</summary>
+	static bool InTown()
+	{
+		AnimateUI town = AnimateUI.GetInstance();
+		return Engine.LoadedScene == "Town" && town != null && town.m_kHomeCharacter != null && town.m_kHomeCharacter.m_KAutoPC != null
+			&& town.m_kHomeCharacter.m_KAutoPC.nav != null;
+	}
+
+	static void CloseToTown(MissionPopupControl info, MissionControl map)
+	{
+		GameSession.Click(info.CloseBtn);
+		GameSession.Click(map.ReturnBtn);
+		GameSession.Until(() => MissionControl.GetInstance() == null);
+		GameSession.Click(ModeBridgeControl.GetInstance().CloseBtn);
+		Assert.True(GameSession.Until(() => ModeBridgeControl.GetInstance() == null), "the mode bridge stayed open");
+	}
+
+	[Fact]
+	public void StageOneIsClearedPaidAndSweptFromTheTown()
+	{
+		session.EnterTown();
+		PlayerRecord record = session.Record;
+		int gold = record.Gold, keys = record.Key;
+		long exp = record.Characters[0].Exp;
+
+		MissionControl map = OpenStageMap();
+		MissionIconInfo first = map.CurrentPlate.MissionIconInfos[0];
+		Assert.Equal("1-1", first.StageIndex.text);
+		Assert.False(map.CurrentPlate.MissionIconInfos[1].GetComponent<BoxCollider>().enabled);
+		GameSession.Click(first);
+		// The world's levels are not on this device yet: the player downloads them and comes back.
+		PopupControl download = null;
+		if (GameSession.Until(() => (download = Find<PopupControl>(p => p.Message == "This world's stages must be downloaded first. Download them now?")) != null, 20))
+		{
+			GameSession.Click(download.ConfirmButton);
+			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Patcher"), "no download");
+			Assert.True(GameSession.Until(InTown, 900), "the download did not come back to the Town");
+			map = OpenStageMap();
+		}
+		MissionPopupControl info = OpenStage(map, 0);
+		Assert.Equal("1-1 Dummy Yard", info.Title.text);
+		Assert.Equal("1", info.EngagePrice.text);
+		Assert.Equal("Defeat Training Dummy (0/1)", info.Task.transform.GetChild(0).GetComponent<MissionTaskInfo>().Content.text);
+
+		// Start: a key is spent and the level is played; the stage is won when its dummy falls.
+		GameSession.Click(info.EngageBtn);
+		Assert.True(GameSession.Until(() => Engine.LoadedScene == "Level_Scenario_01"), "the stage did not load");
+		Assert.Equal(keys - 1, record.Key);
+		Pawn dummy = null;
+		Assert.True(GameSession.Until(() => (dummy = Find<Pawn>(p => p.bNPC)) != null && GAME.GetInstance().Player != null), "no dummy");
+		dummy.takeDamage(dummy.stat.HP, GAME.GetInstance().Player, true);
+
+		// The reward cards: one is picked, then the result shows what the server paid.
+		ScenarioRewardControl cards = null;
+		Assert.True(GameSession.Until(() => (cards = Find<ScenarioRewardControl>()) != null && cards.bRunCardActive), "no reward cards");
+		GameSession.Click(cards.Rewards[0].DoSelect.GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => cards.ConfitmBtn.gameObject.activeInHierarchy));
+		Assert.Equal("100 Gold", cards.Rewards[0].Name.text);
+		GameSession.Click(cards.ConfitmBtn);
+		CommonResult result = null;
+		Assert.True(GameSession.Until(() => (result = Find<CommonResult>()) != null), "no result");
+		Assert.Equal("100", result.GainGoldLabel.text);
+		Assert.Equal("30", result.GainExpLabel.text);
+		Assert.Equal(gold + 100, record.Gold);
+		Assert.Equal(exp + 30, record.Characters[0].Exp);
+		Assert.Equal(3, record.Stages[1].Rank);
+		Assert.Equal(gold + 100, GAME.GetInstance().accountInfo.nGold);
+
+		GameSession.Click(result.transform.Find("BtnGroup/HomeBtn"));
+		Assert.True(GameSession.Until(() => Engine.LoadedScene == "Loading"), "the result did not leave");
+		Assert.True(GameSession.Until(InTown, 900), "not back in the Town");
+
+		// The cleared stage shows its three stars, opens the next one and can now be swept.
+		map = OpenStageMap();
+		Assert.Equal("scenario_rank02", map.CurrentPlate.MissionIconInfos[0].ClearGrade[2].spriteName);
+		Assert.True(map.CurrentPlate.MissionIconInfos[1].GetComponent<BoxCollider>().enabled);
+		info = OpenStage(map, 0);
+		GameSession.Click(info.SweepBtn);
+		Assert.True(map.MissionSweep.gameObject.activeSelf, "no sweep window");
+		GameSession.Click(map.MissionSweep.SweepInfo.OnceSweepBtn);
+		SweepRewardControl sweep = null;
+		Assert.True(GameSession.Until(() => (sweep = Find<SweepRewardControl>()) != null), "no sweep result");
+		Assert.Equal("Swept 1 times", sweep.Title.text);
+		Assert.Equal("100", sweep.Gold.text);
+		Assert.Equal(gold + 200, record.Gold);
+		Assert.Equal(keys - 2, record.Key);
+		GameSession.Click(sweep.CloseBtn);
+
+		CloseToTown(info, map);
+		Assert.Equal(8, AnimateUI.GetInstance().transform.childCount);
+	}
+}
