@@ -1,10 +1,13 @@
 using System;
+using Servers.Web;
 using UnityEngine;
 using Xunit;
 
 [Collection("Game")]
 public class PvpTests
 {
+	const int BronzeSword = 101000101;
+
 	readonly GameSession session;
 
 	public PvpTests(GameSession session)
@@ -21,6 +24,10 @@ public class PvpTests
 	public void AOneOnOneMatchIsWonAgainstTheMirrorBotAndTheGameComesBackToTheTown()
 	{
 		session.EnterTown();
+		// The Warrior fights with a sword that it wears on the server (the battle's characters come
+		// with their server gear); it goes again at the end.
+		ItemRecord sword = new ItemRecord { Seq = session.Record.NextSeq(), ItemId = BronzeSword, EquipCid = GAME.GetInstance().getSelectedCharacterInfo().nCID };
+		session.Record.Items.Add(sword);
 		// The arena button walks the town character to the arena, which then opens the battle bridge.
 		AnimateUI.GetInstance().OpenBattleBridge();
 		ModeMainItemInfo tile = null;
@@ -38,5 +45,33 @@ public class PvpTests
 		Assert.True(GameSession.Until(() => net.battle1vs1Control != null && net.battle1vs1Control.readyTime > 0), "the match did not start");
 		Assert.Equal(GameSession.PlayerName, net.battle1vs1Control.LeftPlayerInfo.GetComponent<Battle1vs1UserControl>().Name.text);
 		Assert.Equal(GameSession.PlayerName + "'", net.battle1vs1Control.RightPlayerInfo.GetComponent<Battle1vs1UserControl>().Name.text);
+
+		// The count down and the camera walk, then the attack button is held until the bot falls.
+		BattleUIControl hud = null;
+		Assert.True(GameSession.Until(() => (hud = BattleUIControl.GetInstance()) != null && hud.Button.activeSelf), "the fight did not open");
+		hud.Attack.SendMessage("OnPress", true);
+		BattleResult1vs1Control result = null;
+		Assert.True(GameSession.Until(() => (result = UnityEngine.Object.FindObjectOfType<BattleResult1vs1Control>()) != null, 4000), "no result");
+		Assert.True(GameSession.Until(() => result.ResultTitle.text != ""), "no result shown");
+		Assert.Equal("Victory", result.ResultTitle.text);
+		Assert.Equal("Points [FFD200]+10[-]", result.VsPlayerPoint.text);
+		Assert.Equal("( Total 10 )", result.VsPlayerCurPoint.text);
+		Assert.Equal(new[] { 10, 1, 0 }, session.Record.Pvp((int)CALRERO.PVP_TYPE.MATCH_1VS1));
+
+		// Back to the Town, where the 1vs1 lobby opens again on the new ranking.
+		GameSession.Click(result.VsPlayerCloseBtn);
+		Assert.True(GameSession.Until(() => Engine.LoadedScene == "Town" && BattleModeControl.GetInstance() != null, 900), "not back in the Town's 1vs1 lobby");
+		Assert.True(GameSession.Until(() => BattleModeControl.GetInstance().History.Score.text == "10"), "no new rank points");
+		Assert.Equal("1", BattleModeControl.GetInstance().History.Rank.text);
+		RankingInfo top = BattleModeControl.GetInstance().Ranking.WrapContent.transform.GetChild(0).GetComponent<RankingInfo>();
+		Assert.True(GameSession.Until(() => top.Name.text == GameSession.PlayerName), "the ranking does not list the player");
+		Assert.Equal("10", top.Score.text);
+
+		GameSession.Click(BattleModeControl.GetInstance().ReturnBtn);
+		Assert.True(GameSession.Until(() => BattleModeControl.GetInstance() == null && ModeBridgeControl.GetInstance() != null), "the lobby did not close");
+		GameSession.Click(ModeBridgeControl.GetInstance().CloseBtn);
+		Assert.True(GameSession.Until(() => ModeBridgeControl.GetInstance() == null), "the bridge did not close");
+		Assert.Equal(CALRERO.PLAY_MODE.HOME, GAME.GetInstance().playMode);
+		session.Record.Items.Remove(sword);
 	}
 }
