@@ -60,6 +60,7 @@ public class MissionTests
 	public void StageOneIsClearedPaidAndSweptFromTheTown()
 	{
 		session.EnterTown();
+		Assert.True(GameSession.Until(InTown), "not in the Town");
 		PlayerRecord record = session.Record;
 		int gold = record.Gold, keys = record.Key;
 		long exp = record.Characters[0].Exp;
