@@ -24,6 +24,7 @@ namespace Servers.Web
 		}
 
 		const int RefiningStone = 304000101;
+		const int Potion = 302000001;
 
 		static readonly Goods[] catalogue =
 		{
@@ -274,6 +275,134 @@ namespace Servers.Web
 		void PackageList(Call c)
 		{
 			c.Put("packagelist", JSONObject.CreateArray());
+		}
+
+		// The treasure shop: TreasureSlots boxes on the gold tab and as many on the crystal tab, each
+		// holding goods of its tab's pool. A box costs TreasureGoldPrice gold or TreasureRubyPrice
+		// crystal and is replaced by a new one when bought; every DEF_GACHASTORE_SPEICAL_COUNT_01
+		// crystal boxes bought open one bonus box. All boxes are drawn anew every TreasureRefresh
+		// seconds.
+		const int TreasureGold = 30;
+		const int TreasureRuby = 40;
+		const int TreasureBonus = 41;
+		const int TreasureSlots = 6;
+		const int TreasureGoldPrice = 20000;
+		const int TreasureRubyPrice = 50;
+		const int TreasureBonusStones = 20;
+		const int TreasureRefresh = 6 * 60 * 60;
+
+		// Item id and count of each box a tab can hold.
+		static readonly int[][] goldTreasure = { new[] { Potion, 5 }, new[] { RefiningStone, 1 }, new[] { KeyItem, 5 }, new[] { Potion, 10 } };
+		static readonly int[][] rubyTreasure = { new[] { RefiningStone, 5 }, new[] { Potion, 30 }, new[] { KeyItem, 20 }, new[] { RefiningStone, 10 } };
+
+		static int[][] TreasurePool(int type)
+		{
+			return type == TreasureGold ? goldTreasure : rubyTreasure;
+		}
+
+		int[] TreasureGoods(PlayerRecord p, int type, int slot)
+		{
+			int box;
+			if (!p.TreasureBoxes.TryGetValue(type * 100 + slot, out box))
+				p.TreasureBoxes[type * 100 + slot] = box = gachaRandom.Next(TreasurePool(type).Length);
+			return TreasurePool(type)[box];
+		}
+
+		JSONObject TreasureBox(PlayerRecord p, int type, int slot)
+		{
+			int[] goods = TreasureGoods(p, type, slot);
+			return JSONObject.CreateObject().Put("buyslot", slot).Put("itemid", goods[0]).Put("amount", goods[1]).Put("grade", 1).Put("level", 0);
+		}
+
+		JSONObject TreasureBoxes(PlayerRecord p, int type)
+		{
+			if (p.TreasureRefreshAt <= PlayerRecord.Now)
+			{
+				p.TreasureRefreshAt = PlayerRecord.Now + TreasureRefresh;
+				p.TreasureBoxes.Clear();
+			}
+			JSONObject list = JSONObject.CreateArray();
+			for (int slot = 1; slot <= TreasureSlots; ++slot)
+				list.Put(TreasureBox(p, type, slot));
+			return list;
+		}
+
+		[Op("request_shop", "treasure_box_list")]
+		void TreasureBoxList(Call c)
+		{
+			PlayerRecord p = c.Player;
+			c.Put("gold_treasure", TreasureBoxes(p, TreasureGold));
+			c.Put("ruby_treasure", TreasureBoxes(p, TreasureRuby));
+			c.Put("gold_box_need_gold", TreasureGoldPrice);
+			c.Put("ruby_box_need_ruby", TreasureRubyPrice);
+			c.Put("ruby_buy_count", p.TreasureRubyBuys);
+			c.Put("shopremainsec", p.TreasureRefreshAt - PlayerRecord.Now);
+		}
+
+		/// <summary>
+		/// Buys the boxes of buy_slots on the tab of box_type, or opens the bonus box (box_type 41).
+		/// </summary>
+		[Op("request_shop", "buy_treasure_box")]
+		void BuyTreasureBox(Call c)
+		{
+			PlayerRecord p = c.Player;
+			int type = c.Int("box_type");
+			JSONObject got = JSONObject.CreateArray(), replaced = JSONObject.CreateArray();
+			if (type == TreasureBonus)
+			{
+				int need = tables.Const("DEF_GACHASTORE_SPEICAL_COUNT_01", 10);
+				if (p.TreasureRubyBuys < need)
+				{
+					c.Fail(ERRORCODE.SHOP_BUY_NO_ITEM);
+					return;
+				}
+				p.TreasureRubyBuys -= need;
+				got.Put(Grant(p, RefiningStone, TreasureBonusStones));
+			}
+			else
+			{
+				List<int> slots = new List<int>();
+				JSONObject wanted = c.Param["buy_slots"];
+				for (int i = 0; wanted != null && i < wanted.Count; ++i)
+				{
+					int slot = wanted.GetInt(i);
+					if (slot < 1 || slot > TreasureSlots || slots.Contains(slot))
+					{
+						c.Fail(ERRORCODE.SHOP_ID_NOT_FOUND);
+						return;
+					}
+					slots.Add(slot);
+				}
+				if (slots.Count == 0 || type != TreasureGold && type != TreasureRuby)
+				{
+					c.Fail(ERRORCODE.SHOP_BUY_NO_ITEM);
+					return;
+				}
+				bool gold = type == TreasureGold;
+				int price = slots.Count * (gold ? TreasureGoldPrice : TreasureRubyPrice);
+				if ((gold ? p.Gold : p.Cash) < price)
+				{
+					c.Fail(gold ? ERRORCODE.NOT_ENOUGH_GOLD : ERRORCODE.NOT_ENOUGH_CASH);
+					return;
+				}
+				if (gold)
+					p.Gold -= price;
+				else
+					p.Cash -= price;
+				foreach (int slot in slots)
+				{
+					int[] goods = TreasureGoods(p, type, slot);
+					got.Put(Grant(p, goods[0], goods[1]));
+					p.TreasureBoxes.Remove(type * 100 + slot);
+					replaced.Put(TreasureBox(p, type, slot));
+				}
+				if (!gold)
+					p.TreasureRubyBuys += slots.Count;
+			}
+			c.Put("account", p.AccountJson());
+			c.Put("getitem", got);
+			c.Put("replace_box_item", replaced);
+			c.Put("ruby_buy_count", p.TreasureRubyBuys);
 		}
 	}
 }
