@@ -50,6 +50,15 @@ public class SevenDayevent : MonoBehaviour
 	}
 
 	/// <summary>
+	/// The close button: the window goes and the Town forgets it.
+	/// </summary>
+	public void OnClickClose()
+	{
+		AnimateUI.GetInstance().m_SevendayEvent = null;
+		Destroy(this.gameObject);
+	}
+
+	/// <summary>
 	/// True when the chosen day has been reached.
 	/// </summary>
 	public bool IsEnableGetByDayCount()

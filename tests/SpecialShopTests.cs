@@ -74,4 +74,45 @@ public class SpecialShopTests
 		GameSession.Click(shop.transform.Find("Close"));
 		Assert.True(GameSession.Until(() => town.TreasureShop == null && UnityEngine.Object.FindObjectOfType<CommonReward>() == null));
 	}
+
+	[Fact]
+	public void SevenDayEventPaysTheDaysMissionAndSellsItsPackage()
+	{
+		session.EnterTown();
+		PlayerRecord record = session.Record;
+		int gold = record.Gold, cash = record.Cash, stones = Have(record, 304000101);
+		AnimateUI town = AnimateUI.GetInstance();
+
+		GameSession.Click(SideBtnControl.GetInstance().Sevenday);
+		Assert.True(GameSession.Until(() => town.m_SevendayEvent != null && Idle()));
+		SevenDayevent window = town.m_SevendayEvent.GetComponent<SevenDayevent>();
+		SevenDayRewardInfo mission = window.MissionGrid.ItemList.Single().GetComponent<SevenDayRewardInfo>();
+		Assert.Equal("Days logged in", mission.Title.text);
+		Assert.Equal("1/1", mission.TitleCount.text);
+		Assert.Equal("2000 Gold", mission.items[0].GetComponent<CommonResultItemCell>().ItemName.text);
+		GameSession.Click(mission.GetBtn.transform);
+		CommonReward reward = null;
+		Assert.True(GameSession.Until(() => (reward = UnityEngine.Object.FindObjectOfType<CommonReward>()) != null && Idle()));
+		Assert.Equal(gold + 2000, record.Gold);
+		mission = window.MissionGrid.ItemList.Single().GetComponent<SevenDayRewardInfo>();
+		Assert.False(mission.GetBtn.GetComponent<UIButton>().isEnabled);
+		Assert.Equal("Claimed", mission.GetBtn.GetComponentInChildren<UILabel>().text);
+		GameSession.Click(reward.OkBtn);
+
+		// The day's package, for crystal.
+		Assert.Equal("Day Package", window.shop.itemName.text);
+		Assert.Equal("50", window.shop.DiscountValue.text);
+		GameSession.Click(window.shop.GetBtn.transform);
+		GameSession.Click(Popup("Buy the day 1 package for 50 crystal?").ConfirmButton);
+		Assert.True(GameSession.Until(() => (reward = UnityEngine.Object.FindObjectOfType<CommonReward>()) != null && Idle()));
+		Assert.Equal(cash - 50, record.Cash);
+		Assert.Equal(stones + 5, Have(record, 304000101));
+		Assert.Equal(record.Cash, GAME.GetInstance().accountInfo.nCash);
+		Assert.False(window.shop.GetBtn.GetComponent<UIButton>().isEnabled);
+		Assert.True(window.shop.SellCheck.enabled);
+
+		GameSession.Click(reward.OkBtn);
+		GameSession.Click(window.transform.Find("Close"));
+		Assert.True(GameSession.Until(() => town.m_SevendayEvent == null && UnityEngine.Object.FindObjectOfType<CommonReward>() == null));
+	}
 }

@@ -168,12 +168,119 @@ namespace Servers.Web
 			c.Put("allCash", 0);
 		}
 
+		/// <summary>
+		/// What a first purchase adds (the first group; never paid here, as billing never pays).
+		/// </summary>
+		static JSONObject FirstPayRewards()
+		{
+			JSONObject first = JSONObject.CreateArray();
+			foreach (int[] reward in new[] { new[] { CashItem, 200 }, new[] { RefiningStone, 10 }, new[] { Potion, 20 } })
+				first.Put(JSONObject.CreateObject().Put("itemid", reward[0]).Put("itemgrade", 1).Put("itemea", reward[1]).Put("viplevel", 0));
+			return JSONObject.CreateArray().Put(first);
+		}
+
 		[Op("request_event", "get_firstbuy_reward")]
 		[Op("request_event", "get_secondbuy_reward")]
 		[Op("request_event", "get_thirdbuy_reward")]
 		void FirstBuyReward(Call c)
 		{
 			c.Fail(ERRORCODE.TRIGGER_EVENT_FIRSTPAY_NOT_FOUND);
+		}
+
+		// The seven-day event runs for an account's first SevenDays login days. Day n holds one
+		// mission, logging in on n days, which pays SevenDayGold * n gold once, and one package of
+		// refining stones and potions for SevenDayPrice * n crystal, bought once from that day on.
+		const int SevenDays = 7;
+		const int SevenDayMission = 700;
+		const int SevenDayPackage = 7000;
+		const int SevenDayGold = 2000;
+		const int SevenDayPrice = 50;
+
+		static JSONObject SevenDayItem(int itemId, int count)
+		{
+			return JSONObject.CreateObject().Put("item_id", itemId).Put("item_num", count).Put("item_grade", 1).Put("item_level", 0);
+		}
+
+		static JSONObject SevenDayPackageItems(int day)
+		{
+			return JSONObject.CreateArray().Put(SevenDayItem(RefiningStone, 5 * day)).Put(SevenDayItem(Potion, 10));
+		}
+
+		[Op("request_event", "event_7day_list")]
+		void SevenDayList(Call c)
+		{
+			PlayerRecord p = c.Player;
+			JSONObject missions = JSONObject.CreateArray(), packages = JSONObject.CreateArray();
+			for (int day = 1; day <= SevenDays; ++day)
+			{
+				int bought;
+				p.ShopBuys.TryGetValue(SevenDayPackage + day, out bought);
+				missions.Put(JSONObject.CreateObject().Put("day", day).Put("event_id", SevenDayMission + day)
+					.Put("event_name", "#STRING_NAMING_7EVENT_LOGIN").Put("currentvalue2", Math.Min(p.LoginDay, day)).Put("max_value2", day)
+					.Put("clearflag", p.LoginDay >= day ? "Y" : "N").Put("rewardflag", p.EventRewards.Contains(SevenDayMission + day) ? "Y" : "N")
+					.Put("reward_item", JSONObject.CreateArray().Put(SevenDayItem(GoldItem, SevenDayGold * day))));
+				packages.Put(JSONObject.CreateObject().Put("package_id", SevenDayPackage + day).Put("buy_day", day)
+					.Put("buy_price_value", SevenDayPrice * day).Put("name_cn1", "#STRING_NAMING_7EVENT_PACKAGE")
+					.Put("buy_count", bought).Put("max_buy_count", 1).Put("item_list", SevenDayPackageItems(day)));
+			}
+			c.Put("event_day", Math.Min(p.LoginDay, SevenDays));
+			c.Put("event_list", missions);
+			c.Put("package_list", packages);
+		}
+
+		[Op("request_event", "get_event_7day_reward")]
+		void SevenDayReward(Call c)
+		{
+			PlayerRecord p = c.Player;
+			int id = c.Int("event_id"), day = id - SevenDayMission;
+			if (day < 1 || day > SevenDays)
+			{
+				c.Fail(ERRORCODE.TRIGGER_ID_NOT_FOUND);
+				return;
+			}
+			if (p.LoginDay < day)
+			{
+				c.Fail(ERRORCODE.TRIGGER_IS_NOT_CLEAR);
+				return;
+			}
+			if (p.EventRewards.Contains(id))
+			{
+				c.Fail(ERRORCODE.ALREADY_GIVE_REWARD);
+				return;
+			}
+			p.EventRewards.Add(id);
+			c.Put("getitem", JSONObject.CreateArray().Put(Grant(p, GoldItem, SevenDayGold * day)));
+			c.Put("account", p.AccountJson());
+		}
+
+		[Op("request_event", "buy_event_7day_package")]
+		void SevenDayBuy(Call c)
+		{
+			PlayerRecord p = c.Player;
+			int id = c.Int("package_id"), day = id - SevenDayPackage;
+			if (day < 1 || day > SevenDays || p.LoginDay < day)
+			{
+				c.Fail(ERRORCODE.SHOP_ID_NOT_FOUND);
+				return;
+			}
+			if (p.ShopBuys.ContainsKey(id))
+			{
+				c.Fail(ERRORCODE.SHOP_BUY_MAX_COUNT_OVER);
+				return;
+			}
+			if (p.Cash < SevenDayPrice * day)
+			{
+				c.Fail(ERRORCODE.NOT_ENOUGH_CASH);
+				return;
+			}
+			p.Cash -= SevenDayPrice * day;
+			p.ShopBuys[id] = 1;
+			JSONObject got = JSONObject.CreateArray();
+			JSONObject items = SevenDayPackageItems(day);
+			for (int i = 0; i < items.Count; ++i)
+				got.Put(Grant(p, items[i].GetInt("item_id"), items[i].GetInt("item_num")));
+			c.Put("getitem", got);
+			c.Put("account", p.AccountJson());
 		}
 	}
 }

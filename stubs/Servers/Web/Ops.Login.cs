@@ -152,10 +152,10 @@ namespace Servers.Web
 			c.Put("event_daily_list", JSONObject.CreateObject().Put("count_list", AttendanceRewards()));
 			c.Put("daily_check_ruby_price", AttendanceBuyPrice);
 			c.Put("packagelist", JSONObject.CreateArray());
-			c.Put("firstpay_reward_list", JSONObject.CreateArray());
+			c.Put("firstpay_reward_list", FirstPayRewards());
 			c.Put("gacha_info", GachaInfo(p));
 			c.Put("shopitemlist", ShopItemList(p));
-			c.Put("event_7day_flag", 0);
+			c.Put("event_7day_flag", p.LoginDay <= SevenDays ? 1 : 0);
 			c.Put("tutorial_info", TutorialInfo(p));
 		}
 
