@@ -115,4 +115,28 @@ public class SpecialShopTests
 		GameSession.Click(window.transform.Find("Close"));
 		Assert.True(GameSession.Until(() => town.m_SevendayEvent == null && UnityEngine.Object.FindObjectOfType<CommonReward>() == null));
 	}
+
+	[Fact]
+	public void FirstPurchaseBonusShowsItsRewardsAndLeadsToTheCrystalShop()
+	{
+		session.EnterTown();
+		PlayerRecord record = session.Record;
+		int cash = record.Cash;
+		AnimateUI town = AnimateUI.GetInstance();
+
+		GameSession.Click(SideBtnControl.GetInstance().FirstBuyList);
+		Assert.True(GameSession.Until(() => town.BuyEvent != null));
+		Transform bonus = town.BuyEvent.transform;
+		Assert.Equal("First Purchase Bonus", bonus.Find("Title").GetComponent<UILabel>().text);
+		Assert.Equal("200 Crystal", bonus.Find("Items/Item1/Label").GetComponent<UILabel>().text);
+		Assert.Equal("Refining Stone", bonus.Find("Items/Item2/Label").GetComponent<UILabel>().text);
+		Assert.Equal("x10", bonus.Find("Items/Item2/Count").GetComponent<UILabel>().text);
+
+		// Its button opens the shop's crystal tab; nothing is paid or given on the way.
+		GameSession.Click(bonus.Find("Run"));
+		Assert.True(GameSession.Until(() => town.BuyEvent == null && Idle() && Find<ShopComponents>(c => c.ItemNameLabel.text == "Crystal") != null));
+		Assert.Equal(cash, record.Cash);
+		GameSession.Click(town.Shop.GetComponent<ShopControl>().ReturnBtn.transform);
+		Assert.True(GameSession.Until(() => town.Shop == null && ShopMainControl.GetInstance() == null));
+	}
 }
