@@ -139,4 +139,30 @@ public class SpecialShopTests
 		GameSession.Click(town.Shop.GetComponent<ShopControl>().ReturnBtn.transform);
 		Assert.True(GameSession.Until(() => town.Shop == null && ShopMainControl.GetInstance() == null));
 	}
+
+	[Fact]
+	public void BigBenefitPackageGoesToBillingWhichDoesNotPay()
+	{
+		session.EnterTown();
+		PlayerRecord record = session.Record;
+		int cash = record.Cash, stones = Have(record, 304000101);
+		AnimateUI town = AnimateUI.GetInstance();
+		UIButton button = SideBtnControl.GetInstance().TPShopBtn;
+
+		// The Town asked for the packages on its start; the button shows while one can be bought.
+		Assert.True(GameSession.Until(() => town.CheapPackageShopList != null && button.gameObject.activeSelf));
+		GameSession.Click(button);
+		Assert.True(GameSession.Until(() => town.BigBenefitShopPopup != null));
+		BigBenefitShop shop = town.BigBenefitShopPopup.GetComponent<BigBenefitShop>();
+		Assert.Equal("Stone Chest", shop.Package1.uiSubtitle.text);
+		Assert.Equal("[NT$ 6.00]", shop.Package1.uiItemPrice.text);
+		Assert.Equal("Left to buy: 1", shop.Package1.uiRemainCount.text);
+		Assert.Equal("Starter Pack", shop.Package2.uiSubtitle.text);
+
+		GameSession.Click(shop.Package1.uiBuyBtn);
+		Popup("The payment was not completed. Nothing was charged.").ClosePopup();
+		Assert.True(GameSession.Until(() => town.BigBenefitShopPopup == null && Idle()));
+		Assert.Equal(cash, record.Cash);
+		Assert.Equal(stones, Have(record, 304000101));
+	}
 }

@@ -196,14 +196,14 @@ namespace Servers.Web
 		const int SevenDayGold = 2000;
 		const int SevenDayPrice = 50;
 
-		static JSONObject SevenDayItem(int itemId, int count)
+		static JSONObject PackageItem(int itemId, int count)
 		{
 			return JSONObject.CreateObject().Put("item_id", itemId).Put("item_num", count).Put("item_grade", 1).Put("item_level", 0);
 		}
 
 		static JSONObject SevenDayPackageItems(int day)
 		{
-			return JSONObject.CreateArray().Put(SevenDayItem(RefiningStone, 5 * day)).Put(SevenDayItem(Potion, 10));
+			return JSONObject.CreateArray().Put(PackageItem(RefiningStone, 5 * day)).Put(PackageItem(Potion, 10));
 		}
 
 		[Op("request_event", "event_7day_list")]
@@ -218,7 +218,7 @@ namespace Servers.Web
 				missions.Put(JSONObject.CreateObject().Put("day", day).Put("event_id", SevenDayMission + day)
 					.Put("event_name", "#STRING_NAMING_7EVENT_LOGIN").Put("currentvalue2", Math.Min(p.LoginDay, day)).Put("max_value2", day)
 					.Put("clearflag", p.LoginDay >= day ? "Y" : "N").Put("rewardflag", p.EventRewards.Contains(SevenDayMission + day) ? "Y" : "N")
-					.Put("reward_item", JSONObject.CreateArray().Put(SevenDayItem(GoldItem, SevenDayGold * day))));
+					.Put("reward_item", JSONObject.CreateArray().Put(PackageItem(GoldItem, SevenDayGold * day))));
 				packages.Put(JSONObject.CreateObject().Put("package_id", SevenDayPackage + day).Put("buy_day", day)
 					.Put("buy_price_value", SevenDayPrice * day).Put("name_cn1", "#STRING_NAMING_7EVENT_PACKAGE")
 					.Put("buy_count", bought).Put("max_buy_count", 1).Put("item_list", SevenDayPackageItems(day)));

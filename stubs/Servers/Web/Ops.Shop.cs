@@ -271,10 +271,37 @@ namespace Servers.Web
 		}
 
 		[Op("request_shop", "shop_package_list")]
-		[Op("request_shop", "shop_cheap_package_list")]
 		void PackageList(Call c)
 		{
 			c.Put("packagelist", JSONObject.CreateArray());
+		}
+
+		// The cheap packages of the big benefit shop: package id, price (in cents), then item id and
+		// count pairs. They are real-money goods, each to be bought once; billing never pays, so none
+		// is ever bought.
+		static readonly int[][] cheapPackages =
+		{
+			new[] { 2001, 600, RefiningStone, 20, Potion, 30 },
+			new[] { 2002, 300, RefiningStone, 10, KeyItem, 10 },
+		};
+
+		[Op("request_shop", "shop_cheap_package_list")]
+		void CheapPackageList(Call c)
+		{
+			JSONObject list = JSONObject.CreateArray();
+			foreach (int[] pack in cheapPackages)
+			{
+				JSONObject items = JSONObject.CreateArray();
+				for (int i = 2; i < pack.Length; i += 2)
+					items.Put(PackageItem(pack[i], pack[i + 1]));
+				list.Put(JSONObject.CreateObject().Put("package_id", pack[0]).Put("productid", "cheap_package_" + pack[0])
+					.Put("buy_price_type", (int)eItemBuyPriceType.PriceType_PayReal).Put("buy_price_value", pack[1])
+					.Put("buy_count", 0).Put("max_buy_count", 1).Put("total_buy_count", 0).Put("grade", 1).Put("vip_level", 0)
+					.Put("name_cn1", "STRING_UI_TOOLPACKAGE_NAME_" + pack[0]).Put("name_cn2", "xxx").Put("detail_cn", "xxx").Put("tooltip_cn", "xxx")
+					.Put("item_list", items).Put("DoubleSwitch", 0).Put("Discount", 0).Put("OriginlValue", pack[1] * 2)
+					.Put("lefttime", 0).Put("Shop_Icon_Atlas", string.Empty));
+			}
+			c.Put("packagelist", list);
 		}
 
 		// The treasure shop: TreasureSlots boxes on the gold tab and as many on the crystal tab, each
