@@ -165,4 +165,32 @@ public class SpecialShopTests
 		Assert.Equal(cash, record.Cash);
 		Assert.Equal(stones, Have(record, 304000101));
 	}
+
+	[Fact]
+	public void VipBenefitsPageToTheNextLevelWithItsRewardsNotYetReached()
+	{
+		session.EnterTown();
+		AnimateUI town = AnimateUI.GetInstance();
+
+		GameSession.Click(SideBtnControl.GetInstance().VIPBtn);
+		Assert.True(GameSession.Until(() => town.VIPBenefit != null));
+		VIPBenefitControl vip = town.VIPBenefit.GetComponent<VIPBenefitControl>();
+		Assert.Equal("0", vip.VIPGradeLabel.text);
+		Assert.Equal("0/100", vip.VIPExpLabel.text);
+		Assert.Equal("100", vip.VIPRubyLabel.text);
+		Assert.Equal("VIP 0 Benefits", vip.BenefitTitleLabel.text);
+		Assert.False(vip.GetRewardBtn.activeSelf);
+
+		GameSession.Click(vip.transform.Find("Center/Next"));
+		Assert.Equal("VIP 1 Benefits", vip.BenefitTitleLabel.text);
+		Assert.Equal("The shop sells gold, keys and tickets twenty times a day.", vip.BenefitContents.text);
+		Assert.Equal("Refining Stone", vip.RewardItems[0].transform.Find("Label").GetComponent<UILabel>().text);
+		Assert.Equal("50000 Gold", vip.RewardItems[1].transform.Find("Label").GetComponent<UILabel>().text);
+		Assert.False(vip.RewardItems[2].activeSelf);
+		Assert.False(vip.GetRewardBtn.GetComponent<UIButton>().isEnabled);
+		Assert.Equal("Not reached", vip.GetRewardBtn.GetComponentInChildren<UILabel>().text);
+
+		GameSession.Click(vip.transform.Find("Center/Close"));
+		Assert.True(GameSession.Until(() => town.VIPBenefit == null));
+	}
 }
