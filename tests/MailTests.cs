@@ -25,7 +25,7 @@ public class MailTests
 		session.EnterTown();
 		AnimateUI town = AnimateUI.GetInstance();
 		PlayerRecord record = session.Record;
-		int gold = record.Gold;
+		int gold = record.Gold, potions = record.Items.Where(i => i.ItemId == Potion).Sum(i => i.Count);
 		lock (session.Web)
 		{
 			WebOps.SendMail(record, 0, "Keeper", "Gold for you", WebOps.GoldItem, 500);
@@ -66,8 +66,8 @@ public class MailTests
 		Assert.Equal(2, reward.GetComponentsInChildren<CommonResultItemCell>().Length);
 		Assert.Equal(gold + 800, record.Gold);
 		ItemRecord potion = record.Items.Single(i => i.ItemId == Potion);
-		Assert.Equal(2, potion.Count);
-		Assert.Equal(2, GAME.GetInstance().ItemMgr.GetItemToSeq(CALRERO.E_ITEM_LIST_TYPE.E_ITEM_LIST_ETC, potion.Seq).nItemCnt);
+		Assert.Equal(potions + 2, potion.Count);
+		Assert.Equal(potions + 2, GAME.GetInstance().ItemMgr.GetItemToSeq(CALRERO.E_ITEM_LIST_TYPE.E_ITEM_LIST_ETC, potion.Seq).nItemCnt);
 		Assert.Empty(record.Mails.Where(m => !m.Taken));
 		GameSession.Click(reward.OkBtn);
 		GameSession.Click(mail.transform.Find("CloseBtn"));

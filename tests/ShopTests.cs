@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Servers.Web;
 using UnityEngine;
 using Xunit;
@@ -39,6 +40,7 @@ public class ShopTests
 		session.EnterTown();
 		PlayerRecord record = session.Record;
 		int gold = record.Gold, cash = record.Cash;
+		int stones = record.Items.Where(i => i.ItemId == RefiningStone).Sum(i => i.Count);
 
 		GameSession.Click(SideBtnControl.GetInstance().ShopBtn);
 		Assert.True(GameSession.Until(() => Idle() && Find<ShopComponents>(c => c.ItemNameLabel.text == "Crystal") != null));
@@ -54,7 +56,7 @@ public class ShopTests
 		GameSession.Click(count.BuyButton.transform);
 		Popup(Data.GetString_MSG("STRING_MSG_LOBBY_002")).ClosePopup();
 		Assert.Equal(gold - 5000, record.Gold);
-		Assert.Contains(record.Items, i => i.ItemId == RefiningStone && i.Count == 1);
+		Assert.Contains(record.Items, i => i.ItemId == RefiningStone && i.Count == stones + 1);
 		Assert.Equal(gold - 5000, GAME.GetInstance().accountInfo.nGold);
 		Assert.Equal((gold - 5000).ToString(), Find<UILabel>(l => l.name == "Gold").text);
 

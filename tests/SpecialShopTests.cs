@@ -67,6 +67,8 @@ public class SpecialShopTests
 		Assert.Equal(gold - 20000, record.Gold);
 		Assert.Equal(had + goods.GetInt("amount"), Have(record, itemId));
 		Assert.Equal(record.Gold, GAME.GetInstance().accountInfo.nGold);
+		ItemRecord item = record.Items.Find(i => i.ItemId == itemId);
+		Assert.True(item == null || item.Count == GAME.GetInstance().ItemMgr.GetItemToSeq(CALRERO.E_ITEM_LIST_TYPE.E_ITEM_LIST_ETC, item.Seq).nItemCnt);
 		Assert.Equal("0", shop.TotalCost.text);
 		Assert.False(box.Select.enabled);
 
@@ -192,5 +194,31 @@ public class SpecialShopTests
 
 		GameSession.Click(vip.transform.Find("Center/Close"));
 		Assert.True(GameSession.Until(() => town.VIPBenefit == null));
+	}
+
+	[Fact]
+	public void BlackMarketPricesItsGoodsInSoulDustAndAsksForMore()
+	{
+		session.EnterTown();
+		PlayerRecord record = session.Record;
+		int stones = Have(record, 304000101);
+		AnimateUI town = AnimateUI.GetInstance();
+
+		GameSession.Click(SideBtnControl.GetInstance().BlackMarketBtn);
+		CommonShopItem stone = null;
+		Assert.True(GameSession.Until(() => town.CommonShop != null && Idle() && (stone = Find<CommonShopItem>(i => i.ItemName.text == "Refining Stone")) != null));
+		Assert.Equal("Black Market", town.CommonShop.GetComponent<CommonShopMain>().BackBtnLabel.text);
+		Assert.Equal("100", stone.Value.text);
+		Assert.Equal("icon_souldust_mini", stone.PriceIcon.spriteName);
+		Assert.Equal("0", town.HomeUpperBtn.GetComponentInChildren<PointData>().transform.Find("SoulDust").GetComponent<UILabel>().text);
+
+		// A new account has no soul dust (souls are ground for it): the good is not asked for.
+		GameSession.Click(stone);
+		Popup("Not enough soul dust. Grind souls to get more.").ClosePopup();
+		Assert.Equal(stones, Have(record, 304000101));
+		Assert.Equal(0, record.Point("blackmarket_point"));
+
+		GameSession.Click(town.CommonShop.transform.Find("BackBtn"));
+		Assert.True(GameSession.Until(() => town.CommonShop == null));
 	}
 }

@@ -84,8 +84,9 @@ namespace Servers.Web
 				return;
 			}
 			JSONObject got = JSONObject.CreateArray();
+			// The client adds what it gets to what it holds: each item gives the count received.
 			foreach (int[] item in mail.Items)
-				got.Put(Grant(p, item[0], item[1]));
+				got.Put(Grant(p, item[0], item[1]).Put("itemea", item[1]));
 			mail.Read = mail.Taken = true;
 			c.Put("getitem", got);
 			c.Put("account", p.AccountJson());

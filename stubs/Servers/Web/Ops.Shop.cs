@@ -1,7 +1,8 @@
 // Stands in for the game's web API server: the shops. The goods are the stand-in's own small
 // catalogue; buying checks and spends the price's currency and gives the goods. Real-money goods
 // go through billing, which answers unpaid. The regular shop's crystal and goods tabs share one
-// list, which the client filters by goods group.
+// list, which the client filters by goods group. The black market's goods are priced in its points
+// (soul dust), which the gacha coin price type stands for here.
 using System;
 using System.Collections.Generic;
 using CALRERO;
@@ -39,6 +40,8 @@ namespace Servers.Web
 			new Goods { Id = 501, Shop = SHOP_TYPE.BATTLE_FREE, ItemId = GoldItem, Count = 5000, PriceType = eItemBuyPriceType.PriceType_HonorPoint, Price = 100, MaxBuy = 5 },
 			new Goods { Id = 601, Shop = SHOP_TYPE.SHOP_PARTY, ItemId = GoldItem, Count = 5000, PriceType = eItemBuyPriceType.PriceType_PartyDungeonPoint, Price = 100, MaxBuy = 5 },
 			new Goods { Id = 701, Shop = SHOP_TYPE.SHOP_LOM, ItemId = GoldItem, Count = 5000, PriceType = eItemBuyPriceType.PriceType_RankingPoint, Price = 100, MaxBuy = 5 },
+			new Goods { Id = 801, Shop = SHOP_TYPE.SHOP_BLACK_MARKET, ItemId = RefiningStone, Count = 5, PriceType = eItemBuyPriceType.PriceType_PayGachaCoin, Price = 100, MaxBuy = 3 },
+			new Goods { Id = 802, Shop = SHOP_TYPE.SHOP_BLACK_MARKET, ItemId = KeyItem, Count = 10, PriceType = eItemBuyPriceType.PriceType_PayGachaCoin, Price = 50, MaxBuy = 3 },
 		};
 
 		/// <summary>
@@ -58,6 +61,7 @@ namespace Servers.Web
 			case eItemBuyPriceType.PriceType_PartyDungeonPoint: point = "partydungeon_point"; break;
 			case eItemBuyPriceType.PriceType_CombatPoint: point = "combat_point"; break;
 			case eItemBuyPriceType.PriceType_RankingPoint: point = "overlord_point"; break;
+			case eItemBuyPriceType.PriceType_PayGachaCoin: point = "blackmarket_point"; break;
 			default: return 0;
 			}
 			return p.Points[point] = p.Point(point) + change;
@@ -172,6 +176,7 @@ namespace Servers.Web
 			int resets;
 			c.Player.ShopResets.TryGetValue(c.Int("shoptype"), out resets);
 			c.Put("currentresetcount", resets);
+			c.Put("shopremainsec", SecondsToMidnight);
 		}
 
 		[Op("request_shop", "buy_shop_item")]
@@ -368,6 +373,7 @@ namespace Servers.Web
 
 		/// <summary>
 		/// Buys the boxes of buy_slots on the tab of box_type, or opens the bonus box (box_type 41).
+		/// The client adds what it gets to what it holds, so each item gives the count received.
 		/// </summary>
 		[Op("request_shop", "buy_treasure_box")]
 		void BuyTreasureBox(Call c)
@@ -384,7 +390,7 @@ namespace Servers.Web
 					return;
 				}
 				p.TreasureRubyBuys -= need;
-				got.Put(Grant(p, RefiningStone, TreasureBonusStones));
+				got.Put(Grant(p, RefiningStone, TreasureBonusStones).Put("itemea", TreasureBonusStones));
 			}
 			else
 			{
@@ -419,7 +425,7 @@ namespace Servers.Web
 				foreach (int slot in slots)
 				{
 					int[] goods = TreasureGoods(p, type, slot);
-					got.Put(Grant(p, goods[0], goods[1]));
+					got.Put(Grant(p, goods[0], goods[1]).Put("itemea", goods[1]));
 					p.TreasureBoxes.Remove(type * 100 + slot);
 					replaced.Put(TreasureBox(p, type, slot));
 				}
