@@ -50,6 +50,25 @@ public class SevenDayevent : MonoBehaviour
 	}
 
 	/// <summary>
+	/// A day tab's change: a tab turned on shows its day and turns the day shown before off; the tab
+	/// of the day shown stays on.
+	/// </summary>
+	public void OnDayTab()
+	{
+		int shown = this.m_nSelectedDay;
+		for (int i = 0; i < this.DayTabs.Length; i++)
+		{
+			if (this.DayTabs[i].value && i + 1 != shown)
+			{
+				this.SelectDay(i + 1);
+				this.DayTabs[shown - 1].value = false;
+				return;
+			}
+		}
+		this.DayTabs[shown - 1].value = true;
+	}
+
+	/// <summary>
 	/// The close button: the window goes and the Town forgets it.
 	/// </summary>
 	public void OnClickClose()

@@ -114,6 +114,17 @@ public class SpecialShopTests
 		Assert.True(window.shop.SellCheck.enabled);
 
 		GameSession.Click(reward.OkBtn);
+
+		// Day 2 is not reached yet: its mission and package wait.
+		GameSession.Click(window.DayTabs[1]);
+		mission = window.MissionGrid.ItemList.Single().GetComponent<SevenDayRewardInfo>();
+		Assert.Equal("1/2", mission.TitleCount.text);
+		Assert.False(mission.GetBtn.GetComponent<UIButton>().isEnabled);
+		Assert.Equal("100", window.shop.DiscountValue.text);
+		Assert.False(window.shop.GetBtn.GetComponent<UIButton>().isEnabled);
+		Assert.False(window.shop.SellCheck.enabled);
+		Assert.False(window.DayTabs[0].value);
+
 		GameSession.Click(window.transform.Find("Close"));
 		Assert.True(GameSession.Until(() => town.m_SevendayEvent == null && UnityEngine.Object.FindObjectOfType<CommonReward>() == null));
 	}
