@@ -1,6 +1,6 @@
 // Stands in for the game's web API server: PvP opening times and the rankings, made from the records
 // of this server's accounts (PvP points, wins and losses by PvP type; levels for the character
-// ranking).
+// ranking), and the gear a character brings into a battle of the socket game server.
 using System;
 using System.Collections.Generic;
 using CALRERO;
@@ -15,14 +15,17 @@ namespace Servers.Web
 		}
 
 		/// <summary>
-		/// Every PvP mode is open all day.
+		/// Every PvP mode is open all day, in two windows (the 1vs1 lobby shows the second one).
 		/// </summary>
 		[Op("request_pvp", "get_pvp_open")]
 		void PvpOpen(Call c)
 		{
 			JSONObject times = JSONObject.CreateArray();
 			foreach (PVP_TYPE type in new[] { PVP_TYPE.MATCH_FREE, PVP_TYPE.MATCH_1VS1, PVP_TYPE.MATCH_GUILD, PVP_TYPE.MATCH_RUBY_PVP, PVP_TYPE.MATCH_FRIEND_1VS1, PVP_TYPE.MATCH_PARTY, PVP_TYPE.MATCH_OVERLORD, PVP_TYPE.MATCH_TEAM })
-				times.Put(JSONObject.CreateObject().Put("pvp_type", (int)type).Put("starttime", 0).Put("endtime", 24 * 60 * 60 - 1));
+			{
+				times.Put(JSONObject.CreateObject().Put("pvp_type", (int)type).Put("starttime", 0).Put("endtime", 12 * 60 * 60 - 1));
+				times.Put(JSONObject.CreateObject().Put("pvp_type", (int)type).Put("starttime", 12 * 60 * 60).Put("endtime", 24 * 60 * 60 - 1));
+			}
 			c.Put("pvp_server_time", SecondsOfDay);
 			c.Put("pvp_open_time", times);
 		}
@@ -85,6 +88,29 @@ namespace Servers.Web
 		{
 			int type = c.Int("rank_type");
 			RankReply(c, "friend_pvp_rank_list", type, Ranked(type, p => p == c.Player || c.Player.Friends.Contains(p.Aid)), 0, 100);
+		}
+
+		/// <summary>
+		/// The gear a character joins a battle with (the socket game server's CharacterGear): the
+		/// weapon and the other pieces it wears in the account's record.
+		/// </summary>
+		public stJoinCharacter JoinGear(long aid, long cid, stJoinCharacter character)
+		{
+			PlayerRecord p = Player(aid);
+			if (p == null)
+				return character;
+			int part = 0;
+			foreach (ItemRecord item in p.Items.ToArray())
+			{
+				if (item.EquipCid != cid)
+					continue;
+				IDGL gear = new IDGL(item.ItemId, item.Grade, item.Level);
+				if (tables.EquipPos(item.ItemId) == "EquipPosition_Weapon")
+					character.weapon = gear;
+				else if (part < character.parts.Length)
+					character.parts[part++] = gear;
+			}
+			return character;
 		}
 	}
 }
