@@ -7,6 +7,8 @@ using Xunit;
 [Collection("Game")]
 public class SpecialShopTests
 {
+	const int RefiningStone = 304000101;
+
 	readonly GameSession session;
 
 	public SpecialShopTests(GameSession session)
@@ -45,7 +47,8 @@ public class SpecialShopTests
 		int gold = record.Gold;
 		AnimateUI town = AnimateUI.GetInstance();
 
-		// The side button's call (the button itself shows only while the shop runs an event).
+		// What the Town's treasure shop button and the achievements' shortcut call (the Town keeps that
+		// button hidden).
 		town.RequestTreasureShopList();
 		Assert.True(GameSession.Until(() => town.TreasureShop != null && Idle()));
 		TreasureShopMain shop = town.TreasureShop.GetComponent<TreasureShopMain>();
@@ -71,6 +74,9 @@ public class SpecialShopTests
 		Assert.True(item == null || item.Count == GAME.GetInstance().ItemMgr.GetItemToSeq(CALRERO.E_ITEM_LIST_TYPE.E_ITEM_LIST_ETC, item.Seq).nItemCnt);
 		Assert.Equal("0", shop.TotalCost.text);
 		Assert.False(box.Select.enabled);
+		JSONObject fresh = GAME.GetInstance().TreasureShopList["gold_treasure"][0];
+		Assert.NotSame(goods, fresh);
+		Assert.Equal(ItemSharedControl.MakeItemCaption(fresh.GetInt("itemid"), fresh.GetInt("amount")), box.Name.text);
 
 		GameSession.Click(reward.OkBtn);
 		GameSession.Click(shop.transform.Find("Close"));
@@ -82,7 +88,7 @@ public class SpecialShopTests
 	{
 		session.EnterTown();
 		PlayerRecord record = session.Record;
-		int gold = record.Gold, cash = record.Cash, stones = Have(record, 304000101);
+		int gold = record.Gold, cash = record.Cash, stones = Have(record, RefiningStone);
 		AnimateUI town = AnimateUI.GetInstance();
 
 		GameSession.Click(SideBtnControl.GetInstance().Sevenday);
@@ -108,7 +114,7 @@ public class SpecialShopTests
 		GameSession.Click(Popup("Buy the day 1 package for 50 crystal?").ConfirmButton);
 		Assert.True(GameSession.Until(() => (reward = UnityEngine.Object.FindObjectOfType<CommonReward>()) != null && Idle()));
 		Assert.Equal(cash - 50, record.Cash);
-		Assert.Equal(stones + 5, Have(record, 304000101));
+		Assert.Equal(stones + 5, Have(record, RefiningStone));
 		Assert.Equal(record.Cash, GAME.GetInstance().accountInfo.nCash);
 		Assert.False(window.shop.GetBtn.GetComponent<UIButton>().isEnabled);
 		Assert.True(window.shop.SellCheck.enabled);
@@ -158,7 +164,7 @@ public class SpecialShopTests
 	{
 		session.EnterTown();
 		PlayerRecord record = session.Record;
-		int cash = record.Cash, stones = Have(record, 304000101);
+		int cash = record.Cash, stones = Have(record, RefiningStone);
 		AnimateUI town = AnimateUI.GetInstance();
 		UIButton button = SideBtnControl.GetInstance().TPShopBtn;
 
@@ -176,7 +182,7 @@ public class SpecialShopTests
 		Popup("The payment was not completed. Nothing was charged.").ClosePopup();
 		Assert.True(GameSession.Until(() => town.BigBenefitShopPopup == null && Idle()));
 		Assert.Equal(cash, record.Cash);
-		Assert.Equal(stones, Have(record, 304000101));
+		Assert.Equal(stones, Have(record, RefiningStone));
 	}
 
 	[Fact]
@@ -212,7 +218,7 @@ public class SpecialShopTests
 	{
 		session.EnterTown();
 		PlayerRecord record = session.Record;
-		int stones = Have(record, 304000101);
+		int stones = Have(record, RefiningStone);
 		AnimateUI town = AnimateUI.GetInstance();
 
 		GameSession.Click(SideBtnControl.GetInstance().BlackMarketBtn);
@@ -226,7 +232,7 @@ public class SpecialShopTests
 		// A new account has no soul dust (souls are ground for it): the good is not asked for.
 		GameSession.Click(stone);
 		Popup("Not enough soul dust. Grind souls to get more.").ClosePopup();
-		Assert.Equal(stones, Have(record, 304000101));
+		Assert.Equal(stones, Have(record, RefiningStone));
 		Assert.Equal(0, record.Point("blackmarket_point"));
 
 		GameSession.Click(town.CommonShop.transform.Find("BackBtn"));
