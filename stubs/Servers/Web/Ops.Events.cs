@@ -1,7 +1,8 @@
 // Stands in for the game's web API server: the events. Each day an account logs in counts one
 // attendance; each attendance pays that day's reward once, and missed days can be bought. The one
-// other event running is a login gift in the event list's first group; no achievement is running,
-// and nothing was ever paid for.
+// other event running is a login gift in the event list's first group, besides the seven-day event
+// of a new account's first days; no achievement is running, and nothing was ever paid for (the first
+// purchase rewards are only shown).
 using System;
 using HTTP;
 
