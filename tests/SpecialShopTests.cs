@@ -1,0 +1,241 @@
+using System;
+using System.Linq;
+using Servers.Web;
+using UnityEngine;
+using Xunit;
+
+[Collection("Game")]
+public class SpecialShopTests
+{
+	const int RefiningStone = 304000101;
+
+	readonly GameSession session;
+
+	public SpecialShopTests(GameSession session)
+	{
+		this.session = session;
+	}
+
+	static T Find<T>(Func<T, bool> which) where T : Component
+	{
+		return Array.Find(UnityEngine.Object.FindObjectsOfType<T>(), x => which(x));
+	}
+
+	static PopupControl Popup(string message)
+	{
+		PopupControl popup = null;
+		Assert.True(GameSession.Until(() => (popup = Find<PopupControl>(p => p.Message == message)) != null), "no popup: " + message);
+		return popup;
+	}
+
+	static bool Idle()
+	{
+		return Engine.RequestsInFlight == 0 && !GAME.GetInstance().Indicator.activeSelf;
+	}
+
+	/// <summary>How many of an item the record holds (keys are a count of the account).</summary>
+	static int Have(PlayerRecord record, int itemId)
+	{
+		return itemId == WebOps.KeyItem ? record.Key : record.Items.Where(i => i.ItemId == itemId).Sum(i => i.Count);
+	}
+
+	[Fact]
+	public void TreasureShopSellsTheChosenGoldBoxAndDrawsANewOne()
+	{
+		session.EnterTown();
+		PlayerRecord record = session.Record;
+		int gold = record.Gold;
+		AnimateUI town = AnimateUI.GetInstance();
+
+		// What the Town's treasure shop button and the achievements' shortcut call (the Town keeps that
+		// button hidden).
+		town.RequestTreasureShopList();
+		Assert.True(GameSession.Until(() => town.TreasureShop != null && Idle()));
+		TreasureShopMain shop = town.TreasureShop.GetComponent<TreasureShopMain>();
+		TreasureShopItem box = shop.ItemList[0].GetComponent<TreasureShopItem>();
+		Assert.True(GameSession.Until(() => box.Name.text != string.Empty));
+		JSONObject goods = GAME.GetInstance().TreasureShopList["gold_treasure"][0];
+		int itemId = goods.GetInt("itemid"), had = Have(record, itemId);
+		Assert.Equal(ItemSharedControl.MakeItemCaption(itemId, goods.GetInt("amount")), box.Name.text);
+
+		GameSession.Click(box.Background);
+		Assert.True(box.Select.enabled);
+		Assert.Equal("20000", shop.TotalCost.text);
+		GameSession.Click(shop.BuyBtn);
+		GameSession.Click(Popup("Buy the chosen boxes for 20000 gold?").ConfirmButton);
+		CommonReward reward = null;
+		Assert.True(GameSession.Until(() => (reward = UnityEngine.Object.FindObjectOfType<CommonReward>()) != null));
+		Assert.Equal("Treasure Boxes", reward.Title.text);
+		Assert.Equal(ItemSharedControl.MakeItemCaption(itemId, goods.GetInt("amount")), reward.ctrl.ItemList[0].GetComponent<CommonResultItemCell>().ItemName.text);
+		Assert.Equal(gold - 20000, record.Gold);
+		Assert.Equal(had + goods.GetInt("amount"), Have(record, itemId));
+		Assert.Equal(record.Gold, GAME.GetInstance().accountInfo.nGold);
+		ItemRecord item = record.Items.Find(i => i.ItemId == itemId);
+		Assert.True(item == null || item.Count == GAME.GetInstance().ItemMgr.GetItemToSeq(CALRERO.E_ITEM_LIST_TYPE.E_ITEM_LIST_ETC, item.Seq).nItemCnt);
+		Assert.Equal("0", shop.TotalCost.text);
+		Assert.False(box.Select.enabled);
+		JSONObject fresh = GAME.GetInstance().TreasureShopList["gold_treasure"][0];
+		Assert.NotSame(goods, fresh);
+		Assert.Equal(ItemSharedControl.MakeItemCaption(fresh.GetInt("itemid"), fresh.GetInt("amount")), box.Name.text);
+
+		GameSession.Click(reward.OkBtn);
+		GameSession.Click(shop.transform.Find("Close"));
+		Assert.True(GameSession.Until(() => town.TreasureShop == null && UnityEngine.Object.FindObjectOfType<CommonReward>() == null));
+	}
+
+	[Fact]
+	public void SevenDayEventPaysTheDaysMissionAndSellsItsPackage()
+	{
+		session.EnterTown();
+		PlayerRecord record = session.Record;
+		int gold = record.Gold, cash = record.Cash, stones = Have(record, RefiningStone);
+		AnimateUI town = AnimateUI.GetInstance();
+
+		GameSession.Click(SideBtnControl.GetInstance().Sevenday);
+		Assert.True(GameSession.Until(() => town.m_SevendayEvent != null && Idle()));
+		SevenDayevent window = town.m_SevendayEvent.GetComponent<SevenDayevent>();
+		SevenDayRewardInfo mission = window.MissionGrid.ItemList.Single().GetComponent<SevenDayRewardInfo>();
+		Assert.Equal("Days logged in", mission.Title.text);
+		Assert.Equal("1/1", mission.TitleCount.text);
+		Assert.Equal("2000 Gold", mission.items[0].GetComponent<CommonResultItemCell>().ItemName.text);
+		GameSession.Click(mission.GetBtn.transform);
+		CommonReward reward = null;
+		Assert.True(GameSession.Until(() => (reward = UnityEngine.Object.FindObjectOfType<CommonReward>()) != null && Idle()));
+		Assert.Equal(gold + 2000, record.Gold);
+		mission = window.MissionGrid.ItemList.Single().GetComponent<SevenDayRewardInfo>();
+		Assert.False(mission.GetBtn.GetComponent<UIButton>().isEnabled);
+		Assert.Equal("Claimed", mission.GetBtn.GetComponentInChildren<UILabel>().text);
+		GameSession.Click(reward.OkBtn);
+
+		// The day's package, for crystal.
+		Assert.Equal("Day Package", window.shop.itemName.text);
+		Assert.Equal("50", window.shop.DiscountValue.text);
+		GameSession.Click(window.shop.GetBtn.transform);
+		GameSession.Click(Popup("Buy the day 1 package for 50 crystal?").ConfirmButton);
+		Assert.True(GameSession.Until(() => (reward = UnityEngine.Object.FindObjectOfType<CommonReward>()) != null && Idle()));
+		Assert.Equal(cash - 50, record.Cash);
+		Assert.Equal(stones + 5, Have(record, RefiningStone));
+		Assert.Equal(record.Cash, GAME.GetInstance().accountInfo.nCash);
+		Assert.False(window.shop.GetBtn.GetComponent<UIButton>().isEnabled);
+		Assert.True(window.shop.SellCheck.enabled);
+
+		GameSession.Click(reward.OkBtn);
+
+		// Day 2 is not reached yet: its mission and package wait.
+		GameSession.Click(window.DayTabs[1]);
+		mission = window.MissionGrid.ItemList.Single().GetComponent<SevenDayRewardInfo>();
+		Assert.Equal("1/2", mission.TitleCount.text);
+		Assert.False(mission.GetBtn.GetComponent<UIButton>().isEnabled);
+		Assert.Equal("100", window.shop.DiscountValue.text);
+		Assert.False(window.shop.GetBtn.GetComponent<UIButton>().isEnabled);
+		Assert.False(window.shop.SellCheck.enabled);
+		Assert.False(window.DayTabs[0].value);
+
+		GameSession.Click(window.transform.Find("Close"));
+		Assert.True(GameSession.Until(() => town.m_SevendayEvent == null && UnityEngine.Object.FindObjectOfType<CommonReward>() == null));
+	}
+
+	[Fact]
+	public void FirstPurchaseBonusShowsItsRewardsAndLeadsToTheCrystalShop()
+	{
+		session.EnterTown();
+		PlayerRecord record = session.Record;
+		int cash = record.Cash;
+		AnimateUI town = AnimateUI.GetInstance();
+
+		GameSession.Click(SideBtnControl.GetInstance().FirstBuyList);
+		Assert.True(GameSession.Until(() => town.BuyEvent != null));
+		Transform bonus = town.BuyEvent.transform;
+		Assert.Equal("First Purchase Bonus", bonus.Find("Title").GetComponent<UILabel>().text);
+		Assert.Equal("200 Crystal", bonus.Find("Items/Item1/Label").GetComponent<UILabel>().text);
+		Assert.Equal("Refining Stone", bonus.Find("Items/Item2/Label").GetComponent<UILabel>().text);
+		Assert.Equal("x10", bonus.Find("Items/Item2/Count").GetComponent<UILabel>().text);
+
+		// Its button opens the shop's crystal tab; nothing is paid or given on the way.
+		GameSession.Click(bonus.Find("Run"));
+		Assert.True(GameSession.Until(() => town.BuyEvent == null && Idle() && Find<ShopComponents>(c => c.ItemNameLabel.text == "Crystal") != null));
+		Assert.Equal(cash, record.Cash);
+		GameSession.Click(town.Shop.GetComponent<ShopControl>().ReturnBtn.transform);
+		Assert.True(GameSession.Until(() => town.Shop == null && ShopMainControl.GetInstance() == null));
+	}
+
+	[Fact]
+	public void BigBenefitPackageGoesToBillingWhichDoesNotPay()
+	{
+		session.EnterTown();
+		PlayerRecord record = session.Record;
+		int cash = record.Cash, stones = Have(record, RefiningStone);
+		AnimateUI town = AnimateUI.GetInstance();
+		UIButton button = SideBtnControl.GetInstance().TPShopBtn;
+
+		// The Town asked for the packages on its start; the button shows while one can be bought.
+		Assert.True(GameSession.Until(() => town.CheapPackageShopList != null && button.gameObject.activeSelf));
+		GameSession.Click(button);
+		Assert.True(GameSession.Until(() => town.BigBenefitShopPopup != null));
+		BigBenefitShop shop = town.BigBenefitShopPopup.GetComponent<BigBenefitShop>();
+		Assert.Equal("Stone Chest", shop.Package1.uiSubtitle.text);
+		Assert.Equal("[NT$ 6.00]", shop.Package1.uiItemPrice.text);
+		Assert.Equal("Left to buy: 1", shop.Package1.uiRemainCount.text);
+		Assert.Equal("Starter Pack", shop.Package2.uiSubtitle.text);
+
+		GameSession.Click(shop.Package1.uiBuyBtn);
+		Popup("The payment was not completed. Nothing was charged.").ClosePopup();
+		Assert.True(GameSession.Until(() => town.BigBenefitShopPopup == null && Idle()));
+		Assert.Equal(cash, record.Cash);
+		Assert.Equal(stones, Have(record, RefiningStone));
+	}
+
+	[Fact]
+	public void VipBenefitsPageToTheNextLevelWithItsRewardsNotYetReached()
+	{
+		session.EnterTown();
+		AnimateUI town = AnimateUI.GetInstance();
+
+		GameSession.Click(SideBtnControl.GetInstance().VIPBtn);
+		Assert.True(GameSession.Until(() => town.VIPBenefit != null));
+		VIPBenefitControl vip = town.VIPBenefit.GetComponent<VIPBenefitControl>();
+		Assert.Equal("0", vip.VIPGradeLabel.text);
+		Assert.Equal("0/100", vip.VIPExpLabel.text);
+		Assert.Equal("100", vip.VIPRubyLabel.text);
+		Assert.Equal("VIP 0 Benefits", vip.BenefitTitleLabel.text);
+		Assert.False(vip.GetRewardBtn.activeSelf);
+
+		GameSession.Click(vip.transform.Find("Center/Next"));
+		Assert.Equal("VIP 1 Benefits", vip.BenefitTitleLabel.text);
+		Assert.Equal("The shop sells gold, keys and tickets twenty times a day.", vip.BenefitContents.text);
+		Assert.Equal("Refining Stone", vip.RewardItems[0].transform.Find("Label").GetComponent<UILabel>().text);
+		Assert.Equal("50000 Gold", vip.RewardItems[1].transform.Find("Label").GetComponent<UILabel>().text);
+		Assert.False(vip.RewardItems[2].activeSelf);
+		Assert.False(vip.GetRewardBtn.GetComponent<UIButton>().isEnabled);
+		Assert.Equal("Not reached", vip.GetRewardBtn.GetComponentInChildren<UILabel>().text);
+
+		GameSession.Click(vip.transform.Find("Center/Close"));
+		Assert.True(GameSession.Until(() => town.VIPBenefit == null));
+	}
+
+	[Fact]
+	public void BlackMarketPricesItsGoodsInSoulDustAndAsksForMore()
+	{
+		session.EnterTown();
+		PlayerRecord record = session.Record;
+		int stones = Have(record, RefiningStone);
+		AnimateUI town = AnimateUI.GetInstance();
+
+		GameSession.Click(SideBtnControl.GetInstance().BlackMarketBtn);
+		CommonShopItem stone = null;
+		Assert.True(GameSession.Until(() => town.CommonShop != null && Idle() && (stone = Find<CommonShopItem>(i => i.ItemName.text == "Refining Stone")) != null));
+		Assert.Equal("Black Market", town.CommonShop.GetComponent<CommonShopMain>().BackBtnLabel.text);
+		Assert.Equal("100", stone.Value.text);
+		Assert.Equal("icon_souldust_mini", stone.PriceIcon.spriteName);
+		Assert.Equal("0", town.HomeUpperBtn.GetComponentInChildren<PointData>().transform.Find("SoulDust").GetComponent<UILabel>().text);
+
+		// A new account has no soul dust (souls are ground for it): the good is not asked for.
+		GameSession.Click(stone);
+		Popup("Not enough soul dust. Grind souls to get more.").ClosePopup();
+		Assert.Equal(stones, Have(record, RefiningStone));
+		Assert.Equal(0, record.Point("blackmarket_point"));
+
+		GameSession.Click(town.CommonShop.transform.Find("BackBtn"));
+		Assert.True(GameSession.Until(() => town.CommonShop == null));
+	}
+}
