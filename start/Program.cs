@@ -62,6 +62,7 @@ public static class Program
 		int webPort = FreePort();
 		WebApiServer web = new WebApiServer(webPort, Path.Combine(root, "stubs/Servers/Web/patch"), gameServer, Path.Combine(root, "src/Resources/Data"));
 		web.Start();
+		game.WebOps = web.Ops;
 		string webServer = Host(settings.WebServer) + ":" + webPort;
 		settings.GameServer = gameServer;
 		settings.WebServer = settings.GlobalServer = webServer;

@@ -24,6 +24,8 @@ public sealed class GameSession : IDisposable
 	/// <summary>What the login screen showed when the launch reached it (later jobs move on).</summary>
 	public readonly string LaunchScene, EnterLabel, NoticeLabel, ServerLabel;
 	public readonly bool EnterEnabled;
+	/// <summary>The login screen's notices, as the player saw them there (NoticeTests.AtLogin).</summary>
+	public readonly NoticeTests.Seen Notice;
 
 	public GameSession()
 	{
@@ -38,6 +40,7 @@ public sealed class GameSession : IDisposable
 			NoticeLabel = login.NoticeBtn.title.text;
 			ServerLabel = login.ChangeServerBtn.transform.Find("Label").GetComponent<UILabel>().text;
 			EnterEnabled = login.EnterGameBtn.isEnabled;
+			Notice = NoticeTests.AtLogin(login);
 		}
 	}
 

@@ -1,6 +1,7 @@
 // Stands in for the game's socket game server (not rebuilt): a plain loopback server that speaks the
 // client's own Packet format (Header, encrypted body, the game's packet structs) over TCP, and over UDP
-// on the same port. It does the login and heartbeat, chat and the PvP matches (GameSocketServer.Match.cs).
+// on the same port. It does the login and heartbeat, chat, coupons (redeemed on the web stand-in's
+// records) and the PvP matches (GameSocketServer.Match.cs).
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -60,6 +61,9 @@ namespace Servers
 		}
 
 		public int Port { get; private set; }
+
+		/// <summary>The web API stand-in's ops, whose records a coupon pays into (set by the start).</summary>
+		public Web.WebOps WebOps { get; set; }
 
 		public void Dispose()
 		{
@@ -226,6 +230,7 @@ namespace Servers
 				case Protocol.ID.CS_GAMELOGIN: GameLogin(c, Read<csLogin>(body)); break;
 				case Protocol.ID.CS_PING: Send(c, Frame(Protocol.ID.SC_PONG, new byte[0]), overUdp); break;
 				case Protocol.ID.CS_CHAT: Chat(c, body); break;
+				case Protocol.ID.CS_DORVAFEN_COUPON: Coupon(c, Read<csDORVAFENCoupon>(body).couponKey); break;
 				case Protocol.ID.CS_CHANGE_CHAT_CHANNEL:
 					int channel = Read<csChangeChatChannel>(body).channelID;
 					if (channel > 0)
@@ -293,6 +298,21 @@ namespace Servers
 				c.Channel = 1;
 			Send(c, Protocol.ID.SC_LOGIN, new scLogin { Result = 0, Entity = c.Entity, winCount1VS1 = (uint)c.Account.WinStreak, loseCount1VS1 = (uint)c.Account.LoseStreak });
 			Send(c, Protocol.ID.SC_CHANGE_CHAT_CHANNEL, new scChangeChatChannel { channelID = c.Channel });
+		}
+
+		/// <summary>
+		/// A coupon of the logged-in account is redeemed on its web record; the answer is the web
+		/// stand-in's error code (0 when paid).
+		/// </summary>
+		void Coupon(Client c, string code)
+		{
+			HTTP.ERRORCODE result = HTTP.ERRORCODE.COUPONCODE_INCORRECT;
+			if (c.Account != null && WebOps != null)
+			{
+				lock (WebOps)
+					result = WebOps.RedeemCoupon(c.Account.AID, code);
+			}
+			Send(c, Protocol.ID.SC_DORVAFEN_COUPON, new scDORVAFENCoupon { result = (int)result });
 		}
 
 		/// <summary>

@@ -1,4 +1,4 @@
-// Stands in for the game's web API server: the launch and login ops (server list, notices, account and
+// Stands in for the game's web API server: the launch and login ops (server list, account and
 // character creation, login and account refresh, the character group) and the background requests the
 // lobby sends on entering.
 using System;
@@ -32,15 +32,6 @@ namespace Servers.Web
 		{
 			return JSONObject.CreateObject().Put("server_type", type).Put("server_public_ip", ip)
 				.Put("server_public_port", port).Put("server_status", 0);
-		}
-
-		/// <summary>
-		/// The stand-in publishes no notices.
-		/// </summary>
-		[Op("global_notice", "global_notice")]
-		void GlobalNotice(Call c)
-		{
-			c.Put("noticelist", JSONObject.CreateArray());
 		}
 
 		[Op("create_account", "createaccount")]
@@ -197,7 +188,7 @@ namespace Servers.Web
 				.Put("guild", 0).Put("mail", p.Mails.Exists(m => !m.Taken) ? 1 : 0)
 				.Put("friend", p.FriendRequests.Count > 0 ? 1 : 0)
 				.Put("bossraid_active", 0).Put("bossraid_reward", 0).Put("shop", 0).Put("black_market", 0)
-				.Put("seven_day", 0).Put("pvp_guild", 0).Put("gacha_shop", 0).Put("coupon", 0));
+				.Put("seven_day", 0).Put("pvp_guild", 0).Put("gacha_shop", 0).Put("coupon", 1));
 			c.Put("request_friend_list", FriendList(p.FriendRequests, p));
 		}
 
