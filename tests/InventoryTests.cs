@@ -1,0 +1,190 @@
+using System.Linq;
+using CALRERO;
+using Servers.Web;
+using UnityEngine;
+using Xunit;
+
+[Collection("Game")]
+public class InventoryTests
+{
+	const int BronzeSword = 101000101, IronSword = 101000201, LeatherCap = 110000100;
+
+	readonly GameSession session;
+
+	public InventoryTests(GameSession session)
+	{
+		this.session = session;
+	}
+
+	/// <summary>
+	/// The Town's weapon button opens the inventory on the swords the server gives the account; one
+	/// goes on (the server wears it, the hero's weapon slot shows it) and the other is sold (its
+	/// price goes to the gold, the server forgets it).
+	/// </summary>
+	[Fact]
+	public void EquipsOneSwordAndSellsTheOther()
+	{
+		ItemRecord[] swords = OpenWithSwords();
+		PlayerRecord record = session.Record;
+		InventoryControl inventory = InventoryControl.GetInstance();
+		Assert.Equal("Weapons", inventory.InventoryTitle.text);
+		UILabel count = inventory.Equip.GetComponent<EquipControl>().m_kCntObject.transform.Find("Label").GetComponent<UILabel>();
+		int held = int.Parse(count.text.Replace(" / 100", string.Empty));
+
+		EquipItemInfo popup = Tap(swords[0]);
+		Assert.Equal("Bronze Sword", popup.Title.text);
+		Assert.Equal("300", popup.SellPrice.text);
+		Equip(popup, swords[0]);
+		EquipSlotInfo weaponSlot = inventory.CharacterInfo.GetComponent<CharacterInfoControl>().EquipSlot.GetComponent<EquipSlotControl>().EquipSlot[4].GetComponent<EquipSlotInfo>();
+		Assert.Equal(swords[0].Seq, weaponSlot.SlotItem.nInvenSeq);
+		Assert.Contains(GAME.GetInstance().getSelectedCharacterInfo().stItemList, i => i.nInvenSeq == swords[0].Seq && i.bEqiup);
+
+		int gold = record.Gold;
+		popup = Tap(swords[1]);
+		Assert.Equal("Equipped", inventory.EquipItemInfo.GetComponent<EquipItemInfo>().IsEquip.text);
+		GameSession.Click(popup.SellBtn.GetComponent<UIButton>());
+		PopupControl ask = Object.FindObjectOfType<PopupControl>();
+		Assert.Equal("Sell Iron Sword for 500 gold?", ask.PopupContent.text);
+		GameSession.Click(ask.ConfirmButton);
+		Assert.True(GameSession.Until(() => !Listed(swords[1])));
+		Assert.Equal(gold + 500, record.Gold);
+		Assert.DoesNotContain(swords[1], record.Items);
+		Assert.Equal(held - 2 + " / 100", count.text);
+		Assert.Equal(record.Gold.ToString(), AnimateUI.GetInstance().HomeUpperBtn.GetComponentInChildren<PointData>().transform.Find("Gold").GetComponent<UILabel>().text);
+		AchievementRewardControl reward = Object.FindObjectOfType<AchievementRewardControl>();
+		Assert.Equal("500 Gold", reward.RewardItem.ItemName.text);
+		// Holding the reward's icon shows its tooltip; letting go closes it.
+		reward.RewardItem.ItemTooltip.SendMessage("OnPress", true);
+		ItemTooltipControl tooltip = Object.FindObjectOfType<ItemTooltipControl>();
+		Assert.Equal("Gold", tooltip.Index[0].text);
+		Assert.Equal(record.Gold.ToString(), tooltip.Value[1].text);
+		reward.RewardItem.ItemTooltip.SendMessage("OnPress", false);
+		GameSession.Until(() => false, 12);
+		Assert.Null(Object.FindObjectOfType<ItemTooltipControl>());
+		GameSession.Click(reward);
+		Close();
+	}
+
+	/// <summary>
+	/// The worn sword's popup (shown beside another sword's) enchants it for the gold of its
+	/// ITEM_ENCHANT row, which the enchant window shows, and takes it off.
+	/// </summary>
+	[Fact]
+	public void EnchantsTheWornSwordForItsRowsGoldAndTakesItOff()
+	{
+		ItemRecord[] swords = OpenWithSwords();
+		PlayerRecord record = session.Record;
+		InventoryControl inventory = InventoryControl.GetInstance();
+		Equip(Tap(swords[0]), swords[0]);
+		Tap(swords[1]);
+		EquipItemInfo worn = inventory.EquipItemInfo.GetComponent<EquipItemInfo>();
+		GameSession.Click(worn.m_kEventGroup[0].transform.Find("Enchant").GetComponent<UIButton>());
+		Transform enchant = inventory.EnchantInfo.transform;
+		Assert.Equal("1000", enchant.Find("EnchantBtn/Gold").GetComponent<UILabel>().text);
+
+		int gold = record.Gold;
+		GameSession.Click(enchant.Find("EnchantBtn").GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => swords[0].Level == 1 && enchant.Find("EnchantBtn/Gold").GetComponent<UILabel>().text == "2000"));
+		Assert.Equal(gold - 1000, record.Gold);
+		Assert.Equal(1, GAME.GetInstance().getSelectedCharacterInfo().GetItemToSeq(swords[0].Seq).nEnchantLevel);
+		Transform result = AnimateUI.GetInstance().transform.Find("UI_ItemResult(Clone)");
+		Assert.Equal("The weapon is enchanted.", result.Find("Success").GetComponent<UILabel>().text);
+		GameSession.Click(result.Find("ConfirmBtn").GetComponent<UIButton>());
+		GameSession.Click(enchant.Find("CloseBtn").GetComponent<UIButton>());
+
+		GameSession.Click(worn.m_kEventGroup[0].transform.Find("Unequip").GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => Listed(swords[0])));
+		Assert.Equal(0, swords[0].EquipCid);
+		Assert.Null(GAME.GetInstance().getSelectedCharacterInfo().GetItemToSeq(swords[0].Seq));
+		Close();
+	}
+
+	/// <summary>
+	/// The Town's armor button opens the inventory on the worn cap (a new hero wears a piece in each
+	/// armor place); its enchant steps count up on the screen and reach the server, for the gold of
+	/// their ITEM_ENCHANT_ARM rows, when the player turns to the body's tab.
+	/// </summary>
+	[Fact]
+	public void EnchantsTheCapInTheArmorTab()
+	{
+		session.EnterTown();
+		UINetManager.GetInstance().OnRequestTutorialEnd(GAME.CurrentAID);
+		Assert.True(GameSession.Until(() => GAME.GetInstance().m_bTutorial));
+		PlayerRecord record = session.Record;
+		ItemRecord cap = record.Items.Single(i => i.ItemId == LeatherCap);
+		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.InventoryBtn);
+		Assert.True(GameSession.Until(() => InventoryControl.GetInstance() != null && InventoryControl.GetInstance().m_kArmorInfo.activeSelf));
+		InventoryControl inventory = InventoryControl.GetInstance();
+		Transform armor = inventory.m_kArmorInfo.transform;
+		Assert.Equal("Armor", inventory.InventoryTitle.text);
+		Assert.Equal("Leather Cap", armor.Find("Name").GetComponent<UILabel>().text);
+
+		int level = cap.Level, gold = record.Gold;
+		int price = int.Parse(armor.Find("Material/Gold/Value").GetComponent<UILabel>().text);
+		GameSession.Click(armor.Find("Buttons/Enchant").GetComponent<UIButton>());
+		Assert.Equal((level + 1) / 5f, armor.Find("Gauge").GetComponent<UISprite>().fillAmount);
+		Assert.Equal(level, cap.Level);
+		GameSession.Click(inventory.Equip.GetComponent<EquipControl>().TabGrid[1].transform.GetChild(1).GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => cap.Level == level + 1));
+		Assert.Equal(gold - price, record.Gold);
+		Assert.Equal("Leather Tunic", armor.Find("Name").GetComponent<UILabel>().text);
+		Close();
+	}
+
+	/// <summary>
+	/// The server gives the account a Bronze and an Iron Sword (as a reward would) and the game
+	/// reloads its bag; the game's tutorial-end request marks the tutorial done, which unlocks the
+	/// Town's weapon button, and the button opens the inventory on them.
+	/// </summary>
+	ItemRecord[] OpenWithSwords()
+	{
+		session.EnterTown();
+		PlayerRecord record = session.Record;
+		UINetManager.GetInstance().OnRequestTutorialEnd(GAME.CurrentAID);
+		ItemRecord[] swords = { new ItemRecord { Seq = record.NextSeq(), ItemId = BronzeSword }, new ItemRecord { Seq = record.NextSeq(), ItemId = IronSword } };
+		record.Items.AddRange(swords);
+		UINetManager.GetInstance().OnRequestItemInfo(GAME.CurrentAID, GAME.GetInstance().getSelectedCharacterInfo().nCID);
+		Assert.True(GameSession.Until(() => GAME.GetInstance().m_bTutorial && GAME.GetInstance().ItemMgr.GetItemToSeq(E_ITEM_LIST_TYPE.E_ITEM_LIST_EQUIP, swords[1].Seq) != null));
+		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.WeaponBtn);
+		Assert.True(GameSession.Until(() => InventoryControl.GetInstance() != null && Listed(swords[0]) && Listed(swords[1])));
+		return swords;
+	}
+
+	static void Equip(EquipItemInfo popup, ItemRecord sword)
+	{
+		GameSession.Click(popup.EquipBtn.GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => !Listed(sword)));
+		Assert.Equal(GAME.GetInstance().getSelectedCharacterInfo().nCID, sword.EquipCid);
+	}
+
+	/// <summary>The rows of the item list (the list plug-in holds them).</summary>
+	static System.Collections.ArrayList Rows()
+	{
+		return InventoryControl.GetInstance().DraggablePanel.GetComponent<InfiniteListPopulator>().dataList;
+	}
+
+	static bool Listed(ItemRecord sword)
+	{
+		return Rows().Cast<Item>().Any(i => i.nInvenSeq == sword.Seq);
+	}
+
+	/// <summary>
+	/// A tap on a row's cell, which opens the item's popup (and the worn one's beside it); the list
+	/// plug-in's stand-in builds no cells, so a cell of that row stands in.
+	/// </summary>
+	static EquipItemInfo Tap(ItemRecord sword)
+	{
+		InventoryItemInfo cell = new GameObject("Cell").AddComponent<InventoryItemInfo>();
+		cell.InitOrbInfo(Rows().Cast<Item>().Single(i => i.nInvenSeq == sword.Seq));
+		cell.SendMessage("OnClickItem");
+		Object.Destroy(cell.gameObject);
+		GameSession.Until(() => false, 2);
+		return InventoryControl.GetInstance().InventoryItemInfo.GetComponent<EquipItemInfo>();
+	}
+
+	static void Close()
+	{
+		GameSession.Click(InventoryControl.GetInstance().ReturnBtn.GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Inventory == null));
+	}
+}
