@@ -1,3 +1,4 @@
+using Array = System.Array;
 using Servers.Web;
 using UnityEngine;
 using Xunit;
@@ -13,7 +14,7 @@ public class CouponTests
 	}
 
 	/// <summary>Enters a code in the coupon popup of the options' info tab and returns the
-	/// answer's message once the popup is closed.</summary>
+	/// message of the popup that answers, once it is closed.</summary>
 	static string Redeem(OptionControl options, string code)
 	{
 		GameSession.Click(options.Option.CouponBtn);
@@ -21,12 +22,14 @@ public class CouponTests
 		CouponPopupControl coupon = Object.FindObjectOfType<CouponPopupControl>();
 		Assert.True(GameSession.Until(() => coupon.TitleLabel.text == "Coupon"));
 		coupon.InputBox.value = code;
+		PopupControl[] before = Object.FindObjectsOfType<PopupControl>();
+		PopupControl answer = null;
 		GameSession.Click(coupon.transform.Find("ConfirmBtn"));
-		Assert.True(GameSession.Until(() => coupon == null && Object.FindObjectOfType<PopupControl>() != null));
-		PopupControl answer = Object.FindObjectOfType<PopupControl>();
+		Assert.True(GameSession.Until(() => coupon == null
+			&& (answer = Array.Find(Object.FindObjectsOfType<PopupControl>(), p => Array.IndexOf(before, p) < 0)) != null));
 		string message = answer.Message;
 		GameSession.Click(answer.ConfirmButton);
-		Assert.True(GameSession.Until(() => Object.FindObjectOfType<PopupControl>() == null));
+		Assert.True(GameSession.Until(() => answer == null));
 		return message;
 	}
 
@@ -52,6 +55,7 @@ public class CouponTests
 		Assert.Equal("The coupon is registered and its reward is yours.", Redeem(options, "HELLO-HERO"));
 		Assert.Equal(cash + 100, record.Cash);
 		Assert.True(GameSession.Until(() => GAME.GetInstance().accountInfo.nCash == cash + 100));
+		Assert.Equal((cash + 100).ToString(), AnimateUI.GetInstance().HomeUpperBtn.transform.GetChild(0).Find("Cash/Cash").GetComponent<UILabel>().text);
 
 		Assert.Equal("This coupon has already been used.", Redeem(options, "HELLOHERO"));
 		Assert.Equal(cash + 100, record.Cash);
