@@ -54,6 +54,7 @@ namespace Servers.Web
 		public readonly Dictionary<int, int> TreasureBoxes = new Dictionary<int, int>();
 		public int TreasureRubyBuys;
 		public int TreasureRefreshAt;
+		public readonly List<string> Coupons = new List<string>();
 		public readonly Dictionary<int, int> SoulEquipItems = new Dictionary<int, int>();
 		public readonly long[] Group = new long[3];
 		int lastSeq;
