@@ -11,6 +11,7 @@ public class UICharSelector : MonoBehaviour
 	public UISprite[] SlotIcons;
 	public UILabel[] SlotLevels;
 	public GameObject CharGrid;
+	public GameObject[] BuyBtns;
 
 	public long[] SelectedCid;
 	public long SelectedCIDBackup;
@@ -36,6 +37,7 @@ public class UICharSelector : MonoBehaviour
 		}
 		this.SelectedCIDBackup = this.SelectedCid[0];
 		AddItem addItem = this.CharGrid.GetComponent<AddItem>();
+		addItem.DestroyAllItem();
 		addItem.ItemCount = account.stCharInfo.Count;
 		List<GameObject> cards = addItem.SetItem("UI/UI_CharSelectCard", Vector3.one);
 		for (int i = 0; i < cards.Count; i++)
@@ -45,6 +47,11 @@ public class UICharSelector : MonoBehaviour
 			card.charspr.spriteName = "cha_change_icon_pc" + account.stCharInfo[i].nClassType;
 		}
 		this.CharGrid.GetComponent<UIGrid>().Reposition();
+		for (int i = 0; i < this.BuyBtns.Length; i++)
+		{
+			int classType = i + 1;
+			this.BuyBtns[i].SetActive(account.stCharInfo.Count < account.nCharacterSlot && !account.stCharInfo.Exists((stCharacterInfo info) => info.nClassType == classType));
+		}
 		this.ShowSlots();
 	}
 
@@ -96,10 +103,13 @@ public class UICharSelector : MonoBehaviour
 		}
 	}
 
-	public void OnClickBuyChar(int classType)
+	/// <summary>
+	/// A buy button: the class of its place in BuyBtns.
+	/// </summary>
+	public void OnClickBuyChar(GameObject button)
 	{
-		this.nBuyCharType = classType;
-		UINetManager.GetInstance().RequestBuyCharacter(GAME.GetInstance().accountInfo.accountID, classType);
+		this.nBuyCharType = System.Array.IndexOf(this.BuyBtns, button) + 1;
+		UINetManager.GetInstance().RequestBuyCharacter(GAME.GetInstance().accountInfo.accountID, this.nBuyCharType);
 	}
 
 	/// <summary>

@@ -91,6 +91,7 @@ namespace Servers.Web
 				return;
 			}
 			CharacterRecord character = new CharacterRecord { Cid = p.Aid * 100 + p.Characters.Count + 1, Class = cls, Selected = p.Characters.Count == 0 };
+			GiveWeapon(p, character);
 			p.Characters.Add(character);
 			GiveClassSouls(p, character);
 			int free = Array.IndexOf(p.Group, 0L);
