@@ -94,6 +94,7 @@ namespace Servers.Web
 			GiveWeapon(p, character);
 			p.Characters.Add(character);
 			GiveClassSouls(p, character);
+			GiveArmor(p, character);
 			int free = Array.IndexOf(p.Group, 0L);
 			if (free >= 0)
 				p.Group[free] = character.Cid;
