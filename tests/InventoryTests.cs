@@ -35,6 +35,8 @@ public class InventoryTests
 		EquipItemInfo popup = Tap(swords[0]);
 		Assert.Equal("Bronze Sword", popup.Title.text);
 		Assert.Equal("300", popup.SellPrice.text);
+		// The sword worn till now (a new hero's first one) goes back to the bag.
+		bool wearing = GAME.GetInstance().accountInfo.convertCharData().weaponIDGL.ID != 0;
 		Equip(popup, swords[0]);
 		EquipSlotInfo weaponSlot = inventory.CharacterInfo.GetComponent<CharacterInfoControl>().EquipSlot.GetComponent<EquipSlotControl>().EquipSlot[4].GetComponent<EquipSlotInfo>();
 		Assert.Equal(swords[0].Seq, weaponSlot.SlotItem.nInvenSeq);
@@ -50,7 +52,7 @@ public class InventoryTests
 		Assert.True(GameSession.Until(() => !Listed(swords[1])));
 		Assert.Equal(gold + 500, record.Gold);
 		Assert.DoesNotContain(swords[1], record.Items);
-		Assert.Equal(held - 2 + " / 100", count.text);
+		Assert.Equal(held - (wearing ? 1 : 2) + " / 100", count.text);
 		Assert.Equal(record.Gold.ToString(), AnimateUI.GetInstance().HomeUpperBtn.GetComponentInChildren<PointData>().transform.Find("Gold").GetComponent<UILabel>().text);
 		AchievementRewardControl reward = Object.FindObjectOfType<AchievementRewardControl>();
 		Assert.Equal("500 Gold", reward.RewardItem.ItemName.text);
