@@ -30,6 +30,7 @@ public class CharacterTests
 		UICharSelector selector = Open(town);
 		Assert.Equal("cha_change_icon_pc1", selector.SlotIcons[0].spriteName);
 		Assert.False(selector.BuyBtns[0].activeSelf);
+		Assert.True(selector.BuyBtns[1].activeSelf);
 		GameSession.Click(selector.BuyBtns[1].GetComponent<UIButton>());
 		Assert.True(GameSession.Until(() => town.m_CharSelector == null && GAME.GetInstance().accountInfo.stCharInfo.Count == 2));
 		CharacterRecord second = record.Characters.Single(c => c.Class == 2);
@@ -42,6 +43,8 @@ public class CharacterTests
 		Assert.Equal(new[] { second.Cid, first.Cid, 0L }, record.Group);
 		Assert.True(second.Selected && !first.Selected);
 		string power = ShowsHero(town, second);
+		Transform hand = town.CharacterSpawn.GetComponentInChildren<UIPawn>().transform.Find("ROOT/Bip01/Bip01 Prop1");
+		Assert.Equal("PC02_blade_01(Clone)", hand.GetChild(0).name);
 
 		Switch(town, first.Cid);
 		Assert.True(GameSession.Until(() => town.m_CharSelector == null && GAME.GetInstance().getSelectedCharacterInfo().nCID == first.Cid));
@@ -58,7 +61,7 @@ public class CharacterTests
 	public void AFoundPlayersSheetShowsHisHeroWithItsWeapon()
 	{
 		session.EnterTown();
-		FriendTests.Account(session.Web, 7201, "Ines");
+		FriendTests.Account(session.Web, 7301, "Ines");
 		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.FriendBtn);
 		Assert.True(GameSession.Until(() => FriendControl.GetInstance() != null));
 		FriendControl friends = FriendControl.GetInstance();
@@ -68,7 +71,7 @@ public class CharacterTests
 		join.SearchInput.value = "Ines";
 		GameSession.Click(join.transform.Find("SearchBtn"));
 		FriendGridControl rows = join.RecommendGrid.GetComponent<FriendGridControl>();
-		Assert.True(GameSession.Until(() => rows.m_listFriend.Count == 1 && friends.RecommendList[0].nAID == 7201));
+		Assert.True(GameSession.Until(() => rows.m_listFriend.Count == 1 && friends.RecommendList[0].nAID == 7301));
 
 		GameSession.Click(rows.m_listFriend[0].transform.Find("Recommend/Info"));
 		Assert.True(GameSession.Until(() => FriendInfoControl.GetInstance() != null));
@@ -101,6 +104,7 @@ public class CharacterTests
 		UICamera.lastHit = new RaycastHit { collider = selector.SlotIcons[0].transform.parent.GetComponent<Collider>() };
 		card.SendMessage("OnPress", true);
 		card.SendMessage("OnPress", false);
+		UICamera.lastHit = default(RaycastHit);
 		Assert.Equal(card.charspr.spriteName, selector.SlotIcons[0].spriteName);
 		GameSession.Click(selector.transform.Find("Close").GetComponent<UIButton>());
 		return selector;
