@@ -18,7 +18,8 @@ public class LoginTests
 		session.EnterTown();
 		PlayerRecord record = session.Record;
 		Assert.Equal(GameSession.PlayerName, record.Name);
-		Assert.Equal(1, record.Characters.Count);
+		// The hero made at login is the account's first character (the characters job adds others).
+		Assert.Equal(1, record.Characters[0].Class);
 		AnimateUI town = AnimateUI.GetInstance();
 		CharacterBaseInfo info = town.HomeCharacterInfo.GetComponent<CharacterBaseInfo>();
 		Assert.Equal(record.Name, info.Name.text);
