@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// The other players shown walking in town. SetVirtualData puts one of them at each child point
-/// of this object; m_iSelectIndex is the one the player picked, for the community popup.
+/// of this object; a touch on one picks it (m_iSelectIndex) and opens the community popup.
 /// </summary>
 public class HomeVpcManager : MonoBehaviour
 {
@@ -44,9 +44,18 @@ public class HomeVpcManager : MonoBehaviour
 			GameObject go = Pawn.HomeSpawn(list[i].convertCharData(), true);
 			go.transform.position = point.position;
 			go.transform.rotation = point.rotation;
+			go.AddComponent<BoxCollider>();
+			int index = i;
+			go.AddComponent<UIEventTrigger>().SetOnClick(() => OnClickVirtualPC(index));
 			this.m_kVirtualPCs.Add(go);
 			this.m_kVirtualList.Add(list[i]);
 		}
+	}
+
+	private void OnClickVirtualPC(int index)
+	{
+		this.m_iSelectIndex = index;
+		AnimateUI.GetInstance().OpenHomeCommunity();
 	}
 
 	public long GetSelectAccountID()
