@@ -79,4 +79,83 @@ public class TownTests
 		Assert.True(GameSession.Until(() => other.FriendRequests.Contains(me) && Find<PopupControl>() == null && Idle()));
 		Assert.Equal(8, town.transform.childCount);
 	}
+
+	/// <summary>
+	/// The side menu's folds: each button slides its group open, and then closed, by turns.
+	/// </summary>
+	[Fact]
+	public void SideMenuGroupsFoldOpenAndClosed()
+	{
+		session.EnterTown();
+		SideBtnControl side = SideBtnControl.GetInstance();
+		Folds(side.ExtendBtn, side.ContentGroup, Vector3.zero, "btn_fold01", new Vector3(240, 0, 0), "btn_fold02");
+		Folds(side.GridFuncExtendBtn, side.ButtonGrid.gameObject, Vector3.zero, "btn_fold01", new Vector3(240, 0, 0), "btn_fold02");
+		Folds(side.FunctionExtendBtn, side.FunctionGroup, new Vector3(0, -240, 0), null, Vector3.zero, null);
+		Assert.Equal(Quaternion.Euler(0, 180, 0), side.FunctionArrow.localRotation);
+	}
+
+	/// <summary>Opens the group, then folds it; the button is ready to open it again.</summary>
+	static void Folds(UIButton button, GameObject group, Vector3 open, string openSprite, Vector3 folded, string foldedSprite)
+	{
+		Vector3 start = group.transform.localPosition;
+		for (int i = 0; i < 2; i++)
+		{
+			Vector3 at = i == 0 ? open : folded;
+			GameSession.Click(button);
+			// The button takes its next turn once the slide is over.
+			Assert.True(GameSession.Until(() => group.transform.localPosition == at && !group.GetComponent<TweenPosition>().enabled));
+			GameSession.Until(() => false, 2);
+			if (openSprite != null)
+				Assert.Equal(i == 0 ? openSprite : foldedSprite, button.normalSprite);
+		}
+		Assert.Equal(start, group.transform.localPosition);
+	}
+
+	/// <summary>The events button asks for the running events; none runs here, and the player is told so.</summary>
+	[Fact]
+	public void EventsButtonTellsThatNoEventRuns()
+	{
+		session.EnterTown();
+		GameSession.Click(SideBtnControl.GetInstance().EventBtn);
+		PopupControl popup = null;
+		Assert.True(GameSession.Until(() => (popup = Find<PopupControl>(p => p.Message == "No event is running now.")) != null));
+		popup.ClosePopup();
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().m_kEventWindow == null && Find<PopupControl>() == null));
+	}
+
+	/// <summary>
+	/// The limited offers open the shop at its packages, of which none is on sale here (the first
+	/// purchase packages are offered on their own).
+	/// </summary>
+	[Fact]
+	public void LimitedOffersOpenTheShopsPackages()
+	{
+		session.EnterTown();
+		AnimateUI town = AnimateUI.GetInstance();
+		// Before the tutorial's end the shop opens on its crystals alone.
+		UINetManager.GetInstance().OnRequestTutorialEnd(GAME.CurrentAID);
+		Assert.True(GameSession.Until(() => GAME.GetInstance().m_bTutorial));
+		GameSession.Click(SideBtnControl.GetInstance().LimitShopBtn);
+		Assert.True(GameSession.Until(() => town.Shop != null && ShopMainControl.GetInstance() != null && Idle() && town.PackageShopList != null));
+		ShopMainControl shop = ShopMainControl.GetInstance();
+		Assert.Equal(2, shop.selectedTab);
+		Assert.Equal("Packages", shop.Tabs[2].sprite.GetComponentInChildren<UILabel>().text);
+		Assert.Null(Find<ShopComponents>());
+		GameSession.Click(town.Shop.GetComponent<ShopControl>().ReturnBtn.transform);
+		Assert.True(GameSession.Until(() => town.Shop == null && ShopMainControl.GetInstance() == null));
+	}
+
+	/// <summary>The share button shows the game's page in the web view, which its close button closes.</summary>
+	[Fact]
+	public void ShareShowsTheGamesPage()
+	{
+		session.EnterTown();
+		GameSession.Click(SideBtnControl.GetInstance().ShareBtn);
+		WebViewObjCtrl frame = Find<WebViewObjCtrl>();
+		Assert.NotNull(frame);
+		Assert.Equal("https://www.facebook.com/example.game.page/", frame.web.url);
+		Assert.True(frame.web.visible);
+		GameSession.Click(frame.transform.Find("Close"));
+		Assert.True(GameSession.Until(() => Find<WebViewObjCtrl>() == null && Find<WebViewObject>() == null));
+	}
 }

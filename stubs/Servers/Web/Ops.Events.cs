@@ -1,7 +1,7 @@
 // Stands in for the game's web API server: the events. Each day an account logs in counts one
 // attendance; each attendance pays that day's reward once, and missed days can be bought. The one
 // other event running is a login gift in the event list's first group, besides the seven-day event
-// of a new account's first days; no achievement is running, and nothing was ever paid for (the first
+// of a new account's first days and the first week's race of the third group (Ops.Town.cs); no achievement is running, and nothing was ever paid for (the first
 // purchase rewards are only shown).
 using System;
 using HTTP;
@@ -104,6 +104,11 @@ namespace Servers.Web
 		{
 			PlayerRecord p = c.Player;
 			int group = c.Int("group_type");
+			if (group == RaceGroup)
+			{
+				RaceEvents(c);
+				return;
+			}
 			string type = group == EventGroup ? LoginGiftType : "Update_Reward";
 			bool claimed = p.EventRewards.Contains(LoginGiftEvent);
 			if (group != EventGroup && group != UpdateRewardGroup)
@@ -125,6 +130,8 @@ namespace Servers.Web
 		void EventReward(Call c)
 		{
 			PlayerRecord p = c.Player;
+			if (RaceReward(c))
+				return;
 			if (c.Int("user_event_idx") != LoginGiftEvent || p.LoginDay == 0)
 			{
 				c.Fail(ERRORCODE.TRIGGER_REWARD_NOT_FOUND);
