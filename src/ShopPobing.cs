@@ -2,7 +2,7 @@ using CALRERO;
 using UnityEngine;
 
 /// <summary>
-/// The first-purchase package offer: the package's name, text and items, bought through the
+/// The first-purchase package offer: the package's name, text and price, bought through the
 /// store like the shop's packages.
 /// </summary>
 public class ShopPobing : MonoBehaviour
@@ -20,7 +20,8 @@ public class ShopPobing : MonoBehaviour
 		this.m_package = ShopItem.FromJson_PackageItem(package);
 		this.Title.text = this.m_package.name1;
 		this.Description.text = this.m_package.desciption;
-		this.Price.text = this.m_package.buy_price_value.ToString();
+		// A real-money price is the store's own text, as the shop's packages show it.
+		IAPManager.Instance.InAppPurchase_GetPriceAsync(this.m_package.product_id, this.m_package.buy_price_value, price => this.Price.text = price);
 	}
 
 	public void OnClickBuy()

@@ -158,4 +158,44 @@ public class TownTests
 		GameSession.Click(frame.transform.Find("Close"));
 		Assert.True(GameSession.Until(() => Find<WebViewObjCtrl>() == null && Find<WebViewObject>() == null));
 	}
+
+	/// <summary>
+	/// An account that has paid before (which billing never makes here, so the test marks it so on
+	/// the server) is offered the first world package under the first purchase button; billing does
+	/// not pay for it.
+	/// </summary>
+	[Fact]
+	public void APaidAccountIsOfferedAWorldPackageThatBillingDoesNotPay()
+	{
+		session.EnterTown();
+		PlayerRecord record = session.Record;
+		AnimateUI town = AnimateUI.GetInstance();
+		int cash = record.Cash, items = record.Items.Sum(i => i.Count);
+		record.Paid = true;
+		// What the game asks after a paid purchase; it shows the mail too, where a purchase's goods arrive.
+		UINetManager.GetInstance().RequestUserEventInfo(GAME.CurrentAID);
+		Assert.True(GameSession.Until(() => GAME.GetInstance().bFirstBuy && Idle()));
+		if (town.m_kMail != null)
+			GameSession.Click(town.m_kMail.transform.Find("CloseBtn"));
+
+		GameSession.Click(SideBtnControl.GetInstance().FirstBuyList);
+		ShopPobing offer = null;
+		Assert.True(GameSession.Until(() => (offer = Find<ShopPobing>()) != null));
+		Assert.True(town.BuyEvent == null);
+		Assert.Equal("Adventurer World Pack", offer.Title.text);
+		Assert.Equal("Refining stones and keys for a hero setting out.", offer.Description.text);
+		Assert.Equal("[NT$ 10.00]", offer.Price.text);
+		GameSession.Click(offer.transform.Find("Buy"));
+		PopupControl popup = null;
+		Assert.True(GameSession.Until(() => (popup = Find<PopupControl>(p => p.Message == "The payment was not completed. Nothing was charged.")) != null));
+		popup.ClosePopup();
+		Assert.Equal(cash, record.Cash);
+		Assert.Equal(items, record.Items.Sum(i => i.Count));
+		GameSession.Click(offer.transform.Find("Close"));
+		Assert.True(GameSession.Until(() => Find<ShopPobing>() == null && town.m_kMail == null && Idle()));
+
+		// The account goes back to never having paid, on the server and in the game.
+		record.Paid = false;
+		GAME.GetInstance().bFirstBuy = false;
+	}
 }

@@ -30,7 +30,7 @@ namespace Servers.Web
 
 		static JSONObject DailyEvent(PlayerRecord p)
 		{
-			return JSONObject.CreateObject().Put("first_pay_flag", "N").Put("checkcount", p.AttendCount)
+			return JSONObject.CreateObject().Put("first_pay_flag", p.Paid ? "Y" : "N").Put("checkcount", p.AttendCount)
 				.Put("addcount", p.AttendBought).Put("max_addcount", AttendanceBuyMax).Put("add_limit", AttendanceBuyMax)
 				.Put("rewardcount", p.AttendRewarded);
 		}

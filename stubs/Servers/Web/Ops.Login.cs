@@ -144,7 +144,7 @@ namespace Servers.Web
 			c.Put("my_daily_event", DailyEvent(p));
 			c.Put("event_daily_list", JSONObject.CreateObject().Put("count_list", AttendanceRewards()));
 			c.Put("daily_check_ruby_price", AttendanceBuyPrice);
-			c.Put("packagelist", JSONObject.CreateArray());
+			c.Put("packagelist", WorldPackages());
 			c.Put("firstpay_reward_list", FirstPayRewards());
 			c.Put("gacha_info", GachaInfo(p));
 			c.Put("shopitemlist", ShopItemList(p));
@@ -183,7 +183,7 @@ namespace Servers.Web
 			c.Put("pvp_server_time", SecondsOfDay);
 			c.Put("time_string", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
 			c.Put("login_day", p.LoginDay);
-			c.Put("packagelist", JSONObject.CreateArray());
+			c.Put("packagelist", WorldPackages());
 			c.Put("account", p.AccountJson());
 			c.Put("newflags", JSONObject.CreateObject()
 				.Put("mission", 0).Put("achive", 0).Put("giftevent", 0).Put("userevent", 0)

@@ -280,7 +280,7 @@ namespace Servers.Web
 		[Op("request_shop", "shop_package_list")]
 		void PackageList(Call c)
 		{
-			c.Put("packagelist", JSONObject.CreateArray());
+			c.Put("packagelist", WorldPackages());
 		}
 
 		// The cheap packages of the big benefit shop: package id, price (in cents), then item id and

@@ -1,6 +1,8 @@
-// Stands in for the game's web API server: the Town's own events. The first week's race (event
-// group 3, which the client offers until an account's eighth login day) pays crystal once to a
-// hero who reaches each of its levels.
+// Stands in for the game's web API server: the Town's own events and offers. The first week's race
+// (event group 3, which the client offers until an account's eighth login day) pays crystal once to
+// a hero who reaches each of its levels. The world packages (1001, 1002) are the real-money packages
+// the Town offers an account after its first purchase; billing never pays, so none is ever bought.
+using CALRERO;
 using HTTP;
 
 namespace Servers.Web
@@ -13,6 +15,32 @@ namespace Servers.Web
 		// The race's goals: user_event_idx RaceEvent + n is reaching RaceLevels[n].
 		const int RaceEvent = 3001;
 		static readonly int[] RaceLevels = { 2, 5 };
+
+		// The world packages: package id, price (in cents), then item id and count pairs.
+		static readonly int[][] worldPackages =
+		{
+			new[] { 1001, 1000, RefiningStone, 30, KeyItem, 20 },
+			new[] { 1002, 3000, RefiningStone, 100, Potion, 50 },
+		};
+
+		static JSONObject WorldPackages()
+		{
+			JSONObject list = JSONObject.CreateArray();
+			foreach (int[] pack in worldPackages)
+			{
+				JSONObject items = JSONObject.CreateArray();
+				for (int i = 2; i < pack.Length; i += 2)
+					items.Put(PackageItem(pack[i], pack[i + 1]));
+				list.Put(JSONObject.CreateObject().Put("package_id", pack[0]).Put("productid", "world_package_" + pack[0])
+					.Put("buy_price_type", (int)eItemBuyPriceType.PriceType_PayReal).Put("buy_price_value", pack[1])
+					.Put("buy_count", 0).Put("max_buy_count", 1).Put("total_buy_count", 0).Put("grade", 1).Put("vip_level", 0)
+					.Put("name_cn1", "#STRING_NAMING_PACKAGE_" + pack[0]).Put("name_cn2", string.Empty)
+					.Put("detail_cn", "#STRING_NAMING_PACKAGE_TEXT_" + pack[0]).Put("tooltip_cn", string.Empty)
+					.Put("item_list", items).Put("DoubleSwitch", 0).Put("Discount", 0).Put("OriginlValue", pack[1])
+					.Put("lefttime", 0).Put("Shop_Icon_Atlas", string.Empty));
+			}
+			return list;
+		}
 
 		/// <summary>
 		/// The race's tab and its goals, with the progress of the character asking.

@@ -33,6 +33,8 @@ namespace Servers.Web
 		public DateTime LastLogin;
 		public int TutorialDone;
 		public int TutorialStep;
+		// Whether the account ever paid real money: billing never pays here, so only a test sets it.
+		public bool Paid;
 		public long GuildId;
 		public readonly Dictionary<string, int> Points = new Dictionary<string, int>();
 		public readonly List<CharacterRecord> Characters = new List<CharacterRecord>();
