@@ -19,7 +19,7 @@ public class MissionTests
 	}
 
 	/// <summary>The dungeon button walks the hero to the gate, then the scenario tile opens the stage map.</summary>
-	static MissionControl OpenStageMap()
+	internal static MissionControl OpenStageMap()
 	{
 		GameSession.Click(SideBtnControl.GetInstance().DungeonBtn);
 		ModeMainItemInfo tile = null;
@@ -32,7 +32,7 @@ public class MissionTests
 	}
 
 	/// <summary>A touch on the stage's icon opens its info once the server has told its tasks.</summary>
-	static MissionPopupControl OpenStage(MissionControl map, int index)
+	internal static MissionPopupControl OpenStage(MissionControl map, int index)
 	{
 		GameSession.Click(map.CurrentPlate.MissionIconInfos[index]);
 		Assert.True(GameSession.Until(() => MissionPopupControl.GetInstance() != null && MissionPopupControl.GetInstance().IsOpen), "no stage info");
@@ -40,14 +40,14 @@ public class MissionTests
 	}
 
 	/// <summary>The Town is loaded and its hero stands ready to walk to the gates.</summary>
-	static bool InTown()
+	internal static bool InTown()
 	{
 		AnimateUI town = AnimateUI.GetInstance();
 		return Engine.LoadedScene == "Town" && town != null && town.m_kHomeCharacter != null && town.m_kHomeCharacter.m_KAutoPC != null
 			&& town.m_kHomeCharacter.m_KAutoPC.nav != null;
 	}
 
-	static void CloseToTown(MissionPopupControl info, MissionControl map)
+	internal static void CloseToTown(MissionPopupControl info, MissionControl map)
 	{
 		GameSession.Click(info.CloseBtn);
 		GameSession.Click(map.ReturnBtn);

@@ -87,6 +87,8 @@ public class TownTests
 	public void SideMenuGroupsFoldOpenAndClosed()
 	{
 		session.EnterTown();
+		// The buttons take their turns on game time, which stands still while a request is on its way.
+		Assert.True(GameSession.Until(Idle));
 		SideBtnControl side = SideBtnControl.GetInstance();
 		Folds(side.ExtendBtn, side.ContentGroup, Vector3.zero, "btn_fold01", new Vector3(240, 0, 0), "btn_fold02");
 		Folds(side.GridFuncExtendBtn, side.ButtonGrid.gameObject, Vector3.zero, "btn_fold01", new Vector3(240, 0, 0), "btn_fold02");
@@ -102,9 +104,9 @@ public class TownTests
 		{
 			Vector3 at = i == 0 ? open : folded;
 			GameSession.Click(button);
-			// The button takes its next turn once the slide is over.
+			// The button takes its next turn once the slide's time (0.3 s) is over.
 			Assert.True(GameSession.Until(() => group.transform.localPosition == at && !group.GetComponent<TweenPosition>().enabled));
-			GameSession.Until(() => false, 2);
+			GameSession.Until(() => false, 5);
 			if (openSprite != null)
 				Assert.Equal(i == 0 ? openSprite : foldedSprite, button.normalSprite);
 		}
@@ -120,7 +122,7 @@ public class TownTests
 		PopupControl popup = null;
 		Assert.True(GameSession.Until(() => (popup = Find<PopupControl>(p => p.Message == "No event is running now.")) != null));
 		popup.ClosePopup();
-		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().m_kEventWindow == null && Find<PopupControl>() == null));
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().m_kEventWindow == null && Find<PopupControl>() == null && Idle()));
 	}
 
 	/// <summary>
@@ -197,5 +199,90 @@ public class TownTests
 		// The account goes back to never having paid, on the server and in the game.
 		record.Paid = false;
 		GAME.GetInstance().bFirstBuy = false;
+	}
+
+	/// <summary>
+	/// A sweep of the first stage takes the hero to level 2: the level-up alarm shows the new level
+	/// before the sweep's result, and the first week's race (its own side button) then pays its level 2
+	/// goal. The server gives the hero the exp of earlier fights, and a stage not yet cleared a
+	/// three-star clear for the sweep, taken back after.
+	/// </summary>
+	[Fact]
+	public void ALevelUpShowsItsAlarmAndThenTheRacePaysItsGoal()
+	{
+		session.EnterTown();
+		Assert.True(GameSession.Until(() => MissionTests.InTown() && Idle()), "not in the Town");
+		PlayerRecord record = session.Record;
+		Assert.Equal(1, record.Characters[0].Level);
+		bool given = !record.Stages.ContainsKey(1);
+		if (given)
+			record.Stages[1] = new StageRecord { WorldId = 1, StageId = 1, Rank = 3 };
+		// The hero is 10 exp short of level 2 (400 exp): a sweep pays 30.
+		record.Characters[0].Exp = 390;
+		int keys = record.Key, cash = record.Cash;
+
+		MissionControl map = MissionTests.OpenStageMap();
+		GameSession.Click(map.CurrentPlate.MissionIconInfos[0]);
+		// On this device's first visit the world's levels are downloaded first.
+		PopupControl download = null;
+		if (GameSession.Until(() => (download = Find<PopupControl>(p => p.Message == "This world's stages must be downloaded first. Download them now?")) != null, 20))
+		{
+			GameSession.Click(download.ConfirmButton);
+			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Patcher"), "no download");
+			Assert.True(GameSession.Until(MissionTests.InTown, 900), "the download did not come back to the Town");
+			map = MissionTests.OpenStageMap();
+		}
+		MissionPopupControl info = MissionTests.OpenStage(map, 0);
+		GameSession.Click(info.SweepBtn);
+		GameSession.Click(map.MissionSweep.SweepInfo.OnceSweepBtn);
+		LevelUpArlamInfo alarm = null;
+		Assert.True(GameSession.Until(() => (alarm = Find<LevelUpArlamInfo>()) != null), "no level-up alarm");
+		Assert.Equal(2, record.Characters[0].Level);
+		Assert.Equal("Lv.2", alarm.Level.text);
+		Assert.Equal("lv_up_pc1", alarm.ClassBG.spriteName);
+		Assert.Equal("Soul limit : 1", alarm.BeforeSoulLimit.text);
+		Assert.Equal("2", alarm.AfterSoulLimit.text);
+		Assert.Equal(record.Key + "(50)", alarm.AfterKey.text);
+		Assert.Equal("2", town().HomeCharacterInfo.GetComponent<CharacterBaseInfo>().Level.text);
+
+		// Its close button opens after a while, and the sweep's result follows.
+		Assert.False(alarm.CloseBtn.isEnabled);
+		Assert.True(GameSession.Until(() => alarm.CloseBtn.isEnabled));
+		GameSession.Click(alarm.CloseBtn);
+		SweepRewardControl last = null;
+		Assert.True(GameSession.Until(() => Find<LevelUpArlamInfo>() == null && (last = Find<SweepRewardControl>()) != null));
+		Assert.Equal("30", last.Exp.text);
+		GameSession.Click(last.CloseBtn);
+		MissionTests.CloseToTown(info, map);
+		if (given)
+		{
+			// The clear goes again, and the game forgets the clears it knew, as a new launch would.
+			record.Stages.Remove(1);
+			GAME.GetInstance().missionChecker.ScenarioInfoDic.Clear();
+		}
+
+		// The race: the level 2 goal is reached and paid once, level 5 is still ahead.
+		GameSession.Click(SideBtnControl.GetInstance().Group3EventBtn);
+		Assert.True(GameSession.Until(() => town().m_kEventWindow != null && Idle()));
+		Transform window = town().m_kEventWindow.transform;
+		Assert.Equal("Events", window.Find("TitleBG/Label").GetComponent<UILabel>().text);
+		Transform[] goals = window.Find("Events").Cast<Transform>().ToArray();
+		Assert.Equal(new[] { "Reach level 2", "Reach level 5" }, goals.Select(g => g.Find("Title").GetComponent<UILabel>().text));
+		Assert.Equal(new[] { "2/2", "2/5" }, goals.Select(g => g.Find("Condition").GetComponent<UILabel>().text));
+		Assert.False(goals[1].Find("ClaimBtn").GetComponent<UIButton>().isEnabled);
+		GameSession.Click(goals[0].Find("ClaimBtn"));
+		CommonReward reward = null;
+		Assert.True(GameSession.Until(() => (reward = Find<CommonReward>()) != null && Idle()));
+		Assert.Equal(cash + 50, record.Cash);
+		Assert.Equal(cash + 50, GAME.GetInstance().accountInfo.nCash);
+		GameSession.Click(reward.OkBtn);
+		GameSession.Click(window.Find("CloseBtn"));
+		Assert.True(GameSession.Until(() => town().m_kEventWindow == null && Find<CommonReward>() == null && Idle()));
+		Assert.Equal(keys - 1, record.Key);
+	}
+
+	static AnimateUI town()
+	{
+		return AnimateUI.GetInstance();
 	}
 }

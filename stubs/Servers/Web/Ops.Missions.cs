@@ -48,13 +48,14 @@ namespace Servers.Web
 		}
 
 		/// <summary>
-		/// Adds exp and the levels it reaches (EXP.NEED_EXP of the level); returns the levels gained.
+		/// Adds exp and the levels it reaches (EXP.NEED_EXP of the next level, as the client reads the
+		/// table); returns the levels gained.
 		/// </summary>
 		int GainExp(CharacterRecord character, int exp)
 		{
 			int levels = 0;
 			character.Exp += exp;
-			for (int need = tables.Int("EXP", character.Level, "NEED_EXP"); need > 0 && character.Exp >= need; need = tables.Int("EXP", character.Level, "NEED_EXP"))
+			for (int need = tables.Int("EXP", character.Level + 1, "NEED_EXP"); need > 0 && character.Exp >= need; need = tables.Int("EXP", character.Level + 1, "NEED_EXP"))
 			{
 				character.Exp -= need;
 				character.Level++;
