@@ -81,6 +81,34 @@ public class TownTests
 	}
 
 	/// <summary>
+	/// Another player's friend request reaches the Town with its next check of the news: its popup
+	/// shows his sheet on request and, declined, leaves both as they were.
+	/// </summary>
+	[Fact]
+	public void AFriendRequestPopsUpInTheTownAndIsDeclined()
+	{
+		session.EnterTown();
+		WebOps web = session.Web;
+		long me = GAME.CurrentAID, rook = FriendTests.Account(web, 7402, "Rook");
+		web.Dispatch("request_friend", rook, JSONObject.CreateObject().Put("op", "invite_friend").Put("friend_aid", me));
+		// What the side menu's timer asks every five minutes.
+		SideBtnControl.GetInstance().CheckNewFlag(1, false, true);
+		PopupControl popup = null;
+		Assert.True(GameSession.Until(() => (popup = Find<PopupControl>(p => p.Message == "Lv.1 Rook wants to be your friend.")) != null));
+
+		GameSession.Click(popup.MiddleButton);
+		Assert.True(GameSession.Until(() => FriendInfoControl.GetInstance() != null && !popup.gameObject.activeSelf && Idle()));
+		Assert.Equal("Rook", FriendInfoControl.GetInstance().Name.text);
+		GameSession.Click(FriendInfoControl.GetInstance().transform.Find("Close"));
+		Assert.True(GameSession.Until(() => FriendInfoControl.GetInstance() == null && popup.gameObject.activeSelf));
+
+		GameSession.Click(popup.CancelButton);
+		Assert.True(GameSession.Until(() => Find<PopupControl>() == null && Idle()));
+		Assert.Empty(web.Player(me).FriendRequests);
+		Assert.DoesNotContain(rook, web.Player(me).Friends);
+	}
+
+	/// <summary>
 	/// The side menu's folds: each button slides its group open, and then closed, by turns.
 	/// </summary>
 	[Fact]
