@@ -190,8 +190,8 @@ namespace Servers.Web
 			}
 			c.Put("missionranklist", stages);
 			c.Put("worldranklist", worlds);
-			c.Put("guerrilladungeonranklist", JSONObject.CreateArray());
-			c.Put("elitedungeonranklist", JSONObject.CreateArray());
+			c.Put("guerrilladungeonranklist", DungeonList(p.DarkDungeons));
+			c.Put("elitedungeonranklist", DungeonList(p.EliteDungeons));
 			c.Put("lastworld", lastWorld);
 		}
 

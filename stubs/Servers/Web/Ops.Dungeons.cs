@@ -1,0 +1,118 @@
+// Stands in for the game's web API server: the elite dungeons (ELITE_DUNGEON) and the dark road
+// (GUERILLA_DUNGEON). A start spends the dungeon's keys and one of its tries of the day; a cleared
+// result pays its gold and exp, ranks the clear by time and records it.
+using System;
+using System.Collections.Generic;
+using HTTP;
+
+namespace Servers.Web
+{
+	public partial class WebOps
+	{
+		static StageRecord Dungeon(Dictionary<int, StageRecord> dungeons, int worldId, int dungeonId)
+		{
+			StageRecord dungeon;
+			if (!dungeons.TryGetValue(dungeonId, out dungeon))
+				dungeons[dungeonId] = dungeon = new StageRecord { WorldId = worldId, StageId = dungeonId };
+			return dungeon;
+		}
+
+		/// <summary>
+		/// The played dungeons as the mode infos list them (stMissionInfo).
+		/// </summary>
+		static JSONObject DungeonList(Dictionary<int, StageRecord> dungeons)
+		{
+			JSONObject list = JSONObject.CreateArray();
+			foreach (StageRecord d in dungeons.Values)
+				list.Put(JSONObject.CreateObject().Put("worldid", d.WorldId).Put("dungeonid", d.StageId).Put("rank", d.Rank)
+					.Put("challengecount", d.Count).Put("resetcount", d.Resets));
+			return list;
+		}
+
+		/// <summary>
+		/// Spends a start of the dungeon: its keys and a try; false (and the error) when none is left.
+		/// </summary>
+		static bool StartDungeon(Call c, StageRecord dungeon, int keys, int tries)
+		{
+			PlayerRecord p = c.Player;
+			if (tries > 0 && dungeon.Count >= tries)
+			{
+				c.Fail(ERRORCODE.MISSION_TRY_COUNT_MAX);
+				return false;
+			}
+			if (p.Key < keys)
+			{
+				c.Fail(ERRORCODE.NO_KEY_ENTERDUNGEON);
+				return false;
+			}
+			p.Key -= keys;
+			dungeon.Count++;
+			c.Put("key", p.Key);
+			c.Put("keyremainchargesec", 0);
+			c.Put("gold", p.Gold);
+			c.Put("deletedlist", JSONObject.CreateArray());
+			return true;
+		}
+
+		/// <summary>
+		/// The result of a dungeon run: a clear ranks by its time (three stars within the first time,
+		/// two within the second), pays the gold and exp and keeps the best rank.
+		/// </summary>
+		void DungeonResult(Call c, StageRecord dungeon, int threeStarTime, int twoStarTime, int gold, int exp)
+		{
+			PlayerRecord p = c.Player;
+			CharacterRecord character = c.Character;
+			JSONObject before = BeforeInfo(p, character);
+			JSONObject got = JSONObject.CreateArray();
+			int rank = 0;
+			if (c.Int("clear") == 1)
+			{
+				int time = c.Int("cleartime");
+				rank = 1 + (twoStarTime == 0 || time <= twoStarTime ? 1 : 0) + (threeStarTime == 0 || time <= threeStarTime ? 1 : 0);
+				before.Put("levelup", GainExp(character, exp));
+				got.Put(Grant(p, GoldItem, gold));
+				dungeon.Rank = Math.Max(dungeon.Rank, rank);
+			}
+			c.Put("account", p.AccountJson());
+			c.Put("character", CharacterJson(character));
+			c.Put("beforeinfo", before);
+			c.Put("getitem", got);
+			c.Put("rank", rank);
+		}
+
+		/// <summary>
+		/// The ELITE_DUNGEON row of a dungeon (the table's rows are numbered apart from their ids).
+		/// </summary>
+		int EliteRow(int dungeonId)
+		{
+			List<int> rows = tables.Ids("ELITE_DUNGEON", "DUNGEON_ID", dungeonId.ToString());
+			return rows.Count > 0 ? rows[0] : 0;
+		}
+
+		[Op("request_scenario", "elite_modeinfo")]
+		void EliteModeInfo(Call c)
+		{
+			c.Put("elitedungeonlist", DungeonList(c.Player.EliteDungeons));
+			c.Put("laststage", c.Player.LastStageId);
+			c.Put("selectedidx", 0);
+		}
+
+		[Op("request_scenario", "elite_start")]
+		void EliteStart(Call c)
+		{
+			int row = EliteRow(c.Int("dungeonid"));
+			StartDungeon(c, Dungeon(c.Player.EliteDungeons, c.Int("worldid"), c.Int("dungeonid")),
+				Math.Max(1, tables.Int("ELITE_DUNGEON", row, "CONDITION_PLAY_COIN")), tables.Int("ELITE_DUNGEON", row, "TRY_VALUE"));
+		}
+
+		[Op("request_scenario", "elite_result")]
+		void EliteResult(Call c)
+		{
+			int row = EliteRow(c.Int("dungeonid"));
+			DungeonResult(c, Dungeon(c.Player.EliteDungeons, c.Int("worldid"), c.Int("dungeonid")),
+				tables.Int("ELITE_DUNGEON", row, "STAR_3_TIME"), tables.Int("ELITE_DUNGEON", row, "STAR_2_TIME"),
+				Math.Max(tables.Int("ELITE_DUNGEON", row, "REWARD_GOLD_MIN"), tables.Int("ELITE_DUNGEON", row, "REWARD_GOLD_MAX")),
+				tables.Int("ELITE_DUNGEON", row, "BASE_REWARD_EXP"));
+		}
+	}
+}

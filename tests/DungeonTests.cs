@@ -1,0 +1,129 @@
+using System;
+using System.Collections.Generic;
+using Servers.Web;
+using UnityEngine;
+using Xunit;
+
+[Collection("Game")]
+public class DungeonTests
+{
+	readonly GameSession session;
+
+	public DungeonTests(GameSession session)
+	{
+		this.session = session;
+	}
+
+	static T Find<T>(Func<T, bool> which = null) where T : Component
+	{
+		return Array.Find(UnityEngine.Object.FindObjectsOfType<T>(), x => which == null || which(x));
+	}
+
+	/// <summary>The Town is loaded and its hero stands ready to walk to the gates.</summary>
+	static bool InTown()
+	{
+		AnimateUI town = AnimateUI.GetInstance();
+		return Engine.LoadedScene == "Town" && town != null && town.m_kHomeCharacter != null && town.m_kHomeCharacter.m_KAutoPC != null
+			&& town.m_kHomeCharacter.m_KAutoPC.nav != null;
+	}
+
+	/// <summary>
+	/// The server's record gives the hero world 1 cleared with three stars at level 10 (as ten won
+	/// stages would), the game's tutorial-end request and account refresh bring it to the client;
+	/// disposing it gives the record back its own stages and level.
+	/// </summary>
+	sealed class WorldOneCleared : IDisposable
+	{
+		readonly PlayerRecord record;
+		readonly Dictionary<int, StageRecord> stages;
+		readonly int lastStage, level;
+		readonly long exp;
+
+		public WorldOneCleared(PlayerRecord record)
+		{
+			this.record = record;
+			stages = new Dictionary<int, StageRecord>(record.Stages);
+			lastStage = record.LastStageId;
+			level = record.Characters[0].Level;
+			exp = record.Characters[0].Exp;
+			for (int id = 1; id <= 10; id++)
+				record.Stages[id] = new StageRecord { WorldId = 1, StageId = id, Rank = 3, Count = 1 };
+			record.LastStageId = 10;
+			record.Characters[0].Level = Math.Max(level, 10);
+			Refresh(10);
+		}
+
+		void Refresh(int stage)
+		{
+			UINetManager.GetInstance().OnRequestTutorialEnd(GAME.CurrentAID);
+			UINetManager.GetInstance().RequestRefreshAccount(GAME.CurrentAID);
+			Assert.True(GameSession.Until(() => GAME.GetInstance().m_bTutorial && GAME.GetInstance().missionChecker.LastClearStageID == stage
+				&& GAME.GetInstance().getSelectedCharacterInfo().nLevel == record.Characters[0].Level));
+		}
+
+		public void Dispose()
+		{
+			record.Stages.Clear();
+			foreach (KeyValuePair<int, StageRecord> stage in stages)
+				record.Stages.Add(stage.Key, stage.Value);
+			record.LastStageId = lastStage;
+			record.Characters[0].Level = level;
+			record.Characters[0].Exp = exp;
+			Refresh(lastStage);
+		}
+	}
+
+	/// <summary>The dungeon button walks the hero to the gate; the mode bridge shows the tile.</summary>
+	static ModeMainItemInfo OpenTile(CALRERO.MAIN_MODE_ITEM_TYPE mode)
+	{
+		GameSession.Click(SideBtnControl.GetInstance().DungeonBtn);
+		ModeMainItemInfo tile = null;
+		Assert.True(GameSession.Until(() => (tile = Find<ModeMainItemInfo>(t => t.ModeType == mode)) != null), "no tile " + mode);
+		Assert.False(tile.Lock.enabled, mode + " is locked");
+		return tile;
+	}
+
+	[Fact]
+	public void EliteDungeonBossIsBeatenAndPaidFromTheTown()
+	{
+		session.EnterTown();
+		Assert.True(GameSession.Until(InTown), "not in the Town");
+		PlayerRecord record = session.Record;
+		using (new WorldOneCleared(record))
+		{
+			int gold = record.Gold, keys = record.Key;
+			GameSession.Click(OpenTile(CALRERO.MAIN_MODE_ITEM_TYPE.ELITE));
+			UIEliteDungeonLoby lobby = null;
+			Assert.True(GameSession.Until(() => (lobby = Find<UIEliteDungeonLoby>()) != null && lobby.backBtnTitle.text == "Elite Dungeon"), "no elite lobby");
+			Assert.Equal(2, lobby.BossIconCtrl.ItemList.Count);
+			Assert.Equal("3/3", lobby.BossIconCtrl.ItemList[0].GetComponent<UIEliteDungeonBossIcon>().ClearCount.text);
+			Assert.Equal("1", lobby.BotCtrl.PlayCost.text);
+			Assert.Equal("Gold", lobby.BotCtrl.RewardExplain[0].text);
+
+			// Start: a key and a try are spent and the boss's level is played; it is won when the boss falls.
+			GameSession.Click(lobby.Startbtn);
+			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Level_Scenario_01"), "the dungeon did not load");
+			Assert.Equal(keys - 1, record.Key);
+			Assert.Equal(1, record.EliteDungeons[1].Count);
+			Pawn boss = null;
+			Assert.True(GameSession.Until(() => (boss = Find<Pawn>(p => p.bNPC)) != null && GAME.GetInstance().Player != null), "no boss");
+			boss.takeDamage(boss.stat.HP, GAME.GetInstance().Player, true);
+
+			CommonResult result = null;
+			Assert.True(GameSession.Until(() => (result = Find<CommonResult>()) != null), "no result");
+			Assert.Equal("1500", result.GainGoldLabel.text);
+			Assert.Equal(gold + 1500, record.Gold);
+			Assert.Equal(3, record.EliteDungeons[1].Rank);
+
+			// A touch on the result goes back to the Town's elite lobby, which the player closes.
+			Assert.True(GameSession.Until(() => result.MainbuttonCollider.enabled));
+			GameSession.Click(result);
+			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Loading"), "the result did not leave");
+			Assert.True(GameSession.Until(() => InTown() && (lobby = Find<UIEliteDungeonLoby>()) != null, 900), "not back in the elite lobby");
+			Assert.Equal("2/3", lobby.BossIconCtrl.ItemList[0].GetComponent<UIEliteDungeonBossIcon>().ClearCount.text);
+			GameSession.Click(lobby.transform.Find("Close"));
+			Assert.True(GameSession.Until(() => Find<UIEliteDungeonLoby>() == null), "the elite lobby stayed open");
+		}
+		Assert.Equal(8, AnimateUI.GetInstance().transform.childCount);
+	}
+}
