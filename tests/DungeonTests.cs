@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Servers.Web;
 using UnityEngine;
 using Xunit;
@@ -29,8 +30,8 @@ public class DungeonTests
 
 	/// <summary>
 	/// The server's record gives the hero world 1 cleared with three stars at level 10 (as ten won
-	/// stages would), the game's tutorial-end request and account refresh bring it to the client;
-	/// disposing it gives the record back its own stages and level.
+	/// stages would); the game's tutorial-end request, account refresh and background clear-info
+	/// request bring it to the client. Disposing it gives the record back its own stages and level.
 	/// </summary>
 	sealed class WorldOneCleared : IDisposable
 	{
@@ -57,8 +58,11 @@ public class DungeonTests
 		{
 			UINetManager.GetInstance().OnRequestTutorialEnd(GAME.CurrentAID);
 			UINetManager.GetInstance().RequestRefreshAccount(GAME.CurrentAID);
-			Assert.True(GameSession.Until(() => GAME.GetInstance().m_bTutorial && GAME.GetInstance().missionChecker.LastClearStageID == stage
-				&& GAME.GetInstance().getSelectedCharacterInfo().nLevel == record.Characters[0].Level));
+			UINetManager.GetInstance().OnRequestMissionModeInfoDumy(GAME.CurrentAID);
+			MissionChecker clears = GAME.GetInstance().missionChecker;
+			Assert.True(GameSession.Until(() => GAME.GetInstance().m_bTutorial && clears.LastClearStageID == stage
+				&& GAME.GetInstance().getSelectedCharacterInfo().nLevel == record.Characters[0].Level
+				&& clears.StageClearCnt == record.Stages.Values.Count(s => s.Rank > 0)));
 		}
 
 		public void Dispose()
@@ -123,6 +127,54 @@ public class DungeonTests
 			Assert.Equal("2/3", lobby.BossIconCtrl.ItemList[0].GetComponent<UIEliteDungeonBossIcon>().ClearCount.text);
 			GameSession.Click(lobby.transform.Find("Close"));
 			Assert.True(GameSession.Until(() => Find<UIEliteDungeonLoby>() == null), "the elite lobby stayed open");
+		}
+		Assert.Equal(8, AnimateUI.GetInstance().transform.childCount);
+	}
+
+	[Fact]
+	public void DarkRoadWaveIsBeatenWithItsBonusSoulAndPaidFromTheTown()
+	{
+		session.EnterTown();
+		Assert.True(GameSession.Until(InTown), "not in the Town");
+		PlayerRecord record = session.Record;
+		using (new WorldOneCleared(record))
+		{
+			int gold = record.Gold, keys = record.Key;
+			GameSession.Click(OpenTile(CALRERO.MAIN_MODE_ITEM_TYPE.DARK));
+			DarkDungeonControl road = null;
+			Assert.True(GameSession.Until(() => (road = DarkDungeonControl.GetInstance()) != null), "no dark road");
+			Assert.Equal("Road of Shadows", road.DungeonName.text);
+			Assert.Equal("3/3", road.PlayCount.text);
+
+			// Start: a key and a try are spent; the run opens on its bonus card, whose soul's info the
+			// player closes to let the wave come, and it is won when the wave is down.
+			GameSession.Click(road.EngageBtn);
+			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Level_Scenario_01"), "the dark road did not load");
+			Assert.Equal(keys - 1, record.Key);
+			Assert.Equal(1, record.DarkDungeons[1].Count);
+			SoulInfoControl bonus = null;
+			Assert.True(GameSession.Until(() => (bonus = Find<SoulInfoControl>()) != null), "no bonus card");
+			Assert.Equal(GAME.GetInstance().PicServiceCard, bonus.SelectedSoul.nSoulID);
+			GameSession.Click(bonus.transform.Find("Dark"));
+			Pawn dummy = null;
+			Assert.True(GameSession.Until(() => (dummy = Find<Pawn>(p => p.bNPC)) != null), "no wave");
+			dummy.takeDamage(dummy.stat.HP, GAME.GetInstance().Player, true);
+
+			CommonResult result = null;
+			Assert.True(GameSession.Until(() => (result = Find<CommonResult>()) != null), "no result");
+			Assert.Equal("2000", result.GainGoldLabel.text);
+			Assert.Equal(gold + 2000, record.Gold);
+			Assert.Equal(3, record.DarkDungeons[1].Rank);
+
+			// A touch on the result goes back to the Town's dark road, which the player closes.
+			Assert.True(GameSession.Until(() => result.MainbuttonCollider.enabled));
+			GameSession.Click(result);
+			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Loading"), "the result did not leave");
+			Assert.True(GameSession.Until(() => InTown() && (road = DarkDungeonControl.GetInstance()) != null, 900), "not back on the dark road");
+			Assert.Equal("2/3", road.PlayCount.text);
+			GameSession.Click(road.transform.Find("Close"));
+			GameSession.Click(ModeBridgeControl.GetInstance().CloseBtn);
+			Assert.True(GameSession.Until(() => DarkDungeonControl.GetInstance() == null && ModeBridgeControl.GetInstance() == null), "the dark road stayed open");
 		}
 		Assert.Equal(8, AnimateUI.GetInstance().transform.childCount);
 	}

@@ -9,6 +9,8 @@ namespace Servers.Web
 {
 	public partial class WebOps
 	{
+		readonly Random bonusPick = new Random();
+
 		static StageRecord Dungeon(Dictionary<int, StageRecord> dungeons, int worldId, int dungeonId)
 		{
 			StageRecord dungeon;
@@ -113,6 +115,31 @@ namespace Servers.Web
 				tables.Int("ELITE_DUNGEON", row, "STAR_3_TIME"), tables.Int("ELITE_DUNGEON", row, "STAR_2_TIME"),
 				Math.Max(tables.Int("ELITE_DUNGEON", row, "REWARD_GOLD_MIN"), tables.Int("ELITE_DUNGEON", row, "REWARD_GOLD_MAX")),
 				tables.Int("ELITE_DUNGEON", row, "BASE_REWARD_EXP"));
+		}
+
+		[Op("request_scenario", "dark_passage_start")]
+		void DarkStart(Call c)
+		{
+			int id = c.Int("dungeonid");
+			if (!StartDungeon(c, Dungeon(c.Player.DarkDungeons, c.Int("worldid"), id),
+				Math.Max(1, tables.Int("GUERILLA_DUNGEON", id, "PLAY_COIN")), tables.Int("GUERILLA_DUNGEON", id, "TRY_VALUE")))
+				return;
+			// The bonus card: one of the class's grade 1 souls, lent for the run at the character's level.
+			CharacterRecord character = c.Character;
+			List<int> souls = tables.Ids("SOUL", "CLASS_TYPE", "pc" + character.Class);
+			souls.RemoveAll(soul => tables.Int("SOUL", soul, "GRADE") != 1);
+			int soulId = souls.Count > 0 ? souls[bonusPick.Next(souls.Count)] : 0;
+			c.Put("bonus_soul", new SoulRecord { SoulId = soulId, Cid = character.Cid, ClassType = character.Class, Level = character.Level, StarLevel = 1 }.ToJson());
+		}
+
+		[Op("request_scenario", "dark_passage_result")]
+		void DarkResult(Call c)
+		{
+			int id = c.Int("dungeonid");
+			DungeonResult(c, Dungeon(c.Player.DarkDungeons, c.Int("worldid"), id),
+				tables.Int("GUERILLA_DUNGEON", id, "GET_3_STAR_TIME"), tables.Int("GUERILLA_DUNGEON", id, "GET_2_STAR_TIME"),
+				Math.Max(tables.Int("GUERILLA_DUNGEON", id, "BASE_REWARD_GOLD_MIN"), tables.Int("GUERILLA_DUNGEON", id, "BASE_REWARD_GOLD_MAX")),
+				tables.Int("GUERILLA_DUNGEON", id, "BASE_REWARD_EXP"));
 		}
 	}
 }
