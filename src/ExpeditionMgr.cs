@@ -455,8 +455,8 @@ public class ExpeditionMgr : MonoBehaviour {
 
             stat = GAME.GetInstance().GetCharStatByLevel(CharInfoList[i].nLevel);
             // The level stat row stores two columns per class, and the base HP column is at class
-            // type * 2.
-            baseHP = int.Parse(stat[0 + CharInfoList[i].nClassType * 2]);
+            // index * 2.
+            baseHP = int.Parse(stat[0 + classType * 2]);
 
             StageEnemyMaxHP[i] = (int)((baseHP + EnemyDpStat[classType].HP_ITEM_VALUE + EnemyDpStat[classType].HP_TITLE_VALUE + EnemyDpStat[classType].HP_SKILL_VALUE) *
                                      (1f + (

@@ -24,7 +24,8 @@ public class LoadingScreen : MonoBehaviour
 			}
 		}
 		bool battle = GAME.GetInstance().playMode == CALRERO.PLAY_MODE.BATTLE;
-		if (battle)
+		bool expedition = GAME.GetInstance().playMode == CALRERO.PLAY_MODE.EXPEDITION;
+		if (battle || expedition)
 		{
 			gameObject.name = "UI_Loading";
 			DontDestroyOnLoad(gameObject);
@@ -41,6 +42,11 @@ public class LoadingScreen : MonoBehaviour
 		if (battle)
 		{
 			NetClient.GetInstance().OnLoadSceneCompleted();
+		}
+		else if (expedition)
+		{
+			ExpeditionMgr.GetInstance().LoadSceneComplete();
+			Destroy(gameObject);
 		}
 	}
 }

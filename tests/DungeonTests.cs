@@ -77,10 +77,10 @@ public class DungeonTests
 		}
 	}
 
-	/// <summary>The dungeon button walks the hero to the gate; the mode bridge shows the tile.</summary>
-	static ModeMainItemInfo OpenTile(CALRERO.MAIN_MODE_ITEM_TYPE mode)
+	/// <summary>The dungeon (or arena) button walks the hero to the gate; the mode bridge shows the tile.</summary>
+	static ModeMainItemInfo OpenTile(CALRERO.MAIN_MODE_ITEM_TYPE mode, bool arena = false)
 	{
-		GameSession.Click(SideBtnControl.GetInstance().DungeonBtn);
+		GameSession.Click(arena ? SideBtnControl.GetInstance().ArenaBtn : SideBtnControl.GetInstance().DungeonBtn);
 		ModeMainItemInfo tile = null;
 		Assert.True(GameSession.Until(() => (tile = Find<ModeMainItemInfo>(t => t.ModeType == mode)) != null), "no tile " + mode);
 		Assert.False(tile.Lock.enabled, mode + " is locked");
@@ -175,6 +175,55 @@ public class DungeonTests
 			GameSession.Click(road.transform.Find("Close"));
 			GameSession.Click(ModeBridgeControl.GetInstance().CloseBtn);
 			Assert.True(GameSession.Until(() => DarkDungeonControl.GetInstance() == null && ModeBridgeControl.GetInstance() == null), "the dark road stayed open");
+		}
+		Assert.Equal(8, AnimateUI.GetInstance().transform.childCount);
+	}
+
+	[Fact]
+	public void GoldExpeditionStageIsWonAgainstTheMirrorTeamAndPaidFromTheTown()
+	{
+		session.EnterTown();
+		Assert.True(GameSession.Until(InTown), "not in the Town");
+		PlayerRecord record = session.Record;
+		using (new WorldOneCleared(record))
+		{
+			int tickets = record.Ticket, points = record.Point("expedition_point");
+			GameSession.Click(OpenTile(CALRERO.MAIN_MODE_ITEM_TYPE.EXPEDITION, true));
+			UIExpeditionLoby lobby = null;
+			Assert.True(GameSession.Until(() => (lobby = Find<UIExpeditionLoby>()) != null && lobby.TitleLabel.text == "Gold Expedition"), "no expedition lobby");
+			Assert.True(GameSession.Until(() => record.Expedition.Group[0] == GAME.GetInstance().getSelectedCharacterInfo().nCID), "the team was not sent");
+			UIExpeditionStageIcon first = lobby.StageIcon[0].GetComponent<UIExpeditionStageIcon>();
+			Assert.Equal("1 / 15", first.StageNum.text);
+
+			// The open stage shows its enemy team, a mirror of the hero, and starts for its ticket.
+			GameSession.Click(first);
+			UIExpeditionStageInfo stage = lobby.GetComponentInChildren<UIExpeditionStageInfo>();
+			Assert.True(GameSession.Until(() => stage.Ctrl.ItemList.Count == 1), "no stage info");
+			Assert.Equal("1 / 15 Stage", stage.StageTitle.text);
+			Assert.Equal("Enemy team - " + GameSession.PlayerName + "'", stage.ListTitle.text);
+			GameSession.Click(stage.transform.Find("Start"));
+			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Level_Expedition_01"), "no arena");
+			Assert.Equal(tickets - 1, record.Ticket);
+			ExpeditionMgr fight = ExpeditionMgr.GetInstance();
+			Assert.True(GameSession.Until(() => fight.EnemyPlayer != null && fight.EnemyPlayer.pawn != null), "no enemy");
+			Assert.Equal(GameSession.PlayerName + "'", fight.battle1vs1UserControl[1].Name.text);
+			// The count down and the camera walk, then the enemy falls.
+			Assert.True(GameSession.Until(() => BattleUIControl.GetInstance() != null && BattleUIControl.GetInstance().Button.activeSelf), "the fight did not open");
+			Pawn enemy = fight.EnemyPlayer.pawn;
+			enemy.takeDamage(enemy.stat.HP, fight.myPlayer.pawn, true);
+
+			CommonResult result = null;
+			Assert.True(GameSession.Until(() => (result = Find<CommonResult>()) != null), "no result");
+			Assert.Equal("Victory", result.WinTitleLabel.text);
+			Assert.Equal(1, record.Expedition.ClearStage);
+			Assert.Equal(points + 60, record.Point("expedition_point"));
+
+			// Back to the Town's expedition lobby, where stage 2 is open now; the player leaves it.
+			GameSession.Click(result.transform.Find("BtnGroup/MapBtn"));
+			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Loading"), "the result did not leave");
+			Assert.True(GameSession.Until(() => InTown() && (lobby = Find<UIExpeditionLoby>()) != null && lobby.CurDungeonId == 2, 900), "not back in the expedition lobby");
+			GameSession.Click(lobby.transform.Find("Back"));
+			Assert.True(GameSession.Until(() => Find<UIExpeditionLoby>() == null), "the expedition stayed open");
 		}
 		Assert.Equal(8, AnimateUI.GetInstance().transform.childCount);
 	}

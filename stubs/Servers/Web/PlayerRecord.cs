@@ -46,6 +46,7 @@ namespace Servers.Web
 		public readonly Dictionary<int, StageRecord> Stages = new Dictionary<int, StageRecord>();
 		public readonly Dictionary<int, StageRecord> EliteDungeons = new Dictionary<int, StageRecord>();
 		public readonly Dictionary<int, StageRecord> DarkDungeons = new Dictionary<int, StageRecord>();
+		public readonly ExpeditionRecord Expedition = new ExpeditionRecord();
 		public readonly Dictionary<int, int> WorldRewards = new Dictionary<int, int>();
 		public readonly Dictionary<int, int[]> PvpScores = new Dictionary<int, int[]>();
 		public readonly Dictionary<int, int> ShopResets = new Dictionary<int, int>();

@@ -1,0 +1,183 @@
+// Stands in for the game's web API server: the gold expedition (EXPEDITION_DUNGEON), fifteen stages a
+// run. Each stage's enemy team is a mirror of the player's strongest hero (its gear and souls), named
+// after the player; the heroes' and the enemy's hit points carry over from fight to fight. A start
+// spends the stage's tickets; a won fight pays its expedition points and first reward item and opens
+// the next stage.
+using System;
+using System.Collections.Generic;
+using HTTP;
+
+namespace Servers.Web
+{
+	public class ExpeditionRecord
+	{
+		public int ClearStage;
+		public int Resets;
+		public readonly long[] Group = new long[3];
+		// Hit points left by cid; a hero not listed is whole.
+		public readonly Dictionary<long, int> Hp = new Dictionary<long, int>();
+		// The current stage's enemy hit points, -1 while untouched.
+		public int EnemyHp = -1;
+	}
+
+	public partial class WebOps
+	{
+		const int ExpeditionStages = 15;
+
+		/// <summary>
+		/// The EXPEDITION_DUNGEON row of the stage for a hero of this level, or 0.
+		/// </summary>
+		int ExpeditionRow(int stage, int level)
+		{
+			foreach (int id in tables.Ids("EXPEDITION_DUNGEON", "STAGE_NUM", stage.ToString()))
+			{
+				if (tables.Int("EXPEDITION_DUNGEON", id, "MIN_LEVEL") <= level && level <= tables.Int("EXPEDITION_DUNGEON", id, "MAX_LEVEL"))
+					return id;
+			}
+			return 0;
+		}
+
+		/// <summary>
+		/// The hero the enemy teams mirror: the highest level one.
+		/// </summary>
+		static CharacterRecord Strongest(PlayerRecord p)
+		{
+			CharacterRecord best = p.Characters[0];
+			foreach (CharacterRecord c in p.Characters)
+			{
+				if (c.Level > best.Level)
+					best = c;
+			}
+			return best;
+		}
+
+		/// <summary>
+		/// A hero's whole hit points: its class's HP at its level (PC_STAT).
+		/// </summary>
+		int MaxHp(CharacterRecord c)
+		{
+			return tables.Int("PC_STAT", c.Level, "PC" + c.Class + "_HP");
+		}
+
+		int HpLeft(PlayerRecord p, CharacterRecord c)
+		{
+			int hp;
+			return p.Expedition.Hp.TryGetValue(c.Cid, out hp) ? hp : MaxHp(c);
+		}
+
+		[Op("gold_expedition", "lobby")]
+		void ExpeditionLobby(Call c)
+		{
+			PlayerRecord p = c.Player;
+			CharacterRecord enemy = Strongest(p);
+			JSONObject stages = JSONObject.CreateArray();
+			for (int i = 0; i < ExpeditionStages; i++)
+				stages.Put(JSONObject.CreateObject().Put("enemy_main_charinfo", JSONObject.CreateObject().Put("level", enemy.Level).Put("class_type", enemy.Class)));
+			JSONObject heroes = JSONObject.CreateArray();
+			foreach (CharacterRecord hero in p.Characters)
+				heroes.Put(JSONObject.CreateObject().Put("cid", hero.Cid).Put("class_type", hero.Class).Put("level", hero.Level)
+					.Put("curhp", HpLeft(p, hero)).Put("warpoint", 0));
+			JSONObject group = JSONObject.CreateObject();
+			for (int i = 0; i < 3; i++)
+				group.Put("cid" + (i + 1), p.Expedition.Group[i]);
+			c.Put("reset_count", p.Expedition.Resets);
+			c.Put("clear_stage", p.Expedition.ClearStage);
+			c.Put("stage_info", stages);
+			c.Put("my_character_info", heroes);
+			c.Put("ge_character_group", group);
+		}
+
+		[Op("gold_expedition", "set_ge_group")]
+		void ExpeditionGroup(Call c)
+		{
+			for (int i = 0; i < 3; i++)
+				c.Player.Expedition.Group[i] = c.Long("cid" + (i + 1));
+		}
+
+		/// <summary>
+		/// The stage's enemy team (a mirror of the strongest hero with its gear and souls) and what
+		/// is left of its hit points.
+		/// </summary>
+		[Op("gold_expedition", "stage")]
+		void ExpeditionStage(Call c)
+		{
+			PlayerRecord p = c.Player;
+			CharacterRecord enemy = Strongest(p);
+			JSONObject gear = JSONObject.CreateArray();
+			foreach (ItemRecord item in p.Items)
+			{
+				if (item.EquipCid == enemy.Cid)
+					gear.Put(item.ToJson().Put("cid", enemy.Cid));
+			}
+			JSONObject team = JSONObject.CreateArray().Put(JSONObject.CreateObject().Put("cid", enemy.Cid).Put("level", enemy.Level)
+				.Put("Class", enemy.Class).Put("warpoint", 0).Put("equiplist", gear)
+				.Put("equip_active_soul", p.SoulList(s => !s.Passive && s.Cid == enemy.Cid && s.Slot > 0))
+				.Put("equip_passive_soul", p.SoulList(s => s.Passive && s.Cid == enemy.Cid && s.Slot > 0)));
+			c.Put("stage", c.Int("stage"));
+			c.Put("enemy_username", p.Name + "'");
+			c.Put("enemy_char_info", team);
+			c.Put("enemy_hp_info", JSONObject.CreateArray().Put(JSONObject.CreateObject().Put("curhp", p.Expedition.EnemyHp)));
+		}
+
+		[Op("gold_expedition", "playstart")]
+		void ExpeditionStart(Call c)
+		{
+			PlayerRecord p = c.Player;
+			int stage = c.Int("stage");
+			int tickets = tables.Int("EXPEDITION_DUNGEON", ExpeditionRow(stage, c.Character.Level), "CONDITION_TICKET");
+			if (stage != p.Expedition.ClearStage + 1)
+			{
+				c.Fail(ERRORCODE.GOLDEXPEDITION_FAIL_STAGE_PLAYSTART);
+				return;
+			}
+			if (p.Ticket < tickets)
+			{
+				c.Fail(ERRORCODE.NOT_ENOUGH_TICKET);
+				return;
+			}
+			p.Ticket -= tickets;
+			c.Put("retticket", p.Ticket);
+			c.Put("deletedlist", JSONObject.CreateArray());
+		}
+
+		/// <summary>
+		/// Keeps the fight's hit points; when the enemy team is down the stage is cleared and pays
+		/// its expedition points and its first reward item for the hero's class.
+		/// </summary>
+		[Op("gold_expedition", "playresult")]
+		void ExpeditionResult(Call c)
+		{
+			PlayerRecord p = c.Player;
+			ExpeditionRecord run = p.Expedition;
+			JSONObject mine = c.Param["mycharinfo"];
+			for (int i = 0; mine != null && i < mine.Count; i++)
+			{
+				if (mine[i].GetLong("cid") != 0)
+					run.Hp[mine[i].GetLong("cid")] = mine[i].GetInt("curhp");
+			}
+			JSONObject enemies = c.Param["enemycharinfo"];
+			bool won = enemies != null && enemies.Count > 0;
+			for (int i = 0; enemies != null && i < enemies.Count; i++)
+			{
+				run.EnemyHp = enemies[i].GetInt("curhp");
+				won &= run.EnemyHp == 0;
+			}
+			JSONObject got = JSONObject.CreateArray();
+			if (won)
+			{
+				CharacterRecord hero = c.Character;
+				int row = ExpeditionRow(c.Int("stage"), hero.Level);
+				run.ClearStage = c.Int("stage");
+				run.EnemyHp = -1;
+				p.Points["expedition_point"] = p.Point("expedition_point") + tables.Int("EXPEDITION_DUNGEON", row, "BASE_REWARD_POINT");
+				int item = tables.Int("EXPEDITION_DUNGEON", row, "BEST_REWARD_ITEM1_PC" + hero.Class);
+				if (item != 0)
+					got.Put(Grant(p, item, 1));
+			}
+			c.Put("retexpoint", p.Point("expedition_point"));
+			c.Put("retgold", p.Gold);
+			c.Put("retruby", p.Cash);
+			c.Put("getitem", got);
+		}
+	}
+}
