@@ -32,6 +32,23 @@ namespace Servers.Web
 		}
 
 		/// <summary>
+		/// A world's star total counts the ranks of its elite dungeons and dark road too (as the
+		/// client's results add them).
+		/// </summary>
+		static void AddDungeonStars(PlayerRecord p, Dictionary<int, int> stars)
+		{
+			foreach (Dictionary<int, StageRecord> dungeons in new[] { p.EliteDungeons, p.DarkDungeons })
+			{
+				foreach (StageRecord d in dungeons.Values)
+				{
+					int sum;
+					if (stars.TryGetValue(d.WorldId, out sum))
+						stars[d.WorldId] = sum + d.Rank;
+				}
+			}
+		}
+
+		/// <summary>
 		/// Spends a start of the dungeon: its keys and a try; false (and the error) when none is left.
 		/// </summary>
 		static bool StartDungeon(Call c, StageRecord dungeon, int keys, int tries)

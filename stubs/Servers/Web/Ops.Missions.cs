@@ -180,6 +180,7 @@ namespace Servers.Web
 				stars[stage.WorldId] = sum + stage.Rank;
 				lastWorld = Math.Max(lastWorld, stage.WorldId);
 			}
+			AddDungeonStars(p, stars);
 			JSONObject worlds = JSONObject.CreateArray();
 			foreach (KeyValuePair<int, int> world in stars)
 			{
