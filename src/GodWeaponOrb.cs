@@ -5,8 +5,8 @@ using CALRERO;
 /// <summary>
 /// Orb panel of the legendary weapon screen. The weapon has six orb slots that open with its level
 /// (ULTIMATE columns 28 to 33); slots 1-2 take orbs of type 1, 3-4 type 2 and 5-6 type 3. An orb
-/// chosen from the inventory can be fitted, a fitted orb can be taken out or merged with material
-/// orbs.
+/// chosen from the orb bag can be fitted, a fitted orb can be taken out or merged with material
+/// orbs chosen from the bag.
 /// </summary>
 public class GodWeaponOrb : IWeaponBase
 {
@@ -23,6 +23,11 @@ public class GodWeaponOrb : IWeaponBase
 	public UIButton m_kEquipBtn;
 	public UIButton m_kUnEquipBtn;
 	public UIButton m_kMixBtn;
+	/// <summary>
+	/// Cells of the orb bag, each a UIButton (its Index is its place) with a UISprite and a UILabel:
+	/// the owned orbs of the chosen tab's type.
+	/// </summary>
+	public GameObject[] m_kInvenObjects;
 
 	private const int ORB_SLOT_COUNT = 6;
 
@@ -37,6 +42,7 @@ public class GodWeaponOrb : IWeaponBase
 	/// </summary>
 	private bool m_bActiveFitted;
 	private List<GodWeaponOrbItem> m_kMaterialOrbList = new List<GodWeaponOrbItem>();
+	private List<GodWeaponOrbItem> m_kInvenOrbList = new List<GodWeaponOrbItem>();
 
 	public override void InitWeaponInfo(GodWeaponItem _kItem, int _iWeaponID, int _iType)
 	{
@@ -46,6 +52,7 @@ public class GodWeaponOrb : IWeaponBase
 		m_kMaterialOrbList.Clear();
 
 		SetSlotInfo();
+		SetInvenInfo();
 		SetOrbInfo();
 	}
 
@@ -62,6 +69,22 @@ public class GodWeaponOrb : IWeaponBase
 	public void OnClickOrbTab(int _iOrbType)
 	{
 		m_iOrbTabType = _iOrbType;
+		SetInvenInfo();
+	}
+
+	/// <summary>
+	/// A bag orb becomes a merge material of the chosen fitted orb (a second tap takes it off
+	/// again), or else the orb to fit.
+	/// </summary>
+	public void OnClickInvenOrb(int _iIndex)
+	{
+		if (_iIndex >= m_kInvenOrbList.Count)
+			return;
+		GodWeaponOrbItem kOrb = m_kInvenOrbList[_iIndex];
+		if (m_kActiveOrb != null && m_bActiveFitted)
+			SetMaterialOrb(kOrb, m_kMaterialOrbList.Contains(kOrb));
+		else
+			SetActiveOrbInfo(kOrb, false);
 	}
 
 	/// <summary>
@@ -89,8 +112,13 @@ public class GodWeaponOrb : IWeaponBase
 		SetOrbInfo();
 	}
 
+	/// <summary>
+	/// After a merge: the material orbs were spent, so they leave the bag.
+	/// </summary>
 	public void DeleteMaterialOrbItem()
 	{
+		for (int i = 0; i < m_kMaterialOrbList.Count; i++)
+			GAME.GetInstance().ItemMgr.DeleteOrbItem(m_kMaterialOrbList[i].m_iOrbInvenSeq);
 		m_kMaterialOrbList.Clear();
 		m_kActiveOrb = null;
 		SetOrbInfo();
@@ -101,8 +129,8 @@ public class GodWeaponOrb : IWeaponBase
 		if (m_kItem == null)
 			return;
 		GodWeaponOrbItem kOrb = m_kItem.m_kOrbList.Find((GodWeaponOrbItem item) => item.m_iSlotNum == _iSlotNum);
-		if (kOrb != null)
-			SetActiveOrbInfo(kOrb, true);
+		// An empty slot puts the choice back to a bag orb.
+		SetActiveOrbInfo(kOrb, kOrb != null);
 	}
 
 	/// <summary>
@@ -194,6 +222,30 @@ public class GodWeaponOrb : IWeaponBase
 				kSprite.spriteName = ItemManager.GetITEM_BASE(kOrb.m_iOrbID, ITEM_BASE.ICON_RESOURCE);
 				kLabel.text = Data.GetString_NAMING(ItemManager.GetITEM_BASE(kOrb.m_iOrbID, ITEM_BASE.NAME));
 			}
+		}
+	}
+
+	void SetInvenInfo()
+	{
+		ItemManager itemMgr = GAME.GetInstance().ItemMgr;
+		m_kInvenOrbList.Clear();
+		for (int i = 0; i < itemMgr.GetGodWeaponOrbCnt(); i++)
+		{
+			GodWeaponOrbItem kOrb = itemMgr.GetGodWeaponOrbItem(i);
+			if (m_iOrbTabType == 0 || kOrb.m_iOrbType == m_iOrbTabType)
+				m_kInvenOrbList.Add(kOrb);
+		}
+		for (int i = 0; i < m_kInvenObjects.Length; i++)
+		{
+			m_kInvenObjects[i].SetActive(i < m_kInvenOrbList.Count);
+			if (i >= m_kInvenOrbList.Count)
+				continue;
+			int iOrbID = m_kInvenOrbList[i].m_iOrbID;
+			m_kInvenObjects[i].GetComponent<UIButton>().Index = i;
+			UISprite kSprite = m_kInvenObjects[i].GetComponentInChildren<UISprite>();
+			kSprite.atlas = ResManager.Instance.LoadAtlas("Atlas/" + ItemManager.GetITEM_BASE(iOrbID, ITEM_BASE.ICON_ATLAS));
+			kSprite.spriteName = ItemManager.GetITEM_BASE(iOrbID, ITEM_BASE.ICON_RESOURCE);
+			m_kInvenObjects[i].GetComponentInChildren<UILabel>().text = Data.GetString_NAMING(ItemManager.GetITEM_BASE(iOrbID, ITEM_BASE.NAME));
 		}
 	}
 

@@ -181,7 +181,7 @@ public class GradeSellControl : MonoBehaviour
 	{
 		List<Item> tmpList = new List<Item>();
 		
-		if(InventoryControl.GetInstance().m_eInvenType == CALRERO.INVEN_TYPE.INVEN_ARMOR)
+		if(InventoryControl.GetInstance().m_eInvenType == CALRERO.INVEN_TYPE.INVEN_WEAPON)
 		{
 			tmpList.AddRange(InventoryControl.GetInstance().Equip.GetComponent<EquipControl>().TabGrid[0].GetComponent<InventoryTabGrid>().ItemList);
 		}
@@ -253,7 +253,7 @@ public class GradeSellControl : MonoBehaviour
 	{
 		List<Item> tmpList = new List<Item>();
 		
-		if( InventoryControl.GetInstance().m_eInvenType == CALRERO.INVEN_TYPE.INVEN_ARMOR )
+		if( InventoryControl.GetInstance().m_eInvenType == CALRERO.INVEN_TYPE.INVEN_WEAPON )
 		{
 			tmpList.AddRange(InventoryControl.GetInstance().Equip.GetComponent<EquipControl>().TabGrid[0].GetComponent<InventoryTabGrid>().ItemList);
 		}

@@ -162,6 +162,14 @@ public class EventDelegate
 	/// </summary>
 	public bool Execute()
 	{
+		return Execute((object)null);
+	}
+
+	/// <summary>
+	/// Runs the call; an argument the call has no value for takes fallback where it fits.
+	/// </summary>
+	internal bool Execute(object fallback)
+	{
 		if (!ReferenceEquals(mTarget, null) && mTarget == null)
 		{
 			return false;
@@ -181,13 +189,21 @@ public class EventDelegate
 		for (int i = 0; i < infos.Length; ++i)
 		{
 			Parameter p = mParameters != null && i < mParameters.Length ? mParameters[i] : null;
-			args[i] = p != null ? p.ValueFor(infos[i].ParameterType) : (infos[i].ParameterType.IsValueType ? Activator.CreateInstance(infos[i].ParameterType) : null);
+			if (fallback != null && (p == null || p.obj == null) && infos[i].ParameterType.IsInstanceOfType(fallback))
+				args[i] = fallback;
+			else
+				args[i] = p != null ? p.ValueFor(infos[i].ParameterType) : (infos[i].ParameterType.IsValueType ? Activator.CreateInstance(infos[i].ParameterType) : null);
 		}
 		method.Invoke(mTarget, args);
 		return true;
 	}
 
 	public static void Execute(List<EventDelegate> list)
+	{
+		Execute(list, null);
+	}
+
+	internal static void Execute(List<EventDelegate> list, object fallback)
 	{
 		if (list == null)
 		{
@@ -198,7 +214,7 @@ public class EventDelegate
 		{
 			if (del != null)
 			{
-				del.Execute();
+				del.Execute(fallback);
 			}
 		}
 	}

@@ -1,7 +1,8 @@
 // Stand-in for NGUI's UIButton, with the members the game's own copy of it added (title,
 // buttonLight, Index, SetFunction, SetDisable...). A click (the OnClick message) runs the onClick
-// list while the button is enabled; enabling and disabling swap the target sprite between the
-// normal and disabled sprite names. Written from the game's callers; nothing is drawn.
+// list while the button is enabled, giving the button's Index to a call that takes a number;
+// enabling and disabling swap the target sprite between the normal and disabled sprite names.
+// Written from the game's callers; nothing is drawn.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -89,7 +90,8 @@ public class UIButton : MonoBehaviour
 	{
 		if (isEnabled)
 		{
-			EventDelegate.Execute(onClick);
+			// The game's copy of the button hands its Index to a click call that takes a number.
+			EventDelegate.Execute(onClick, Index);
 		}
 	}
 

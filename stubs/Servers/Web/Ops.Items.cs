@@ -1,5 +1,6 @@
 // Stands in for the game's web API server: the inventory ops (list, equip, unequip, sell, use, enchant),
-// a new hero's armor and the granting of rewards, which every other group uses.
+// a new hero's armor and the granting of rewards, which every other group uses; the item crafting
+// ops (refining, disassembly, option modification) and the legendary weapons with their orbs.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -61,6 +62,8 @@ namespace Servers.Web
 					return item.ToJson();
 				}
 				item = new ItemRecord { Seq = p.NextSeq(), ItemId = itemId, Count = count };
+				if (tables.ItemClass(itemId) == "ItemClass_Orb")
+					item.BaseOptions.AddRange(Options("ITEM_ORB", itemId, "OPTION_ID", 3));
 				p.Items.Add(item);
 				return item.ToJson();
 			}
@@ -393,5 +396,626 @@ namespace Servers.Web
 			c.Put("deletedlist", JSONObject.CreateArray());
 			c.Put("update_item_info", item.ToJson());
 		}
+	
+
+		// The stand-in's own disassembly rule: each item taken apart costs this much gold.
+		const int DisassembleGold = 100;
+
+		// Rolls the experience a refining gives and the option a modification takes.
+		readonly Random craftRandom = new Random();
+
+		/// <summary>
+		/// The options a table row names in its columns prefix1..count (ITEM_OPTION rows: the
+		/// parameter type and its first value).
+		/// </summary>
+		List<OptionRecord> Options(string table, int id, string prefix, int count)
+		{
+			List<OptionRecord> options = new List<OptionRecord>();
+			for (int i = 1; i <= count; ++i)
+			{
+				int option = tables.Int(table, id, prefix + i);
+				if (option != 0)
+					options.Add(new OptionRecord { Type = tables.Cell("ITEM_OPTION", option, "PARAM_TYPE"), Value = tables.Int("ITEM_OPTION", option, "OPTION_VALUE_1") });
+			}
+			return options;
+		}
+
+		/// <summary>
+		/// The items a "[seq,seq]" list names, or null when one is not in the bag.
+		/// </summary>
+		static List<ItemRecord> Listed(PlayerRecord p, string seqs)
+		{
+			List<ItemRecord> items = new List<ItemRecord>();
+			foreach (string seq in seqs.Trim('[', ']').Split(','))
+			{
+				int n;
+				ItemRecord item = int.TryParse(seq.Trim(), out n) ? p.Item(n) : null;
+				if (item == null || item.EquipCid != 0)
+					return null;
+				items.Add(item);
+			}
+			return items;
+		}
+
+		/// <summary>
+		/// What is missing of needs (item id to count) in the bag, 0 when it is all there.
+		/// </summary>
+		static int Missing(PlayerRecord p, Dictionary<int, int> needs)
+		{
+			foreach (KeyValuePair<int, int> need in needs)
+			{
+				ItemRecord have = p.Items.Find(i => i.ItemId == need.Key);
+				if (need.Value > 0 && (have == null || have.Count < need.Value))
+					return need.Key;
+			}
+			return 0;
+		}
+
+		static void Need(Dictionary<int, int> needs, int itemId, int count)
+		{
+			int have;
+			if (itemId == 0 || count <= 0)
+				return;
+			needs.TryGetValue(itemId, out have);
+			needs[itemId] = have + count;
+		}
+
+		/// <summary>
+		/// Takes needs from the bag and returns their "deletedlist".
+		/// </summary>
+		static JSONObject TakeAll(PlayerRecord p, Dictionary<int, int> needs)
+		{
+			JSONObject deleted = JSONObject.CreateArray();
+			foreach (KeyValuePair<int, int> need in needs)
+			{
+				if (need.Value > 0)
+					deleted.Put(Take(p, p.Items.Find(i => i.ItemId == need.Key), need.Value));
+			}
+			return deleted;
+		}
+
+		/// <summary>
+		/// The item with its options, as the refining screen opens on it.
+		/// </summary>
+		[Op("request_item", "getoptiondetail")]
+		void GetOptionDetail(Call c)
+		{
+			ItemRecord item = c.Player.Item(c.Int("itemseq"));
+			if (item == null)
+			{
+				c.Fail(ERRORCODE.ITEM_ID_NOT_FOUND);
+				return;
+			}
+			c.Put("item_detail_option", item.ToJson());
+		}
+
+		/// <summary>
+		/// The ITEM_REFINING_WPN row of an option at a level: 100000 for HP, 200000 for AP, 300000
+		/// for DFP, plus the item's tier times 100 and the level plus one (the client's own rule).
+		/// </summary>
+		int RefiningRow(ItemRecord item, OptionRecord option, int level)
+		{
+			int type = option.Type == "ParameterType_HP" ? 100000 : option.Type == "ParameterType_AP" ? 200000 : option.Type == "ParameterType_DFP" ? 300000 : 0;
+			return type == 0 ? 0 : type + tables.Int("ITEM_EQUIP", tables.Int("ITEM_BASE", item.ItemId, "CLASS_INDEXID"), "TIER") * 100 + level + 1;
+		}
+
+		/// <summary>
+		/// Refines a random option of a grade 5 weapon with another, unworn grade 5 weapon, which is
+		/// spent with the materials of the option's ITEM_REFINING_WPN row (crystals stand in for the
+		/// first, DEF_RUBYTRADE_METAL of it a crystal). The option gains between the row's least and
+		/// most experience, DEF_REFINING_EXPBONUS percent more for each option of its type the spent
+		/// weapon had; each NEED_EXP reached is a level, up to 10, whose REFININGUP_VALUE it adds.
+		/// </summary>
+		[Op("request_item", "refiningoption")]
+		void RefiningOption(Call c)
+		{
+			PlayerRecord p = c.Player;
+			ItemRecord item = p.Item(c.Int("itemseq"));
+			ItemRecord material = p.Item(c.Int("materialseq"));
+			OptionRecord option = item == null ? null : item.RandomOptions.Find(o => o.Seq == c.Int("optionseq"));
+			if (item == null || material == null || option == null || material == item || material.EquipCid != 0)
+			{
+				c.Fail(ERRORCODE.ITEM_ID_NOT_FOUND);
+				return;
+			}
+			int row = RefiningRow(item, option, option.Level);
+			if (item.Grade != 5 || material.Grade != 5 || tables.Cell("ITEM_REFINING_WPN", row, "NEED_EXP").Length == 0)
+			{
+				c.Fail(ERRORCODE.ITEM_RIFINING_GRADE_NOT_ENOUGH);
+				return;
+			}
+			if (option.Level >= 10)
+			{
+				c.Fail(ERRORCODE.ITEM_RIFINING_LEVEL_MAX);
+				return;
+			}
+			int ruby = Math.Max(0, c.Int("useruby"));
+			if (p.Cash < ruby)
+			{
+				c.Fail(ERRORCODE.NOT_ENOUGH_CASH);
+				return;
+			}
+			Dictionary<int, int> needs = new Dictionary<int, int>();
+			Need(needs, tables.Int("ITEM_REFINING_WPN", row, "NEED_ITEMID_1"), tables.Int("ITEM_REFINING_WPN", row, "NEED_ITEMCNT_1") - ruby * Math.Max(1, tables.Const("DEF_RUBYTRADE_METAL", 1)));
+			Need(needs, tables.Int("ITEM_REFINING_WPN", row, "NEED_ITEMID_2"), tables.Int("ITEM_REFINING_WPN", row, "NEED_ITEMCNT_2"));
+			if (Missing(p, needs) != 0)
+			{
+				c.Fail(ERRORCODE.NOT_ENOUGH_USE_ITEM);
+				return;
+			}
+			JSONObject deleted = TakeAll(p, needs);
+			deleted.Put(Take(p, material, material.Count));
+			p.Cash -= ruby;
+			int exp = craftRandom.Next(tables.Int("ITEM_REFINING_WPN", row, "GET_EXP_MIN"), tables.Int("ITEM_REFINING_WPN", row, "GET_EXP_MAX") + 1);
+			int same = material.RandomOptions.FindAll(o => o.Type == option.Type).Count;
+			option.Exp += exp + exp * tables.Const("DEF_REFINING_EXPBONUS", 0) * same / 100;
+			for (int need = tables.Int("ITEM_REFINING_WPN", row, "NEED_EXP"); option.Level < 10 && option.Exp >= need; need = tables.Int("ITEM_REFINING_WPN", row, "NEED_EXP"))
+			{
+				option.Exp -= need;
+				option.Level++;
+				row = RefiningRow(item, option, option.Level);
+				option.AddValue = tables.Int("ITEM_REFINING_WPN", row, "REFININGUP_VALUE");
+			}
+			c.Put("retgold", p.Gold);
+			c.Put("retruby", p.Cash);
+			c.Put("success", 1);
+			c.Put("deletedlist", deleted);
+			c.Put("update_item_info", item.ToJson());
+		}
+
+		/// <summary>
+		/// What an item breaks down into: a weapon by its ITEM_GRADE_WEAPON row (growth table plus
+		/// grade), a cape by its ITEM_CAPE row; null when it does not break down.
+		/// </summary>
+		int[] Product(ItemRecord item)
+		{
+			int equip = tables.Int("ITEM_BASE", item.ItemId, "CLASS_INDEXID");
+			string growth = tables.Cell("ITEM_EQUIP", equip, "GROWTH_TYPE");
+			string table = growth == "GrowthType_Weapon" ? "ITEM_GRADE_WEAPON" : growth == "GrowthType_Cape" ? "ITEM_CAPE" : null;
+			int row = growth == "GrowthType_Weapon" ? Growth(item.ItemId) + item.Grade - 1 : tables.Int("ITEM_EQUIP", equip, "GROWTH_TABLE2");
+			int made = table == null ? 0 : tables.Int(table, row, "DISASSEMBLE_MAKEITEMID");
+			return made == 0 ? null : new[] { made, tables.Int(table, row, "DISASSEMBLE_MAKEITEMCNT") };
+		}
+
+		/// <summary>
+		/// Disassembles the listed unworn items ("sourceseq", "[seq,seq]") for DisassembleGold each
+		/// into what their rows make; "disassemble_info" tells what that would be and spends nothing.
+		/// </summary>
+		[Op("request_item", "disassemble_info")]
+		[Op("request_item", "disassemble")]
+		void Disassemble(Call c)
+		{
+			PlayerRecord p = c.Player;
+			List<ItemRecord> items = Listed(p, c.Str("sourceseq"));
+			if (items == null || items.Exists(i => Product(i) == null))
+			{
+				c.Fail(ERRORCODE.ITEM_DISASSAEMBLE_TYPE_INVALIDE);
+				return;
+			}
+			int cost = DisassembleGold * items.Count;
+			Dictionary<int, int> made = new Dictionary<int, int>();
+			foreach (ItemRecord item in items)
+				Need(made, Product(item)[0], Product(item)[1]);
+			JSONObject deleted = JSONObject.CreateArray();
+			JSONObject got = JSONObject.CreateArray();
+			if (c.Str("op") == "disassemble_info")
+			{
+				foreach (ItemRecord item in items)
+					deleted.Put(item.DeletedJson());
+				foreach (KeyValuePair<int, int> m in made)
+					got.Put(JSONObject.CreateObject().Put("itemseq", 0).Put("itemid", m.Key).Put("itemea", m.Value).Put("itemgrade", 1).Put("itemlevel", 0));
+			}
+			else if (p.Gold < cost)
+			{
+				c.Fail(ERRORCODE.NOT_ENOUGH_GOLD);
+				return;
+			}
+			else
+			{
+				foreach (ItemRecord item in items)
+					deleted.Put(Take(p, item, item.Count));
+				// The client adds what it gets to what it holds: each item gives the count received.
+				foreach (KeyValuePair<int, int> m in made)
+					got.Put(Grant(p, m.Key, m.Value).Put("itemea", m.Value));
+				p.Gold -= cost;
+				c.Put("retgold", p.Gold);
+			}
+			c.Put("disassemblecost", cost);
+			c.Put("deletedlist", deleted);
+			c.Put("getitem", got);
+		}
+
+		/// <summary>
+		/// The gold an accessory's option modification costs for each option: OPTIONGOLD_ONE of its
+		/// ITEM_GRADE_ACCESSORY row (its second growth table plus its grade).
+		/// </summary>
+		int OptionGold(ItemRecord item)
+		{
+			int equip = tables.Int("ITEM_BASE", item.ItemId, "CLASS_INDEXID");
+			return tables.Int("ITEM_GRADE_ACCESSORY", tables.Int("ITEM_EQUIP", equip, "GROWTH_TABLE2") + item.Grade - 1, "OPTIONGOLD_ONE");
+		}
+
+		/// <summary>
+		/// Modifies an accessory with another, unworn one of grade 3 or more, which is spent: one of
+		/// its random options, drawn at random, takes the place of the option "optionseq" names (or
+		/// is added when it names none, up to four). "option_allchange" instead swaps the two
+		/// accessories' random options, for the gold of each option the accessory takes.
+		/// </summary>
+		[Op("request_item", "optionadd")]
+		[Op("request_item", "option_allchange")]
+		void OptionAdd(Call c)
+		{
+			PlayerRecord p = c.Player;
+			ItemRecord item = p.Item(c.Int("itemseq"));
+			ItemRecord material = p.Item(c.Int("materialseq"));
+			bool all = c.Str("op") == "option_allchange";
+			if (item == null || material == null || material == item || material.EquipCid != 0)
+			{
+				c.Fail(ERRORCODE.ITEM_ID_NOT_FOUND);
+				return;
+			}
+			int at = item.RandomOptions.FindIndex(o => o.Seq == c.Int("optionseq"));
+			if (item.Grade < 3 || material.Grade < 3 || material.RandomOptions.Count == 0)
+			{
+				c.Fail(ERRORCODE.ITEM_OPTION_TYPE_INVALIDE);
+				return;
+			}
+			if (!all && at < 0 && item.RandomOptions.Count >= 4)
+			{
+				c.Fail(ERRORCODE.ITEM_OPTION_MAX);
+				return;
+			}
+			int gold = OptionGold(item) * (all ? material.RandomOptions.Count : 1);
+			if (p.Gold < gold)
+			{
+				c.Fail(ERRORCODE.NOT_ENOUGH_GOLD);
+				return;
+			}
+			p.Gold -= gold;
+			JSONObject deleted = JSONObject.CreateArray();
+			if (all)
+			{
+				List<OptionRecord> had = new List<OptionRecord>(item.RandomOptions);
+				item.RandomOptions.Clear();
+				item.RandomOptions.AddRange(material.RandomOptions);
+				material.RandomOptions.Clear();
+				material.RandomOptions.AddRange(had);
+				c.Put("material_update_item", material.ToJson());
+			}
+			else
+			{
+				OptionRecord taken = material.RandomOptions[craftRandom.Next(material.RandomOptions.Count)];
+				OptionRecord put = new OptionRecord { Seq = at < 0 ? p.NextSeq() : item.RandomOptions[at].Seq, Type = taken.Type, Value = taken.Value, Grade = taken.Grade };
+				if (at < 0)
+					item.RandomOptions.Add(put);
+				else
+					item.RandomOptions[at] = put;
+				deleted.Put(Take(p, material, material.Count));
+			}
+			c.Put("retgold", p.Gold);
+			c.Put("retruby", p.Cash);
+			c.Put("success", 1);
+			c.Put("deletedlist", deleted);
+			c.Put("update_item_info", item.ToJson());
+		}
+
+		/// <summary>
+		/// The character's legendary weapons ("equip_ultimate" of its login entry).
+		/// </summary>
+		JSONObject Ultimates(PlayerRecord p, long cid)
+		{
+			JSONObject list = JSONObject.CreateArray();
+			foreach (UltimateRecord u in p.Ultimates)
+			{
+				if (u.Cid == cid)
+					list.Put(UltimateJson(p, u));
+			}
+			return list;
+		}
+
+		JSONObject UltimateJson(PlayerRecord p, UltimateRecord u)
+		{
+			JSONObject orbs = JSONObject.CreateArray();
+			foreach (ItemRecord orb in u.Orbs)
+				orbs.Put(OrbJson(p, orb, u.Seq));
+			return JSONObject.CreateObject()
+				.Put("ultimate_inven_seq", u.Seq)
+				.Put("aid", p.Aid)
+				.Put("cid", u.Cid)
+				.Put("class_type", u.ClassType)
+				.Put("item_id", u.ItemId)
+				.Put("level", tables.Int("ITEM_ULTIMATE", u.ItemId, "ENCHANT_LEVEL"))
+				.Put("step", tables.Int("ITEM_ULTIMATE", u.ItemId, "STEP_NO"))
+				.Put("equipflag", u.Equipped ? "Y" : "N")
+				.Put("option_list", OptionRecord.List(Options("ITEM_ULTIMATE", u.ItemId, "OPTION_ID", 4)))
+				.Put("orb_slot", orbs);
+		}
+
+		static JSONObject OrbJson(PlayerRecord p, ItemRecord orb, int ultimateSeq)
+		{
+			return JSONObject.CreateObject()
+				.Put("orb_inven_seq", orb.Seq)
+				.Put("aid", p.Aid)
+				.Put("orb_id", orb.ItemId)
+				.Put("exp", orb.Exp)
+				.Put("ultimate_inven_seq", ultimateSeq)
+				.Put("slot_num", orb.Slot)
+				.Put("orb_option", OptionRecord.List(orb.BaseOptions));
+		}
+
+		/// <summary>
+		/// Whether the account meets an unlock condition of a ULTIMATE row (trigger type and its
+		/// three values, as GodWeaponUtil.GetTriggerData reads them): a character's level, the VIP
+		/// level (none), the days logged in, or the character's activated souls (level 1 or more)
+		/// by level, grade or star level; other kinds the stand-in does not keep are unmet.
+		/// </summary>
+		bool Met(PlayerRecord p, long cid, int id, int column)
+		{
+			int kind = tables.Int("ULTIMATE", id, "V" + (column + 1)), least = tables.Int("ULTIMATE", id, "V" + (column + 2));
+			int target = tables.Int("ULTIMATE", id, "V" + (column + 3));
+			List<SoulRecord> souls = p.Souls.FindAll(s => !s.Passive && s.Cid == cid && s.Level >= 1);
+			Func<SoulRecord, int> stat = s => kind == 1 ? s.Level : kind == 2 ? s.Grade : s.StarLevel;
+			switch (tables.Cell("ULTIMATE", id, "V" + column))
+			{
+			case "Class": return p.Characters.Exists(ch => ch.Level >= target);
+			case "VIP_Level": return target <= 0;
+			case "Game_Access": return kind == 2 && p.LoginDay >= target;
+			case "Soul_Lv": return souls.Exists(s => stat(s) >= target);
+			case "Soul_Acquire": return (kind == 0 ? souls.Count : souls.FindAll(s => stat(s) >= least).Count) >= target;
+			}
+			return false;
+		}
+
+		/// <summary>
+		/// Unlocks a legendary weapon of the character's class (a ULTIMATE row) once its first four
+		/// conditions are met, or its fifth: the weapon starts at the ITEM_ULTIMATE row of its id.
+		/// </summary>
+		[Op("request_item", "ultimate_unlock")]
+		void UltimateUnlock(Call c)
+		{
+			PlayerRecord p = c.Player;
+			CharacterRecord character = c.Character;
+			int id = c.Int("ultimate_id");
+			if (tables.Int("ULTIMATE", id, "V1") != character.Class || p.Ultimates.Exists(u => u.Cid == character.Cid && u.BaseId == id))
+			{
+				c.Fail(ERRORCODE.ITEM_TYPE_INVALIDE);
+				return;
+			}
+			long cid = character.Cid;
+			if (!(Met(p, cid, id, 8) && Met(p, cid, id, 12) && Met(p, cid, id, 16) && Met(p, cid, id, 20)) && !Met(p, cid, id, 24))
+			{
+				c.Fail(ERRORCODE.ITEM_EQUIP_NOT_ENOUGH_LEVEL);
+				return;
+			}
+			UltimateRecord weapon = new UltimateRecord { Seq = p.NextSeq(), BaseId = id, ItemId = id, Cid = character.Cid, ClassType = character.Class };
+			p.Ultimates.Add(weapon);
+			c.Put("ultimate_info", UltimateJson(p, weapon));
+		}
+
+		UltimateRecord Ultimate(Call c)
+		{
+			UltimateRecord weapon = c.Player.Ultimates.Find(u => u.Seq == c.Int("ultimate_seq"));
+			if (weapon == null)
+				c.Fail(ERRORCODE.ITEM_EQUIP_INFO_NOT_FOUND);
+			return weapon;
+		}
+
+		[Op("request_item", "ultimate_equip")]
+		[Op("request_item", "ultimate_unequip")]
+		void UltimateEquip(Call c)
+		{
+			UltimateRecord weapon = Ultimate(c);
+			if (weapon == null)
+				return;
+			UltimateRecord worn = c.Player.Ultimates.Find(u => u.Cid == weapon.Cid && u.Equipped);
+			if (worn != null)
+				worn.Equipped = false;
+			weapon.Equipped = c.Str("op") == "ultimate_equip";
+			c.Put("before_equip", worn == null ? 0 : worn.Seq);
+			c.Put("after_equip", weapon.Equipped ? weapon.Seq : 0);
+		}
+
+		/// <summary>
+		/// Takes a legendary weapon try_count steps along its ITEM_ULTIMATE rows (NEXT_ITEMID), each
+		/// for its row's gold, crystals and material, at the character level the row asks.
+		/// </summary>
+		[Op("request_item", "ultimate_enchant")]
+		void UltimateEnchant(Call c)
+		{
+			PlayerRecord p = c.Player;
+			UltimateRecord weapon = Ultimate(c);
+			if (weapon == null)
+				return;
+			int gold = 0, ruby = 0, id = weapon.ItemId;
+			Dictionary<int, int> needs = new Dictionary<int, int>();
+			for (int n = Math.Max(1, c.Int("try_count")); n > 0; --n, id = tables.Int("ITEM_ULTIMATE", id, "NEXT_ITEMID"))
+			{
+				if (tables.Int("ITEM_ULTIMATE", id, "NEXT_ITEMID") == 0)
+				{
+					c.Fail(ERRORCODE.ITEM_ENCHANCE_LEVEL_MAX);
+					return;
+				}
+				if (c.Character.Level < tables.Int("ITEM_ULTIMATE", id, "REQUIRE_NEEDCLV"))
+				{
+					c.Fail(ERRORCODE.ITEM_EQUIP_NOT_ENOUGH_LEVEL);
+					return;
+				}
+				gold += tables.Int("ITEM_ULTIMATE", id, "REQUIRE_NEEDGOLD");
+				ruby += tables.Int("ITEM_ULTIMATE", id, "REQUIRE_NEEDRUBY");
+				Need(needs, tables.Int("ITEM_ULTIMATE", id, "REQUIRE_NEEDITEMID"), tables.Int("ITEM_ULTIMATE", id, "REQUIRE_NEEDITEMNUM"));
+			}
+			if (p.Gold < gold || p.Cash < ruby)
+			{
+				c.Fail(p.Gold < gold ? ERRORCODE.NOMONEY_REQUIREENCHANT : ERRORCODE.NOT_ENOUGH_CASH);
+				return;
+			}
+			if (Missing(p, needs) != 0)
+			{
+				c.Fail(ERRORCODE.NOT_ENOUGH_USE_ITEM);
+				return;
+			}
+			c.Put("deletedlist", TakeAll(p, needs));
+			p.Gold -= gold;
+			p.Cash -= ruby;
+			weapon.ItemId = id;
+			c.Put("retgold", p.Gold);
+			c.Put("retruby", p.Cash);
+			c.Put("ultimate_info", UltimateJson(p, weapon));
+		}
+
+		/// <summary>
+		/// The orb slots an entry list ("orb_equip_info": orb_seq and slot_num) names.
+		/// </summary>
+		static List<int[]> OrbSlots(Call c)
+		{
+			List<int[]> slots = new List<int[]>();
+			JSONObject info = c.Param["orb_equip_info"];
+			for (int i = 0; info != null && i < info.Count; ++i)
+				slots.Add(new[] { info[i].GetInt("orb_seq"), info[i].GetInt("slot_num") });
+			return slots;
+		}
+
+		/// <summary>
+		/// Fits orbs from the bag into the weapon's slots: a slot opens at the weapon level its ULTIMATE
+		/// column (V28 to V33) names and takes orbs of one type (ITEM_ORB ORB_TYPE: 1 in slots 1 and
+		/// 2, 2 in slots 3 and 4, 3 in slots 5 and 6).
+		/// </summary>
+		[Op("request_item", "orb_equip")]
+		void OrbEquip(Call c)
+		{
+			PlayerRecord p = c.Player;
+			UltimateRecord weapon = Ultimate(c);
+			if (weapon == null)
+				return;
+			List<int[]> slots = OrbSlots(c);
+			int level = tables.Int("ITEM_ULTIMATE", weapon.ItemId, "ENCHANT_LEVEL");
+			foreach (int[] slot in slots)
+			{
+				ItemRecord orb = p.Item(slot[0]);
+				if (orb == null || slot[1] < 1 || slot[1] > 6 || tables.ItemClass(orb.ItemId) != "ItemClass_Orb"
+					|| tables.Int("ITEM_ORB", orb.ItemId, "ORB_TYPE") != (slot[1] + 1) / 2
+					|| level < tables.Int("ULTIMATE", weapon.BaseId, "V" + (27 + slot[1])) || weapon.Orbs.Exists(o => o.Slot == slot[1]))
+				{
+					c.Fail(ERRORCODE.ITEM_TYPE_INVALIDE);
+					return;
+				}
+			}
+			JSONObject fitted = JSONObject.CreateArray();
+			foreach (int[] slot in slots)
+			{
+				ItemRecord orb = p.Item(slot[0]);
+				p.Items.Remove(orb);
+				orb.Slot = slot[1];
+				weapon.Orbs.Add(orb);
+				fitted.Put(OrbJson(p, orb, weapon.Seq));
+			}
+			c.Put("ultimate_info", UltimateJson(p, weapon));
+			c.Put("orb_info", fitted);
+		}
+
+		/// <summary>
+		/// Takes orbs out of the weapon's slots back into the bag.
+		/// </summary>
+		[Op("request_item", "orb_unequip")]
+		void OrbUnequip(Call c)
+		{
+			PlayerRecord p = c.Player;
+			UltimateRecord weapon = Ultimate(c);
+			if (weapon == null)
+				return;
+			List<int[]> slots = OrbSlots(c);
+			if (!slots.TrueForAll(s => weapon.Orbs.Exists(o => o.Seq == s[0])))
+			{
+				c.Fail(ERRORCODE.ITEM_ID_NOT_FOUND);
+				return;
+			}
+			JSONObject taken = JSONObject.CreateArray();
+			foreach (int[] slot in slots)
+			{
+				ItemRecord orb = weapon.Orbs.Find(o => o.Seq == slot[0]);
+				weapon.Orbs.Remove(orb);
+				orb.Slot = 0;
+				p.Items.Add(orb);
+				taken.Put(OrbJson(p, orb, 0));
+			}
+			c.Put("ultimate_info", UltimateJson(p, weapon));
+			c.Put("orb_info", taken);
+		}
+
+		/// <summary>
+		/// Merges orbs of the bag ("sourceseq") into a fitted orb of the same type, which gains their
+		/// BASE_EXP and experience; each LEVELUP_EXP it reaches makes it its NEXT_ITEMID orb.
+		/// </summary>
+		[Op("request_item", "orb_mix")]
+		void OrbMix(Call c)
+		{
+			PlayerRecord p = c.Player;
+			UltimateRecord weapon = Ultimate(c);
+			if (weapon == null)
+				return;
+			ItemRecord orb = weapon.Orbs.Find(o => o.Seq == c.Int("orb_seq"));
+			List<ItemRecord> materials = Listed(p, c.Str("sourceseq"));
+			int type = orb == null ? 0 : tables.Int("ITEM_ORB", orb.ItemId, "ORB_TYPE");
+			if (orb == null || materials == null || materials.Count == 0 || !materials.TrueForAll(m => tables.ItemClass(m.ItemId) == "ItemClass_Orb" && tables.Int("ITEM_ORB", m.ItemId, "ORB_TYPE") == type))
+			{
+				c.Fail(ERRORCODE.ITEM_ID_NOT_FOUND);
+				return;
+			}
+			foreach (ItemRecord m in materials)
+			{
+				orb.Exp += tables.Int("ITEM_ORB", m.ItemId, "BASE_EXP") + m.Exp;
+				p.Items.Remove(m);
+			}
+			for (int next = tables.Int("ITEM_ORB", orb.ItemId, "NEXT_ITEMID"); next != 0 && orb.Exp >= tables.Int("ITEM_ORB", orb.ItemId, "LEVELUP_EXP"); next = tables.Int("ITEM_ORB", orb.ItemId, "NEXT_ITEMID"))
+			{
+				orb.Exp -= tables.Int("ITEM_ORB", orb.ItemId, "LEVELUP_EXP");
+				orb.ItemId = next;
+				orb.BaseOptions.Clear();
+				orb.BaseOptions.AddRange(Options("ITEM_ORB", next, "OPTION_ID", 3));
+			}
+			c.Put("ultimate_info", UltimateJson(p, weapon));
+			c.Put("orb_info", OrbJson(p, orb, weapon.Seq));
+		}
+	}
+
+	/// <summary>
+	/// An option of an item: a base option (an orb's) or a random one, with its refining level and
+	/// experience.
+	/// </summary>
+	public class OptionRecord
+	{
+		public int Seq;
+		public string Type = string.Empty;
+		public int Value;
+		public int AddValue;
+		public int Grade = 1;
+		public int Level;
+		public int Exp;
+
+		public static JSONObject List(List<OptionRecord> options)
+		{
+			JSONObject list = JSONObject.CreateArray();
+			foreach (OptionRecord o in options)
+			{
+				list.Put(JSONObject.CreateObject().Put("optionseq", o.Seq).Put("optiontype", o.Type).Put("option_value", o.Value)
+					.Put("option_add_value", o.AddValue).Put("option_grade", o.Grade).Put("option_level", o.Level).Put("option_exp", o.Exp));
+			}
+			return list;
+		}
+	}
+
+	/// <summary>
+	/// A legendary weapon of a character: its ULTIMATE row (BaseId), the ITEM_ULTIMATE row it has
+	/// reached and the orbs fitted to it.
+	/// </summary>
+	public class UltimateRecord
+	{
+		public int Seq;
+		public int BaseId;
+		public int ItemId;
+		public long Cid;
+		public int ClassType;
+		public bool Equipped;
+		public readonly List<ItemRecord> Orbs = new List<ItemRecord>();
 	}
 }

@@ -128,7 +128,7 @@ namespace Servers.Web
 			foreach (CharacterRecord character in p.Characters)
 			{
 				long cid = character.Cid;
-				characters.Put(character.ToJson(p));
+				characters.Put(character.ToJson(p).Put("equip_ultimate", Ultimates(p, cid)));
 				souls.Put(JSONObject.CreateObject().Put("cid", cid)
 					.Put("active_soul_list", p.SoulList(s => !s.Passive && s.Cid == cid))
 					.Put("passive_soul_list", p.SoulList(s => s.Passive && s.Cid == cid)));

@@ -37,6 +37,7 @@ namespace Servers.Web
 		public readonly Dictionary<string, int> Points = new Dictionary<string, int>();
 		public readonly List<CharacterRecord> Characters = new List<CharacterRecord>();
 		public readonly List<ItemRecord> Items = new List<ItemRecord>();
+		public readonly List<UltimateRecord> Ultimates = new List<UltimateRecord>();
 		public readonly List<SoulRecord> Souls = new List<SoulRecord>();
 		public readonly List<long> Friends = new List<long>();
 		public readonly List<long> FriendRequests = new List<long>();
@@ -231,6 +232,11 @@ namespace Servers.Web
 		public int Level;
 		public long EquipCid;
 		public bool New = true;
+		// An orb's experience and, fitted to a legendary weapon, its slot.
+		public int Exp;
+		public int Slot;
+		public readonly List<OptionRecord> BaseOptions = new List<OptionRecord>();
+		public readonly List<OptionRecord> RandomOptions = new List<OptionRecord>();
 
 		public JSONObject ToJson()
 		{
@@ -241,7 +247,9 @@ namespace Servers.Web
 				.Put("itemgrade", Grade)
 				.Put("itemlevel", Level)
 				.Put("equipflag", EquipCid != 0 ? "Y" : "N")
-				.Put("newflag", New ? "Y" : "N");
+				.Put("newflag", New ? "Y" : "N")
+				.Put("base_option", OptionRecord.List(BaseOptions))
+				.Put("random_option", OptionRecord.List(RandomOptions));
 		}
 
 		/// <summary>
