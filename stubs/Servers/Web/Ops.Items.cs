@@ -61,8 +61,10 @@ namespace Servers.Web
 					item.Count += count;
 					return item.ToJson();
 				}
-				item = new ItemRecord { Seq = p.NextSeq(), ItemId = itemId, Count = count };
-				if (tables.ItemClass(itemId) == "ItemClass_Orb")
+				// Only gear has a grade; the client shows the rest with the first grade's frame.
+				string kind = tables.ItemClass(itemId);
+				item = new ItemRecord { Seq = p.NextSeq(), ItemId = itemId, Count = count, Grade = kind == "ItemClass_Equip" || kind == "ItemClass_Costume" ? 1 : 0 };
+				if (kind == "ItemClass_Orb")
 					item.BaseOptions.AddRange(Options("ITEM_ORB", itemId, "OPTION_ID", 3));
 				p.Items.Add(item);
 				return item.ToJson();

@@ -1,0 +1,216 @@
+using System.Linq;
+using CALRERO;
+using Servers.Web;
+using UnityEngine;
+using Xunit;
+
+[Collection("Game")]
+public class CraftingTests
+{
+	const int BronzeSword = 101000101, IronSword = 101000201, Stone = 304000101, Cape = 120000101, Ring = 130000101;
+
+	readonly GameSession session;
+
+	public CraftingTests(GameSession session)
+	{
+		this.session = session;
+	}
+
+	/// <summary>
+	/// The worn grade 5 sword's Refine button opens the refining screen on its options; the spare
+	/// grade 5 sword of the list and a refining stone are spent, and the attack option's experience
+	/// (120 of the 100 its level asks) takes it to level 1.
+	/// </summary>
+	[Fact]
+	public void RefinesTheWornSwordWithASpareOne()
+	{
+		session.EnterTown();
+		PlayerRecord record = session.Record;
+		ItemRecord sword = new ItemRecord { Seq = record.NextSeq(), ItemId = BronzeSword, Grade = 5, Level = 3 };
+		sword.RandomOptions.Add(new OptionRecord { Seq = record.NextSeq(), Type = "ParameterType_AP", Value = 30 });
+		sword.RandomOptions.Add(new OptionRecord { Seq = record.NextSeq(), Type = "ParameterType_HP", Value = 100 });
+		sword.RandomOptions.Add(new OptionRecord { Seq = record.NextSeq(), Type = "ParameterType_DFP", Value = 10 });
+		ItemRecord spare = new ItemRecord { Seq = record.NextSeq(), ItemId = IronSword, Grade = 5 };
+		OpenBag(() => session.Web.Grant(record, Stone, 1), sword, spare);
+		int stones = Stones(record);
+		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.WeaponBtn);
+		Assert.True(GameSession.Until(() => Cell(sword.Seq) != null));
+		GameSession.Click(Cell(sword.Seq));
+		GameSession.Click(Popup().EquipBtn.GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => sword.EquipCid != 0 && Cell(sword.Seq) == null));
+		GameSession.Click(Cell(spare.Seq));
+		GameSession.Click(InventoryControl.GetInstance().EquipItemInfo.GetComponent<EquipItemInfo>().m_kEventGroup[0].transform.Find("Refine").GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => InventoryControl.GetInstance().m_kRefiningObject != null));
+
+		// The refining screen (its class is the game's internal one): title, list, preview, button.
+		Transform refining = InventoryControl.GetInstance().m_kRefiningObject.transform;
+		Assert.Equal("Bronze Sword", refining.Find("Title").GetComponent<UILabel>().text);
+		RefineMatItem[] cells = refining.GetComponentsInChildren<RefineMatItem>();
+		Assert.Equal(spare.Seq, cells.Single().GetMaterialItem().nInvenSeq);
+		GameSession.Click(cells[0]);
+		Assert.Equal("+10", refining.Find("Refining/Value/After").GetComponent<UILabel>().text);
+		GameSession.Click(refining.Find("RefiningBtn").GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().transform.Find("UI_ItemResult(Clone)") != null));
+		Transform result = AnimateUI.GetInstance().transform.Find("UI_ItemResult(Clone)");
+		Assert.Equal("The option went up a level.", result.Find("Success").GetComponent<UILabel>().text);
+		Assert.Null(record.Item(spare.Seq));
+		Assert.Equal(stones - 1, Stones(record));
+		Assert.Equal(1, sword.RandomOptions[0].Level);
+		Assert.Equal(20, sword.RandomOptions[0].Exp);
+		Assert.Equal(10, sword.RandomOptions[0].AddValue);
+		Assert.True(GameSession.Until(() => refining.Find("RefiningBtn").gameObject.activeSelf));
+		Assert.Equal("RefineLv. 1", refining.Find("Options/Option1/Level").GetComponent<UILabel>().text);
+		Assert.Empty(refining.GetComponentsInChildren<RefineMatItem>());
+		GameSession.Click(result.Find("ConfirmBtn").GetComponent<UIButton>());
+		GameSession.Click(refining.Find("CloseBtn").GetComponent<UIButton>());
+		Close();
+	}
+
+	/// <summary>
+	/// In the weapon bag's cape tab the grade disassembly (grade 1, checked on a first visit) shows
+	/// what two capes break into and its gold, then breaks them into refining stones.
+	/// </summary>
+	[Fact]
+	public void BreaksDownCapesByGrade()
+	{
+		session.EnterTown();
+		PlayerRecord record = session.Record;
+		ItemRecord[] capes = { new ItemRecord { Seq = record.NextSeq(), ItemId = Cape }, new ItemRecord { Seq = record.NextSeq(), ItemId = Cape } };
+		OpenBag(null, capes);
+		int stones = Stones(record), gold = record.Gold;
+		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.WeaponBtn);
+		Assert.True(GameSession.Until(() => InventoryControl.GetInstance() != null && Equip().TabGrid[0].transform.childCount > 1));
+		GameSession.Click(Equip().TabGrid[0].transform.GetChild(1).GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => Cell(capes[1].Seq) != null));
+		GameSession.Click(Equip().DissambleBtn.GetComponent<UIButton>());
+		GradeSellControl grades = InventoryControl.GetInstance().GradeSellPopup.GetComponent<GradeSellControl>();
+		Assert.True(grades.InventoryGradeBtns[0].value);
+		GameSession.Click(grades.SellBtn.GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => Object.FindObjectOfType<ItemSmelt>() != null));
+
+		ItemSmelt smelt = Object.FindObjectOfType<ItemSmelt>();
+		Assert.Equal("200", smelt.m_kCostLabel.text);
+		Assert.Equal(2, record.Items.Count(i => i.ItemId == Cape));
+		GameSession.Click(smelt.transform.Find("SmeltBtn").GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => Object.FindObjectOfType<CommonReward>() != null));
+		Assert.DoesNotContain(record.Items, i => i.ItemId == Cape);
+		Assert.Equal(stones + 4, Stones(record));
+		Assert.Equal(gold - 200, record.Gold);
+		Assert.Null(Cell(capes[0].Seq));
+		Assert.Equal(stones + 4, GAME.GetInstance().ItemMgr.GetItemToID(E_ITEM_LIST_TYPE.E_ITEM_LIST_ETC, Stone).nItemCnt);
+		Object.Destroy(Object.FindObjectOfType<CommonReward>().gameObject);
+		Close();
+	}
+
+	/// <summary>
+	/// The weapon bag's grade sale sells every unworn grade 1 weapon at its price.
+	/// </summary>
+	[Fact]
+	public void SellsSwordsByGrade()
+	{
+		session.EnterTown();
+		PlayerRecord record = session.Record;
+		OpenBag(null, new ItemRecord { Seq = record.NextSeq(), ItemId = BronzeSword }, new ItemRecord { Seq = record.NextSeq(), ItemId = IronSword });
+		ItemRecord[] sold = record.Items.Where(i => i.EquipCid == 0 && i.Grade == 1 && (i.ItemId == BronzeSword || i.ItemId == IronSword)).ToArray();
+		int gold = record.Gold, price = sold.Sum(i => i.ItemId == BronzeSword ? 300 : 500);
+		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.WeaponBtn);
+		Assert.True(GameSession.Until(() => Cell(sold[0].Seq) != null));
+		GameSession.Click(Equip().GradeSellBtn.GetComponent<UIButton>());
+		GradeSellControl grades = InventoryControl.GetInstance().GradeSellPopup.GetComponent<GradeSellControl>();
+		Assert.Equal("Sell by Grade", grades.SellBtn.GetComponentInChildren<UILabel>().text);
+		GameSession.Click(grades.SellBtn.GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => record.Gold == gold + price && Cell(sold[0].Seq) == null));
+		Assert.True(sold.All(i => record.Item(i.Seq) == null));
+		Assert.Equal(price + " Gold", Object.FindObjectOfType<AchievementRewardControl>().RewardItem.ItemName.text);
+		GameSession.Click(Object.FindObjectOfType<AchievementRewardControl>());
+		Close();
+	}
+
+	/// <summary>
+	/// In the armor bag's accessory tab, the worn ring's Modify button (shown beside another grade 3
+	/// ring) puts the other ring's option in place of its attack option, for the gold of its
+	/// ITEM_GRADE_ACCESSORY row; the other ring is spent.
+	/// </summary>
+	[Fact]
+	public void ModifiesTheWornRingWithAnother()
+	{
+		session.EnterTown();
+		PlayerRecord record = session.Record;
+		ItemRecord worn = new ItemRecord { Seq = record.NextSeq(), ItemId = Ring, Grade = 3 };
+		worn.RandomOptions.Add(new OptionRecord { Seq = record.NextSeq(), Type = "ParameterType_AP", Value = 5 });
+		ItemRecord material = new ItemRecord { Seq = record.NextSeq(), ItemId = Ring, Grade = 3 };
+		material.RandomOptions.Add(new OptionRecord { Seq = record.NextSeq(), Type = "ParameterType_HP", Value = 50 });
+		OpenBag(null, worn, material);
+		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.InventoryBtn);
+		Assert.True(GameSession.Until(() => InventoryControl.GetInstance() != null && InventoryControl.GetInstance().m_kArmorInfo.activeSelf));
+		GameSession.Click(Equip().TabGrid[0].transform.GetChild(1).GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => Cell(worn.Seq) != null));
+		GameSession.Click(Cell(worn.Seq));
+		GameSession.Click(Popup().EquipBtn.GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => worn.EquipCid != 0 && Cell(worn.Seq) == null));
+		GameSession.Click(Cell(material.Seq));
+		EquipItemInfo wornPopup = InventoryControl.GetInstance().EquipItemInfo.GetComponent<EquipItemInfo>();
+		Transform modify = wornPopup.m_kEventGroup[0].transform.GetChild(0);
+		Assert.Equal("Modify", modify.GetComponentInChildren<UILabel>().text);
+		GameSession.Click(modify.GetComponent<UIButton>());
+
+		ItemOptionConvert convert = InventoryControl.GetInstance().m_kOptionChange.GetComponent<ItemOptionConvert>();
+		Assert.Equal("Attack [FFFFFF]5", convert.m_kItemOptionLabels[0].text);
+		Assert.Equal("Health [FFFFFF]50", convert.m_kMaterialOptionLabels[0].text);
+		int gold = record.Gold;
+		GameSession.Click(convert.m_kConvertBtn);
+		Assert.True(GameSession.Until(() => convert.m_kItemOptionLabels[0].text == "Health [FFFFFF]50"));
+		Assert.Equal("ParameterType_HP", worn.RandomOptions.Single().Type);
+		Assert.Null(record.Item(material.Seq));
+		Assert.Equal(gold - 500, record.Gold);
+		Assert.Null(Cell(material.Seq));
+		GameSession.Click(convert.transform.Find("CloseBtn").GetComponent<UIButton>());
+		Close();
+	}
+
+	/// <summary>
+	/// The server gives the account the items (as a reward would) and the game reloads its bag, once
+	/// the tutorial is done (which unlocks the Town's bag buttons).
+	/// </summary>
+	void OpenBag(System.Action grant, params ItemRecord[] items)
+	{
+		PlayerRecord record = session.Record;
+		UINetManager.GetInstance().OnRequestTutorialEnd(GAME.CurrentAID);
+		record.Items.AddRange(items);
+		if (grant != null)
+			grant();
+		UINetManager.GetInstance().OnRequestItemInfo(GAME.CurrentAID, GAME.GetInstance().getSelectedCharacterInfo().nCID);
+		int last = items[items.Length - 1].Seq;
+		Assert.True(GameSession.Until(() => GAME.GetInstance().m_bTutorial && GAME.GetInstance().ItemMgr.GetItemList(GAME.GetInstance().ItemMgr.GetItemListType(items[0].ItemId)).Exists(i => i.nInvenSeq == last)));
+	}
+
+	static int Stones(PlayerRecord record)
+	{
+		return record.Items.Where(i => i.ItemId == Stone).Sum(i => i.Count);
+	}
+
+	static EquipControl Equip()
+	{
+		return InventoryControl.GetInstance().Equip.GetComponent<EquipControl>();
+	}
+
+	/// <summary>The list's cell of the item, or null.</summary>
+	static InventoryItemInfo Cell(int seq)
+	{
+		if (InventoryControl.GetInstance() == null)
+			return null;
+		return Equip().ItemGrid.GetComponentsInChildren<InventoryItemInfo>().FirstOrDefault(c => c.ItemInfo.nInvenSeq == seq);
+	}
+
+	static EquipItemInfo Popup()
+	{
+		GameSession.Until(() => false, 2);
+		return InventoryControl.GetInstance().InventoryItemInfo.GetComponent<EquipItemInfo>();
+	}
+
+	static void Close()
+	{
+		GameSession.Click(InventoryControl.GetInstance().ReturnBtn.GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Inventory == null));
+	}
+}
