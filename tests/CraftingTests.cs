@@ -90,6 +90,9 @@ public class CraftingTests
 
 		ItemSmelt smelt = Object.FindObjectOfType<ItemSmelt>();
 		Assert.Equal("200", smelt.m_kCostLabel.text);
+		CommonResultItemCell made = smelt.m_kItemCtrl.GetComponentInChildren<CommonResultItemCell>();
+		Assert.Equal("Refining Stone", made.ItemName.text);
+		Assert.Equal("x4", made.SoulPartsCnt.text);
 		Assert.Equal(2, record.Items.Count(i => i.ItemId == Cape));
 		GameSession.Click(smelt.transform.Find("SmeltBtn").GetComponent<UIButton>());
 		Assert.True(GameSession.Until(() => Object.FindObjectOfType<CommonReward>() != null));
@@ -98,7 +101,7 @@ public class CraftingTests
 		Assert.Equal(gold - 200, record.Gold);
 		Assert.Null(Cell(capes[0].Seq));
 		Assert.Equal(stones + 4, GAME.GetInstance().ItemMgr.GetItemToID(E_ITEM_LIST_TYPE.E_ITEM_LIST_ETC, Stone).nItemCnt);
-		Object.Destroy(Object.FindObjectOfType<CommonReward>().gameObject);
+		GameSession.Click(Object.FindObjectOfType<CommonReward>().OkBtn);
 		Close();
 	}
 
@@ -140,21 +143,8 @@ public class CraftingTests
 		worn.RandomOptions.Add(new OptionRecord { Seq = record.NextSeq(), Type = "ParameterType_AP", Value = 5 });
 		ItemRecord material = new ItemRecord { Seq = record.NextSeq(), ItemId = Ring, Grade = 3 };
 		material.RandomOptions.Add(new OptionRecord { Seq = record.NextSeq(), Type = "ParameterType_HP", Value = 50 });
-		OpenBag(null, worn, material);
-		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.InventoryBtn);
-		Assert.True(GameSession.Until(() => InventoryControl.GetInstance() != null && InventoryControl.GetInstance().m_kArmorInfo.activeSelf));
-		GameSession.Click(Equip().TabGrid[0].transform.GetChild(1).GetComponent<UIButton>());
-		Assert.True(GameSession.Until(() => Cell(worn.Seq) != null));
-		GameSession.Click(Cell(worn.Seq));
-		GameSession.Click(Popup().EquipBtn.GetComponent<UIButton>());
-		Assert.True(GameSession.Until(() => worn.EquipCid != 0 && Cell(worn.Seq) == null));
-		GameSession.Click(Cell(material.Seq));
-		EquipItemInfo wornPopup = InventoryControl.GetInstance().EquipItemInfo.GetComponent<EquipItemInfo>();
-		Transform modify = wornPopup.m_kEventGroup[0].transform.GetChild(0);
-		Assert.Equal("Modify", modify.GetComponentInChildren<UILabel>().text);
-		GameSession.Click(modify.GetComponent<UIButton>());
-
-		ItemOptionConvert convert = InventoryControl.GetInstance().m_kOptionChange.GetComponent<ItemOptionConvert>();
+		ItemOptionConvert convert = OpenModification(worn, material, 0);
+		Assert.Equal("Modify", convert.m_kTitleLabel.text);
 		Assert.Equal("Attack [FFFFFF]5", convert.m_kItemOptionLabels[0].text);
 		Assert.Equal("Health [FFFFFF]50", convert.m_kMaterialOptionLabels[0].text);
 		int gold = record.Gold;
@@ -166,6 +156,53 @@ public class CraftingTests
 		Assert.Null(Cell(material.Seq));
 		GameSession.Click(convert.transform.Find("CloseBtn").GetComponent<UIButton>());
 		Close();
+	}
+
+	/// <summary>
+	/// The worn ring's Swap Options button trades its options for the other ring's two, for the
+	/// gold of each option it takes; the other ring keeps the worn one's option.
+	/// </summary>
+	[Fact]
+	public void SwapsTheWornRingsOptionsWithAnothers()
+	{
+		session.EnterTown();
+		PlayerRecord record = session.Record;
+		ItemRecord worn = new ItemRecord { Seq = record.NextSeq(), ItemId = Ring, Grade = 3 };
+		worn.RandomOptions.Add(new OptionRecord { Seq = record.NextSeq(), Type = "ParameterType_AP", Value = 5 });
+		ItemRecord other = new ItemRecord { Seq = record.NextSeq(), ItemId = Ring, Grade = 3 };
+		other.RandomOptions.Add(new OptionRecord { Seq = record.NextSeq(), Type = "ParameterType_HP", Value = 50 });
+		other.RandomOptions.Add(new OptionRecord { Seq = record.NextSeq(), Type = "ParameterType_DFP", Value = 7 });
+		ItemOptionConvert convert = OpenModification(worn, other, 1);
+		Assert.Equal("Swap Options", convert.m_kTitleLabel.text);
+		int gold = record.Gold;
+		GameSession.Click(convert.m_kConvertBtn);
+		Assert.True(GameSession.Until(() => convert.m_kItemOptionLabels[1].text == "Defense [FFFFFF]7"));
+		Assert.Equal("Attack [FFFFFF]5", convert.m_kMaterialOptionLabels[0].text);
+		Assert.Equal(new[] { "ParameterType_HP", "ParameterType_DFP" }, worn.RandomOptions.Select(o => o.Type));
+		Assert.Equal("ParameterType_AP", other.RandomOptions.Single().Type);
+		Assert.Equal(gold - 1000, record.Gold);
+		GameSession.Click(convert.transform.Find("CloseBtn").GetComponent<UIButton>());
+		Close();
+	}
+
+	/// <summary>
+	/// The armor bag's accessory tab: the first ring goes on, the other is tapped, and the worn
+	/// ring's popup beside it opens the modification window in a mode (0 modify, 1 swap).
+	/// </summary>
+	ItemOptionConvert OpenModification(ItemRecord worn, ItemRecord other, int mode)
+	{
+		OpenBag(null, worn, other);
+		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.InventoryBtn);
+		Assert.True(GameSession.Until(() => InventoryControl.GetInstance() != null && InventoryControl.GetInstance().m_kArmorInfo.activeSelf));
+		GameSession.Click(Equip().TabGrid[0].transform.GetChild(1).GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => Cell(worn.Seq) != null));
+		GameSession.Click(Cell(worn.Seq));
+		GameSession.Click(Popup().EquipBtn.GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => worn.EquipCid != 0 && Cell(worn.Seq) == null));
+		GameSession.Click(Cell(other.Seq));
+		EquipItemInfo wornPopup = InventoryControl.GetInstance().EquipItemInfo.GetComponent<EquipItemInfo>();
+		GameSession.Click(wornPopup.m_kEventGroup[0].transform.GetChild(mode).GetComponent<UIButton>());
+		return InventoryControl.GetInstance().m_kOptionChange.GetComponent<ItemOptionConvert>();
 	}
 
 	/// <summary>

@@ -41,6 +41,13 @@ public class GodWeaponTests
 		Assert.Equal(gold - 2000, record.Gold);
 		Assert.Equal(shards - 2, Shards(record));
 		Assert.Equal(1, GAME.GetInstance().getSelectedCharacterInfo().GetGodWeaponToSeq(sword.Seq).m_iLevel);
+
+		GameSession.Click(screen.m_kTabList[0].GetComponent<UIButton>());
+		GodWeaponEquip panel = screen.m_kFuncList[0].GetComponent<GodWeaponEquip>();
+		GameSession.Click(panel.m_kBtnObject[1]);
+		Assert.True(GameSession.Until(() => panel.m_kBtnObject[2].gameObject.activeSelf));
+		Assert.True(sword.Equipped);
+		Assert.Equal("Unequip", panel.m_kBtnObject[2].title.text);
 		Close(screen);
 	}
 
