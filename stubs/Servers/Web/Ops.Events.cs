@@ -1,7 +1,7 @@
 // Stands in for the game's web API server: the events. Each day an account logs in counts one
 // attendance; each attendance pays that day's reward once, and missed days can be bought. The one
-// other event running is a login gift in the event list's first group; no achievement is running,
-// and nothing was ever paid for.
+// other event running is a login gift in the event list's first group (achievements are in
+// Ops.Achievements.cs), and nothing was ever paid for.
 using System;
 using HTTP;
 
@@ -144,19 +144,6 @@ namespace Servers.Web
 		void EventTypeList(Call c)
 		{
 			c.Put("event_type_info_list", JSONObject.CreateArray());
-		}
-
-		[Op("request_event", "achieve_list")]
-		void AchieveList(Call c)
-		{
-			c.Put("achieve_list", JSONObject.CreateArray());
-		}
-
-		[Op("request_event", "get_achive_reward")]
-		[Op("request_event", "get_achive_reward_all")]
-		void AchieveReward(Call c)
-		{
-			c.Fail(ERRORCODE.NOTEXIST_ACHIEVEMENT_INFO);
 		}
 
 		/// <summary>

@@ -193,7 +193,7 @@ namespace Servers.Web
 			c.Put("packagelist", JSONObject.CreateArray());
 			c.Put("account", p.AccountJson());
 			c.Put("newflags", JSONObject.CreateObject()
-				.Put("mission", 0).Put("achive", 0).Put("giftevent", 0).Put("userevent", 0)
+				.Put("mission", 0).Put("achive", AchieveNew(p) ? 1 : 0).Put("giftevent", 0).Put("userevent", 0)
 				.Put("guild", 0).Put("mail", p.Mails.Exists(m => !m.Taken) ? 1 : 0)
 				.Put("friend", p.FriendRequests.Count > 0 ? 1 : 0)
 				.Put("bossraid_active", 0).Put("bossraid_reward", 0).Put("shop", 0).Put("black_market", 0)

@@ -51,6 +51,7 @@ namespace Servers.Web
 		public int PremiumFreeAt;
 		public readonly Dictionary<int, int> ShopBuys = new Dictionary<int, int>();
 		public readonly List<int> EventRewards = new List<int>();
+		public readonly Dictionary<int, DateTime> AchieveRewards = new Dictionary<int, DateTime>();
 		public readonly Dictionary<int, int> SoulEquipItems = new Dictionary<int, int>();
 		public readonly long[] Group = new long[3];
 		int lastSeq;
