@@ -31,6 +31,9 @@ public class AchievementTests
 		AnimateUI town = AnimateUI.GetInstance();
 		PlayerRecord record = session.Record;
 		int gold = record.Gold;
+		// The opening tutorial is over, so the achievement menu is open.
+		UINetManager.GetInstance().OnRequestTutorialEnd(GAME.CurrentAID);
+		Assert.True(GameSession.Until(() => GAME.GetInstance().m_bTutorial));
 
 		GameSession.Click(SideBtnControl.GetInstance().AchievementsBtn);
 		AchievementControl screen = null;

@@ -32,7 +32,8 @@ namespace Servers.Web
 
 		/// <summary>
 		/// The accounts with characters, best first: by the PvP type's points, or by level for
-		/// WARPOINT.
+		/// WARPOINT (the stand-in's battle point is the level, sent in tenths as the client keeps
+		/// battle power).
 		/// </summary>
 		List<PlayerRecord> Ranked(int type, Predicate<PlayerRecord> which)
 		{
@@ -51,7 +52,7 @@ namespace Servers.Web
 			int[] score = p.Pvp(type);
 			CharacterRecord character = p.Character(0);
 			return JSONObject.CreateObject().Put("aid", p.Aid).Put("username", p.Name).Put("rank", rank)
-				.Put("point", type == (int)PVP_TYPE.WARPOINT ? character.Level : score[0]).Put("first_value", score[1]).Put("second_value", score[2])
+				.Put("point", type == (int)PVP_TYPE.WARPOINT ? character.Level * 10 : score[0]).Put("first_value", score[1]).Put("second_value", score[2])
 				.Put("level", character.Level).Put("Class", character.Class);
 		}
 
