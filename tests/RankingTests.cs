@@ -22,7 +22,8 @@ public class RankingTests
 
 	/// <summary>
 	/// The Town's ranking button opens the board on the battle power ranking of the server's
-	/// accounts, with the player's own row; the 1vs1 tab ranks them by their 1vs1 points.
+	/// accounts, with the player's own row; the free battle tab ranks them by their free battle
+	/// points.
 	/// </summary>
 	[Fact]
 	public void ShowsTheCharacterAndPvpRankingsWithThePlayersRow()
@@ -33,7 +34,7 @@ public class RankingTests
 		lock (web)
 		{
 			web.Player(FriendTests.Account(web, 7201, "Rowan")).Characters[0].Level = 30;
-			web.Player(FriendTests.Account(web, 7202, "Sela")).Pvp((int)PVP_TYPE.MATCH_1VS1)[0] = 100000;
+			web.Player(FriendTests.Account(web, 7202, "Sela")).Pvp((int)PVP_TYPE.MATCH_FREE)[0] = 100000;
 		}
 
 		GameSession.Click(SideBtnControl.GetInstance().RankBtn);
@@ -46,11 +47,11 @@ public class RankingTests
 		Assert.Equal("battle_rank_flag03", Row(board, 0).RankFlag.spriteName);
 		AssertOwnRow(board, "character_rank", PVP_TYPE.WARPOINT, "Battle Power");
 
-		GameSession.Click(tabs.GetChild(1));
-		Assert.True(GameSession.Until(() => Row(board, 0).RankType.text == "1vs1"));
+		GameSession.Click(tabs.GetChild(2));
+		Assert.True(GameSession.Until(() => Row(board, 0).RankType.text == "Free Battle"));
 		Assert.Equal("Sela", Row(board, 0).Name.text);
 		Assert.Equal("100000", Row(board, 0).Score.text);
-		AssertOwnRow(board, "pvp_rank", PVP_TYPE.MATCH_1VS1, "1vs1");
+		AssertOwnRow(board, "pvp_rank", PVP_TYPE.MATCH_FREE, "Free Battle");
 
 		GameSession.Click(board.transform.Find("CloseBtn"));
 		Assert.True(GameSession.Until(() => town.m_kMainRanking == null));
@@ -95,7 +96,7 @@ public class RankingTests
 		Assert.Equal("Recommended", Cell(popup, "Weapon", "RecommLabel"));
 		// The gauges fill one after another, up to current values that add up to the Town's figure.
 		string power = town.HomeCharacterInfo.GetComponent<CharacterBaseInfo>().WarPoint.text;
-		Assert.True(GameSession.Until(() => cells.All(c => Cell(popup, c, "CurrentValue") != string.Empty) && cells.Sum(c => int.Parse(Cell(popup, c, "CurrentValue"))).ToString() == power, 100));
+		Assert.True(GameSession.Until(() => cells.All(c => Cell(popup, c, "CurrentValue") != string.Empty) && cells.Sum(c => int.Parse(Cell(popup, c, "CurrentValue"))).ToString() == power, 100), string.Join(",", cells.Select(c => Cell(popup, c, "CurrentValue"))) + " " + power);
 
 		GameSession.Click(popup.transform.Find("CenterAnchor/Weapon"));
 		Assert.True(GameSession.Until(() => town.BattlePowerPopup == null && InventoryControl.GetInstance() != null));
