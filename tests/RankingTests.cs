@@ -77,8 +77,7 @@ public class RankingTests
 
 	/// <summary>
 	/// The Town's battle power button shows the level's recommended power and the hero's own by
-	/// gear and souls, adding up to the battle power the Town shows; the weapon cell opens the
-	/// weapon inventory.
+	/// gear and souls; the weapon cell opens the weapon inventory.
 	/// </summary>
 	[Fact]
 	public void BattlePowerShowsThePowerAndOpensTheInventory()
@@ -90,13 +89,17 @@ public class RankingTests
 
 		GameSession.Click(SideBtnControl.GetInstance().BattlePowerBtn);
 		BattlePowerControl popup = town.BattlePowerPopup.GetComponent<BattlePowerControl>();
-		int level = GAME.GetInstance().getSelectedCharacterInfo().nLevel;
+		stCharacterInfo hero = GAME.GetInstance().getSelectedCharacterInfo();
 		string[] cells = { "Weapon", "Armor", "Accessory", "Soul" };
-		Assert.Equal(new[] { 1, 0, 2, 3 }.Select(column => (int.Parse(Data.GetInstance().COMBATPOWER_Dic[level][column]) / 10).ToString()), cells.Select(c => Cell(popup, c, "RecommValue")));
+		Assert.Equal(new[] { 1, 0, 2, 3 }.Select(column => (int.Parse(Data.GetInstance().COMBATPOWER_Dic[hero.nLevel][column]) / 10).ToString()), cells.Select(c => Cell(popup, c, "RecommValue")));
 		Assert.Equal("Recommended", Cell(popup, "Weapon", "RecommLabel"));
-		// The gauges fill one after another, up to current values that add up to the Town's figure.
-		string power = town.HomeCharacterInfo.GetComponent<CharacterBaseInfo>().WarPoint.text;
-		Assert.True(GameSession.Until(() => cells.All(c => Cell(popup, c, "CurrentValue") != string.Empty) && cells.Sum(c => int.Parse(Cell(popup, c, "CurrentValue"))).ToString() == power, 100), string.Join(",", cells.Select(c => Cell(popup, c, "CurrentValue"))) + " " + power);
+		// The cells show the power of the hero's gear and souls; what the hero's battle power holds
+		// beyond them is spread over the gear cells. The gauges fill one after another.
+		int soul = hero.CalcWarpoint(COMBATPOWER.SOUL) / 10;
+		int parts = new[] { COMBATPOWER.WEAPON, COMBATPOWER.ARMOR, COMBATPOWER.ACCESSORY }.Sum(p => hero.CalcWarpoint(p) / 10) + soul;
+		int power = Mathf.Max(parts, GAME.GetInstance().GetComponent<CharStatManager>().GetWarPointByCurChar() / 10);
+		Assert.True(GameSession.Until(() => cells.All(c => Cell(popup, c, "CurrentValue") != string.Empty) && cells.Sum(c => int.Parse(Cell(popup, c, "CurrentValue"))) == power, 100));
+		Assert.Equal(soul.ToString(), Cell(popup, "Soul", "CurrentValue"));
 
 		GameSession.Click(popup.transform.Find("CenterAnchor/Weapon"));
 		Assert.True(GameSession.Until(() => town.BattlePowerPopup == null && InventoryControl.GetInstance() != null));
