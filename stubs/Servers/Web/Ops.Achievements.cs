@@ -72,7 +72,7 @@ namespace Servers.Web
 		/// <summary>
 		/// Whether any achievement waits for its reward (the side menu's new mark).
 		/// </summary>
-		public bool AchieveNew(PlayerRecord p)
+		bool AchieveNew(PlayerRecord p)
 		{
 			return Achievements().Exists(id => AchieveCleared(p, id) && !AchievePaid(p, id));
 		}
