@@ -125,7 +125,9 @@ public class CraftingTests
 		Assert.True(GameSession.Until(() => record.Gold == gold + price && Cell(sold[0].Seq) == null));
 		Assert.True(sold.All(i => record.Item(i.Seq) == null));
 		Assert.Equal(price + " Gold", Object.FindObjectOfType<AchievementRewardControl>().RewardItem.ItemName.text);
-		GameSession.Click(Object.FindObjectOfType<AchievementRewardControl>());
+		// The sale's reward takes a tap once it has been up a second.
+		AchievementRewardControl reward = Object.FindObjectOfType<AchievementRewardControl>();
+		Assert.True(GameSession.Until(() => { GameSession.Click(reward); return reward == null; }));
 		Close();
 	}
 
@@ -248,6 +250,6 @@ public class CraftingTests
 	static void Close()
 	{
 		GameSession.Click(InventoryControl.GetInstance().ReturnBtn.GetComponent<UIButton>());
-		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Inventory == null));
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Inventory == null && Object.FindObjectOfType<WarpointShow>() == null));
 	}
 }

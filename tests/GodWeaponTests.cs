@@ -144,6 +144,6 @@ public class GodWeaponTests
 	static void Close(GodWeapon screen)
 	{
 		GameSession.Click(screen.transform.Find("CloseBtn").GetComponent<UIButton>());
-		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().m_kGodWeapon == null));
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().m_kGodWeapon == null && Object.FindObjectOfType<WarpointShow>() == null));
 	}
 }

@@ -1,6 +1,6 @@
 // Stands in for the game's web API server: the in-memory record of one account (currencies,
-// characters, items, souls, mail, friends) that the ops read and change, and its JSON shapes as the
-// client's Receive handlers read them.
+// characters, items with their options, legendary weapons, souls, mail, friends) that the ops read
+// and change, and its JSON shapes as the client's Receive handlers read them.
 using System;
 using System.Collections.Generic;
 
