@@ -218,9 +218,7 @@ public class GodWeaponOrb : IWeaponBase
 			}
 			else
 			{
-				kSprite.atlas = ResManager.Instance.LoadAtlas("Atlas/" + ItemManager.GetITEM_BASE(kOrb.m_iOrbID, ITEM_BASE.ICON_ATLAS));
-				kSprite.spriteName = ItemManager.GetITEM_BASE(kOrb.m_iOrbID, ITEM_BASE.ICON_RESOURCE);
-				kLabel.text = Data.GetString_NAMING(ItemManager.GetITEM_BASE(kOrb.m_iOrbID, ITEM_BASE.NAME));
+				ShowOrb(kOrb.m_iOrbID, kSprite, kLabel);
 			}
 		}
 	}
@@ -240,13 +238,16 @@ public class GodWeaponOrb : IWeaponBase
 			m_kInvenObjects[i].SetActive(i < m_kInvenOrbList.Count);
 			if (i >= m_kInvenOrbList.Count)
 				continue;
-			int iOrbID = m_kInvenOrbList[i].m_iOrbID;
 			m_kInvenObjects[i].GetComponent<UIButton>().Index = i;
-			UISprite kSprite = m_kInvenObjects[i].GetComponentInChildren<UISprite>();
-			kSprite.atlas = ResManager.Instance.LoadAtlas("Atlas/" + ItemManager.GetITEM_BASE(iOrbID, ITEM_BASE.ICON_ATLAS));
-			kSprite.spriteName = ItemManager.GetITEM_BASE(iOrbID, ITEM_BASE.ICON_RESOURCE);
-			m_kInvenObjects[i].GetComponentInChildren<UILabel>().text = Data.GetString_NAMING(ItemManager.GetITEM_BASE(iOrbID, ITEM_BASE.NAME));
+			ShowOrb(m_kInvenOrbList[i].m_iOrbID, m_kInvenObjects[i].GetComponentInChildren<UISprite>(), m_kInvenObjects[i].GetComponentInChildren<UILabel>());
 		}
+	}
+
+	static void ShowOrb(int _iOrbID, UISprite _kSprite, UILabel _kLabel)
+	{
+		_kSprite.atlas = ResManager.Instance.LoadAtlas("Atlas/" + ItemManager.GetITEM_BASE(_iOrbID, ITEM_BASE.ICON_ATLAS));
+		_kSprite.spriteName = ItemManager.GetITEM_BASE(_iOrbID, ITEM_BASE.ICON_RESOURCE);
+		_kLabel.text = Data.GetString_NAMING(ItemManager.GetITEM_BASE(_iOrbID, ITEM_BASE.NAME));
 	}
 
 	void SetOrbInfo()

@@ -160,17 +160,11 @@ namespace Servers.Web
 		void SellItem(Call c)
 		{
 			PlayerRecord p = c.Player;
-			List<ItemRecord> sold = new List<ItemRecord>();
-			foreach (string seq in c.Str("sourceseq").Trim('[', ']').Split(','))
+			List<ItemRecord> sold = Listed(p, c.Str("sourceseq"));
+			if (sold == null)
 			{
-				int n;
-				ItemRecord item = int.TryParse(seq.Trim(), out n) ? p.Item(n) : null;
-				if (item == null || item.EquipCid != 0)
-				{
-					c.Fail(ERRORCODE.SELLITEM_NOT_FOUND);
-					return;
-				}
-				sold.Add(item);
+				c.Fail(ERRORCODE.SELLITEM_NOT_FOUND);
+				return;
 			}
 			int count = Math.Max(1, c.Int("sellcount"));
 			int price = 0;
@@ -260,21 +254,12 @@ namespace Servers.Web
 			int charm = tables.Const("DEF_WPNINCHANT_PROBUP_ID", 0);
 			if (charms > 0)
 				take[charm] = charms;
-			foreach (KeyValuePair<int, int> need in take)
+			if (!Has(p, take))
 			{
-				ItemRecord have = p.Items.Find(i => i.ItemId == need.Key);
-				if (need.Value > 0 && (have == null || have.Count < need.Value))
-				{
-					c.Fail(ERRORCODE.NOT_ENOUGH_USE_ITEM);
-					return;
-				}
+				c.Fail(ERRORCODE.NOT_ENOUGH_USE_ITEM);
+				return;
 			}
-			JSONObject deleted = JSONObject.CreateArray();
-			foreach (KeyValuePair<int, int> need in take)
-			{
-				if (need.Value > 0)
-					deleted.Put(Take(p, p.Items.Find(i => i.ItemId == need.Key), need.Value));
-			}
+			JSONObject deleted = TakeAll(p, take);
 			p.Gold -= gold;
 			p.Cash -= ruby;
 			int rate = tables.Int("ITEM_ENCHANT", row, "ENCHANT_SUCCESS_RATE") + charms * tables.Const("DEF_WPNINCHANT_PROBUP_VALUE", 0);
@@ -440,17 +425,17 @@ namespace Servers.Web
 		}
 
 		/// <summary>
-		/// What is missing of needs (item id to count) in the bag, 0 when it is all there.
+		/// Whether the bag holds needs (item id to count).
 		/// </summary>
-		static int Missing(PlayerRecord p, Dictionary<int, int> needs)
+		static bool Has(PlayerRecord p, Dictionary<int, int> needs)
 		{
 			foreach (KeyValuePair<int, int> need in needs)
 			{
 				ItemRecord have = p.Items.Find(i => i.ItemId == need.Key);
 				if (need.Value > 0 && (have == null || have.Count < need.Value))
-					return need.Key;
+					return false;
 			}
-			return 0;
+			return true;
 		}
 
 		static void Need(Dictionary<int, int> needs, int itemId, int count)
@@ -540,7 +525,7 @@ namespace Servers.Web
 			Dictionary<int, int> needs = new Dictionary<int, int>();
 			Need(needs, tables.Int("ITEM_REFINING_WPN", row, "NEED_ITEMID_1"), tables.Int("ITEM_REFINING_WPN", row, "NEED_ITEMCNT_1") - ruby * Math.Max(1, tables.Const("DEF_RUBYTRADE_METAL", 1)));
 			Need(needs, tables.Int("ITEM_REFINING_WPN", row, "NEED_ITEMID_2"), tables.Int("ITEM_REFINING_WPN", row, "NEED_ITEMCNT_2"));
-			if (Missing(p, needs) != 0)
+			if (!Has(p, needs))
 			{
 				c.Fail(ERRORCODE.NOT_ENOUGH_USE_ITEM);
 				return;
@@ -589,15 +574,16 @@ namespace Servers.Web
 		{
 			PlayerRecord p = c.Player;
 			List<ItemRecord> items = Listed(p, c.Str("sourceseq"));
-			if (items == null || items.Exists(i => Product(i) == null))
+			List<int[]> products = items == null ? null : items.ConvertAll(Product);
+			if (products == null || products.Contains(null))
 			{
 				c.Fail(ERRORCODE.ITEM_DISASSAEMBLE_TYPE_INVALIDE);
 				return;
 			}
 			int cost = DisassembleGold * items.Count;
 			Dictionary<int, int> made = new Dictionary<int, int>();
-			foreach (ItemRecord item in items)
-				Need(made, Product(item)[0], Product(item)[1]);
+			foreach (int[] product in products)
+				Need(made, product[0], product[1]);
 			JSONObject deleted = JSONObject.CreateArray();
 			JSONObject got = JSONObject.CreateArray();
 			if (c.Str("op") == "disassemble_info")
@@ -851,7 +837,7 @@ namespace Servers.Web
 				c.Fail(p.Gold < gold ? ERRORCODE.NOMONEY_REQUIREENCHANT : ERRORCODE.NOT_ENOUGH_CASH);
 				return;
 			}
-			if (Missing(p, needs) != 0)
+			if (!Has(p, needs))
 			{
 				c.Fail(ERRORCODE.NOT_ENOUGH_USE_ITEM);
 				return;
