@@ -26,6 +26,7 @@ public static class Program
 		new[] { "Town", "Scenes/TownMap", "Scenes/Town" },
 		new[] { "Level_Scenario_01", "Scenes/Level_Scenario_01" },
 		new[] { "Level_Arena_01", "Scenes/Level_Arena_01" },
+		new[] { "Play_Tutorial", "Scenes/Play_Tutorial" },
 	};
 
 	public static int Main(string[] args)

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
@@ -62,8 +63,6 @@ public sealed class GameSession : IDisposable
 	{
 		if (inTown)
 			return;
-		// This device has played the opening tutorial level, so a new character goes to the Town.
-		PlayerPrefs.SetInt("PlayTutorial", 1);
 		Click(LoginControl.GetInstance().EnterGameBtn);
 		Until(() => LobbyControl.GetInstance() != null || AnimateUI.GetInstance() != null);
 		LobbyControl lobby = LobbyControl.GetInstance();
@@ -78,6 +77,10 @@ public sealed class GameSession : IDisposable
 			Until(() => UnityEngine.Object.FindObjectOfType<ClassInfoControl>() != null);
 			Click(UnityEngine.Object.FindObjectOfType<ClassInfoControl>().Classes[0].transform.Find("Create"));
 		}
+		// A new device sends its new level 1 hero to the opening tutorial first: the player plays it.
+		if (Until(() => Engine.LoadedScene == "Play_Tutorial" || (Engine.LoadedScene == "Town" && AnimateUI.GetInstance() != null), 900)
+			&& Engine.LoadedScene == "Play_Tutorial")
+			PlayTutorial();
 		inTown = Until(() => Engine.LoadedScene == "Town" && AnimateUI.GetInstance() != null, 900);
 		if (!inTown)
 			throw new InvalidOperationException("the game did not reach the Town (scene " + Engine.LoadedScene + ")");
@@ -89,6 +92,39 @@ public sealed class GameSession : IDisposable
 		if (Until(() => town.m_kAttendEvent != null, 100))
 			Click(town.m_kAttendEvent.transform.Find("Close"));
 		Until(() => town.BuyEvent == null && town.m_kAttendEvent == null);
+	}
+
+	/// <summary>The opening tutorial's tips in the order the player saw them (EnterTown plays it).</summary>
+	public readonly List<string> TutorialTips = new List<string>();
+
+	/// <summary>
+	/// Plays the opening tutorial as a player does: reads each of its four tips and, once a tip lets
+	/// touches through, taps the button it points at and holds attack on the training dummies until
+	/// the next tip; after the fever lesson the cut scenes play and the game goes to the Town.
+	/// </summary>
+	void PlayTutorial()
+	{
+		PlayTutorial tutorial = UnityEngine.Object.FindObjectOfType<PlayTutorial>();
+		for (int step = 1; step <= 4; step++)
+		{
+			UI_IngameTutorial tip = null;
+			if (!Until(() => tutorial.ScriptCount == step && (tip = UnityEngine.Object.FindObjectOfType<UI_IngameTutorial>()) != null
+				&& tip.gameObject.activeInHierarchy && !tip.ClickBg.enabled))
+				throw new InvalidOperationException("the tutorial's tip " + step + " did not show");
+			TutorialTips.Add(tip.ExplainLabel.text);
+			if (step == 1)
+				continue;
+			BattleUIControl hud = BattleUIControl.GetInstance();
+			Transform button = step == 3 ? hud.Button.transform.Find("skillButton1") : step == 4 ? hud.FeverButton.transform.Find("FeverBtn") : null;
+			if (button != null)
+			{
+				button.SendMessage("OnPress", true);
+				button.SendMessage("OnPress", false);
+			}
+			hud.Attack.SendMessage("OnPress", true);
+			Until(() => tutorial.ScriptCount > step);
+			hud.Attack.SendMessage("OnPress", false);
+		}
 	}
 
 	/// <summary>
