@@ -1,4 +1,4 @@
-// Stands in for the game's web API server: the launch and login ops (server list, notices, account and
+// Stands in for the game's web API server: the launch and login ops (server list, account and
 // character creation, login and account refresh, the character group) and the background requests the
 // lobby sends on entering.
 using System;
@@ -32,15 +32,6 @@ namespace Servers.Web
 		{
 			return JSONObject.CreateObject().Put("server_type", type).Put("server_public_ip", ip)
 				.Put("server_public_port", port).Put("server_status", 0);
-		}
-
-		/// <summary>
-		/// The stand-in publishes no notices.
-		/// </summary>
-		[Op("global_notice", "global_notice")]
-		void GlobalNotice(Call c)
-		{
-			c.Put("noticelist", JSONObject.CreateArray());
 		}
 
 		[Op("create_account", "createaccount")]
@@ -91,6 +82,7 @@ namespace Servers.Web
 				return;
 			}
 			CharacterRecord character = new CharacterRecord { Cid = p.Aid * 100 + p.Characters.Count + 1, Class = cls, Selected = p.Characters.Count == 0 };
+			GiveWeapon(p, character);
 			p.Characters.Add(character);
 			GiveClassSouls(p, character);
 			GiveArmor(p, character);
@@ -153,10 +145,10 @@ namespace Servers.Web
 			c.Put("event_daily_list", JSONObject.CreateObject().Put("count_list", AttendanceRewards()));
 			c.Put("daily_check_ruby_price", AttendanceBuyPrice);
 			c.Put("packagelist", JSONObject.CreateArray());
-			c.Put("firstpay_reward_list", JSONObject.CreateArray());
+			c.Put("firstpay_reward_list", FirstPayRewards());
 			c.Put("gacha_info", GachaInfo(p));
 			c.Put("shopitemlist", ShopItemList(p));
-			c.Put("event_7day_flag", 0);
+			c.Put("event_7day_flag", p.LoginDay <= SevenDays ? 1 : 0);
 			c.Put("tutorial_info", TutorialInfo(p));
 		}
 
@@ -194,11 +186,11 @@ namespace Servers.Web
 			c.Put("packagelist", JSONObject.CreateArray());
 			c.Put("account", p.AccountJson());
 			c.Put("newflags", JSONObject.CreateObject()
-				.Put("mission", 0).Put("achive", 0).Put("giftevent", 0).Put("userevent", 0)
+				.Put("mission", 0).Put("achive", AchieveNew(p) ? 1 : 0).Put("giftevent", 0).Put("userevent", 0)
 				.Put("guild", 0).Put("mail", p.Mails.Exists(m => !m.Taken) ? 1 : 0)
 				.Put("friend", p.FriendRequests.Count > 0 ? 1 : 0)
 				.Put("bossraid_active", 0).Put("bossraid_reward", 0).Put("shop", 0).Put("black_market", 0)
-				.Put("seven_day", 0).Put("pvp_guild", 0).Put("gacha_shop", 0).Put("coupon", 0));
+				.Put("seven_day", 0).Put("pvp_guild", 0).Put("gacha_shop", 0).Put("coupon", 1));
 			c.Put("request_friend_list", FriendList(p.FriendRequests, p));
 		}
 

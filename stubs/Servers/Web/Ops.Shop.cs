@@ -1,7 +1,8 @@
 // Stands in for the game's web API server: the shops. The goods are the stand-in's own small
 // catalogue; buying checks and spends the price's currency and gives the goods. Real-money goods
 // go through billing, which answers unpaid. The regular shop's crystal and goods tabs share one
-// list, which the client filters by goods group.
+// list, which the client filters by goods group. The black market's goods are priced in its points
+// (soul dust), which the gacha coin price type stands for here.
 using System;
 using System.Collections.Generic;
 using CALRERO;
@@ -24,6 +25,7 @@ namespace Servers.Web
 		}
 
 		const int RefiningStone = 304000101;
+		const int Potion = 302000001;
 
 		static readonly Goods[] catalogue =
 		{
@@ -38,6 +40,8 @@ namespace Servers.Web
 			new Goods { Id = 501, Shop = SHOP_TYPE.BATTLE_FREE, ItemId = GoldItem, Count = 5000, PriceType = eItemBuyPriceType.PriceType_HonorPoint, Price = 100, MaxBuy = 5 },
 			new Goods { Id = 601, Shop = SHOP_TYPE.SHOP_PARTY, ItemId = GoldItem, Count = 5000, PriceType = eItemBuyPriceType.PriceType_PartyDungeonPoint, Price = 100, MaxBuy = 5 },
 			new Goods { Id = 701, Shop = SHOP_TYPE.SHOP_LOM, ItemId = GoldItem, Count = 5000, PriceType = eItemBuyPriceType.PriceType_RankingPoint, Price = 100, MaxBuy = 5 },
+			new Goods { Id = 801, Shop = SHOP_TYPE.SHOP_BLACK_MARKET, ItemId = RefiningStone, Count = 5, PriceType = eItemBuyPriceType.PriceType_PayGachaCoin, Price = 100, MaxBuy = 3 },
+			new Goods { Id = 802, Shop = SHOP_TYPE.SHOP_BLACK_MARKET, ItemId = KeyItem, Count = 10, PriceType = eItemBuyPriceType.PriceType_PayGachaCoin, Price = 50, MaxBuy = 3 },
 		};
 
 		/// <summary>
@@ -57,6 +61,7 @@ namespace Servers.Web
 			case eItemBuyPriceType.PriceType_PartyDungeonPoint: point = "partydungeon_point"; break;
 			case eItemBuyPriceType.PriceType_CombatPoint: point = "combat_point"; break;
 			case eItemBuyPriceType.PriceType_RankingPoint: point = "overlord_point"; break;
+			case eItemBuyPriceType.PriceType_PayGachaCoin: point = "blackmarket_point"; break;
 			default: return 0;
 			}
 			return p.Points[point] = p.Point(point) + change;
@@ -173,6 +178,7 @@ namespace Servers.Web
 			int resets;
 			c.Player.ShopResets.TryGetValue(c.Int("shoptype"), out resets);
 			c.Put("currentresetcount", resets);
+			c.Put("shopremainsec", SecondsToMidnight);
 		}
 
 		[Op("request_shop", "buy_shop_item")]
@@ -272,10 +278,166 @@ namespace Servers.Web
 		}
 
 		[Op("request_shop", "shop_package_list")]
-		[Op("request_shop", "shop_cheap_package_list")]
 		void PackageList(Call c)
 		{
 			c.Put("packagelist", JSONObject.CreateArray());
+		}
+
+		// The cheap packages of the big benefit shop: package id, price (in cents), then item id and
+		// count pairs. They are real-money goods, each to be bought once; billing never pays, so none
+		// is ever bought.
+		static readonly int[][] cheapPackages =
+		{
+			new[] { 2001, 600, RefiningStone, 20, Potion, 30 },
+			new[] { 2002, 300, RefiningStone, 10, KeyItem, 10 },
+		};
+
+		[Op("request_shop", "shop_cheap_package_list")]
+		void CheapPackageList(Call c)
+		{
+			JSONObject list = JSONObject.CreateArray();
+			foreach (int[] pack in cheapPackages)
+			{
+				JSONObject items = JSONObject.CreateArray();
+				for (int i = 2; i < pack.Length; i += 2)
+					items.Put(PackageItem(pack[i], pack[i + 1]));
+				list.Put(JSONObject.CreateObject().Put("package_id", pack[0]).Put("productid", "cheap_package_" + pack[0])
+					.Put("buy_price_type", (int)eItemBuyPriceType.PriceType_PayReal).Put("buy_price_value", pack[1])
+					.Put("buy_count", 0).Put("max_buy_count", 1).Put("total_buy_count", 0).Put("grade", 1).Put("vip_level", 0)
+					.Put("name_cn1", "STRING_UI_TOOLPACKAGE_NAME_" + pack[0]).Put("name_cn2", "xxx").Put("detail_cn", "xxx").Put("tooltip_cn", "xxx")
+					.Put("item_list", items).Put("DoubleSwitch", 0).Put("Discount", 0).Put("OriginlValue", pack[1] * 2)
+					.Put("lefttime", 0).Put("Shop_Icon_Atlas", string.Empty));
+			}
+			c.Put("packagelist", list);
+		}
+
+		// The treasure shop: TreasureSlots boxes on the gold tab and as many on the crystal tab, each
+		// holding goods of its tab's pool. A box costs TreasureGoldPrice gold or TreasureRubyPrice
+		// crystal and is replaced by a new one when bought; every DEF_GACHASTORE_SPEICAL_COUNT_01
+		// crystal boxes bought open one bonus box. All boxes are drawn anew every TreasureRefresh
+		// seconds.
+		const int TreasureGold = 30;
+		const int TreasureRuby = 40;
+		const int TreasureBonus = 41;
+		const int TreasureSlots = 6;
+		const int TreasureGoldPrice = 20000;
+		const int TreasureRubyPrice = 50;
+		const int TreasureBonusStones = 20;
+		const int TreasureRefresh = 6 * 60 * 60;
+
+		// Item id and count of each box a tab can hold.
+		static readonly int[][] goldTreasure = { new[] { Potion, 5 }, new[] { RefiningStone, 1 }, new[] { KeyItem, 5 }, new[] { Potion, 10 } };
+		static readonly int[][] rubyTreasure = { new[] { RefiningStone, 5 }, new[] { Potion, 30 }, new[] { KeyItem, 20 }, new[] { RefiningStone, 10 } };
+
+		static int[][] TreasurePool(int type)
+		{
+			return type == TreasureGold ? goldTreasure : rubyTreasure;
+		}
+
+		int[] TreasureGoods(PlayerRecord p, int type, int slot)
+		{
+			int box;
+			if (!p.TreasureBoxes.TryGetValue(type * 100 + slot, out box))
+				p.TreasureBoxes[type * 100 + slot] = box = gachaRandom.Next(TreasurePool(type).Length);
+			return TreasurePool(type)[box];
+		}
+
+		JSONObject TreasureBox(PlayerRecord p, int type, int slot)
+		{
+			int[] goods = TreasureGoods(p, type, slot);
+			return JSONObject.CreateObject().Put("buyslot", slot).Put("itemid", goods[0]).Put("amount", goods[1]).Put("grade", 1).Put("level", 0);
+		}
+
+		JSONObject TreasureBoxes(PlayerRecord p, int type)
+		{
+			if (p.TreasureRefreshAt <= PlayerRecord.Now)
+			{
+				p.TreasureRefreshAt = PlayerRecord.Now + TreasureRefresh;
+				p.TreasureBoxes.Clear();
+			}
+			JSONObject list = JSONObject.CreateArray();
+			for (int slot = 1; slot <= TreasureSlots; ++slot)
+				list.Put(TreasureBox(p, type, slot));
+			return list;
+		}
+
+		[Op("request_shop", "treasure_box_list")]
+		void TreasureBoxList(Call c)
+		{
+			PlayerRecord p = c.Player;
+			c.Put("gold_treasure", TreasureBoxes(p, TreasureGold));
+			c.Put("ruby_treasure", TreasureBoxes(p, TreasureRuby));
+			c.Put("gold_box_need_gold", TreasureGoldPrice);
+			c.Put("ruby_box_need_ruby", TreasureRubyPrice);
+			c.Put("ruby_buy_count", p.TreasureRubyBuys);
+			c.Put("shopremainsec", p.TreasureRefreshAt - PlayerRecord.Now);
+		}
+
+		/// <summary>
+		/// Buys the boxes of buy_slots on the tab of box_type, or opens the bonus box (box_type 41).
+		/// The client adds what it gets to what it holds, so each item gives the count received.
+		/// </summary>
+		[Op("request_shop", "buy_treasure_box")]
+		void BuyTreasureBox(Call c)
+		{
+			PlayerRecord p = c.Player;
+			int type = c.Int("box_type");
+			JSONObject got = JSONObject.CreateArray(), replaced = JSONObject.CreateArray();
+			if (type == TreasureBonus)
+			{
+				int need = tables.Const("DEF_GACHASTORE_SPEICAL_COUNT_01", 10);
+				if (p.TreasureRubyBuys < need)
+				{
+					c.Fail(ERRORCODE.SHOP_BUY_NO_ITEM);
+					return;
+				}
+				p.TreasureRubyBuys -= need;
+				got.Put(Grant(p, RefiningStone, TreasureBonusStones).Put("itemea", TreasureBonusStones));
+			}
+			else
+			{
+				List<int> slots = new List<int>();
+				JSONObject wanted = c.Param["buy_slots"];
+				for (int i = 0; wanted != null && i < wanted.Count; ++i)
+				{
+					int slot = wanted.GetInt(i);
+					if (slot < 1 || slot > TreasureSlots || slots.Contains(slot))
+					{
+						c.Fail(ERRORCODE.SHOP_ID_NOT_FOUND);
+						return;
+					}
+					slots.Add(slot);
+				}
+				if (slots.Count == 0 || type != TreasureGold && type != TreasureRuby)
+				{
+					c.Fail(ERRORCODE.SHOP_BUY_NO_ITEM);
+					return;
+				}
+				bool gold = type == TreasureGold;
+				int price = slots.Count * (gold ? TreasureGoldPrice : TreasureRubyPrice);
+				if ((gold ? p.Gold : p.Cash) < price)
+				{
+					c.Fail(gold ? ERRORCODE.NOT_ENOUGH_GOLD : ERRORCODE.NOT_ENOUGH_CASH);
+					return;
+				}
+				if (gold)
+					p.Gold -= price;
+				else
+					p.Cash -= price;
+				foreach (int slot in slots)
+				{
+					int[] goods = TreasureGoods(p, type, slot);
+					got.Put(Grant(p, goods[0], goods[1]).Put("itemea", goods[1]));
+					p.TreasureBoxes.Remove(type * 100 + slot);
+					replaced.Put(TreasureBox(p, type, slot));
+				}
+				if (!gold)
+					p.TreasureRubyBuys += slots.Count;
+			}
+			c.Put("account", p.AccountJson());
+			c.Put("getitem", got);
+			c.Put("replace_box_item", replaced);
+			c.Put("ruby_buy_count", p.TreasureRubyBuys);
 		}
 	}
 }
