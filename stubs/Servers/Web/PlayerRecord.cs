@@ -1,6 +1,6 @@
 // Stands in for the game's web API server: the in-memory record of one account (currencies,
-// characters, items, souls, mail, friends) that the ops read and change, and its JSON shapes as the
-// client's Receive handlers read them.
+// characters, items with their options, legendary weapons, souls, mail, friends) that the ops read
+// and change, and its JSON shapes as the client's Receive handlers read them.
 using System;
 using System.Collections.Generic;
 
@@ -37,6 +37,7 @@ namespace Servers.Web
 		public readonly Dictionary<string, int> Points = new Dictionary<string, int>();
 		public readonly List<CharacterRecord> Characters = new List<CharacterRecord>();
 		public readonly List<ItemRecord> Items = new List<ItemRecord>();
+		public readonly List<UltimateRecord> Ultimates = new List<UltimateRecord>();
 		public readonly List<SoulRecord> Souls = new List<SoulRecord>();
 		public readonly List<long> Friends = new List<long>();
 		public readonly List<long> FriendRequests = new List<long>();
@@ -54,6 +55,11 @@ namespace Servers.Web
 		public int PremiumFreeAt;
 		public readonly Dictionary<int, int> ShopBuys = new Dictionary<int, int>();
 		public readonly List<int> EventRewards = new List<int>();
+		public readonly Dictionary<int, DateTime> AchieveRewards = new Dictionary<int, DateTime>();
+		public readonly Dictionary<int, int> TreasureBoxes = new Dictionary<int, int>();
+		public int TreasureRubyBuys;
+		public int TreasureRefreshAt;
+		public readonly List<string> Coupons = new List<string>();
 		public readonly Dictionary<int, int> SoulEquipItems = new Dictionary<int, int>();
 		public readonly long[] Group = new long[3];
 		int lastSeq;
@@ -231,6 +237,11 @@ namespace Servers.Web
 		public int Level;
 		public long EquipCid;
 		public bool New = true;
+		// An orb's experience and, fitted to a legendary weapon, its slot.
+		public int Exp;
+		public int Slot;
+		public readonly List<OptionRecord> BaseOptions = new List<OptionRecord>();
+		public readonly List<OptionRecord> RandomOptions = new List<OptionRecord>();
 
 		public JSONObject ToJson()
 		{
@@ -241,7 +252,9 @@ namespace Servers.Web
 				.Put("itemgrade", Grade)
 				.Put("itemlevel", Level)
 				.Put("equipflag", EquipCid != 0 ? "Y" : "N")
-				.Put("newflag", New ? "Y" : "N");
+				.Put("newflag", New ? "Y" : "N")
+				.Put("base_option", OptionRecord.List(BaseOptions))
+				.Put("random_option", OptionRecord.List(RandomOptions));
 		}
 
 		/// <summary>
