@@ -1,6 +1,7 @@
 // Stands in for the game's web API server: the elite dungeons (ELITE_DUNGEON) and the dark road
-// (GUERILLA_DUNGEON). A start spends the dungeon's keys and one of its tries of the day; a cleared
-// result pays its gold and exp, ranks the clear by time and records it.
+// (GUERILLA_DUNGEON). A start spends the dungeon's keys and one of its tries of the day (the dark road
+// also lends a bonus soul of the hero's class for the run); a cleared result pays its gold and exp,
+// ranks the clear by time and records it, and the rank counts toward its world's stars.
 using System;
 using System.Collections.Generic;
 using HTTP;
