@@ -181,6 +181,7 @@ namespace Servers.Web
 				stars[stage.WorldId] = sum + stage.Rank;
 				lastWorld = Math.Max(lastWorld, stage.WorldId);
 			}
+			AddDungeonStars(p, stars);
 			JSONObject worlds = JSONObject.CreateArray();
 			foreach (KeyValuePair<int, int> world in stars)
 			{
@@ -191,8 +192,8 @@ namespace Servers.Web
 			}
 			c.Put("missionranklist", stages);
 			c.Put("worldranklist", worlds);
-			c.Put("guerrilladungeonranklist", JSONObject.CreateArray());
-			c.Put("elitedungeonranklist", JSONObject.CreateArray());
+			c.Put("guerrilladungeonranklist", DungeonList(p.DarkDungeons));
+			c.Put("elitedungeonranklist", DungeonList(p.EliteDungeons));
 			c.Put("lastworld", lastWorld);
 		}
 

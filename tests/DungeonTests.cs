@@ -1,0 +1,230 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Servers.Web;
+using UnityEngine;
+using Xunit;
+
+[Collection("Game")]
+public class DungeonTests
+{
+	readonly GameSession session;
+
+	public DungeonTests(GameSession session)
+	{
+		this.session = session;
+	}
+
+	static T Find<T>(Func<T, bool> which = null) where T : Component
+	{
+		return Array.Find(UnityEngine.Object.FindObjectsOfType<T>(), x => which == null || which(x));
+	}
+
+	/// <summary>The Town is loaded and its hero stands ready to walk to the gates.</summary>
+	static bool InTown()
+	{
+		AnimateUI town = AnimateUI.GetInstance();
+		return Engine.LoadedScene == "Town" && town != null && town.m_kHomeCharacter != null && town.m_kHomeCharacter.m_KAutoPC != null
+			&& town.m_kHomeCharacter.m_KAutoPC.nav != null;
+	}
+
+	/// <summary>
+	/// The server's record gives the hero world 1 cleared with three stars at level 10 (as ten won
+	/// stages would); the game's tutorial-end request, account refresh and background clear-info
+	/// request bring it to the client. Disposing it gives the record back its own stages and level.
+	/// </summary>
+	sealed class WorldOneCleared : IDisposable
+	{
+		readonly PlayerRecord record;
+		readonly Dictionary<int, StageRecord> stages;
+		readonly int lastStage, level;
+		readonly long exp;
+
+		public WorldOneCleared(PlayerRecord record)
+		{
+			this.record = record;
+			stages = new Dictionary<int, StageRecord>(record.Stages);
+			lastStage = record.LastStageId;
+			level = record.Characters[0].Level;
+			exp = record.Characters[0].Exp;
+			for (int id = 1; id <= 10; id++)
+				record.Stages[id] = new StageRecord { WorldId = 1, StageId = id, Rank = 3, Count = 1 };
+			record.LastStageId = 10;
+			record.Characters[0].Level = Math.Max(level, 10);
+			Refresh(10);
+		}
+
+		void Refresh(int stage)
+		{
+			UINetManager.GetInstance().OnRequestTutorialEnd(GAME.CurrentAID);
+			UINetManager.GetInstance().RequestRefreshAccount(GAME.CurrentAID);
+			UINetManager.GetInstance().OnRequestMissionModeInfoDumy(GAME.CurrentAID);
+			MissionChecker clears = GAME.GetInstance().missionChecker;
+			Assert.True(GameSession.Until(() => GAME.GetInstance().m_bTutorial && clears.LastClearStageID == stage
+				&& GAME.GetInstance().getSelectedCharacterInfo().nLevel == record.Characters[0].Level
+				&& clears.StageClearCnt == record.Stages.Values.Count(s => s.Rank > 0)));
+		}
+
+		public void Dispose()
+		{
+			record.Stages.Clear();
+			foreach (KeyValuePair<int, StageRecord> stage in stages)
+				record.Stages.Add(stage.Key, stage.Value);
+			record.LastStageId = lastStage;
+			record.Characters[0].Level = level;
+			record.Characters[0].Exp = exp;
+			Refresh(lastStage);
+		}
+	}
+
+	/// <summary>The dungeon (or arena) button walks the hero to the gate; the mode bridge shows the tile.</summary>
+	static ModeMainItemInfo OpenTile(CALRERO.MAIN_MODE_ITEM_TYPE mode, bool arena = false)
+	{
+		GameSession.Click(arena ? SideBtnControl.GetInstance().ArenaBtn : SideBtnControl.GetInstance().DungeonBtn);
+		ModeMainItemInfo tile = null;
+		Assert.True(GameSession.Until(() => (tile = Find<ModeMainItemInfo>(t => t.ModeType == mode)) != null), "no tile " + mode);
+		Assert.False(tile.Lock.enabled, mode + " is locked");
+		return tile;
+	}
+
+	[Fact]
+	public void EliteDungeonBossIsBeatenAndPaidFromTheTown()
+	{
+		session.EnterTown();
+		Assert.True(GameSession.Until(InTown), "not in the Town");
+		PlayerRecord record = session.Record;
+		using (new WorldOneCleared(record))
+		{
+			int gold = record.Gold, keys = record.Key;
+			GameSession.Click(OpenTile(CALRERO.MAIN_MODE_ITEM_TYPE.ELITE));
+			UIEliteDungeonLoby lobby = null;
+			Assert.True(GameSession.Until(() => (lobby = Find<UIEliteDungeonLoby>()) != null && lobby.backBtnTitle.text == "Elite Dungeon"), "no elite lobby");
+			Assert.Equal(2, lobby.BossIconCtrl.ItemList.Count);
+			Assert.Equal("3/3", lobby.BossIconCtrl.ItemList[0].GetComponent<UIEliteDungeonBossIcon>().ClearCount.text);
+			Assert.Equal("1", lobby.BotCtrl.PlayCost.text);
+			Assert.Equal("Gold", lobby.BotCtrl.RewardExplain[0].text);
+
+			// Start: a key and a try are spent and the boss's level is played; it is won when the boss falls.
+			GameSession.Click(lobby.Startbtn);
+			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Level_Scenario_01"), "the dungeon did not load");
+			Assert.Equal(keys - 1, record.Key);
+			Assert.Equal(1, record.EliteDungeons[1].Count);
+			Pawn boss = null;
+			Assert.True(GameSession.Until(() => (boss = Find<Pawn>(p => p.bNPC)) != null && GAME.GetInstance().Player != null), "no boss");
+			boss.takeDamage(boss.stat.HP, GAME.GetInstance().Player, true);
+
+			CommonResult result = null;
+			Assert.True(GameSession.Until(() => (result = Find<CommonResult>()) != null), "no result");
+			Assert.Equal("1500", result.GainGoldLabel.text);
+			Assert.Equal(gold + 1500, record.Gold);
+			Assert.Equal(3, record.EliteDungeons[1].Rank);
+
+			// A touch on the result goes back to the Town's elite lobby, which the player closes.
+			Assert.True(GameSession.Until(() => result.MainbuttonCollider.enabled));
+			GameSession.Click(result);
+			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Loading"), "the result did not leave");
+			Assert.True(GameSession.Until(() => InTown() && (lobby = Find<UIEliteDungeonLoby>()) != null, 900), "not back in the elite lobby");
+			Assert.Equal("2/3", lobby.BossIconCtrl.ItemList[0].GetComponent<UIEliteDungeonBossIcon>().ClearCount.text);
+			GameSession.Click(lobby.transform.Find("Close"));
+			Assert.True(GameSession.Until(() => Find<UIEliteDungeonLoby>() == null), "the elite lobby stayed open");
+		}
+		Assert.Equal(8, AnimateUI.GetInstance().transform.childCount);
+	}
+
+	[Fact]
+	public void DarkRoadWaveIsBeatenWithItsBonusSoulAndPaidFromTheTown()
+	{
+		session.EnterTown();
+		Assert.True(GameSession.Until(InTown), "not in the Town");
+		PlayerRecord record = session.Record;
+		using (new WorldOneCleared(record))
+		{
+			int gold = record.Gold, keys = record.Key;
+			GameSession.Click(OpenTile(CALRERO.MAIN_MODE_ITEM_TYPE.DARK));
+			DarkDungeonControl road = null;
+			Assert.True(GameSession.Until(() => (road = DarkDungeonControl.GetInstance()) != null), "no dark road");
+			Assert.Equal("Road of Shadows", road.DungeonName.text);
+			Assert.Equal("3/3", road.PlayCount.text);
+
+			// Start: a key and a try are spent; the run opens on its bonus card, whose soul's info the
+			// player closes to let the wave come, and it is won when the wave is down.
+			GameSession.Click(road.EngageBtn);
+			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Level_Scenario_01"), "the dark road did not load");
+			Assert.Equal(keys - 1, record.Key);
+			Assert.Equal(1, record.DarkDungeons[1].Count);
+			SoulInfoControl bonus = null;
+			Assert.True(GameSession.Until(() => (bonus = Find<SoulInfoControl>()) != null), "no bonus card");
+			Assert.Equal(GAME.GetInstance().PicServiceCard, bonus.SelectedSoul.nSoulID);
+			GameSession.Click(bonus.transform.Find("Dark"));
+			Pawn dummy = null;
+			Assert.True(GameSession.Until(() => (dummy = Find<Pawn>(p => p.bNPC)) != null), "no wave");
+			dummy.takeDamage(dummy.stat.HP, GAME.GetInstance().Player, true);
+
+			CommonResult result = null;
+			Assert.True(GameSession.Until(() => (result = Find<CommonResult>()) != null), "no result");
+			Assert.Equal("2000", result.GainGoldLabel.text);
+			Assert.Equal(gold + 2000, record.Gold);
+			Assert.Equal(3, record.DarkDungeons[1].Rank);
+
+			// A touch on the result goes back to the Town's dark road, which the player closes.
+			Assert.True(GameSession.Until(() => result.MainbuttonCollider.enabled));
+			GameSession.Click(result);
+			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Loading"), "the result did not leave");
+			Assert.True(GameSession.Until(() => InTown() && (road = DarkDungeonControl.GetInstance()) != null, 900), "not back on the dark road");
+			Assert.Equal("2/3", road.PlayCount.text);
+			GameSession.Click(road.transform.Find("Close"));
+			GameSession.Click(ModeBridgeControl.GetInstance().CloseBtn);
+			Assert.True(GameSession.Until(() => DarkDungeonControl.GetInstance() == null && ModeBridgeControl.GetInstance() == null), "the dark road stayed open");
+		}
+		Assert.Equal(8, AnimateUI.GetInstance().transform.childCount);
+	}
+
+	[Fact]
+	public void GoldExpeditionStageIsWonAgainstTheMirrorTeamAndPaidFromTheTown()
+	{
+		session.EnterTown();
+		Assert.True(GameSession.Until(InTown), "not in the Town");
+		PlayerRecord record = session.Record;
+		using (new WorldOneCleared(record))
+		{
+			int tickets = record.Ticket, points = record.Point("expedition_point");
+			GameSession.Click(OpenTile(CALRERO.MAIN_MODE_ITEM_TYPE.EXPEDITION, true));
+			UIExpeditionLoby lobby = null;
+			Assert.True(GameSession.Until(() => (lobby = Find<UIExpeditionLoby>()) != null && lobby.TitleLabel.text == "Gold Expedition"), "no expedition lobby");
+			Assert.True(GameSession.Until(() => record.Expedition.Group[0] == GAME.GetInstance().getSelectedCharacterInfo().nCID), "the team was not sent");
+			UIExpeditionStageIcon first = lobby.StageIcon[0].GetComponent<UIExpeditionStageIcon>();
+			Assert.Equal("1 / 15", first.StageNum.text);
+
+			// The open stage shows its enemy team, a mirror of the hero, and starts for its ticket.
+			GameSession.Click(first);
+			UIExpeditionStageInfo stage = lobby.GetComponentInChildren<UIExpeditionStageInfo>();
+			Assert.True(GameSession.Until(() => stage.Ctrl.ItemList.Count == 1), "no stage info");
+			Assert.Equal("1 / 15 Stage", stage.StageTitle.text);
+			Assert.Equal("Enemy team - " + GameSession.PlayerName + "'", stage.ListTitle.text);
+			GameSession.Click(stage.transform.Find("Start"));
+			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Level_Expedition_01"), "no arena");
+			Assert.Equal(tickets - 1, record.Ticket);
+			ExpeditionMgr fight = ExpeditionMgr.GetInstance();
+			Assert.True(GameSession.Until(() => fight.EnemyPlayer != null && fight.EnemyPlayer.pawn != null), "no enemy");
+			Assert.Equal(GameSession.PlayerName + "'", fight.battle1vs1UserControl[1].Name.text);
+			// The count down and the camera walk, then the enemy falls.
+			Assert.True(GameSession.Until(() => BattleUIControl.GetInstance() != null && BattleUIControl.GetInstance().Button.activeSelf), "the fight did not open");
+			Pawn enemy = fight.EnemyPlayer.pawn;
+			enemy.takeDamage(enemy.stat.HP, fight.myPlayer.pawn, true);
+
+			CommonResult result = null;
+			Assert.True(GameSession.Until(() => (result = Find<CommonResult>()) != null), "no result");
+			Assert.Equal("Victory", result.WinTitleLabel.text);
+			Assert.Equal(1, record.Expedition.ClearStage);
+			Assert.Equal(points + 60, record.Point("expedition_point"));
+
+			// Back to the Town's expedition lobby, where stage 2 is open now; the player leaves it.
+			GameSession.Click(result.transform.Find("BtnGroup/MapBtn"));
+			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Loading"), "the result did not leave");
+			Assert.True(GameSession.Until(() => InTown() && (lobby = Find<UIExpeditionLoby>()) != null && lobby.CurDungeonId == 2, 900), "not back in the expedition lobby");
+			GameSession.Click(lobby.transform.Find("Back"));
+			Assert.True(GameSession.Until(() => Find<UIExpeditionLoby>() == null), "the expedition stayed open");
+		}
+		Assert.Equal(8, AnimateUI.GetInstance().transform.childCount);
+	}
+}
