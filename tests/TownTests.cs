@@ -44,7 +44,7 @@ public class TownTests
 		if (players.Count == 0)
 		{
 			// The Town found no one else on its start; now there is someone, whom it asks for again.
-			FriendTests.Account(web, 7401, "Sela");
+			FriendTests.Account(web, 7401, "Orla");
 			UINetManager.GetInstance().RequestTownUserList(me);
 			Assert.True(GameSession.Until(() => players.Count > 0 && Idle()));
 		}
@@ -230,9 +230,9 @@ public class TownTests
 	}
 
 	/// <summary>
-	/// A sweep of the first stage takes the hero to level 2: the level-up alarm shows the new level
-	/// before the sweep's result, and the first week's race (its own side button) then pays its level 2
-	/// goal. The server gives the hero the exp of earlier fights, and a stage not yet cleared a
+	/// A sweep of the first stage takes the hero to the next level (level 2 on a new account): the
+	/// level-up alarm shows it before the sweep's result, and the first week's race (its own side
+	/// button) then pays its level 2 goal. The server gives the hero the exp of earlier fights, and a stage not yet cleared a
 	/// three-star clear for the sweep, taken back after.
 	/// </summary>
 	[Fact]
@@ -241,12 +241,12 @@ public class TownTests
 		session.EnterTown();
 		Assert.True(GameSession.Until(() => MissionTests.InTown() && Idle()), "not in the Town");
 		PlayerRecord record = session.Record;
-		Assert.Equal(1, record.Characters[0].Level);
+		int level = record.Characters[0].Level, next = level + 1;
 		bool given = !record.Stages.ContainsKey(1);
 		if (given)
 			record.Stages[1] = new StageRecord { WorldId = 1, StageId = 1, Rank = 3 };
-		// The hero is 10 exp short of level 2 (400 exp): a sweep pays 30.
-		record.Characters[0].Exp = 390;
+		// The hero is 10 exp short of the next level: a sweep pays 30.
+		record.Characters[0].Exp = int.Parse(Data.GetInstance().GetExpData(next)[0]) - 10;
 		int keys = record.Key, cash = record.Cash;
 
 		MissionControl map = MissionTests.OpenStageMap();
@@ -265,13 +265,13 @@ public class TownTests
 		GameSession.Click(map.MissionSweep.SweepInfo.OnceSweepBtn);
 		LevelUpArlamInfo alarm = null;
 		Assert.True(GameSession.Until(() => (alarm = Find<LevelUpArlamInfo>()) != null), "no level-up alarm");
-		Assert.Equal(2, record.Characters[0].Level);
-		Assert.Equal("Lv.2", alarm.Level.text);
+		Assert.Equal(next, record.Characters[0].Level);
+		Assert.Equal("Lv." + next, alarm.Level.text);
 		Assert.Equal("lv_up_pc1", alarm.ClassBG.spriteName);
-		Assert.Equal("Soul limit : 1", alarm.BeforeSoulLimit.text);
-		Assert.Equal("2", alarm.AfterSoulLimit.text);
+		Assert.Equal("Soul limit : " + level, alarm.BeforeSoulLimit.text);
+		Assert.Equal(next.ToString(), alarm.AfterSoulLimit.text);
 		Assert.Equal(record.Key + "(50)", alarm.AfterKey.text);
-		Assert.Equal("2", town().HomeCharacterInfo.GetComponent<CharacterBaseInfo>().Level.text);
+		Assert.Equal(next.ToString(), town().HomeCharacterInfo.GetComponent<CharacterBaseInfo>().Level.text);
 
 		// Its close button opens after a while, and the sweep's result follows.
 		Assert.False(alarm.CloseBtn.isEnabled);
@@ -296,7 +296,7 @@ public class TownTests
 		Assert.Equal("Events", window.Find("TitleBG/Label").GetComponent<UILabel>().text);
 		Transform[] goals = window.Find("Events").Cast<Transform>().ToArray();
 		Assert.Equal(new[] { "Reach level 2", "Reach level 5" }, goals.Select(g => g.Find("Title").GetComponent<UILabel>().text));
-		Assert.Equal(new[] { "2/2", "2/5" }, goals.Select(g => g.Find("Condition").GetComponent<UILabel>().text));
+		Assert.Equal(new[] { next + "/2", next + "/5" }, goals.Select(g => g.Find("Condition").GetComponent<UILabel>().text));
 		Assert.False(goals[1].Find("ClaimBtn").GetComponent<UIButton>().isEnabled);
 		GameSession.Click(goals[0].Find("ClaimBtn"));
 		CommonReward reward = null;

@@ -3,7 +3,7 @@
 // other event running is a login gift in the event list's first group, besides the seven-day event
 // of a new account's first days and the first week's race of the third group (Ops.Town.cs);
 // achievements are in Ops.Achievements.cs; nothing was ever paid for (the first purchase rewards are
-// only shown, unless a test marks the account as having paid).
+// only shown; only a test marks an account as having paid).
 using System;
 using HTTP;
 
