@@ -6,8 +6,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The Town's own screens and behaviours: the other players walking in it, the side menu's event
-/// lists, folds and links, the first purchase packages and the level-up alarm.
+/// The Town's own screens and behaviours: the other players walking in it and their friend requests,
+/// the side menu's event lists, folds and links, the world packages and the level-up alarm.
 /// </summary>
 [Collection("Game")]
 public class TownTests
@@ -232,8 +232,8 @@ public class TownTests
 	/// <summary>
 	/// A sweep of the first stage takes the hero to the next level (level 2 on a new account): the
 	/// level-up alarm shows it before the sweep's result, and the first week's race (its own side
-	/// button) then pays its level 2 goal. The server gives the hero the exp of earlier fights, and a stage not yet cleared a
-	/// three-star clear for the sweep, taken back after.
+	/// button) then pays its level 2 goal. The server gives the hero the exp of earlier fights, and a
+	/// stage not yet cleared a three-star clear for the sweep, taken back after.
 	/// </summary>
 	[Fact]
 	public void ALevelUpShowsItsAlarmAndThenTheRacePaysItsGoal()
@@ -271,7 +271,7 @@ public class TownTests
 		Assert.Equal("Soul limit : " + level, alarm.BeforeSoulLimit.text);
 		Assert.Equal(next.ToString(), alarm.AfterSoulLimit.text);
 		Assert.Equal(record.Key + "(50)", alarm.AfterKey.text);
-		Assert.Equal(next.ToString(), town().HomeCharacterInfo.GetComponent<CharacterBaseInfo>().Level.text);
+		Assert.Equal(next.ToString(), Town().HomeCharacterInfo.GetComponent<CharacterBaseInfo>().Level.text);
 
 		// Its close button opens after a while, and the sweep's result follows.
 		Assert.False(alarm.CloseBtn.isEnabled);
@@ -291,8 +291,8 @@ public class TownTests
 
 		// The race: the level 2 goal is reached and paid once, level 5 is still ahead.
 		GameSession.Click(SideBtnControl.GetInstance().Group3EventBtn);
-		Assert.True(GameSession.Until(() => town().m_kEventWindow != null && Idle()));
-		Transform window = town().m_kEventWindow.transform;
+		Assert.True(GameSession.Until(() => Town().m_kEventWindow != null && Idle()));
+		Transform window = Town().m_kEventWindow.transform;
 		Assert.Equal("Events", window.Find("TitleBG/Label").GetComponent<UILabel>().text);
 		Transform[] goals = window.Find("Events").Cast<Transform>().ToArray();
 		Assert.Equal(new[] { "Reach level 2", "Reach level 5" }, goals.Select(g => g.Find("Title").GetComponent<UILabel>().text));
@@ -305,11 +305,11 @@ public class TownTests
 		Assert.Equal(cash + 50, GAME.GetInstance().accountInfo.nCash);
 		GameSession.Click(reward.OkBtn);
 		GameSession.Click(window.Find("CloseBtn"));
-		Assert.True(GameSession.Until(() => town().m_kEventWindow == null && Find<CommonReward>() == null && Idle()));
+		Assert.True(GameSession.Until(() => Town().m_kEventWindow == null && Find<CommonReward>() == null && Idle()));
 		Assert.Equal(keys - 1, record.Key);
 	}
 
-	static AnimateUI town()
+	static AnimateUI Town()
 	{
 		return AnimateUI.GetInstance();
 	}
