@@ -26,6 +26,7 @@ public static class Program
 		new[] { "Town", "Scenes/TownMap", "Scenes/Town" },
 		new[] { "Level_Scenario_01", "Scenes/Level_Scenario_01" },
 		new[] { "Level_Arena_01", "Scenes/Level_Arena_01" },
+		new[] { "level_BF_01", "Scenes/level_BF_01" },
 	};
 
 	public static int Main(string[] args)
@@ -84,6 +85,18 @@ public static class Program
 			else if (result == 0)
 				score[2]++;
 		};
+		// A free battle result adds to the web record's free battle ranking entry: total honour
+		// points, kills and deaths.
+		game.ResultFree = (aid, kills, deaths, total) =>
+		{
+			PlayerRecord player = web.Ops.Player(aid);
+			if (player == null)
+				return;
+			int[] score = player.Pvp((int)CALRERO.PVP_TYPE.MATCH_FREE);
+			score[0] = total;
+			score[1] += kills;
+			score[2] += deaths;
+		};
 
 		Application.LoadLevel("Intro");
 		return new RunningServers(web, game);
@@ -112,6 +125,12 @@ public static class Program
 		public WebApiServer Web
 		{
 			get { return web; }
+		}
+
+		/// <summary>The socket game server stand-in (the tests shorten its matches).</summary>
+		public GameSocketServer Game
+		{
+			get { return game; }
 		}
 
 		public RunningServers(WebApiServer web, GameSocketServer game)

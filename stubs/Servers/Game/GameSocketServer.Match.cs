@@ -34,6 +34,13 @@ namespace Servers
 		/// </summary>
 		public Action<long, int, int> Result1vs1;
 
+		/// <summary>
+		/// The account store's side of a free battle result (its free battle ranking): given the AID,
+		/// the kills and deaths of the match and the account's new total honour points. Unset, the
+		/// results stay on this server.
+		/// </summary>
+		public Action<long, int, int, int> ResultFree;
+
 		sealed class Member
 		{
 			public Room Room;
@@ -383,7 +390,11 @@ namespace Servers
 				{
 					uint total = (uint)x.Kills;
 					if (x.Client != null)
+					{
 						total = (uint)(x.Client.Account.Honor += x.Kills);
+						if (ResultFree != null)
+							ResultFree(x.AID, x.Kills, x.Deaths, (int)total);
+					}
 					results[i++] = new stMatchResult { Entity = x.Entity, ClassCode = x.Character.code, UserName = x.Join.userName, KillCount = (uint)x.Kills,
 						DeathCount = (uint)x.Deaths, GamePoint = (uint)(x.Kills * 10), HonorPoint = (uint)x.Kills, TotalHonorPoint = total };
 				}
