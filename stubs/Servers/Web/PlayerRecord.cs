@@ -53,6 +53,9 @@ namespace Servers.Web
 		public readonly List<int> EventRewards = new List<int>();
 		public readonly Dictionary<int, int> SoulEquipItems = new Dictionary<int, int>();
 		public readonly long[] Group = new long[3];
+		// The Lord of Masters ladder: rank (0 before the first visit), plays made, challenges suffered.
+		public int OverlordRank, OverlordPlays;
+		public readonly List<JSONObject> OverlordRecords = new List<JSONObject>();
 		int lastSeq;
 
 		public PlayerRecord(long aid, string name, string countryCode)

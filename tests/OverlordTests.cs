@@ -1,0 +1,92 @@
+using System;
+using System.Linq;
+using Servers.Web;
+using UnityEngine;
+using Xunit;
+
+[Collection("Game")]
+public class OverlordTests
+{
+	readonly GameSession session;
+
+	public OverlordTests(GameSession session)
+	{
+		this.session = session;
+	}
+
+	/// <summary>The battle bridge's Lord of Masters tile opens the lobby once the server answers.</summary>
+	static UI_LOMLoby OpenLobby()
+	{
+		AnimateUI.GetInstance().OpenBattleBridge();
+		ModeMainItemInfo tile = null;
+		Assert.True(GameSession.Until(() => ModeBridgeControl.GetInstance() != null
+			&& (tile = Array.Find(UnityEngine.Object.FindObjectsOfType<ModeMainItemInfo>(), t => t.ModeType == CALRERO.MAIN_MODE_ITEM_TYPE.RANKING)) != null), "no Lord of Masters tile");
+		Assert.Equal("Lord of Masters", tile.TypeName.text);
+		GameSession.Click(tile);
+		UI_LOMLoby lobby = null;
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().m_LOMLoby != null && (lobby = AnimateUI.GetInstance().m_LOMLoby.GetComponent<UI_LOMLoby>()).MyRank.text != ""), "no lobby");
+		return lobby;
+	}
+
+	static UI_LOMEnemyInfoCell[] Cells(UI_LOMCellCtrl list)
+	{
+		return list.ItemList.Select(c => c.GetComponent<UI_LOMEnemyInfoCell>()).ToArray();
+	}
+
+	static void CloseToTown(UI_LOMLoby lobby)
+	{
+		GameSession.Click(lobby.transform.Find("Close"));
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().m_LOMLoby == null && ModeBridgeControl.GetInstance() != null), "the lobby did not close");
+		GameSession.Click(ModeBridgeControl.GetInstance().CloseBtn);
+		Assert.True(GameSession.Until(() => ModeBridgeControl.GetInstance() == null), "the bridge did not close");
+	}
+
+	[Fact]
+	public void TheLordOfMastersLobbyListsTheLadderAndTheChallengeThatTookThePlayersRank()
+	{
+		session.EnterTown();
+		// The Lord of Masters opens at level 30: the hero has reached it on the server and in the game.
+		CharacterRecord hero = session.Record.Characters[0];
+		int level = hero.Level;
+		hero.Level = GAME.GetInstance().getSelectedCharacterInfo().nLevel = 30;
+
+		// The first visit puts the player on the ladder, alone at the top.
+		UI_LOMLoby lobby = OpenLobby();
+		Assert.Equal(new[] { "1", "5/5" }, new[] { lobby.MyRank.text, lobby.PlayCount.text });
+		UI_LOMEnemyInfoCell mine = Cells(lobby.TargetCell).Single();
+		Assert.True(mine.MyMark.enabled);
+		Assert.Equal(GameSession.PlayerName, mine.Name.text);
+		Assert.False(mine.ChallengeBtn.gameObject.activeSelf);
+		Assert.Null(AnimateUI.GetInstance().m_LOMHistory);
+		Assert.Equal(1, session.Record.OverlordRank);
+		CloseToTown(lobby);
+
+		// Another player challenges the player and wins: the two ranks swap.
+		long oswin = FriendTests.Account(session.Web, 7401, "Oswin");
+		session.Web.Dispatch("request_overload", oswin, JSONObject.CreateObject().Put("op", "overlord_result").Put("target", GAME.CurrentAID).Put("iswin", 1));
+		Assert.Equal(2, session.Record.OverlordRank);
+
+		// The lobby opens with the battle record of that challenge, and Oswin above the player.
+		lobby = OpenLobby();
+		UI_LOMBattleHistory history = AnimateUI.GetInstance().m_LOMHistory.GetComponent<UI_LOMBattleHistory>();
+		UI_LOMBattleHistoryCell record = history.HistoryList[0];
+		Assert.True(record.gameObject.activeSelf);
+		Assert.False(history.HistoryList[1].gameObject.activeSelf);
+		Assert.Equal(new[] { "Defeated", "Oswin", "Lv.1", "2 place", "1", "Revenge( 5/5 )" },
+			new[] { record.ResultLable.text, record.Name.text, record.Level.text, record.CurrentRank.text, record.ChangeRank.text, record.RevengeBtnLabel.text });
+		Assert.Equal("2", lobby.MyRank.text);
+		UI_LOMEnemyInfoCell[] cells = Cells(lobby.TargetCell);
+		Assert.Equal(new[] { "1 Oswin True", "2 " + GameSession.PlayerName + " False" }, cells.Select(c => c.Rank.text + " " + c.Name.text + " " + c.ChallengeBtn.isEnabled));
+		GameSession.Click(history.transform.Find("Close"));
+		Assert.Null(AnimateUI.GetInstance().m_LOMHistory);
+
+		// The top ranks' tab lists the ladder from the top.
+		GameSession.Click(lobby.transform.Find("TopRanking"));
+		Assert.True(GameSession.Until(() => Cells(lobby.TopRankCell).Length == 2 && Cells(lobby.TopRankCell)[1].Name.text == GameSession.PlayerName), "no top ranks");
+		Assert.Equal(new[] { "1 Oswin False", "2 " + GameSession.PlayerName + " True" }, Cells(lobby.TopRankCell).Select(c => c.Rank.text + " " + c.Name.text + " " + c.MyMark.enabled));
+
+		CloseToTown(lobby);
+		Assert.Equal(CALRERO.PLAY_MODE.HOME, GAME.GetInstance().playMode);
+		hero.Level = GAME.GetInstance().getSelectedCharacterInfo().nLevel = level;
+	}
+}
