@@ -26,6 +26,7 @@ public static class Program
 		new[] { "Town", "Scenes/TownMap", "Scenes/Town" },
 		new[] { "Level_Scenario_01", "Scenes/Level_Scenario_01" },
 		new[] { "Level_Arena_01", "Scenes/Level_Arena_01" },
+		new[] { "Play_Tutorial", "Scenes/Play_Tutorial" },
 		new[] { "level_BF_01", "Scenes/level_BF_01" },
 	};
 
@@ -65,6 +66,7 @@ public static class Program
 		int webPort = FreePort();
 		WebApiServer web = new WebApiServer(webPort, Path.Combine(root, "stubs/Servers/Web/patch"), gameServer, Path.Combine(root, "src/Resources/Data"));
 		web.Start();
+		game.WebOps = web.Ops;
 		string webServer = Host(settings.WebServer) + ":" + webPort;
 		settings.GameServer = gameServer;
 		settings.WebServer = settings.GlobalServer = webServer;
