@@ -7,6 +7,8 @@ using Xunit;
 [Collection("Game")]
 public class FreeBattleTests
 {
+	const int BronzeSword = 101000101;
+
 	readonly GameSession session;
 
 	public FreeBattleTests(GameSession session)
@@ -27,6 +29,10 @@ public class FreeBattleTests
 		CharacterRecord hero = session.Record.Characters[0];
 		int level = hero.Level;
 		hero.Level = GAME.GetInstance().getSelectedCharacterInfo().nLevel = 10;
+		// The Warrior fights with a sword that it wears on the server for this battle (the battle's
+		// characters come with their server gear; the jobs before may have taken its first one off).
+		ItemRecord sword = new ItemRecord { Seq = session.Record.NextSeq(), ItemId = BronzeSword, EquipCid = hero.Cid };
+		session.Record.Items.Add(sword);
 
 		AnimateUI.GetInstance().OpenBattleBridge();
 		ModeMainItemInfo tile = null;
@@ -86,5 +92,6 @@ public class FreeBattleTests
 		Assert.True(GameSession.Until(() => ModeBridgeControl.GetInstance() == null), "the bridge did not close");
 		Assert.Equal(CALRERO.PLAY_MODE.HOME, GAME.GetInstance().playMode);
 		hero.Level = GAME.GetInstance().getSelectedCharacterInfo().nLevel = level;
+		session.Record.Items.Remove(sword);
 	}
 }
