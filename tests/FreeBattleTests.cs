@@ -91,6 +91,7 @@ public class FreeBattleTests
 		GameSession.Click(ModeBridgeControl.GetInstance().CloseBtn);
 		Assert.True(GameSession.Until(() => ModeBridgeControl.GetInstance() == null), "the bridge did not close");
 		Assert.Equal(CALRERO.PLAY_MODE.HOME, GAME.GetInstance().playMode);
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().transform.childCount == 8), "a screen stayed open over the Town");
 		hero.Level = GAME.GetInstance().getSelectedCharacterInfo().nLevel = level;
 		session.Record.Items.Remove(sword);
 	}

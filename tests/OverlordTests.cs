@@ -87,6 +87,7 @@ public class OverlordTests
 
 		CloseToTown(lobby);
 		Assert.Equal(CALRERO.PLAY_MODE.HOME, GAME.GetInstance().playMode);
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().transform.childCount == 8), "a screen stayed open over the Town");
 		hero.Level = GAME.GetInstance().getSelectedCharacterInfo().nLevel = level;
 	}
 }
