@@ -2,7 +2,8 @@
 // stand on one ladder, rank 1 at the top; an account takes the rank below the last one when it first
 // opens the lobby or is first challenged. The lobby lists the player's opponents (the nearest ranks
 // above, then below), its rank and plays, and the challenges others made against it; a won challenge
-// of a higher rank swaps the two ranks. There are no computer opponents.
+// of a higher rank swaps the two ranks. There are no computer opponents, and a character's battle
+// points are its level.
 using System;
 using System.Collections.Generic;
 using System.Linq;
