@@ -44,7 +44,7 @@ public class TownTests
 		if (players.Count == 0)
 		{
 			// The Town found no one else on its start; now there is someone, whom it asks for again.
-			FriendTests.Account(web, 7401, "Orla");
+			FriendTests.Account(web, 7601, "Orla");
 			UINetManager.GetInstance().RequestTownUserList(me);
 			Assert.True(GameSession.Until(() => players.Count > 0 && Idle()));
 		}
@@ -89,7 +89,7 @@ public class TownTests
 	{
 		session.EnterTown();
 		WebOps web = session.Web;
-		long me = GAME.CurrentAID, rook = FriendTests.Account(web, 7402, "Rook");
+		long me = GAME.CurrentAID, rook = FriendTests.Account(web, 7602, "Rook");
 		web.Dispatch("request_friend", rook, JSONObject.CreateObject().Put("op", "invite_friend").Put("friend_aid", me));
 		// What the side menu's timer asks every five minutes.
 		SideBtnControl.GetInstance().CheckNewFlag(1, false, true);

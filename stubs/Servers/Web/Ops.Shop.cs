@@ -298,17 +298,27 @@ namespace Servers.Web
 			JSONObject list = JSONObject.CreateArray();
 			foreach (int[] pack in cheapPackages)
 			{
-				JSONObject items = JSONObject.CreateArray();
-				for (int i = 2; i < pack.Length; i += 2)
-					items.Put(PackageItem(pack[i], pack[i + 1]));
-				list.Put(JSONObject.CreateObject().Put("package_id", pack[0]).Put("productid", "cheap_package_" + pack[0])
-					.Put("buy_price_type", (int)eItemBuyPriceType.PriceType_PayReal).Put("buy_price_value", pack[1])
-					.Put("buy_count", 0).Put("max_buy_count", 1).Put("total_buy_count", 0).Put("grade", 1).Put("vip_level", 0)
-					.Put("name_cn1", "STRING_UI_TOOLPACKAGE_NAME_" + pack[0]).Put("name_cn2", "xxx").Put("detail_cn", "xxx").Put("tooltip_cn", "xxx")
-					.Put("item_list", items).Put("DoubleSwitch", 0).Put("Discount", 0).Put("OriginlValue", pack[1] * 2)
-					.Put("lefttime", 0).Put("Shop_Icon_Atlas", string.Empty));
+				list.Put(PackageJson(pack, "cheap_package_", "STRING_UI_TOOLPACKAGE_NAME_" + pack[0], "xxx", pack[1] * 2)
+					.Put("name_cn2", "xxx").Put("tooltip_cn", "xxx"));
 			}
 			c.Put("packagelist", list);
+		}
+
+		/// <summary>
+		/// A real-money package never bought (billing never pays): pack is its id, price (in cents),
+		/// then item id and count pairs.
+		/// </summary>
+		static JSONObject PackageJson(int[] pack, string productPrefix, string name, string detail, int originalPrice)
+		{
+			JSONObject items = JSONObject.CreateArray();
+			for (int i = 2; i < pack.Length; i += 2)
+				items.Put(PackageItem(pack[i], pack[i + 1]));
+			return JSONObject.CreateObject().Put("package_id", pack[0]).Put("productid", productPrefix + pack[0])
+				.Put("buy_price_type", (int)eItemBuyPriceType.PriceType_PayReal).Put("buy_price_value", pack[1])
+				.Put("buy_count", 0).Put("max_buy_count", 1).Put("total_buy_count", 0).Put("grade", 1).Put("vip_level", 0)
+				.Put("name_cn1", name).Put("name_cn2", string.Empty).Put("detail_cn", detail).Put("tooltip_cn", string.Empty)
+				.Put("item_list", items).Put("DoubleSwitch", 0).Put("Discount", 0).Put("OriginlValue", originalPrice)
+				.Put("lefttime", 0).Put("Shop_Icon_Atlas", string.Empty);
 		}
 
 		// The treasure shop: TreasureSlots boxes on the gold tab and as many on the crystal tab, each

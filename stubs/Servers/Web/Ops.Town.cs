@@ -2,7 +2,6 @@
 // (event group 3, which the client offers until an account's eighth login day) pays crystal once to
 // a hero who reaches each of its levels. The world packages (1001, 1002) are the real-money packages
 // the Town offers an account after its first purchase; billing never pays, so none is ever bought.
-using CALRERO;
 using HTTP;
 
 namespace Servers.Web
@@ -27,18 +26,7 @@ namespace Servers.Web
 		{
 			JSONObject list = JSONObject.CreateArray();
 			foreach (int[] pack in worldPackages)
-			{
-				JSONObject items = JSONObject.CreateArray();
-				for (int i = 2; i < pack.Length; i += 2)
-					items.Put(PackageItem(pack[i], pack[i + 1]));
-				list.Put(JSONObject.CreateObject().Put("package_id", pack[0]).Put("productid", "world_package_" + pack[0])
-					.Put("buy_price_type", (int)eItemBuyPriceType.PriceType_PayReal).Put("buy_price_value", pack[1])
-					.Put("buy_count", 0).Put("max_buy_count", 1).Put("total_buy_count", 0).Put("grade", 1).Put("vip_level", 0)
-					.Put("name_cn1", "#STRING_NAMING_PACKAGE_" + pack[0]).Put("name_cn2", string.Empty)
-					.Put("detail_cn", "#STRING_NAMING_PACKAGE_TEXT_" + pack[0]).Put("tooltip_cn", string.Empty)
-					.Put("item_list", items).Put("DoubleSwitch", 0).Put("Discount", 0).Put("OriginlValue", pack[1])
-					.Put("lefttime", 0).Put("Shop_Icon_Atlas", string.Empty));
-			}
+				list.Put(PackageJson(pack, "world_package_", "#STRING_NAMING_PACKAGE_" + pack[0], "#STRING_NAMING_PACKAGE_TEXT_" + pack[0], pack[1]));
 			return list;
 		}
 
