@@ -885,7 +885,8 @@ public struct scGwMatchInfo : IPacketizer
 }
 
 /// <summary>
-/// The daily play counts of one PvP type, one entry a map (entry mapIndex - 1).
+/// The daily play counts of one PvP type, one entry a map; the callers give the entry's index
+/// (a party dungeon's is its map index - 1).
 /// </summary>
 public struct scPvpPlayCount : IPacketizer
 {
@@ -916,24 +917,24 @@ public struct scPvpPlayCount : IPacketizer
 		return writer.TrimExcess().GetBuffer();
 	}
 
-	bool HasMap(int mapIndex)
+	bool HasMap(int index)
 	{
-		return PlayCountOfMode != null && mapIndex >= 1 && mapIndex <= PlayCountOfMode.Length;
+		return PlayCountOfMode != null && index >= 0 && index < PlayCountOfMode.Length;
 	}
 
-	public int GetCurPlayCount(int mapIndex)
+	public int GetCurPlayCount(int index)
 	{
-		return HasMap(mapIndex) ? PlayCountOfMode[mapIndex - 1].DailyPlayCount : 0;
+		return HasMap(index) ? PlayCountOfMode[index].DailyPlayCount : 0;
 	}
 
-	public int GetMaxPlayCount(int mapIndex)
+	public int GetMaxPlayCount(int index)
 	{
-		return HasMap(mapIndex) ? PlayCountOfMode[mapIndex - 1].DailyPlayLimitCount : 0;
+		return HasMap(index) ? PlayCountOfMode[index].DailyPlayLimitCount : 0;
 	}
 
-	public uint GetResetCount(int mapIndex)
+	public uint GetResetCount(int index)
 	{
-		return HasMap(mapIndex) ? PlayCountOfMode[mapIndex - 1].resetcount : 0;
+		return HasMap(index) ? PlayCountOfMode[index].resetcount : 0;
 	}
 }
 

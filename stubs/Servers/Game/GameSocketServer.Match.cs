@@ -1,6 +1,7 @@
 // Stands in for the game's socket game server (not rebuilt): its PvP matches. A 1vs1 match or a free
 // battle room gets, as its opponent, a bot built from the player's own join (same class, level, HP, MP
-// and gear) that mirrors the player's moves and attacks. Moves and attacks are passed on to the room,
+// and gear) that mirrors the player's moves and attacks; a random party gets such a mirror member
+// (its dungeon: GameSocketServer.Party.cs). Moves and attacks are passed on to the room,
 // hits take the damage the client sent off the target's HP, a death ends a 1vs1 (a free battle bot comes
 // back after a while), and the play time running out ends the match with its result.
 using System;
@@ -41,7 +42,7 @@ namespace Servers
 			public Member Mirror;	// the bot mirroring this player
 			public uint Entity, Index;
 			public long AID;
-			public int Group, Hp, Kills, Deaths, KillStreak;
+			public int Group, Hp, Kills, Deaths, KillStreak, Damage;
 			public csJoin Join;
 			public stJoinCharacter Character;
 			public bool Joined, Ready, UdpLoggedIn, Dead, Left;
@@ -56,6 +57,7 @@ namespace Servers
 			public PLAY_SUB_MODE Mode;
 			public int MapIndex;
 			public readonly List<Member> Members = new List<Member>();
+			public readonly List<Npc> Npcs = new List<Npc>();
 			public readonly DateTime Created = DateTime.UtcNow;
 			public DateTime? PlayFrom;
 			public bool Ended;
@@ -150,8 +152,8 @@ namespace Servers
 		void Match(Client c, csMatch request)
 		{
 			PLAY_SUB_MODE mode = (PLAY_SUB_MODE)request.MatchType;
-			short result = mode != PLAY_SUB_MODE.BATTLE_1VS1 && mode != PLAY_SUB_MODE.BATTLE_FREE ? MATCH_INVALID_PVPTYPE
-				: c.Entity == 0 ? MATCH_NOT_SET_AID : c.Member != null ? MATCH_ALREADY_JOIN_ROOM : MATCH_SUCCESS_WAIT;
+			short result = mode != PLAY_SUB_MODE.BATTLE_1VS1 && mode != PLAY_SUB_MODE.BATTLE_FREE && mode != PLAY_SUB_MODE.BATTLE_PARTY ? MATCH_INVALID_PVPTYPE
+				: c.Entity == 0 ? MATCH_NOT_SET_AID : c.Member != null || c.Party != null ? MATCH_ALREADY_JOIN_ROOM : MATCH_SUCCESS_WAIT;
 			Send(c, Protocol.ID.SC_MATCH_WAIT, new scMatchWait { Result = result, AIDs = new long[3] });
 			if (result != MATCH_SUCCESS_WAIT)
 				return;
@@ -169,6 +171,11 @@ namespace Servers
 				m.Mirror.AID = m.AID;
 				m.Mirror.Group = m.Group;
 			}
+			SendMatchStart(c, r);
+		}
+
+		void SendMatchStart(Client c, Room r)
+		{
 			Send(c, Protocol.ID.SC_MATCH_START, new scMatchStart { Result = 0, RoomNumber = r.Number, playerCount = r.Members.Count, PartyMapID = (uint)r.MapIndex,
 				serverGroupID = c.Group, IP = ((System.Net.IPEndPoint)listener.LocalEndpoint).Address.ToString(), PORT = (uint)Port, UDPPort = (uint)Port });
 		}
@@ -240,7 +247,7 @@ namespace Servers
 		{
 			stJoinCharacter ch = x.Character;
 			ch.hp = x.Hp;
-			if (r.Mode == PLAY_SUB_MODE.BATTLE_1VS1)
+			if (r.Mode != PLAY_SUB_MODE.BATTLE_FREE)
 			{
 				stJoinCharacter none = new stJoinCharacter { parts = new IDGL[7], activeSouls = new IDGL[4], passiveSouls = new IDGL[4] };
 				return Frame(Protocol.ID.SC_JOIN_MULTI, new scJoinMulti { Result = 0, Entity = x.Entity, PlayerIndex = x.Index, AID = x.AID, userName = x.Join.userName,
@@ -270,11 +277,15 @@ namespace Servers
 				return;
 			r.PlayFrom = DateTime.UtcNow.AddSeconds(READY_SECONDS);
 			ToRoom(r, Frame(Protocol.ID.SC_START, new byte[0]));
+			if (r.Mode == PLAY_SUB_MODE.BATTLE_PARTY)
+				SpawnBoss(r);
 		}
 
 		void Hit(Member m, csHit hit)
 		{
 			Room r = m.Room;
+			if (HitNpc(m, hit))
+				return;
 			Member target = r.Members.Find(x => x.Entity == hit.targetEntity && x.Joined && !x.Left);
 			if (r.Ended || target == null || target.Dead)
 				return;
@@ -339,6 +350,11 @@ namespace Servers
 		/// </summary>
 		void End(Room r, Member loser)
 		{
+			if (r.Mode == PLAY_SUB_MODE.BATTLE_PARTY)
+			{
+				EndParty(r, false);
+				return;
+			}
 			r.Ended = true;
 			if (r.Mode == PLAY_SUB_MODE.BATTLE_1VS1)
 			{
@@ -403,6 +419,7 @@ namespace Servers
 		/// </summary>
 		void Leave(Client c)
 		{
+			LeaveParty(c);
 			Member m = c.Member;
 			if (m == null)
 				return;

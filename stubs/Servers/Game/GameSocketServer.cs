@@ -1,7 +1,7 @@
 // Stands in for the game's socket game server (not rebuilt): a plain loopback server that speaks the
 // client's own Packet format (Header, encrypted body, the game's packet structs) over TCP, and over UDP
 // on the same port. It does the login and heartbeat, chat, coupons (redeemed on the web stand-in's
-// records) and the PvP matches (GameSocketServer.Match.cs).
+// records), the PvP matches (GameSocketServer.Match.cs) and the party dungeons (GameSocketServer.Party.cs).
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -35,6 +35,7 @@ namespace Servers
 			public uint Entity;
 			public int Group, Channel;
 			public Member Member;
+			public Party Party;
 		}
 
 		readonly object gate = new object();
@@ -237,7 +238,10 @@ namespace Servers
 						c.Channel = channel;
 					Send(c, Protocol.ID.SC_CHANGE_CHAT_CHANNEL, new scChangeChatChannel { channelID = channel > 0 ? channel : 0 });
 					break;
-				default: HandleMatch(c, pid, body, overUdp); break;
+				default:
+					if (!HandleParty(c, pid, body))
+						HandleMatch(c, pid, body, overUdp);
+					break;
 			}
 		}
 
@@ -298,6 +302,7 @@ namespace Servers
 				c.Channel = 1;
 			Send(c, Protocol.ID.SC_LOGIN, new scLogin { Result = 0, Entity = c.Entity, winCount1VS1 = (uint)c.Account.WinStreak, loseCount1VS1 = (uint)c.Account.LoseStreak });
 			Send(c, Protocol.ID.SC_CHANGE_CHAT_CHANNEL, new scChangeChatChannel { channelID = c.Channel });
+			SendPlayCounts(c);
 		}
 
 		/// <summary>

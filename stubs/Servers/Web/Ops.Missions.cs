@@ -1,7 +1,6 @@
 // Stands in for the game's web API server: scenario stages. A start spends the stage's keys; a cleared
 // result pays its gold and exp (MISSION_STAGE, EXP tables), ranks the clear by time and records it;
-// sweeps repeat a three-star clear; world rewards pay once each. No raid boss or party dungeon runs
-// here.
+// sweeps repeat a three-star clear; world rewards pay once each. No raid boss runs here.
 using System;
 using System.Collections.Generic;
 using HTTP;
@@ -313,15 +312,6 @@ namespace Servers.Web
 		[Op("raid_active_check", "activecheck")]
 		void RaidActiveCheck(Call c)
 		{
-		}
-
-		/// <summary>
-		/// Party dungeons are played on the game server; none was cleared through this one.
-		/// </summary>
-		[Op("request_pvp", "party_dungeon_clearlist")]
-		void PartyDungeonClears(Call c)
-		{
-			c.Put("party_dungeon_clear_list", JSONObject.CreateArray());
 		}
 	}
 }

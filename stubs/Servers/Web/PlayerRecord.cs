@@ -45,6 +45,8 @@ namespace Servers.Web
 		public readonly List<MailRecord> Mails = new List<MailRecord>();
 		public readonly Dictionary<int, StageRecord> Stages = new Dictionary<int, StageRecord>();
 		public readonly Dictionary<int, int> WorldRewards = new Dictionary<int, int>();
+		// Party dungeon plays and clears, by dungeon (PARTY_DUNGEON key).
+		public readonly Dictionary<int, int> PartyPlays = new Dictionary<int, int>(), PartyClears = new Dictionary<int, int>();
 		public readonly Dictionary<int, int[]> PvpScores = new Dictionary<int, int[]>();
 		public readonly Dictionary<int, int> ShopResets = new Dictionary<int, int>();
 		public DateTime FreeGachaDay;

@@ -1,0 +1,99 @@
+using System;
+using Servers.Web;
+using UnityEngine;
+using Xunit;
+
+[Collection("Game")]
+public class PartyDungeonTests
+{
+	readonly GameSession session;
+
+	public PartyDungeonTests(GameSession session)
+	{
+		this.session = session;
+	}
+
+	static T Find<T>(Func<T, bool> which = null) where T : Component
+	{
+		return Array.Find(UnityEngine.Object.FindObjectsOfType<T>(), x => which == null || which(x));
+	}
+
+	static bool InTown()
+	{
+		AnimateUI town = AnimateUI.GetInstance();
+		return Engine.LoadedScene == "Town" && town != null && town.m_kHomeCharacter != null && town.m_kHomeCharacter.m_KAutoPC != null;
+	}
+
+	[Fact]
+	public void APartyMadeAloneClearsTheOgreCaveAndTheGameComesBackToTheTown()
+	{
+		session.EnterTown();
+		Assert.True(GameSession.Until(InTown), "not in the Town");
+		PlayerRecord record = session.Record;
+		CharacterRecord hero = record.Character(0);
+		int level = hero.Level, gold = record.Gold;
+		long exp = hero.Exp;
+		// Party dungeons open at level 20, which the hero has reached (the result gives every character
+		// of the account the hero's level and exp: all go back at the end).
+		var heroes = GAME.GetInstance().accountInfo.stCharInfo.ConvertAll(x => new { Info = x, x.nLevel, x.nExp });
+		hero.Level = GAME.GetInstance().getSelectedCharacterInfo().nLevel = 20;
+
+		// The battle bridge's party tile asks for the dungeons cleared, then opens the lobby.
+		AnimateUI.GetInstance().OpenBattleBridge();
+		ModeMainItemInfo tile = null;
+		Assert.True(GameSession.Until(() => (tile = Find<ModeMainItemInfo>(t => t.ModeType == CALRERO.MAIN_MODE_ITEM_TYPE.PARTY)) != null), "no party tile");
+		Assert.Equal("Party Dungeon", tile.TypeName.text);
+		GameSession.Click(tile);
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().m_kPartyDungeon != null), "no party dungeon lobby");
+		PartyDungeon lobby = AnimateUI.GetInstance().m_kPartyDungeon.GetComponent<PartyDungeon>();
+		PartyDungeonInfo cave = lobby.DungeonObjList[0].GetComponent<PartyDungeonInfo>();
+		Assert.Equal("Ogre Cave", cave.Name.text);
+		Assert.Equal("Lv.20", cave.NeedLevel.text);
+		UIButton make = lobby.m_kButton[0].GetComponent<UIButton>();
+		Assert.True(make.isEnabled, "no tries left");
+		Assert.Equal("Make Party", make.transform.GetChild(1).GetComponent<UILabel>().text);
+
+		// The party is made with the player alone; the server lists it, so its master can start.
+		GameSession.Click(make);
+		PartyDungeonJoin room = null;
+		Assert.True(GameSession.Until(() => (room = Find<PartyDungeonJoin>()) != null && room.StartBtn.isEnabled), "the party cannot start");
+		Assert.Equal("Ogre Cave", room.DungeonName.text);
+		Assert.Equal("", room.MemberNames[0].text);
+		GameSession.Click(room.StartBtn);
+		Assert.True(GameSession.Until(() => Engine.LoadedScene == "Party_3pve_01", 900), "the dungeon did not load");
+
+		// The boss comes once the player is ready; the attack button is held until it falls.
+		Pawn boss = null;
+		Assert.True(GameSession.Until(() => (boss = Find<Pawn>(p => p.bNPC)) != null, 900), "no boss");
+		Assert.Equal(500, boss.stat.HPMax);
+		BattleUIControl hud = null;
+		Assert.True(GameSession.Until(() => (hud = BattleUIControl.GetInstance()) != null && hud.Button.activeSelf), "the fight did not open");
+		hud.Attack.SendMessage("OnPress", true);
+		CommonResult result = null;
+		Assert.True(GameSession.Until(() => (result = Find<CommonResult>()) != null, 4000), "no result");
+		Assert.Equal("Victory", result.WinTitleLabel.text);
+		Assert.Equal("1000", result.GainGoldLabel.text);
+		Assert.Equal(gold + 1000, record.Gold);
+		Assert.Equal(exp + 200, hero.Exp);
+		Assert.Equal(1, record.PartyPlays[1]);
+		Assert.Equal(1, record.PartyClears[1]);
+
+		// The contribution lists the player with all the damage.
+		GameSession.Click(result.BtnGroup2.transform.Find("Contribution"));
+		Transform popup = null;
+		Assert.True(GameSession.Until(() => (popup = result.transform.parent.Find("UI_PartyContribution(Clone)")) != null && popup.Find("Grid").childCount == 1), "no contribution");
+		UILabel[] cells = popup.Find("Grid").GetChild(0).GetComponentsInChildren<UILabel>();
+		Assert.Equal(GameSession.PlayerName + " - Warrior", cells[1].text);
+		Assert.Equal("500", cells[3].text);
+		Assert.Equal("(100.00%)", cells[4].text);
+		GameSession.Click(popup.Find("Close"));
+		Assert.True(GameSession.Until(() => popup == null), "the contribution stayed open");
+
+		GameSession.Click(result.BtnGroup2.transform.Find("Home"));
+		Assert.True(GameSession.Until(InTown, 900), "not back in the Town");
+		Assert.Equal(CALRERO.PLAY_MODE.HOME, GAME.GetInstance().playMode);
+		hero.Level = level;
+		hero.Exp = exp;
+		heroes.ForEach(x => { x.Info.nLevel = x.nLevel; x.Info.nExp = x.nExp; });
+	}
+}
