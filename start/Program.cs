@@ -27,6 +27,7 @@ public static class Program
 		new[] { "Level_Scenario_01", "Scenes/Level_Scenario_01" },
 		new[] { "Level_Arena_01", "Scenes/Level_Arena_01" },
 		new[] { "Party_3pve_01", "Scenes/Party_3pve_01" },
+		new[] { "Level_Raid_01", "Scenes/Level_Raid_01" },
 	};
 
 	public static int Main(string[] args)

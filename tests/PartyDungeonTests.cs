@@ -89,11 +89,11 @@ public class PartyDungeonTests
 		GameSession.Click(popup.Find("Close"));
 		Assert.True(GameSession.Until(() => popup == null), "the contribution stayed open");
 
-		GameSession.Click(result.BtnGroup2.transform.Find("Home"));
-		Assert.True(GameSession.Until(InTown, 900), "not back in the Town");
-		Assert.Equal(CALRERO.PLAY_MODE.HOME, GAME.GetInstance().playMode);
 		hero.Level = level;
 		hero.Exp = exp;
 		heroes.ForEach(x => { x.Info.nLevel = x.nLevel; x.Info.nExp = x.nExp; });
+		GameSession.Click(result.BtnGroup2.transform.Find("Home"));
+		Assert.True(GameSession.Until(InTown, 900), "not back in the Town");
+		Assert.Equal(CALRERO.PLAY_MODE.HOME, GAME.GetInstance().playMode);
 	}
 }

@@ -1,6 +1,7 @@
 // Stands in for the game's web API server: scenario stages. A start spends the stage's keys; a cleared
 // result pays its gold and exp (MISSION_STAGE, EXP tables), ranks the clear by time and records it;
-// sweeps repeat a three-star clear; world rewards pay once each. No raid boss runs here.
+// sweeps repeat a three-star clear; world rewards pay once each (the raid boss a stage may bring:
+// Ops.Raid.cs).
 using System;
 using System.Collections.Generic;
 using HTTP;
@@ -298,20 +299,6 @@ namespace Servers.Web
 				return;
 			}
 			c.Player.Cash -= price;
-		}
-
-		/// <summary>
-		/// No raid boss appears after a stage (the client shows nothing for this code).
-		/// </summary>
-		[Op("check_raid", "check")]
-		void RaidCheck(Call c)
-		{
-			c.Fail(ERRORCODE.BOSSRAID_CREATE_RATE_CHECK_FAIL);
-		}
-
-		[Op("raid_active_check", "activecheck")]
-		void RaidActiveCheck(Call c)
-		{
 		}
 	}
 }
