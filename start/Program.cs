@@ -29,6 +29,8 @@ public static class Program
 		new[] { "Level_Expedition_01", "Scenes/Level_Arena_01", "Scenes/Level_Expedition_01" },
 		new[] { "Play_Tutorial", "Scenes/Play_Tutorial" },
 		new[] { "level_BF_01", "Scenes/level_BF_01" },
+		new[] { "Party_3pve_01", "Scenes/Party_3pve_01" },
+		new[] { "Level_Raid_01", "Scenes/Level_Raid_01" },
 	};
 
 	public static int Main(string[] args)

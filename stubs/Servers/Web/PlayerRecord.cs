@@ -49,6 +49,8 @@ namespace Servers.Web
 		public readonly Dictionary<int, StageRecord> DarkDungeons = new Dictionary<int, StageRecord>();
 		public readonly ExpeditionRecord Expedition = new ExpeditionRecord();
 		public readonly Dictionary<int, int> WorldRewards = new Dictionary<int, int>();
+		// Party dungeon plays and clears, by dungeon (PARTY_DUNGEON key).
+		public readonly Dictionary<int, int> PartyPlays = new Dictionary<int, int>(), PartyClears = new Dictionary<int, int>();
 		public readonly Dictionary<int, int[]> PvpScores = new Dictionary<int, int[]>();
 		public readonly Dictionary<int, int> ShopResets = new Dictionary<int, int>();
 		public DateTime FreeGachaDay;
