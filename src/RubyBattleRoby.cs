@@ -19,7 +19,7 @@ public class RubyBattleRoby : MonoBehaviour
 		this.EngageBtn.isEnabled = false;
 		GAME.GetInstance().playMode = PLAY_MODE.BATTLE;
 		GAME.GetInstance().playSubMode = PLAY_SUB_MODE.BATTLE_RUBY;
-		NetClient.GetInstance().SendMatchRuby(GAME.GetInstance().getSelectedCharacterInfo().nLevel, (int)PVP_TYPE.MATCH_1VS1);
+		NetClient.GetInstance().SendMatchRuby(GAME.GetInstance().getSelectedCharacterInfo().nLevel, (int)PVP_TYPE.MATCH_RUBY_PVP);
 	}
 
 	public void OnClickClose()

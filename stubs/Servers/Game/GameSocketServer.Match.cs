@@ -1,6 +1,6 @@
-// Stands in for the game's socket game server (not rebuilt): its PvP matches. A 1vs1 match or a free
-// battle room gets, as its opponent, a bot built from the player's own join (same class, level, HP, MP
-// and gear) that mirrors the player's moves and attacks. Moves and attacks are passed on to the room,
+// Stands in for the game's socket game server (not rebuilt): its PvP matches. A 1vs1 match, a free
+// battle room or another duel (GameSocketServer.Modes.cs) gets, as its opponent, a bot built from the
+// player's own join (same class, level, HP, MP and gear) that mirrors the player's moves and attacks. Moves and attacks are passed on to the room,
 // hits take the damage the client sent off the target's HP, a death ends a 1vs1 (a free battle bot comes
 // back after a while), and the play time running out ends the match with its result.
 using System;
@@ -41,6 +41,7 @@ namespace Servers
 			public Member Mirror;	// the bot mirroring this player
 			public uint Entity, Index;
 			public long AID;
+			public string Name;	// a bot's name; unset, the mirror's name of its player's
 			public int Group, Hp, Kills, Deaths, KillStreak;
 			public csJoin Join;
 			public stJoinCharacter Character;
@@ -144,22 +145,27 @@ namespace Servers
 		}
 
 		/// <summary>
-		/// 1vs1 gets a room of its own, a free battle the first open room; a new room's first player
-		/// brings its mirror bot. The match starts at once on this server (the client's own group).
+		/// 1vs1 and the ruby battle (its stake paid first) get a room of their own, a free battle the
+		/// first open room. The match starts at once on this server (the client's own group).
 		/// </summary>
 		void Match(Client c, csMatch request)
 		{
 			PLAY_SUB_MODE mode = (PLAY_SUB_MODE)request.MatchType;
-			short result = mode != PLAY_SUB_MODE.BATTLE_1VS1 && mode != PLAY_SUB_MODE.BATTLE_FREE ? MATCH_INVALID_PVPTYPE
-				: c.Entity == 0 ? MATCH_NOT_SET_AID : c.Member != null ? MATCH_ALREADY_JOIN_ROOM : MATCH_SUCCESS_WAIT;
+			short result = mode != PLAY_SUB_MODE.BATTLE_1VS1 && mode != PLAY_SUB_MODE.BATTLE_FREE && mode != PLAY_SUB_MODE.BATTLE_RUBY ? MATCH_INVALID_PVPTYPE
+				: c.Entity == 0 ? MATCH_NOT_SET_AID : c.Member != null ? MATCH_ALREADY_JOIN_ROOM : !PayStake(c, mode) ? MATCH_RUBY_PVP_NOT_ENOUGH_RUBY : MATCH_SUCCESS_WAIT;
 			Send(c, Protocol.ID.SC_MATCH_WAIT, new scMatchWait { Result = result, AIDs = new long[3] });
 			if (result != MATCH_SUCCESS_WAIT)
 				return;
+			StartMatch(c, Seat(c, mode, request.MapIndex));
+		}
 
+		/// <summary>A room for the player (a free battle's first open one); a new room's first player brings its mirror bot.</summary>
+		Member Seat(Client c, PLAY_SUB_MODE mode, int mapIndex)
+		{
 			Room r = mode == PLAY_SUB_MODE.BATTLE_FREE ? rooms.Find(x => x.Mode == mode && !x.Ended && x.Members.Count < FREE_BATTLE_MEMBERS) : null;
 			if (r == null)
 			{
-				r = new Room { Number = ++nextRoom, Mode = mode, MapIndex = request.MapIndex };
+				r = new Room { Number = ++nextRoom, Mode = mode, MapIndex = mapIndex };
 				rooms.Add(r);
 			}
 			Member m = AddMember(r, c);
@@ -169,6 +175,12 @@ namespace Servers
 				m.Mirror.AID = m.AID;
 				m.Mirror.Group = m.Group;
 			}
+			return m;
+		}
+
+		void StartMatch(Client c, Member m)
+		{
+			Room r = m.Room;
 			Send(c, Protocol.ID.SC_MATCH_START, new scMatchStart { Result = 0, RoomNumber = r.Number, playerCount = r.Members.Count, PartyMapID = (uint)r.MapIndex,
 				serverGroupID = c.Group, IP = ((System.Net.IPEndPoint)listener.LocalEndpoint).Address.ToString(), PORT = (uint)Port, UDPPort = (uint)Port });
 		}
@@ -215,7 +227,7 @@ namespace Servers
 			{
 				bot.Join = join;
 				bot.Join.Entity = bot.Entity;
-				bot.Join.userName = (join.userName ?? string.Empty).Length > 8 ? join.userName.Substring(0, 8) + "'" : join.userName + "'";
+				bot.Join.userName = bot.Name ?? MirrorName(join.userName);
 				bot.Character = character;
 				bot.Hp = character.hp;
 				bot.Joined = true;
@@ -240,7 +252,7 @@ namespace Servers
 		{
 			stJoinCharacter ch = x.Character;
 			ch.hp = x.Hp;
-			if (r.Mode == PLAY_SUB_MODE.BATTLE_1VS1)
+			if (r.Mode != PLAY_SUB_MODE.BATTLE_FREE && r.Mode != PLAY_SUB_MODE.BATTLE_FRIEND)
 			{
 				stJoinCharacter none = new stJoinCharacter { parts = new IDGL[7], activeSouls = new IDGL[4], passiveSouls = new IDGL[4] };
 				return Frame(Protocol.ID.SC_JOIN_MULTI, new scJoinMulti { Result = 0, Entity = x.Entity, PlayerIndex = x.Index, AID = x.AID, userName = x.Join.userName,
@@ -333,14 +345,14 @@ namespace Servers
 		}
 
 		/// <summary>
-		/// A 1vs1 is lost by the dead or leaving player, or on time by the lower share of HP (equal is
-		/// a draw); its result moves the accounts' streaks and rank points. A free battle ranks its
-		/// members by kills, then fewest deaths.
+		/// A 1vs1 (or another duel) is lost by the dead or leaving player, or on time by the lower
+		/// share of HP (equal is a draw); a 1vs1 result moves the accounts' streaks and rank points. A
+		/// free battle ranks its members by kills, then fewest deaths.
 		/// </summary>
 		void End(Room r, Member loser)
 		{
 			r.Ended = true;
-			if (r.Mode == PLAY_SUB_MODE.BATTLE_1VS1)
+			if (r.Mode != PLAY_SUB_MODE.BATTLE_FREE)
 			{
 				if (loser == null && r.Members.Count == 2)
 				{
@@ -353,6 +365,11 @@ namespace Servers
 						continue;
 					Account account = x.Client.Account;
 					int result = loser == null ? DRAW : x == loser ? LOSE : WIN;
+					if (r.Mode != PLAY_SUB_MODE.BATTLE_1VS1)
+					{
+						ModeResult(x, result);
+						continue;
+					}
 					int before = account.RankPoint;
 					if (result == WIN)
 					{
@@ -398,7 +415,7 @@ namespace Servers
 		}
 
 		/// <summary>
-		/// Leaving (or dropping) takes the player and its bot out of the room; a 1vs1 still under way
+		/// Leaving (or dropping) takes the player and its bot out of the room; a duel still under way
 		/// is lost by the one who leaves.
 		/// </summary>
 		void Leave(Client c)
@@ -411,7 +428,7 @@ namespace Servers
 			m.Left = true;
 			if (m.Mirror != null)
 				m.Mirror.Left = true;
-			if (r.Mode == PLAY_SUB_MODE.BATTLE_1VS1 && !r.Ended && m.Joined)
+			if (r.Mode != PLAY_SUB_MODE.BATTLE_FREE && !r.Ended && m.Joined)
 				End(r, m);
 			r.Members.RemoveAll(x => x.Left);
 			ToRoom(r, Frame(Protocol.ID.SC_LEAVE, new scLeave { Entity = m.Entity }));
