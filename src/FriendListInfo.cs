@@ -3,7 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// One row of a friend list. Its buttons pick this row's friend (FriendControl.SelectedFriend) and
-/// send the request they stand for: view, send a key, delete, invite, accept or decline.
+/// send the request they stand for: view, send a key, delete, invite, accept or decline; a friend's
+/// battle button opens the friend battle popup.
 /// </summary>
 public class FriendListInfo : MonoBehaviour
 {
@@ -78,6 +79,15 @@ public class FriendListInfo : MonoBehaviour
 	private void OnClickDeleteConfirm()
 	{
 		UINetManager.GetInstance().RequestDeleteFriend(this.Select(), this.m_friend.nAID);
+	}
+
+	/// <summary>
+	/// Challenges this friend: the friend battle popup offers an automatic or a real-time battle.
+	/// </summary>
+	public void OnClickBattle()
+	{
+		this.Select();
+		AnimateUI.GetInstance().OpenFriendBattlePopup(this.m_friend.nAID, this.m_friend.nClassType, this.m_friend.nLevel, this.m_friend.strName);
 	}
 
 	public void OnClickInvite()

@@ -26,7 +26,8 @@ public static class Program
 		new[] { "Town", "Scenes/TownMap", "Scenes/Town" },
 		new[] { "Level_Scenario_01", "Scenes/Level_Scenario_01" },
 		new[] { "Level_Arena_01", "Scenes/Level_Arena_01" },
-		// The ruby battle's arena is laid out as the 1vs1 arena.
+		// The friend battle's and the ruby battle's arenas are laid out as the 1vs1 arena.
+		new[] { "Level_Arena_02", "Scenes/Level_Arena_01" },
 		new[] { "Level_Arena_04", "Scenes/Level_Arena_01" },
 	};
 

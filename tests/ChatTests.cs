@@ -78,9 +78,9 @@ public class ChatTests
 
 	/// <summary>
 	/// Another player on the game server: a bare connection that logs in under a name, chats and
-	/// keeps the chat lines it hears.
+	/// keeps the chat lines it hears (other jobs' tests send their requests through it).
 	/// </summary>
-	sealed class ChatPeer : IDisposable
+	internal sealed class ChatPeer : IDisposable
 	{
 		readonly TcpClient tcp = new TcpClient();
 		readonly List<string> heard = new List<string>();
@@ -111,7 +111,7 @@ public class ChatTests
 				Send(Protocol.ID.CS_CHAT, new csChatWhispClient { chatType = (int)type, channelID = 1, nAID = aid, message = message, target = target });
 		}
 
-		void Send<T>(Protocol.ID pid, T data) where T : struct
+		public void Send<T>(Protocol.ID pid, T data) where T : struct
 		{
 			Packet packet = Packet.FromProtocol(pid, data);
 			packet.Encrypt();

@@ -90,11 +90,13 @@ namespace Servers
 		void HandleMatch(Client c, Protocol.ID pid, byte[] body, bool overUdp)
 		{
 			Member m = c.Member;
+			if (HandleModes(c, pid, body))
+				return;
 			switch (pid)
 			{
 				case Protocol.ID.CS_MATCH: Match(c, Read<csMatch>(body)); return;
 				case Protocol.ID.CS_MATCH_CANCEL:
-					bool waiting = m != null && !m.Joined;
+					bool waiting = m != null && !m.Joined || challenges.Remove(c);
 					if (waiting)
 						Leave(c);
 					Send(c, Protocol.ID.SC_MATCH_CANCEL, new scMatchCancel { Result = waiting ? MATCH_CANCEL_SUCCESS : MATCH_CANCEL_FAIL });
@@ -420,6 +422,7 @@ namespace Servers
 		/// </summary>
 		void Leave(Client c)
 		{
+			challenges.Remove(c);
 			Member m = c.Member;
 			if (m == null)
 				return;

@@ -1,17 +1,77 @@
 // Stands in for the game's socket game server (not rebuilt): the duels besides the 1vs1, each against
 // the mirror bot of GameSocketServer.Match.cs. The ruby battle stakes crystals of the web record: the
-// stake is paid when the match is made, a win pays it back twice, a draw once.
+// stake is paid when the match is made, a win pays it back twice, a draw once. A friend battle is a
+// challenge that the friend (logged in, out of a match) is invited to; the friend's challenge back
+// accepts it, and each then fights a mirror bot under the other's name; a refusal cancels it.
 using System;
+using System.Collections.Generic;
 using CALRERO;
 
 namespace Servers
 {
 	public partial class GameSocketServer
 	{
-		const short MATCH_RUBY_PVP_NOT_ENOUGH_RUBY = 9;
+		const short MATCH_FRIEND_NOT_CONNECTED = 5, MATCH_FRIEND_DECLIEN = 6, MATCH_FRIEND_BUSY = 7, MATCH_FRIEND_PVP_OFF = 8, MATCH_RUBY_PVP_NOT_ENOUGH_RUBY = 9;
+		const int ANSWER_DISABLED = 1, ANSWER_BUSY = 2;
+
+		/// <summary>The friend battle challenges waiting for an answer: the challenger and the friend's AID.</summary>
+		readonly Dictionary<Client, long> challenges = new Dictionary<Client, long>();
 
 		/// <summary>Crystals a ruby battle stakes.</summary>
 		public const int RubyStake = 10;
+
+		/// <summary>The requests of the friend battle and the guild war; false for others.</summary>
+		bool HandleModes(Client c, Protocol.ID pid, byte[] body)
+		{
+			switch (pid)
+			{
+				case Protocol.ID.CS_MATCH_FRIEND: ChallengeFriend(c, Read<csMatchFriendPvP>(body)); return true;
+				case Protocol.ID.CS_MATCH_FRIEND_RESPONSE: AnswerFriend(c, Read<csMatchFriendResponse>(body)); return true;
+			}
+			return false;
+		}
+
+		void ChallengeFriend(Client c, csMatchFriendPvP request)
+		{
+			Client friend = clients.Find(x => x.Entity != 0 && x.Account != null && x.Account.AID == request.FriendAID);
+			short result = c.Entity == 0 ? MATCH_NOT_SET_AID : c.Member != null || challenges.ContainsKey(c) ? MATCH_ALREADY_JOIN_ROOM
+				: friend == null ? MATCH_FRIEND_NOT_CONNECTED : friend.Member != null ? MATCH_FRIEND_BUSY : MATCH_SUCCESS_WAIT;
+			Send(c, Protocol.ID.SC_MATCH_WAIT, new scMatchWait { Result = result, AIDs = new long[3] });
+			if (result != MATCH_SUCCESS_WAIT)
+				return;
+			long asked;
+			if (challenges.TryGetValue(friend, out asked) && asked == c.Account.AID)
+			{
+				challenges.Remove(friend);
+				FriendMatch(friend, c);
+				FriendMatch(c, friend);
+				return;
+			}
+			challenges[c] = request.FriendAID;
+			Send(friend, Protocol.ID.SC_INVITE_FRIEND_PVP, new scMatchFriendPvPRequest { FriendAID = c.Account.AID, code = request.code, Level = request.Level, FriendName = c.Name });
+		}
+
+		void FriendMatch(Client c, Client friend)
+		{
+			Member m = Seat(c, PLAY_SUB_MODE.BATTLE_FRIEND, 0);
+			m.Mirror.Name = friend.Name;
+			m.Mirror.AID = friend.Account.AID;
+			StartMatch(c, m);
+		}
+
+		/// <summary>The friend's refusal (or its client's, when friend battles are off or it is busy) cancels the challenge.</summary>
+		void AnswerFriend(Client c, csMatchFriendResponse answer)
+		{
+			foreach (KeyValuePair<Client, long> challenge in challenges)
+			{
+				if (challenge.Value != c.Account.AID || challenge.Key.Account.AID != answer.FriendAID)
+					continue;
+				challenges.Remove(challenge.Key);
+				int result = answer.FriendResponse == ANSWER_DISABLED ? MATCH_FRIEND_PVP_OFF : answer.FriendResponse == ANSWER_BUSY ? MATCH_FRIEND_BUSY : MATCH_FRIEND_DECLIEN;
+				Send(challenge.Key, Protocol.ID.SC_MATCH_CANCEL, new scMatchCancel { Result = result });
+				return;
+			}
+		}
 
 		static string MirrorName(string name)
 		{
@@ -60,19 +120,19 @@ namespace Servers
 			Member enemy = x.Room.Members.Find(y => y != x);
 			scMatchResult1vs1 packet = new scMatchResult1vs1 { WinResult = result, EnemyAID = enemy != null ? enemy.AID : 0 };
 			int cash = -1;
-			if (x.Room.Mode == PLAY_SUB_MODE.BATTLE_RUBY && WebOps != null)
+			bool ruby = x.Room.Mode == PLAY_SUB_MODE.BATTLE_RUBY;
+			int won = !ruby ? 0 : result == WIN ? RubyStake : result == LOSE ? -RubyStake : 0;
+			packet.Rubby = won;
+			// The record keeps the wins and losses of the mode, as its ranking reads them.
+			if (WebOps != null)
 			{
-				int won = result == WIN ? RubyStake : result == LOSE ? -RubyStake : 0;
-				packet.Rubby = won;
 				lock (WebOps)
 				{
 					Web.PlayerRecord p = WebOps.Player(x.AID);
-					if (p != null)
-					{
+					if (p != null && ruby)
 						cash = p.Cash += RubyStake + won;
-						if (result != DRAW)
-							p.Pvp((int)PVP_TYPE.MATCH_RUBY_PVP)[result == WIN ? 1 : 2]++;
-					}
+					if (p != null && result != DRAW)
+						p.Pvp((int)(ruby ? PVP_TYPE.MATCH_RUBY_PVP : PVP_TYPE.MATCH_FRIEND_1VS1))[result == WIN ? 1 : 2]++;
 				}
 			}
 			if (x.Left)
