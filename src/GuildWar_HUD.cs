@@ -162,6 +162,7 @@ public class GuildWar_HUD : MonoBehaviour {
     public void setGuildInfo(scGwMatchInfo scData) {
         LeftGuild.GetComponent<GuildDataControl>().InitGuildData(scData.squadInfos[1], true);
         RightGuild.GetComponent<GuildDataControl>().InitGuildData(scData.squadInfos[0], false);
+        MemberGrid.GetComponent<GuildMemberGrid>().InitGuildMemberGrid(scData.squadInfos);
         Openning.SetActive(true);
         MemberGrid.SetActive(false);
         PlayTimeLabel.enabled = false;

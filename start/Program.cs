@@ -29,6 +29,7 @@ public static class Program
 		// The friend battle's and the ruby battle's arenas are laid out as the 1vs1 arena.
 		new[] { "Level_Arena_02", "Scenes/Level_Arena_01" },
 		new[] { "Level_Arena_04", "Scenes/Level_Arena_01" },
+		new[] { "level_BF_02", "Scenes/level_BF_02" },
 	};
 
 	public static int Main(string[] args)
@@ -116,6 +117,12 @@ public static class Program
 		public WebApiServer Web
 		{
 			get { return web; }
+		}
+
+		/// <summary>The socket game server stand-in, whose settings (such as the play time) tests set.</summary>
+		public GameSocketServer Game
+		{
+			get { return game; }
 		}
 
 		public RunningServers(WebApiServer web, GameSocketServer game)

@@ -6,7 +6,8 @@ using Xunit;
 [Collection("Game")]
 public class FriendBattleTests
 {
-	const string FriendName = "Rowan";
+	const string FriendName = "Sorrel";
+	const int BronzeSword = 101000101;
 	readonly GameSession session;
 
 	public FriendBattleTests(GameSession session)
@@ -19,14 +20,14 @@ public class FriendBattleTests
 	{
 		session.EnterTown();
 		WebOps web = session.Web;
-		long me = GAME.CurrentAID, rowan;
+		long me = GAME.CurrentAID, sorrel;
 		lock (web)
 		{
-			rowan = FriendTests.Account(web, 7301, FriendName);
-			web.Dispatch("request_friend", rowan, JSONObject.CreateObject().Put("op", "invite_friend").Put("friend_aid", me));
-			web.Dispatch("request_friend", me, JSONObject.CreateObject().Put("op", "accept_friend").Put("friend_aid", rowan));
+			sorrel = FriendTests.Account(web, 7321, FriendName);
+			web.Dispatch("request_friend", sorrel, JSONObject.CreateObject().Put("op", "invite_friend").Put("friend_aid", me));
+			web.Dispatch("request_friend", me, JSONObject.CreateObject().Put("op", "accept_friend").Put("friend_aid", sorrel));
 		}
-		using (ChatTests.ChatPeer friend = new ChatTests.ChatPeer(GAME.GetInstance().Server.GameServer, rowan, FriendName))
+		using (ChatTests.ChatPeer friend = new ChatTests.ChatPeer(GAME.GetInstance().Server.GameServer, sorrel, FriendName))
 		{
 			// The friend's row challenges: the popup offers the automatic battle, which waits for the answer.
 			GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.FriendBtn);
@@ -41,6 +42,9 @@ public class FriendBattleTests
 			Assert.True(GameSession.Until(() => (wait = Object.FindObjectOfType<Battle_Popup_Manager>()) != null), "no waiting");
 			Assert.Equal("Waiting for your friend to answer", wait.labelNetMsg.text);
 
+			// The hero fights with a sword it wears on the server; it goes again after the match.
+			ItemRecord sword = new ItemRecord { Seq = session.Record.NextSeq(), ItemId = BronzeSword, EquipCid = GAME.GetInstance().getSelectedCharacterInfo().nCID };
+			session.Record.Items.Add(sword);
 			// The friend's challenge back accepts; the bot standing in for the friend falls.
 			friend.Send(Protocol.ID.CS_MATCH_FRIEND, new csMatchFriendPvP { Level = 1, MatchType = (int)CALRERO.PLAY_SUB_MODE.BATTLE_FRIEND, FriendAID = me, code = 1 });
 			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Level_Arena_02"), "no arena");
@@ -56,6 +60,7 @@ public class FriendBattleTests
 			Assert.True(result.BtnGroup1.activeSelf);
 			Assert.Equal(new[] { 0, 1, 0 }, session.Record.Pvp((int)CALRERO.PVP_TYPE.MATCH_FRIEND_1VS1));
 
+			session.Record.Items.Remove(sword);
 			GameSession.Click(result.VsFriendCloseBtn);
 			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Town" && AnimateUI.GetInstance() != null, 900), "not back in the Town");
 			Assert.Null(FriendControl.GetInstance());
@@ -63,6 +68,6 @@ public class FriendBattleTests
 		}
 		// The other jobs' tests find the player without friends.
 		lock (web)
-			web.Dispatch("request_friend", me, JSONObject.CreateObject().Put("op", "delete").Put("friend_aid", rowan));
+			web.Dispatch("request_friend", me, JSONObject.CreateObject().Put("op", "delete").Put("friend_aid", sorrel));
 	}
 }

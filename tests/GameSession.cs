@@ -57,6 +57,12 @@ public sealed class GameSession : IDisposable
 		get { return ((Program.RunningServers)servers).Web.Ops; }
 	}
 
+	/// <summary>The socket game server stand-in (a test may shorten its matches' play time).</summary>
+	public Servers.GameSocketServer Game
+	{
+		get { return ((Program.RunningServers)servers).Game; }
+	}
+
 	/// <summary>
 	/// Logs in from the login screen and waits for the Town, once; the job tests of the lobby's
 	/// screens start from there and leave the game in the Town with their screens closed.

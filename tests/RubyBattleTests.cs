@@ -1,10 +1,12 @@
 using Servers;
+using Servers.Web;
 using UnityEngine;
 using Xunit;
 
 [Collection("Game")]
 public class RubyBattleTests
 {
+	const int BronzeSword = 101000101;
 	readonly GameSession session;
 
 	public RubyBattleTests(GameSession session)
@@ -22,6 +24,9 @@ public class RubyBattleTests
 		RubyBattleRoby lobby = null;
 		Assert.True(GameSession.Until(() => (lobby = Object.FindObjectOfType<RubyBattleRoby>()) != null), "no ruby battle lobby");
 
+		// The hero fights with a sword it wears on the server; it goes again after the match.
+		ItemRecord sword = new ItemRecord { Seq = session.Record.NextSeq(), ItemId = BronzeSword, EquipCid = GAME.GetInstance().getSelectedCharacterInfo().nCID };
+		session.Record.Items.Add(sword);
 		GameSession.Click(lobby.EngageBtn);
 		Assert.True(GameSession.Until(() => Engine.LoadedScene == "Level_Arena_04"), "no arena");
 		Assert.Equal(cash - GameSocketServer.RubyStake, session.Record.Cash);
@@ -40,6 +45,7 @@ public class RubyBattleTests
 		Assert.Equal(cash + GameSocketServer.RubyStake, session.Record.Cash);
 		Assert.Equal(new[] { 0, 1, 0 }, session.Record.Pvp((int)CALRERO.PVP_TYPE.MATCH_RUBY_PVP));
 
+		session.Record.Items.Remove(sword);
 		// Back in the Town the lobby opens again, its upper bar showing the crystals won.
 		GameSession.Click(result.VsRubyCloseBtn);
 		Assert.True(GameSession.Until(() => Engine.LoadedScene == "Town" && (lobby = Object.FindObjectOfType<RubyBattleRoby>()) != null, 900), "not back in the ruby battle lobby");

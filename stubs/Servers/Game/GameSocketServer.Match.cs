@@ -308,7 +308,8 @@ namespace Servers
 			ToRoom(r, Frame(Protocol.ID.SC_DIE, new scDie { Entity = target.Entity }));
 			if (r.Mode != PLAY_SUB_MODE.BATTLE_FREE)
 			{
-				End(r, target);
+				if (!TeamStands(r, target))
+					End(r, target);
 				return;
 			}
 			if (killer != null && killer != target)
@@ -369,7 +370,7 @@ namespace Servers
 					int result = loser == null ? DRAW : x == loser ? LOSE : WIN;
 					if (r.Mode != PLAY_SUB_MODE.BATTLE_1VS1)
 					{
-						ModeResult(x, result);
+						ModeResult(x, loser);
 						continue;
 					}
 					int before = account.RankPoint;
@@ -423,6 +424,7 @@ namespace Servers
 		void Leave(Client c)
 		{
 			challenges.Remove(c);
+			ExitSquad(c);
 			Member m = c.Member;
 			if (m == null)
 				return;

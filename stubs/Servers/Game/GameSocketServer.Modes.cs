@@ -28,7 +28,7 @@ namespace Servers
 				case Protocol.ID.CS_MATCH_FRIEND: ChallengeFriend(c, Read<csMatchFriendPvP>(body)); return true;
 				case Protocol.ID.CS_MATCH_FRIEND_RESPONSE: AnswerFriend(c, Read<csMatchFriendResponse>(body)); return true;
 			}
-			return false;
+			return HandleGuildWar(c, pid, body);
 		}
 
 		void ChallengeFriend(Client c, csMatchFriendPvP request)
@@ -114,9 +114,15 @@ namespace Servers
 			return true;
 		}
 
-		/// <summary>The result of a duel other than the 1vs1 to its player x (1 a win, 0 a loss, 101 a draw).</summary>
-		void ModeResult(Member x, int result)
+		/// <summary>The result of a duel other than the 1vs1 to its player x (none lost: a draw).</summary>
+		void ModeResult(Member x, Member loser)
 		{
+			if (x.Room.Mode == PLAY_SUB_MODE.BATTLE_GUILD_TEAM)
+			{
+				GuildWarResult(x, loser);
+				return;
+			}
+			int result = loser == null ? DRAW : x == loser ? LOSE : WIN;
 			Member enemy = x.Room.Members.Find(y => y != x);
 			scMatchResult1vs1 packet = new scMatchResult1vs1 { WinResult = result, EnemyAID = enemy != null ? enemy.AID : 0 };
 			int cash = -1;

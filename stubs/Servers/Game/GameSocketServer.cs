@@ -285,7 +285,7 @@ namespace Servers
 			Send(c, Protocol.ID.SC_DORVAFEN_EXIT_PLATFORM, new scDORVAFENExitPlatform { Result = 0 });
 		}
 
-		/// <summary>The game login gives the connection its entity, and a chat channel.</summary>
+		/// <summary>The game login gives the connection its entity, a chat channel and its guild war plays of the day.</summary>
 		void GameLogin(Client c, csLogin login)
 		{
 			Leave(c);
@@ -298,6 +298,7 @@ namespace Servers
 				c.Channel = 1;
 			Send(c, Protocol.ID.SC_LOGIN, new scLogin { Result = 0, Entity = c.Entity, winCount1VS1 = (uint)c.Account.WinStreak, loseCount1VS1 = (uint)c.Account.LoseStreak });
 			Send(c, Protocol.ID.SC_CHANGE_CHAT_CHANNEL, new scChangeChatChannel { channelID = c.Channel });
+			SendGuildWarPlays(c);
 		}
 
 		/// <summary>

@@ -176,6 +176,9 @@ namespace Servers.Web
 				character.Selected = character.Cid == p.Group[0];
 		}
 
+		/// <summary>
+		/// The refresh of the new flags; the guild war, open all day, is always on.
+		/// </summary>
 		[Op("request_background", "check_refresh")]
 		void CheckRefresh(Call c)
 		{
@@ -190,7 +193,7 @@ namespace Servers.Web
 				.Put("guild", 0).Put("mail", p.Mails.Exists(m => !m.Taken) ? 1 : 0)
 				.Put("friend", p.FriendRequests.Count > 0 ? 1 : 0)
 				.Put("bossraid_active", 0).Put("bossraid_reward", 0).Put("shop", 0).Put("black_market", 0)
-				.Put("seven_day", 0).Put("pvp_guild", 0).Put("gacha_shop", 0).Put("coupon", 1));
+				.Put("seven_day", 0).Put("pvp_guild", 1).Put("gacha_shop", 0).Put("coupon", 1));
 			c.Put("request_friend_list", FriendList(p.FriendRequests, p));
 		}
 
