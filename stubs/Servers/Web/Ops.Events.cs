@@ -1,8 +1,8 @@
 // Stands in for the game's web API server: the events. Each day an account logs in counts one
 // attendance; each attendance pays that day's reward once, and missed days can be bought. The one
 // other event running is a login gift in the event list's first group, besides the seven-day event
-// of a new account's first days; no achievement is running, and nothing was ever paid for (the first
-// purchase rewards are only shown).
+// of a new account's first days (achievements are in Ops.Achievements.cs); nothing was ever paid for
+// (the first purchase rewards are only shown).
 using System;
 using HTTP;
 
@@ -145,19 +145,6 @@ namespace Servers.Web
 		void EventTypeList(Call c)
 		{
 			c.Put("event_type_info_list", JSONObject.CreateArray());
-		}
-
-		[Op("request_event", "achieve_list")]
-		void AchieveList(Call c)
-		{
-			c.Put("achieve_list", JSONObject.CreateArray());
-		}
-
-		[Op("request_event", "get_achive_reward")]
-		[Op("request_event", "get_achive_reward_all")]
-		void AchieveReward(Call c)
-		{
-			c.Fail(ERRORCODE.NOTEXIST_ACHIEVEMENT_INFO);
 		}
 
 		/// <summary>
