@@ -58,7 +58,7 @@ public sealed class GameSession : IDisposable
 		get { return ((Program.RunningServers)servers).Web.Ops; }
 	}
 
-	/// <summary>The socket game server stand-in (a test may shorten its matches' play time).</summary>
+	/// <summary>The socket game server stand-in.</summary>
 	public Servers.GameSocketServer Game
 	{
 		get { return ((Program.RunningServers)servers).Game; }

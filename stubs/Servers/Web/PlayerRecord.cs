@@ -62,6 +62,9 @@ namespace Servers.Web
 		public readonly List<string> Coupons = new List<string>();
 		public readonly Dictionary<int, int> SoulEquipItems = new Dictionary<int, int>();
 		public readonly long[] Group = new long[3];
+		// The Lord of Masters ladder: rank (0 before the first visit), plays made, challenges suffered.
+		public int OverlordRank, OverlordPlays;
+		public readonly List<JSONObject> OverlordRecords = new List<JSONObject>();
 		int lastSeq;
 
 		public PlayerRecord(long aid, string name, string countryCode)
