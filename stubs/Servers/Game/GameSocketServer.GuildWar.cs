@@ -1,9 +1,9 @@
 // Stands in for the game's socket game server (not rebuilt): the guild war (3vs3). A guild member makes
-// a squad (its master) of up to three of the guild's players; the master's match request puts the squad
-// against a squad of mirror bots, one built from each member's own join, under the guild's and the
-// members' names marked as mirrors. A team that has all fallen loses; the result moves the players' and
-// the guild's guild war record on the web stand-in (WebOps.GuildWarResult). A player plays a few guild
-// wars a day (the daily play count it is told at login and after each match).
+// a squad, its master (the client sends no request that joins another's squad); the master's match
+// request puts the squad against the mirror squad: a mirror bot built from the master's own join, under
+// the guild's and the master's names marked as mirrors. The result moves the player's and the guild's
+// guild war record on the web stand-in (WebOps.GuildWarResult). A player plays a few guild wars a day
+// (the daily play count it is told at login and after each match).
 using System;
 using System.Collections.Generic;
 using CALRERO;
@@ -25,10 +25,8 @@ namespace Servers
 		{
 			public int Id;
 			public string GuildName;
-			public int MarkIndex, GuildPoint;
+			public int MarkIndex, GuildPoint, Level;
 			public Client Master;
-			public readonly List<Client> Members = new List<Client>();
-			public readonly Dictionary<Client, int> Levels = new Dictionary<Client, int>();
 		}
 
 		readonly List<Squad> squads = new List<Squad>();
@@ -51,7 +49,7 @@ namespace Servers
 				case Protocol.ID.CS_GW_EXIT_SQUAD: ExitSquad(c); return true;
 				case Protocol.ID.CS_GW_SQUADLIST:
 					string guild = GuildOf(c);
-					Send(c, Protocol.ID.SC_GW_SQUADLIST, new scGwSquadList { count = squads.FindAll(s => s.GuildName == guild && s.Members.Count < 3 && s.Master.Member == null).Count });
+					Send(c, Protocol.ID.SC_GW_SQUADLIST, new scGwSquadList { count = squads.FindAll(s => s.GuildName == guild).Count });
 					return true;
 				case Protocol.ID.CS_GW_MATCH: GuildWarMatch(c, Read<csGwMatch>(body)); return true;
 			}
@@ -69,13 +67,11 @@ namespace Servers
 		void CreateSquad(Client c, csGwCreateSquad request)
 		{
 			int result = string.IsNullOrEmpty(request.GildName) || request.GildName != GuildOf(c) ? SQUAD_NO_GUILD
-				: squads.Exists(s => s.Members.Contains(c)) || c.Member != null ? SQUAD_ALREADY : SQUAD_OK;
+				: squads.Exists(s => s.Master == c) || c.Member != null ? SQUAD_ALREADY : SQUAD_OK;
 			Squad squad = null;
 			if (result == SQUAD_OK)
 			{
-				squad = new Squad { Id = ++nextSquad, GuildName = request.GildName, MarkIndex = request.GuildMarkIndex, GuildPoint = request.GuildExpPoint, Master = c };
-				squad.Members.Add(c);
-				squad.Levels[c] = request.LEVEL;
+				squad = new Squad { Id = ++nextSquad, GuildName = request.GildName, MarkIndex = request.GuildMarkIndex, GuildPoint = request.GuildExpPoint, Level = request.LEVEL, Master = c };
 				squads.Add(squad);
 			}
 			Send(c, Protocol.ID.SC_GW_CREATE_SQUAD, new scGwCreateSquad { Result = result, squadID = squad != null ? squad.Id : 0 });
@@ -84,24 +80,15 @@ namespace Servers
 		void DestroySquad(Squad squad)
 		{
 			squads.Remove(squad);
-			foreach (Client member in squad.Members)
-				Send(member, Protocol.ID.SC_GW_DESTROY_SQUAD, new scGwDestroySquad { Result = SQUAD_OK });
+			Send(squad.Master, Protocol.ID.SC_GW_DESTROY_SQUAD, new scGwDestroySquad { Result = SQUAD_OK });
 		}
 
-		/// <summary>A member leaves its squad (the others are told); the master's leaving breaks it up.</summary>
+		/// <summary>The master's leaving breaks its squad up.</summary>
 		void ExitSquad(Client c)
 		{
-			Squad squad = squads.Find(s => s.Members.Contains(c));
-			if (squad == null)
-				return;
-			if (squad.Master == c)
-			{
+			Squad squad = squads.Find(s => s.Master == c);
+			if (squad != null)
 				DestroySquad(squad);
-				return;
-			}
-			foreach (Client member in squad.Members)
-				Send(member, Protocol.ID.SC_GW_EXIT_SQUAD, new scGwExitSquad { AID = c.Account.AID });
-			squad.Members.Remove(c);
 		}
 
 		int GuildWarPlays(long aid)
@@ -124,87 +111,56 @@ namespace Servers
 			Send(c, Frame(Protocol.ID.SC_PVP_PLAY_COUNT, count.ToPacketData()));
 		}
 
-		/// <summary>
-		/// The master starts the squad's match: a room of the squad's players, each with its mirror bot
-		/// in the other squad; every member learns both squads, then the match.
-		/// </summary>
+		/// <summary>The master starts the squad's match: it learns both squads, then the match.</summary>
 		void GuildWarMatch(Client c, csGwMatch request)
 		{
 			Squad squad = squads.Find(s => s.Master == c && s.Id == request.squadID);
-			short result = squad == null ? MATCH_FAIL_NO_SQUAD : squad.Members.Exists(x => x.Member != null) ? MATCH_ALREADY_JOIN_ROOM
-				: squad.Members.Exists(x => GuildWarPlays(x.Account.AID) >= GuildWarPlaysPerDay) ? MATCH_DAILY_PLAY_LIMIT_CNT_EXCEED : MATCH_SUCCESS;
+			short result = squad == null ? MATCH_FAIL_NO_SQUAD : c.Member != null ? MATCH_ALREADY_JOIN_ROOM
+				: GuildWarPlays(c.Account.AID) >= GuildWarPlaysPerDay ? MATCH_DAILY_PLAY_LIMIT_CNT_EXCEED : MATCH_SUCCESS;
+			Send(c, Protocol.ID.SC_GW_MATCH_WAIT, new scGWMatchWait { Result = result });
 			if (result != MATCH_SUCCESS)
-			{
-				Send(c, Protocol.ID.SC_GW_MATCH_WAIT, new scGWMatchWait { Result = result });
 				return;
-			}
 			squads.Remove(squad);
-			Room r = new Room { Number = ++nextRoom, Mode = PLAY_SUB_MODE.BATTLE_GUILD_TEAM, MapIndex = 1 };
-			rooms.Add(r);
-			stSquadInfo ours = SquadInfo(squad.GuildName, squad, x => x.Name), theirs = SquadInfo(MirrorName(squad.GuildName), squad, x => MirrorName(x.Name));
-			foreach (Client member in squad.Members)
-			{
-				Member m = AddMember(r, member);
-				m.Mirror = AddMember(r, null);
-				m.Mirror.AID = m.AID;
-				m.Mirror.Group = m.Group;
-				m.Mirror.Name = MirrorName(member.Name);
-			}
-			byte[] info = Frame(Protocol.ID.SC_GW_MATCH_INFO, new scGwMatchInfo { squadInfos = new[] { ours, theirs } }.ToPacketData());
-			foreach (Client member in squad.Members)
-			{
-				guildWarPlays[member.Account.AID] = GuildWarPlays(member.Account.AID) + 1;
-				Send(member, Protocol.ID.SC_GW_MATCH_WAIT, new scGWMatchWait { Result = MATCH_SUCCESS });
-				SendGuildWarPlays(member);
-				Send(member, info);
-				StartMatch(member, member.Member);
-			}
-		}
-
-		stSquadInfo SquadInfo(string guildName, Squad squad, Func<Client, string> name)
-		{
-			// An empty slot has level 0 and a blank name that fills the name's ten characters (the
-			// client's member rows leave such names out).
-			stSquadInfo info = new stSquadInfo { GuildName = guildName, GuildMarkIndex = squad.MarkIndex, squadPoint = squad.GuildPoint,
-				memberName = new[] { EmptySlot, EmptySlot, EmptySlot }, memberClass = new int[stSquadInfo.MEMBER_COUNT], memberLevel = new int[stSquadInfo.MEMBER_COUNT] };
-			for (int i = 0; i < squad.Members.Count; i++)
-			{
-				Client member = squad.Members[i];
-				info.memberName[i] = name(member);
-				info.memberLevel[i] = Math.Max(1, squad.Levels[member]);
-				info.memberClass[i] = 1;
-				if (WebOps != null)
-				{
-					lock (WebOps)
-					{
-						Web.PlayerRecord p = WebOps.Player(member.Account.AID);
-						Web.CharacterRecord ch = p != null ? p.Characters.Find(x => x.Selected) ?? p.Character(0) : null;
-						if (ch != null)
-							info.memberClass[i] = ch.Class;
-					}
-				}
-			}
-			return info;
-		}
-
-		/// <summary>While a guild war team has one standing, a fallen member does not end the match.</summary>
-		static bool TeamStands(Room r, Member fallen)
-		{
-			return r.Mode == PLAY_SUB_MODE.BATTLE_GUILD_TEAM && r.Members.Exists(x => x != fallen && (x.Client == null) == (fallen.Client == null) && x.Joined && !x.Dead && !x.Left);
+			guildWarPlays[c.Account.AID] = GuildWarPlays(c.Account.AID) + 1;
+			SendGuildWarPlays(c);
+			Member m = Seat(c, PLAY_SUB_MODE.BATTLE_GUILD_TEAM, 1);
+			m.Mirror.Name = MirrorName(c.Name);
+			stSquadInfo[] both = { SquadInfo(squad, squad.GuildName, c.Name), SquadInfo(squad, MirrorName(squad.GuildName), m.Mirror.Name) };
+			Send(c, Frame(Protocol.ID.SC_GW_MATCH_INFO, new scGwMatchInfo { squadInfos = both }.ToPacketData()));
+			StartMatch(c, m);
 		}
 
 		/// <summary>
-		/// A guild war's result to a player: the players' team lost when a player fell (or left). A win
-		/// tells the player's wins in a row.
+		/// A squad of the master's character under a guild's and a member's name. An empty slot has
+		/// level 0 and a blank name that fills the name's ten characters (the client's member rows leave
+		/// such names out).
 		/// </summary>
-		void GuildWarResult(Member x, Member loser)
+		stSquadInfo SquadInfo(Squad squad, string guildName, string name)
 		{
-			bool won = loser != null && loser.Client == null;
+			int classType = 1;
+			if (WebOps != null)
+			{
+				lock (WebOps)
+				{
+					Web.PlayerRecord p = WebOps.Player(squad.Master.Account.AID);
+					Web.CharacterRecord ch = p != null ? p.Characters.Find(x => x.Selected) ?? p.Character(0) : null;
+					if (ch != null)
+						classType = ch.Class;
+				}
+			}
+			return new stSquadInfo { GuildName = guildName, GuildMarkIndex = squad.MarkIndex, squadPoint = squad.GuildPoint,
+				memberName = new[] { name, EmptySlot, EmptySlot }, memberClass = new[] { classType, 0, 0 }, memberLevel = new[] { Math.Max(1, squad.Level), 0, 0 } };
+		}
+
+		/// <summary>A guild war's result to its player (1 a win, 0 a loss, 101 a draw); a win tells the wins in a row.</summary>
+		void GuildWarResult(Member x, int result)
+		{
+			bool won = result == WIN;
 			int streak;
 			guildWarStreaks.TryGetValue(x.AID, out streak);
 			guildWarStreaks[x.AID] = streak = won ? streak + 1 : 0;
 			scGwMatchResultGuildWar3VS3 packet = new scGwMatchResultGuildWar3VS3 { WinLoseCount = (byte)Math.Min(streak, byte.MaxValue) };
-			if (loser != null && WebOps != null)
+			if (result != DRAW && WebOps != null)
 			{
 				lock (WebOps)
 				{

@@ -1,8 +1,9 @@
 // Stands in for the game's socket game server (not rebuilt): its PvP matches. A 1vs1 match, a free
-// battle room or another duel (GameSocketServer.Modes.cs) gets, as its opponent, a bot built from the
-// player's own join (same class, level, HP, MP and gear) that mirrors the player's moves and attacks. Moves and attacks are passed on to the room,
-// hits take the damage the client sent off the target's HP, a death ends a 1vs1 (a free battle bot comes
-// back after a while), and the play time running out ends the match with its result.
+// battle room or another duel (GameSocketServer.Modes.cs, .GuildWar.cs) gets, as its opponent, a bot
+// built from the player's own join (same class, level, HP, MP and gear) that mirrors the player's moves
+// and attacks. Moves and attacks are passed on to the room, hits take the damage the client sent off the
+// target's HP, a death ends a duel (a free battle bot comes back after a while), and the play time
+// running out ends the match with its result.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -48,7 +49,7 @@ namespace Servers
 			public Member Mirror;	// the bot mirroring this player
 			public uint Entity, Index;
 			public long AID;
-			public string Name;	// a bot's name; unset, the mirror's name of its player's
+			public string Name;	// a bot's name (unset: its player's, marked as a mirror)
 			public int Group, Hp, Kills, Deaths, KillStreak;
 			public csJoin Join;
 			public stJoinCharacter Character;
@@ -315,8 +316,7 @@ namespace Servers
 			ToRoom(r, Frame(Protocol.ID.SC_DIE, new scDie { Entity = target.Entity }));
 			if (r.Mode != PLAY_SUB_MODE.BATTLE_FREE)
 			{
-				if (!TeamStands(r, target))
-					End(r, target);
+				End(r, target);
 				return;
 			}
 			if (killer != null && killer != target)
@@ -373,13 +373,13 @@ namespace Servers
 				{
 					if (x.Client == null)
 						continue;
-					Account account = x.Client.Account;
-					int result = loser == null ? DRAW : x == loser ? LOSE : WIN;
 					if (r.Mode != PLAY_SUB_MODE.BATTLE_1VS1)
 					{
 						ModeResult(x, loser);
 						continue;
 					}
+					Account account = x.Client.Account;
+					int result = loser == null ? DRAW : x == loser ? LOSE : WIN;
 					int before = account.RankPoint;
 					if (result == WIN)
 					{

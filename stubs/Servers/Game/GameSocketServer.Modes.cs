@@ -117,18 +117,16 @@ namespace Servers
 		/// <summary>The result of a duel other than the 1vs1 to its player x (none lost: a draw).</summary>
 		void ModeResult(Member x, Member loser)
 		{
+			int result = loser == null ? DRAW : x == loser ? LOSE : WIN;
 			if (x.Room.Mode == PLAY_SUB_MODE.BATTLE_GUILD_TEAM)
 			{
-				GuildWarResult(x, loser);
+				GuildWarResult(x, result);
 				return;
 			}
-			int result = loser == null ? DRAW : x == loser ? LOSE : WIN;
-			Member enemy = x.Room.Members.Find(y => y != x);
-			scMatchResult1vs1 packet = new scMatchResult1vs1 { WinResult = result, EnemyAID = enemy != null ? enemy.AID : 0 };
-			int cash = -1;
 			bool ruby = x.Room.Mode == PLAY_SUB_MODE.BATTLE_RUBY;
-			int won = !ruby ? 0 : result == WIN ? RubyStake : result == LOSE ? -RubyStake : 0;
-			packet.Rubby = won;
+			int won = !ruby ? 0 : result == WIN ? RubyStake : result == LOSE ? -RubyStake : 0, cash = -1;
+			Member enemy = x.Room.Members.Find(y => y != x);
+			scMatchResult1vs1 packet = new scMatchResult1vs1 { WinResult = result, Rubby = won, EnemyAID = enemy != null ? enemy.AID : 0 };
 			// The record keeps the wins and losses of the mode, as its ranking reads them.
 			if (WebOps != null)
 			{
