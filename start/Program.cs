@@ -31,6 +31,10 @@ public static class Program
 		new[] { "level_BF_01", "Scenes/level_BF_01" },
 		new[] { "Party_3pve_01", "Scenes/Party_3pve_01" },
 		new[] { "Level_Raid_01", "Scenes/Level_Raid_01" },
+		// The friend battle's and the ruby battle's arenas are laid out as the 1vs1 arena.
+		new[] { "Level_Arena_02", "Scenes/Level_Arena_01" },
+		new[] { "Level_Arena_04", "Scenes/Level_Arena_01" },
+		new[] { "level_BF_02", "Scenes/level_BF_02" },
 	};
 
 	public static int Main(string[] args)

@@ -289,7 +289,7 @@ namespace Servers
 			Send(c, Protocol.ID.SC_DORVAFEN_EXIT_PLATFORM, new scDORVAFENExitPlatform { Result = 0 });
 		}
 
-		/// <summary>The game login gives the connection its entity, and a chat channel.</summary>
+		/// <summary>The game login gives the connection its entity, a chat channel and its guild war plays of the day.</summary>
 		void GameLogin(Client c, csLogin login)
 		{
 			Leave(c);
@@ -303,6 +303,7 @@ namespace Servers
 			Send(c, Protocol.ID.SC_LOGIN, new scLogin { Result = 0, Entity = c.Entity, winCount1VS1 = (uint)c.Account.WinStreak, loseCount1VS1 = (uint)c.Account.LoseStreak });
 			Send(c, Protocol.ID.SC_CHANGE_CHAT_CHANNEL, new scChangeChatChannel { channelID = c.Channel });
 			SendPlayCounts(c);
+			SendGuildWarPlays(c);
 		}
 
 		/// <summary>
