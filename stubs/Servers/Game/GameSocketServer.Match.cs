@@ -1,8 +1,10 @@
-// Stands in for the game's socket game server (not rebuilt): its PvP matches. A 1vs1 match or a free
-// battle room gets, as its opponent, a bot built from the player's own join (same class, level, HP, MP
-// and gear) that mirrors the player's moves and attacks. Moves and attacks are passed on to the room,
-// hits take the damage the client sent off the target's HP, a death ends a 1vs1 (a free battle bot comes
-// back after a while), and the play time running out ends the match with its result.
+// Stands in for the game's socket game server (not rebuilt): its PvP matches. A 1vs1 match, a free
+// battle room or another duel (GameSocketServer.Modes.cs, .GuildWar.cs) gets, as its opponent, a bot
+// built from the player's own join (same class, level, HP, MP and gear) that mirrors the player's moves
+// and attacks; a random party gets such a mirror member (its dungeon: GameSocketServer.Party.cs). Moves
+// and attacks are passed on to the room, hits take the damage the client sent off the target's HP, a
+// death ends a duel (a free battle bot comes back after a while), and the play time running out ends the
+// match with its result.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -48,7 +50,8 @@ namespace Servers
 			public Member Mirror;	// the bot mirroring this player
 			public uint Entity, Index;
 			public long AID;
-			public int Group, Hp, Kills, Deaths, KillStreak;
+			public string Name;	// a bot's name (unset: its player's, marked as a mirror)
+			public int Group, Hp, Kills, Deaths, KillStreak, Damage;
 			public csJoin Join;
 			public stJoinCharacter Character;
 			public bool Joined, Ready, UdpLoggedIn, Dead, Left;
@@ -63,6 +66,7 @@ namespace Servers
 			public PLAY_SUB_MODE Mode;
 			public int MapIndex;
 			public readonly List<Member> Members = new List<Member>();
+			public readonly List<Npc> Npcs = new List<Npc>();
 			public readonly DateTime Created = DateTime.UtcNow;
 			public DateTime? PlayFrom;
 			public bool Ended;
@@ -96,11 +100,13 @@ namespace Servers
 		void HandleMatch(Client c, Protocol.ID pid, byte[] body, bool overUdp)
 		{
 			Member m = c.Member;
+			if (HandleModes(c, pid, body))
+				return;
 			switch (pid)
 			{
 				case Protocol.ID.CS_MATCH: Match(c, Read<csMatch>(body)); return;
 				case Protocol.ID.CS_MATCH_CANCEL:
-					bool waiting = m != null && !m.Joined;
+					bool waiting = m != null && !m.Joined || challenges.Remove(c);
 					if (waiting)
 						Leave(c);
 					Send(c, Protocol.ID.SC_MATCH_CANCEL, new scMatchCancel { Result = waiting ? MATCH_CANCEL_SUCCESS : MATCH_CANCEL_FAIL });
@@ -151,22 +157,28 @@ namespace Servers
 		}
 
 		/// <summary>
-		/// 1vs1 gets a room of its own, a free battle the first open room; a new room's first player
-		/// brings its mirror bot. The match starts at once on this server (the client's own group).
+		/// 1vs1, the ruby battle (its stake paid first) and a random party get a room of their own, a
+		/// free battle the first open room. The match starts at once on this server (the client's own
+		/// group).
 		/// </summary>
 		void Match(Client c, csMatch request)
 		{
 			PLAY_SUB_MODE mode = (PLAY_SUB_MODE)request.MatchType;
-			short result = mode != PLAY_SUB_MODE.BATTLE_1VS1 && mode != PLAY_SUB_MODE.BATTLE_FREE ? MATCH_INVALID_PVPTYPE
-				: c.Entity == 0 ? MATCH_NOT_SET_AID : c.Member != null ? MATCH_ALREADY_JOIN_ROOM : MATCH_SUCCESS_WAIT;
+			short result = mode != PLAY_SUB_MODE.BATTLE_1VS1 && mode != PLAY_SUB_MODE.BATTLE_FREE && mode != PLAY_SUB_MODE.BATTLE_PARTY && mode != PLAY_SUB_MODE.BATTLE_RUBY ? MATCH_INVALID_PVPTYPE
+				: c.Entity == 0 ? MATCH_NOT_SET_AID : c.Member != null || c.Party != null ? MATCH_ALREADY_JOIN_ROOM : !PayStake(c, mode) ? MATCH_RUBY_PVP_NOT_ENOUGH_RUBY : MATCH_SUCCESS_WAIT;
 			Send(c, Protocol.ID.SC_MATCH_WAIT, new scMatchWait { Result = result, AIDs = new long[3] });
 			if (result != MATCH_SUCCESS_WAIT)
 				return;
+			StartMatch(c, Seat(c, mode, request.MapIndex));
+		}
 
+		/// <summary>A room for the player (a free battle's first open one); a new room's first player brings its mirror bot.</summary>
+		Member Seat(Client c, PLAY_SUB_MODE mode, int mapIndex)
+		{
 			Room r = mode == PLAY_SUB_MODE.BATTLE_FREE ? rooms.Find(x => x.Mode == mode && !x.Ended && x.Members.Count < FREE_BATTLE_MEMBERS) : null;
 			if (r == null)
 			{
-				r = new Room { Number = ++nextRoom, Mode = mode, MapIndex = request.MapIndex };
+				r = new Room { Number = ++nextRoom, Mode = mode, MapIndex = mapIndex };
 				rooms.Add(r);
 			}
 			Member m = AddMember(r, c);
@@ -176,6 +188,16 @@ namespace Servers
 				m.Mirror.AID = m.AID;
 				m.Mirror.Group = m.Group;
 			}
+			return m;
+		}
+
+		void StartMatch(Client c, Member m)
+		{
+			SendMatchStart(c, m.Room);
+		}
+
+		void SendMatchStart(Client c, Room r)
+		{
 			Send(c, Protocol.ID.SC_MATCH_START, new scMatchStart { Result = 0, RoomNumber = r.Number, playerCount = r.Members.Count, PartyMapID = (uint)r.MapIndex,
 				serverGroupID = c.Group, IP = ((System.Net.IPEndPoint)listener.LocalEndpoint).Address.ToString(), PORT = (uint)Port, UDPPort = (uint)Port });
 		}
@@ -222,7 +244,7 @@ namespace Servers
 			{
 				bot.Join = join;
 				bot.Join.Entity = bot.Entity;
-				bot.Join.userName = (join.userName ?? string.Empty).Length > 8 ? join.userName.Substring(0, 8) + "'" : join.userName + "'";
+				bot.Join.userName = bot.Name ?? MirrorName(join.userName);
 				bot.Character = character;
 				bot.Hp = character.hp;
 				bot.Joined = true;
@@ -247,7 +269,7 @@ namespace Servers
 		{
 			stJoinCharacter ch = x.Character;
 			ch.hp = x.Hp;
-			if (r.Mode == PLAY_SUB_MODE.BATTLE_1VS1)
+			if (r.Mode != PLAY_SUB_MODE.BATTLE_FREE && r.Mode != PLAY_SUB_MODE.BATTLE_FRIEND)
 			{
 				stJoinCharacter none = new stJoinCharacter { parts = new IDGL[7], activeSouls = new IDGL[4], passiveSouls = new IDGL[4] };
 				return Frame(Protocol.ID.SC_JOIN_MULTI, new scJoinMulti { Result = 0, Entity = x.Entity, PlayerIndex = x.Index, AID = x.AID, userName = x.Join.userName,
@@ -277,11 +299,15 @@ namespace Servers
 				return;
 			r.PlayFrom = DateTime.UtcNow.AddSeconds(READY_SECONDS);
 			ToRoom(r, Frame(Protocol.ID.SC_START, new byte[0]));
+			if (r.Mode == PLAY_SUB_MODE.BATTLE_PARTY)
+				SpawnBoss(r);
 		}
 
 		void Hit(Member m, csHit hit)
 		{
 			Room r = m.Room;
+			if (HitNpc(m, hit))
+				return;
 			Member target = r.Members.Find(x => x.Entity == hit.targetEntity && x.Joined && !x.Left);
 			if (r.Ended || target == null || target.Dead)
 				return;
@@ -340,14 +366,19 @@ namespace Servers
 		}
 
 		/// <summary>
-		/// A 1vs1 is lost by the dead or leaving player, or on time by the lower share of HP (equal is
-		/// a draw); its result moves the accounts' streaks and rank points. A free battle ranks its
-		/// members by kills, then fewest deaths.
+		/// A 1vs1 (or another duel) is lost by the dead or leaving player, or on time by the lower
+		/// share of HP (equal is a draw); a 1vs1 result moves the accounts' streaks and rank points. A
+		/// free battle ranks its members by kills, then fewest deaths.
 		/// </summary>
 		void End(Room r, Member loser)
 		{
+			if (r.Mode == PLAY_SUB_MODE.BATTLE_PARTY)
+			{
+				EndParty(r, false);
+				return;
+			}
 			r.Ended = true;
-			if (r.Mode == PLAY_SUB_MODE.BATTLE_1VS1)
+			if (r.Mode != PLAY_SUB_MODE.BATTLE_FREE)
 			{
 				if (loser == null && r.Members.Count == 2)
 				{
@@ -358,6 +389,11 @@ namespace Servers
 				{
 					if (x.Client == null)
 						continue;
+					if (r.Mode != PLAY_SUB_MODE.BATTLE_1VS1)
+					{
+						ModeResult(x, loser);
+						continue;
+					}
 					Account account = x.Client.Account;
 					int result = loser == null ? DRAW : x == loser ? LOSE : WIN;
 					int before = account.RankPoint;
@@ -409,11 +445,14 @@ namespace Servers
 		}
 
 		/// <summary>
-		/// Leaving (or dropping) takes the player and its bot out of the room; a 1vs1 still under way
+		/// Leaving (or dropping) takes the player and its bot out of the room; a duel still under way
 		/// is lost by the one who leaves.
 		/// </summary>
 		void Leave(Client c)
 		{
+			LeaveParty(c);
+			challenges.Remove(c);
+			ExitSquad(c);
 			Member m = c.Member;
 			if (m == null)
 				return;
@@ -422,7 +461,7 @@ namespace Servers
 			m.Left = true;
 			if (m.Mirror != null)
 				m.Mirror.Left = true;
-			if (r.Mode == PLAY_SUB_MODE.BATTLE_1VS1 && !r.Ended && m.Joined)
+			if (r.Mode != PLAY_SUB_MODE.BATTLE_FREE && !r.Ended && m.Joined)
 				End(r, m);
 			r.Members.RemoveAll(x => x.Left);
 			ToRoom(r, Frame(Protocol.ID.SC_LEAVE, new scLeave { Entity = m.Entity }));

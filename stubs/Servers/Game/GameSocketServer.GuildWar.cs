@@ -1,0 +1,183 @@
+// Stands in for the game's socket game server (not rebuilt): the guild war (3vs3). A guild member makes
+// a squad, its master (the client sends no request that joins another's squad); the master's match
+// request puts the squad against the mirror squad: a mirror bot built from the master's own join, under
+// the guild's and the master's names marked as mirrors. The result moves the player's and the guild's
+// guild war record on the web stand-in (WebOps.GuildWarResult). A player plays a few guild wars a day
+// (the daily play count it is told at login and after each match).
+using System;
+using System.Collections.Generic;
+using CALRERO;
+
+namespace Servers
+{
+	public partial class GameSocketServer
+	{
+		// scGwCreateSquad / scGwDestroySquad results, and the E_MATCH_RESULT values of the match request.
+		const int SQUAD_OK = 0, SQUAD_BROKEN = 2, SQUAD_NO_GUILD = 3, SQUAD_ALREADY = 5;
+		const short MATCH_SUCCESS = 0, MATCH_DAILY_PLAY_LIMIT_CNT_EXCEED = 10, MATCH_FAIL_NO_SQUAD = 12;
+
+		static readonly string EmptySlot = new string(' ', 10);
+
+		/// <summary>Guild wars a player may play a day.</summary>
+		public const int GuildWarPlaysPerDay = 5;
+
+		sealed class Squad
+		{
+			public int Id;
+			public string GuildName;
+			public int MarkIndex, GuildPoint, Level;
+			public Client Master;
+		}
+
+		readonly List<Squad> squads = new List<Squad>();
+		readonly Dictionary<long, int> guildWarPlays = new Dictionary<long, int>(), guildWarStreaks = new Dictionary<long, int>();
+		DateTime guildWarDay = DateTime.Today;
+		int nextSquad;
+
+		bool HandleGuildWar(Client c, Protocol.ID pid, byte[] body)
+		{
+			switch (pid)
+			{
+				case Protocol.ID.CS_GW_CREATE_SQUAD: CreateSquad(c, Read<csGwCreateSquad>(body)); return true;
+				case Protocol.ID.CS_GW_DESTROY_SQUAD:
+					Squad mine = squads.Find(s => s.Master == c && s.Id == Read<csGwDestroySquad>(body).squadID);
+					if (mine == null)
+						Send(c, Protocol.ID.SC_GW_DESTROY_SQUAD, new scGwDestroySquad { Result = SQUAD_BROKEN });
+					else
+						DestroySquad(mine);
+					return true;
+				case Protocol.ID.CS_GW_EXIT_SQUAD: ExitSquad(c); return true;
+				case Protocol.ID.CS_GW_SQUADLIST:
+					string guild = GuildOf(c);
+					Send(c, Protocol.ID.SC_GW_SQUADLIST, new scGwSquadList { count = squads.FindAll(s => s.GuildName == guild).Count });
+					return true;
+				case Protocol.ID.CS_GW_MATCH: GuildWarMatch(c, Read<csGwMatch>(body)); return true;
+			}
+			return false;
+		}
+
+		string GuildOf(Client c)
+		{
+			if (WebOps == null)
+				return string.Empty;
+			lock (WebOps)
+				return WebOps.GuildNameOf(c.Account.AID);
+		}
+
+		void CreateSquad(Client c, csGwCreateSquad request)
+		{
+			int result = string.IsNullOrEmpty(request.GildName) || request.GildName != GuildOf(c) ? SQUAD_NO_GUILD
+				: squads.Exists(s => s.Master == c) || c.Member != null ? SQUAD_ALREADY : SQUAD_OK;
+			Squad squad = null;
+			if (result == SQUAD_OK)
+			{
+				squad = new Squad { Id = ++nextSquad, GuildName = request.GildName, MarkIndex = request.GuildMarkIndex, GuildPoint = request.GuildExpPoint, Level = request.LEVEL, Master = c };
+				squads.Add(squad);
+			}
+			Send(c, Protocol.ID.SC_GW_CREATE_SQUAD, new scGwCreateSquad { Result = result, squadID = squad != null ? squad.Id : 0 });
+		}
+
+		void DestroySquad(Squad squad)
+		{
+			squads.Remove(squad);
+			Send(squad.Master, Protocol.ID.SC_GW_DESTROY_SQUAD, new scGwDestroySquad { Result = SQUAD_OK });
+		}
+
+		/// <summary>The master's leaving breaks its squad up.</summary>
+		void ExitSquad(Client c)
+		{
+			Squad squad = squads.Find(s => s.Master == c);
+			if (squad != null)
+				DestroySquad(squad);
+		}
+
+		int GuildWarPlays(long aid)
+		{
+			if (guildWarDay != DateTime.Today)
+			{
+				guildWarPlays.Clear();
+				guildWarDay = DateTime.Today;
+			}
+			int plays;
+			guildWarPlays.TryGetValue(aid, out plays);
+			return plays;
+		}
+
+		/// <summary>The player's guild wars of the day (its daily play count of the guild war, map 1).</summary>
+		void SendGuildWarPlays(Client c)
+		{
+			scPvpPlayCount count = new scPvpPlayCount { PvpType = (int)PLAY_SUB_MODE.BATTLE_GUILD_TEAM, DataCount = 1,
+				PlayCountOfMode = new[] { new stUserPlayCount { MatchType = (int)PLAY_SUB_MODE.BATTLE_GUILD_TEAM, MapIndex = 1, DailyPlayCount = GuildWarPlays(c.Account.AID), DailyPlayLimitCount = GuildWarPlaysPerDay } } };
+			Send(c, Frame(Protocol.ID.SC_PVP_PLAY_COUNT, count.ToPacketData()));
+		}
+
+		/// <summary>The master starts the squad's match: it learns both squads, then the match.</summary>
+		void GuildWarMatch(Client c, csGwMatch request)
+		{
+			Squad squad = squads.Find(s => s.Master == c && s.Id == request.squadID);
+			short result = squad == null ? MATCH_FAIL_NO_SQUAD : c.Member != null ? MATCH_ALREADY_JOIN_ROOM
+				: GuildWarPlays(c.Account.AID) >= GuildWarPlaysPerDay ? MATCH_DAILY_PLAY_LIMIT_CNT_EXCEED : MATCH_SUCCESS;
+			Send(c, Protocol.ID.SC_GW_MATCH_WAIT, new scGWMatchWait { Result = result });
+			if (result != MATCH_SUCCESS)
+				return;
+			squads.Remove(squad);
+			guildWarPlays[c.Account.AID] = GuildWarPlays(c.Account.AID) + 1;
+			SendGuildWarPlays(c);
+			Member m = Seat(c, PLAY_SUB_MODE.BATTLE_GUILD_TEAM, 1);
+			m.Mirror.Name = MirrorName(c.Name);
+			stSquadInfo[] both = { SquadInfo(squad, squad.GuildName, c.Name), SquadInfo(squad, MirrorName(squad.GuildName), m.Mirror.Name) };
+			Send(c, Frame(Protocol.ID.SC_GW_MATCH_INFO, new scGwMatchInfo { squadInfos = both }.ToPacketData()));
+			StartMatch(c, m);
+		}
+
+		/// <summary>
+		/// A squad of the master's character under a guild's and a member's name. An empty slot has
+		/// level 0 and a blank name that fills the name's ten characters (the client's member rows leave
+		/// such names out).
+		/// </summary>
+		stSquadInfo SquadInfo(Squad squad, string guildName, string name)
+		{
+			int classType = 1;
+			if (WebOps != null)
+			{
+				lock (WebOps)
+				{
+					Web.PlayerRecord p = WebOps.Player(squad.Master.Account.AID);
+					Web.CharacterRecord ch = p != null ? p.Characters.Find(x => x.Selected) ?? p.Character(0) : null;
+					if (ch != null)
+						classType = ch.Class;
+				}
+			}
+			return new stSquadInfo { GuildName = guildName, GuildMarkIndex = squad.MarkIndex, squadPoint = squad.GuildPoint,
+				memberName = new[] { name, EmptySlot, EmptySlot }, memberClass = new[] { classType, 0, 0 }, memberLevel = new[] { Math.Max(1, squad.Level), 0, 0 } };
+		}
+
+		/// <summary>A guild war's result to its player (1 a win, 0 a loss, 101 a draw); a win tells the wins in a row.</summary>
+		void GuildWarResult(Member x, int result)
+		{
+			bool won = result == WIN;
+			int streak;
+			guildWarStreaks.TryGetValue(x.AID, out streak);
+			guildWarStreaks[x.AID] = streak = won ? streak + 1 : 0;
+			scGwMatchResultGuildWar3VS3 packet = new scGwMatchResultGuildWar3VS3 { WinLoseCount = (byte)Math.Min(streak, byte.MaxValue) };
+			if (result != DRAW && WebOps != null)
+			{
+				lock (WebOps)
+				{
+					// The guild, the rank points won (or lost) and their total, the guild exp won and its total.
+					int[] totals = WebOps.GuildWarResult(x.AID, won);
+					if (totals != null)
+					{
+						packet.GuildID = totals[0];
+						packet.RankPoint = totals[1];
+						packet.TotalRankPoint = totals[2];
+						packet.GuildExpPoint = totals[3];
+						packet.TotalGuildExpPoint = totals[4];
+					}
+				}
+			}
+			if (!x.Left)
+				Send(x.Client, Protocol.ID.SC_GW_MATCH_RESULT_3VS3, packet);
+		}
+	}
+}
