@@ -4,6 +4,7 @@ using System.Linq;
 using Servers.Web;
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 [Collection("Game")]
 public class DungeonTests
@@ -13,11 +14,6 @@ public class DungeonTests
 	public DungeonTests(GameSession session)
 	{
 		this.session = session;
-	}
-
-	static T Find<T>(Func<T, bool> which = null) where T : Component
-	{
-		return Array.Find(UnityEngine.Object.FindObjectsOfType<T>(), x => which == null || which(x));
 	}
 
 	/// <summary>The Town is loaded and its hero stands ready to walk to the gates.</summary>

@@ -3,6 +3,7 @@ using System.Linq;
 using Servers.Web;
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 [Collection("Game")]
 public class FreeBattleTests
@@ -14,11 +15,6 @@ public class FreeBattleTests
 	public FreeBattleTests(GameSession session)
 	{
 		this.session = session;
-	}
-
-	static T Find<T>(Func<T, bool> which) where T : Component
-	{
-		return Array.Find(UnityEngine.Object.FindObjectsOfType<T>(), x => which(x));
 	}
 
 	[Fact]

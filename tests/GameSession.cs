@@ -157,6 +157,18 @@ public sealed class GameSession : IDisposable
 		return condition();
 	}
 
+	/// <summary>The first live object of the type that matches (the first one, without a condition).</summary>
+	public static T Find<T>(Func<T, bool> which = null) where T : Component
+	{
+		return Array.Find(UnityEngine.Object.FindObjectsOfType<T>(), x => which == null || which(x));
+	}
+
+	/// <summary>No request is waiting for its answer, and the indicator that blocks touches is down.</summary>
+	public static bool Idle()
+	{
+		return Engine.RequestsInFlight == 0 && (GAME.GetInstance().Indicator == null || !GAME.GetInstance().Indicator.activeSelf);
+	}
+
 	/// <summary>A touch on the object: NGUI sends it OnClick.</summary>
 	public static void Click(Component widget)
 	{

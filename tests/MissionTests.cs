@@ -2,6 +2,7 @@ using System;
 using Servers.Web;
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 [Collection("Game")]
 public class MissionTests
@@ -11,11 +12,6 @@ public class MissionTests
 	public MissionTests(GameSession session)
 	{
 		this.session = session;
-	}
-
-	static T Find<T>(Func<T, bool> which = null) where T : Component
-	{
-		return Array.Find(UnityEngine.Object.FindObjectsOfType<T>(), x => which == null || which(x));
 	}
 
 	/// <summary>The dungeon button walks the hero to the gate, then the scenario tile opens the stage map.</summary>

@@ -2,6 +2,7 @@ using System;
 using Servers.Web;
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 [Collection("Game")]
 public class PvpTests
@@ -13,11 +14,6 @@ public class PvpTests
 	public PvpTests(GameSession session)
 	{
 		this.session = session;
-	}
-
-	static T Find<T>(Func<T, bool> which) where T : Component
-	{
-		return Array.Find(UnityEngine.Object.FindObjectsOfType<T>(), x => which(x));
 	}
 
 	[Fact]

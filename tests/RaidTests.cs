@@ -2,6 +2,7 @@ using System;
 using Servers.Web;
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 [Collection("Game")]
 public class RaidTests
@@ -11,11 +12,6 @@ public class RaidTests
 	public RaidTests(GameSession session)
 	{
 		this.session = session;
-	}
-
-	static T Find<T>(Func<T, bool> which = null) where T : Component
-	{
-		return Array.Find(UnityEngine.Object.FindObjectsOfType<T>(), x => which == null || which(x));
 	}
 
 	static bool InTown()

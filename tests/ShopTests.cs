@@ -3,6 +3,7 @@ using System.Linq;
 using Servers.Web;
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 [Collection("Game")]
 public class ShopTests
@@ -14,17 +15,6 @@ public class ShopTests
 	public ShopTests(GameSession session)
 	{
 		this.session = session;
-	}
-
-	static T Find<T>(Func<T, bool> which) where T : Component
-	{
-		return Array.Find(UnityEngine.Object.FindObjectsOfType<T>(), x => which(x));
-	}
-
-	/// <summary>No request is waiting for its answer (and the indicator that blocks touches is down).</summary>
-	static bool Idle()
-	{
-		return Engine.RequestsInFlight == 0 && (GAME.GetInstance().Indicator == null || !GAME.GetInstance().Indicator.activeSelf);
 	}
 
 	static PopupControl Popup(string message)

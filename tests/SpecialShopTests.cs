@@ -3,6 +3,7 @@ using System.Linq;
 using Servers.Web;
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 [Collection("Game")]
 public class SpecialShopTests
@@ -16,21 +17,11 @@ public class SpecialShopTests
 		this.session = session;
 	}
 
-	static T Find<T>(Func<T, bool> which) where T : Component
-	{
-		return Array.Find(UnityEngine.Object.FindObjectsOfType<T>(), x => which(x));
-	}
-
 	static PopupControl Popup(string message)
 	{
 		PopupControl popup = null;
 		Assert.True(GameSession.Until(() => (popup = Find<PopupControl>(p => p.Message == message)) != null), "no popup: " + message);
 		return popup;
-	}
-
-	static bool Idle()
-	{
-		return Engine.RequestsInFlight == 0 && !GAME.GetInstance().Indicator.activeSelf;
 	}
 
 	/// <summary>How many of an item the record holds (keys are a count of the account).</summary>

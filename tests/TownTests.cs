@@ -4,6 +4,7 @@ using System.Linq;
 using Servers.Web;
 using UnityEngine;
 using Xunit;
+using static GameSession;
 
 /// <summary>
 /// The Town's own screens and behaviours: the other players walking in it and their friend requests,
@@ -17,16 +18,6 @@ public class TownTests
 	public TownTests(GameSession session)
 	{
 		this.session = session;
-	}
-
-	static T Find<T>(Func<T, bool> which = null) where T : Component
-	{
-		return Array.Find(UnityEngine.Object.FindObjectsOfType<T>(), x => which == null || which(x));
-	}
-
-	static bool Idle()
-	{
-		return Engine.RequestsInFlight == 0 && !GAME.GetInstance().Indicator.activeSelf;
 	}
 
 	/// <summary>
