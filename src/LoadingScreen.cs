@@ -24,7 +24,8 @@ public class LoadingScreen : MonoBehaviour
 			}
 		}
 		bool battle = GAME.GetInstance().playMode == CALRERO.PLAY_MODE.BATTLE;
-		bool expedition = GAME.GetInstance().playMode == CALRERO.PLAY_MODE.EXPEDITION;
+		// The gold expedition and the Lord of Masters fight a mirror through ExpeditionMgr.
+		bool expedition = GAME.GetInstance().playMode == CALRERO.PLAY_MODE.EXPEDITION || GAME.GetInstance().playMode == CALRERO.PLAY_MODE.LOAD_OF_MASTER;
 		if (battle || expedition)
 		{
 			gameObject.name = "UI_Loading";

@@ -90,4 +90,51 @@ public class OverlordTests
 		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().transform.childCount == 8), "a screen stayed open over the Town");
 		hero.Level = GAME.GetInstance().getSelectedCharacterInfo().nLevel = level;
 	}
+
+	[Fact]
+	public void AChallengeWonAgainstAHigherRankFightsItsMirrorAndTakesItsRank()
+	{
+		session.EnterTown();
+		PlayerRecord me = session.Record;
+		CharacterRecord hero = me.Characters[0];
+		int level = hero.Level, rank = me.OverlordRank, plays = me.OverlordPlays;
+		hero.Level = GAME.GetInstance().getSelectedCharacterInfo().nLevel = 30;
+
+		// Ysolde comes onto the ladder below the player; the record lets her hold the player's rank.
+		PlayerRecord ysolde = session.Web.Player(FriendTests.Account(session.Web, 7402, "Ysolde"));
+		foreach (long aid in new[] { GAME.CurrentAID, ysolde.Aid })
+			session.Web.Dispatch("request_overload", aid, JSONObject.CreateObject().Put("op", "overlord_list"));
+		int high = me.OverlordRank, low = ysolde.OverlordRank;
+		me.OverlordRank = low;
+		ysolde.OverlordRank = high;
+
+		UI_LOMLoby lobby = OpenLobby();
+		Assert.Equal(low.ToString(), lobby.MyRank.text);
+		GameSession.Click(Cells(lobby.TargetCell).Single(c => c.Name.text == "Ysolde").ChallengeBtn);
+		Assert.True(GameSession.Until(() => Engine.LoadedScene == "Level_Arena_01"), "no arena");
+		ExpeditionMgr fight = ExpeditionMgr.GetInstance();
+		Assert.True(GameSession.Until(() => fight.EnemyPlayer != null && fight.EnemyPlayer.pawn != null), "no enemy");
+		Assert.Equal("Ysolde", fight.battle1vs1UserControl[1].Name.text);
+		Assert.True(GameSession.Until(() => BattleUIControl.GetInstance() != null && BattleUIControl.GetInstance().GameOption.activeSelf), "the fight did not open");
+		Pawn enemy = fight.EnemyPlayer.pawn;
+		enemy.takeDamage(enemy.stat.HP, fight.myPlayer.pawn, true);
+
+		// The won challenge takes Ysolde's rank; the result leaves for the Town's lobby, which shows it.
+		BattleResult1vs1Control result = null;
+		Assert.True(GameSession.Until(() => (result = GameSession.Find<BattleResult1vs1Control>()) != null && result.VsAI.activeSelf), "no result");
+		Assert.Equal(new[] { high, low }, new[] { me.OverlordRank, ysolde.OverlordRank });
+		Assert.Equal(high + " place", result.VsAIRank.text);
+		GameSession.Click(result.VsAICloseBtn);
+		Assert.True(GameSession.Until(() => Engine.LoadedScene == "Town" && AnimateUI.GetInstance() != null && AnimateUI.GetInstance().m_LOMLoby != null
+			&& (lobby = AnimateUI.GetInstance().m_LOMLoby.GetComponent<UI_LOMLoby>()).MyRank.text == high.ToString(), 900), "not back in the lobby");
+		Assert.Equal(GameSession.PlayerName, Cells(lobby.TargetCell).Single(c => c.MyMark.enabled).Name.text);
+		if (AnimateUI.GetInstance().m_LOMHistory != null)
+			GameSession.Click(AnimateUI.GetInstance().m_LOMHistory.transform.Find("Close"));
+		CloseToTown(lobby);
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().transform.childCount == 8), "a screen stayed open over the Town");
+		ysolde.OverlordRank = 0;
+		me.OverlordRank = rank;
+		me.OverlordPlays = plays;
+		hero.Level = GAME.GetInstance().getSelectedCharacterInfo().nLevel = level;
+	}
 }

@@ -102,21 +102,27 @@ namespace Servers.Web
 		void ExpeditionStage(Call c)
 		{
 			PlayerRecord p = c.Player;
-			CharacterRecord enemy = Strongest(p);
+			c.Put("stage", c.Int("stage"));
+			c.Put("enemy_username", p.Name + "'");
+			c.Put("enemy_char_info", JSONObject.CreateArray().Put(MirrorJson(p, Strongest(p))));
+			c.Put("enemy_hp_info", JSONObject.CreateArray().Put(JSONObject.CreateObject().Put("curhp", p.Expedition.EnemyHp)));
+		}
+
+		/// <summary>
+		/// An enemy of "enemy_char_info" mirroring the character: its level, class, gear and souls.
+		/// </summary>
+		static JSONObject MirrorJson(PlayerRecord p, CharacterRecord enemy)
+		{
 			JSONObject gear = JSONObject.CreateArray();
 			foreach (ItemRecord item in p.Items)
 			{
 				if (item.EquipCid == enemy.Cid)
 					gear.Put(item.ToJson().Put("cid", enemy.Cid));
 			}
-			JSONObject team = JSONObject.CreateArray().Put(JSONObject.CreateObject().Put("cid", enemy.Cid).Put("level", enemy.Level)
+			return JSONObject.CreateObject().Put("cid", enemy.Cid).Put("level", enemy.Level)
 				.Put("Class", enemy.Class).Put("warpoint", 0).Put("equiplist", gear)
 				.Put("equip_active_soul", p.SoulList(s => !s.Passive && s.Cid == enemy.Cid && s.Slot > 0))
-				.Put("equip_passive_soul", p.SoulList(s => s.Passive && s.Cid == enemy.Cid && s.Slot > 0)));
-			c.Put("stage", c.Int("stage"));
-			c.Put("enemy_username", p.Name + "'");
-			c.Put("enemy_char_info", team);
-			c.Put("enemy_hp_info", JSONObject.CreateArray().Put(JSONObject.CreateObject().Put("curhp", p.Expedition.EnemyHp)));
+				.Put("equip_passive_soul", p.SoulList(s => s.Passive && s.Cid == enemy.Cid && s.Slot > 0));
 		}
 
 		[Op("gold_expedition", "playstart")]

@@ -2,8 +2,8 @@
 // stand on one ladder, rank 1 at the top; an account takes the rank below the last one when it first
 // opens the lobby or is first challenged. The lobby lists the player's opponents (the nearest ranks
 // above, then below), its rank and plays, and the challenges others made against it; a won challenge
-// of a higher rank swaps the two ranks. There are no computer opponents, and a character's battle
-// points are its level.
+// of a higher rank swaps the two ranks. A challenge fights a mirror of the target's first character
+// (get_targetinfo). There are no computer opponents, and a character's battle points are its level.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -62,6 +62,24 @@ namespace Servers.Web
 			foreach (PlayerRecord p in OverlordLadder().Take(OverlordTopRanks))
 				list.Put(OverlordEntry(p, null));
 			c.Put("overlord_rank_list", list);
+		}
+
+		/// <summary>
+		/// The start of a challenge: the target (taking its rank on its first challenge) is fought as
+		/// a mirror of its first character.
+		/// </summary>
+		[Op("request_overload", "get_targetinfo")]
+		void OverlordStart(Call c)
+		{
+			PlayerRecord target = Player(c.Long("target"));
+			if (target == null || target == c.Player || target.Characters.Count == 0)
+			{
+				c.Fail(ERRORCODE.PVP_OVERLORD_INFO_NOT_FOUND);
+				return;
+			}
+			OverlordRank(target);
+			c.Put("enemy_username", target.Name);
+			c.Put("enemy_char_info", JSONObject.CreateArray().Put(MirrorJson(target, target.Character(0))));
 		}
 
 		/// <summary>
