@@ -24,6 +24,12 @@ public class PvpTests
 		// with their server gear); it goes again at the end.
 		ItemRecord sword = new ItemRecord { Seq = session.Record.NextSeq(), ItemId = BronzeSword, EquipCid = GAME.GetInstance().getSelectedCharacterInfo().nCID };
 		session.Record.Items.Add(sword);
+		// Its active soul goes into the first skill slot on the server, and the game reloads its
+		// equipped souls; it goes back at the end.
+		SoulRecord soul = session.Record.Souls.Find(s => !s.Passive && s.Level > 0 && s.Cid == sword.EquipCid);
+		int slot = soul.Slot;
+		soul.Slot = 1;
+		RefreshSouls();
 		// The arena button walks the town character to the arena, which then opens the battle bridge.
 		AnimateUI.GetInstance().OpenBattleBridge();
 		ModeMainItemInfo tile = null;
@@ -45,6 +51,17 @@ public class PvpTests
 		// The count down and the camera walk, then the attack button is held until the bot falls.
 		BattleUIControl hud = null;
 		Assert.True(GameSession.Until(() => (hud = BattleUIControl.GetInstance()) != null && hud.Button.activeSelf), "the fight did not open");
+		// The first skill button: the server takes the SKILL row's MP and answers with its cool
+		// time, and the bot, mirroring the skill, spends the same MP.
+		Pawn hero = net.myPlayer.pawn;
+		int cost = int.Parse(Data.GetInstance().SKILL_Dic[GAME.GetInstance().SkillButton[0]][(int)CALRERO.SKILL_INFO.MP]);
+		int mp = hero.stat.MP;
+		Transform skillButton = hud.Button.transform.Find("skillButton1");
+		skillButton.SendMessage("OnPress", true);
+		skillButton.SendMessage("OnPress", false);
+		Assert.True(GameSession.Until(() => hero.PlayerUi.ButtonInCooltime(0)), "the skill was not answered");
+		Assert.Equal(mp - cost, hero.stat.MP);
+		Assert.True(GameSession.Until(() => net.battle1vs1PlayerInfo[1].CurMP == mp - cost), "the bot did not spend the skill's MP");
 		hud.Attack.SendMessage("OnPress", true);
 		BattleResult1vs1Control result = null;
 		Assert.True(GameSession.Until(() => (result = UnityEngine.Object.FindObjectOfType<BattleResult1vs1Control>()) != null, 4000), "no result");
@@ -69,5 +86,15 @@ public class PvpTests
 		Assert.True(GameSession.Until(() => ModeBridgeControl.GetInstance() == null), "the bridge did not close");
 		Assert.Equal(CALRERO.PLAY_MODE.HOME, GAME.GetInstance().playMode);
 		session.Record.Items.Remove(sword);
+		soul.Slot = slot;
+		RefreshSouls();
+	}
+
+	static void RefreshSouls()
+	{
+		// The game's equipped souls request, sent as its background refresh sends it (no soul window).
+		GAME.GetInstance().SoulMgr.IsBackgroundRefresh = true;
+		UINetManager.GetInstance().RequestEquipSoulList(GAME.CurrentAID, GAME.GetInstance().getSelectedCharacterInfo().nCID);
+		Assert.True(GameSession.Until(() => !GAME.GetInstance().SoulMgr.IsBackgroundRefresh && GameSession.Idle()), "the souls were not refreshed");
 	}
 }

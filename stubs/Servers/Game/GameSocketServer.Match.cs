@@ -2,7 +2,8 @@
 // battle room or another duel (GameSocketServer.Modes.cs, .GuildWar.cs) gets, as its opponent, a bot
 // built from the player's own join (same class, level, HP, MP and gear) that mirrors the player's moves
 // and attacks; a random party gets such a mirror member (its dungeon: GameSocketServer.Party.cs). Moves
-// and attacks are passed on to the room, hits take the damage the client sent off the target's HP, a
+// and attacks are passed on to the room, skills spend the MP of their SKILL row off the MP this server
+// keeps for each member (refused when short), hits take the damage the client sent off the target's HP, a
 // death ends a duel (a free battle bot comes back after a while), and the play time running out ends the
 // match with its result.
 using System;
@@ -18,6 +19,8 @@ namespace Servers
 		const short MATCH_ALREADY_JOIN_ROOM = 4, MATCH_NOT_SET_AID = 11, MATCH_INVALID_PVPTYPE = 17, MATCH_SUCCESS_WAIT = 1892;
 		const int MATCH_CANCEL_SUCCESS = 21, MATCH_CANCEL_FAIL = 22, JOIN_ROOM_NOT_EXISTS = 6;
 		const int READY_SECONDS = 5, RESURRECT_SECONDS = 5, FREE_BATTLE_MEMBERS = 8, WIN = 1, LOSE = 0, DRAW = 101;
+		// scSkill.result: 0 an accepted skill, else refused (the client's handler knows no other codes).
+		const int SKILL_REFUSED = 1;
 
 		/// <summary>Seconds of play of a match, after its ready time.</summary>
 		public int PlaySeconds = 90;
@@ -51,7 +54,7 @@ namespace Servers
 			public uint Entity, Index;
 			public long AID;
 			public string Name;	// a bot's name (unset: its player's, marked as a mirror)
-			public int Group, Hp, Kills, Deaths, KillStreak, Damage;
+			public int Group, Hp, Mp, Kills, Deaths, KillStreak, Damage;
 			public csJoin Join;
 			public stJoinCharacter Character;
 			public bool Joined, Ready, UdpLoggedIn, Dead, Left;
@@ -95,7 +98,7 @@ namespace Servers
 		};
 
 		/// <summary>Requests whose body starts with the entity and its position, as csMove.</summary>
-		static readonly Protocol.ID[] positioned = { Protocol.ID.CS_MOVE, Protocol.ID.CS_MOVE_SERVER_ONLY, Protocol.ID.CS_TURN, Protocol.ID.CS_STOPMOVE, Protocol.ID.CS_ATTACK, Protocol.ID.CS_SPAWN };
+		static readonly Protocol.ID[] positioned = { Protocol.ID.CS_MOVE, Protocol.ID.CS_MOVE_SERVER_ONLY, Protocol.ID.CS_TURN, Protocol.ID.CS_STOPMOVE, Protocol.ID.CS_ATTACK, Protocol.ID.CS_SPAWN, Protocol.ID.CS_SKILL };
 
 		void HandleMatch(Client c, Protocol.ID pid, byte[] body, bool overUdp)
 		{
@@ -134,9 +137,19 @@ namespace Servers
 			{
 				case Protocol.ID.CS_READY: Ready(m); return;
 				case Protocol.ID.CS_HIT: Hit(m, Read<csHit>(body)); return;
+				case Protocol.ID.CS_SKILL:
+					csSkill skill = Read<csSkill>(body);
+					Skill(m, skill);
+					if (m.Mirror != null && !m.Mirror.Dead)
+					{
+						m.Mirror.Pos = m.Pos;
+						Skill(m.Mirror, skill);
+					}
+					return;
 				case Protocol.ID.CS_RESURRECTION:
 					csResurrection back = Read<csResurrection>(body);
 					m.Hp = (int)back.Hp;
+					m.Mp = m.Character.maxMp;
 					m.Dead = false;
 					m.Pos = back.Pos;
 					ToRoom(r, Frame(Protocol.ID.SC_RESURRECTION, new scResurrection { Entity = m.Entity, Pos = back.Pos }), false, m);
@@ -237,6 +250,7 @@ namespace Servers
 			m.Join = join;
 			m.Character = character;
 			m.Hp = character.hp;
+			m.Mp = character.mp;
 			m.Joined = true;
 			m.JoinTime = (float)(DateTime.UtcNow - r.Created).TotalSeconds;
 			Member bot = m.Mirror;
@@ -247,6 +261,7 @@ namespace Servers
 				bot.Join.userName = bot.Name ?? MirrorName(join.userName);
 				bot.Character = character;
 				bot.Hp = character.hp;
+				bot.Mp = character.mp;
 				bot.Joined = true;
 				bot.JoinTime = m.JoinTime;
 			}
@@ -269,6 +284,7 @@ namespace Servers
 		{
 			stJoinCharacter ch = x.Character;
 			ch.hp = x.Hp;
+			ch.mp = x.Mp;
 			if (r.Mode != PLAY_SUB_MODE.BATTLE_FREE && r.Mode != PLAY_SUB_MODE.BATTLE_FRIEND)
 			{
 				stJoinCharacter none = new stJoinCharacter { parts = new IDGL[7], activeSouls = new IDGL[4], passiveSouls = new IDGL[4] };
@@ -318,6 +334,39 @@ namespace Servers
 				Die(r, target, r.Members.Find(x => x.Entity == hit.AttackerEntity));
 		}
 
+		/// <summary>
+		/// A skill spends the MP_VALUE of its SKILL row (an MPRecovery skill gives it back, up to the
+		/// maximum); short of MP it is refused to its caster alone. An accepted skill goes to the room
+		/// with the row's COOLTIME and the MP left.
+		/// </summary>
+		void Skill(Member m, csSkill skill)
+		{
+			string type = string.Empty, cooltime = string.Empty;
+			int cost = 0;
+			if (WebOps != null)
+			{
+				lock (WebOps)
+				{
+					type = WebOps.Tables.Cell("SKILL", skill.skillIndex, "MP_TYPE");
+					cost = WebOps.Tables.Int("SKILL", skill.skillIndex, "MP_VALUE");
+					cooltime = WebOps.Tables.Cell("SKILL", skill.skillIndex, "COOLTIME");
+				}
+			}
+			int mp = type == "MPRecovery" ? Math.Min(m.Character.maxMp, m.Mp + cost) : m.Mp - cost;
+			float seconds;
+			float.TryParse(cooltime, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out seconds);
+			scSkill answer = new scSkill { Entity = m.Entity, Pos = skill.Pos, Dir = skill.Dir, skillIndex = skill.skillIndex, skillLevel = skill.skillLevel,
+				result = mp < 0 ? SKILL_REFUSED : 0, cooltime = seconds, mpCost = cost, remainMP = mp < 0 ? m.Mp : mp };
+			if (mp < 0)
+			{
+				if (m.Client != null)
+					Send(m.Client, Protocol.ID.SC_SKILL, answer);
+				return;
+			}
+			m.Mp = mp;
+			ToRoom(m.Room, Frame(Protocol.ID.SC_SKILL, answer));
+		}
+
 		void Die(Room r, Member target, Member killer)
 		{
 			target.Dead = true;
@@ -353,6 +402,7 @@ namespace Servers
 					{
 						bot.Dead = false;
 						bot.Hp = bot.Character.maxHp;
+						bot.Mp = bot.Character.maxMp;
 						ToRoom(r, Frame(Protocol.ID.SC_RESURRECTION, new scResurrection { Entity = bot.Entity, Pos = bot.Pos }));
 					}
 				}

@@ -42,6 +42,12 @@ namespace Servers.Web
 			}
 		}
 
+		/// <summary>The game's data tables that the ops consult (the game server's skills read them too).</summary>
+		public GameTables Tables
+		{
+			get { return tables; }
+		}
+
 		/// <summary>
 		/// The account's record, or null before the account is made.
 		/// </summary>
