@@ -1,7 +1,8 @@
 // Stands in for the game's socket game server (not rebuilt): a plain loopback server that speaks the
 // client's own Packet format (Header, encrypted body, the game's packet structs) over TCP, and over UDP
 // on the same port. It does the login and heartbeat, chat, coupons (redeemed on the web stand-in's
-// records), the PvP matches (GameSocketServer.Match.cs) and the party dungeons (GameSocketServer.Party.cs).
+// records), the character reload (the war point of the web record), the PvP matches
+// (GameSocketServer.Match.cs) and the party dungeons (GameSocketServer.Party.cs).
 using System;
 using System.Collections.Generic;
 using System.Net;
@@ -232,6 +233,7 @@ namespace Servers
 				case Protocol.ID.CS_PING: Send(c, Frame(Protocol.ID.SC_PONG, new byte[0]), overUdp); break;
 				case Protocol.ID.CS_CHAT: Chat(c, body); break;
 				case Protocol.ID.CS_DORVAFEN_COUPON: Coupon(c, Read<csDORVAFENCoupon>(body).couponKey); break;
+				case Protocol.ID.CS_RELOAD_CHARACTER_DATA: ReloadCharacter(c, Read<csReloadCharacterData>(body).CID); break;
 				case Protocol.ID.CS_CHANGE_CHAT_CHANNEL:
 					int channel = Read<csChangeChatChannel>(body).channelID;
 					if (channel > 0)
@@ -319,6 +321,21 @@ namespace Servers
 					result = WebOps.RedeemCoupon(c.Account.AID, code);
 			}
 			Send(c, Protocol.ID.SC_DORVAFEN_COUPON, new scDORVAFENCoupon { result = (int)result });
+		}
+
+		/// <summary>
+		/// A character of the logged-in account changed its gear, soul, level or VIP level: the answer
+		/// is its war point, worked out from its web record.
+		/// </summary>
+		void ReloadCharacter(Client c, long cid)
+		{
+			int warPoint = 0;
+			if (c.Account != null && WebOps != null)
+			{
+				lock (WebOps)
+					warPoint = WebOps.WarPoint(c.Account.AID, cid);
+			}
+			Send(c, Protocol.ID.SC_RELOAD_CHARACTER_DATA, new scReload_CharacterData { CID = cid, WarPoint = warPoint });
 		}
 
 		/// <summary>
