@@ -46,11 +46,14 @@ public class BattlePowerTests
 		stats.CalCharWarpoint();
 		Assert.Equal(served, stats.CharWarpoint[slot]);
 
+		// A hero that wore no weapon keeps the sword.
 		if (worn != null)
+		{
 			Assert.Equal(before, EquipAndClose(worn, stats, slot));
-		record.Items.Remove(sword);
-		UINetManager.GetInstance().OnRequestItemInfo(GAME.CurrentAID, cid);
-		Assert.True(GameSession.Until(() => GAME.GetInstance().ItemMgr.GetItemToSeq(E_ITEM_LIST_TYPE.E_ITEM_LIST_EQUIP, sword.Seq) == null));
+			record.Items.Remove(sword);
+			UINetManager.GetInstance().OnRequestItemInfo(GAME.CurrentAID, cid);
+			Assert.True(GameSession.Until(() => GAME.GetInstance().ItemMgr.GetItemToSeq(E_ITEM_LIST_TYPE.E_ITEM_LIST_EQUIP, sword.Seq) == null));
+		}
 	}
 
 	/// <summary>

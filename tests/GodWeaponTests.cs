@@ -41,6 +41,12 @@ public class GodWeaponTests
 		Assert.Equal(gold - 2000, record.Gold);
 		Assert.Equal(shards - 2, Shards(record));
 		Assert.Equal(1, GAME.GetInstance().getSelectedCharacterInfo().GetGodWeaponToSeq(sword.Seq).m_iLevel);
+		// The next step's two shards are not there: the button opens where shards are found.
+		GameSession.Click(levelUp.m_kBtnObject);
+		SoulPartsGainControl gain = levelUp.GetComponentInChildren<SoulPartsGainControl>();
+		Assert.Equal("Legend Shard", gain.ItemName.text);
+		GameSession.Click(gain.transform.Find("Move/CloseBtn").GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => gain == null));
 
 		GameSession.Click(screen.m_kTabList[0].GetComponent<UIButton>());
 		GodWeaponEquip panel = screen.m_kFuncList[0].GetComponent<GodWeaponEquip>();
@@ -97,7 +103,7 @@ public class GodWeaponTests
 	}
 
 	/// <summary>
-	/// The server gives the account legend shards and two Orbs of Might (as a reward would) and the
+	/// The server gives the account legend shards (up to two) and two Orbs of Might (as a reward would) and the
 	/// game reloads its bag; with the tutorial done the Town's legendary button opens the screen on
 	/// the Warrior's sword. A locked sword shows its conditions, met by a new hero, and unlocks.
 	/// </summary>
@@ -106,7 +112,7 @@ public class GodWeaponTests
 		session.EnterTown();
 		PlayerRecord record = session.Record;
 		UINetManager.GetInstance().OnRequestTutorialEnd(GAME.CurrentAID);
-		session.Web.Grant(record, Shard, 2);
+		session.Web.Grant(record, Shard, 2 - Shards(record));
 		session.Web.Grant(record, MightOrb1, 1);
 		session.Web.Grant(record, MightOrb1, 1);
 		UINetManager.GetInstance().OnRequestItemInfo(GAME.CurrentAID, GAME.GetInstance().getSelectedCharacterInfo().nCID);
