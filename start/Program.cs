@@ -25,6 +25,7 @@ public static class Program
 		new[] { "Loading", "Scenes/Loading" },
 		new[] { "Town", "Scenes/TownMap", "Scenes/Town" },
 		new[] { "Level_Scenario_01", "Scenes/Level_Scenario_01" },
+		new[] { "Level_Scenario_02", "Scenes/Level_Scenario_02" },
 		new[] { "Level_Arena_01", "Scenes/Level_Arena_01" },
 		new[] { "Level_Expedition_01", "Scenes/Level_Arena_01", "Scenes/Level_Expedition_01" },
 		new[] { "Play_Tutorial", "Scenes/Play_Tutorial" },

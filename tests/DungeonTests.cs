@@ -29,7 +29,7 @@ public class DungeonTests
 	/// stages would); the game's tutorial-end request, account refresh and background clear-info
 	/// request bring it to the client. Disposing it gives the record back its own stages and level.
 	/// </summary>
-	sealed class WorldOneCleared : IDisposable
+	internal sealed class WorldOneCleared : IDisposable
 	{
 		readonly PlayerRecord record;
 		readonly Dictionary<int, StageRecord> stages;
@@ -95,7 +95,7 @@ public class DungeonTests
 			GameSession.Click(OpenTile(CALRERO.MAIN_MODE_ITEM_TYPE.ELITE));
 			UIEliteDungeonLoby lobby = null;
 			Assert.True(GameSession.Until(() => (lobby = Find<UIEliteDungeonLoby>()) != null && lobby.backBtnTitle.text == "Elite Dungeon"), "no elite lobby");
-			Assert.Equal(2, lobby.BossIconCtrl.ItemList.Count);
+			Assert.Equal(4, lobby.BossIconCtrl.ItemList.Count);
 			Assert.Equal("3/3", lobby.BossIconCtrl.ItemList[0].GetComponent<UIEliteDungeonBossIcon>().ClearCount.text);
 			Assert.Equal("1", lobby.BotCtrl.PlayCost.text);
 			Assert.Equal("Gold", lobby.BotCtrl.RewardExplain[0].text);

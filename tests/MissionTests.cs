@@ -14,8 +14,9 @@ public class MissionTests
 		this.session = session;
 	}
 
-	/// <summary>The dungeon button walks the hero to the gate, then the scenario tile opens the stage map.</summary>
-	internal static MissionControl OpenStageMap()
+	/// <summary>The dungeon button walks the hero to the gate, then the scenario tile opens the stage map
+	/// on the world the player's clears have reached.</summary>
+	internal static MissionControl OpenStageMap(string world = "Training Grounds")
 	{
 		GameSession.Click(SideBtnControl.GetInstance().DungeonBtn);
 		ModeMainItemInfo tile = null;
@@ -23,8 +24,24 @@ public class MissionTests
 		Assert.Equal("Scenario", tile.TypeName.text);
 		GameSession.Click(tile);
 		Assert.True(GameSession.Until(() => MissionControl.GetInstance() != null), "no stage map");
-		Assert.Equal("Training Grounds", MissionControl.GetInstance().WorldMapName.text);
+		Assert.Equal(world, MissionControl.GetInstance().WorldMapName.text);
 		return MissionControl.GetInstance();
+	}
+
+	/// <summary>A first touch on the world's first stage: when the world's levels are not on this device
+	/// yet, the player downloads them and comes back to the stage map.</summary>
+	internal static MissionControl TouchFirstStage(MissionControl map, string world = "Training Grounds")
+	{
+		GameSession.Click(map.CurrentPlate.MissionIconInfos[0]);
+		PopupControl download = null;
+		if (GameSession.Until(() => (download = Find<PopupControl>(p => p.Message == "This world's stages must be downloaded first. Download them now?")) != null, 20))
+		{
+			GameSession.Click(download.ConfirmButton);
+			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Patcher"), "no download");
+			Assert.True(GameSession.Until(InTown, 900), "the download did not come back to the Town");
+			map = OpenStageMap(world);
+		}
+		return map;
 	}
 
 	/// <summary>A touch on the stage's icon opens its info once the server has told its tasks.</summary>
@@ -65,16 +82,7 @@ public class MissionTests
 		MissionIconInfo first = map.CurrentPlate.MissionIconInfos[0];
 		Assert.Equal("1-1", first.StageIndex.text);
 		Assert.False(map.CurrentPlate.MissionIconInfos[1].GetComponent<BoxCollider>().enabled);
-		GameSession.Click(first);
-		// The world's levels are not on this device yet: the player downloads them and comes back.
-		PopupControl download = null;
-		if (GameSession.Until(() => (download = Find<PopupControl>(p => p.Message == "This world's stages must be downloaded first. Download them now?")) != null, 20))
-		{
-			GameSession.Click(download.ConfirmButton);
-			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Patcher"), "no download");
-			Assert.True(GameSession.Until(InTown, 900), "the download did not come back to the Town");
-			map = OpenStageMap();
-		}
+		map = TouchFirstStage(map);
 		MissionPopupControl info = OpenStage(map, 0);
 		Assert.Equal("1-1 Dummy Yard", info.Title.text);
 		Assert.Equal("1", info.EngagePrice.text);

@@ -35,29 +35,19 @@ public class RaidTests
 		Assert.True(GameSession.Until(InTown), "not in the Town");
 		PlayerRecord record = session.Record;
 		CharacterRecord hero = record.Character(0);
-		stCharacterInfo info = GAME.GetInstance().getSelectedCharacterInfo();
-		int level = hero.Level, gold = record.Gold;
-		long exp = hero.Exp;
-		// Boss raids open at level 10, which the hero has reached, and after the tutorial, which the
-		// game's own tutorial-end request ends.
-		hero.Level = info.nLevel = 10;
-		UINetManager.GetInstance().OnRequestTutorialEnd(GAME.CurrentAID);
-		Assert.True(GameSession.Until(() => GAME.GetInstance().m_bTutorial), "the tutorial did not end");
-		// ... and once world 1's ten stages are cleared, as the server's record says; they go at the end.
-		StageRecord[] world1 = new StageRecord[10];
-		for (int i = 0; i < world1.Length; i++)
-		{
-			if (!record.Stages.ContainsKey(i + 1))
-				record.Stages[i + 1] = world1[i] = new StageRecord { WorldId = 1, StageId = i + 1, Rank = 3 };
-		}
+		// Boss raids open at level 10, after the tutorial and once world 1's ten stages are cleared,
+		// as the server's record says (the game's own requests end the tutorial and fetch the clears);
+		// they go at the end.
+		DungeonTests.WorldOneCleared world1 = new DungeonTests.WorldOneCleared(record);
 
-		// A stage of world 2 ends (those stages are not built here: the test sends the stage end's
-		// request): the server rolls the ogre raid's appearance, which the result screen announces.
-		UINetManager.GetInstance().OnReqRaidCheck(GAME.CurrentAID, 11);
+		// World 2's first stage is played from the world map: its end rolls the ogre raid's
+		// appearance, which the result shows before the Town.
+		CommonResult stage = WorldTwoTests.PlayFirstStage();
 		Assert.True(GameSession.Until(() => GAME.GetInstance().IsRaidStart), "no raid boss appeared");
 		Assert.Equal(1, GAME.GetInstance().RaidID);
-		GAME.GetInstance().IsRaidStart = false;
-		GAME.GetInstance().RaidID = 0;
+		Assert.Equal("Cave Ogre", WorldTwoTests.HomeThroughRaidBoss(stage));
+		int gold = record.Gold;
+		long exp = hero.Exp;
 
 		// The dungeon bridge's raid tile lists it; its join button shows the boss, whose enter loads the raid.
 		GameSession.Click(SideBtnControl.GetInstance().DungeonBtn);
@@ -92,8 +82,6 @@ public class RaidTests
 
 		// Back in the Town the raid bridge opens again, with no raid open; the reward tab pays the
 		// cleared raid's gold once.
-		hero.Level = info.nLevel = level;
-		hero.Exp = info.nExp = exp;
 		GameSession.Click(result.transform.Find("Close"));
 		Assert.True(GameSession.Until(() => InTown() && AnimateUI.GetInstance().Raid != null, 900), "not back at the raid bridge");
 		RaidinfoCtrl bridge = AnimateUI.GetInstance().Raid.GetComponent<RaidinfoCtrl>();
@@ -121,12 +109,6 @@ public class RaidTests
 		AnimateUI.GetInstance().CloseRaidBridge();
 		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Raid == null), "the raid bridge stayed open");
 		Assert.Equal(CALRERO.PLAY_SUB_MODE.NONE, GAME.GetInstance().playSubMode);
-		foreach (StageRecord stage in world1)
-		{
-			if (stage != null)
-				record.Stages.Remove(stage.StageId);
-		}
-		// The game asks for the clears again the next time the dungeon gate is reached.
-		GAME.GetInstance().missionChecker.ScenarioInfoDic.Clear();
+		world1.Dispose();
 	}
 }

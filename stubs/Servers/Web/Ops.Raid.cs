@@ -32,6 +32,14 @@ namespace Servers.Web
 		readonly List<RaidRecord> raids = new List<RaidRecord>();
 		readonly Random raidRandom = new Random();
 
+		/// <summary>
+		/// The raids found so far, oldest first (a test takes back the ones its stages brought out).
+		/// </summary>
+		public List<RaidRecord> Raids
+		{
+			get { return raids; }
+		}
+
 		RaidRecord Raid(int id)
 		{
 			RaidRecord raid = raids.Find(r => r.Id == id);
