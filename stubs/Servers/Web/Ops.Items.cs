@@ -66,6 +66,7 @@ namespace Servers.Web
 				item = new ItemRecord { Seq = p.NextSeq(), ItemId = itemId, Count = count, Grade = kind == "ItemClass_Equip" || kind == "ItemClass_Costume" ? 1 : 0 };
 				if (kind == "ItemClass_Orb")
 					item.BaseOptions.AddRange(Options("ITEM_ORB", itemId, "OPTION_ID", 3));
+				WeaponOptions(p, item);
 				p.Items.Add(item);
 				return item.ToJson();
 			}
@@ -282,6 +283,21 @@ namespace Servers.Web
 			int equip = tables.Int("ITEM_BASE", itemId, "CLASS_INDEXID");
 			int growth = tables.Int("ITEM_EQUIP", equip, "GROWTH_TABLE1");
 			return growth != 0 ? growth : tables.Int("ITEM_EQUIP", equip, "GROWTH_TABLE2");
+		}
+
+		/// <summary>
+		/// Gives a weapon its base options, where its attack comes from (the client's
+		/// ItemManager.SetItemOptionStat): the least and most attack of its ITEM_GRADE_WEAPON row
+		/// (growth table plus grade). Other items are returned as they are.
+		/// </summary>
+		ItemRecord WeaponOptions(PlayerRecord p, ItemRecord item)
+		{
+			if (tables.Cell("ITEM_EQUIP", tables.Int("ITEM_BASE", item.ItemId, "CLASS_INDEXID"), "GROWTH_TYPE") != "GrowthType_Weapon")
+				return item;
+			int row = Growth(item.ItemId) + item.Grade - 1;
+			item.BaseOptions.Add(new OptionRecord { Seq = p.NextSeq(), Type = "ParameterType_AP_MIN", Value = tables.Int("ITEM_GRADE_WEAPON", row, "MIN_AP_FIX") });
+			item.BaseOptions.Add(new OptionRecord { Seq = p.NextSeq(), Type = "ParameterType_AP_MAX", Value = tables.Int("ITEM_GRADE_WEAPON", row, "MAX_AP_FIX") });
+			return item;
 		}
 
 		/// <summary>

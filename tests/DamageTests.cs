@@ -1,0 +1,133 @@
+using System.Collections.Generic;
+using System.Linq;
+using Servers.Web;
+using UnityEngine;
+using Xunit;
+using static GameSession;
+
+[Collection("Game")]
+public class DamageTests
+{
+	const int BronzeSword = 101000101;
+
+	readonly GameSession session;
+
+	public DamageTests(GameSession session)
+	{
+		this.session = session;
+	}
+
+	/// <summary>
+	/// The hero wears a sword the server gives (its grade 1 row's 10 to 20 attack), enchanted some
+	/// levels (the ITEM_ENCHANT rate raises both), plays stage 1-1 and holds attack on the training
+	/// dummy (no defence): each hit does what the client's rule gives, a roll from the hero's least
+	/// attack (the sword's and what else it wears) up to below its most, times the skill's AP
+	/// percent. The record and the client get back what the stage and the sword changed.
+	/// </summary>
+	[Theory]
+	[InlineData(0, 10, 20)]
+	[InlineData(3, 13, 26)]
+	public void TheWornSwordsAttackIsWhatAHitOnTheDummyDoes(int enchant, int least, int most)
+	{
+		session.EnterTown();
+		Assert.True(GameSession.Until(MissionTests.InTown), "not in the Town");
+		PlayerRecord record = session.Record;
+		CharacterRecord character = record.Characters.Single(c => c.Cid == GAME.GetInstance().getSelectedCharacterInfo().nCID);
+		ItemRecord worn = record.Items.FirstOrDefault(i => i.EquipCid == character.Cid
+			&& GAME.GetInstance().ItemMgr.GetItemEquipType(i.ItemId) == CALRERO.E_ITEM_EQUIP_TYPE.E_ITEM_EQUIP_WEAPON);
+		int gold = record.Gold, keys = record.Key, lastStage = record.LastStageId;
+		long exp = character.Exp;
+		StageRecord stage;
+		bool played = record.Stages.TryGetValue(1, out stage);
+		int rank = played ? stage.Rank : 0, count = played ? stage.Count : 0;
+		int[] tasks = played ? stage.TaskValues.ToArray() : null;
+		session.Web.Grant(record, BronzeSword, 1);
+		ItemRecord sword = record.Items.Last();
+		sword.Level = enchant;
+		sword.EquipCid = character.Cid;
+		if (worn != null)
+			worn.EquipCid = 0;
+		Refresh(record, shown => shown.GetItemToSeq(sword.Seq) != null);
+
+		MissionControl map = MissionTests.OpenStageMap();
+		GameSession.Click(map.CurrentPlate.MissionIconInfos[0]);
+		PopupControl download = null;
+		if (GameSession.Until(() => (download = Find<PopupControl>(p => p.Message == "This world's stages must be downloaded first. Download them now?")) != null, 20))
+		{
+			GameSession.Click(download.ConfirmButton);
+			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Patcher"), "no download");
+			Assert.True(GameSession.Until(MissionTests.InTown, 900), "the download did not come back to the Town");
+			map = MissionTests.OpenStageMap();
+		}
+		GameSession.Click(MissionTests.OpenStage(map, 0).EngageBtn);
+		Assert.True(GameSession.Until(() => Engine.LoadedScene == "Level_Scenario_01"), "the stage did not load");
+		Pawn dummy = null;
+		BattleUIControl hud = null;
+		Assert.True(GameSession.Until(() => (dummy = Find<Pawn>(p => p.bNPC)) != null && GAME.GetInstance().Player != null
+			&& (hud = BattleUIControl.GetInstance()) != null && hud.Button.activeSelf), "no dummy");
+		Pawn hero = GAME.GetInstance().Player;
+		Assert.Equal(new[] { least, most }, new[] { hero.AP_Stat.AP_WEAPON_MIN, hero.AP_Stat.AP_WEAPON_MAX });
+		Assert.Equal(new[] { 0, 0 }, new[] { dummy.stat.DEFENCE_POINT, dummy.stat.DEFENCE_POWER });
+
+		// The dummy is given HP enough for a few hits, a frame holds at most one; then it falls.
+		dummy.stat.HP = dummy.stat.HPMax = 100000;
+		hud.Attack.SendMessage("OnPress", true);
+		List<int> hits = new List<int>();
+		for (int hp = dummy.stat.HP, frame = 0; hits.Count < 3 && frame < 300; hp = dummy.stat.HP, frame++)
+		{
+			Engine.Step(0.1f);
+			if (dummy.stat.HP < hp)
+			{
+				hits.Add(hp - dummy.stat.HP);
+				Assert.InRange(hp - dummy.stat.HP, (int)(hero.stat.ATTACK_MIN * hero.SkillAp / 100f), (int)((hero.stat.ATTACK_MAX - 1) * hero.SkillAp / 100f));
+			}
+		}
+		hud.Attack.SendMessage("OnPress", false);
+		Assert.Equal(3, hits.Count);
+		Assert.All(hits, hit => Assert.True(hit > 1));
+		dummy.takeDamage(dummy.stat.HP, hero, true);
+
+		ScenarioRewardControl cards = null;
+		Assert.True(GameSession.Until(() => (cards = Find<ScenarioRewardControl>()) != null && cards.bRunCardActive), "no reward cards");
+		GameSession.Click(cards.Rewards[0].DoSelect.GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => cards.ConfitmBtn.gameObject.activeInHierarchy));
+		GameSession.Click(cards.ConfitmBtn);
+		CommonResult result = null;
+		Assert.True(GameSession.Until(() => (result = Find<CommonResult>()) != null), "no result");
+
+		record.Items.Remove(sword);
+		if (worn != null)
+			worn.EquipCid = character.Cid;
+		record.Gold = gold;
+		record.Key = keys;
+		record.LastStageId = lastStage;
+		character.Exp = exp;
+		if (!played)
+			record.Stages.Remove(1);
+		else
+		{
+			stage.Rank = rank;
+			stage.Count = count;
+			tasks.CopyTo(stage.TaskValues, 0);
+		}
+		Refresh(record, shown => shown.GetItemToSeq(sword.Seq) == null && (worn == null || shown.GetItemToSeq(worn.Seq) != null));
+		GameSession.Click(result.transform.Find("BtnGroup/HomeBtn"));
+		Assert.True(GameSession.Until(() => Engine.LoadedScene == "Loading"), "the result did not leave");
+		Assert.True(GameSession.Until(MissionTests.InTown, 900), "not back in the Town");
+	}
+
+	/// <summary>
+	/// The game's own account and clear-info requests bring the record's gear, gold and clears to
+	/// the client, which works out its stats again as after an item action.
+	/// </summary>
+	static void Refresh(PlayerRecord record, System.Func<stCharacterInfo, bool> wears)
+	{
+		UINetManager.GetInstance().RequestRefreshAccount(GAME.CurrentAID);
+		UINetManager.GetInstance().OnRequestMissionModeInfoDumy(GAME.CurrentAID);
+		MissionChecker clears = GAME.GetInstance().missionChecker;
+		Assert.True(GameSession.Until(() => GameSession.Idle() && GAME.GetInstance().accountInfo.nGold == record.Gold
+			&& wears(GAME.GetInstance().getSelectedCharacterInfo())
+			&& clears.StageClearCnt == record.Stages.Values.Count(s => s.Rank > 0)));
+		GAME.GetInstance().ChangeStat();
+	}
+}
