@@ -78,12 +78,14 @@ public class ChatTests
 
 	/// <summary>
 	/// Another player on the game server: a bare connection that logs in under a name, chats and
-	/// keeps the chat lines it hears (other jobs' tests send their requests through it).
+	/// keeps the chat lines it hears and the last packet of each kind (other jobs' tests send their
+	/// requests through it).
 	/// </summary>
 	internal sealed class ChatPeer : IDisposable
 	{
 		readonly TcpClient tcp = new TcpClient();
 		readonly List<string> heard = new List<string>();
+		readonly Dictionary<Protocol.ID, byte[]> last = new Dictionary<Protocol.ID, byte[]>();
 		readonly long aid;
 
 		public ChatPeer(string address, long aid, string name)
@@ -101,6 +103,14 @@ public class ChatTests
 		{
 			lock (heard)
 				return heard.Contains(message);
+		}
+
+		/// <summary>The body of the last packet of that kind the server sent, or null.</summary>
+		public byte[] Last(Protocol.ID pid)
+		{
+			byte[] body;
+			lock (heard)
+				return last.TryGetValue(pid, out body) ? body : null;
 		}
 
 		public void Chat(CHAT_TYPE type, string message, string target = null)
@@ -132,6 +142,8 @@ public class ChatTests
 						return;
 					Packet packet = Packet.FromBytes(header, body, 0);
 					packet.Decrypt();
+					lock (heard)
+						last[(Protocol.ID)header.PID] = packet.RawBytes;
 					if (header.PID == (int)Protocol.ID.SC_CHAT)
 					{
 						lock (heard)

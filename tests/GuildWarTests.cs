@@ -1,3 +1,4 @@
+using System.Reflection;
 using Servers.Web;
 using UnityEngine;
 using Xunit;
@@ -19,38 +20,35 @@ public class GuildWarTests
 		return Object.FindObjectOfType<T>();
 	}
 
-	[Fact]
-	public void ASquadOfOneWinsAGuildWarAgainstItsMirrorSquad()
+	/// <summary>
+	/// Another account founds an open guild, which the hero, at the guild battle's level, joins from
+	/// the guild screen; the guild battle button (shown to guild members while the guild war is open)
+	/// opens its lobby, whose team choice makes a team of the hero alone, its master.
+	/// </summary>
+	UIGuildWarTeamMake MakeTeam(long founder, string founderName, string guildName)
 	{
 		session.EnterTown();
 		WebOps web = session.Web;
 		AnimateUI town = AnimateUI.GetInstance();
-		long master;
 		lock (web)
 		{
-			master = FriendTests.Account(web, 7322, "Brannoc");
-			web.Dispatch("guild", master, JSONObject.CreateObject().Put("op", "guild_create").Put("guildname", GuildName).Put("markindex", 5).Put("guildtype", 0));
+			FriendTests.Account(web, founder, founderName);
+			web.Dispatch("guild", founder, JSONObject.CreateObject().Put("op", "guild_create").Put("guildname", guildName).Put("markindex", 5).Put("guildtype", 0));
 		}
-		// The hero, at the guild battle's level, joins the open guild from the guild screen.
-		stCharacterInfo hero = GAME.GetInstance().getSelectedCharacterInfo();
-		int level = hero.nLevel;
-		hero.nLevel = session.Record.Character(0).Level = 20;
+		GAME.GetInstance().getSelectedCharacterInfo().nLevel = session.Record.Character(0).Level = 20;
 		GameSession.Click(town.SideFuncBtn.GuildBtn);
 		UIGuildInfoCell cell = null;
-		Assert.True(GameSession.Until(() => (cell = System.Array.Find(Object.FindObjectsOfType<UIGuildInfoCell>(), c => c.GuildName1.text == GuildName)) != null), "no guild to join");
+		Assert.True(GameSession.Until(() => (cell = System.Array.Find(Object.FindObjectsOfType<UIGuildInfoCell>(), c => c.GuildName1.text == guildName)) != null), "no guild to join");
 		GameSession.Click(cell.JoinBtn);
 		Assert.True(GameSession.Until(() => GAME.GetInstance().guildInfo.bHaveGuild && !GAME.GetInstance().Indicator.activeSelf), "not in the guild");
 		GameSession.Click(town.Guild.transform.Find("Close"));
 		Assert.True(GameSession.Until(() => town.Guild == null), "the guild screen did not close");
 
-		// The guild battle button (shown to guild members while the guild war is open) opens its lobby.
 		town.SideFuncBtn.CheckNewFlag(0);
 		Assert.True(GameSession.Until(() => town.SideFuncBtn.GuildWarBtn.gameObject.activeSelf), "no guild battle button");
 		GameSession.Click(town.SideFuncBtn.GuildWarBtn);
 		BattleModeControl lobby = null;
 		Assert.True(GameSession.Until(() => (lobby = BattleModeControl.GetInstance()) != null && lobby.TeamEditBtn.isEnabled), "no guild battle lobby");
-
-		// A team of one: its master starts the match.
 		GameSession.Click(lobby.TeamEditBtn);
 		UIGuildWarChoice choice = null;
 		Assert.True(GameSession.Until(() => (choice = Find<UIGuildWarChoice>()) != null), "no team choice");
@@ -61,6 +59,68 @@ public class GuildWarTests
 		Assert.Equal(GameSession.PlayerName, member.Name.text);
 		Assert.True(member.MasterMark.enabled);
 		Assert.True(team.IsMaster);
+		return team;
+	}
+
+	/// <summary>From the guild battle lobby back to the Town, where the hero leaves the guild again.</summary>
+	static void LeaveGuild(BattleModeControl lobby, string guildName)
+	{
+		GameSession.Click(lobby.ReturnBtn);
+		Assert.True(GameSession.Until(() => BattleModeControl.GetInstance() == null && ModeBridgeControl.GetInstance() != null), "the lobby did not close");
+		GameSession.Click(ModeBridgeControl.GetInstance().CloseBtn);
+		Assert.True(GameSession.Until(() => ModeBridgeControl.GetInstance() == null), "the bridge did not close");
+		AnimateUI town = AnimateUI.GetInstance();
+		GameSession.Click(town.SideFuncBtn.GuildBtn);
+		UIGuildInfo info = null;
+		Assert.True(GameSession.Until(() => town.Guild != null && (info = town.Guild.GetComponentInChildren<UIGuildInfo>()) != null && info.GuildName.text == guildName && !GAME.GetInstance().Indicator.activeSelf), "no guild page");
+		GameSession.Click(info.GuildManageBtn);
+		GameSession.Click(town.Guild.GetComponent<UIGuildBridge>().TwoButtonPop.ConfirmButton);
+		Assert.True(GameSession.Until(() => town.Guild == null && !GAME.GetInstance().guildInfo.bHaveGuild), "still in the guild");
+	}
+
+	[Fact]
+	public void AGuildMemberJoinsAndLeavesThePlayersSquad()
+	{
+		const long PeerAid = 7342;
+		const string PeerName = "Garrow";
+		session.EnterTown();
+		int level = GAME.GetInstance().getSelectedCharacterInfo().nLevel;
+		UIGuildWarTeamMake team = MakeTeam(PeerAid, PeerName, "Ashfen");
+		int squad = (int)typeof(NetClient).GetField("mySquadID", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(NetClient.GetInstance());
+		using (ChatTests.ChatPeer peer = new ChatTests.ChatPeer(GAME.GetInstance().Server.GameServer, PeerAid, PeerName))
+		{
+			// The guild's founder joins the squad: he learns its members, the team lists him.
+			peer.Send(Protocol.ID.CS_GW_JOIN_SQUAD, new csGwJoinSquad { squadID = squad, myInfo = new stGwMember { AID = PeerAid, CLASS = 1, LEVEL = 20, userName = PeerName } });
+			UIGuildMemberCell[] rows = null;
+			Assert.True(GameSession.Until(() => (rows = team.GetComponentsInChildren<UIGuildMemberCell>()).Length == 2), "the team does not list the new member");
+			Assert.Equal(PeerName, rows[1].Name.text);
+			Assert.False(rows[1].MasterMark.enabled);
+			scGwJoinSquad joined = CALRERO.CALRERO_Util.BytesToStruct<scGwJoinSquad>(peer.Last(Protocol.ID.SC_GW_JOIN_SQUAD));
+			Assert.Equal(0, joined.Result);
+			Assert.Equal(GAME.CurrentAID, joined.MasterAID);
+			Assert.Equal(new[] { GameSession.PlayerName, PeerName }, new[] { joined.members[0].userName, joined.members[1].userName });
+
+			// He leaves it again; the master's leaving then breaks it up.
+			peer.Send(Protocol.ID.CS_GW_EXIT_SQUAD, new csGwExitSquad { squadID = squad, AID = PeerAid });
+			Assert.True(GameSession.Until(() => team.GetComponentsInChildren<UIGuildMemberCell>().Length == 1), "the member stayed in the team");
+			GameSession.Click(team.transform.Find("Exit"));
+			Assert.True(GameSession.Until(() => Find<UIGuildWarTeamMake>() == null && !GAME.GetInstance().Indicator.activeSelf), "the team stayed");
+		}
+		LeaveGuild(BattleModeControl.GetInstance(), "Ashfen");
+		GAME.GetInstance().getSelectedCharacterInfo().nLevel = session.Record.Character(0).Level = level;
+		Assert.Equal(CALRERO.PLAY_MODE.HOME, GAME.GetInstance().playMode);
+	}
+
+	[Fact]
+	public void ASquadOfOneWinsAGuildWarAgainstItsMirrorSquad()
+	{
+		session.EnterTown();
+		WebOps web = session.Web;
+		stCharacterInfo hero = GAME.GetInstance().getSelectedCharacterInfo();
+		int level = hero.nLevel;
+		long master = 7322;
+		UIGuildWarTeamMake team = MakeTeam(master, "Brannoc", GuildName);
+		BattleModeControl lobby = null;
 		// The hero fights with a sword it wears on the server; it goes again after the match.
 		ItemRecord sword = new ItemRecord { Seq = session.Record.NextSeq(), ItemId = BronzeSword, EquipCid = hero.nCID };
 		session.Record.Items.Add(sword);
@@ -99,19 +159,7 @@ public class GuildWarTests
 		Assert.True(GameSession.Until(() => top.Name.text == GuildName), "the ranking does not list the guild");
 		Assert.Equal(WebOps.GuildWarPoints.ToString(), top.Score.text);
 
-		GameSession.Click(lobby.ReturnBtn);
-		Assert.True(GameSession.Until(() => BattleModeControl.GetInstance() == null && ModeBridgeControl.GetInstance() != null), "the lobby did not close");
-		GameSession.Click(ModeBridgeControl.GetInstance().CloseBtn);
-		Assert.True(GameSession.Until(() => ModeBridgeControl.GetInstance() == null), "the bridge did not close");
-
-		// The hero leaves the guild again.
-		town = AnimateUI.GetInstance();
-		GameSession.Click(town.SideFuncBtn.GuildBtn);
-		UIGuildInfo info = null;
-		Assert.True(GameSession.Until(() => town.Guild != null && (info = town.Guild.GetComponentInChildren<UIGuildInfo>()) != null && info.GuildName.text == GuildName && !GAME.GetInstance().Indicator.activeSelf), "no guild page");
-		GameSession.Click(info.GuildManageBtn);
-		GameSession.Click(town.Guild.GetComponent<UIGuildBridge>().TwoButtonPop.ConfirmButton);
-		Assert.True(GameSession.Until(() => town.Guild == null && !GAME.GetInstance().guildInfo.bHaveGuild), "still in the guild");
+		LeaveGuild(lobby, GuildName);
 		GAME.GetInstance().getSelectedCharacterInfo().nLevel = session.Record.Character(0).Level = level;
 		Assert.Equal(CALRERO.PLAY_MODE.HOME, GAME.GetInstance().playMode);
 	}

@@ -20,6 +20,79 @@ public class PartyDungeonTests
 		return Engine.LoadedScene == "Town" && town != null && town.m_kHomeCharacter != null && town.m_kHomeCharacter.m_KAutoPC != null;
 	}
 
+	/// <summary>The battle bridge's party tile asks for the dungeons cleared, then opens the lobby.</summary>
+	static PartyDungeon OpenLobby()
+	{
+		AnimateUI.GetInstance().OpenBattleBridge();
+		ModeMainItemInfo tile = null;
+		Assert.True(GameSession.Until(() => (tile = Find<ModeMainItemInfo>(t => t.ModeType == CALRERO.MAIN_MODE_ITEM_TYPE.PARTY)) != null), "no party tile");
+		Assert.Equal("Party Dungeon", tile.TypeName.text);
+		GameSession.Click(tile);
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().m_kPartyDungeon != null), "no party dungeon lobby");
+		return AnimateUI.GetInstance().m_kPartyDungeon.GetComponent<PartyDungeon>();
+	}
+
+	/// <summary>The message of the game server's popup on screen, or null.</summary>
+	static string Popup()
+	{
+		GameObject popup = GAME.GetInstance().m_kNetClientPopup;
+		return popup != null ? popup.GetComponent<PopupControl>().Message : null;
+	}
+
+	[Fact]
+	public void AnInvitedPlayerDeclinesThenAcceptsAndBothSeeThePartyOfTwo()
+	{
+		const long PeerAid = 7341;
+		const string PeerName = "Linnet";
+		session.EnterTown();
+		Assert.True(GameSession.Until(InTown), "not in the Town");
+		lock (session.Web)
+			FriendTests.Account(session.Web, PeerAid, PeerName);
+		CharacterRecord hero = session.Record.Character(0);
+		stCharacterInfo info = GAME.GetInstance().getSelectedCharacterInfo();
+		int level = hero.Level, shownLevel = info.nLevel;
+		hero.Level = info.nLevel = 20;
+		using (ChatTests.ChatPeer peer = new ChatTests.ChatPeer(GAME.GetInstance().Server.GameServer, PeerAid, PeerName))
+		{
+			PartyDungeon lobby = OpenLobby();
+			GameSession.Click(lobby.m_kButton[0].GetComponent<UIButton>());
+			PartyDungeonJoin room = null;
+			Assert.True(GameSession.Until(() => (room = Find<PartyDungeonJoin>()) != null && room.StartBtn.isEnabled), "no party");
+
+			// The room's invite (the NetClient call its invite list makes) reaches the other player; his refusal is told.
+			stPartyFriend me = new stPartyFriend { AID = GAME.CurrentAID, CLASS = info.nClassType, LEVEL = info.nLevel, userName = GameSession.PlayerName };
+			NetClient.GetInstance().SendCS_PARTY_INVITE(me, PeerAid, 1);
+			Assert.True(GameSession.Until(() => Popup() == "The invitation was sent." && peer.Last(Protocol.ID.SC_PARTY_INVITE) != null), "the invite was not sent");
+			scPartyInvite invite = CALRERO.CALRERO_Util.BytesToStruct<scPartyInvite>(peer.Last(Protocol.ID.SC_PARTY_INVITE));
+			Assert.Equal(GameSession.PlayerName, invite.myInfo.userName);
+			Assert.Equal(1, invite.mapIndex);
+			peer.Send(Protocol.ID.CS_PARTY_DENY_INVITE, new csPartyDenyInvite { PartyID = invite.PartyID, InviterAID = GAME.CurrentAID, DenyAID = PeerAid });
+			Assert.True(GameSession.Until(() => Popup() == "The invitation was declined."), "the refusal was not told");
+			GameSession.Click(GAME.GetInstance().m_kNetClientPopup.GetComponent<PopupControl>().ConfirmButton);
+
+			// Asked again, he accepts: the room lists him, and he gets the party of two.
+			NetClient.GetInstance().SendCS_PARTY_INVITE(me, PeerAid, 1);
+			Assert.True(GameSession.Until(() => Popup() == "The invitation was sent."), "the invite was not sent again");
+			peer.Send(Protocol.ID.CS_PARTY_ACCEPT_INVITE, new csPartyAcceptInvite { PartyID = invite.PartyID, AID = PeerAid });
+			Assert.True(GameSession.Until(() => room.MemberNames[0].text == PeerName && Popup() == null), "the room does not list the new member");
+			Assert.Equal("", room.MemberNames[1].text);
+			Assert.True(room.StartBtn.isEnabled);
+			Assert.Equal(0, CALRERO.CALRERO_Util.BytesToStruct<scPartyAcceptInvite>(peer.Last(Protocol.ID.SC_PARTY_ACCEPT_INVITE)).Result);
+			Assert.Equal(2, BitConverter.ToInt32(peer.Last(Protocol.ID.SC_PARTY_MEMBER_ALL), 4));
+
+			// The master's leaving breaks the party up for both.
+			GameSession.Click(room.transform.Find("Exit"));
+			Assert.True(GameSession.Until(() => Popup() == "The party was broken up." && Find<PartyDungeonJoin>() == null && peer.Last(Protocol.ID.SC_PARTY_DESTROY) != null), "the party stayed");
+			GameSession.Click(GAME.GetInstance().m_kNetClientPopup.GetComponent<PopupControl>().ConfirmButton);
+			GameSession.Click(lobby.transform.Find("Close"));
+			Assert.True(GameSession.Until(() => AnimateUI.GetInstance().m_kPartyDungeon == null && Popup() == null), "the lobby stayed open");
+			GameSession.Click(ModeBridgeControl.GetInstance().CloseBtn);
+			Assert.True(GameSession.Until(() => ModeBridgeControl.GetInstance() == null), "the bridge did not close");
+		}
+		hero.Level = level;
+		info.nLevel = shownLevel;
+	}
+
 	[Fact]
 	public void APartyMadeAloneClearsTheOgreCaveAndTheGameComesBackToTheTown()
 	{
@@ -34,14 +107,7 @@ public class PartyDungeonTests
 		var heroes = GAME.GetInstance().accountInfo.stCharInfo.ConvertAll(x => new { Info = x, x.nLevel, x.nExp });
 		hero.Level = GAME.GetInstance().getSelectedCharacterInfo().nLevel = 20;
 
-		// The battle bridge's party tile asks for the dungeons cleared, then opens the lobby.
-		AnimateUI.GetInstance().OpenBattleBridge();
-		ModeMainItemInfo tile = null;
-		Assert.True(GameSession.Until(() => (tile = Find<ModeMainItemInfo>(t => t.ModeType == CALRERO.MAIN_MODE_ITEM_TYPE.PARTY)) != null), "no party tile");
-		Assert.Equal("Party Dungeon", tile.TypeName.text);
-		GameSession.Click(tile);
-		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().m_kPartyDungeon != null), "no party dungeon lobby");
-		PartyDungeon lobby = AnimateUI.GetInstance().m_kPartyDungeon.GetComponent<PartyDungeon>();
+		PartyDungeon lobby = OpenLobby();
 		PartyDungeonInfo cave = lobby.DungeonObjList[0].GetComponent<PartyDungeonInfo>();
 		Assert.Equal("Ogre Cave", cave.Name.text);
 		Assert.Equal("Lv.20", cave.NeedLevel.text);

@@ -1,6 +1,7 @@
 // Stands in for the game's socket game server (not rebuilt): the guild war (3vs3). A guild member makes
-// a squad, its master (the client sends no request that joins another's squad); the master's match
-// request puts the squad against the mirror squad: a mirror bot built from the master's own join, under
+// a squad, its master; other members of the guild join it, up to three, and leave it (the others are
+// told), and the master's leaving breaks it up; the master's match request puts the squad against the
+// mirror squad (the master alone fights): a mirror bot built from the master's own join, under
 // the guild's and the master's names marked as mirrors. The result moves the player's and the guild's
 // guild war record on the web stand-in (WebOps.GuildWarResult). A player plays a few guild wars a day
 // (the daily play count it is told at login and after each match).
@@ -13,7 +14,8 @@ namespace Servers
 	public partial class GameSocketServer
 	{
 		// scGwCreateSquad / scGwDestroySquad results, and the E_MATCH_RESULT values of the match request.
-		const int SQUAD_OK = 0, SQUAD_BROKEN = 2, SQUAD_NO_GUILD = 3, SQUAD_ALREADY = 5;
+		// scGwJoinSquad results: SQUAD_NO_GUILD, SQUAD_ALREADY, SQUAD_GONE (no such squad) and SQUAD_FULL.
+		const int SQUAD_OK = 0, SQUAD_BROKEN = 2, SQUAD_NO_GUILD = 3, SQUAD_ALREADY = 5, SQUAD_GONE = 6, SQUAD_FULL = 7, SQUAD_SIZE = 3;
 		const short MATCH_SUCCESS = 0, MATCH_DAILY_PLAY_LIMIT_CNT_EXCEED = 10, MATCH_FAIL_NO_SQUAD = 12;
 
 		static readonly string EmptySlot = new string(' ', 10);
@@ -27,6 +29,8 @@ namespace Servers
 			public string GuildName;
 			public int MarkIndex, GuildPoint, Level;
 			public Client Master;
+			/// <summary>The members (the master first) and what the squad shows of each.</summary>
+			public readonly Dictionary<Client, stGwMember> Members = new Dictionary<Client, stGwMember>();
 		}
 
 		readonly List<Squad> squads = new List<Squad>();
@@ -46,6 +50,7 @@ namespace Servers
 					else
 						DestroySquad(mine);
 					return true;
+				case Protocol.ID.CS_GW_JOIN_SQUAD: JoinSquad(c, Read<csGwJoinSquad>(body)); return true;
 				case Protocol.ID.CS_GW_EXIT_SQUAD: ExitSquad(c); return true;
 				case Protocol.ID.CS_GW_SQUADLIST:
 					string guild = GuildOf(c);
@@ -67,28 +72,67 @@ namespace Servers
 		void CreateSquad(Client c, csGwCreateSquad request)
 		{
 			int result = string.IsNullOrEmpty(request.GildName) || request.GildName != GuildOf(c) ? SQUAD_NO_GUILD
-				: squads.Exists(s => s.Master == c) || c.Member != null ? SQUAD_ALREADY : SQUAD_OK;
+				: SquadOf(c) != null || c.Member != null ? SQUAD_ALREADY : SQUAD_OK;
 			Squad squad = null;
 			if (result == SQUAD_OK)
 			{
 				squad = new Squad { Id = ++nextSquad, GuildName = request.GildName, MarkIndex = request.GuildMarkIndex, GuildPoint = request.GuildExpPoint, Level = request.LEVEL, Master = c };
+				squad.Members.Add(c, new stGwMember { AID = c.Account.AID, CLASS = ClassOf(c), LEVEL = request.LEVEL, GuildExpPoint = request.GuildExpPoint, userName = c.Name });
 				squads.Add(squad);
 			}
 			Send(c, Protocol.ID.SC_GW_CREATE_SQUAD, new scGwCreateSquad { Result = result, squadID = squad != null ? squad.Id : 0 });
 		}
 
+		Squad SquadOf(Client c)
+		{
+			return squads.Find(s => s.Members.ContainsKey(c));
+		}
+
+		/// <summary>The master is told its squad is gone, the other members that it broke up.</summary>
 		void DestroySquad(Squad squad)
 		{
 			squads.Remove(squad);
-			Send(squad.Master, Protocol.ID.SC_GW_DESTROY_SQUAD, new scGwDestroySquad { Result = SQUAD_OK });
+			foreach (Client x in squad.Members.Keys)
+				Send(x, Protocol.ID.SC_GW_DESTROY_SQUAD, new scGwDestroySquad { Result = x == squad.Master ? SQUAD_OK : SQUAD_BROKEN });
 		}
 
-		/// <summary>The master's leaving breaks its squad up.</summary>
+		/// <summary>
+		/// A member of the squad's guild, in no squad or match, joins a squad with room: it learns the
+		/// squad's members and master, the others learn of it.
+		/// </summary>
+		void JoinSquad(Client c, csGwJoinSquad request)
+		{
+			Squad squad = squads.Find(s => s.Id == request.squadID);
+			int result = squad == null ? SQUAD_GONE : squad.GuildName != GuildOf(c) ? SQUAD_NO_GUILD : SquadOf(c) != null || c.Member != null ? SQUAD_ALREADY
+				: squad.Members.Count >= SQUAD_SIZE ? SQUAD_FULL : SQUAD_OK;
+			scGwJoinSquad packet = new scGwJoinSquad { Result = result, members = new stGwMember[SQUAD_SIZE] };
+			if (result == SQUAD_OK)
+			{
+				stGwMember joiner = request.myInfo;
+				joiner.AID = c.Account.AID;
+				foreach (Client x in squad.Members.Keys)
+					Send(x, Protocol.ID.SC_GW_ADD_MEMBER, new scGwAddMember { newMember = joiner });
+				squad.Members.Add(c, joiner);
+				packet.MasterAID = squad.Master.Account.AID;
+				squad.Members.Values.CopyTo(packet.members, 0);
+			}
+			Send(c, Protocol.ID.SC_GW_JOIN_SQUAD, packet);
+		}
+
+		/// <summary>The master's leaving breaks its squad up; a member's leaving is told to all its members.</summary>
 		void ExitSquad(Client c)
 		{
-			Squad squad = squads.Find(s => s.Master == c);
-			if (squad != null)
+			Squad squad = SquadOf(c);
+			if (squad == null)
+				return;
+			if (squad.Master == c)
+			{
 				DestroySquad(squad);
+				return;
+			}
+			foreach (Client x in squad.Members.Keys)
+				Send(x, Protocol.ID.SC_GW_EXIT_SQUAD, new scGwExitSquad { AID = squad.Members[c].AID });
+			squad.Members.Remove(c);
 		}
 
 		int GuildWarPlays(long aid)
@@ -137,19 +181,24 @@ namespace Servers
 		/// </summary>
 		stSquadInfo SquadInfo(Squad squad, string guildName, string name)
 		{
-			int classType = 1;
+			return new stSquadInfo { GuildName = guildName, GuildMarkIndex = squad.MarkIndex, squadPoint = squad.GuildPoint,
+				memberName = new[] { name, EmptySlot, EmptySlot }, memberClass = new[] { ClassOf(squad.Master), 0, 0 }, memberLevel = new[] { Math.Max(1, squad.Level), 0, 0 } };
+		}
+
+		/// <summary>The class of the player's selected character on its web record (1 without one).</summary>
+		int ClassOf(Client c)
+		{
 			if (WebOps != null)
 			{
 				lock (WebOps)
 				{
-					Web.PlayerRecord p = WebOps.Player(squad.Master.Account.AID);
+					Web.PlayerRecord p = WebOps.Player(c.Account.AID);
 					Web.CharacterRecord ch = p != null ? p.Characters.Find(x => x.Selected) ?? p.Character(0) : null;
 					if (ch != null)
-						classType = ch.Class;
+						return ch.Class;
 				}
 			}
-			return new stSquadInfo { GuildName = guildName, GuildMarkIndex = squad.MarkIndex, squadPoint = squad.GuildPoint,
-				memberName = new[] { name, EmptySlot, EmptySlot }, memberClass = new[] { classType, 0, 0 }, memberLevel = new[] { Math.Max(1, squad.Level), 0, 0 } };
+			return 1;
 		}
 
 		/// <summary>A guild war's result to its player (1 a win, 0 a loss, 101 a draw); a win tells the wins in a row.</summary>

@@ -1,10 +1,11 @@
 // Stands in for the game's socket game server (not rebuilt): its party dungeons. A master makes a party
-// alone, and the party is listed at once, so its master can start it (invites are answered with an
-// empty friend list); a random party request (a BATTLE_PARTY csMatch) gets a party of the player and
-// a mirror member (GameSocketServer.Match.cs). A started party is a room of the dungeon: once its
-// players are ready its boss is spawned, hits take the damage sent off its HP, and its fall (or the
-// play time running out) ends the party with each member's damage and result, which the web record
-// pays (WebOps.PartyResult).
+// alone, and the party is listed at once, so its master can start it (the invite screen's friend list
+// is empty); a member's invite reaches the invited player when logged in, whose accept puts it in the
+// party and whose refusal is told to the inviter; a random party request (a BATTLE_PARTY csMatch) gets
+// a party of the player and a mirror member (GameSocketServer.Match.cs). A started party is a room of
+// the dungeon: once its players are ready its boss is spawned, hits take the damage sent off its HP,
+// and its fall (or the play time running out) ends the party with each member's damage and result,
+// which the web record pays (WebOps.PartyResult).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -56,6 +57,14 @@ namespace Servers
 				case Protocol.ID.CS_PARTY_FRIEND_LIST:
 					Send(c, Protocol.ID.SC_PARTY_FRIEND_LIST, new scPartyFriendList());
 					return true;
+				case Protocol.ID.CS_PARTY_INVITE: Invite(c, Read<csPartyInvite>(body)); return true;
+				case Protocol.ID.CS_PARTY_ACCEPT_INVITE: AcceptInvite(c, Read<csPartyAcceptInvite>(body)); return true;
+				case Protocol.ID.CS_PARTY_DENY_INVITE:
+					csPartyDenyInvite deny = Read<csPartyDenyInvite>(body);
+					Client inviter = LoggedIn(deny.InviterAID);
+					if (inviter != null)
+						Send(inviter, Protocol.ID.SC_PARTY_DENY_INVITE, new scPartyDenyInvite { InviterAID = deny.InviterAID });
+					return true;
 				case Protocol.ID.CS_PARTY_EXIT:
 				case Protocol.ID.CS_PARTY_DESTROY:
 					LeaveParty(c);
@@ -65,6 +74,43 @@ namespace Servers
 					return true;
 			}
 			return false;
+		}
+
+		Client LoggedIn(long aid)
+		{
+			return clients.Find(x => x.Entity != 0 && x.Account != null && x.Account.AID == aid);
+		}
+
+		/// <summary>
+		/// A member's invite goes to the invitee, logged in and out of a party and a match, with the
+		/// inviter's own sheet; the inviter gets it back, or learns that it failed.
+		/// </summary>
+		void Invite(Client c, csPartyInvite invite)
+		{
+			Party party = c.Party;
+			Client invitee = LoggedIn(invite.InviteeAID);
+			bool sent = party != null && invitee != null && invitee.Party == null && invitee.Member == null;
+			scPartyInvite packet = new scPartyInvite { result = sent ? PARTY_OK : PARTY_FAIL, PartyID = sent ? party.Id : 0, mapIndex = sent ? party.MapIndex : 0, myInfo = invite.InvitorInfo };
+			Send(c, Protocol.ID.SC_PARTY_INVITE, packet);
+			if (sent)
+				Send(invitee, Protocol.ID.SC_PARTY_INVITE, packet);
+		}
+
+		/// <summary>
+		/// An accept puts the player in the party while it has room and the player has tries of its
+		/// dungeon left; every member gets the new list.
+		/// </summary>
+		void AcceptInvite(Client c, csPartyAcceptInvite accept)
+		{
+			Party party = parties.Find(x => x.Id == accept.PartyID);
+			int result = party == null || party.Members.Count >= PARTY_MEMBERS ? PARTY_FAIL : c.Party != null || c.Member != null ? MATCH_ALREADY_JOIN_ROOM
+				: !TriesLeft(c, party.MapIndex) ? MATCH_DAILY_PLAY_LIMIT_CNT_EXCEED : PARTY_OK;
+			Send(c, Protocol.ID.SC_PARTY_ACCEPT_INVITE, new scPartyAcceptInvite { Result = result, mapIndex = party != null ? party.MapIndex : 0 });
+			if (result != PARTY_OK)
+				return;
+			party.Members.Add(c);
+			c.Party = party;
+			SendMembers(party);
 		}
 
 		void SendMembers(Party party)
