@@ -87,7 +87,7 @@ public class CharacterTests
 		Assert.True(GameSession.Until(() => FriendControl.GetInstance() == null));
 	}
 
-	static UICharSelector Open(AnimateUI town)
+	internal static UICharSelector Open(AnimateUI town)
 	{
 		GameSession.Click(town.HomeCharacterInfo.transform.Find("CharBtn").GetComponent<UIButton>());
 		Assert.True(GameSession.Until(() => town.m_CharSelector != null && town.m_CharSelector.GetComponentInChildren<BasicDropItem>() != null));
@@ -97,7 +97,7 @@ public class CharacterTests
 	/// <summary>
 	/// Drags the character's card onto the first slot, then closes the screen, which sends the slots.
 	/// </summary>
-	static UICharSelector Switch(AnimateUI town, long cid)
+	internal static UICharSelector Switch(AnimateUI town, long cid)
 	{
 		UICharSelector selector = Open(town);
 		BasicDropItem card = selector.CharGrid.GetComponentsInChildren<BasicDropItem>().Single(c => c.ncid == cid);
