@@ -40,7 +40,8 @@ public class ClassTests
 		}
 		CharacterRecord master = record.Characters.Single(c => c.Class == 2);
 		CharacterTests.Switch(town, master.Cid);
-		Assert.True(GameSession.Until(() => town.m_CharSelector == null && GAME.GetInstance().getSelectedCharacterInfo().nCID == master.Cid && MissionTests.InTown() && Idle()));
+		Assert.True(GameSession.Until(() => town.m_CharSelector == null && GAME.GetInstance().getSelectedCharacterInfo().nCID == master.Cid && MissionTests.InTown()
+			&& town.transform.childCount == 8));
 
 		MissionControl map = MissionTests.OpenStageMap();
 		GameSession.Click(map.CurrentPlate.MissionIconInfos[0]);
