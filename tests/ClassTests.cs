@@ -83,6 +83,8 @@ public class ClassTests
 		Assert.True(GameSession.Until(() => Engine.LoadedScene == "Loading"), "the result did not leave");
 		Assert.True(GameSession.Until(MissionTests.InTown, 900), "not back in the Town");
 
+		// The Warrior again; the record gives back the stages and drops the Sword Master bought here,
+		// and the game's account refresh and clear-info request bring that to the Town.
 		CharacterTests.Switch(town = AnimateUI.GetInstance(), warrior.Cid);
 		Assert.True(GameSession.Until(() => town.m_CharSelector == null && GAME.GetInstance().getSelectedCharacterInfo().nCID == warrior.Cid));
 		record.Stages.Clear();
@@ -100,6 +102,7 @@ public class ClassTests
 		UINetManager.GetInstance().OnRequestMissionModeInfoDumy(GAME.CurrentAID);
 		MissionChecker clears = GAME.GetInstance().missionChecker;
 		Assert.True(GameSession.Until(() => GAME.GetInstance().accountInfo.stCharInfo.Count == record.Characters.Count
-			&& clears.LastClearStageID == lastStage && clears.StageClearCnt == record.Stages.Values.Count(s => s.Rank > 0) && Idle()));
+			&& clears.LastClearStageID == lastStage && clears.StageClearCnt == record.Stages.Values.Count(s => s.Rank > 0)
+			&& Idle() && town.transform.childCount == 8));
 	}
 }
