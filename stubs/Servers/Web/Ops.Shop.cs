@@ -2,7 +2,8 @@
 // catalogue; buying checks and spends the price's currency and gives the goods. Real-money goods
 // go through billing, which answers unpaid. The regular shop's crystal and goods tabs share one
 // list, which the client filters by goods group. The black market's goods are priced in its points
-// (soul dust), which the gacha coin price type stands for here.
+// (soul dust), which the gacha coin price type stands for here; soul dust is earned by grinding soul
+// parts.
 using System;
 using System.Collections.Generic;
 using CALRERO;
@@ -213,6 +214,51 @@ namespace Servers.Web
 			p.ShopBuys[g.Id] = bought + count;
 			c.Put("getitem", JSONObject.CreateArray().Put(Grant(p, g.ItemId, g.Count * count)));
 			c.Put("account", p.AccountJson());
+		}
+
+		/// <summary>
+		/// The black market's soul grind: each {soulseq, count} of material_soul spends that many parts
+		/// of an active soul of the character, for DEF_BLACKMARKET_POWDOR_NUM soul dust a part.
+		/// </summary>
+		[Op("request_shop", "blackmarket_soul_disassemble")]
+		void SoulDisassemble(Call c)
+		{
+			PlayerRecord p = c.Player;
+			long cid = c.Character.Cid;
+			JSONObject list = c.Param["material_soul"];
+			Dictionary<SoulRecord, int> spend = new Dictionary<SoulRecord, int>();
+			int parts = 0;
+			for (int i = 0; list != null && i < list.Count; ++i)
+			{
+				SoulRecord soul = p.Soul(list[i].GetInt("soulseq"));
+				if (soul == null || soul.Passive || soul.Cid != cid)
+				{
+					c.Fail(ERRORCODE.SOUL_ID_NOT_FOUND);
+					return;
+				}
+				int count = list[i].GetInt("count"), spent;
+				spend.TryGetValue(soul, out spent);
+				if (count <= 0 || soul.Parts < spent + count)
+				{
+					c.Fail(ERRORCODE.SOUL_PARTS_NOT_ENOUGH);
+					return;
+				}
+				spend[soul] = spent + count;
+				parts += count;
+			}
+			if (parts == 0)
+			{
+				c.Fail(ERRORCODE.SOUL_PARTS_NOT_ENOUGH);
+				return;
+			}
+			JSONObject changed = JSONObject.CreateArray();
+			foreach (KeyValuePair<SoulRecord, int> pair in spend)
+			{
+				pair.Key.Parts -= pair.Value;
+				changed.Put(pair.Key.ToJson());
+			}
+			c.Put("retblackmarketpoint", Balance(p, eItemBuyPriceType.PriceType_PayGachaCoin, parts * ConstValue("DEF_BLACKMARKET_POWDOR_NUM")));
+			c.Put("active_soul_info_list", changed);
 		}
 
 		/// <summary>
