@@ -236,14 +236,16 @@ public class SpecialShopTests
 		session.EnterTown();
 		PlayerRecord record = session.Record;
 		AnimateUI town = AnimateUI.GetInstance();
-		int rate = Data.GetConstInt("DEF_BLACKMARKET_POWDOR_NUM"), keys = record.Key;
+		int rate = Data.GetConstInt("DEF_BLACKMARKET_POWDOR_NUM"), keys = record.Key, dust = record.Point("blackmarket_point");
 
 		// Five parts of the character's soul not yet activated, given through the record and
-		// reloaded with the game's own soul list request.
+		// reloaded with the game's own soul list request, which opens the souls screen.
 		SoulRecord soul = record.Souls.First(s => !s.Passive && s.Cid == record.Character(0).Cid && s.Level == 0);
 		soul.Parts = 5;
 		UINetManager.GetInstance().RequestSoulList(GAME.CurrentAID, GAME.GetInstance().getSelectedCharacterInfo().nCID);
-		Assert.True(GameSession.Until(Idle));
+		Assert.True(GameSession.Until(() => SoulControl.GetInstance() != null && SoulControl.GetInstance().SoulWindow.activeSelf));
+		GameSession.Click(SoulControl.GetInstance().SoulFunc.CloseBtn.GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => SoulControl.GetInstance() == null && town.SoulWindow == null));
 
 		GameSession.Click(SideBtnControl.GetInstance().BlackMarketBtn);
 		Assert.True(GameSession.Until(() => town.CommonShop != null && Idle()));
@@ -262,12 +264,12 @@ public class SpecialShopTests
 		Assert.True(GameSession.Until(() => (result = Find<ShopGachaResultControl>()) != null));
 		Assert.Equal("Gained " + 5 * rate + " soul dust.", result.BackgroundSmall.transform.Find("MessageLabel").GetComponent<UILabel>().text);
 		Assert.Equal(0, soul.Parts);
-		Assert.Equal(5 * rate, record.Point("blackmarket_point"));
-		Assert.Equal((5 * rate).ToString(), town.HomeUpperBtn.GetComponentInChildren<PointData>().transform.Find("SoulDust").GetComponent<UILabel>().text);
+		Assert.Equal(dust + 5 * rate, record.Point("blackmarket_point"));
+		Assert.Equal((dust + 5 * rate).ToString(), town.HomeUpperBtn.GetComponentInChildren<PointData>().transform.Find("SoulDust").GetComponent<UILabel>().text);
 		Assert.Empty(grind.AddSoulItem.GetComponentsInChildren<GrindSoulCardInfo>());
-		CommonResultItemCell dust = null;
-		Assert.True(GameSession.Until(() => (dust = Find<CommonResultItemCell>()) != null));
-		Assert.Equal(ItemSharedControl.MakeItemCaption(303000037, 5 * rate), dust.ItemName.text);
+		CommonResultItemCell cell = null;
+		Assert.True(GameSession.Until(() => (cell = Find<CommonResultItemCell>()) != null));
+		Assert.Equal(ItemSharedControl.MakeItemCaption(303000037, 5 * rate), cell.ItemName.text);
 		GameSession.Click(result.ExitBtn);
 		GameSession.Click(grind.CloseBtn);
 		Assert.True(GameSession.Until(() => SoulGrindControl.GetInstance() == null && Find<ShopGachaResultControl>() == null));
@@ -279,15 +281,16 @@ public class SpecialShopTests
 		GameSession.Click(Popup("Trade 50 soul dust for Key?").ConfirmButton);
 		Popup(Data.GetString_MSG("STRING_MSG_SHOP_BUY_SUCCESS")).ClosePopup();
 		Assert.Equal(keys + 10, record.Key);
-		Assert.Equal(5 * rate - 50, record.Point("blackmarket_point"));
+		Assert.Equal(dust + 5 * rate - 50, record.Point("blackmarket_point"));
 		Assert.Equal(record.Point("blackmarket_point"), GAME.GetInstance().accountInfo.nBlackMarketPoint);
 		Assert.Equal(record.Point("blackmarket_point").ToString(), town.HomeUpperBtn.GetComponentInChildren<PointData>().CommonShopPoint.text);
 
 		GameSession.Click(town.CommonShop.transform.Find("BackBtn"));
 		Assert.True(GameSession.Until(() => town.CommonShop == null));
 		record.Key = keys;
+		record.Points["blackmarket_point"] = dust;
 		record.ShopBuys.Remove(802);
 		UINetManager.GetInstance().RequestRefreshAccount(GAME.CurrentAID);
-		Assert.True(GameSession.Until(() => Idle() && GAME.GetInstance().accountInfo.nPvePoint == keys));
+		Assert.True(GameSession.Until(() => Idle() && GAME.GetInstance().accountInfo.nPvePoint == keys && GAME.GetInstance().accountInfo.nBlackMarketPoint == dust));
 	}
 }
