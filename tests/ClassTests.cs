@@ -42,17 +42,12 @@ public class ClassTests
 		CharacterTests.Switch(town, master.Cid);
 		Assert.True(GameSession.Until(() => town.m_CharSelector == null && GAME.GetInstance().getSelectedCharacterInfo().nCID == master.Cid && MissionTests.InTown()
 			&& town.transform.childCount == 8));
+		// The switch's item and new-flag requests go one after the other; the walk to the stage map
+		// stops while the indicator of either is up.
+		GameSession.Until(() => false, 10);
+		Assert.True(GameSession.Until(GameSession.Idle));
 
-		MissionControl map = MissionTests.OpenStageMap();
-		GameSession.Click(map.CurrentPlate.MissionIconInfos[0]);
-		PopupControl download = null;
-		if (GameSession.Until(() => (download = Find<PopupControl>(p => p.Message == "This world's stages must be downloaded first. Download them now?")) != null, 20))
-		{
-			GameSession.Click(download.ConfirmButton);
-			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Patcher"), "no download");
-			Assert.True(GameSession.Until(MissionTests.InTown, 900), "the download did not come back to the Town");
-			map = MissionTests.OpenStageMap();
-		}
+		MissionControl map = MissionTests.TouchFirstStage(MissionTests.OpenStageMap());
 		GameSession.Click(MissionTests.OpenStage(map, 0).EngageBtn);
 		Assert.True(GameSession.Until(() => Engine.LoadedScene == "Level_Scenario_01"), "the stage did not load");
 		Pawn dummy = null;

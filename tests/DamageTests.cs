@@ -49,16 +49,7 @@ public class DamageTests
 			worn.EquipCid = 0;
 		Refresh(record, shown => shown.GetItemToSeq(sword.Seq) != null);
 
-		MissionControl map = MissionTests.OpenStageMap();
-		GameSession.Click(map.CurrentPlate.MissionIconInfos[0]);
-		PopupControl download = null;
-		if (GameSession.Until(() => (download = Find<PopupControl>(p => p.Message == "This world's stages must be downloaded first. Download them now?")) != null, 20))
-		{
-			GameSession.Click(download.ConfirmButton);
-			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Patcher"), "no download");
-			Assert.True(GameSession.Until(MissionTests.InTown, 900), "the download did not come back to the Town");
-			map = MissionTests.OpenStageMap();
-		}
+		MissionControl map = MissionTests.TouchFirstStage(MissionTests.OpenStageMap());
 		GameSession.Click(MissionTests.OpenStage(map, 0).EngageBtn);
 		Assert.True(GameSession.Until(() => Engine.LoadedScene == "Level_Scenario_01"), "the stage did not load");
 		Pawn dummy = null;

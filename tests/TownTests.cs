@@ -240,17 +240,8 @@ public class TownTests
 		record.Characters[0].Exp = int.Parse(Data.GetInstance().GetExpData(next)[0]) - 10;
 		int keys = record.Key, cash = record.Cash;
 
-		MissionControl map = MissionTests.OpenStageMap();
-		GameSession.Click(map.CurrentPlate.MissionIconInfos[0]);
 		// On this device's first visit the world's levels are downloaded first.
-		PopupControl download = null;
-		if (GameSession.Until(() => (download = Find<PopupControl>(p => p.Message == "This world's stages must be downloaded first. Download them now?")) != null, 20))
-		{
-			GameSession.Click(download.ConfirmButton);
-			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Patcher"), "no download");
-			Assert.True(GameSession.Until(MissionTests.InTown, 900), "the download did not come back to the Town");
-			map = MissionTests.OpenStageMap();
-		}
+		MissionControl map = MissionTests.TouchFirstStage(MissionTests.OpenStageMap());
 		MissionPopupControl info = MissionTests.OpenStage(map, 0);
 		GameSession.Click(info.SweepBtn);
 		GameSession.Click(map.MissionSweep.SweepInfo.OnceSweepBtn);
