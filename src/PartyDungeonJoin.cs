@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -76,7 +77,8 @@ public class PartyDungeonJoin : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The server answered with the friends who can be asked.
+	/// The server answered with the friends who can be asked: one row a friend, whose invite button
+	/// asks the friend into this dungeon's party; the popup's close button closes it.
 	/// </summary>
 	public void OpenPartyInvite(scPartyFriendList friendList)
 	{
@@ -85,6 +87,14 @@ public class PartyDungeonJoin : MonoBehaviour
 		this.m_invitePopup.transform.parent = base.transform;
 		this.m_invitePopup.transform.localScale = Vector3.one;
 		this.m_invitePopup.transform.localPosition = Vector3.zero;
+		AddItem grid = this.m_invitePopup.GetComponentInChildren<AddItem>();
+		List<GameObject> rows = grid.SetItem(friendList.friends.Length, "UI/UI_PartyInviteInfo", Vector3.one);
+		for (int i = 0; i < rows.Count; i++)
+		{
+			rows[i].GetComponent<PartyInviteInfo>().InitPartyInvite(friendList.friends[i], this.m_nDungeonID);
+		}
+		grid.GetComponent<UIGrid>().Reposition();
+		EventDelegate.Set(this.m_invitePopup.transform.Find("Close").GetComponent<UIButton>().onClick, this.DestroyInvite);
 	}
 
 	public void DestroyInvite()

@@ -527,12 +527,31 @@ public struct scMatchFriendPvPRequest
 	}
 }
 
-[StructLayout(LayoutKind.Sequential, Pack = 1)]
-public struct scPartyFriendList
+/// <summary>
+/// The player's friends who can be asked into the party (logged in to the game server), as many as
+/// there are.
+/// </summary>
+public struct scPartyFriendList : IPacketizer
 {
+	public stPartyFriend[] friends;
+
 	internal scPartyFriendList(byte[] binary)
 	{
-		this = CALRERO.CALRERO_Util.BytesToStruct<scPartyFriendList>(binary);
+		SimpleBinaryReader reader = new SimpleBinaryReader(binary);
+		int count = reader.ReadInt32();
+		int size = Marshal.SizeOf(typeof(stPartyFriend));
+		friends = new stPartyFriend[count];
+		for (int i = 0; i < count; ++i)
+			friends[i] = CALRERO.CALRERO_Util.BytesToStruct<stPartyFriend>(reader.ReadBytes(size));
+	}
+
+	public byte[] ToPacketData()
+	{
+		SimpleBinaryWriter writer = new SimpleBinaryWriter();
+		writer.WriteInt32(friends != null ? friends.Length : 0);
+		for (int i = 0; friends != null && i < friends.Length; ++i)
+			writer.WriteBytes(CALRERO.CALRERO_Util.StructToBytes(friends[i]));
+		return writer.TrimExcess().GetBuffer();
 	}
 }
 

@@ -46,8 +46,14 @@ public class PartyDungeonTests
 		const string PeerName = "Linnet";
 		session.EnterTown();
 		Assert.True(GameSession.Until(InTown), "not in the Town");
+		long me = GAME.CurrentAID;
+		// The other player is the player's friend on the web record (asked and accepted through its ops).
 		lock (session.Web)
+		{
 			FriendTests.Account(session.Web, PeerAid, PeerName);
+			session.Web.Dispatch("request_friend", PeerAid, JSONObject.CreateObject().Put("op", "invite_friend").Put("friend_aid", me));
+			session.Web.Dispatch("request_friend", me, JSONObject.CreateObject().Put("op", "accept_friend").Put("friend_aid", PeerAid));
+		}
 		CharacterRecord hero = session.Record.Character(0);
 		stCharacterInfo info = GAME.GetInstance().getSelectedCharacterInfo();
 		int level = hero.Level, shownLevel = info.nLevel;
@@ -59,22 +65,32 @@ public class PartyDungeonTests
 			PartyDungeonJoin room = null;
 			Assert.True(GameSession.Until(() => (room = Find<PartyDungeonJoin>()) != null && room.StartBtn.isEnabled), "no party");
 
-			// The room's invite (the NetClient call its invite list makes) reaches the other player; his refusal is told.
-			stPartyFriend me = new stPartyFriend { AID = GAME.CurrentAID, CLASS = info.nClassType, LEVEL = info.nLevel, userName = GameSession.PlayerName };
-			NetClient.GetInstance().SendCS_PARTY_INVITE(me, PeerAid, 1);
+			// The room's invite lists the friend, logged in; his row's invite reaches him, and his refusal is told.
+			Transform list = null;
+			GameSession.Click(room.transform.Find("Invite"));
+			Assert.True(GameSession.Until(() => (list = room.transform.Find("UI_PartyInvite(Clone)")) != null), "no invite list");
+			Assert.Equal(1, list.Find("Grid").childCount);
+			PartyInviteInfo row = list.Find("Grid").GetChild(0).GetComponent<PartyInviteInfo>();
+			Assert.Equal(PeerName, row.Name.text);
+			GameSession.Click(row.transform.Find("Invite"));
 			Assert.True(GameSession.Until(() => Popup() == "The invitation was sent." && peer.Last(Protocol.ID.SC_PARTY_INVITE) != null), "the invite was not sent");
 			scPartyInvite invite = CALRERO.CALRERO_Util.BytesToStruct<scPartyInvite>(peer.Last(Protocol.ID.SC_PARTY_INVITE));
 			Assert.Equal(GameSession.PlayerName, invite.myInfo.userName);
+			Assert.Equal(20, invite.myInfo.LEVEL);
 			Assert.Equal(1, invite.mapIndex);
-			peer.Send(Protocol.ID.CS_PARTY_DENY_INVITE, new csPartyDenyInvite { PartyID = invite.PartyID, InviterAID = GAME.CurrentAID, DenyAID = PeerAid });
+			peer.Send(Protocol.ID.CS_PARTY_DENY_INVITE, new csPartyDenyInvite { PartyID = invite.PartyID, InviterAID = me, DenyAID = PeerAid });
 			Assert.True(GameSession.Until(() => Popup() == "The invitation was declined."), "the refusal was not told");
 			GameSession.Click(GAME.GetInstance().m_kNetClientPopup.GetComponent<PopupControl>().ConfirmButton);
+			GameSession.Click(list.Find("Close"));
+			Assert.True(GameSession.Until(() => list == null), "the invite list stayed open");
 
-			// Asked again, he accepts: the room lists him, and he gets the party of two.
-			NetClient.GetInstance().SendCS_PARTY_INVITE(me, PeerAid, 1);
+			// Asked again, he accepts: the invite list closes, the room lists him, and he gets the party of two.
+			GameSession.Click(room.transform.Find("Invite"));
+			Assert.True(GameSession.Until(() => (list = room.transform.Find("UI_PartyInvite(Clone)")) != null && list.Find("Grid").childCount == 1), "no invite list again");
+			GameSession.Click(list.Find("Grid").GetChild(0).Find("Invite"));
 			Assert.True(GameSession.Until(() => Popup() == "The invitation was sent."), "the invite was not sent again");
 			peer.Send(Protocol.ID.CS_PARTY_ACCEPT_INVITE, new csPartyAcceptInvite { PartyID = invite.PartyID, AID = PeerAid });
-			Assert.True(GameSession.Until(() => room.MemberNames[0].text == PeerName && Popup() == null), "the room does not list the new member");
+			Assert.True(GameSession.Until(() => room.MemberNames[0].text == PeerName && Popup() == null && list == null), "the room does not list the new member");
 			Assert.Equal("", room.MemberNames[1].text);
 			Assert.True(room.StartBtn.isEnabled);
 			Assert.Equal(0, CALRERO.CALRERO_Util.BytesToStruct<scPartyAcceptInvite>(peer.Last(Protocol.ID.SC_PARTY_ACCEPT_INVITE)).Result);
@@ -91,6 +107,8 @@ public class PartyDungeonTests
 		}
 		hero.Level = level;
 		info.nLevel = shownLevel;
+		lock (session.Web)
+			session.Web.Dispatch("request_friend", me, JSONObject.CreateObject().Put("op", "delete").Put("friend_aid", PeerAid));
 	}
 
 	[Fact]

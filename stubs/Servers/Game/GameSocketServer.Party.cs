@@ -1,11 +1,11 @@
 // Stands in for the game's socket game server (not rebuilt): its party dungeons. A master makes a party
-// alone, and the party is listed at once, so its master can start it (the invite screen's friend list
-// is empty); a member's invite reaches the invited player when logged in, whose accept puts it in the
-// party and whose refusal is told to the inviter; a random party request (a BATTLE_PARTY csMatch) gets
-// a party of the player and a mirror member (GameSocketServer.Match.cs). A started party is a room of
-// the dungeon: once its players are ready its boss is spawned, hits take the damage sent off its HP,
-// and its fall (or the play time running out) ends the party with each member's damage and result,
-// which the web record pays (WebOps.PartyResult).
+// alone, and the party is listed at once, so its master can start it; the invite screen lists the
+// player's friends on the web record who are logged in; a member's invite reaches the invited player
+// when logged in, whose accept puts it in the party and whose refusal is told to the inviter; a random
+// party request (a BATTLE_PARTY csMatch) gets a party of the player and a mirror member
+// (GameSocketServer.Match.cs). A started party is a room of the dungeon: once its players are ready its
+// boss is spawned, hits take the damage sent off its HP, and its fall (or the play time running out)
+// ends the party with each member's damage and result, which the web record pays (WebOps.PartyResult).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -55,7 +55,7 @@ namespace Servers
 					}
 					return true;
 				case Protocol.ID.CS_PARTY_FRIEND_LIST:
-					Send(c, Protocol.ID.SC_PARTY_FRIEND_LIST, new scPartyFriendList());
+					Send(c, Protocol.ID.SC_PARTY_FRIEND_LIST, new scPartyFriendList { friends = Friends(c).Where(x => LoggedIn(x) != null).Select(Sheet).ToArray() });
 					return true;
 				case Protocol.ID.CS_PARTY_INVITE: Invite(c, Read<csPartyInvite>(body)); return true;
 				case Protocol.ID.CS_PARTY_ACCEPT_INVITE: AcceptInvite(c, Read<csPartyAcceptInvite>(body)); return true;
@@ -79,6 +79,18 @@ namespace Servers
 		Client LoggedIn(long aid)
 		{
 			return clients.Find(x => x.Entity != 0 && x.Account != null && x.Account.AID == aid);
+		}
+
+		/// <summary>The player's friends on the web record (none without one).</summary>
+		List<long> Friends(Client c)
+		{
+			if (WebOps == null)
+				return new List<long>();
+			lock (WebOps)
+			{
+				Web.PlayerRecord p = WebOps.Player(c.Account.AID);
+				return p != null ? new List<long>(p.Friends) : new List<long>();
+			}
 		}
 
 		/// <summary>
