@@ -67,13 +67,7 @@ public class ClassTests
 		hud.Attack.SendMessage("OnPress", false);
 		Assert.Equal(20001, hero.nUseSkillIndex);
 		dummy.takeDamage(dummy.stat.HP, hero, true);
-		ScenarioRewardControl cards = null;
-		Assert.True(GameSession.Until(() => (cards = Find<ScenarioRewardControl>()) != null && cards.bRunCardActive), "no reward cards");
-		GameSession.Click(cards.Rewards[0].DoSelect.GetComponent<UIButton>());
-		Assert.True(GameSession.Until(() => cards.ConfitmBtn.gameObject.activeInHierarchy));
-		GameSession.Click(cards.ConfitmBtn);
-		CommonResult result = null;
-		Assert.True(GameSession.Until(() => (result = Find<CommonResult>()) != null), "no result");
+		CommonResult result = MissionTests.TakeFirstCard();
 		GameSession.Click(result.transform.Find("BtnGroup/HomeBtn"));
 		Assert.True(GameSession.Until(() => Engine.LoadedScene == "Loading"), "the result did not leave");
 		Assert.True(GameSession.Until(MissionTests.InTown, 900), "not back in the Town");

@@ -78,13 +78,7 @@ public class DamageTests
 		Assert.All(hits, hit => Assert.True(hit > 1));
 		dummy.takeDamage(dummy.stat.HP, hero, true);
 
-		ScenarioRewardControl cards = null;
-		Assert.True(GameSession.Until(() => (cards = Find<ScenarioRewardControl>()) != null && cards.bRunCardActive), "no reward cards");
-		GameSession.Click(cards.Rewards[0].DoSelect.GetComponent<UIButton>());
-		Assert.True(GameSession.Until(() => cards.ConfitmBtn.gameObject.activeInHierarchy));
-		GameSession.Click(cards.ConfitmBtn);
-		CommonResult result = null;
-		Assert.True(GameSession.Until(() => (result = Find<CommonResult>()) != null), "no result");
+		CommonResult result = MissionTests.TakeFirstCard();
 
 		record.Items.Remove(sword);
 		if (worn != null)

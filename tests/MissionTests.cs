@@ -44,6 +44,19 @@ public class MissionTests
 		return map;
 	}
 
+	/// <summary>A won stage's reward cards: the first is picked and confirmed, and the result shows.</summary>
+	internal static CommonResult TakeFirstCard()
+	{
+		ScenarioRewardControl cards = null;
+		Assert.True(GameSession.Until(() => (cards = Find<ScenarioRewardControl>()) != null && cards.bRunCardActive), "no reward cards");
+		GameSession.Click(cards.Rewards[0].DoSelect.GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => cards.ConfitmBtn.gameObject.activeInHierarchy));
+		GameSession.Click(cards.ConfitmBtn);
+		CommonResult result = null;
+		Assert.True(GameSession.Until(() => (result = Find<CommonResult>()) != null), "no result");
+		return result;
+	}
+
 	/// <summary>A touch on the stage's icon opens its info once the server has told its tasks.</summary>
 	internal static MissionPopupControl OpenStage(MissionControl map, int index)
 	{

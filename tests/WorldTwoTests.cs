@@ -34,13 +34,7 @@ public class WorldTwoTests
 		Assert.True(GameSession.Until(() => (goblin = Find<Pawn>(p => p.bNPC)) != null && GAME.GetInstance().Player != null), "no goblin");
 		goblin.takeDamage(goblin.stat.HP, GAME.GetInstance().Player, true);
 
-		ScenarioRewardControl cards = null;
-		Assert.True(GameSession.Until(() => (cards = Find<ScenarioRewardControl>()) != null && cards.bRunCardActive), "no reward cards");
-		GameSession.Click(cards.Rewards[0].DoSelect.GetComponent<UIButton>());
-		Assert.True(GameSession.Until(() => cards.ConfitmBtn.gameObject.activeInHierarchy));
-		GameSession.Click(cards.ConfitmBtn);
-		CommonResult result = null;
-		Assert.True(GameSession.Until(() => (result = Find<CommonResult>()) != null), "no result");
+		CommonResult result = MissionTests.TakeFirstCard();
 		return result;
 	}
 
