@@ -8,7 +8,7 @@ using static GameSession;
 [Collection("Game")]
 public class DamageTests
 {
-	const int BronzeSword = 101000101;
+	const int BronzeSword = 101000101, LeatherCap = 110000100, TravelerCape = 120000101;
 
 	readonly GameSession session;
 
@@ -114,6 +114,50 @@ public class DamageTests
 		GameSession.Click(result.transform.Find("BtnGroup/HomeBtn"));
 		Assert.True(GameSession.Until(() => Engine.LoadedScene == "Loading"), "the result did not leave");
 		Assert.True(GameSession.Until(MissionTests.InTown, 900), "not back in the Town");
+	}
+
+	/// <summary>
+	/// A leather cap and a cape the server gives carry their base options: worn in place of the
+	/// hero's cap, the cap's level 0 ITEM_ENCHANT_ARM row (10 defence, 50 hit points) and the cape's
+	/// ITEM_CAPE DFP_FIX (10) raise the client's own stats; the game's armor enchant request (two
+	/// levels) brings the cap's level 2 row (20, 100), and the server's war point stays the client's.
+	/// The record gets back its cap, gold and no new gear.
+	/// </summary>
+	[Fact]
+	public void ServerMadeArmorAndCapesRaiseTheHerosDefenceByTheirRows()
+	{
+		session.EnterTown();
+		PlayerRecord record = session.Record;
+		long cid = GAME.GetInstance().getSelectedCharacterInfo().nCID;
+		int slot = GAME.GetInstance().getSelectedCharacterInfo().nClassType - 1;
+		CharStatManager stats = GAME.GetInstance().GetComponent<CharStatManager>();
+		ItemRecord worn = record.Items.Single(i => i.EquipCid == cid && i.ItemId == LeatherCap);
+		int gold = record.Gold;
+		worn.EquipCid = 0;
+		Refresh(record, shown => shown.GetItemToSeq(worn.Seq) == null);
+		int defence = stats.CharStat[slot].DEFENCE_POINT, hp = stats.CharStat[slot].HP;
+
+		session.Web.Grant(record, LeatherCap, 1);
+		ItemRecord cap = record.Items.Last();
+		session.Web.Grant(record, TravelerCape, 1);
+		ItemRecord cape = record.Items.Last();
+		cap.EquipCid = cape.EquipCid = cid;
+		Refresh(record, shown => shown.GetItemToSeq(cap.Seq) != null && shown.GetItemToSeq(cape.Seq) != null);
+		Assert.Equal(new[] { defence + 20, hp + 50 }, new[] { stats.CharStat[slot].DEFENCE_POINT, stats.CharStat[slot].HP });
+
+		record.Gold = gold + 1500;
+		UINetManager.GetInstance().OnRequestItemEnchantArmor(GAME.CurrentAID, cid, cap.Seq, 2);
+		Assert.True(GameSession.Until(() => GAME.GetInstance().getSelectedCharacterInfo().GetItemToSeq(cap.Seq).nEnchantLevel == 2
+			&& GameSession.Idle() && !AnimateUI.GetInstance().m_bItemAction));
+		Assert.Equal(new[] { defence + 30, hp + 100 }, new[] { stats.CharStat[slot].DEFENCE_POINT, stats.CharStat[slot].HP });
+		stats.CalCharWarpoint();
+		Assert.Equal(session.Web.WarPoint(GAME.CurrentAID, cid), stats.CharWarpoint[slot]);
+
+		record.Items.Remove(cap);
+		record.Items.Remove(cape);
+		worn.EquipCid = cid;
+		record.Gold = gold;
+		Refresh(record, shown => shown.GetItemToSeq(worn.Seq) != null && shown.GetItemToSeq(cape.Seq) == null);
 	}
 
 	/// <summary>

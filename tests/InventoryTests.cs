@@ -104,8 +104,9 @@ public class InventoryTests
 
 	/// <summary>
 	/// The Town's armor button opens the inventory on the worn cap (a new hero wears a piece in each
-	/// armor place); its enchant steps count up on the screen and reach the server, for the gold of
-	/// their ITEM_ENCHANT_ARM rows, when the player turns to the body's tab.
+	/// armor place), showing the defence of its ITEM_ENCHANT_ARM row and the next level's gain; its
+	/// enchant steps count up on the screen and reach the server, for the gold of their
+	/// ITEM_ENCHANT_ARM rows, when the player turns to the body's tab.
 	/// </summary>
 	[Fact]
 	public void EnchantsTheCapInTheArmorTab()
@@ -123,6 +124,8 @@ public class InventoryTests
 		Assert.Equal("Leather Cap", armor.Find("Name").GetComponent<UILabel>().text);
 
 		int level = cap.Level, gold = record.Gold;
+		Transform defence = armor.Find("Options/Option1");
+		Assert.Equal(new[] { "Defense", (10 + 5 * level).ToString(), "+ 5" }, new[] { "Name", "Value", "Next" }.Select(n => defence.Find(n).GetComponent<UILabel>().text));
 		int price = int.Parse(armor.Find("Material/Gold/Value").GetComponent<UILabel>().text);
 		GameSession.Click(armor.Find("Buttons/Enchant").GetComponent<UIButton>());
 		Assert.Equal((level + 1) / 5f, armor.Find("Gauge").GetComponent<UISprite>().fillAmount);

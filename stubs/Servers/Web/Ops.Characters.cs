@@ -20,7 +20,7 @@ namespace Servers.Web
 			List<int> items = equips.Count > 0 ? tables.Ids("ITEM_BASE", "CLASS_INDEXID", equips[0].ToString()) : equips;
 			items.Sort();
 			if (items.Count > 0)
-				p.Items.Add(WeaponOptions(p, new ItemRecord { Seq = p.NextSeq(), ItemId = items[0], EquipCid = character.Cid, New = false }));
+				p.Items.Add(GearOptions(p, new ItemRecord { Seq = p.NextSeq(), ItemId = items[0], EquipCid = character.Cid, New = false }));
 		}
 	}
 }

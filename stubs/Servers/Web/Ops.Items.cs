@@ -66,7 +66,7 @@ namespace Servers.Web
 				item = new ItemRecord { Seq = p.NextSeq(), ItemId = itemId, Count = count, Grade = kind == "ItemClass_Equip" || kind == "ItemClass_Costume" ? 1 : 0 };
 				if (kind == "ItemClass_Orb")
 					item.BaseOptions.AddRange(Options("ITEM_ORB", itemId, "OPTION_ID", 3));
-				WeaponOptions(p, item);
+				GearOptions(p, item);
 				p.Items.Add(item);
 				return item.ToJson();
 			}
@@ -98,7 +98,7 @@ namespace Servers.Web
 				List<int> equips = tables.Ids("ITEM_EQUIP", "EQUIP_POS", pos);
 				List<int> items = equips.Count > 0 ? tables.Ids("ITEM_BASE", "CLASS_INDEXID", equips.Min().ToString()) : equips;
 				if (items.Count > 0)
-					p.Items.Add(new ItemRecord { Seq = p.NextSeq(), ItemId = items.Min(), EquipCid = character.Cid, New = false });
+					p.Items.Add(GearOptions(p, new ItemRecord { Seq = p.NextSeq(), ItemId = items.Min(), EquipCid = character.Cid, New = false }));
 			}
 		}
 
@@ -286,17 +286,36 @@ namespace Servers.Web
 		}
 
 		/// <summary>
-		/// Gives a weapon its base options, where its attack comes from (the client's
-		/// ItemManager.SetItemOptionStat): the least and most attack of its ITEM_GRADE_WEAPON row
-		/// (growth table plus grade). Other items are returned as they are.
+		/// Gives gear its base options, where the client's ItemManager.SetItemOptionStat finds its
+		/// stats: a weapon the least and most attack of its ITEM_GRADE_WEAPON row (growth table plus
+		/// grade); an armor piece the main and sub stat of its ITEM_ENCHANT_ARM row (growth table, six
+		/// rows a grade, one a level, as ArmorInfo reads it), remade when its level or grade changes; a
+		/// cape the DFP_FIX defence of its ITEM_CAPE row (GROWTH_TABLE2), which the client raises by
+		/// the cape's enchant rate. Other items are returned as they are.
 		/// </summary>
-		ItemRecord WeaponOptions(PlayerRecord p, ItemRecord item)
+		ItemRecord GearOptions(PlayerRecord p, ItemRecord item)
 		{
-			if (tables.Cell("ITEM_EQUIP", tables.Int("ITEM_BASE", item.ItemId, "CLASS_INDEXID"), "GROWTH_TYPE") != "GrowthType_Weapon")
-				return item;
-			int row = Growth(item.ItemId) + item.Grade - 1;
-			item.BaseOptions.Add(new OptionRecord { Seq = p.NextSeq(), Type = "ParameterType_AP_MIN", Value = tables.Int("ITEM_GRADE_WEAPON", row, "MIN_AP_FIX") });
-			item.BaseOptions.Add(new OptionRecord { Seq = p.NextSeq(), Type = "ParameterType_AP_MAX", Value = tables.Int("ITEM_GRADE_WEAPON", row, "MAX_AP_FIX") });
+			int equip = tables.Int("ITEM_BASE", item.ItemId, "CLASS_INDEXID");
+			string growth = tables.Cell("ITEM_EQUIP", equip, "GROWTH_TYPE");
+			if (growth == "GrowthType_Weapon")
+			{
+				int row = Growth(item.ItemId) + item.Grade - 1;
+				item.BaseOptions.Add(new OptionRecord { Seq = p.NextSeq(), Type = "ParameterType_AP_MIN", Value = tables.Int("ITEM_GRADE_WEAPON", row, "MIN_AP_FIX") });
+				item.BaseOptions.Add(new OptionRecord { Seq = p.NextSeq(), Type = "ParameterType_AP_MAX", Value = tables.Int("ITEM_GRADE_WEAPON", row, "MAX_AP_FIX") });
+			}
+			else if (growth == "GrowthType_Armor")
+			{
+				int row = Growth(item.ItemId) + (item.Grade - 1) * 6 + item.Level;
+				item.BaseOptions.Clear();
+				foreach (string stat in new[] { "MAIN", "SUB" })
+				{
+					string type = tables.Cell("ITEM_ENCHANT_ARM", row, stat + "_PARAM_TYPE");
+					if (type.Length > 0)
+						item.BaseOptions.Add(new OptionRecord { Seq = p.NextSeq(), Type = type, Value = tables.Int("ITEM_ENCHANT_ARM", row, stat + "_PARAM_VALUE") });
+				}
+			}
+			else if (growth == "GrowthType_Cape")
+				item.BaseOptions.Add(new OptionRecord { Seq = p.NextSeq(), Type = "ParameterType_DFP", Value = tables.Int("ITEM_CAPE", tables.Int("ITEM_EQUIP", equip, "GROWTH_TABLE2"), "DFP_FIX") });
 			return item;
 		}
 
@@ -304,7 +323,8 @@ namespace Servers.Web
 		/// Enchants an armor piece try_count levels (the steps the armor tab counted up) at the price
 		/// of their ITEM_ENCHANT_ARM rows (the item's growth table, six rows a grade, one a level):
 		/// each row's gold and material. Armor goes no further than level 5, nor past a row that
-		/// asks level -1; a row's level is the character's it asks.
+		/// asks level -1; a row's level is the character's it asks. Its base options become the
+		/// reached row's.
 		/// </summary>
 		[Op("request_item", "enchantarmor")]
 		void EnchantArmor(Call c)
@@ -361,6 +381,7 @@ namespace Servers.Web
 				deleted.Put(Take(p, p.Items.Find(i => i.ItemId == need.Key), need.Value));
 			p.Gold -= gold;
 			item.Level += tries;
+			GearOptions(p, item);
 			c.Put("retgold", p.Gold);
 			c.Put("retruby", p.Cash);
 			c.Put("success", 1);
@@ -369,7 +390,8 @@ namespace Servers.Web
 		}
 
 		/// <summary>
-		/// Raises an armor piece's grade by one for gold (the stand-in's rule, see EnchantGold).
+		/// Raises an armor piece's grade by one for gold (the stand-in's rule, see EnchantGold); its
+		/// base options become the reached row's.
 		/// </summary>
 		[Op("request_item", "evolutionarmor")]
 		[Op("request_item", "metalworkarmor")]
@@ -393,6 +415,7 @@ namespace Servers.Web
 			}
 			p.Gold -= cost;
 			item.Grade += tries;
+			GearOptions(p, item);
 			c.Put("retgold", p.Gold);
 			c.Put("retruby", p.Cash);
 			c.Put("success", 1);
