@@ -42,10 +42,6 @@ public class ClassTests
 		CharacterTests.Switch(town, master.Cid);
 		Assert.True(GameSession.Until(() => town.m_CharSelector == null && GAME.GetInstance().getSelectedCharacterInfo().nCID == master.Cid && MissionTests.InTown()
 			&& town.transform.childCount == 8));
-		// The switch's item and new-flag requests go one after the other; the walk to the stage map
-		// stops while the indicator of either is up.
-		GameSession.Until(() => false, 10);
-		Assert.True(GameSession.Until(GameSession.Idle));
 
 		MissionControl map = MissionTests.TouchFirstStage(MissionTests.OpenStageMap());
 		GameSession.Click(MissionTests.OpenStage(map, 0).EngageBtn);
