@@ -41,12 +41,24 @@ public class GodWeaponTests
 		Assert.Equal(gold - 2000, record.Gold);
 		Assert.Equal(shards - 2, Shards(record));
 		Assert.Equal(1, GAME.GetInstance().getSelectedCharacterInfo().GetGodWeaponToSeq(sword.Seq).m_iLevel);
-		// The next step's two shards are not there: the button opens where shards are found.
+		// The next step's two shards are not there: the button opens where shards are found (the
+		// shard's ITEM_SHORTCUTGROUP rows); the first, stage 1-1, opens the stage map on its world and
+		// touches the stage (its info, or the world's download when its levels are not here yet).
 		GameSession.Click(levelUp.m_kBtnObject);
 		SoulPartsGainControl gain = levelUp.GetComponentInChildren<SoulPartsGainControl>();
 		Assert.Equal("Legend Shard", gain.ItemName.text);
-		GameSession.Click(gain.transform.Find("Move/CloseBtn").GetComponent<UIButton>());
-		Assert.True(GameSession.Until(() => gain == null));
+		UIButton[] places = gain.PlaceGrid.GetComponentsInChildren<UIButton>();
+		Assert.Equal(new[] { "Stage 1-1 Dummy Yard", "Elite Dungeon", "Road of Shadows" }, places.Select(p => p.GetComponentInChildren<UILabel>().text));
+		GameSession.Click(places[0]);
+		MissionControl map = null;
+		PopupControl download = null;
+		Assert.True(GameSession.Until(() => gain == null && (map = MissionControl.GetInstance()) != null
+			&& ((download = GameSession.Find<PopupControl>(p => p.Message.StartsWith("This world's stages"))) != null || MissionPopupControl.GetInstance().IsOpen)), "stage 1-1 was not reached");
+		Assert.Equal("Training Grounds", map.WorldMapName.text);
+		GameSession.Click(download != null ? download.CancelButton : MissionPopupControl.GetInstance().CloseBtn);
+		GameSession.Click(map.ReturnBtn);
+		GameSession.Click(ModeBridgeControl.GetInstance().CloseBtn);
+		Assert.True(GameSession.Until(() => MissionControl.GetInstance() == null && ModeBridgeControl.GetInstance() == null), "the stage map stayed open");
 
 		GameSession.Click(screen.m_kTabList[0].GetComponent<UIButton>());
 		GodWeaponEquip panel = screen.m_kFuncList[0].GetComponent<GodWeaponEquip>();
