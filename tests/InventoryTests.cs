@@ -138,6 +138,54 @@ public class InventoryTests
 	}
 
 	/// <summary>
+	/// The cap, enchanted to level 5 by the game's armor enchant request, evolves with the armor
+	/// tab's evolve button: the tab shows it at grade 2 with the defence of its grade 2
+	/// ITEM_ENCHANT_ARM row, and the hero's defence and hit points rise by the rows' difference. The
+	/// record gets back its cap and gold.
+	/// </summary>
+	[Fact]
+	public void EvolvesTheCapInTheArmorTab()
+	{
+		session.EnterTown();
+		UINetManager.GetInstance().OnRequestTutorialEnd(GAME.CurrentAID);
+		PlayerRecord record = session.Record;
+		ItemRecord cap = record.Items.Single(i => i.ItemId == LeatherCap);
+		int level = cap.Level, gold = record.Gold;
+		OptionRecord[] options = cap.BaseOptions.ToArray();
+		record.Gold = 100000;
+		UINetManager.GetInstance().OnRequestItemEnchantArmor(GAME.CurrentAID, GAME.GetInstance().getSelectedCharacterInfo().nCID, cap.Seq, 5 - level);
+		Assert.True(GameSession.Until(() => GAME.GetInstance().m_bTutorial && GAME.GetInstance().getSelectedCharacterInfo().GetItemToSeq(cap.Seq).nEnchantLevel == 5 && GameSession.Idle()));
+		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.InventoryBtn);
+		Assert.True(GameSession.Until(() => InventoryControl.GetInstance() != null && InventoryControl.GetInstance().m_kArmorInfo.activeSelf));
+		Transform armor = InventoryControl.GetInstance().m_kArmorInfo.transform;
+		Transform defence = armor.Find("Options/Option1");
+		Assert.Equal("35", defence.Find("Value").GetComponent<UILabel>().text);
+		int slot = GAME.GetInstance().getSelectedCharacterInfo().nClassType - 1;
+		CharStatManager stats = GAME.GetInstance().GetComponent<CharStatManager>();
+		int before = stats.CharStat[slot].DEFENCE_POINT, hp = stats.CharStat[slot].HP, paid = record.Gold;
+		int price = int.Parse(armor.Find("Material/Gold/Value").GetComponent<UILabel>().text);
+
+		GameSession.Click(armor.Find("Buttons/Evolve").GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => cap.Grade == 2 && GameSession.Idle() && armor.Find("TitleGrade").GetComponent<UISprite>().spriteName == "equip_title_grade02"));
+		Assert.Equal(new[] { "Defense", "65", "+ 5" }, new[] { "Name", "Value", "Next" }.Select(n => defence.Find(n).GetComponent<UILabel>().text));
+		Assert.Equal(new[] { before + 30, hp + 150 }, new[] { stats.CharStat[slot].DEFENCE_POINT, stats.CharStat[slot].HP });
+		Assert.Equal(paid - price, record.Gold);
+		Transform result = AnimateUI.GetInstance().transform.Find("UI_ItemResult(Clone)");
+		Assert.Equal("The armor has evolved.", result.Find("Success").GetComponent<UILabel>().text);
+		GameSession.Click(result.Find("ConfirmBtn").GetComponent<UIButton>());
+		Close();
+
+		cap.Level = level;
+		cap.Grade = 1;
+		cap.BaseOptions.Clear();
+		cap.BaseOptions.AddRange(options);
+		record.Gold = gold;
+		UINetManager.GetInstance().RequestRefreshAccount(GAME.CurrentAID);
+		Assert.True(GameSession.Until(() => GAME.GetInstance().getSelectedCharacterInfo().GetItemToSeq(cap.Seq).nEnchantGrade == 1 && GameSession.Idle()));
+		GAME.GetInstance().ChangeStat();
+	}
+
+	/// <summary>
 	/// The server gives the account a Bronze and an Iron Sword (as a reward would) and the game
 	/// reloads its bag; the game's tutorial-end request marks the tutorial done, which unlocks the
 	/// Town's weapon button, and the button opens the inventory on them.
