@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using Servers.Web;
 using UnityEngine;
 using Xunit;
@@ -151,5 +153,65 @@ public class MissionTests
 
 		CloseToTown(info, map);
 		Assert.Equal(8, AnimateUI.GetInstance().transform.childCount);
+	}
+
+	/// <summary>
+	/// The Town's mission guide, shown on the Town's start once stage 1-2 is cleared (the server's
+	/// record gives the clears; the game's refresh requests bring them, and a replay of stage 1-1
+	/// comes back to a new Town), names stage 1-3 and goes to its info on the stage map.
+	/// </summary>
+	[Fact]
+	public void TheTownsMissionGuideGoesToTheNextStage()
+	{
+		session.EnterTown();
+		Assert.True(GameSession.Until(InTown), "not in the Town");
+		PlayerRecord record = session.Record;
+		Dictionary<int, StageRecord> stages = new Dictionary<int, StageRecord>(record.Stages);
+		int lastStage = record.LastStageId;
+		for (int id = 1; id <= 2; id++)
+			record.Stages[id] = new StageRecord { WorldId = 1, StageId = id, Rank = 3, Count = 1 };
+		record.LastStageId = 2;
+		Refresh(record, 2);
+
+		MissionControl map = TouchFirstStage(OpenStageMap());
+		GameSession.Click(OpenStage(map, 0).EngageBtn);
+		Assert.True(GameSession.Until(() => Engine.LoadedScene == "Level_Scenario_01"), "the stage did not load");
+		Pawn dummy = null;
+		Assert.True(GameSession.Until(() => (dummy = Find<Pawn>(p => p.bNPC)) != null && GAME.GetInstance().Player != null), "no dummy");
+		dummy.takeDamage(dummy.stat.HP, GAME.GetInstance().Player, true);
+		GameSession.Click(TakeFirstCard().transform.Find("BtnGroup/HomeBtn"));
+		Assert.True(GameSession.Until(() => Engine.LoadedScene == "Loading"), "the result did not leave");
+		Assert.True(GameSession.Until(InTown, 900), "not back in the Town");
+
+		MissionGuideControl guide = AnimateUI.GetInstance().m_kDirectEffect;
+		Assert.True(guide.gameObject.activeSelf, "no mission guide");
+		Assert.Equal("Stage 1-3 Straw Field", guide.GuideBtn.title.text);
+		Assert.True(GameSession.Until(GameSession.Idle));
+		GameSession.Click(guide.GuideBtn);
+		MissionPopupControl info = null;
+		Assert.True(GameSession.Until(() => (map = MissionControl.GetInstance()) != null
+			&& (info = MissionPopupControl.GetInstance()) != null && info.IsOpen), "stage 1-3 was not reached");
+		Assert.Equal("Training Grounds", map.WorldMapName.text);
+		Assert.Equal("1-3 Straw Field", info.Title.text);
+		CloseToTown(info, map);
+
+		record.Stages.Clear();
+		foreach (KeyValuePair<int, StageRecord> stage in stages)
+			record.Stages.Add(stage.Key, stage.Value);
+		record.LastStageId = lastStage;
+		Refresh(record, lastStage);
+		Assert.Equal(8, AnimateUI.GetInstance().transform.childCount);
+	}
+
+	/// <summary>The game's tutorial-end request, account refresh and background clear-info request
+	/// bring the record's clears to the client.</summary>
+	static void Refresh(PlayerRecord record, int lastStage)
+	{
+		UINetManager.GetInstance().OnRequestTutorialEnd(GAME.CurrentAID);
+		UINetManager.GetInstance().RequestRefreshAccount(GAME.CurrentAID);
+		UINetManager.GetInstance().OnRequestMissionModeInfoDumy(GAME.CurrentAID);
+		MissionChecker clears = GAME.GetInstance().missionChecker;
+		Assert.True(GameSession.Until(() => GAME.GetInstance().m_bTutorial && clears.LastClearStageID == lastStage
+			&& clears.StageClearCnt == record.Stages.Values.Count(s => s.Rank > 0)));
 	}
 }
