@@ -4408,7 +4408,7 @@ public class AnimateUI : MonoBehaviour
     [NonSerialized]
     public List<CALRERO.ShopItem> CheapPackageShopList;
     [NonSerialized]
-    public List<CALRERO.ShopItem> PackageShopList; 
+    public List<CALRERO.ShopItem> PackageShopList = new List<CALRERO.ShopItem>();
 
     public void OpenBigBenefitShop()
     {

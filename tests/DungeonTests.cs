@@ -176,6 +176,45 @@ public class DungeonTests
 	}
 
 	[Fact]
+	public void DailyResetGivesBackTheDarkRoadsTriesAndCountsALoginDay()
+	{
+		session.EnterTown();
+		Assert.True(GameSession.Until(InTown), "not in the Town");
+		PlayerRecord record = session.Record;
+		StageRecord road;
+		bool played = record.DarkDungeons.TryGetValue(1, out road);
+		int loginDay = record.LoginDay, attendance = record.AttendCount;
+		record.DarkDungeons[1] = new StageRecord { WorldId = 1, StageId = 1, Count = 3 };
+		using (new WorldOneCleared(record))
+		{
+			MissionChecker checker = GAME.GetInstance().missionChecker;
+			Assert.Equal(3, checker.DarkDungeonInfoDic[1].nEngageCnt);
+
+			// Yesterday's record; the game's own reset timer fires (GAME.CheckTime's Invoke).
+			record.Day = record.Day.AddDays(-1);
+			GAME.GetInstance().Invoke("OnTimePass", 0);
+			Assert.True(GameSession.Until(() => GAME.GetInstance().m_ILoginCount == loginDay + 1 && checker.DarkDungeonInfoDic[1].nEngageCnt == 0), "no new day");
+			Assert.Equal(attendance + 1, record.AttendCount);
+
+			GameSession.Click(OpenTile(CALRERO.MAIN_MODE_ITEM_TYPE.DARK));
+			DarkDungeonControl dark = null;
+			Assert.True(GameSession.Until(() => (dark = DarkDungeonControl.GetInstance()) != null), "no dark road");
+			Assert.Equal("3/3", dark.PlayCount.text);
+			GameSession.Click(dark.transform.Find("Close"));
+			GameSession.Click(ModeBridgeControl.GetInstance().CloseBtn);
+			Assert.True(GameSession.Until(() => DarkDungeonControl.GetInstance() == null && ModeBridgeControl.GetInstance() == null), "the dark road stayed open");
+
+			record.LoginDay = loginDay;
+			record.AttendCount = attendance;
+			if (played)
+				record.DarkDungeons[1] = road;
+			else
+				record.DarkDungeons.Remove(1);
+		}
+		Assert.Equal(8, AnimateUI.GetInstance().transform.childCount);
+	}
+
+	[Fact]
 	public void GoldExpeditionStageIsWonAgainstTheMirrorTeamAndPaidFromTheTown()
 	{
 		session.EnterTown();

@@ -2,6 +2,7 @@
 // character creation, login and account refresh, the character group) and the background requests the
 // lobby sends on entering.
 using System;
+using System.Collections.Generic;
 using HTTP;
 
 namespace Servers.Web
@@ -99,8 +100,33 @@ namespace Servers.Web
 				c.Fail(ERRORCODE.ACCOUNT_ID_ALREAD_CREATED_BUT_NEED_CHARACTER_CREATE);
 				return;
 			}
-			c.Player.CheckIn();
 			AccountReply(c);
+		}
+
+		/// <summary>
+		/// The account's first request of a day by the server's clock (whose midnight is the daily
+		/// reset, as pvp_server_time tells the client) counts a login day and an attendance and clears
+		/// the counts the screens show as the day's: stage, elite and dark road tries and their resets,
+		/// party dungeon and Lord of Masters plays, expedition and shop resets, the shops' buy counts.
+		/// </summary>
+		static void RollDay(PlayerRecord p)
+		{
+			if (p.Day == DateTime.Today)
+				return;
+			p.Day = DateTime.Today;
+			p.LoginDay++;
+			p.AttendCount++;
+			foreach (Dictionary<int, StageRecord> stages in new[] { p.Stages, p.EliteDungeons, p.DarkDungeons })
+			{
+				foreach (StageRecord stage in stages.Values)
+					stage.Count = stage.Resets = 0;
+			}
+			p.PartyPlays.Clear();
+			p.OverlordPlays = 0;
+			p.Expedition.Resets = 0;
+			p.ShopResets.Clear();
+			foreach (Goods g in catalogue)
+				p.ShopBuys.Remove(g.Id);
 		}
 
 		[Op("request_account", "refresh_account")]

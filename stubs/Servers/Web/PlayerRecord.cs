@@ -30,7 +30,8 @@ namespace Servers.Web
 		public int AttendCount;
 		public int AttendBought;
 		public int AttendRewarded;
-		public DateTime LastLogin;
+		// The server's date of the account's last request (WebOps.RollDay).
+		public DateTime Day;
 		public int TutorialDone;
 		public int TutorialStep;
 		// Whether the account ever paid real money: billing never pays here, so only a test sets it.
@@ -76,18 +77,6 @@ namespace Servers.Web
 			Aid = aid;
 			Name = name ?? string.Empty;
 			CountryCode = countryCode ?? string.Empty;
-		}
-
-		/// <summary>
-		/// Counts a login day and an attendance when this is the first login of the day.
-		/// </summary>
-		public void CheckIn()
-		{
-			if (LastLogin.Date == DateTime.Now.Date)
-				return;
-			LastLogin = DateTime.Now;
-			LoginDay++;
-			AttendCount++;
 		}
 
 		public int NextSeq()

@@ -79,6 +79,8 @@ namespace Servers.Web
 			}
 			else
 			{
+				if (call.Player != null)
+					RollDay(call.Player);
 				try
 				{
 					handler(call);
