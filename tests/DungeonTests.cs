@@ -222,7 +222,7 @@ public class DungeonTests
 		PlayerRecord record = session.Record;
 		using (new WorldOneCleared(record))
 		{
-			int tickets = record.Ticket, points = record.Point("expedition_point");
+			int tickets = record.Ticket, points = record.Point("expedition_point"), cash = record.Cash;
 			GameSession.Click(OpenTile(CALRERO.MAIN_MODE_ITEM_TYPE.EXPEDITION, true));
 			UIExpeditionLoby lobby = null;
 			Assert.True(GameSession.Until(() => (lobby = Find<UIExpeditionLoby>()) != null && lobby.TitleLabel.text == "Gold Expedition"), "no expedition lobby");
@@ -236,9 +236,18 @@ public class DungeonTests
 			Assert.True(GameSession.Until(() => stage.Ctrl.ItemList.Count == 1), "no stage info");
 			Assert.Equal("1 / 15 Stage", stage.StageTitle.text);
 			Assert.Equal("Enemy team - " + GameSession.PlayerName + "'", stage.ListTitle.text);
+			// The stage's boosts (BOOSTER_GROUP): the attack and heal boosts are chosen and paid at the start.
+			Assert.Equal("Attack +10%", stage.FunctionTitle[0].text);
+			Assert.Equal("Heal 30% HP", stage.FunctionTitle[2].text);
+			Assert.Equal("30", stage.FuncCoin[2].text);
+			Assert.Equal("icon_ruby_mini", stage.FuncPriceIcon[2].spriteName);
+			GameSession.Click(stage.transform.Find("Boost1"));
+			GameSession.Click(stage.transform.Find("Boost3"));
+			Assert.True(stage.FuncChecker[0].enabled && !stage.FuncChecker[1].enabled && stage.FuncChecker[2].enabled);
 			GameSession.Click(stage.transform.Find("Start"));
 			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Level_Expedition_01"), "no arena");
 			Assert.Equal(tickets - 1, record.Ticket);
+			Assert.Equal(cash - 50, record.Cash);
 			ExpeditionMgr fight = ExpeditionMgr.GetInstance();
 			Assert.True(GameSession.Until(() => fight.EnemyPlayer != null && fight.EnemyPlayer.pawn != null), "no enemy");
 			Assert.Equal(GameSession.PlayerName + "'", fight.battle1vs1UserControl[1].Name.text);
@@ -259,6 +268,7 @@ public class DungeonTests
 			Assert.True(GameSession.Until(() => InTown() && (lobby = Find<UIExpeditionLoby>()) != null && lobby.CurDungeonId == 2, 900), "not back in the expedition lobby");
 			GameSession.Click(lobby.transform.Find("Back"));
 			Assert.True(GameSession.Until(() => Find<UIExpeditionLoby>() == null), "the expedition stayed open");
+			record.Cash = cash;
 		}
 		Assert.Equal(8, AnimateUI.GetInstance().transform.childCount);
 	}

@@ -203,6 +203,65 @@ public class MissionTests
 		Assert.Equal(8, AnimateUI.GetInstance().transform.childCount);
 	}
 
+	/// <summary>
+	/// World 1 cleared with all its stars (through the record) opens both chapter boxes of the stage
+	/// map's progress bar: each shows its DROP_BOX items and pays them once through the box's claim.
+	/// </summary>
+	[Fact]
+	public void WorldOnesChapterBoxesPayTheirItemsOnce()
+	{
+		session.EnterTown();
+		Assert.True(GameSession.Until(InTown), "not in the Town");
+		PlayerRecord record = session.Record;
+		int gold = record.Gold, stones = record.Items.Where(i => i.ItemId == 304000101).Sum(i => i.Count);
+		Dictionary<int, int> counts = record.Items.ToDictionary(i => i.Seq, i => i.Count);
+		using (new DungeonTests.WorldOneCleared(record))
+		{
+			// The map opens on world 2, which world 1's clears reached; its left arrow goes back.
+			MissionControl map = OpenStageMap("Mossy Caves");
+			GameSession.Click(map.transform.Find("PreWorld"));
+			Assert.Equal("Training Grounds", map.WorldMapName.text);
+			MissionClearRewardControl box = map.ClearReward;
+			foreach (string chest in new[] { "Half", "All" })
+			{
+				GameSession.Click(map.transform.Find("Progress/" + chest));
+				Assert.True(box.gameObject.activeSelf && box.RewardBtn.isEnabled);
+				Assert.Equal("Claim", box.RewardBtn.title.text);
+				string[] shown = box.AddItemComponent.GetComponentsInChildren<CommonResultItemCell>().Select(c => c.ItemName.text).ToArray();
+				Assert.Equal(chest == "Half" ? 2 : 3, shown.Length);
+				GameSession.Click(box.RewardBtn);
+				CommonReward reward = null;
+				Assert.True(GameSession.Until(() => (reward = Find<CommonReward>()) != null && Idle()), "no reward of " + chest);
+				Assert.False(box.gameObject.activeSelf);
+				Assert.Equal(shown, reward.ctrl.ItemList.Select(i => i.GetComponent<CommonResultItemCell>().ItemName.text).ToArray());
+				GameSession.Click(reward.OkBtn);
+				Assert.True(GameSession.Until(() => Find<CommonReward>() == null));
+			}
+			Assert.Equal(gold + 30000, record.Gold);
+			Assert.Equal(stones + 15, record.Items.Where(i => i.ItemId == 304000101).Sum(i => i.Count));
+			Assert.Equal(record.Gold, GAME.GetInstance().accountInfo.nGold);
+			Assert.Equal(3, record.WorldRewards[1]);
+
+			// A claimed box shows so and is not paid again.
+			GameSession.Click(map.transform.Find("Progress/Half"));
+			Assert.False(box.RewardBtn.isEnabled);
+			Assert.Equal("Claimed", box.RewardBtn.title.text);
+			GameSession.Click(box.transform.Find("Close"));
+			GameSession.Click(map.ReturnBtn);
+			Assert.True(GameSession.Until(() => MissionControl.GetInstance() == null));
+			GameSession.Click(ModeBridgeControl.GetInstance().CloseBtn);
+			Assert.True(GameSession.Until(() => ModeBridgeControl.GetInstance() == null), "the mode bridge stayed open");
+
+			record.WorldRewards.Remove(1);
+			record.Gold = gold;
+			record.Items.RemoveAll(i => !counts.ContainsKey(i.Seq));
+			record.Items.ForEach(i => i.Count = counts[i.Seq]);
+			UINetManager.GetInstance().OnRequestItemInfo(GAME.CurrentAID, GAME.GetInstance().getSelectedCharacterInfo().nCID);
+		}
+		Assert.True(GameSession.Until(() => Idle() && GAME.GetInstance().accountInfo.nGold == gold));
+		Assert.Equal(8, AnimateUI.GetInstance().transform.childCount);
+	}
+
 	/// <summary>The game's tutorial-end request, account refresh and background clear-info request
 	/// bring the record's clears to the client.</summary>
 	static void Refresh(PlayerRecord record, int lastStage)

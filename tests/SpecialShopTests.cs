@@ -230,6 +230,44 @@ public class SpecialShopTests
 		Assert.True(GameSession.Until(() => town.CommonShop == null));
 	}
 
+	/// <summary>
+	/// The black market's reset takes its CONST price in crystal, once a day at VIP level 0
+	/// (VIP_FAVOR), and reloads the goods.
+	/// </summary>
+	[Fact]
+	public void BlackMarketResetPaysItsPriceOnceADay()
+	{
+		session.EnterTown();
+		PlayerRecord record = session.Record;
+		int cash = record.Cash, shop = (int)CALRERO.SHOP_TYPE.SHOP_BLACK_MARKET;
+		AnimateUI town = AnimateUI.GetInstance();
+
+		GameSession.Click(SideBtnControl.GetInstance().BlackMarketBtn);
+		Assert.True(GameSession.Until(() => town.CommonShop != null && Idle()));
+		CommonShopMain market = town.CommonShop.GetComponent<CommonShopMain>();
+		Assert.Equal("50", market.ResetPrice1.text);
+		GameSession.Click(market.BlackMaketResetBtn);
+		GameSession.Click(Popup("Reset the goods for 50 crystal? Resets left today: 1/1").ConfirmButton);
+		Assert.True(GameSession.Until(() => market.m_nResetCount == 1 && Idle()));
+		Assert.Equal(cash - 50, record.Cash);
+		Assert.Equal(1, record.ShopResets[shop]);
+		Assert.Equal(record.Cash, GAME.GetInstance().accountInfo.nCash);
+		Assert.NotNull(Find<CommonShopItem>(i => i.ItemName.text == "Refining Stone"));
+
+		// The day's reset is used: the button asks for a higher VIP level instead.
+		GameSession.Click(market.BlackMaketResetBtn);
+		PopupControl more = Popup(Data.GetString_MSG("STRING_MSG_ALERT_RESET_LEVEL_SHORTFALL", 1));
+		GameSession.Click(more.CancelButton);
+		Assert.Equal(cash - 50, record.Cash);
+
+		GameSession.Click(town.CommonShop.transform.Find("BackBtn"));
+		Assert.True(GameSession.Until(() => town.CommonShop == null));
+		record.Cash = cash;
+		record.ShopResets.Remove(shop);
+		UINetManager.GetInstance().RequestRefreshAccount(GAME.CurrentAID);
+		Assert.True(GameSession.Until(() => Idle() && GAME.GetInstance().accountInfo.nCash == cash));
+	}
+
 	[Fact]
 	public void SoulPartsGroundAtTheBlackMarketBuyItsGoods()
 	{

@@ -1,10 +1,11 @@
 // Stands in for the game's web API server: the gold expedition (EXPEDITION_DUNGEON), fifteen stages a
 // run. Each stage's enemy team is a mirror of the player's strongest hero (its gear and souls), named
 // after the player; the heroes' and the enemy's hit points carry over from fight to fight. A start
-// spends the stage's tickets; a won fight pays its expedition points and first reward item and opens
-// the next stage.
+// spends the stage's tickets and the chosen boosts' coin (BOOSTER_GROUP); a won fight pays its
+// expedition points and first reward item and opens the next stage.
 using System;
 using System.Collections.Generic;
+using CALRERO;
 using HTTP;
 
 namespace Servers.Web
@@ -129,8 +130,20 @@ namespace Servers.Web
 		void ExpeditionStart(Call c)
 		{
 			PlayerRecord p = c.Player;
-			int stage = c.Int("stage");
-			int tickets = tables.Int("EXPEDITION_DUNGEON", ExpeditionRow(stage, c.Character.Level), "CONDITION_TICKET");
+			int stage = c.Int("stage"), row = ExpeditionRow(stage, c.Character.Level);
+			int tickets = tables.Int("EXPEDITION_DUNGEON", row, "CONDITION_TICKET");
+			// The chosen boosts (boost1-3) of the stage's BOOSTER_GROUP row, each for its coin.
+			int boosts = tables.Int("EXPEDITION_DUNGEON", row, "BOOST_ID");
+			Dictionary<eItemBuyPriceType, int> price = new Dictionary<eItemBuyPriceType, int>();
+			for (int i = 1; i <= 3; i++)
+			{
+				if (c.Int("boost" + i) == 0)
+					continue;
+				eItemBuyPriceType coin = (eItemBuyPriceType)Enum.Parse(typeof(eItemBuyPriceType), tables.Cell("BOOSTER_GROUP", boosts, "BOOST" + i + "_COINTYPE"));
+				int sum;
+				price.TryGetValue(coin, out sum);
+				price[coin] = sum + tables.Int("BOOSTER_GROUP", boosts, "BOOST" + i + "_COINVALUE");
+			}
 			if (stage != p.Expedition.ClearStage + 1)
 			{
 				c.Fail(ERRORCODE.GOLDEXPEDITION_FAIL_STAGE_PLAYSTART);
@@ -141,6 +154,16 @@ namespace Servers.Web
 				c.Fail(ERRORCODE.NOT_ENOUGH_TICKET);
 				return;
 			}
+			foreach (KeyValuePair<eItemBuyPriceType, int> pair in price)
+			{
+				if (Balance(p, pair.Key, 0) < pair.Value)
+				{
+					c.Fail(pair.Key == eItemBuyPriceType.PriceType_PayGold ? ERRORCODE.NOT_ENOUGH_GOLD : ERRORCODE.NOT_ENOUGH_CASH);
+					return;
+				}
+			}
+			foreach (KeyValuePair<eItemBuyPriceType, int> pair in price)
+				Balance(p, pair.Key, -pair.Value);
 			p.Ticket -= tickets;
 			c.Put("retticket", p.Ticket);
 			c.Put("deletedlist", JSONObject.CreateArray());

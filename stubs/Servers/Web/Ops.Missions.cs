@@ -1,6 +1,6 @@
 // Stands in for the game's web API server: scenario stages. A start spends the stage's keys; a cleared
 // result pays its gold and exp (MISSION_STAGE, EXP tables), ranks the clear by time and records it;
-// sweeps repeat a three-star clear; world rewards pay once each (the raid boss a stage may bring:
+// sweeps repeat a three-star clear; world chapter boxes pay once each (the raid boss a stage may bring:
 // Ops.Raid.cs).
 using System;
 using System.Collections.Generic;
@@ -22,8 +22,7 @@ namespace Servers.Web
 	{
 		// Without a MISSION_STAGE row a stage costs one key and pays this much gold.
 		const int StageGold = 100;
-		// World rewards (rewarddiv 1 and 2) and the price of a reset of the day's tries.
-		const int WorldRewardGold = 5000;
+		// The price of a reset of the day's tries.
 		const int StageResetCash = 20;
 
 		StageRecord Stage(PlayerRecord p, int worldId, int stageId)
@@ -255,7 +254,9 @@ namespace Servers.Web
 		}
 
 		/// <summary>
-		/// Pays a world's star reward (rewarddiv 1 or 2) once.
+		/// Pays a world's chapter box once (rewarddiv 1 at CONST DEF_SCENARIO_COMPLETE_GIFT_STEP1 stars,
+		/// 2 at STEP2): the DROP_BOX row of its MISSION_WORLD column, each group's DROP_GROUP rows
+		/// from its start id, their item and most count, as the client's box shows them.
 		/// </summary>
 		[Op("request_scenario", "mission_rank_reward")]
 		void MissionRankReward(Call c)
@@ -263,15 +264,33 @@ namespace Servers.Web
 			PlayerRecord p = c.Player;
 			int world = c.Int("worldid");
 			int bit = c.Int("rewarddiv") == 2 ? 2 : 1;
-			int taken;
+			int taken, stars = 0;
+			foreach (StageRecord stage in p.Stages.Values)
+			{
+				if (stage.WorldId == world)
+					stars += stage.Rank;
+			}
 			p.WorldRewards.TryGetValue(world, out taken);
 			if ((taken & bit) != 0)
 			{
 				c.Fail(ERRORCODE.ALREADY_GIVE_REWARD);
 				return;
 			}
+			if (stars < ConstValue("DEF_SCENARIO_COMPLETE_GIFT_STEP" + bit))
+			{
+				c.Fail(ERRORCODE.NOT_ENOUGH_RANK_SCORE_REWARD);
+				return;
+			}
 			p.WorldRewards[world] = taken | bit;
-			c.Put("getitem", JSONObject.CreateArray().Put(Grant(p, GoldItem, WorldRewardGold * bit)));
+			int box = tables.Int("MISSION_WORLD", world, bit == 1 ? "FIRST_CLEAR_GRUOP_ID" : "SECOND_CLEAR_GROUP_ID");
+			JSONObject got = JSONObject.CreateArray();
+			for (int group = 1; group <= 5; group++)
+			{
+				int start = tables.Int("DROP_BOX", box, "DROUP_GROUP_START_ID" + group);
+				for (int row = start; row < start + tables.Int("DROP_BOX", box, "DROUP_GROUP_ID_NUM" + group); row++)
+					got.Put(Grant(p, tables.Int("DROP_GROUP", row, "DROUP_ITEM_ID"), tables.Int("DROP_GROUP", row, "DROUP_MAX_NUM")));
+			}
+			c.Put("getitem", got);
 			c.Put("account", p.AccountJson());
 		}
 

@@ -101,7 +101,18 @@ namespace Servers.Web
 		const int GachaGold = 1000;
 		const int GachaCash = 100;
 		const int PremiumFreeInterval = 2 * 24 * 60 * 60;
-		const int ShopResetCash = 20;
+		// A shop's reset: the VIP_FAVOR type counting its resets a day and the CONST key of its price,
+		// as the client's shop screen reads them.
+		static readonly Dictionary<SHOP_TYPE, string[]> shopResetRules = new Dictionary<SHOP_TYPE, string[]>
+		{
+			{ SHOP_TYPE.SHOP_GUILD, new[] { "SHOP_RESET_GUILD", "DEF_GUILD_SHOP_RESET_COST_RUBY" } },
+			{ SHOP_TYPE.SHOP_EXPEDITION, new[] { "SHOP_RESET_FELLOW", "DEF_EXPEDITION_SHOP_RESET_COST_RUBY" } },
+			{ SHOP_TYPE.BATTLE_FREE, new[] { "SHOP_RESET_BATTLE", "DEF_HONOR_SHOP_RESET_COST_RUBY" } },
+			{ SHOP_TYPE.SHOP_PARTY, new[] { "SHOP_RESET_CO_OP", "DEF_3PVE_SHOP_RESET_COST_RUBY" } },
+			{ SHOP_TYPE.BATTLE_1VS1, new[] { "SHOP_RESET_PVP", "DEF_1VS1REAL_RESET_COST_RUBY" } },
+			{ SHOP_TYPE.SHOP_LOM, new[] { "SHOP_RESET_BATTLE", "DEF_EXPEDITION_SHOP_RESET_COST_RUBY" } },
+			{ SHOP_TYPE.SHOP_BLACK_MARKET, new[] { "SHOP_RESET_BLACKMARKET", "DEF_BLACKMARKET_SHOP_RESET_COST_RUBY" } },
+		};
 		readonly Random gachaRandom = new Random();
 
 		static int SecondsToMidnight
@@ -290,25 +301,50 @@ namespace Servers.Web
 		}
 
 		/// <summary>
-		/// Clears what was bought in one shop, for crystal.
+		/// A VIP_FAVOR value of a VIP level, or 0.
+		/// </summary>
+		int VipValue(string type, int level)
+		{
+			foreach (int id in tables.Ids("VIP_FAVOR", "VIP_TYPE", type))
+			{
+				if (tables.Int("VIP_FAVOR", id, "VIP_LEVEL") == level)
+					return tables.Int("VIP_FAVOR", id, "VALUE");
+			}
+			return 0;
+		}
+
+		/// <summary>
+		/// Clears what was bought in one shop, for its CONST price in crystal, as many times a day as
+		/// VIP_FAVOR gives the account's VIP level (always 0 here).
 		/// </summary>
 		[Op("request_shop", "shop_buy_count_reset")]
 		void ShopReset(Call c)
 		{
 			PlayerRecord p = c.Player;
-			if (p.Cash < ShopResetCash)
+			string[] rule;
+			if (!shopResetRules.TryGetValue((SHOP_TYPE)c.Int("shoptype"), out rule))
+			{
+				c.Fail(ERRORCODE.VIP_SHOP_REST_TYPE_INVALIDE);
+				return;
+			}
+			int resets, price = ConstValue(rule[1]);
+			p.ShopResets.TryGetValue(c.Int("shoptype"), out resets);
+			if (resets >= VipValue(rule[0], 0))
+			{
+				c.Fail(ERRORCODE.VIP_SHOP_REST_COUNT_OVER);
+				return;
+			}
+			if (p.Cash < price)
 			{
 				c.Fail(ERRORCODE.NOT_ENOUGH_CASH);
 				return;
 			}
-			p.Cash -= ShopResetCash;
+			p.Cash -= price;
 			foreach (Goods g in catalogue)
 			{
 				if ((int)g.Shop == c.Int("shoptype"))
 					p.ShopBuys.Remove(g.Id);
 			}
-			int resets;
-			p.ShopResets.TryGetValue(c.Int("shoptype"), out resets);
 			p.ShopResets[c.Int("shoptype")] = ++resets;
 			c.Put("retruby", p.Cash);
 			c.Put("currentresetcount", resets);
