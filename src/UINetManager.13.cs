@@ -599,6 +599,14 @@ public partial class UINetManager : MonoBehaviour
 
 	private void ReceiveFirstbuyInfo(WebRequest data)
 	{
+		if(HttpErrorManager.CheckErrorAndFinishUI(data)) return;
+
+		JSONObject result = data.result;
+
+		JsonSetAccountInfo(result["account"],false);
+		(AnimateUI.GetInstance().HomeUpperBtn.GetComponentInChildren<PointData>()).PointUpdate("Gold", GAME.GetInstance().accountInfo.nGold);
+		(AnimateUI.GetInstance().HomeUpperBtn.GetComponentInChildren<PointData>()).PointUpdate("Cash", GAME.GetInstance().accountInfo.nCash);
+		SetJsonAddItem(result["getitem"], "ReceiveFirstbuyInfo");
 	}
     #endregion // Party PVE
 }

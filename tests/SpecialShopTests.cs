@@ -176,6 +176,28 @@ public class SpecialShopTests
 		Assert.Equal(stones, Have(record, RefiningStone));
 	}
 
+	/// <summary>
+	/// The big benefit shop's reward for its packages: billing never pays, so the server finds no
+	/// purchase; the game shows its answer and takes the indicator down.
+	/// </summary>
+	[Fact]
+	public void BigBenefitRewardIsRefusedWhileNoPackageIsPaid()
+	{
+		session.EnterTown();
+		AnimateUI town = AnimateUI.GetInstance();
+		UIButton button = SideBtnControl.GetInstance().TPShopBtn;
+		Assert.True(GameSession.Until(() => town.CheapPackageShopList != null && button.gameObject.activeSelf));
+		GameSession.Click(button);
+		Assert.True(GameSession.Until(() => town.BigBenefitShopPopup != null));
+		BigBenefitShop shop = town.BigBenefitShopPopup.GetComponent<BigBenefitShop>();
+
+		GameSession.Click(shop.receiveBtn);
+		Popup("Buy the packages first to claim this reward.").ClosePopup();
+		Assert.True(Idle());
+		GameSession.Click(shop.transform.Find("Close"));
+		Assert.True(GameSession.Until(() => town.BigBenefitShopPopup == null && Find<PopupControl>() == null && Idle()));
+	}
+
 	[Fact]
 	public void VipBenefitsPageToTheNextLevelWithItsRewardsNotYetReached()
 	{
