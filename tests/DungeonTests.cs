@@ -17,7 +17,7 @@ public class DungeonTests
 	}
 
 	/// <summary>The Town is loaded and its hero stands ready to walk to the gates.</summary>
-	static bool InTown()
+	internal static bool InTown()
 	{
 		AnimateUI town = AnimateUI.GetInstance();
 		return Engine.LoadedScene == "Town" && town != null && town.m_kHomeCharacter != null && town.m_kHomeCharacter.m_KAutoPC != null
@@ -171,6 +171,48 @@ public class DungeonTests
 			GameSession.Click(road.transform.Find("Close"));
 			GameSession.Click(ModeBridgeControl.GetInstance().CloseBtn);
 			Assert.True(GameSession.Until(() => DarkDungeonControl.GetInstance() == null && ModeBridgeControl.GetInstance() == null), "the dark road stayed open");
+		}
+		Assert.Equal(8, AnimateUI.GetInstance().transform.childCount);
+	}
+
+	[Fact]
+	public void ThreeStarDarkRoadIsSweptForAKeyAndPaidFromTheTown()
+	{
+		session.EnterTown();
+		Assert.True(GameSession.Until(InTown), "not in the Town");
+		PlayerRecord record = session.Record;
+		StageRecord played;
+		bool wasPlayed = record.DarkDungeons.TryGetValue(1, out played);
+		record.DarkDungeons[1] = new StageRecord { WorldId = 1, StageId = 1, Rank = 3 };
+		using (new WorldOneCleared(record))
+		{
+			int gold = record.Gold, keys = record.Key;
+			GameSession.Click(OpenTile(CALRERO.MAIN_MODE_ITEM_TYPE.DARK));
+			DarkDungeonControl road = null;
+			Assert.True(GameSession.Until(() => (road = DarkDungeonControl.GetInstance()) != null), "no dark road");
+			GameSession.Click(road.transform.Find("Sweep"));
+			MissionSweepControl sweep = road.SweepControl;
+			Assert.Equal("1", sweep.SweepInfo.OnceNeedKey.text);
+
+			// One run: a key and a try are spent and the clear's gold is paid.
+			GameSession.Click(sweep.SweepInfo.OnceSweepBtn);
+			SweepRewardControl reward = null;
+			Assert.True(GameSession.Until(() => (reward = Find<SweepRewardControl>()) != null), "no sweep result");
+			Assert.Equal("2000", reward.Gold.text);
+			Assert.Equal(new[] { gold + 2000, keys - 1, 1 }, new[] { record.Gold, record.Key, record.DarkDungeons[1].Count });
+			Assert.True(sweep == null, "the sweep window stayed open");
+			Assert.Equal("2/3", road.PlayCount.text);
+
+			GameSession.Click(reward.CloseBtn);
+			GameSession.Click(road.transform.Find("Close"));
+			GameSession.Click(ModeBridgeControl.GetInstance().CloseBtn);
+			Assert.True(GameSession.Until(() => DarkDungeonControl.GetInstance() == null && ModeBridgeControl.GetInstance() == null), "the dark road stayed open");
+			record.Gold = gold;
+			record.Key = keys;
+			if (wasPlayed)
+				record.DarkDungeons[1] = played;
+			else
+				record.DarkDungeons.Remove(1);
 		}
 		Assert.Equal(8, AnimateUI.GetInstance().transform.childCount);
 	}

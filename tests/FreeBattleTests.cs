@@ -91,4 +91,34 @@ public class FreeBattleTests
 		hero.Level = GAME.GetInstance().getSelectedCharacterInfo().nLevel = level;
 		session.Record.Items.Remove(sword);
 	}
+
+	[Fact]
+	public void TheFreeBattleLobbysGuideShowsItsRulesAndCloses()
+	{
+		session.EnterTown();
+		CharacterRecord hero = session.Record.Characters[0];
+		int level = hero.Level;
+		hero.Level = GAME.GetInstance().getSelectedCharacterInfo().nLevel = 10;
+		Assert.True(GameSession.Until(DungeonTests.InTown), "not in the Town");
+		GameSession.Click(SideBtnControl.GetInstance().ArenaBtn);
+		ModeMainItemInfo tile = null;
+		Assert.True(GameSession.Until(() => (tile = Find<ModeMainItemInfo>(t => t.ModeType == CALRERO.MAIN_MODE_ITEM_TYPE.FREE)) != null), "no free battle tile");
+		GameSession.Click(tile);
+		Assert.True(GameSession.Until(() => BattleModeControl.GetInstance() != null), "no free battle lobby");
+		BattleModeControl lobby = BattleModeControl.GetInstance();
+
+		GameSession.Click(lobby.transform.Find("Guide"));
+		UIExpeditionRule rule = Find<UIExpeditionRule>();
+		Assert.Equal(new[] { "Guide", "Free Battle" }, new[] { rule.Title.text, rule.SubTitle.text });
+		Assert.True(rule.SubTitleObj.activeInHierarchy);
+		Assert.StartsWith("Every hero on the battlefield fights every other.", rule.Explain.text);
+		GameSession.Click(rule.transform.Find("Close"));
+		Assert.True(GameSession.Until(() => Find<UIExpeditionRule>() == null && AnimateUI.GetInstance().CommonRule == null), "the guide stayed open");
+
+		GameSession.Click(lobby.ReturnBtn);
+		Assert.True(GameSession.Until(() => BattleModeControl.GetInstance() == null && ModeBridgeControl.GetInstance() != null), "the lobby did not close");
+		GameSession.Click(ModeBridgeControl.GetInstance().CloseBtn);
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().transform.childCount == 8), "a screen stayed open over the Town");
+		hero.Level = GAME.GetInstance().getSelectedCharacterInfo().nLevel = level;
+	}
 }

@@ -90,4 +90,26 @@ public class ShopTests
 		GameSession.Click(attend.Find("Close"));
 		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().m_kAttendEvent == null && UnityEngine.Object.FindObjectOfType<CommonReward>() == null));
 	}
+
+	[Fact]
+	public void AnAttendanceDaysSlotShowsThatDaysRewardAndCloses()
+	{
+		session.EnterTown();
+		GameSession.Click(SideBtnControl.GetInstance().AttendanceBtn);
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().m_kAttendEvent != null));
+		Transform attend = AnimateUI.GetInstance().m_kAttendEvent.transform;
+		// The day after the one to claim opens its rewards (day n pays n x 1000 gold).
+		int day = GAME.GetInstance().nRewardCheckCount + 1;
+		GameSession.Click(attend.Find("Grid").GetChild(day));
+		Transform info = attend.Cast<Transform>().First(t => t.name.StartsWith("UI_AttendItemInfo"));
+		Func<string, string> text = path => info.Find(path).GetComponent<UILabel>().text;
+		Assert.Equal(new[] { "Attendance Reward", "Day " + (day + 1) + " reward", (day + 1) * 1000 + " Gold" },
+			new[] { text("Title"), text("Day"), text("Item1/Label") });
+		Assert.False(info.Find("Item2").gameObject.activeSelf);
+		Assert.False(info.Find("Attend").GetComponent<UIButton>().isEnabled);
+
+		GameSession.Click(info.Find("Close"));
+		GameSession.Click(attend.Find("Close"));
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().m_kAttendEvent == null && info == null));
+	}
 }

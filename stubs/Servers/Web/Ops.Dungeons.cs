@@ -1,7 +1,8 @@
 // Stands in for the game's web API server: the elite dungeons (ELITE_DUNGEON) and the dark road
 // (GUERILLA_DUNGEON). A start spends the dungeon's keys and one of its tries of the day (the dark road
 // also lends a bonus soul of the hero's class for the run); a cleared result pays its gold and exp,
-// ranks the clear by time and records it, and the rank counts toward its world's stars.
+// ranks the clear by time and records it, and the rank counts toward its world's stars. A sweep
+// repeats a three-star dark road clear: each run costs what a start does and pays what a clear does.
 using System;
 using System.Collections.Generic;
 using HTTP;
@@ -158,6 +159,51 @@ namespace Servers.Web
 				tables.Int("GUERILLA_DUNGEON", id, "GET_3_STAR_TIME"), tables.Int("GUERILLA_DUNGEON", id, "GET_2_STAR_TIME"),
 				Math.Max(tables.Int("GUERILLA_DUNGEON", id, "BASE_REWARD_GOLD_MIN"), tables.Int("GUERILLA_DUNGEON", id, "BASE_REWARD_GOLD_MAX")),
 				tables.Int("GUERILLA_DUNGEON", id, "BASE_REWARD_EXP"));
+		}
+
+		/// <summary>
+		/// Repeats a three-star clear of the dark road sweep_count times, each for a start's keys and
+		/// try and a clear's gold and exp.
+		/// </summary>
+		[Op("request_scenario", "dark_passage_result_sweep")]
+		void DarkSweep(Call c)
+		{
+			PlayerRecord p = c.Player;
+			CharacterRecord character = c.Character;
+			int id = c.Int("dungeonid"), count = Math.Max(1, c.Int("sweep_count"));
+			int keys = Math.Max(1, tables.Int("GUERILLA_DUNGEON", id, "PLAY_COIN")), tries = tables.Int("GUERILLA_DUNGEON", id, "TRY_VALUE");
+			StageRecord dungeon;
+			if (!p.DarkDungeons.TryGetValue(id, out dungeon) || dungeon.Rank < 3)
+			{
+				c.Fail(ERRORCODE.CANT_USE_SWEEPTICKET_NO_RANK_THREE);
+				return;
+			}
+			if (tries > 0 && dungeon.Count + count > tries)
+			{
+				c.Fail(ERRORCODE.MISSION_TRY_COUNT_MAX);
+				return;
+			}
+			if (p.Key < keys * count)
+			{
+				c.Fail(ERRORCODE.NO_KEY_ENTERDUNGEON);
+				return;
+			}
+			JSONObject before = BeforeInfo(p, character);
+			p.Key -= keys * count;
+			dungeon.Count += count;
+			int gold = Math.Max(tables.Int("GUERILLA_DUNGEON", id, "BASE_REWARD_GOLD_MIN"), tables.Int("GUERILLA_DUNGEON", id, "BASE_REWARD_GOLD_MAX"));
+			JSONObject got = JSONObject.CreateArray();
+			int levels = 0;
+			for (int i = 0; i < count; ++i)
+			{
+				levels += GainExp(character, tables.Int("GUERILLA_DUNGEON", id, "BASE_REWARD_EXP"));
+				got.Put(Grant(p, GoldItem, gold));
+			}
+			before.Put("levelup", levels);
+			c.Put("account", p.AccountJson());
+			c.Put("character", CharacterJson(character));
+			c.Put("beforeinfo", before);
+			c.Put("getitem", got);
 		}
 	}
 }
