@@ -272,4 +272,64 @@ public class DungeonTests
 		}
 		Assert.Equal(8, AnimateUI.GetInstance().transform.childCount);
 	}
+
+	[Fact]
+	public void GoldExpeditionStartsOverFromTheLobby()
+	{
+		session.EnterTown();
+		Assert.True(GameSession.Until(InTown), "not in the Town");
+		PlayerRecord record = session.Record;
+		ExpeditionRecord run = record.Expedition;
+		int clear = run.ClearStage, resets = run.Resets, enemyHp = run.EnemyHp, tickets = record.Ticket;
+		Dictionary<long, int> hp = new Dictionary<long, int>(run.Hp);
+		using (new WorldOneCleared(record))
+		{
+			try
+			{
+				// Three stages cleared, the hero hurt and the fourth stage's enemy touched.
+				run.ClearStage = 3;
+				run.Resets = 0;
+				run.EnemyHp = 5;
+				run.Hp[record.Characters[0].Cid] = 1;
+				GameSession.Click(OpenTile(CALRERO.MAIN_MODE_ITEM_TYPE.EXPEDITION, true));
+				UIExpeditionLoby lobby = null;
+				Assert.True(GameSession.Until(() => (lobby = Find<UIExpeditionLoby>()) != null && lobby.CurDungeonId == 4), "no expedition lobby at stage 4");
+				Assert.Equal(1, lobby.CharInfoArray[0].nCurHp);
+				Assert.Equal("[ffc300]1[f0dcc8]/1[-]", lobby.ResetBtnCost.text);
+
+				GameSession.Click(lobby.ResetBtn);
+				PopupControl confirm = null;
+				Assert.True(GameSession.Until(() => (confirm = Find<PopupControl>(p => p.Message == "Start the expedition over from the first stage?")) != null), "no start over question");
+				GameSession.Click(confirm.ConfirmButton);
+				Assert.True(GameSession.Until(() => lobby.CurDungeonId == 1), "the lobby did not start over");
+				Assert.Equal(0, run.ClearStage);
+				Assert.Equal(1, run.Resets);
+				Assert.Empty(run.Hp);
+				Assert.Equal(-1, run.EnemyHp);
+				Assert.Equal(tickets, record.Ticket);
+				// The lobby shows stage 1 open, the hero no longer hurt and no start over left today.
+				UIExpeditionStageIcon first = lobby.StageIcon[0].GetComponent<UIExpeditionStageIcon>();
+				Assert.Equal("1 / 15", first.StageNum.text);
+				Assert.False(first.StageLock.enabled);
+				Assert.False(first.ClearCheck.enabled);
+				Assert.True(lobby.CharInfoArray[0].nCurHp > 1);
+				Assert.Equal("[ffc300]0[f0dcc8]/1[-]", lobby.ResetBtnCost.text);
+				Assert.False(lobby.ResetBtn.isEnabled);
+				GameSession.Click(lobby.transform.Find("Back"));
+				Assert.True(GameSession.Until(() => Find<UIExpeditionLoby>() == null && ModeBridgeControl.GetInstance() != null), "the expedition stayed open");
+				GameSession.Click(ModeBridgeControl.GetInstance().CloseBtn);
+				Assert.True(GameSession.Until(() => ModeBridgeControl.GetInstance() == null), "the bridge did not close");
+			}
+			finally
+			{
+				run.ClearStage = clear;
+				run.Resets = resets;
+				run.EnemyHp = enemyHp;
+				run.Hp.Clear();
+				foreach (KeyValuePair<long, int> pair in hp)
+					run.Hp.Add(pair.Key, pair.Value);
+			}
+		}
+		Assert.Equal(8, AnimateUI.GetInstance().transform.childCount);
+	}
 }

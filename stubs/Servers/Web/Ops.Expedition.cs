@@ -2,7 +2,7 @@
 // run. Each stage's enemy team is a mirror of the player's strongest hero (its gear and souls), named
 // after the player; the heroes' and the enemy's hit points carry over from fight to fight. A start
 // spends the stage's tickets and the chosen boosts' coin (BOOSTER_GROUP); a won fight pays its
-// expedition points and first reward item and opens the next stage.
+// expedition points and first reward item and opens the next stage; a start over goes back to stage 1.
 using System;
 using System.Collections.Generic;
 using CALRERO;
@@ -86,6 +86,27 @@ namespace Servers.Web
 			c.Put("stage_info", stages);
 			c.Put("my_character_info", heroes);
 			c.Put("ge_character_group", group);
+		}
+
+		/// <summary>
+		/// Starts the run over from stage 1, every hero and the enemy whole again, free of charge and
+		/// as many times a day as VIP_FAVOR DUNGEONCOUNT_RESET_EXPEDITION gives the account's VIP level
+		/// (always 0 here); the answer is the lobby's.
+		/// </summary>
+		[Op("gold_expedition", "resetge")]
+		void ExpeditionReset(Call c)
+		{
+			ExpeditionRecord run = c.Player.Expedition;
+			if (run.Resets >= VipValue("DUNGEONCOUNT_RESET_EXPEDITION", 0))
+			{
+				c.Fail(ERRORCODE.GOLDEXPEDITION_EXCESS_RESET_COUNT);
+				return;
+			}
+			run.Resets++;
+			run.ClearStage = 0;
+			run.Hp.Clear();
+			run.EnemyHp = -1;
+			ExpeditionLobby(c);
 		}
 
 		[Op("gold_expedition", "set_ge_group")]
