@@ -218,6 +218,51 @@ public class DungeonTests
 	}
 
 	[Fact]
+	public void ThreeStarEliteDungeonIsSweptForAKeyAndPaidFromTheTown()
+	{
+		session.EnterTown();
+		Assert.True(GameSession.Until(InTown), "not in the Town");
+		PlayerRecord record = session.Record;
+		StageRecord played;
+		bool wasPlayed = record.EliteDungeons.TryGetValue(1, out played);
+		record.EliteDungeons[1] = new StageRecord { WorldId = 1, StageId = 1, Rank = 3 };
+		using (new WorldOneCleared(record))
+		{
+			int gold = record.Gold, keys = record.Key;
+			long exp = record.Characters[0].Exp;
+			GameSession.Click(OpenTile(CALRERO.MAIN_MODE_ITEM_TYPE.ELITE));
+			UIEliteDungeonLoby lobby = null;
+			Assert.True(GameSession.Until(() => (lobby = Find<UIEliteDungeonLoby>()) != null && lobby.backBtnTitle.text == "Elite Dungeon"), "no elite lobby");
+			GameSession.Click(lobby.BossIconCtrl.ItemList[0].GetComponent<UIEliteDungeonBossIcon>());
+			GameSession.Click(lobby.SweepBtn);
+			MissionSweepControl sweep = lobby.SweepControl;
+			Assert.Equal("Sweeping a three-star elite dungeon pays its rewards at once.", sweep.Description.text);
+			Assert.Equal("1", sweep.SweepInfo.OnceNeedKey.text);
+
+			// One run: a key and a try are spent and the clear's gold and exp are paid.
+			GameSession.Click(sweep.SweepInfo.OnceSweepBtn);
+			SweepRewardControl reward = null;
+			Assert.True(GameSession.Until(() => (reward = Find<SweepRewardControl>()) != null), "no sweep result");
+			Assert.Equal("1500", reward.Gold.text);
+			Assert.Equal(new long[] { gold + 1500, keys - 1, 1, exp + 200 }, new long[] { record.Gold, record.Key, record.EliteDungeons[1].Count, record.Characters[0].Exp });
+			Assert.True(sweep == null, "the sweep window stayed open");
+			Assert.Equal("2/3", lobby.BossIconCtrl.ItemList[0].GetComponent<UIEliteDungeonBossIcon>().ClearCount.text);
+
+			GameSession.Click(reward.CloseBtn);
+			GameSession.Click(lobby.transform.Find("Close"));
+			GameSession.Click(ModeBridgeControl.GetInstance().CloseBtn);
+			Assert.True(GameSession.Until(() => Find<UIEliteDungeonLoby>() == null && ModeBridgeControl.GetInstance() == null), "the elite lobby stayed open");
+			record.Gold = gold;
+			record.Key = keys;
+			if (wasPlayed)
+				record.EliteDungeons[1] = played;
+			else
+				record.EliteDungeons.Remove(1);
+		}
+		Assert.Equal(8, AnimateUI.GetInstance().transform.childCount);
+	}
+
+	[Fact]
 	public void DailyResetGivesBackTheDarkRoadsTriesAndCountsALoginDay()
 	{
 		session.EnterTown();

@@ -2,7 +2,8 @@
 // (GUERILLA_DUNGEON). A start spends the dungeon's keys and one of its tries of the day (the dark road
 // also lends a bonus soul of the hero's class for the run); a cleared result pays its gold and exp,
 // ranks the clear by time and records it, and the rank counts toward its world's stars. A sweep
-// repeats a three-star dark road clear: each run costs what a start does and pays what a clear does.
+// repeats a three-star dark road or elite clear (an elite one any clear where VIP_FAVOR's
+// UNLOCK_1STARSWEEP allows): each run costs what a start does and pays what a clear does.
 using System;
 using System.Collections.Generic;
 using HTTP;
@@ -162,18 +163,15 @@ namespace Servers.Web
 		}
 
 		/// <summary>
-		/// Repeats a three-star clear of the dark road sweep_count times, each for a start's keys and
-		/// try and a clear's gold and exp.
+		/// Repeats a clear of a dungeon at the rank its sweep needs sweep_count times, each for a
+		/// start's keys and try and a clear's gold and exp.
 		/// </summary>
-		[Op("request_scenario", "dark_passage_result_sweep")]
-		void DarkSweep(Call c)
+		void SweepDungeon(Call c, StageRecord dungeon, int needRank, int keys, int tries, int gold, int exp)
 		{
 			PlayerRecord p = c.Player;
 			CharacterRecord character = c.Character;
-			int id = c.Int("dungeonid"), count = Math.Max(1, c.Int("sweep_count"));
-			int keys = Math.Max(1, tables.Int("GUERILLA_DUNGEON", id, "PLAY_COIN")), tries = tables.Int("GUERILLA_DUNGEON", id, "TRY_VALUE");
-			StageRecord dungeon;
-			if (!p.DarkDungeons.TryGetValue(id, out dungeon) || dungeon.Rank < 3)
+			int count = Math.Max(1, c.Int("sweep_count"));
+			if (dungeon == null || dungeon.Rank < needRank)
 			{
 				c.Fail(ERRORCODE.CANT_USE_SWEEPTICKET_NO_RANK_THREE);
 				return;
@@ -191,12 +189,11 @@ namespace Servers.Web
 			JSONObject before = BeforeInfo(p, character);
 			p.Key -= keys * count;
 			dungeon.Count += count;
-			int gold = Math.Max(tables.Int("GUERILLA_DUNGEON", id, "BASE_REWARD_GOLD_MIN"), tables.Int("GUERILLA_DUNGEON", id, "BASE_REWARD_GOLD_MAX"));
 			JSONObject got = JSONObject.CreateArray();
 			int levels = 0;
 			for (int i = 0; i < count; ++i)
 			{
-				levels += GainExp(character, tables.Int("GUERILLA_DUNGEON", id, "BASE_REWARD_EXP"));
+				levels += GainExp(character, exp);
 				got.Put(Grant(p, GoldItem, gold));
 			}
 			before.Put("levelup", levels);
@@ -204,6 +201,36 @@ namespace Servers.Web
 			c.Put("character", CharacterJson(character));
 			c.Put("beforeinfo", before);
 			c.Put("getitem", got);
+		}
+
+		/// <summary>
+		/// The dark road's sweep needs a three-star clear.
+		/// </summary>
+		[Op("request_scenario", "dark_passage_result_sweep")]
+		void DarkSweep(Call c)
+		{
+			int id = c.Int("dungeonid");
+			StageRecord dungeon;
+			c.Player.DarkDungeons.TryGetValue(id, out dungeon);
+			SweepDungeon(c, dungeon, 3, Math.Max(1, tables.Int("GUERILLA_DUNGEON", id, "PLAY_COIN")), tables.Int("GUERILLA_DUNGEON", id, "TRY_VALUE"),
+				Math.Max(tables.Int("GUERILLA_DUNGEON", id, "BASE_REWARD_GOLD_MIN"), tables.Int("GUERILLA_DUNGEON", id, "BASE_REWARD_GOLD_MAX")),
+				tables.Int("GUERILLA_DUNGEON", id, "BASE_REWARD_EXP"));
+		}
+
+		/// <summary>
+		/// An elite dungeon's sweep needs a three-star clear, or any clear where VIP_FAVOR's
+		/// UNLOCK_1STARSWEEP allows it (as the elite lobby's Sweep button checks).
+		/// </summary>
+		[Op("request_scenario", "elite_result_sweep")]
+		void EliteSweep(Call c)
+		{
+			int row = EliteRow(c.Int("dungeonid"));
+			StageRecord dungeon;
+			c.Player.EliteDungeons.TryGetValue(c.Int("dungeonid"), out dungeon);
+			SweepDungeon(c, dungeon, VipValue("UNLOCK_1STARSWEEP", 0) > 0 ? 1 : 3,
+				Math.Max(1, tables.Int("ELITE_DUNGEON", row, "CONDITION_PLAY_COIN")), tables.Int("ELITE_DUNGEON", row, "TRY_VALUE"),
+				Math.Max(tables.Int("ELITE_DUNGEON", row, "REWARD_GOLD_MIN"), tables.Int("ELITE_DUNGEON", row, "REWARD_GOLD_MAX")),
+				tables.Int("ELITE_DUNGEON", row, "BASE_REWARD_EXP"));
 		}
 	}
 }
