@@ -394,12 +394,12 @@ public class DungeonTests
 				Assert.Empty(run.Hp);
 				Assert.Equal(-1, run.EnemyHp);
 				Assert.Equal(tickets, record.Ticket);
-				// The lobby shows stage 1 open, the hero no longer hurt and no start over left today.
+				// The lobby shows stage 1 open, the hero whole and no start over left today.
 				UIExpeditionStageIcon first = lobby.StageIcon[0].GetComponent<UIExpeditionStageIcon>();
 				Assert.Equal("1 / 15", first.StageNum.text);
 				Assert.False(first.StageLock.enabled);
 				Assert.False(first.ClearCheck.enabled);
-				Assert.True(lobby.CharInfoArray[0].nCurHp > 1);
+				Assert.Equal(lobby.CharInfoArray[0].nMaxHp, lobby.CharInfoArray[0].nCurHp);
 				Assert.Equal("[ffc300]0[f0dcc8]/1[-]", lobby.ResetBtnCost.text);
 				Assert.False(lobby.ResetBtn.isEnabled);
 				GameSession.Click(lobby.transform.Find("Back"));

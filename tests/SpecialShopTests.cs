@@ -291,6 +291,60 @@ public class SpecialShopTests
 	}
 
 	[Fact]
+	public void TheSpecialDrawAtTheMaximumGivesARareSoulForSure()
+	{
+		session.EnterTown();
+		PlayerRecord record = session.Record;
+		int max = Data.GetConstInt("DEF_GACHASTORE_SPEICAL_COUNT_01"), whole = Data.GetConstInt("DEF_GACHA_SOUL_COUNT_STAR_01");
+		int cash = record.Cash, count = record.SpecialGachaCount, premiumFreeAt = record.PremiumFreeAt;
+		int[] parts = record.Souls.Select(s => s.Parts).ToArray();
+
+		// The record two draws short of the maximum: the first draw's answer tells the screen the
+		// next one is sure.
+		record.SpecialGachaCount = max - 2;
+		record.Cash = Math.Max(cash, 200);
+		UINetManager.GetInstance().RequestRefreshAccount(GAME.CurrentAID);
+		Assert.True(GameSession.Until(() => Idle() && GAME.GetInstance().accountInfo.nCash == record.Cash), "no crystal");
+		GameSession.Click(SideBtnControl.GetInstance().TreasureBoxBtn);
+		GachaControl gacha = null;
+		Assert.True(GameSession.Until(() => (gacha = Find<GachaControl>()) != null), "no gacha screen");
+		GameSession.Click(gacha.SpecialBtnGO.transform);
+		Transform draw = gacha.SpecialGachaPageGO.transform.Find("Right/SpecialDrawEnaBtn");
+		UILabel sure = gacha.SpecialGachaPageGO.transform.Find("Right/Label1").GetComponent<UILabel>();
+		GameSession.Click(draw);
+		ShopGachaResultControl result = null;
+		Assert.True(GameSession.Until(() => (result = Find<ShopGachaResultControl>()) != null), "no draw result");
+		Assert.Equal(max - 1, record.SpecialGachaCount);
+		Assert.True(GameSession.Until(() => sure.text == "This draw brings a rare soul for sure."), sure.text);
+		GameSession.Click(result.ExitBtn);
+		Assert.True(GameSession.Until(() => Find<ShopGachaResultControl>() == null), "the draw's result stayed open");
+		int[] before = record.Souls.Select(s => s.Parts).ToArray();
+
+		GameSession.Click(draw);
+		GachaResultControl soul = null;
+		Assert.True(GameSession.Until(() => (soul = Find<GachaResultControl>()) != null), "no rare soul shown");
+		Assert.Equal(0, record.SpecialGachaCount);
+		SoulRecord got = record.Souls.First(s => s.Parts != before[record.Souls.IndexOf(s)]);
+		Assert.Equal(before[record.Souls.IndexOf(got)] + whole, got.Parts);
+		Assert.Equal(Data.GetString_NAMING(Data.GetInstance().SOUL_Dic[got.SoulId][0]), soul.ItemName.text);
+		Assert.True(GameSession.Until(() => sure.text == "A rare soul for sure after " + (max - 1) + " more draws."), sure.text);
+		GameSession.Click(soul.NextButton);
+		GameSession.Click(Find<ShopGachaResultControl>().ExitBtn);
+		// Close goes back to the gacha's main page, then closes it.
+		GameSession.Click(gacha.transform.Find("CloseBtn"));
+		GameSession.Click(gacha.transform.Find("CloseBtn"));
+		Assert.True(GameSession.Until(() => Find<GachaControl>() == null && Find<ShopGachaResultControl>() == null), "the gacha stayed open");
+
+		for (int i = 0; i < parts.Length; i++)
+			record.Souls[i].Parts = parts[i];
+		record.SpecialGachaCount = count;
+		record.PremiumFreeAt = premiumFreeAt;
+		record.Cash = cash;
+		UINetManager.GetInstance().RequestRefreshAccount(GAME.CurrentAID);
+		Assert.True(GameSession.Until(() => Idle() && GAME.GetInstance().accountInfo.nCash == cash));
+	}
+
+	[Fact]
 	public void SoulPartsGroundAtTheBlackMarketBuyItsGoods()
 	{
 		session.EnterTown();

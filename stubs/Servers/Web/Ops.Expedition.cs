@@ -53,17 +53,20 @@ namespace Servers.Web
 		}
 
 		/// <summary>
-		/// A hero's whole hit points: its class's HP at its level (PC_STAT).
+		/// A hero's whole hit points: the client's maximum (its level's PC_STAT HP with its gear's,
+		/// souls' and legendary weapons'), as the war point counts it.
 		/// </summary>
-		int MaxHp(CharacterRecord c)
+		int MaxHp(PlayerRecord p, CharacterRecord c)
 		{
-			return tables.Int("PC_STAT", c.Level, "PC" + c.Class + "_HP");
+			int hp;
+			WarPoint(p.Aid, c.Cid, out hp);
+			return hp;
 		}
 
 		int HpLeft(PlayerRecord p, CharacterRecord c)
 		{
 			int hp;
-			return p.Expedition.Hp.TryGetValue(c.Cid, out hp) ? hp : MaxHp(c);
+			return p.Expedition.Hp.TryGetValue(c.Cid, out hp) ? hp : MaxHp(p, c);
 		}
 
 		[Op("gold_expedition", "lobby")]

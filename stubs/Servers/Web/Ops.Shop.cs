@@ -97,7 +97,9 @@ namespace Servers.Web
 
 		// The stand-in's gacha: a draw gives a soul parts item (ITEM_BASE, whose SOUL_PARTS row has star
 		// level 1), for gold (normal, one free draw a day) or crystal (special, one free draw every two
-		// days); the ten-draws give ten.
+		// days); the ten-draws give ten. Every CONST DEF_GACHASTORE_SPEICAL_COUNT_01th special draw is
+		// a rare soul for sure: a whole star one soul's parts (DEF_GACHA_SOUL_COUNT_STAR_01), which the
+		// draw's result shows as the soul.
 		const int GachaGold = 1000;
 		const int GachaCash = 100;
 		const int PremiumFreeInterval = 2 * 24 * 60 * 60;
@@ -120,11 +122,12 @@ namespace Servers.Web
 			get { return (int)(DateTime.Today.AddDays(1) - DateTime.Now).TotalSeconds; }
 		}
 
-		static JSONObject GachaInfo(PlayerRecord p)
+		JSONObject GachaInfo(PlayerRecord p)
 		{
 			bool usedToday = p.FreeGachaDay == DateTime.Today;
 			return JSONObject.CreateObject().Put("use_freecount", usedToday ? 1 : 0).Put("free_left_time", usedToday ? SecondsToMidnight : 0)
-				.Put("premium_left_time", Math.Max(0, p.PremiumFreeAt - PlayerRecord.Now));
+				.Put("premium_left_time", Math.Max(0, p.PremiumFreeAt - PlayerRecord.Now))
+				.Put("premium_special_count", p.SpecialGachaCount).Put("premium_special_max_count", ConstValue("DEF_GACHASTORE_SPEICAL_COUNT_01"));
 		}
 
 		[Op("request_shop", "draw_gacha")]
@@ -176,8 +179,14 @@ namespace Servers.Web
 				p.Gold -= GachaGold * draws;
 			}
 			JSONObject got = JSONObject.CreateArray();
+			bool counted = type == GACHA_TYPE.TreasureRateType_Special_1 || type == GACHA_TYPE.TreasureRateType_Special_10;
 			for (int i = 0; i < draws; ++i)
-				got.Put(Grant(p, pool[gachaRandom.Next(pool.Count)], 1));
+			{
+				bool sure = counted && ++p.SpecialGachaCount >= ConstValue("DEF_GACHASTORE_SPEICAL_COUNT_01");
+				if (sure)
+					p.SpecialGachaCount = 0;
+				got.Put(Grant(p, pool[gachaRandom.Next(pool.Count)], sure ? ConstValue("DEF_GACHA_SOUL_COUNT_STAR_01") : 1));
+			}
 			c.Put("account", p.AccountJson());
 			c.Put("getitem", got);
 			c.Put("gacha_info", GachaInfo(p));

@@ -3,7 +3,8 @@
 // hit points of its level, the options of the gear it wears (weapon and cape options grow by the
 // ITEM_ENCHANT rate of their level), its legendary weapons' ITEM_ULTIMATE options and orbs, and its
 // equipped souls (the primary skill's SKILL stats, the star level's buff and the soul's own power). The
-// socket game server answers the client's character reload with it.
+// socket game server answers the client's character reload with it; the gold expedition takes its hit
+// points as a hero's whole.
 using System;
 using System.Collections.Generic;
 using CALRERO;
@@ -18,6 +19,16 @@ namespace Servers.Web
 		/// </summary>
 		public int WarPoint(long aid, long cid)
 		{
+			int hp;
+			return WarPoint(aid, cid, out hp);
+		}
+
+		/// <summary>
+		/// The war point, and the hit points it counts (the client's CharStat HPMax).
+		/// </summary>
+		int WarPoint(long aid, long cid, out int hp)
+		{
+			hp = 0;
 			PlayerRecord p = Player(aid);
 			CharacterRecord ch = p == null ? null : p.Characters.Find(c => c.Cid == cid);
 			if (ch == null)
@@ -119,7 +130,7 @@ namespace Servers.Web
 			}
 
 			// CharStatManager.CalCharWarpoint: the seven stat shares (no title or guild buff is kept here).
-			int hp = (int)((tables.Int("PC_STAT", ch.Level, "PC" + ch.Class + "_HP") + hpItem + hpSkill + godHp + orbHp) * (1 + hpPer / 100));
+			hp = (int)((tables.Int("PC_STAT", ch.Level, "PC" + ch.Class + "_HP") + hpItem + hpSkill + godHp + orbHp) * (1 + hpPer / 100));
 			int attackMax = (int)((apMax + apValue + godAp + orbAp) * (1 + apPer / 100) + apSkill);
 			int attackMin = (int)((apMin + apValue + godAp + orbAp) * (1 + apPer / 100) + apSkill);
 			float rating = Math.Min(3f, (ConstFloat("DEF_PARAMETER_CR_BASE_VALUE") + criRating) / 100);

@@ -58,6 +58,8 @@ namespace Servers.Web
 		public readonly Dictionary<int, int> ShopResets = new Dictionary<int, int>();
 		public DateTime FreeGachaDay;
 		public int PremiumFreeAt;
+		// Special draws since the last sure rare soul (the gacha screen's special count).
+		public int SpecialGachaCount;
 		public readonly Dictionary<int, int> ShopBuys = new Dictionary<int, int>();
 		public readonly List<int> EventRewards = new List<int>();
 		public readonly Dictionary<int, DateTime> AchieveRewards = new Dictionary<int, DateTime>();
