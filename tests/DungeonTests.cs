@@ -76,7 +76,7 @@ public class DungeonTests
 	/// <summary>The dungeon (or arena) button walks the hero to the gate; the mode bridge shows the tile.</summary>
 	static ModeMainItemInfo OpenTile(CALRERO.MAIN_MODE_ITEM_TYPE mode, bool arena = false)
 	{
-		GameSession.Click(arena ? SideBtnControl.GetInstance().ArenaBtn : SideBtnControl.GetInstance().DungeonBtn);
+		GameSession.WalkTo(arena ? SideBtnControl.GetInstance().ArenaBtn : SideBtnControl.GetInstance().DungeonBtn);
 		ModeMainItemInfo tile = null;
 		Assert.True(GameSession.Until(() => (tile = Find<ModeMainItemInfo>(t => t.ModeType == mode)) != null), "no tile " + mode);
 		Assert.False(tile.Lock.enabled, mode + " is locked");

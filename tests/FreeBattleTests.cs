@@ -100,7 +100,7 @@ public class FreeBattleTests
 		int level = hero.Level;
 		hero.Level = GAME.GetInstance().getSelectedCharacterInfo().nLevel = 10;
 		Assert.True(GameSession.Until(DungeonTests.InTown), "not in the Town");
-		GameSession.Click(SideBtnControl.GetInstance().ArenaBtn);
+		GameSession.WalkTo(SideBtnControl.GetInstance().ArenaBtn);
 		ModeMainItemInfo tile = null;
 		Assert.True(GameSession.Until(() => (tile = Find<ModeMainItemInfo>(t => t.ModeType == CALRERO.MAIN_MODE_ITEM_TYPE.FREE)) != null), "no free battle tile");
 		GameSession.Click(tile);

@@ -157,6 +157,17 @@ public sealed class GameSession : IDisposable
 		return condition();
 	}
 
+	/// <summary>
+	/// Touches a Town side button that walks the hero to its mode bridge once the requests before it
+	/// have ended: requests sent one after another raise the indicator over the Town, which stops the walk.
+	/// </summary>
+	public static void WalkTo(UIButton sideButton)
+	{
+		Until(() => false, 10);
+		Assert.True(Until(Idle), "the Town's requests did not end");
+		Click(sideButton);
+	}
+
 	/// <summary>The first live object of the type that matches (the first one, without a condition).</summary>
 	public static T Find<T>(Func<T, bool> which = null) where T : Component
 	{

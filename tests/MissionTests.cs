@@ -20,11 +20,7 @@ public class MissionTests
 	/// on the world the player's clears have reached.</summary>
 	internal static MissionControl OpenStageMap(string world = "Training Grounds")
 	{
-		// Requests sent one after another (an item reload, then the new-flag check) raise the
-		// indicator over the Town, which stops the hero's walk to the stage map: they are let end.
-		GameSession.Until(() => false, 10);
-		Assert.True(GameSession.Until(GameSession.Idle));
-		GameSession.Click(SideBtnControl.GetInstance().DungeonBtn);
+		GameSession.WalkTo(SideBtnControl.GetInstance().DungeonBtn);
 		ModeMainItemInfo tile = null;
 		Assert.True(GameSession.Until(() => (tile = Find<ModeMainItemInfo>(t => t.ModeType == CALRERO.MAIN_MODE_ITEM_TYPE.SCENARIO)) != null), "no scenario tile");
 		Assert.Equal("Scenario", tile.TypeName.text);

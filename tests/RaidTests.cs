@@ -50,7 +50,7 @@ public class RaidTests
 		long exp = hero.Exp;
 
 		// The dungeon bridge's raid tile lists it; its join button shows the boss, whose enter loads the raid.
-		GameSession.Click(SideBtnControl.GetInstance().DungeonBtn);
+		GameSession.WalkTo(SideBtnControl.GetInstance().DungeonBtn);
 		ModeMainItemInfo tile = null;
 		Assert.True(GameSession.Until(() => (tile = Find<ModeMainItemInfo>(t => t.ModeType == CALRERO.MAIN_MODE_ITEM_TYPE.RAID)) != null), "no raid tile");
 		GameSession.Click(tile);
