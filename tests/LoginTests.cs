@@ -27,6 +27,8 @@ public class LoginTests
 		Transform upper = town.HomeUpperBtn.transform.GetChild(0);
 		Assert.Equal(record.Gold.ToString(), upper.Find("Gold/Gold").GetComponent<UILabel>().text);
 		Assert.Equal(record.Cash.ToString(), upper.Find("Cash/Cash").GetComponent<UILabel>().text);
+		// The side buttons' labels come from the STRING_UI table (SideBtnControl.InitString).
+		Assert.Equal("Guild", town.SideFuncBtn.GuildBtn.title.text);
 		// The HUD's clock shows the server's time, which the login told.
 		Assert.True(GameSession.Until(() => town.ServerTimeObj.activeSelf));
 		Assert.Matches(@"^Server time \d\d:\d\d:\d\d$", town.ServerTimeLabel.text);
