@@ -102,4 +102,52 @@ public class GuildTests
 		Assert.False(GAME.GetInstance().guildInfo.bHaveGuild);
 		Assert.Equal(guildId, web.Player(master).GuildId);
 	}
+
+	[Fact]
+	public void MasterWritesTheIntroductionAndAsksAMemberToTakeTheGuild()
+	{
+		session.EnterTown();
+		WebOps web = session.Web;
+		PlayerRecord me = session.Record;
+		web.Dispatch("guild", me.Aid, JSONObject.CreateObject().Put("op", "guild_create").Put("guildname", "Lanterns").Put("markindex", 1).Put("guildtype", 0));
+		me.Gold += 10000;
+		long guildId = me.GuildId;
+		long ash = FriendTests.Account(web, 7104, "Ash");
+		web.Dispatch("guild", ash, JSONObject.CreateObject().Put("op", "guild_join").Put("guildid", guildId));
+
+		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.GuildBtn);
+		UIGuildBridge bridge = AnimateUI.GetInstance().Guild.GetComponent<UIGuildBridge>();
+		Assert.True(GameSession.Until(() => bridge.Pages[1].activeSelf && !GAME.GetInstance().Indicator.activeSelf));
+		UIGuildInfo info = bridge.GetComponentInChildren<UIGuildInfo>();
+
+		// Info/Introduce opens the text input; its OK writes the introduction, and the page shows it.
+		GameSession.Click(info.IntroduceLabel);
+		UIGuildTextInput input = info.GetComponentInChildren<UIGuildTextInput>();
+		Assert.Equal("Introduction", input.Title.text);
+		input.TextInput.value = "Lamps lit nightly.";
+		GameSession.Click(input.transform.Find("OkBtn"));
+		Assert.True(GameSession.Until(() => info.IntroduceLabel.text == "Lamps lit nightly." && !GAME.GetInstance().Indicator.activeSelf));
+		Assert.Null(info.GetComponentInChildren<UIGuildTextInput>());
+		Assert.Equal("Lamps lit nightly.", web.Dispatch("guild", me.Aid, JSONObject.CreateObject().Put("op", "guild_info"))["guildintroduce"].str);
+
+		// Handing the guild to a member is checked first, then asked of the member.
+		GameSession.Click(info.GuildManageBtn);
+		Assert.True(GameSession.Until(() => info.GuildManager != null && info.GuildManager.GetComponentsInChildren<UIGuildMemberCell>().Length == 2));
+		foreach (UIGuildMemberCell cell in info.GuildManager.GetComponentsInChildren<UIGuildMemberCell>())
+			if (cell.Name.text == "Ash")
+				GameSession.Click(cell);
+		GameSession.Click(info.GuildManager.transform.Find("Members/Entrust"));
+		Assert.True(GameSession.Until(() => bridge.TwoButtonPop != null && bridge.TwoButtonPop.Message == "Hand the guild over to Ash?"));
+		Confirm(bridge.TwoButtonPop);
+		PopupControl asked = null;
+		Assert.True(GameSession.Until(() => (asked = GameSession.Find<PopupControl>(p => p.Message == "You asked to hand the guild over. Wait for the member's answer.")) != null));
+		Confirm(asked);
+		Assert.Equal(ash, web.Dispatch("guild", me.Aid, JSONObject.CreateObject().Put("op", "guild_entrust_check").Put("entrustid", ash))["prevaid"].i);
+
+		GameSession.Click(info.GuildManager.transform.Find("Members/Disband"));
+		Confirm(bridge.TwoButtonPop);
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Guild == null));
+		Assert.Equal(0L, me.GuildId);
+		Assert.Equal(0L, web.Player(ash).GuildId);
+	}
 }

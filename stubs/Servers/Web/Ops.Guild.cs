@@ -1,6 +1,6 @@
 // Stands in for the game's web API server: guilds of this server's accounts (name check, founding,
 // info, search, joining, join requests, leaving and expelling, notices, attendance, donations,
-// disbanding).
+// disbanding, asking a member to take the guild over).
 using System.Collections.Generic;
 using HTTP;
 
@@ -13,6 +13,8 @@ namespace Servers.Web
 		public int Mark;
 		public int Type;
 		public long MasterAid;
+		// The member the master asked to take the guild over; 0 when none.
+		public long EntrustAid;
 		public string Introduce = string.Empty;
 		public string Notice = string.Empty;
 		public int Level = 1;
@@ -264,6 +266,8 @@ namespace Servers.Web
 			{
 				guild.Members.Remove(joiner.Aid);
 				joiner.GuildId = 0;
+				if (guild.EntrustAid == joiner.Aid)
+					guild.EntrustAid = 0;
 			}
 			c.Put("changetype", type);
 			c.Put("guildname", guild.Name);
@@ -332,6 +336,43 @@ namespace Servers.Web
 				c.Put("donationexp", DonationExp[kind]);
 				c.Put("donationlist", DonationList(guild));
 			}
+		}
+
+		/// <summary>
+		/// Whether the master may hand the guild to entrustid (ynbutton 1: another member of the
+		/// guild), and the member already asked (prevaid, 0 when none).
+		/// </summary>
+		[Op("guild", "guild_entrust_check")]
+		void GuildEntrustCheck(Call c)
+		{
+			GuildRecord guild = MyGuild(c);
+			if (guild == null)
+				return;
+			if (guild.MasterAid != c.Player.Aid)
+			{
+				c.Fail(ERRORCODE.ONLY_GUILD_MASTER);
+				return;
+			}
+			long aid = c.Long("entrustid");
+			c.Put("ynbutton", aid != guild.MasterAid && guild.Members.Contains(aid) ? 1 : 0);
+			c.Put("prevaid", guild.EntrustAid);
+		}
+
+		/// <summary>
+		/// The master asks entrustid to take the guild over; the ask replaces an earlier one.
+		/// </summary>
+		[Op("guild", "guild_entrust_ask")]
+		void GuildEntrustAsk(Call c)
+		{
+			GuildEntrustCheck(c);
+			if (c.Reply.GetInt("resultcode") != 0)
+				return;
+			if (c.Reply.GetInt("ynbutton") != 1)
+			{
+				c.Fail(ERRORCODE.SYSTEM_PARAM_ERROR);
+				return;
+			}
+			Guild(c.Player).EntrustAid = c.Long("entrustid");
 		}
 
 		/// <summary>
