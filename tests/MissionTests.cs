@@ -151,6 +151,56 @@ public class MissionTests
 		Assert.Equal(8, AnimateUI.GetInstance().transform.childCount);
 	}
 
+	/// <summary>A won stage 1-1's Restart shows the stage's info over the result; its start plays the
+	/// stage again, with its dummy, and that one is won too.</summary>
+	[Fact]
+	public void AWonStageIsRestartedFromItsResult()
+	{
+		session.EnterTown();
+		Assert.True(GameSession.Until(InTown), "not in the Town");
+		PlayerRecord record = session.Record;
+		Dictionary<int, StageRecord> stages = new Dictionary<int, StageRecord>(record.Stages);
+		int lastStage = record.LastStageId, gold = record.Gold, keys = record.Key;
+		long exp = record.Characters[0].Exp;
+
+		MissionControl map = TouchFirstStage(OpenStageMap());
+		GameSession.Click(OpenStage(map, 0).EngageBtn);
+		Pawn dummy = null;
+		for (int play = 0; play < 2; play++)
+		{
+			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Level_Scenario_01"), "the stage did not load");
+			Pawn won = dummy;
+			Assert.True(GameSession.Until(() => (dummy = Find<Pawn>(p => p.bNPC && p != won && p.stat.HP > 0)) != null
+				&& GAME.GetInstance().Player != null), "no dummy");
+			dummy.takeDamage(dummy.stat.HP, GAME.GetInstance().Player, true);
+			CommonResult result = TakeFirstCard();
+			if (play == 1)
+			{
+				GameSession.Click(result.transform.Find("BtnGroup/HomeBtn"));
+				break;
+			}
+			GameSession.Click(result.RestartBtn);
+			MissionPopupControl info = null;
+			Assert.True(GameSession.Until(() => result.MissionInfo != null && (info = result.MissionInfo.GetComponent<MissionPopupControl>()).IsOpen), "no stage info");
+			Assert.Equal("1-1 Dummy Yard", info.Title.text);
+			GameSession.Click(info.EngageBtn);
+		}
+		Assert.True(GameSession.Until(() => Engine.LoadedScene == "Loading"), "the result did not leave");
+		Assert.True(GameSession.Until(InTown, 900), "not back in the Town");
+		Assert.Equal(keys - 2, record.Key);
+		Assert.Equal(gold + 200, record.Gold);
+
+		record.Stages.Clear();
+		foreach (KeyValuePair<int, StageRecord> stage in stages)
+			record.Stages.Add(stage.Key, stage.Value);
+		record.LastStageId = lastStage;
+		record.Gold = gold;
+		record.Key = keys;
+		record.Characters[0].Exp = exp;
+		Refresh(record, lastStage);
+		Assert.Equal(8, AnimateUI.GetInstance().transform.childCount);
+	}
+
 	/// <summary>
 	/// The Town's mission guide, shown on the Town's start once stage 1-2 is cleared (the server's
 	/// record gives the clears; the game's refresh requests bring them, and a replay of stage 1-1
