@@ -152,7 +152,7 @@ public class MissionTests
 	}
 
 	/// <summary>A won stage 1-1's Restart shows the stage's info over the result; its start plays the
-	/// stage again, with its dummy, and that one is won too.</summary>
+	/// stage again, with its dummy, where the hero rolls, and that one is won too.</summary>
 	[Fact]
 	public void AWonStageIsRestartedFromItsResult()
 	{
@@ -172,6 +172,17 @@ public class MissionTests
 			Pawn won = dummy;
 			Assert.True(GameSession.Until(() => (dummy = Find<Pawn>(p => p.bNPC && p != won && p.stat.HP > 0)) != null
 				&& GAME.GetInstance().Player != null), "no dummy");
+			if (play == 1)
+			{
+				// The sixth skill button rolls: its SKILL row is used and the button cools down.
+				BattleUIControl hud = null;
+				Assert.True(GameSession.Until(() => (hud = BattleUIControl.GetInstance()) != null && hud.Button.activeSelf), "no HUD");
+				Transform skillButton = hud.Button.transform.Find("skillButton6");
+				skillButton.SendMessage("OnPress", true);
+				skillButton.SendMessage("OnPress", false);
+				Pawn hero = GAME.GetInstance().Player.GetComponent<Pawn>();
+				Assert.True(hero.PlayerUi.ButtonInCooltime(5), "the roll was not used");
+			}
 			dummy.takeDamage(dummy.stat.HP, GAME.GetInstance().Player, true);
 			CommonResult result = TakeFirstCard();
 			if (play == 1)
