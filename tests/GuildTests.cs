@@ -150,4 +150,34 @@ public class GuildTests
 		Assert.Equal(0L, me.GuildId);
 		Assert.Equal(0L, web.Player(ash).GuildId);
 	}
+
+	[Fact]
+	public void GuildSkillPanelShowsTheGuildsLevelAndYesterdaysAttendance()
+	{
+		session.EnterTown();
+		PlayerRecord me = session.Record;
+		session.Web.Dispatch("guild", me.Aid, JSONObject.CreateObject().Put("op", "guild_create").Put("guildname", "Embers").Put("markindex", 2).Put("guildtype", 0));
+		me.Gold += 10000;
+
+		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.GuildBtn);
+		UIGuildBridge bridge = AnimateUI.GetInstance().Guild.GetComponent<UIGuildBridge>();
+		Assert.True(GameSession.Until(() => bridge.Pages[1].activeSelf && GameSession.Idle()));
+		UIGuildInfo info = bridge.GetComponentInChildren<UIGuildInfo>();
+		Assert.True(GameSession.Until(() => info.ShopBtn.title.text == "Guild Shop"));
+
+		// Info/SkillBtn opens the skill panel over the guild page; its close button takes it away.
+		GameSession.Click(info.transform.Find("Info/SkillBtn"));
+		UIGuildSkillInfo skill = info.GetComponentInChildren<UIGuildSkillInfo>();
+		Assert.Equal("Lv.1", skill.GuildLevel.text);
+		Assert.Equal("Yesterday: 0 members", skill.Attendance.text);
+		GameSession.Click(skill.transform.Find("CloseBtn"));
+		Assert.True(GameSession.Until(() => info.GetComponentInChildren<UIGuildSkillInfo>() == null));
+
+		GameSession.Click(info.GuildManageBtn);
+		Assert.True(GameSession.Until(() => info.GuildManager != null && info.GuildManager.GetComponentInChildren<UIGuildMemberCell>() != null));
+		GameSession.Click(info.GuildManager.transform.Find("Members/Disband"));
+		Confirm(bridge.TwoButtonPop);
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Guild == null));
+		Assert.Equal(0L, me.GuildId);
+	}
 }
