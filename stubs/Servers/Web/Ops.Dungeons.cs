@@ -170,37 +170,12 @@ namespace Servers.Web
 		{
 			PlayerRecord p = c.Player;
 			CharacterRecord character = c.Character;
-			int count = Math.Max(1, c.Int("sweep_count"));
-			if (dungeon == null || dungeon.Rank < needRank)
+			Sweep(c, dungeon, needRank, keys, tries, got =>
 			{
-				c.Fail(ERRORCODE.CANT_USE_SWEEPTICKET_NO_RANK_THREE);
-				return;
-			}
-			if (tries > 0 && dungeon.Count + count > tries)
-			{
-				c.Fail(ERRORCODE.MISSION_TRY_COUNT_MAX);
-				return;
-			}
-			if (p.Key < keys * count)
-			{
-				c.Fail(ERRORCODE.NO_KEY_ENTERDUNGEON);
-				return;
-			}
-			JSONObject before = BeforeInfo(p, character);
-			p.Key -= keys * count;
-			dungeon.Count += count;
-			JSONObject got = JSONObject.CreateArray();
-			int levels = 0;
-			for (int i = 0; i < count; ++i)
-			{
-				levels += GainExp(character, exp);
+				int levels = GainExp(character, exp);
 				got.Put(Grant(p, GoldItem, gold));
-			}
-			before.Put("levelup", levels);
-			c.Put("account", p.AccountJson());
-			c.Put("character", CharacterJson(character));
-			c.Put("beforeinfo", before);
-			c.Put("getitem", got);
+				return levels;
+			});
 		}
 
 		/// <summary>

@@ -205,30 +205,47 @@ namespace Servers.Web
 			PlayerRecord p = c.Player;
 			CharacterRecord character = c.Character;
 			int stageId = c.Int("stageid");
+			Sweep(c, Stage(p, c.Int("worldid"), stageId), 3, StageKeys(stageId), 0, got =>
+			{
+				int gained;
+				foreach (JSONObject item in PayStage(p, character, stageId, 0, out gained).list)
+					got.Put(item);
+				return gained;
+			});
+		}
+
+		/// <summary>
+		/// Repeats a clear at the rank a sweep needs sweep_count times, each for its keys and a try
+		/// (no try limit when tries is 0); payRun pays one clear into the got items and gives the
+		/// levels it gained.
+		/// </summary>
+		void Sweep(Call c, StageRecord stage, int needRank, int keys, int tries, Func<JSONObject, int> payRun)
+		{
+			PlayerRecord p = c.Player;
+			CharacterRecord character = c.Character;
 			int count = Math.Max(1, c.Int("sweep_count"));
-			StageRecord stage = Stage(p, c.Int("worldid"), stageId);
-			if (stage.Rank < 3)
+			if (stage == null || stage.Rank < needRank)
 			{
 				c.Fail(ERRORCODE.CANT_USE_SWEEPTICKET_NO_RANK_THREE);
 				return;
 			}
-			if (p.Key < StageKeys(stageId) * count)
+			if (tries > 0 && stage.Count + count > tries)
+			{
+				c.Fail(ERRORCODE.MISSION_TRY_COUNT_MAX);
+				return;
+			}
+			if (p.Key < keys * count)
 			{
 				c.Fail(ERRORCODE.NO_KEY_ENTERDUNGEON);
 				return;
 			}
 			JSONObject before = BeforeInfo(p, character);
-			p.Key -= StageKeys(stageId) * count;
+			p.Key -= keys * count;
 			stage.Count += count;
 			JSONObject got = JSONObject.CreateArray();
 			int levels = 0;
 			for (int i = 0; i < count; ++i)
-			{
-				int gained;
-				foreach (JSONObject item in PayStage(p, character, stageId, 0, out gained).list)
-					got.Put(item);
-				levels += gained;
-			}
+				levels += payRun(got);
 			before.Put("levelup", levels);
 			c.Put("account", p.AccountJson());
 			c.Put("character", CharacterJson(character));
