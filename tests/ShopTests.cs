@@ -67,6 +67,41 @@ public class ShopTests
 		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Shop == null && ShopMainControl.GetInstance() == null));
 	}
 
+	/// <summary>
+	/// With 100 gold the refining stone (5,000 gold) is refused before any request: the shortage
+	/// popup reads the message table's text, not its key, and offers the gold shop.
+	/// </summary>
+	[Fact]
+	public void AGoodBeyondTheGoldShowsTheShortageText()
+	{
+		session.EnterTown();
+		PlayerRecord record = session.Record;
+		int gold = record.Gold;
+		record.Gold = 100;
+		UINetManager.GetInstance().RequestRefreshAccount(GAME.CurrentAID);
+		Assert.True(GameSession.Until(() => Idle() && GAME.GetInstance().accountInfo.nGold == 100));
+
+		GameSession.Click(SideBtnControl.GetInstance().ShopBtn);
+		Assert.True(GameSession.Until(() => Idle() && ShopMainControl.GetInstance() != null));
+		GameSession.Click(ShopMainControl.GetInstance().Tabs[1].sprite);
+		ShopComponents stone = null;
+		Assert.True(GameSession.Until(() => (stone = Find<ShopComponents>(c => c.ItemNameLabel.text == "Refining Stone")) != null));
+		GameSession.Click(stone);
+		ShopItemCountPopupControl count = null;
+		Assert.True(GameSession.Until(() => (count = UnityEngine.Object.FindObjectOfType<ShopItemCountPopupControl>()) != null));
+		GameSession.Click(count.BuyButton.transform);
+		PopupControl shortage = Popup("Not enough gold. Go to the shop?");
+		Assert.Equal(shortage.Message, Data.GetString_MSG("STRING_MSG_ERROR_GOLD_SHORTAGE"));
+		Assert.Equal(100, record.Gold);
+		GameSession.Click(shortage.CancelButton);
+
+		record.Gold = gold;
+		UINetManager.GetInstance().RequestRefreshAccount(GAME.CurrentAID);
+		Assert.True(GameSession.Until(() => Idle() && GAME.GetInstance().accountInfo.nGold == gold));
+		GameSession.Click(AnimateUI.GetInstance().Shop.GetComponent<ShopControl>().ReturnBtn.transform);
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Shop == null && ShopMainControl.GetInstance() == null));
+	}
+
 	[Fact]
 	public void AttendanceChecksInAndPaysTheDaysReward()
 	{
