@@ -161,6 +161,7 @@ public partial class Data
 		STRING_FILTER_Dic					= makeDic("STRING_FILTERING", 1, 0, true);
 		yield return m_yielder;
 		STRING_PUSH_Dic						= makeDic_str("STRING_PUSH", 1);
+		STRING_COUNTRY_Dic					= makeDic_str("STRING_COUNTRY", 1, 0, true);
 		STRING_SOUL_ITEM_Dic				= makeDic("STRING_SOUL_ITEM", 1, 0, true);
 		STRING_LOADING_Dic					= makeDic("STRING_LOADING", 1, 0, true);
 		NPC_Dic								= makeDic("NPC", 1);
@@ -350,6 +351,7 @@ public partial class Data
 		STRING_FILTER_Dic		= makeDic("STRING_FILTERING", 1, 0, true, false);
 		STRING_SOUL_ITEM_Dic	= makeDic("STRING_SOUL_ITEM", 1, 0, true, false);
 		STRING_LOADING_Dic		= makeDic("STRING_LOADING", 1, 0, true, false);
+		STRING_COUNTRY_Dic		= makeDic_str("STRING_COUNTRY", 1, 0, true, false);
 	}
 
 	public void ReloadUIStringDic()
