@@ -25,9 +25,15 @@ namespace Servers.Web
 				.Put("server_group_name", "Local")
 				.Put("server_info", info)));
 			c.Put("bUseFacebook", 0);
-			// The newest client is the one asking.
-			c.Put("server_wp_version", c.Int("wp_version"));
+			c.Put("server_wp_version", WpVersion);
 		}
+
+		/// <summary>
+		/// The version of this server's data, which the server list tells the client: a client whose
+		/// own wp_version is lower is offered the store's update. It is the version the client ships
+		/// with.
+		/// </summary>
+		public int WpVersion = 4;
 
 		static JSONObject ServerInfo(string type, string ip, int port)
 		{
