@@ -103,6 +103,16 @@ public sealed class GameSession : IDisposable
 		Until(() => town.BuyEvent == null && town.m_kAttendEvent == null);
 	}
 
+	/// <summary>
+	/// After a logout (the login screen's buttons up): logs in again from the login screen as
+	/// EnterTown does, back to the Town.
+	/// </summary>
+	public void LogInAgain()
+	{
+		inTown = false;
+		EnterTown();
+	}
+
 	/// <summary>The opening tutorial's tips in the order the player saw them (EnterTown plays it).</summary>
 	public readonly List<string> TutorialTips = new List<string>();
 

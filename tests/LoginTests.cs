@@ -1,3 +1,4 @@
+using System.Linq;
 using Servers.Web;
 using UnityEngine;
 using Xunit;
@@ -32,5 +33,37 @@ public class LoginTests
 		// The HUD's clock shows the server's time, which the login told.
 		Assert.True(GameSession.Until(() => town.ServerTimeObj.activeSelf));
 		Assert.Matches(@"^Server time \d\d:\d\d:\d\d$", town.ServerTimeLabel.text);
+	}
+
+	[Fact]
+	public void TheServerButtonListsTheServersGroupsAndTheChosenOneNamesIt()
+	{
+		session.EnterTown();
+		LoginControl login = OptionTests.LogOut();
+		try
+		{
+			GameSession.Click(login.ChangeServerBtn.transform);
+			ServerListControl list = null;
+			Assert.True(GameSession.Until(() => (list = GameSession.Find<ServerListControl>()) != null));
+			Assert.Equal("Select Server", list.RootPanel.transform.Find("Title").GetComponent<UILabel>().text);
+			// The web stand-in's one group, recommended, both as the current server and in the list.
+			ServerListItemControl current = list.CurrentServerCell.GetComponentInChildren<ServerListItemControl>();
+			ServerListItemControl[] cells = list.ServerListGrid.GetComponentsInChildren<ServerListItemControl>();
+			Assert.Equal(new[] { "Local" }, cells.Select(c => c.nameLabel.text));
+			Assert.Equal("Local", current.nameLabel.text);
+			Assert.Equal("Recommended", cells[0].statusLabel.text);
+			// Its game server answers the list's connection check.
+			Assert.True(GameSession.Until(() => cells[0].connectionHealthIcon.gameObject.activeSelf));
+			Assert.NotEqual(0.3f, cells[0].nameLabel.alpha);
+
+			GameSession.Click(cells[0]);
+			Assert.True(GameSession.Until(() => GameSession.Find<ServerListControl>() == null));
+			Assert.Equal("Local", login.ChangeServerBtn.transform.Find("Label").GetComponent<UILabel>().text);
+			Assert.Equal(1, OptionManager.Instance.SERVERINDEX);
+		}
+		finally
+		{
+			session.LogInAgain();
+		}
 	}
 }

@@ -26,6 +26,27 @@ public class OptionTests
 		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Option == null && OptionControl.GetInstance() == null));
 	}
 
+	/// <summary>
+	/// Logs out from the info tab's Logout button; the login screen once its server list and notices
+	/// have answered (GameSession.LogInAgain goes back to the Town).
+	/// </summary>
+	internal static LoginControl LogOut()
+	{
+		OptionControl options = Open();
+		GameSession.Click(options.GameInfoBtn);
+		Assert.True(options.Option.LogoutBtn.gameObject.activeInHierarchy);
+		Assert.Equal("Log Out", options.Option.LogoutBtn.title.text);
+		GameSession.Click(options.Option.LogoutBtn);
+		Assert.True(GameSession.Until(() => Engine.LoadedScene == "Login" && LoginControl.GetInstance() != null
+			&& LoginControl.GetInstance().LoginBtnPanel.activeSelf && GameSession.Idle()));
+		return LoginControl.GetInstance();
+	}
+
+	static PopupControl UpdateOffer()
+	{
+		return GameSession.Find<PopupControl>(p => p.Message == "A new version of the game is available.");
+	}
+
 	static OptionContentInfo[] Rows(OptionControl options)
 	{
 		return options.Option.OptionGrid.GetComponentsInChildren<OptionContentInfo>();
@@ -88,6 +109,70 @@ public class OptionTests
 		GameSession.Click(options.GameInfoBtn);
 		Assert.True(options.Option.InfoTab.activeSelf && !options.Option.SetTab.activeSelf);
 		Assert.EndsWith("| AID:" + GAME.CurrentAID, options.Option.VersionLabelCaption.text);
+		Close(options);
+	}
+
+	[Fact]
+	public void LogoutGoesToTheLoginScreenWhichOffersTheUpdateOfANewerServerAndLogsBackIn()
+	{
+		session.EnterTown();
+		long aid = GAME.CurrentAID;
+		// The server's data is a version ahead of this client: the login screen offers the store's
+		// update, and Later goes on with the login.
+		int version;
+		lock (session.Web)
+		{
+			version = session.Web.WpVersion;
+			session.Web.WpVersion = version + 1;
+		}
+		try
+		{
+			LogOut();
+			PopupControl update = null;
+			Assert.True(GameSession.Until(() => (update = UpdateOffer()) != null), "no update offered");
+			Assert.Equal(new[] { "Update", "Later" }, new[] { update.ConfirmButton.title.text, update.CancelButton.title.text });
+			GameSession.Click(update.CancelButton);
+			Assert.True(GameSession.Until(() => UpdateOffer() == null));
+		}
+		finally
+		{
+			lock (session.Web)
+				session.Web.WpVersion = version;
+			session.LogInAgain();
+		}
+		Assert.Equal(aid, GAME.CurrentAID);
+		Assert.Equal(GameSession.PlayerName, session.Record.Name);
+
+		// The same version as the client's: nothing is offered, and Enter Game goes back to the account.
+		LogOut();
+		Assert.Null(UpdateOffer());
+		session.LogInAgain();
+		Assert.Equal(aid, GAME.CurrentAID);
+		Assert.Equal(session.Record.Name, AnimateUI.GetInstance().HomeCharacterInfo.GetComponent<CharacterBaseInfo>().Name.text);
+	}
+
+	[Fact]
+	public void TheCountryButtonOpensThePickerWithTheAccountsCountryChosen()
+	{
+		session.EnterTown();
+		OptionControl options = Open();
+		GameSession.Click(options.GameInfoBtn);
+		Assert.Equal("Country", options.Option.StaffBtn.title.text);
+		GameSession.Click(options.Option.StaffBtn);
+		OptionCountry picker = null;
+		Assert.True(GameSession.Until(() => (picker = GameSession.Find<OptionCountry>()) != null));
+		SelectCountryGridCtrl grid = picker.GetComponentInChildren<SelectCountryGridCtrl>();
+		Assert.True(GameSession.Until(() => grid.SelectedIndex != -1));
+		Assert.Equal("Choose the country shown with your account.", picker.SubTitle.text);
+		Assert.Equal(new[] { "Korea", "China" }, grid.CountryList.Select(c => c.GetComponent<OptionSelectCountry>().m_CountryName.text));
+		// The account was made with the device's country, China: its cell alone is highlighted.
+		Assert.Equal("cn", session.Record.CountryCode);
+		Assert.Equal(new[] { false, true }, grid.CountryList.Select(c => c.GetComponent<OptionSelectCountry>().m_SelectBG.activeSelf));
+		// A touch on another country moves the highlight there.
+		GameSession.Click(grid.CountryList[0].transform);
+		Assert.Equal(new[] { true, false }, grid.CountryList.Select(c => c.GetComponent<OptionSelectCountry>().m_SelectBG.activeSelf));
+		GameSession.Click(picker.transform.Find("CloseBtn"));
+		Assert.True(GameSession.Until(() => GameSession.Find<OptionCountry>() == null));
 		Close(options);
 	}
 }
