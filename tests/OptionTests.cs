@@ -163,7 +163,7 @@ public class OptionTests
 		Assert.True(GameSession.Until(() => (picker = GameSession.Find<OptionCountry>()) != null));
 		SelectCountryGridCtrl grid = picker.GetComponentInChildren<SelectCountryGridCtrl>();
 		Assert.True(GameSession.Until(() => grid.SelectedIndex != -1));
-		Assert.Equal("Choose the country shown with your account.", picker.SubTitle.text);
+		Assert.Equal("Choose your country.", picker.SubTitle.text);
 		Assert.Equal(new[] { "Korea", "China" }, grid.CountryList.Select(c => c.GetComponent<OptionSelectCountry>().m_CountryName.text));
 		// The account was made with the device's country, China: its cell alone is highlighted.
 		Assert.Equal("cn", session.Record.CountryCode);
