@@ -275,6 +275,8 @@ public class SpecialShopTests
 		Assert.Equal(1, record.ShopResets[shop]);
 		Assert.Equal(record.Cash, GAME.GetInstance().accountInfo.nCash);
 		Assert.NotNull(Find<CommonShopItem>(i => i.ItemName.text == "Refining Stone"));
+		// Each cell is drawn anew under the reset effect.
+		Assert.True(GameSession.Until(() => UnityEngine.Object.FindObjectsOfType<CommonShopItem>().All(i => i.ItemRoot.transform.Find("EF_UI_Store_Resetfx(Clone)") != null)));
 
 		// The day's reset is used: the button asks for a higher VIP level instead.
 		GameSession.Click(market.BlackMaketResetBtn);
