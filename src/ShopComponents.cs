@@ -547,7 +547,7 @@ public class ShopComponents : MonoBehaviour
         int itemID = m_shopItemData.item_list[0].nItemID;
         ShopItemCountPopupControl popup = ShowItemBuyPopup(NGUIExtensions.FindUIRoot(), 
             m_shopItemData.shop_item_id, itemID, Data.GetString_NAMING(m_shopItemData.name1),
-            m_price, eItemBuyPriceType.PriceType_PayCash, buy_group_id, m_buyCount, remainCount, m_shopItemData.DoubleSwitch, m_shopItemData.Discount);
+            m_price, m_priceType, buy_group_id, m_buyCount, remainCount, m_shopItemData.DoubleSwitch, m_shopItemData.Discount);
         // The popup returns the chosen quantity and total price, which replace the stored values
         // before the purchase continues.
         popup.ResultHandler = delegate(int quantity, int price, int itemCount)

@@ -43,6 +43,7 @@ public class ShopTests
 		GameSession.Click(stone);
 		ShopItemCountPopupControl count = null;
 		Assert.True(GameSession.Until(() => (count = UnityEngine.Object.FindObjectOfType<ShopItemCountPopupControl>()) != null));
+		Assert.Equal("gold_mini", count.PriceTypeIcon.spriteName);
 		GameSession.Click(count.BuyButton.transform);
 		Popup(Data.GetString_MSG("STRING_MSG_LOBBY_002")).ClosePopup();
 		Assert.Equal(gold - 5000, record.Gold);
