@@ -68,6 +68,44 @@ public class ShopTests
 		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Shop == null && ShopMainControl.GetInstance() == null));
 	}
 
+	/// <summary>
+	/// A hero of level 100 or more chooses how to pay for crystal: the store's way and the MOL wallet
+	/// both end unpaid.
+	/// </summary>
+	[Fact]
+	public void PaymentChoiceOffersItsWaysAndNonePays()
+	{
+		session.EnterTown();
+		PlayerRecord record = session.Record;
+		int cash = record.Cash, level = GAME.GetInstance().getSelectedCharacterInfo().nLevel;
+		GAME.GetInstance().getSelectedCharacterInfo().nLevel = 100;
+		GameSession.Click(SideBtnControl.GetInstance().ShopBtn);
+		ShopComponents crystals = null;
+		Assert.True(GameSession.Until(() => Idle() && (crystals = Find<ShopComponents>(c => c.ItemNameLabel.text == "Crystal")) != null));
+		GameSession.Click(crystals);
+		GameSession.Click(Popup("Buy Crystal with real money?").ConfirmButton);
+		PayChoice choice = null;
+		Assert.True(GameSession.Until(() => (choice = Find<PayChoice>()) != null));
+		Assert.Equal(new[] { "App Store", "MOL Wallet", "MOL Prepaid Card" },
+			choice.UIButtons.Where(b => b.activeSelf).Select(b => b.transform.Find("Label").GetComponent<UILabel>().text));
+		Assert.Equal("Recharge Center", choice.BasePanel.transform.Find("Sprite/STRING_UI_STORE_RECHARGECENTER").GetComponent<UILabel>().text);
+		GameSession.Click(choice.UIButtons[0].transform);
+		Popup("The payment was not completed. Nothing was charged.").ClosePopup();
+
+		GameSession.Until(() => false, 6);
+		GameSession.Click(Find<ShopComponents>(c => c.ItemNameLabel.text == "Crystal"));
+		GameSession.Click(Popup("Buy Crystal with real money?").ConfirmButton);
+		Assert.True(GameSession.Until(() => (choice = Find<PayChoice>()) != null));
+		GameSession.Click(choice.UIButtons[1].transform);
+		Assert.True(GameSession.Until(() => Find<PayChoice>() == null && Idle()));
+		Assert.Equal(cash, record.Cash);
+		Assert.Equal(cash, GAME.GetInstance().accountInfo.nCash);
+
+		GameSession.Click(AnimateUI.GetInstance().Shop.GetComponent<ShopControl>().ReturnBtn.transform);
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Shop == null && ShopMainControl.GetInstance() == null));
+		GAME.GetInstance().getSelectedCharacterInfo().nLevel = level;
+	}
+
 	[Fact]
 	public void AttendanceChecksInAndPaysTheDaysReward()
 	{
