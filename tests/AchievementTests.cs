@@ -57,7 +57,7 @@ public class AchievementTests
 		GameSession.Click(reward.OkBtn);
 
 		GameSession.Click(screen.ContinueNewSprite.transform.parent);
-		Assert.True(GameSession.Until(() => Rows(screen).Count == 2));
+		Assert.True(GameSession.Until(() => Rows(screen).Count == 3));
 		// The hero's level is what the jobs before have made it.
 		Assert.Equal("Reach level 5 [ff0000](" + record.Characters[0].Level + "/[00ff00]5[ff0000])[-]", Rows(screen)[1].TitleLabel.text);
 		Assert.Equal("Go", Rows(screen)[1].ReceiveButton.title.text);

@@ -38,10 +38,19 @@ public class SpecialShopTests
 		int gold = record.Gold;
 		AnimateUI town = AnimateUI.GetInstance();
 
-		// What the Town's treasure shop button and the achievements' shortcut call (the Town keeps that
-		// button hidden).
-		town.RequestTreasureShopList();
-		Assert.True(GameSession.Until(() => town.TreasureShop != null && Idle()));
+		// The Town keeps the treasure shop's button hidden: the ongoing achievement of a box bought
+		// there leads to it (the achievement menu opens once the opening tutorial is over).
+		UINetManager.GetInstance().OnRequestTutorialEnd(GAME.CurrentAID);
+		Assert.True(GameSession.Until(() => GAME.GetInstance().m_bTutorial));
+		GameSession.Click(SideBtnControl.GetInstance().AchievementsBtn);
+		AchievementControl achievements = null;
+		Assert.True(GameSession.Until(() => (achievements = AchievementControl.GetInstance()) != null && Find<AchievementItemControl>() != null));
+		GameSession.Click(achievements.ContinueNewSprite.transform.parent);
+		AchievementItemControl treasure = null;
+		Assert.True(GameSession.Until(() => (treasure = Find<AchievementItemControl>(a => a.m_achieveID == 1004)) != null));
+		Assert.Equal("Buy 1 box at the treasure shop [ff0000](0/[00ff00]1[ff0000])[-]", treasure.TitleLabel.text);
+		GameSession.Click(treasure.ReceiveButton);
+		Assert.True(GameSession.Until(() => town.TreasureShop != null && town.Achievement == null && Idle()));
 		TreasureShopMain shop = town.TreasureShop.GetComponent<TreasureShopMain>();
 		TreasureShopItem box = shop.ItemList[0].GetComponent<TreasureShopItem>();
 		Assert.True(GameSession.Until(() => box.Name.text != string.Empty));
@@ -72,6 +81,8 @@ public class SpecialShopTests
 		GameSession.Click(reward.OkBtn);
 		GameSession.Click(shop.transform.Find("Close"));
 		Assert.True(GameSession.Until(() => town.TreasureShop == null && UnityEngine.Object.FindObjectOfType<CommonReward>() == null));
+		Assert.Equal(1, record.TreasureBought);
+		record.TreasureBought = 0;
 	}
 
 	[Fact]

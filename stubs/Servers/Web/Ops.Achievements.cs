@@ -23,6 +23,7 @@ namespace Servers.Web
 			case "Level": return p.Character(0).Level;
 			case "Pvp": return p.Pvp((int)PVP_TYPE.MATCH_1VS1)[1];
 			case "Friend": return p.Friends.Count;
+			case "Treasure": return p.TreasureBought;
 			}
 			return 0;
 		}

@@ -534,6 +534,7 @@ namespace Servers.Web
 				}
 				if (!gold)
 					p.TreasureRubyBuys += slots.Count;
+				p.TreasureBought += slots.Count;
 			}
 			c.Put("account", p.AccountJson());
 			c.Put("getitem", got);

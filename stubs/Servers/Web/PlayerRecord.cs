@@ -65,6 +65,8 @@ namespace Servers.Web
 		public readonly Dictionary<int, DateTime> AchieveRewards = new Dictionary<int, DateTime>();
 		public readonly Dictionary<int, int> TreasureBoxes = new Dictionary<int, int>();
 		public int TreasureRubyBuys;
+		// Treasure boxes bought in all (the treasure shop's achievement counts them).
+		public int TreasureBought;
 		public int TreasureRefreshAt;
 		public readonly List<string> Coupons = new List<string>();
 		public readonly Dictionary<int, int> SoulEquipItems = new Dictionary<int, int>();
