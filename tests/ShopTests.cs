@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using Servers.Web;
 using UnityEngine;
@@ -69,6 +70,58 @@ public class ShopTests
 	}
 
 	/// <summary>
+	/// The shop's package tabs: the real-money package goes to billing, which does not pay; the
+	/// crystal package is sold from the record, once.
+	/// </summary>
+	[Fact]
+	public void PackageTabsSellTheCrystalPackageOnceAndLeaveTheRealMoneyOneUnpaid()
+	{
+		session.EnterTown();
+		PlayerRecord record = session.Record;
+		int cash = record.Cash, stones = record.Items.Where(i => i.ItemId == RefiningStone).Sum(i => i.Count);
+		Dictionary<int, int> counts = record.Items.ToDictionary(i => i.Seq, i => i.Count);
+		GameSession.Click(SideBtnControl.GetInstance().ShopBtn);
+		Assert.True(GameSession.Until(() => Idle() && Find<ShopComponents>(c => c.ItemNameLabel.text == "Crystal") != null));
+		ShopMainControl shop = ShopMainControl.GetInstance();
+		GameSession.Click(shop.Tabs[2].sprite);
+		ShopComponents chest = null;
+		Assert.True(GameSession.Until(() => Idle() && (chest = Find<ShopComponents>(c => c.ItemNameLabel.text == "Hero's Chest")) != null));
+		Assert.Equal("[NT$ 15.00]", chest.ValueLabel.text);
+		Assert.Null(Find<ShopComponents>(c => c.ItemNameLabel.text == "Crystal Bundle"));
+		GameSession.Click(chest);
+		ShopPackagePopupControl package = null;
+		Assert.True(GameSession.Until(() => (package = Find<ShopPackagePopupControl>()) != null));
+		Assert.Equal("Fifty refining stones and thirty keys.", package.Description.text);
+		GameSession.Click(package.BuyBtn.transform);
+		Popup("The payment was not completed. Nothing was charged.").ClosePopup();
+		Assert.Equal(cash, record.Cash);
+
+		GameSession.Until(() => false, 6);
+		GameSession.Click(shop.Tabs[3].sprite);
+		ShopComponents bundle = null;
+		Assert.True(GameSession.Until(() => Idle() && (bundle = Find<ShopComponents>(c => c.ItemNameLabel.text == "Crystal Bundle")) != null));
+		Assert.Equal(new[] { "200", "Left to buy: 1/1" }, new[] { bundle.ValueLabel.text, bundle.ItemDescriptionLabel.text });
+		GameSession.Click(bundle);
+		Assert.True(GameSession.Until(() => (package = Find<ShopPackagePopupControl>()) != null));
+		Assert.Equal("Crystal Bundle", package.Title.text);
+		GameSession.Click(package.BuyBtn.transform);
+		Popup(Data.GetString_MSG("STRING_MSG_LOBBY_002")).ClosePopup();
+		Assert.Equal(cash - 200, record.Cash);
+		Assert.Equal(stones + 20, record.Items.Where(i => i.ItemId == RefiningStone).Sum(i => i.Count));
+		Assert.Equal(cash - 200, GAME.GetInstance().accountInfo.nCash);
+		Assert.True(GameSession.Until(() => Idle() && Find<ShopComponents>(c => c.ItemNameLabel.text == "Crystal Bundle" && c.ItemDescriptionLabel.text == "Left to buy: 0/1") != null));
+
+		GameSession.Click(AnimateUI.GetInstance().Shop.GetComponent<ShopControl>().ReturnBtn.transform);
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Shop == null && ShopMainControl.GetInstance() == null));
+		record.Cash = cash;
+		record.Items.RemoveAll(i => !counts.ContainsKey(i.Seq));
+		record.Items.ForEach(i => i.Count = counts[i.Seq]);
+		record.ShopBuys.Remove(3002);
+		UINetManager.GetInstance().RequestRefreshAccount(GAME.CurrentAID);
+		Assert.True(GameSession.Until(() => Idle() && GAME.GetInstance().accountInfo.nCash == cash));
+	}
+
+	/// <summary>
 	/// A hero of level 100 or more chooses how to pay for crystal: the store's way and the MOL wallet
 	/// both end unpaid.
 	/// </summary>
@@ -88,7 +141,7 @@ public class ShopTests
 		Assert.True(GameSession.Until(() => (choice = Find<PayChoice>()) != null));
 		Assert.Equal(new[] { "App Store", "MOL Wallet", "MOL Prepaid Card" },
 			choice.UIButtons.Where(b => b.activeSelf).Select(b => b.transform.Find("Label").GetComponent<UILabel>().text));
-		Assert.Equal("Recharge Center", choice.BasePanel.transform.Find("Sprite/STRING_UI_STORE_RECHARGECENTER").GetComponent<UILabel>().text);
+		Assert.Equal("Top-Up Center", choice.BasePanel.transform.Find("Sprite/STRING_UI_STORE_RECHARGECENTER").GetComponent<UILabel>().text);
 		GameSession.Click(choice.UIButtons[0].transform);
 		Popup("The payment was not completed. Nothing was charged.").ClosePopup();
 

@@ -237,6 +237,45 @@ public class SpecialShopTests
 		Assert.True(GameSession.Until(() => town.VIPBenefit == null));
 	}
 
+	/// <summary>
+	/// VIP points given to the record reach VIP 1 (VIP_LEVEL); its reward is claimed once and comes
+	/// by mail.
+	/// </summary>
+	[Fact]
+	public void VipLevelComesFromThePointsAndItsRewardIsClaimedOnce()
+	{
+		session.EnterTown();
+		PlayerRecord record = session.Record;
+		AnimateUI town = AnimateUI.GetInstance();
+		int mails = record.Mails.Count;
+		record.VipPoints = 100;
+		UINetManager.GetInstance().RequestRefreshAccount(GAME.CurrentAID);
+		Assert.True(GameSession.Until(() => Idle() && GAME.GetInstance().accountInfo.nVipGrade == 1));
+
+		GameSession.Click(SideBtnControl.GetInstance().VIPBtn);
+		Assert.True(GameSession.Until(() => town.VIPBenefit != null));
+		VIPBenefitControl vip = town.VIPBenefit.GetComponent<VIPBenefitControl>();
+		Assert.Equal(new[] { "1", "100/100", "VIP 1 Benefits" }, new[] { vip.VIPGradeLabel.text, vip.VIPExpLabel.text, vip.BenefitTitleLabel.text });
+		UIButton claim = vip.GetRewardBtn.GetComponent<UIButton>();
+		Assert.True(claim.isEnabled);
+		GameSession.Click(claim);
+		Popup("The reward was sent to your mailbox.").ClosePopup();
+		MailRecord mail = record.Mails.Last();
+		Assert.Equal(mails + 1, record.Mails.Count);
+		Assert.Equal(new[] { RefiningStone, 10, 303000001, 50000 }, mail.Items.SelectMany(i => i).ToArray());
+		Assert.Equal(new[] { 1 }, record.VipRewards);
+		Assert.False(claim.isEnabled);
+		Assert.Equal("Claimed", vip.GetRewardBtn.GetComponentInChildren<UILabel>().text);
+
+		GameSession.Click(vip.transform.Find("Center/Close"));
+		Assert.True(GameSession.Until(() => town.VIPBenefit == null));
+		record.Mails.Remove(mail);
+		record.VipPoints = 0;
+		record.VipRewards.Clear();
+		UINetManager.GetInstance().RequestRefreshAccount(GAME.CurrentAID);
+		Assert.True(GameSession.Until(() => Idle() && GAME.GetInstance().accountInfo.nVipGrade == 0));
+	}
+
 	[Fact]
 	public void BlackMarketPricesItsGoodsInSoulDustAndAsksForMore()
 	{
@@ -333,10 +372,15 @@ public class SpecialShopTests
 		Assert.True(GameSession.Until(() => Find<ShopGachaResultControl>() == null), "the draw's result stayed open");
 		int[] before = record.Souls.Select(s => s.Parts).ToArray();
 
+		// The free draw is used: this one is paid at the page's price, the GACHA table's.
+		UILabel price = gacha.SpecialGachaPageGO.transform.Find("Right/PriceEnaSprite/PriceLabel").GetComponent<UILabel>();
+		Assert.Equal(Data.GetInstance().GACHA_Dic[3][4], price.text);
+		int paid = record.Cash;
 		GameSession.Click(draw);
 		GachaResultControl soul = null;
 		Assert.True(GameSession.Until(() => (soul = Find<GachaResultControl>()) != null), "no rare soul shown");
 		Assert.Equal(0, record.SpecialGachaCount);
+		Assert.Equal(paid - int.Parse(price.text), record.Cash);
 		SoulRecord got = record.Souls.First(s => s.Parts != before[record.Souls.IndexOf(s)]);
 		Assert.Equal(before[record.Souls.IndexOf(got)] + whole, got.Parts);
 		Assert.Equal(Data.GetString_NAMING(Data.GetInstance().SOUL_Dic[got.SoulId][0]), soul.ItemName.text);

@@ -202,7 +202,7 @@ namespace Servers.Web
 			int row = EliteRow(c.Int("dungeonid"));
 			StageRecord dungeon;
 			c.Player.EliteDungeons.TryGetValue(c.Int("dungeonid"), out dungeon);
-			SweepDungeon(c, dungeon, VipValue("UNLOCK_1STARSWEEP", 0) > 0 ? 1 : 3,
+			SweepDungeon(c, dungeon, VipValue("UNLOCK_1STARSWEEP", c.Player.VipLevel) > 0 ? 1 : 3,
 				Math.Max(1, tables.Int("ELITE_DUNGEON", row, "CONDITION_PLAY_COIN")), tables.Int("ELITE_DUNGEON", row, "TRY_VALUE"),
 				Math.Max(tables.Int("ELITE_DUNGEON", row, "REWARD_GOLD_MIN"), tables.Int("ELITE_DUNGEON", row, "REWARD_GOLD_MAX")),
 				tables.Int("ELITE_DUNGEON", row, "BASE_REWARD_EXP"));

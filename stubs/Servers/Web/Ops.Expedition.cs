@@ -100,7 +100,7 @@ namespace Servers.Web
 		void ExpeditionReset(Call c)
 		{
 			ExpeditionRecord run = c.Player.Expedition;
-			if (run.Resets >= VipValue("DUNGEONCOUNT_RESET_EXPEDITION", 0))
+			if (run.Resets >= VipValue("DUNGEONCOUNT_RESET_EXPEDITION", c.Player.VipLevel))
 			{
 				c.Fail(ERRORCODE.GOLDEXPEDITION_EXCESS_RESET_COUNT);
 				return;

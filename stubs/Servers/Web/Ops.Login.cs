@@ -166,7 +166,7 @@ namespace Servers.Web
 			c.Put("lastclearstage", p.LastStageId);
 			c.Put("time_string", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
 			c.Put("login_day", p.LoginDay);
-			c.Put("vip_reward_list", JSONObject.CreateArray());
+			c.Put("vip_reward_list", VipRewardList(p));
 			c.Put("my_daily_event", DailyEvent(p));
 			c.Put("event_daily_list", JSONObject.CreateObject().Put("count_list", AttendanceRewards()));
 			c.Put("daily_check_ruby_price", AttendanceBuyPrice);

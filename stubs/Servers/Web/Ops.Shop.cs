@@ -3,7 +3,9 @@
 // go through billing, which answers unpaid. The regular shop's crystal and goods tabs share one
 // list, which the client filters by goods group. The black market's goods are priced in its points
 // (soul dust), which the gacha coin price type stands for here; soul dust is earned by grinding soul
-// parts.
+// parts. The regular shop's packages are sold for their price's currency, or through billing. The
+// account's VIP level is the one its VIP points reach in VIP_LEVEL; a reached level's reward is
+// claimed once.
 using System;
 using System.Collections.Generic;
 using CALRERO;
@@ -75,8 +77,8 @@ namespace Servers.Web
 			return JSONObject.CreateObject()
 				.Put("shop_item_id", g.Id).Put("group_id", (int)g.Shop).Put("buy_group_id", g.MaxBuy > 0 ? g.Id : 0)
 				.Put("buy_count", bought).Put("max_buy_count", g.MaxBuy).Put("total_buy_count", bought)
-				.Put("sale_rate", 0).Put("name_cn1", tables.Cell("ITEM_BASE", g.ItemId, "NAME")).Put("name_cn2", "xxx").Put("tooltip_cn", "xxx")
-				.Put("item_id", g.ItemId).Put("item_num", g.Count).Put("bonus_item_id", 0).Put("bonus_item_num", 0)
+				.Put("sale_rate", 0).Put("name_cn1", tables.Cell("ITEM_BASE", g.ItemId, "NAME")).Put("name_cn2", string.Empty)
+				.Put("tooltip_cn", tables.Cell("ITEM_BASE", g.ItemId, "DESCRIPT")).Put("item_id", g.ItemId).Put("item_num", g.Count).Put("bonus_item_id", 0).Put("bonus_item_num", 0)
 				.Put("buy_price_type", (int)g.PriceType).Put("buy_price_value", g.Price)
 				.Put("sale_starttime", 0).Put("sale_endtime", 0).Put("sale_type", (int)eShopSaleType.RegularSale)
 				.Put("use_guild_lv", 0).Put("productid", g.ProductId).Put("DoubleSwitch", 0).Put("Discount", 0)
@@ -96,12 +98,11 @@ namespace Servers.Web
 		}
 
 		// The stand-in's gacha: a draw gives a soul parts item (ITEM_BASE, whose SOUL_PARTS row has star
-		// level 1), for gold (normal, one free draw a day) or crystal (special, one free draw every two
-		// days); the ten-draws give ten. Every CONST DEF_GACHASTORE_SPEICAL_COUNT_01th special draw is
-		// a rare soul for sure: a whole star one soul's parts (DEF_GACHA_SOUL_COUNT_STAR_01), which the
-		// draw's result shows as the soul.
-		const int GachaGold = 1000;
-		const int GachaCash = 100;
+		// level 1), at the price of the GACHA row of its type (DropBoxType): Gacha_Cash crystal, or
+		// Gacha_Gold gold where the row has no Gacha_Cash. The normal draw has one free draw a day, the
+		// special one a free draw every two days; the ten-draws give ten. Every CONST
+		// DEF_GACHASTORE_SPEICAL_COUNT_01th special draw is a rare soul for sure: a whole star one
+		// soul's parts (DEF_GACHA_SOUL_COUNT_STAR_01), which the draw's result shows as the soul.
 		const int PremiumFreeInterval = 2 * 24 * 60 * 60;
 		// A shop's reset: the VIP_FAVOR type counting its resets a day and the CONST key of its price,
 		// as the client's shop screen reads them.
@@ -137,11 +138,15 @@ namespace Servers.Web
 		{
 			PlayerRecord p = c.Player;
 			GACHA_TYPE type = (GACHA_TYPE)c.Int("gacha_type");
-			bool special = type == GACHA_TYPE.TreasureRateType_Special_1 || type == GACHA_TYPE.TreasureRateType_Special_10 || type == GACHA_TYPE.TreasureRateType_VIP;
+			List<int> rows = tables.Ids("GACHA", "DropBoxType", ((int)type).ToString());
+			int row = rows.Count > 0 ? rows[0] : 0, price = tables.Int("GACHA", row, "Gacha_Cash");
+			bool inCash = price != 0;
+			if (!inCash)
+				price = tables.Int("GACHA", row, "Gacha_Gold");
 			int draws = type == GACHA_TYPE.TreasureRateType_Normal_10 || type == GACHA_TYPE.TreasureRateType_Special_10 ? 10 : 1;
 			List<int> pool = tables.Ids("ITEM_BASE", "ITEM_CLASS", "Soul_Parts");
 			pool.RemoveAll(id => tables.Int("SOUL_PARTS", tables.Int("ITEM_BASE", id, "CLASS_INDEXID"), "CREATE_STAR_LEVEL") != 1);
-			if (pool.Count == 0)
+			if (pool.Count == 0 || rows.Count == 0)
 			{
 				c.Fail(ERRORCODE.NOTEXIST_GACHA_DATA);
 				return;
@@ -165,18 +170,18 @@ namespace Servers.Web
 				}
 				p.PremiumFreeAt = PlayerRecord.Now + PremiumFreeInterval;
 			}
-			else if (special ? p.Cash < GachaCash * draws : p.Gold < GachaGold * draws)
+			else if (inCash ? p.Cash < price : p.Gold < price)
 			{
-				c.Fail(special ? ERRORCODE.NOT_ENOUGH_CASH : ERRORCODE.NOT_ENOUGH_GOLD);
+				c.Fail(inCash ? ERRORCODE.NOT_ENOUGH_CASH : ERRORCODE.NOT_ENOUGH_GOLD);
 				return;
 			}
-			else if (special)
+			else if (inCash)
 			{
-				p.Cash -= GachaCash * draws;
+				p.Cash -= price;
 			}
 			else
 			{
-				p.Gold -= GachaGold * draws;
+				p.Gold -= price;
 			}
 			JSONObject got = JSONObject.CreateArray();
 			bool counted = type == GACHA_TYPE.TreasureRateType_Special_1 || type == GACHA_TYPE.TreasureRateType_Special_10;
@@ -300,13 +305,64 @@ namespace Servers.Web
 			c.Fail(ERRORCODE.SHOP_BILLING_ID_NOT_FOUND);
 		}
 
+		// The regular shop's packages, listed on its package tabs: package id, price type, price (in
+		// cents for real money), then item id and count pairs. Each is sold once to an account; a
+		// real-money one goes through billing, which never pays.
+		static readonly int[][] shopPackages =
+		{
+			new[] { 3001, (int)eItemBuyPriceType.PriceType_PayReal, 1500, RefiningStone, 50, KeyItem, 30 },
+			new[] { 3002, (int)eItemBuyPriceType.PriceType_PayCash, 200, RefiningStone, 20, Potion, 20 },
+		};
+
+		static JSONObject ShopPackageJson(PlayerRecord p, int[] pack)
+		{
+			int bought;
+			p.ShopBuys.TryGetValue(pack[0], out bought);
+			int[] priced = new int[pack.Length - 1];
+			priced[0] = pack[0];
+			Array.Copy(pack, 2, priced, 1, pack.Length - 2);
+			return PackageJson(priced, "shop_package_", "#STRING_NAMING_PACKAGE_" + pack[0], "#STRING_NAMING_PACKAGE_TEXT_" + pack[0], 0)
+				.Put("buy_price_type", pack[1]).Put("buy_count", bought).Put("total_buy_count", bought);
+		}
+
 		/// <summary>
-		/// The stand-in sells no packages.
+		/// Sells a shop package priced in gold or crystal from the record. A real-money package (the
+		/// shop's or a world package) is only bought through billing, which never pays.
 		/// </summary>
 		[Op("request_shop", "buy_package")]
 		void BuyPackage(Call c)
 		{
-			c.Fail(ERRORCODE.SHOP_ID_NOT_FOUND);
+			PlayerRecord p = c.Player;
+			int id = c.Int("package_id");
+			int[] pack = Array.Find(shopPackages, x => x[0] == id);
+			if (pack == null && Array.Exists(worldPackages, x => x[0] == id) || pack != null && pack[1] == (int)eItemBuyPriceType.PriceType_PayReal)
+			{
+				c.Fail(ERRORCODE.SHOP_BILLING_ID_NOT_FOUND);
+				return;
+			}
+			if (pack == null)
+			{
+				c.Fail(ERRORCODE.SHOP_ID_NOT_FOUND);
+				return;
+			}
+			eItemBuyPriceType type = (eItemBuyPriceType)pack[1];
+			if (p.ShopBuys.ContainsKey(id))
+			{
+				c.Fail(ERRORCODE.SHOP_BUY_MAX_COUNT_OVER);
+				return;
+			}
+			if (Balance(p, type, 0) < pack[2])
+			{
+				c.Fail(type == eItemBuyPriceType.PriceType_PayGold ? ERRORCODE.NOT_ENOUGH_GOLD : ERRORCODE.NOT_ENOUGH_CASH);
+				return;
+			}
+			Balance(p, type, -pack[2]);
+			p.ShopBuys[id] = 1;
+			JSONObject got = JSONObject.CreateArray();
+			for (int i = 3; i < pack.Length; i += 2)
+				got.Put(Grant(p, pack[i], pack[i + 1]));
+			c.Put("getitem", got);
+			c.Put("account", p.AccountJson());
 		}
 
 		/// <summary>
@@ -323,8 +379,28 @@ namespace Servers.Web
 		}
 
 		/// <summary>
+		/// The VIP level that points reach: a level's VIP_LEVEL LEVELUP_EXP is the total that passes it,
+		/// up to the table's last level.
+		/// </summary>
+		int VipLevelOf(int points)
+		{
+			int level = 0;
+			while (tables.Cell("VIP_LEVEL", level + 1, "LEVELUP_EXP") != string.Empty && points >= tables.Int("VIP_LEVEL", level, "LEVELUP_EXP"))
+				++level;
+			return level;
+		}
+
+		static JSONObject VipRewardList(PlayerRecord p)
+		{
+			JSONObject list = JSONObject.CreateArray();
+			foreach (int level in p.VipRewards)
+				list.Put(level);
+			return list;
+		}
+
+		/// <summary>
 		/// Clears what was bought in one shop, for its CONST price in crystal, as many times a day as
-		/// VIP_FAVOR gives the account's VIP level (always 0 here).
+		/// VIP_FAVOR gives the account's VIP level.
 		/// </summary>
 		[Op("request_shop", "shop_buy_count_reset")]
 		void ShopReset(Call c)
@@ -338,7 +414,7 @@ namespace Servers.Web
 			}
 			int resets, price = ConstValue(rule[1]);
 			p.ShopResets.TryGetValue(c.Int("shoptype"), out resets);
-			if (resets >= VipValue(rule[0], 0))
+			if (resets >= VipValue(rule[0], p.VipLevel))
 			{
 				c.Fail(ERRORCODE.VIP_SHOP_REST_COUNT_OVER);
 				return;
@@ -360,18 +436,45 @@ namespace Servers.Web
 		}
 
 		/// <summary>
-		/// VIP levels are never reached here (nothing is paid), so there is no VIP reward.
+		/// Pays a reached VIP level's reward once, by mail: its VIP_REWARDBOX rows for every class
+		/// (CLASS 0) or the character's.
 		/// </summary>
 		[Op("request_shop", "get_vip_reward")]
 		void VipReward(Call c)
 		{
-			c.Fail(ERRORCODE.VIP_REWARD_LEVEL_INVALID);
+			PlayerRecord p = c.Player;
+			int level = c.Int("vip_level");
+			List<int> rows = tables.Ids("VIP_REWARDBOX", "VIP_LEVEL", level.ToString());
+			rows.RemoveAll(row => tables.Int("VIP_REWARDBOX", row, "CLASS") != 0 && tables.Int("VIP_REWARDBOX", row, "CLASS") != c.Character.Class);
+			if (level > p.VipLevel || rows.Count == 0)
+			{
+				c.Fail(ERRORCODE.VIP_REWARD_LEVEL_INVALID);
+				return;
+			}
+			if (p.VipRewards.Contains(level))
+			{
+				c.Fail(ERRORCODE.ALREADY_GIVE_REWARD);
+				return;
+			}
+			p.VipRewards.Add(level);
+			MailRecord mail = new MailRecord { Seq = p.NextSeq(), SenderName = "VIP", Title = "VIP " + level + " reward" };
+			foreach (int row in rows)
+				mail.Items.Add(new[] { tables.Int("VIP_REWARDBOX", row, "ITEM_ID"), tables.Int("VIP_REWARDBOX", row, "ITEM_COUNT") });
+			p.Mails.Add(mail);
+			c.Put("vip_reward_list", VipRewardList(p));
+			c.Put("account", p.AccountJson());
 		}
 
+		/// <summary>
+		/// The world packages (which the shop keeps off its tabs) and the shop's packages.
+		/// </summary>
 		[Op("request_shop", "shop_package_list")]
 		void PackageList(Call c)
 		{
-			c.Put("packagelist", WorldPackages());
+			JSONObject list = WorldPackages();
+			foreach (int[] pack in shopPackages)
+				list.Put(ShopPackageJson(c.Player, pack));
+			c.Put("packagelist", list);
 		}
 
 		// The cheap packages of the big benefit shop: package id, price (in cents), then item id and
@@ -389,8 +492,7 @@ namespace Servers.Web
 			JSONObject list = JSONObject.CreateArray();
 			foreach (int[] pack in cheapPackages)
 			{
-				list.Put(PackageJson(pack, "cheap_package_", "STRING_UI_TOOLPACKAGE_NAME_" + pack[0], "xxx", pack[1] * 2)
-					.Put("name_cn2", "xxx").Put("tooltip_cn", "xxx"));
+				list.Put(PackageJson(pack, "cheap_package_", "STRING_UI_TOOLPACKAGE_NAME_" + pack[0], "#STRING_NAMING_PACKAGE_TEXT_" + pack[0], pack[1] * 2));
 			}
 			c.Put("packagelist", list);
 		}

@@ -67,6 +67,10 @@ namespace Servers.Web
 		public int TreasureRubyBuys;
 		// Treasure boxes bought in all (the treasure shop's achievement counts them).
 		public int TreasureBought;
+		// VIP points (payments give them; billing never pays, so only a test does), the VIP level they
+		// reach (WebOps sets it on each request from VIP_LEVEL) and the levels whose reward was claimed.
+		public int VipPoints, VipLevel;
+		public readonly List<int> VipRewards = new List<int>();
 		public int TreasureRefreshAt;
 		public readonly List<string> Coupons = new List<string>();
 		public readonly Dictionary<int, int> SoulEquipItems = new Dictionary<int, int>();
@@ -152,7 +156,7 @@ namespace Servers.Web
 				.Put("servertime", Now)
 				.Put("medal", Medal)
 				.Put("laststageid", LastStageId)
-				.Put("vipinfo", JSONObject.CreateObject().Put("viplevel", 0).Put("vippoint", 0).Put("totalvippoint", 0))
+				.Put("vipinfo", JSONObject.CreateObject().Put("viplevel", VipLevel).Put("vippoint", VipPoints).Put("totalvippoint", VipPoints))
 				.Put("contribution_point", Point("contribution_point"))
 				.Put("honor_point", Point("honor_point"))
 				.Put("partydungeon_point", Point("partydungeon_point"))

@@ -80,7 +80,10 @@ namespace Servers.Web
 			else
 			{
 				if (call.Player != null)
+				{
 					RollDay(call.Player);
+					call.Player.VipLevel = VipLevelOf(call.Player.VipPoints);
+				}
 				try
 				{
 					handler(call);
