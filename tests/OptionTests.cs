@@ -175,4 +175,37 @@ public class OptionTests
 		Assert.True(GameSession.Until(() => GameSession.Find<OptionCountry>() == null));
 		Close(options);
 	}
+
+	[Fact]
+	public void DeleteAccountAsksForTheConfirmWordAndAWrongWordDeletesNothing()
+	{
+		session.EnterTown();
+		long aid = GAME.CurrentAID;
+		OptionControl options = Open();
+		GameSession.Click(options.GameInfoBtn);
+		Assert.True(options.Option.DisconnectAccBtn.gameObject.activeInHierarchy);
+		Assert.Equal("Delete Account", options.Option.DisconnectAccBtn.title.text);
+		GameSession.Click(options.Option.DisconnectAccBtn);
+		ExitPopup exit = null;
+		Assert.True(GameSession.Until(() => (exit = GameSession.Find<ExitPopup>()) != null));
+		Assert.Equal("Deleting the account cannot be undone. Type \"delete\" to confirm.", exit.m_kInfoLabel.text);
+		Assert.Equal("OK", exit.m_kBtnLabel.text);
+
+		// A wrong word: the failure popup, no request, and the account stays logged in.
+		exit.m_kInputText.value = "delete it";
+		GameSession.Click(exit.transform.Find("OkBtn"));
+		PopupControl failed = GameSession.Find<PopupControl>(p => p.Message == "The text does not match. The account was not deleted.");
+		Assert.NotNull(failed);
+		Assert.True(GameSession.Idle());
+		Assert.True(GameSession.Until(() => failed == null));
+		Assert.Equal("Town", Engine.LoadedScene);
+		Assert.Equal(aid, GAME.CurrentAID);
+		Assert.NotNull(exit);
+
+		// Close goes back to the options.
+		GameSession.Click(exit.transform.Find("CloseBtn"));
+		Assert.True(GameSession.Until(() => exit == null));
+		Assert.True(options.Option.InfoTab.activeInHierarchy);
+		Close(options);
+	}
 }
