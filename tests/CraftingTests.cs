@@ -7,7 +7,7 @@ using Xunit;
 [Collection("Game")]
 public class CraftingTests
 {
-	const int BronzeSword = 101000101, IronSword = 101000201, Stone = 304000101, Cape = 120000101, Ring = 130000101;
+	const int BronzeSword = 101000101, IronSword = 101000201, Stone = 304000101, Cape = 120000101, Ring = 130000101, Potion = 302000001;
 
 	readonly GameSession session;
 
@@ -185,6 +185,36 @@ public class CraftingTests
 		Assert.Equal(gold - 1000, record.Gold);
 		GameSession.Click(convert.transform.Find("CloseBtn").GetComponent<UIButton>());
 		Close();
+	}
+
+	/// <summary>
+	/// A grade 1 ring (as the server grants them) is listed in the armor bag's accessory tab; the other items'
+	/// tab opens with a potion in the bag (use items are the weapon bag's) and lists nothing. The
+	/// record loses the ring and the potion again.
+	/// </summary>
+	[Fact]
+	public void ListsAGradeOneRingInTheArmorBag()
+	{
+		session.EnterTown();
+		PlayerRecord record = session.Record;
+		ItemRecord ring = new ItemRecord { Seq = record.NextSeq(), ItemId = Ring, Grade = 1 };
+		OpenBag(() => session.Web.Grant(record, Potion, 1), ring);
+		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.InventoryBtn);
+		Assert.True(GameSession.Until(() => InventoryControl.GetInstance() != null && InventoryControl.GetInstance().m_kArmorInfo.activeSelf));
+		GameSession.Click(Equip().TabGrid[0].transform.GetChild(1).GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => Cell(ring.Seq) != null));
+		Assert.Equal(1, Cell(ring.Seq).ItemInfo.nEnchantGrade);
+		GameSession.Click(Equip().TabGrid[0].transform.GetChild(2).GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => Cell(ring.Seq) == null));
+		Assert.Equal("No items here yet.", InventoryControl.GetInstance().noEquipTip.text);
+		Close();
+
+		record.Items.Remove(ring);
+		ItemRecord potion = record.Items.Single(i => i.ItemId == Potion);
+		if (--potion.Count == 0)
+			record.Items.Remove(potion);
+		UINetManager.GetInstance().OnRequestItemInfo(GAME.CurrentAID, GAME.GetInstance().getSelectedCharacterInfo().nCID);
+		Assert.True(GameSession.Until(() => GAME.GetInstance().ItemMgr.GetItemList(E_ITEM_LIST_TYPE.E_ITEM_LIST_ACCESSORY).TrueForAll(i => i.nInvenSeq != ring.Seq)));
 	}
 
 	/// <summary>

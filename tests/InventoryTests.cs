@@ -7,7 +7,7 @@ using Xunit;
 [Collection("Game")]
 public class InventoryTests
 {
-	const int BronzeSword = 101000101, IronSword = 101000201, LeatherCap = 110000100;
+	const int BronzeSword = 101000101, IronSword = 101000201, LeatherCap = 110000100, Potion = 302000001, Cape = 120000101;
 
 	readonly GameSession session;
 
@@ -81,6 +81,9 @@ public class InventoryTests
 		Equip(Tap(swords[0]), swords[0]);
 		Tap(swords[1]);
 		EquipItemInfo worn = inventory.EquipItemInfo.GetComponent<EquipItemInfo>();
+		// Worn gear is not sold: its popup shows the level it asks instead of a price.
+		Assert.Null(worn.SellBtn);
+		Assert.Equal("Level required [1EFF00]1[-]", worn.EquipLevel.text);
 		GameSession.Click(worn.m_kEventGroup[0].transform.Find("Enchant").GetComponent<UIButton>());
 		Transform enchant = inventory.EnchantInfo.transform;
 		Assert.Equal("1000", enchant.Find("EnchantBtn/Gold").GetComponent<UILabel>().text);
@@ -183,6 +186,68 @@ public class InventoryTests
 		UINetManager.GetInstance().RequestRefreshAccount(GAME.CurrentAID);
 		Assert.True(GameSession.Until(() => GAME.GetInstance().getSelectedCharacterInfo().GetItemToSeq(cap.Seq).nEnchantGrade == 1 && GameSession.Idle()));
 		GAME.GetInstance().ChangeStat();
+	}
+
+	/// <summary>
+	/// The weapon bag's cape tab lists the potions; the popup's Make button asks to make a cape from
+	/// the ten its ITEM_USE row asks, and the server spends them for the row's Traveler's Cape, which
+	/// the bag shows as made. The record gets back its potions and loses the cape.
+	/// </summary>
+	[Fact]
+	public void MakesACapeFromPotionsInTheBag()
+	{
+		session.EnterTown();
+		PlayerRecord record = session.Record;
+		UINetManager.GetInstance().OnRequestTutorialEnd(GAME.CurrentAID);
+		ItemRecord potions = record.Items.Find(i => i.ItemId == Potion);
+		int had = potions == null ? 0 : potions.Count;
+		session.Web.Grant(record, Potion, 12);
+		potions = record.Items.Find(i => i.ItemId == Potion);
+		int[] capes = record.Items.Where(i => i.ItemId == Cape).Select(i => i.Seq).ToArray();
+		// What the game's bag holds of the potions.
+		System.Func<int> held = () =>
+		{
+			Item item = GAME.GetInstance().ItemMgr.GetItemToSeq(E_ITEM_LIST_TYPE.E_ITEM_LIST_ETC, potions.Seq);
+			return item == null ? 0 : item.nItemCnt;
+		};
+		UINetManager.GetInstance().OnRequestItemInfo(GAME.CurrentAID, GAME.GetInstance().getSelectedCharacterInfo().nCID);
+		Assert.True(GameSession.Until(() => GAME.GetInstance().m_bTutorial && held() == potions.Count));
+		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.WeaponBtn);
+		Assert.True(GameSession.Until(() => InventoryControl.GetInstance() != null && InventoryControl.GetInstance().Equip.GetComponent<EquipControl>().TabGrid[0].transform.childCount > 1));
+		InventoryControl inventory = InventoryControl.GetInstance();
+		// The bag opens on its first tab a frame later; then the player turns to the capes.
+		GameSession.Until(() => false, 5);
+		GameSession.Click(inventory.Equip.GetComponent<EquipControl>().TabGrid[0].transform.GetChild(1).GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => Cells().Any(c => c.ItemInfo != null && c.ItemInfo.nInvenSeq == potions.Seq)));
+		GameSession.Click(Cells().Single(c => c.ItemInfo.nInvenSeq == potions.Seq));
+		GameSession.Until(() => false, 2);
+		EquipItemInfo popup = inventory.InventoryItemInfo.GetComponent<EquipItemInfo>();
+		Transform actions = popup.m_kEventGroup[1].transform;
+		Assert.Equal(new[] { "Make True", "Where to Find False", "Sell True" }, new[] { "Make", "Route", "Sell" }.Select(n => actions.Find(n).GetComponentInChildren<UILabel>().text + " " + actions.Find(n).GetComponent<UIButton>().isEnabled));
+
+		GameSession.Click(actions.Find("Make").GetComponent<UIButton>());
+		PopupControl ask = Object.FindObjectOfType<PopupControl>();
+		Assert.Equal("Make a cape from 10 of your " + potions.Count + "?", ask.PopupContent.text);
+		GameSession.Click(ask.ConfirmButton);
+		Assert.True(GameSession.Until(() => inventory.EquipItemInfo != null && GameSession.Idle()));
+		EquipItemInfo made = inventory.EquipItemInfo.GetComponent<EquipItemInfo>();
+		Assert.Equal("Traveler's Cape", made.Title.text);
+		Assert.Equal("Made!", made.CompleteInfo.GetComponentInChildren<UILabel>().text);
+		Assert.Equal(had + 2, potions.Count);
+		Assert.Equal(had + 2, held());
+		ItemRecord cape = record.Items.Single(i => i.ItemId == Cape && !capes.Contains(i.Seq));
+		Assert.Equal(cape.Seq, made.ItemData.nInvenSeq);
+		Assert.True(Listed(cape));
+		GameSession.Click(made.m_kEventGroup[0].transform.GetChild(1).GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => inventory.EquipItemInfo == null));
+		Close();
+
+		record.Items.Remove(cape);
+		potions.Count = had;
+		if (had == 0)
+			record.Items.Remove(potions);
+		UINetManager.GetInstance().OnRequestItemInfo(GAME.CurrentAID, GAME.GetInstance().getSelectedCharacterInfo().nCID);
+		Assert.True(GameSession.Until(() => held() == had));
 	}
 
 	/// <summary>

@@ -183,26 +183,30 @@ namespace Servers.Web
 		}
 
 		/// <summary>
-		/// Uses one of a use item: it turns into what its ITEM_USE row names.
+		/// Uses a use item by its ITEM_USE row (its CLASS_INDEXID plus the character's class less one,
+		/// as the bag's make button reads it): USE_CONDITION_VALUE of the item are spent and
+		/// ITEM_COUNT of TARGET_INDEXID given.
 		/// </summary>
 		[Op("request_item", "useitem")]
 		void UseItem(Call c)
 		{
 			PlayerRecord p = c.Player;
 			ItemRecord item = p.Item(c.Int("itemseq"));
-			int target = item == null ? 0 : tables.Int("ITEM_USE", item.ItemId, "TARGET_INDEXID");
-			if (item == null)
+			int row = item == null ? 0 : tables.Int("ITEM_BASE", item.ItemId, "CLASS_INDEXID") + c.Character.Class - 1;
+			int need = Math.Max(1, tables.Int("ITEM_USE", row, "USE_CONDITION_VALUE"));
+			if (item == null || item.Count < need)
 			{
 				c.Fail(ERRORCODE.NOT_ENOUGH_USE_ITEM);
 				return;
 			}
+			int target = tables.Int("ITEM_USE", row, "TARGET_INDEXID");
 			if (target == 0)
 			{
 				c.Fail(ERRORCODE.USE_ITEM_TYPE_INVALIDE);
 				return;
 			}
-			int count = Math.Max(1, tables.Int("ITEM_USE", item.ItemId, "ITEM_COUNT"));
-			c.Put("deletedlist", JSONObject.CreateArray().Put(Take(p, item, 1)));
+			int count = Math.Max(1, tables.Int("ITEM_USE", row, "ITEM_COUNT"));
+			c.Put("deletedlist", JSONObject.CreateArray().Put(Take(p, item, need)));
 			c.Put("getitem", JSONObject.CreateArray().Put(Grant(p, target, count)));
 		}
 
