@@ -142,9 +142,10 @@ public class InventoryTests
 
 	/// <summary>
 	/// The cap, enchanted to level 5 by the game's armor enchant request, evolves with the armor
-	/// tab's evolve button: the tab shows it at grade 2 with the defence of its grade 2
-	/// ITEM_ENCHANT_ARM row, and the hero's defence and hit points rise by the rows' difference. The
-	/// record gets back its cap and gold.
+	/// tab's evolve button for the gold of its level 5 ITEM_ENCHANT_ARM row: the tab shows it at grade
+	/// 2 level 0 with the defence of that row, the hero's defence and hit points rise by the rows'
+	/// difference, and it enchants again for the grade 2 row's gold. The record gets back its cap and
+	/// gold.
 	/// </summary>
 	[Fact]
 	public void EvolvesTheCapInTheArmorTab()
@@ -167,15 +168,29 @@ public class InventoryTests
 		CharStatManager stats = GAME.GetInstance().GetComponent<CharStatManager>();
 		int before = stats.CharStat[slot].DEFENCE_POINT, hp = stats.CharStat[slot].HP, paid = record.Gold;
 		int price = int.Parse(armor.Find("Material/Gold/Value").GetComponent<UILabel>().text);
+		Assert.Equal(2000, price);
 
 		GameSession.Click(armor.Find("Buttons/Evolve").GetComponent<UIButton>());
 		Assert.True(GameSession.Until(() => cap.Grade == 2 && GameSession.Idle() && armor.Find("TitleGrade").GetComponent<UISprite>().spriteName == "equip_title_grade02"));
-		Assert.Equal(new[] { "Defense", "65", "+ 5" }, new[] { "Name", "Value", "Next" }.Select(n => defence.Find(n).GetComponent<UILabel>().text));
-		Assert.Equal(new[] { before + 30, hp + 150 }, new[] { stats.CharStat[slot].DEFENCE_POINT, stats.CharStat[slot].HP });
+		Assert.Equal(0, cap.Level);
+		Assert.Equal(new[] { "Defense", "40", "+ 5" }, new[] { "Name", "Value", "Next" }.Select(n => defence.Find(n).GetComponent<UILabel>().text));
+		Assert.Equal(new[] { before + 5, hp + 25 }, new[] { stats.CharStat[slot].DEFENCE_POINT, stats.CharStat[slot].HP });
 		Assert.Equal(paid - price, record.Gold);
 		Transform result = AnimateUI.GetInstance().transform.Find("UI_ItemResult(Clone)");
 		Assert.Equal("The armor has evolved.", result.Find("Success").GetComponent<UILabel>().text);
 		GameSession.Click(result.Find("ConfirmBtn").GetComponent<UIButton>());
+
+		// Enchanted again: the step reaches the server when the player turns to the body's tab.
+		paid = record.Gold;
+		price = int.Parse(armor.Find("Material/Gold/Value").GetComponent<UILabel>().text);
+		Assert.Equal(1000, price);
+		GameSession.Click(armor.Find("Buttons/Enchant").GetComponent<UIButton>());
+		Assert.Equal("45", defence.Find("Value").GetComponent<UILabel>().text);
+		GameSession.Click(InventoryControl.GetInstance().Equip.GetComponent<EquipControl>().TabGrid[1].transform.GetChild(1).GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => cap.Level == 1 && GameSession.Idle()));
+		Assert.Equal(2, cap.Grade);
+		Assert.Equal(paid - price, record.Gold);
+		Assert.Equal(45, cap.BaseOptions[0].Value);
 		Close();
 
 		cap.Level = level;

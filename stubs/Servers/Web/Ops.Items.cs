@@ -17,7 +17,7 @@ namespace Servers.Web
 		public const int HonorItem = 303000004;
 		public const int CashItem = 303000005;
 
-		// The stand-in's own armor evolution rule: each step costs this much gold times the grade reached.
+		// The stand-in's own metal refining rule: each step costs this much gold times the grade reached.
 		const int EnchantGold = 1000;
 
 		// Rolls a weapon or cape enchant against its success rate.
@@ -394,10 +394,61 @@ namespace Servers.Web
 		}
 
 		/// <summary>
+		/// Evolves a level 5 armor piece to the next grade at level 0, at the price of its level 5
+		/// ITEM_ENCHANT_ARM row (the evolution's, as the armor tab shows it): the row's gold and
+		/// material, at the character level it asks; a row that asks level -1 is the last. Its base
+		/// options become the reached row's.
+		/// </summary>
+		[Op("request_item", "evolutionarmor")]
+		void EvolutionArmor(Call c)
+		{
+			PlayerRecord p = c.Player;
+			ItemRecord item = p.Item(c.Int("itemseq"));
+			if (item == null)
+			{
+				c.Fail(ERRORCODE.ITEM_ID_NOT_FOUND);
+				return;
+			}
+			int row = Growth(item.ItemId) + (item.Grade - 1) * 6 + item.Level;
+			int needLevel = tables.Int("ITEM_ENCHANT_ARM", row, "NEED_LEVEL");
+			if (item.Level != 5 || needLevel < 0 || tables.Cell("ITEM_ENCHANT_ARM", row, "NEED_LEVEL").Length == 0)
+			{
+				c.Fail(ERRORCODE.ITEM_ENCHANCE_LEVEL_MAX);
+				return;
+			}
+			if (c.Character.Level < needLevel)
+			{
+				c.Fail(ERRORCODE.ITEM_EQUIP_NOT_ENOUGH_LEVEL);
+				return;
+			}
+			int gold = tables.Int("ITEM_ENCHANT_ARM", row, "NEED_GOLD");
+			Dictionary<int, int> needs = new Dictionary<int, int>();
+			Need(needs, tables.Int("ITEM_ENCHANT_ARM", row, "NEED_ITEM"), tables.Int("ITEM_ENCHANT_ARM", row, "NEED_ITEM_COUNT"));
+			if (p.Gold < gold)
+			{
+				c.Fail(ERRORCODE.NOMONEY_REQUIREENCHANT);
+				return;
+			}
+			if (!Has(p, needs))
+			{
+				c.Fail(ERRORCODE.NOT_ENOUGH_USE_ITEM);
+				return;
+			}
+			c.Put("deletedlist", TakeAll(p, needs));
+			p.Gold -= gold;
+			item.Grade++;
+			item.Level = 0;
+			GearOptions(p, item);
+			c.Put("retgold", p.Gold);
+			c.Put("retruby", p.Cash);
+			c.Put("success", 1);
+			c.Put("update_item_info", item.ToJson());
+		}
+
+		/// <summary>
 		/// Raises an armor piece's grade by one for gold (the stand-in's rule, see EnchantGold); its
 		/// base options become the reached row's.
 		/// </summary>
-		[Op("request_item", "evolutionarmor")]
 		[Op("request_item", "metalworkarmor")]
 		void Enchant(Call c)
 		{
