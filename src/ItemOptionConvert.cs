@@ -65,7 +65,7 @@ public class ItemOptionConvert : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Tries the same modification again on the chosen option.
+	/// Rerolls the chosen option: the server draws it anew.
 	/// </summary>
 	public void OnClickReroll()
 	{

@@ -188,6 +188,41 @@ public class CraftingTests
 	}
 
 	/// <summary>
+	/// The worn ring's option is rerolled from the modification window: it becomes an ITEM_OPTION
+	/// accessory option of the ring's tier and grade, in its place, for the gold of one option, and
+	/// the window shows it.
+	/// </summary>
+	[Fact]
+	public void RerollsTheWornRingsOption()
+	{
+		session.EnterTown();
+		PlayerRecord record = session.Record;
+		ItemRecord worn = new ItemRecord { Seq = record.NextSeq(), ItemId = Ring, Grade = 4 };
+		worn.RandomOptions.Add(new OptionRecord { Seq = record.NextSeq(), Type = "ParameterType_AP", Value = 1 });
+		ItemRecord other = new ItemRecord { Seq = record.NextSeq(), ItemId = Ring, Grade = 3 };
+		other.RandomOptions.Add(new OptionRecord { Seq = record.NextSeq(), Type = "ParameterType_HP", Value = 50 });
+		int seq = worn.RandomOptions[0].Seq;
+		ItemOptionConvert convert = OpenModification(worn, other, 0);
+		int gold = record.Gold;
+		GameSession.Click(convert.transform.Find("RerollBtn").GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().transform.Find("UI_ItemResult(Clone)") != null));
+		OptionRecord option = worn.RandomOptions.Single();
+		Assert.Equal(seq, option.Seq);
+		int[] range = { 60, 80, 6, 8, 8, 10 };
+		int at = System.Array.IndexOf(new[] { "ParameterType_HP", "ParameterType_AP", "ParameterType_DFP" }, option.Type) * 2;
+		Assert.InRange(option.Value, range[at], range[at + 1]);
+		Assert.Equal(gold - 700, record.Gold);
+		Assert.NotNull(record.Item(other.Seq));
+		ItemManager items = GAME.GetInstance().ItemMgr;
+		Assert.Equal(items.GetOptionStrByType(option.Type) + " [7800E6]" + option.Value, convert.m_kItemOptionLabels[0].text);
+		Transform result = AnimateUI.GetInstance().transform.Find("UI_ItemResult(Clone)");
+		Assert.Equal("The option was modified.", result.Find("Success").GetComponent<UILabel>().text);
+		GameSession.Click(result.Find("ConfirmBtn").GetComponent<UIButton>());
+		GameSession.Click(convert.transform.Find("CloseBtn").GetComponent<UIButton>());
+		Close();
+	}
+
+	/// <summary>
 	/// A grade 1 ring (as the server grants them) is listed in the armor bag's accessory tab; the other items'
 	/// tab opens with a potion in the bag (use items are the weapon bag's) and lists nothing. The
 	/// record loses the ring and the potion again.

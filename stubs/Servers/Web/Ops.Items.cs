@@ -782,6 +782,47 @@ namespace Servers.Web
 		}
 
 		/// <summary>
+		/// Rerolls a random option of an accessory of grade 3 or more ("optionseq"), for the gold of
+		/// one option: it becomes a random option of an ITEM_OPTION row for accessories of its tier
+		/// and grade, at a value between the row's two values, and keeps its place.
+		/// </summary>
+		[Op("request_item", "optionadd_reroll")]
+		void OptionReroll(Call c)
+		{
+			PlayerRecord p = c.Player;
+			ItemRecord item = p.Item(c.Int("itemseq"));
+			int at = item == null ? -1 : item.RandomOptions.FindIndex(o => o.Seq == c.Int("optionseq"));
+			if (at < 0)
+			{
+				c.Fail(ERRORCODE.ITEM_ID_NOT_FOUND);
+				return;
+			}
+			int tier = tables.Int("ITEM_EQUIP", tables.Int("ITEM_BASE", item.ItemId, "CLASS_INDEXID"), "TIER");
+			List<int> rows = tables.Ids("ITEM_OPTION", "OPTION_EQUIP", "OptionEquip_Accessory").FindAll(id => tables.Cell("ITEM_OPTION", id, "OPTION_TYPE") == "OptionType_Random"
+				&& tables.Int("ITEM_OPTION", id, "OPTION_VALUE_TIER") == tier && tables.Int("ITEM_OPTION", id, "OPTION_VALUE_GRADE") == item.Grade);
+			if (item.Grade < 3 || rows.Count == 0)
+			{
+				c.Fail(ERRORCODE.ITEM_OPTION_TYPE_INVALIDE);
+				return;
+			}
+			int gold = OptionGold(item);
+			if (p.Gold < gold)
+			{
+				c.Fail(ERRORCODE.NOT_ENOUGH_GOLD);
+				return;
+			}
+			p.Gold -= gold;
+			int row = rows[craftRandom.Next(rows.Count)];
+			int value = craftRandom.Next(tables.Int("ITEM_OPTION", row, "OPTION_VALUE_1"), tables.Int("ITEM_OPTION", row, "OPTION_VALUE_2") + 1);
+			item.RandomOptions[at] = new OptionRecord { Seq = item.RandomOptions[at].Seq, Type = tables.Cell("ITEM_OPTION", row, "PARAM_TYPE"), Value = value, Grade = item.Grade };
+			c.Put("retgold", p.Gold);
+			c.Put("retruby", p.Cash);
+			c.Put("success", 1);
+			c.Put("deletedlist", JSONObject.CreateArray());
+			c.Put("update_item_info", item.ToJson());
+		}
+
+		/// <summary>
 		/// The character's legendary weapons ("equip_ultimate" of its login entry).
 		/// </summary>
 		JSONObject Ultimates(PlayerRecord p, long cid)
