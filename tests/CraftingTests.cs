@@ -7,7 +7,7 @@ using Xunit;
 [Collection("Game")]
 public class CraftingTests
 {
-	const int BronzeSword = 101000101, IronSword = 101000201, Stone = 304000101, Cape = 120000101, Ring = 130000101;
+	const int BronzeSword = 101000101, IronSword = 101000201, Stone = 304000101, Cape = 120000101, Ring = 130000101, Potion = 302000001;
 
 	readonly GameSession session;
 
@@ -185,6 +185,71 @@ public class CraftingTests
 		Assert.Equal(gold - 1000, record.Gold);
 		GameSession.Click(convert.transform.Find("CloseBtn").GetComponent<UIButton>());
 		Close();
+	}
+
+	/// <summary>
+	/// The worn ring's option is rerolled from the modification window: it becomes an ITEM_OPTION
+	/// accessory option of the ring's tier and grade, in its place, for the gold of one option, and
+	/// the window shows it.
+	/// </summary>
+	[Fact]
+	public void RerollsTheWornRingsOption()
+	{
+		session.EnterTown();
+		PlayerRecord record = session.Record;
+		ItemRecord worn = new ItemRecord { Seq = record.NextSeq(), ItemId = Ring, Grade = 4 };
+		worn.RandomOptions.Add(new OptionRecord { Seq = record.NextSeq(), Type = "ParameterType_AP", Value = 1 });
+		ItemRecord other = new ItemRecord { Seq = record.NextSeq(), ItemId = Ring, Grade = 3 };
+		other.RandomOptions.Add(new OptionRecord { Seq = record.NextSeq(), Type = "ParameterType_HP", Value = 50 });
+		int seq = worn.RandomOptions[0].Seq;
+		ItemOptionConvert convert = OpenModification(worn, other, 0);
+		int gold = record.Gold;
+		GameSession.Click(convert.transform.Find("RerollBtn").GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().transform.Find("UI_ItemResult(Clone)") != null));
+		OptionRecord option = worn.RandomOptions.Single();
+		Assert.Equal(seq, option.Seq);
+		int[] range = { 60, 80, 6, 8, 8, 10 };
+		int at = System.Array.IndexOf(new[] { "ParameterType_HP", "ParameterType_AP", "ParameterType_DFP" }, option.Type) * 2;
+		Assert.InRange(option.Value, range[at], range[at + 1]);
+		Assert.Equal(gold - 700, record.Gold);
+		Assert.NotNull(record.Item(other.Seq));
+		ItemManager items = GAME.GetInstance().ItemMgr;
+		Assert.Equal(items.GetOptionStrByType(option.Type) + " [7800E6]" + option.Value, convert.m_kItemOptionLabels[0].text);
+		Transform result = AnimateUI.GetInstance().transform.Find("UI_ItemResult(Clone)");
+		Assert.Equal("The option was modified.", result.Find("Success").GetComponent<UILabel>().text);
+		GameSession.Click(result.Find("ConfirmBtn").GetComponent<UIButton>());
+		GameSession.Click(convert.transform.Find("CloseBtn").GetComponent<UIButton>());
+		Close();
+	}
+
+	/// <summary>
+	/// A grade 1 ring (as the server grants them) is listed in the armor bag's accessory tab; the other items'
+	/// tab opens with a potion in the bag (use items are the weapon bag's) and lists nothing. The
+	/// record loses the ring and the potion again.
+	/// </summary>
+	[Fact]
+	public void ListsAGradeOneRingInTheArmorBag()
+	{
+		session.EnterTown();
+		PlayerRecord record = session.Record;
+		ItemRecord ring = new ItemRecord { Seq = record.NextSeq(), ItemId = Ring, Grade = 1 };
+		OpenBag(() => session.Web.Grant(record, Potion, 1), ring);
+		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.InventoryBtn);
+		Assert.True(GameSession.Until(() => InventoryControl.GetInstance() != null && InventoryControl.GetInstance().m_kArmorInfo.activeSelf));
+		GameSession.Click(Equip().TabGrid[0].transform.GetChild(1).GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => Cell(ring.Seq) != null));
+		Assert.Equal(1, Cell(ring.Seq).ItemInfo.nEnchantGrade);
+		GameSession.Click(Equip().TabGrid[0].transform.GetChild(2).GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => Cell(ring.Seq) == null));
+		Assert.Equal("No items here yet.", InventoryControl.GetInstance().noEquipTip.text);
+		Close();
+
+		record.Items.Remove(ring);
+		ItemRecord potion = record.Items.Single(i => i.ItemId == Potion);
+		if (--potion.Count == 0)
+			record.Items.Remove(potion);
+		UINetManager.GetInstance().OnRequestItemInfo(GAME.CurrentAID, GAME.GetInstance().getSelectedCharacterInfo().nCID);
+		Assert.True(GameSession.Until(() => GAME.GetInstance().ItemMgr.GetItemList(E_ITEM_LIST_TYPE.E_ITEM_LIST_ACCESSORY).TrueForAll(i => i.nInvenSeq != ring.Seq)));
 	}
 
 	/// <summary>

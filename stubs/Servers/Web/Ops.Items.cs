@@ -17,7 +17,7 @@ namespace Servers.Web
 		public const int HonorItem = 303000004;
 		public const int CashItem = 303000005;
 
-		// The stand-in's own armor evolution rule: each step costs this much gold times the grade reached.
+		// The stand-in's own metal refining rule: each step costs this much gold times the grade reached.
 		const int EnchantGold = 1000;
 
 		// Rolls a weapon or cape enchant against its success rate.
@@ -183,26 +183,30 @@ namespace Servers.Web
 		}
 
 		/// <summary>
-		/// Uses one of a use item: it turns into what its ITEM_USE row names.
+		/// Uses a use item by its ITEM_USE row (its CLASS_INDEXID plus the character's class less one,
+		/// as the bag's make button reads it): USE_CONDITION_VALUE of the item are spent and
+		/// ITEM_COUNT of TARGET_INDEXID given.
 		/// </summary>
 		[Op("request_item", "useitem")]
 		void UseItem(Call c)
 		{
 			PlayerRecord p = c.Player;
 			ItemRecord item = p.Item(c.Int("itemseq"));
-			int target = item == null ? 0 : tables.Int("ITEM_USE", item.ItemId, "TARGET_INDEXID");
-			if (item == null)
+			int row = item == null ? 0 : tables.Int("ITEM_BASE", item.ItemId, "CLASS_INDEXID") + c.Character.Class - 1;
+			int need = Math.Max(1, tables.Int("ITEM_USE", row, "USE_CONDITION_VALUE"));
+			if (item == null || item.Count < need)
 			{
 				c.Fail(ERRORCODE.NOT_ENOUGH_USE_ITEM);
 				return;
 			}
+			int target = tables.Int("ITEM_USE", row, "TARGET_INDEXID");
 			if (target == 0)
 			{
 				c.Fail(ERRORCODE.USE_ITEM_TYPE_INVALIDE);
 				return;
 			}
-			int count = Math.Max(1, tables.Int("ITEM_USE", item.ItemId, "ITEM_COUNT"));
-			c.Put("deletedlist", JSONObject.CreateArray().Put(Take(p, item, 1)));
+			int count = Math.Max(1, tables.Int("ITEM_USE", row, "ITEM_COUNT"));
+			c.Put("deletedlist", JSONObject.CreateArray().Put(Take(p, item, need)));
 			c.Put("getitem", JSONObject.CreateArray().Put(Grant(p, target, count)));
 		}
 
@@ -390,10 +394,61 @@ namespace Servers.Web
 		}
 
 		/// <summary>
+		/// Evolves a level 5 armor piece to the next grade at level 0, at the price of its level 5
+		/// ITEM_ENCHANT_ARM row (the evolution's, as the armor tab shows it): the row's gold and
+		/// material, at the character level it asks; a row that asks level -1 is the last. Its base
+		/// options become the reached row's.
+		/// </summary>
+		[Op("request_item", "evolutionarmor")]
+		void EvolutionArmor(Call c)
+		{
+			PlayerRecord p = c.Player;
+			ItemRecord item = p.Item(c.Int("itemseq"));
+			if (item == null)
+			{
+				c.Fail(ERRORCODE.ITEM_ID_NOT_FOUND);
+				return;
+			}
+			int row = Growth(item.ItemId) + (item.Grade - 1) * 6 + item.Level;
+			int needLevel = tables.Int("ITEM_ENCHANT_ARM", row, "NEED_LEVEL");
+			if (item.Level != 5 || needLevel < 0 || tables.Cell("ITEM_ENCHANT_ARM", row, "NEED_LEVEL").Length == 0)
+			{
+				c.Fail(ERRORCODE.ITEM_ENCHANCE_LEVEL_MAX);
+				return;
+			}
+			if (c.Character.Level < needLevel)
+			{
+				c.Fail(ERRORCODE.ITEM_EQUIP_NOT_ENOUGH_LEVEL);
+				return;
+			}
+			int gold = tables.Int("ITEM_ENCHANT_ARM", row, "NEED_GOLD");
+			Dictionary<int, int> needs = new Dictionary<int, int>();
+			Need(needs, tables.Int("ITEM_ENCHANT_ARM", row, "NEED_ITEM"), tables.Int("ITEM_ENCHANT_ARM", row, "NEED_ITEM_COUNT"));
+			if (p.Gold < gold)
+			{
+				c.Fail(ERRORCODE.NOMONEY_REQUIREENCHANT);
+				return;
+			}
+			if (!Has(p, needs))
+			{
+				c.Fail(ERRORCODE.NOT_ENOUGH_USE_ITEM);
+				return;
+			}
+			c.Put("deletedlist", TakeAll(p, needs));
+			p.Gold -= gold;
+			item.Grade++;
+			item.Level = 0;
+			GearOptions(p, item);
+			c.Put("retgold", p.Gold);
+			c.Put("retruby", p.Cash);
+			c.Put("success", 1);
+			c.Put("update_item_info", item.ToJson());
+		}
+
+		/// <summary>
 		/// Raises an armor piece's grade by one for gold (the stand-in's rule, see EnchantGold); its
 		/// base options become the reached row's.
 		/// </summary>
-		[Op("request_item", "evolutionarmor")]
 		[Op("request_item", "metalworkarmor")]
 		void Enchant(Call c)
 		{
@@ -723,6 +778,47 @@ namespace Servers.Web
 			c.Put("retruby", p.Cash);
 			c.Put("success", 1);
 			c.Put("deletedlist", deleted);
+			c.Put("update_item_info", item.ToJson());
+		}
+
+		/// <summary>
+		/// Rerolls a random option of an accessory of grade 3 or more ("optionseq"), for the gold of
+		/// one option: it becomes a random option of an ITEM_OPTION row for accessories of its tier
+		/// and grade, at a value between the row's two values, and keeps its place.
+		/// </summary>
+		[Op("request_item", "optionadd_reroll")]
+		void OptionReroll(Call c)
+		{
+			PlayerRecord p = c.Player;
+			ItemRecord item = p.Item(c.Int("itemseq"));
+			int at = item == null ? -1 : item.RandomOptions.FindIndex(o => o.Seq == c.Int("optionseq"));
+			if (at < 0)
+			{
+				c.Fail(ERRORCODE.ITEM_ID_NOT_FOUND);
+				return;
+			}
+			int tier = tables.Int("ITEM_EQUIP", tables.Int("ITEM_BASE", item.ItemId, "CLASS_INDEXID"), "TIER");
+			List<int> rows = tables.Ids("ITEM_OPTION", "OPTION_EQUIP", "OptionEquip_Accessory").FindAll(id => tables.Cell("ITEM_OPTION", id, "OPTION_TYPE") == "OptionType_Random"
+				&& tables.Int("ITEM_OPTION", id, "OPTION_VALUE_TIER") == tier && tables.Int("ITEM_OPTION", id, "OPTION_VALUE_GRADE") == item.Grade);
+			if (item.Grade < 3 || rows.Count == 0)
+			{
+				c.Fail(ERRORCODE.ITEM_OPTION_TYPE_INVALIDE);
+				return;
+			}
+			int gold = OptionGold(item);
+			if (p.Gold < gold)
+			{
+				c.Fail(ERRORCODE.NOT_ENOUGH_GOLD);
+				return;
+			}
+			p.Gold -= gold;
+			int row = rows[craftRandom.Next(rows.Count)];
+			int value = craftRandom.Next(tables.Int("ITEM_OPTION", row, "OPTION_VALUE_1"), tables.Int("ITEM_OPTION", row, "OPTION_VALUE_2") + 1);
+			item.RandomOptions[at] = new OptionRecord { Seq = item.RandomOptions[at].Seq, Type = tables.Cell("ITEM_OPTION", row, "PARAM_TYPE"), Value = value, Grade = item.Grade };
+			c.Put("retgold", p.Gold);
+			c.Put("retruby", p.Cash);
+			c.Put("success", 1);
+			c.Put("deletedlist", JSONObject.CreateArray());
 			c.Put("update_item_info", item.ToJson());
 		}
 
