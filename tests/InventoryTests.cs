@@ -247,7 +247,7 @@ public class InventoryTests
 		Assert.True(GameSession.Until(() => inventory.EquipItemInfo != null && GameSession.Idle()));
 		EquipItemInfo made = inventory.EquipItemInfo.GetComponent<EquipItemInfo>();
 		Assert.Equal("Traveler's Cape", made.Title.text);
-		Assert.Equal("Made!", made.CompleteInfo.GetComponentInChildren<UILabel>().text);
+		Assert.Equal("Done", made.CompleteInfo.GetComponentInChildren<UILabel>().text);
 		Assert.Equal(had + 2, potions.Count);
 		Assert.Equal(had + 2, held());
 		ItemRecord cape = record.Items.Single(i => i.ItemId == Cape && !capes.Contains(i.Seq));
