@@ -1,6 +1,6 @@
 // Stands in for the game's web API server: PvP opening times and the rankings, made from the records
-// of this server's accounts (PvP points, wins and losses by PvP type; levels for the character
-// ranking), and the gear a character brings into a battle of the socket game server.
+// of this server's accounts (PvP points, wins and losses by PvP type; the played character's war point
+// for the character ranking), and the gear a character brings into a battle of the socket game server.
 using System;
 using System.Collections.Generic;
 using CALRERO;
@@ -31,9 +31,8 @@ namespace Servers.Web
 		}
 
 		/// <summary>
-		/// The accounts with characters, best first: by the PvP type's points, or by level for
-		/// WARPOINT (the stand-in's battle point is the level, sent in tenths as the client keeps
-		/// battle power).
+		/// The accounts with characters, best first: by the PvP type's points, or for WARPOINT by the
+		/// played character's war point.
 		/// </summary>
 		List<PlayerRecord> Ranked(int type, Predicate<PlayerRecord> which)
 		{
@@ -43,16 +42,22 @@ namespace Servers.Web
 				if (p.Characters.Count > 0 && which(p))
 					list.Add(p);
 			}
-			list.Sort((a, b) => type == (int)PVP_TYPE.WARPOINT ? b.Character(0).Level.CompareTo(a.Character(0).Level) : b.Pvp(type)[0].CompareTo(a.Pvp(type)[0]));
+			list.Sort((a, b) => Point(b, type).CompareTo(Point(a, type)));
 			return list;
 		}
 
-		static JSONObject RankEntry(PlayerRecord p, int type, int rank)
+		/// <summary>The account's ranking point: the PvP type's points, or the played character's war point (in the client's units).</summary>
+		int Point(PlayerRecord p, int type)
+		{
+			return type == (int)PVP_TYPE.WARPOINT ? WarPoint(p.Aid, p.Character(0).Cid) : p.Pvp(type)[0];
+		}
+
+		JSONObject RankEntry(PlayerRecord p, int type, int rank)
 		{
 			int[] score = p.Pvp(type);
 			CharacterRecord character = p.Character(0);
 			return JSONObject.CreateObject().Put("aid", p.Aid).Put("username", p.Name).Put("rank", rank)
-				.Put("point", type == (int)PVP_TYPE.WARPOINT ? character.Level * 10 : score[0]).Put("first_value", score[1]).Put("second_value", score[2])
+				.Put("point", Point(p, type)).Put("first_value", score[1]).Put("second_value", score[2])
 				.Put("level", character.Level).Put("Class", character.Class);
 		}
 
