@@ -19,8 +19,16 @@ public class RubyBattleTests
 	{
 		session.EnterTown();
 		int cash = session.Record.Cash;
-		// The gladiator tile opens the ruby battle lobby (the battle bridge lists the 1vs1 alone).
-		AnimateUI.GetInstance().OpenRubyBattle(false);
+		// The battle bridge's gladiator tile opens the ruby battle lobby from level 20, which the hero
+		// has reached on the server and in the game.
+		CharacterRecord hero = session.Record.Character(0);
+		int level = hero.Level;
+		hero.Level = GAME.GetInstance().getSelectedCharacterInfo().nLevel = 20;
+		AnimateUI.GetInstance().OpenBattleBridge();
+		ModeMainItemInfo tile = null;
+		Assert.True(GameSession.Until(() => ModeBridgeControl.GetInstance() != null && (tile = GameSession.Find<ModeMainItemInfo>(t => t.ModeType == CALRERO.MAIN_MODE_ITEM_TYPE.GLADIATOR)) != null), "no ruby battle tile");
+		Assert.Equal("Ruby Battle", tile.TypeName.text);
+		GameSession.Click(tile);
 		RubyBattleRoby lobby = null;
 		Assert.True(GameSession.Until(() => (lobby = Object.FindObjectOfType<RubyBattleRoby>()) != null), "no ruby battle lobby");
 
@@ -55,5 +63,6 @@ public class RubyBattleTests
 		GameSession.Click(ModeBridgeControl.GetInstance().CloseBtn);
 		Assert.True(GameSession.Until(() => ModeBridgeControl.GetInstance() == null), "the bridge did not close");
 		Assert.Equal(CALRERO.PLAY_MODE.HOME, GAME.GetInstance().playMode);
+		hero.Level = GAME.GetInstance().getSelectedCharacterInfo().nLevel = level;
 	}
 }
