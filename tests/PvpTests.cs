@@ -40,9 +40,14 @@ public class PvpTests
 		Assert.True(GameSession.Until(() => BattleModeControl.GetInstance() != null && BattleModeControl.GetInstance().EngageBtn.title.text == "Fight"), "no 1vs1 lobby");
 		BattleModeControl lobby = BattleModeControl.GetInstance();
 		Assert.Equal("Open 12:00 ~ 23:59", lobby.Description.text);
+		// A match costs the CONST's tickets, taken by the game server from the record.
+		int tickets = session.Record.Ticket;
+		Assert.Equal("1", lobby.labelTicketPrice.text);
 
 		GameSession.Click(lobby.EngageBtn);
 		Assert.True(GameSession.Until(() => Engine.LoadedScene == "Level_Arena_01"), "no arena");
+		Assert.Equal(tickets - 1, session.Record.Ticket);
+		Assert.True(GameSession.Until(() => GAME.GetInstance().accountInfo.nPvpPoint == tickets - 1), "the tickets left were not told");
 		NetClient net = NetClient.GetInstance();
 		Assert.True(GameSession.Until(() => net.battle1vs1Control != null && net.battle1vs1Control.readyTime > 0), "the match did not start");
 		Assert.Equal(GameSession.PlayerName, net.battle1vs1Control.LeftPlayerInfo.GetComponent<Battle1vs1UserControl>().Name.text);
@@ -86,6 +91,7 @@ public class PvpTests
 		Assert.True(GameSession.Until(() => ModeBridgeControl.GetInstance() == null), "the bridge did not close");
 		Assert.Equal(CALRERO.PLAY_MODE.HOME, GAME.GetInstance().playMode);
 		session.Record.Items.Remove(sword);
+		session.Record.Ticket = GAME.GetInstance().accountInfo.nPvpPoint = tickets;
 		soul.Slot = slot;
 		RefreshSouls();
 	}

@@ -170,15 +170,15 @@ namespace Servers
 		}
 
 		/// <summary>
-		/// 1vs1, the ruby battle (its stake paid first) and a random party get a room of their own, a
-		/// free battle the first open room. The match starts at once on this server (the client's own
-		/// group).
+		/// 1vs1 (its tickets paid first), the ruby battle (its stake paid first) and a random party get a
+		/// room of their own, a free battle the first open room. The match starts at once on this server
+		/// (the client's own group).
 		/// </summary>
 		void Match(Client c, csMatch request)
 		{
 			PLAY_SUB_MODE mode = (PLAY_SUB_MODE)request.MatchType;
 			short result = mode != PLAY_SUB_MODE.BATTLE_1VS1 && mode != PLAY_SUB_MODE.BATTLE_FREE && mode != PLAY_SUB_MODE.BATTLE_PARTY && mode != PLAY_SUB_MODE.BATTLE_RUBY ? MATCH_INVALID_PVPTYPE
-				: c.Entity == 0 ? MATCH_NOT_SET_AID : c.Member != null || c.Party != null ? MATCH_ALREADY_JOIN_ROOM : !PayStake(c, mode) ? MATCH_RUBY_PVP_NOT_ENOUGH_RUBY : MATCH_SUCCESS_WAIT;
+				: c.Entity == 0 ? MATCH_NOT_SET_AID : c.Member != null || c.Party != null ? MATCH_ALREADY_JOIN_ROOM : !PayStake(c, mode) ? MATCH_RUBY_PVP_NOT_ENOUGH_RUBY : !PayTicket(c, mode) ? MATCH_TICKET_LOW : MATCH_SUCCESS_WAIT;
 			Send(c, Protocol.ID.SC_MATCH_WAIT, new scMatchWait { Result = result, AIDs = new long[3] });
 			if (result != MATCH_SUCCESS_WAIT)
 				return;

@@ -1,6 +1,7 @@
 // Stands in for the game's socket game server (not rebuilt): the duels besides the 1vs1, each against
-// the mirror bot of GameSocketServer.Match.cs. The ruby battle stakes crystals of the web record: the
-// stake is paid when the match is made, a win pays it back twice, a draw once. A friend battle is a
+// the mirror bot of GameSocketServer.Match.cs, and the 1vs1's entry, which costs its CONST tickets of the
+// web record. The ruby battle stakes crystals of the web record: the stake is paid when the match is
+// made, a win pays it back twice, a draw once. A friend battle is a
 // challenge that the friend (logged in, out of a match) is invited to; the friend's challenge back
 // accepts it, and each then fights a mirror bot under the other's name; a refusal cancels it.
 using System;
@@ -11,7 +12,7 @@ namespace Servers
 {
 	public partial class GameSocketServer
 	{
-		const short MATCH_FRIEND_NOT_CONNECTED = 5, MATCH_FRIEND_DECLIEN = 6, MATCH_FRIEND_BUSY = 7, MATCH_FRIEND_PVP_OFF = 8, MATCH_RUBY_PVP_NOT_ENOUGH_RUBY = 9;
+		const short MATCH_TICKET_LOW = 2, MATCH_FRIEND_NOT_CONNECTED = 5, MATCH_FRIEND_DECLIEN = 6, MATCH_FRIEND_BUSY = 7, MATCH_FRIEND_PVP_OFF = 8, MATCH_RUBY_PVP_NOT_ENOUGH_RUBY = 9;
 		const int ANSWER_DISABLED = 1, ANSWER_BUSY = 2;
 
 		/// <summary>The friend battle challenges waiting for an answer: the challenger and the friend's AID.</summary>
@@ -111,6 +112,27 @@ namespace Servers
 			int pages = Math.Max(1, (json.Length + PAGE - 1) / PAGE);
 			for (int i = 0; i < pages; i++)
 				Send(c, Protocol.ID.SC_RUBY_PVP_CHARLIST, new scRubyPvpCharList { Page = i + 1, TotalPageCount = pages, JsonText = json.Substring(i * PAGE, Math.Min(PAGE, json.Length - i * PAGE)) });
+			return true;
+		}
+
+		/// <summary>
+		/// The entry of a 1vs1: CONST DEF_PVP_SINGLE_PVPCOIN_CONSUME_VALUE tickets are taken from the web
+		/// record (false when it holds too few), and the client learns the tickets left.
+		/// </summary>
+		bool PayTicket(Client c, PLAY_SUB_MODE mode)
+		{
+			if (mode != PLAY_SUB_MODE.BATTLE_1VS1 || WebOps == null)
+				return true;
+			int left;
+			lock (WebOps)
+			{
+				Web.PlayerRecord p = WebOps.Player(c.Account.AID);
+				int cost = WebOps.Tables.Const("DEF_PVP_SINGLE_PVPCOIN_CONSUME_VALUE", 0);
+				if (p == null || p.Ticket < cost)
+					return false;
+				left = p.Ticket -= cost;
+			}
+			Send(c, Protocol.ID.SC_REMAIN_TICKET, new scRemainTicket { RemainTicket = left });
 			return true;
 		}
 
