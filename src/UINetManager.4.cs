@@ -371,7 +371,7 @@ public partial class UINetManager : MonoBehaviour
 			json.GetInt("expedition_point"),	// OX원정대 포인트
 			json.GetString("accountname"),		// accountname
 			json.GetString("countrycode"),		// countryCode
-			"",									// webtoken
+			json.GetString("friend_pvp_flag"),	// friendPvpFlag
 			bLogin								// login
 		);
 		// 유저 ID 지정

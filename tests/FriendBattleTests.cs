@@ -1,3 +1,4 @@
+using Action = System.Action<ChatTests.ChatPeer, long, System.Collections.Generic.List<UnityEngine.GameObject>>;
 using System.Collections.Generic;
 using Servers.Web;
 using UnityEngine;
@@ -18,6 +19,43 @@ public class FriendBattleTests
 	[Fact]
 	public void AFriendAcceptsTheChallengeAndTheBattleIsWonAgainstTheMirrorBot()
 	{
+		Battle((friend, me, rows) =>
+		{
+			// The friend's row challenges: the popup offers the automatic battle, which waits for the answer.
+			GameSession.Click(rows[0].transform.Find("Friend/Battle"));
+			FriendBattleApplyInfo apply = null;
+			Assert.True(GameSession.Until(() => (apply = Object.FindObjectOfType<FriendBattleApplyInfo>()) != null), "no battle popup");
+			Assert.Equal("Auto battle", apply.AutoBtn.title.text);
+			GameSession.Click(apply.AutoBtn);
+			Battle_Popup_Manager wait = null;
+			Assert.True(GameSession.Until(() => (wait = Object.FindObjectOfType<Battle_Popup_Manager>()) != null), "no waiting");
+			Assert.Equal("Waiting for your friend to answer", wait.labelNetMsg.text);
+			// The friend's challenge back accepts.
+			friend.Send(Protocol.ID.CS_MATCH_FRIEND, new csMatchFriendPvP { Level = 1, MatchType = (int)CALRERO.PLAY_SUB_MODE.BATTLE_FRIEND, FriendAID = me, code = 1 });
+		});
+	}
+
+	[Fact]
+	public void AFriendsChallengeReachesThePlayerWhoseAcceptStartsTheBattle()
+	{
+		Battle((friend, me, rows) =>
+		{
+			// The friend challenges: the account lets friends' challenges through, so the answer popup opens.
+			friend.Send(Protocol.ID.CS_MATCH_FRIEND, new csMatchFriendPvP { Level = 1, MatchType = (int)CALRERO.PLAY_SUB_MODE.BATTLE_FRIEND, FriendAID = me, code = 1 });
+			FriendBattleApplyInfo answer = null;
+			Assert.True(GameSession.Until(() => (answer = Object.FindObjectOfType<FriendBattleApplyInfo>()) != null), "the challenge did not reach the player");
+			Assert.True(GAME.GetInstance().accountInfo.bEnableFriendBattle);
+			GameSession.Click(answer.AutoBtn);
+		});
+	}
+
+	/// <summary>
+	/// Sorrel, the player's friend, logs in and the friend screen lists him; the challenge is made,
+	/// then the hero (with a sword it wears on the server) fights the bot standing in for the friend
+	/// until it falls, and the game comes back to the Town.
+	/// </summary>
+	void Battle(Action challenge)
+	{
 		session.EnterTown();
 		WebOps web = session.Web;
 		long me = GAME.CurrentAID, sorrel;
@@ -29,24 +67,14 @@ public class FriendBattleTests
 		}
 		using (ChatTests.ChatPeer friend = new ChatTests.ChatPeer(GAME.GetInstance().Server.GameServer, sorrel, FriendName))
 		{
-			// The friend's row challenges: the popup offers the automatic battle, which waits for the answer.
 			GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.FriendBtn);
 			List<GameObject> rows = null;
 			Assert.True(GameSession.Until(() => FriendControl.GetInstance() != null && (rows = FriendControl.GetInstance().Mode[0].GetComponent<FriendListControl>().FriendGrid.GetComponent<FriendGridControl>().m_listFriend).Count == 1), "no friend");
-			GameSession.Click(rows[0].transform.Find("Friend/Battle"));
-			FriendBattleApplyInfo apply = null;
-			Assert.True(GameSession.Until(() => (apply = Object.FindObjectOfType<FriendBattleApplyInfo>()) != null), "no battle popup");
-			Assert.Equal("Auto battle", apply.AutoBtn.title.text);
-			GameSession.Click(apply.AutoBtn);
-			Battle_Popup_Manager wait = null;
-			Assert.True(GameSession.Until(() => (wait = Object.FindObjectOfType<Battle_Popup_Manager>()) != null), "no waiting");
-			Assert.Equal("Waiting for your friend to answer", wait.labelNetMsg.text);
-
-			// The hero fights with a sword it wears on the server; it goes again after the match.
 			ItemRecord sword = new ItemRecord { Seq = session.Record.NextSeq(), ItemId = BronzeSword, EquipCid = GAME.GetInstance().getSelectedCharacterInfo().nCID };
 			session.Record.Items.Add(sword);
-			// The friend's challenge back accepts; the bot standing in for the friend falls.
-			friend.Send(Protocol.ID.CS_MATCH_FRIEND, new csMatchFriendPvP { Level = 1, MatchType = (int)CALRERO.PLAY_SUB_MODE.BATTLE_FRIEND, FriendAID = me, code = 1 });
+			int[] score = (int[])session.Record.Pvp((int)CALRERO.PVP_TYPE.MATCH_FRIEND_1VS1).Clone();
+			challenge(friend, me, rows);
+
 			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Level_Arena_02"), "no arena");
 			NetClient net = NetClient.GetInstance();
 			Assert.True(GameSession.Until(() => net.battle1vs1Control != null && net.battle1vs1Control.readyTime > 0), "the match did not start");
@@ -58,7 +86,7 @@ public class FriendBattleTests
 			Assert.True(GameSession.Until(() => (result = Object.FindObjectOfType<BattleResult1vs1Control>()) != null && result.ResultTitle.text != "", 4000), "no result");
 			Assert.Equal("Victory", result.ResultTitle.text);
 			Assert.True(result.BtnGroup1.activeSelf);
-			Assert.Equal(new[] { 0, 1, 0 }, session.Record.Pvp((int)CALRERO.PVP_TYPE.MATCH_FRIEND_1VS1));
+			Assert.Equal(new[] { score[0], score[1] + 1, score[2] }, session.Record.Pvp((int)CALRERO.PVP_TYPE.MATCH_FRIEND_1VS1));
 
 			session.Record.Items.Remove(sword);
 			GameSession.Click(result.VsFriendCloseBtn);

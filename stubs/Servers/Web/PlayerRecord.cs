@@ -36,6 +36,8 @@ namespace Servers.Web
 		public int TutorialStep;
 		// Whether the account ever paid real money: billing never pays here, so only a test sets it.
 		public bool Paid;
+		// Whether friends' battle challenges reach the account (sent as "friend_pvp_flag").
+		public bool FriendBattle = true;
 		public long GuildId;
 		public readonly Dictionary<string, int> Points = new Dictionary<string, int>();
 		public readonly List<CharacterRecord> Characters = new List<CharacterRecord>();
@@ -160,6 +162,7 @@ namespace Servers.Web
 				.Put("expedition_point", Point("expedition_point"))
 				.Put("login_day", LoginDay)
 				.Put("guildstate", GuildId != 0 ? "Y" : "N")
+				.Put("friend_pvp_flag", FriendBattle ? "Y" : "N")
 				.Put("tutorial", TutorialDone);
 		}
 
