@@ -1651,6 +1651,13 @@ public partial class NetClient : MonoBehaviour {
 			}
 			break;
 			
+			case Protocol.ID.SC_PARTY_EXIT:
+			{
+				scPartyExit scPacket = new scPartyExit(packet.RawBytes);
+				OnScPartyExit(scPacket);
+			}
+			break;
+			
 			case Protocol.ID.SC_PARTY_START:
 			{
 				scPartyStart scPacket = new scPartyStart(packet.RawBytes);

@@ -484,6 +484,7 @@ public partial class Protocol
         /// 파티원 파티탈퇴
         /// </summary>
         CS_PARTY_EXIT,
+        SC_PARTY_EXIT,
 
         CS_PARTY_START,
         SC_PARTY_START,

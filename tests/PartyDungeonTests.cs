@@ -96,7 +96,14 @@ public class PartyDungeonTests
 			Assert.Equal(0, CALRERO.CALRERO_Util.BytesToStruct<scPartyAcceptInvite>(peer.Last(Protocol.ID.SC_PARTY_ACCEPT_INVITE)).Result);
 			Assert.Equal(2, BitConverter.ToInt32(peer.Last(Protocol.ID.SC_PARTY_MEMBER_ALL), 4));
 
-			// The master's leaving breaks the party up for both.
+			// He leaves: he is told so, and the room empties his place.
+			peer.Send(Protocol.ID.CS_PARTY_EXIT, new csPartyExit { PartyID = invite.PartyID, AID = PeerAid });
+			Assert.True(GameSession.Until(() => room.MemberNames[0].text == "" && peer.Last(Protocol.ID.SC_PARTY_EXIT) != null), "the room still lists him");
+			Assert.Equal(PeerAid, BitConverter.ToInt64(peer.Last(Protocol.ID.SC_PARTY_EXIT), 0));
+
+			// He joins again; the master's leaving breaks the party up for both.
+			peer.Send(Protocol.ID.CS_PARTY_ACCEPT_INVITE, new csPartyAcceptInvite { PartyID = invite.PartyID, AID = PeerAid });
+			Assert.True(GameSession.Until(() => room.MemberNames[0].text == PeerName), "he did not join again");
 			GameSession.Click(room.transform.Find("Exit"));
 			Assert.True(GameSession.Until(() => Popup() == "The party was broken up." && Find<PartyDungeonJoin>() == null && peer.Last(Protocol.ID.SC_PARTY_DESTROY) != null), "the party stayed");
 			GameSession.Click(GAME.GetInstance().m_kNetClientPopup.GetComponent<PopupControl>().ConfirmButton);

@@ -1,11 +1,12 @@
 // Stands in for the game's socket game server (not rebuilt): its party dungeons. A master makes a party
 // alone, and the party is listed at once, so its master can start it; the invite screen lists the
 // player's friends on the web record who are logged in; a member's invite reaches the invited player
-// when logged in, whose accept puts it in the party and whose refusal is told to the inviter; a random
-// party request (a BATTLE_PARTY csMatch) gets a party of the player and a mirror member
-// (GameSocketServer.Match.cs). A started party is a room of the dungeon: once its players are ready its
-// boss is spawned, hits take the damage sent off its HP, and its fall (or the play time running out)
-// ends the party with each member's damage and result, which the web record pays (WebOps.PartyResult).
+// when logged in, whose accept puts it in the party and whose refusal is told to the inviter; a member's
+// leaving is told to all (the master's breaks the party up); a random party request (a BATTLE_PARTY
+// csMatch) gets a party of the player and a mirror member (GameSocketServer.Match.cs). A started party
+// is a room of the dungeon: once its players are ready its boss is spawned, hits take the damage sent
+// off its HP, and its fall (or the play time running out) ends the party with each member's damage and
+// result, which the web record pays (WebOps.PartyResult).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -141,24 +142,28 @@ namespace Servers
 		}
 
 		/// <summary>
-		/// The master leaving ends the party for all its members; a member leaving alone is told so,
-		/// and the others get the new list.
+		/// The master leaving ends the party for all its members; a member leaving is told to it and
+		/// to the others (SC_PARTY_EXIT), whose rooms empty its place.
 		/// </summary>
 		void LeaveParty(Client c)
 		{
 			Party party = c.Party;
 			if (party == null)
 				return;
-			foreach (Client x in party.Members[0] == c ? party.Members.ToArray() : new[] { c })
+			if (party.Members[0] != c)
+			{
+				foreach (Client x in party.Members)
+					Send(x, Protocol.ID.SC_PARTY_EXIT, new scPartyExit { AID = c.Account.AID });
+				c.Party = null;
+				party.Members.Remove(c);
+				return;
+			}
+			foreach (Client x in party.Members)
 			{
 				x.Party = null;
-				party.Members.Remove(x);
 				Send(x, Protocol.ID.SC_PARTY_DESTROY, new scPartyDestroy { Result = PARTY_OK });
 			}
-			if (party.Members.Count == 0)
-				parties.Remove(party);
-			else
-				SendMembers(party);
+			parties.Remove(party);
 		}
 
 		/// <summary>
