@@ -7,6 +7,8 @@ using Xunit;
 [Collection("Game")]
 public class OverlordTests
 {
+	/// <summary>The web stand-in's Lord of Masters plays a day.</summary>
+	const int OverlordPlaysADay = 5;
 	readonly GameSession session;
 
 	public OverlordTests(GameSession session)
@@ -107,21 +109,41 @@ public class OverlordTests
 		int high = me.OverlordRank, low = ysolde.OverlordRank;
 		me.OverlordRank = low;
 		ysolde.OverlordRank = high;
+		// Ysolde has taken off her armour, so the hero's weapon cuts her mirror (against armour as good
+		// as its weapon, a hit does the least damage, 1).
+		ItemRecord[] armour = ysolde.Items.Where(i => GAME.GetInstance().ItemMgr.GetItemEquipType(i.ItemId) != CALRERO.E_ITEM_EQUIP_TYPE.E_ITEM_EQUIP_WEAPON).ToArray();
+		foreach (ItemRecord piece in armour)
+			piece.EquipCid = 0;
 
+		// The lobby opens with a play left; when the day's plays are used up meanwhile (on another
+		// device), the challenge is refused.
+		me.OverlordPlays = OverlordPlaysADay - 1;
 		UI_LOMLoby lobby = OpenLobby();
 		Assert.Equal(low.ToString(), lobby.MyRank.text);
+		me.OverlordPlays = OverlordPlaysADay;
+		GameSession.Click(Cells(lobby.TargetCell).Single(c => c.Name.text == "Ysolde").ChallengeBtn);
+		PopupControl refused = null;
+		Assert.True(GameSession.Until(() => (refused = GameSession.Find<PopupControl>(p => p.Message == "No Lord of Masters challenges are left today.")) != null), "the challenge was not refused");
+		GameSession.Click(refused.ConfirmButton);
+		Assert.Equal(CALRERO.PLAY_MODE.HOME, GAME.GetInstance().playMode);
+
+		// With a play left, the challenge counts it and the fight is played: the hero holds attack
+		// until the mirror falls.
+		me.OverlordPlays = OverlordPlaysADay - 1;
 		GameSession.Click(Cells(lobby.TargetCell).Single(c => c.Name.text == "Ysolde").ChallengeBtn);
 		Assert.True(GameSession.Until(() => Engine.LoadedScene == "Level_Arena_01"), "no arena");
+		Assert.Equal(OverlordPlaysADay, me.OverlordPlays);
 		ExpeditionMgr fight = ExpeditionMgr.GetInstance();
 		Assert.True(GameSession.Until(() => fight.EnemyPlayer != null && fight.EnemyPlayer.pawn != null), "no enemy");
 		Assert.Equal("Ysolde", fight.battle1vs1UserControl[1].Name.text);
-		Assert.True(GameSession.Until(() => BattleUIControl.GetInstance() != null && BattleUIControl.GetInstance().GameOption.activeSelf), "the fight did not open");
-		Pawn enemy = fight.EnemyPlayer.pawn;
-		enemy.takeDamage(enemy.stat.HP, fight.myPlayer.pawn, true);
+		BattleUIControl hud = null;
+		Assert.True(GameSession.Until(() => (hud = BattleUIControl.GetInstance()) != null && hud.GameOption.activeSelf), "the fight did not open");
+		hud.Attack.SendMessage("OnPress", true);
 
 		// The won challenge takes Ysolde's rank; the result leaves for the Town's lobby, which shows it.
 		BattleResult1vs1Control result = null;
-		Assert.True(GameSession.Until(() => (result = GameSession.Find<BattleResult1vs1Control>()) != null && result.VsAI.activeSelf), "no result");
+		Assert.True(GameSession.Until(() => (result = GameSession.Find<BattleResult1vs1Control>()) != null && result.VsAI.activeSelf, 1500), "no result");
+		hud.Attack.SendMessage("OnPress", false);
 		Assert.Equal(new[] { high, low }, new[] { me.OverlordRank, ysolde.OverlordRank });
 		Assert.Equal(high + " place", result.VsAIRank.text);
 		GameSession.Click(result.VsAICloseBtn);
@@ -133,6 +155,8 @@ public class OverlordTests
 		CloseToTown(lobby);
 		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().transform.childCount == 8), "a screen stayed open over the Town");
 		ysolde.OverlordRank = 0;
+		foreach (ItemRecord piece in armour)
+			piece.EquipCid = ysolde.Characters[0].Cid;
 		me.OverlordRank = rank;
 		me.OverlordPlays = plays;
 		hero.Level = GAME.GetInstance().getSelectedCharacterInfo().nLevel = level;

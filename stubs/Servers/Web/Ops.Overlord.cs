@@ -2,8 +2,8 @@
 // stand on one ladder, rank 1 at the top; an account takes the rank below the last one when it first
 // opens the lobby or is first challenged. The lobby lists the player's opponents (the nearest ranks
 // above, then below), its rank and plays, and the challenges others made against it; a won challenge
-// of a higher rank swaps the two ranks. A challenge fights a mirror of the target's first character
-// (get_targetinfo). There are no computer opponents, and a character's battle points are its level.
+// of a higher rank swaps the two ranks. A challenge (get_targetinfo, one of the day's plays) fights a
+// mirror of the target's first character. There are no computer opponents, and a character's battle points are its level.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -65,8 +65,8 @@ namespace Servers.Web
 		}
 
 		/// <summary>
-		/// The start of a challenge: the target (taking its rank on its first challenge) is fought as
-		/// a mirror of its first character.
+		/// The start of a challenge, a play of the day (refused once the day's plays are used up): the
+		/// target (taking its rank on its first challenge) is fought as a mirror of its first character.
 		/// </summary>
 		[Op("request_overload", "get_targetinfo")]
 		void OverlordStart(Call c)
@@ -77,13 +77,19 @@ namespace Servers.Web
 				c.Fail(ERRORCODE.PVP_OVERLORD_INFO_NOT_FOUND);
 				return;
 			}
+			if (c.Player.OverlordPlays >= OverlordPlaysADay)
+			{
+				c.Fail(ERRORCODE.PVP_PLAYCOUNT_OVER);
+				return;
+			}
+			c.Player.OverlordPlays++;
 			OverlordRank(target);
 			c.Put("enemy_username", target.Name);
 			c.Put("enemy_char_info", JSONObject.CreateArray().Put(MirrorJson(target, target.Character(0))));
 		}
 
 		/// <summary>
-		/// The end of a challenge: a play is counted; a win over a higher rank swaps the two ranks. The
+		/// The end of a challenge: a win over a higher rank swaps the two ranks. The
 		/// target keeps the challenge in its record (win 1 when it held), up to the four its lobby shows.
 		/// </summary>
 		[Op("request_overload", "overlord_result")]
@@ -104,7 +110,6 @@ namespace Servers.Web
 				me.OverlordRank = targetBefore;
 				target.OverlordRank = before;
 			}
-			me.OverlordPlays++;
 			target.OverlordRecords.Insert(0, JSONObject.CreateObject().Put("win", won ? 0 : 1).Put("challenger_aid", me.Aid).Put("challenger_username", me.Name)
 				.Put("challenger_level", character.Level).Put("challenger_rank", me.OverlordRank).Put("before_rank", targetBefore).Put("after_rank", target.OverlordRank));
 			if (target.OverlordRecords.Count > 4)
