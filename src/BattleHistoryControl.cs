@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// The player's own record on the battle mode screen: rank, score, kills and deaths for this week
-/// or last week, the new-reward mark, the point shop and the switch between the top ranks and the
-/// ranks around the player.
+/// or last week, the new-reward mark and the reward window, the point shop and the switch between the
+/// top ranks and the ranks around the player.
 /// </summary>
 public class BattleHistoryControl : MonoBehaviour
 {
@@ -51,6 +51,15 @@ public class BattleHistoryControl : MonoBehaviour
 		SHOP_TYPE shopType = (GAME.GetInstance().playSubMode == PLAY_SUB_MODE.BATTLE_FREE) ? SHOP_TYPE.BATTLE_FREE : SHOP_TYPE.BATTLE_1VS1;
 		AnimateUI.GetInstance().m_eShopType = shopType;
 		UINetManager.GetInstance().OnRequestCommonShopList(GAME.GetInstance().accountInfo.accountID, shopType);
+	}
+
+	/// <summary>
+	/// Opens the reward window of the battle mode shown: its goals and the reward of the player's rank.
+	/// </summary>
+	public void OnClickReward()
+	{
+		PVP_TYPE pvpType = (GAME.GetInstance().playSubMode == PLAY_SUB_MODE.BATTLE_FREE) ? PVP_TYPE.MATCH_FREE : PVP_TYPE.MATCH_1VS1;
+		UINetManager.GetInstance().RequestRankingRewardInfo(GAME.GetInstance().accountInfo.accountID, GAME.GetInstance().getSelectedCharacterInfo().nCID, (int)pvpType);
 	}
 
 	public void OnClickUpperRank()

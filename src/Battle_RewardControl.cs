@@ -166,6 +166,7 @@ public class Battle_RewardControl : MonoBehaviour
 			m_btnList[0].title.text = Data.GetString_UI("STRING_UI_1VS1REAL_REWARD_DAY");
 			m_btnList[1].title.text = Data.GetString_UI("STRING_UI_1VS1REAL_REWARD_WEEK");
 			m_btnList[2].title.text = Data.GetString_UI("STRING_UI_1VS1REAL_REWARD_SEASON");
+			OneTapVsPlayer.title.text = Data.GetString_UI("STRING_UI_BATTLE_FREEFORALL_REWARD");
 		}
 		else if (GAME.GetInstance().playSubMode == CALRERO.PLAY_SUB_MODE.BATTLE_GUILD_TEAM)
 		{
@@ -224,6 +225,16 @@ public class Battle_RewardControl : MonoBehaviour
 		{
 			m_rewaradItems[i].InitControl(i, m_rewardData[i], m_nPlayerRank);
 		}
+	}
+
+	/// <summary>
+	/// Asks the game server for the reward of the player's rank, which it sends to the mailbox
+	/// (SC_REWARD_PVP answers).
+	/// </summary>
+	public	void OnClickGetReward()
+	{
+		GAME.GetInstance().OpenIndicator();
+		NetClient.GetInstance().SendRewardPvP();
 	}
 
 	public	void OnClickClose()

@@ -96,6 +96,69 @@ public class PvpTests
 		RefreshSouls();
 	}
 
+	/// <summary>
+	/// The 1vs1 lobby's reward button opens the reward window on the reward of the player's rank (its
+	/// BATTLE_REWARD day row); the reward table lists the rows with the player's rank marked, and its
+	/// claim mails the day's reward once.
+	/// </summary>
+	[Fact]
+	public void TheLobbysRewardWindowShowsTheRankRewardAndItsClaimMailsItOnce()
+	{
+		session.EnterTown();
+		// The player leads the 1vs1 ranking; the points and the mailbox are put back at the end.
+		int[] score = session.Record.Pvp((int)CALRERO.PVP_TYPE.MATCH_1VS1);
+		int points = score[0], mails = session.Record.Mails.Count;
+		score[0] = 1000000;
+		AnimateUI.GetInstance().OpenBattleBridge();
+		ModeMainItemInfo tile = null;
+		Assert.True(GameSession.Until(() => ModeBridgeControl.GetInstance() != null && (tile = Find<ModeMainItemInfo>(t => t.ModeType == CALRERO.MAIN_MODE_ITEM_TYPE.ONE_ON_ONE)) != null), "no 1vs1 tile");
+		GameSession.Click(tile);
+		Assert.True(GameSession.Until(() => BattleModeControl.GetInstance() != null && BattleModeControl.GetInstance().History.Rank.text == "1"), "no 1vs1 lobby");
+		BattleModeControl lobby = BattleModeControl.GetInstance();
+
+		GameSession.Click(lobby.History.transform.Find("Reward"));
+		CommonRewardControl rewards = null;
+		Assert.True(GameSession.Until(() => (rewards = CommonRewardControl.GetInstance()) != null), "no reward window");
+		Assert.Equal(new[] { "1vs1 Rewards", "Rank Reward", "Current ranking : 1" },
+			new[] { rewards.Title.text, rewards.TabGrid.transform.GetChild(0).GetComponent<RankingBtnInfo>().BtnName.text, rewards.RewardInfo.Title.text });
+		CommonResultItemCell item = rewards.RewardInfo.Items[0].GetComponent<CommonResultItemCell>();
+		Assert.Equal(new[] { "Crystal", "x100" }, new[] { item.ItemName.text, item.SoulPartsCnt.text });
+		Assert.False(rewards.RewardInfo.Items[1].activeSelf);
+
+		// The reward table lists the day's ranks, the player's marked, and the season's on its tab.
+		GameSession.Click(rewards.RewardInfo.RewardBtn);
+		Battle_RewardControl table = null;
+		Assert.True(GameSession.Until(() => (table = Find<Battle_RewardControl>()) != null), "no reward table");
+		BattleRewardItemControl[] rows = table.RewaradItems_1vs1;
+		Assert.Equal(new[] { "Rank Rewards", "Rank 1", "100", "Rank 2", "80" }, new[] { table.labelTitle.text, rows[0].labelRank.text, rows[0].labelCount.text, rows[1].labelRank.text, rows[1].labelCount.text });
+		Assert.True(rows[0].PlayerRankChecker.enabled);
+		Assert.False(rows[1].PlayerRankChecker.enabled);
+		GameSession.Click(table.SeasonBtn);
+		Assert.Equal("2000", rows[0].labelCount.text);
+
+		// The claim mails the day's reward; a second claim is told it was taken.
+		foreach (string answer in new[] { "The reward was sent to your mailbox.", "You have already received this reward." })
+		{
+			GameSession.Click(table.OneTapVsPlayer);
+			PopupControl told = null;
+			Assert.True(GameSession.Until(() => (told = Find<PopupControl>(p => p.Message == answer)) != null), "not told: " + answer);
+			GameSession.Click(told.ConfirmButton);
+			Assert.Equal(mails + 1, session.Record.Mails.Count);
+			Assert.Equal(new[] { WebOps.CashItem, 100 }, session.Record.Mails[mails].Items[0]);
+		}
+
+		GameSession.Click(table.transform.Find("Close"));
+		GameSession.Click(rewards.transform.Find("Close"));
+		Assert.True(GameSession.Until(() => CommonRewardControl.GetInstance() == null && Find<Battle_RewardControl>() == null), "the reward window stayed open");
+		GameSession.Click(lobby.ReturnBtn);
+		Assert.True(GameSession.Until(() => BattleModeControl.GetInstance() == null && ModeBridgeControl.GetInstance() != null), "the lobby did not close");
+		GameSession.Click(ModeBridgeControl.GetInstance().CloseBtn);
+		Assert.True(GameSession.Until(() => ModeBridgeControl.GetInstance() == null), "the bridge did not close");
+		session.Record.Mails.RemoveAt(mails);
+		session.Record.RankRewarded = false;
+		score[0] = points;
+	}
+
 	static void RefreshSouls()
 	{
 		// The game's equipped souls request, sent as its background refresh sends it (no soul window).

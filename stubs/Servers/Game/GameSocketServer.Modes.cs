@@ -1,7 +1,7 @@
 // Stands in for the game's socket game server (not rebuilt): the duels besides the 1vs1, each against
 // the mirror bot of GameSocketServer.Match.cs, and the 1vs1's entry, which costs its CONST tickets of the
-// web record. The ruby battle stakes crystals of the web record: the stake is paid when the match is
-// made, a win pays it back twice, a draw once. A friend battle is a
+// web record, and the claim of a 1vs1 rank's reward. The ruby battle stakes crystals of the web record:
+// the stake is paid when the match is made, a win pays it back twice, a draw once. A friend battle is a
 // challenge that the friend (logged in, out of a match) is invited to; the friend's challenge back
 // accepts it, and each then fights a mirror bot under the other's name; a refusal cancels it.
 using System;
@@ -28,6 +28,7 @@ namespace Servers
 			{
 				case Protocol.ID.CS_MATCH_FRIEND: ChallengeFriend(c, Read<csMatchFriendPvP>(body)); return true;
 				case Protocol.ID.CS_MATCH_FRIEND_RESPONSE: AnswerFriend(c, Read<csMatchFriendResponse>(body)); return true;
+				case Protocol.ID.CS_REWARD_PVP: RewardPvp(c, (PLAY_SUB_MODE)Read<csRewardPvP>(body).pvpType); return true;
 			}
 			return HandleGuildWar(c, pid, body);
 		}
@@ -113,6 +114,21 @@ namespace Servers
 			for (int i = 0; i < pages; i++)
 				Send(c, Protocol.ID.SC_RUBY_PVP_CHARLIST, new scRubyPvpCharList { Page = i + 1, TotalPageCount = pages, JsonText = json.Substring(i * PAGE, Math.Min(PAGE, json.Length - i * PAGE)) });
 			return true;
+		}
+
+		/// <summary>
+		/// A claim of the reward of the player's rank in the mode it plays (the 1vs1 alone has one): the
+		/// web record mails it once a day (WebOps.RankReward's answer: 0 sent, 1 taken, 2 none).
+		/// </summary>
+		void RewardPvp(Client c, PLAY_SUB_MODE mode)
+		{
+			int result = 2;
+			if (mode == PLAY_SUB_MODE.BATTLE_1VS1 && c.Account != null && WebOps != null)
+			{
+				lock (WebOps)
+					result = WebOps.RankReward(c.Account.AID);
+			}
+			Send(c, Protocol.ID.SC_REWARD_PVP, new scRewardPvP { Result = result });
 		}
 
 		/// <summary>

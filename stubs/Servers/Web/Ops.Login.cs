@@ -123,6 +123,7 @@ namespace Servers.Web
 			}
 			p.PartyPlays.Clear();
 			p.OverlordPlays = 0;
+			p.RankRewarded = false;
 			p.Expedition.Resets = 0;
 			p.ShopResets.Clear();
 			foreach (Goods g in catalogue)

@@ -1,6 +1,7 @@
 // Stands in for the game's web API server: PvP opening times and the rankings, made from the records
 // of this server's accounts (PvP points, wins and losses by PvP type; the played character's war point
-// for the character ranking), and the gear a character brings into a battle of the socket game server.
+// for the character ranking), the reward of a 1vs1 rank (its BATTLE_REWARD day row, mailed once a day)
+// and the gear a character brings into a battle of the socket game server.
 using System;
 using System.Collections.Generic;
 using CALRERO;
@@ -94,6 +95,66 @@ namespace Servers.Web
 		{
 			int type = c.Int("rank_type");
 			RankReply(c, "friend_pvp_rank_list", type, Ranked(type, p => p == c.Player || c.Player.Friends.Contains(p.Aid)), 0, 100);
+		}
+
+		/// <summary>
+		/// The BATTLE_REWARD row of the day's reward (period 1) of a 1vs1 rank, which lies between the
+		/// row's first and last rank (0: no last); 0 when no row holds it.
+		/// </summary>
+		int RankRewardRow(int rank)
+		{
+			foreach (int id in tables.Ids("BATTLE_REWARD", "V1", "BattleType_1VS1"))
+			{
+				int first = tables.Int("BATTLE_REWARD", id, "V5"), last = tables.Int("BATTLE_REWARD", id, "V6");
+				if (tables.Int("BATTLE_REWARD", id, "V4") == 1 && rank >= first && (last == 0 || rank <= last))
+					return id;
+			}
+			return 0;
+		}
+
+		int RankRewardRow(PlayerRecord p)
+		{
+			return RankRewardRow(Ranked((int)PVP_TYPE.MATCH_1VS1, x => true).IndexOf(p) + 1);
+		}
+
+		/// <summary>
+		/// A PvP mode's reward window: the mode's goals (none here), the reward of the player's 1vs1
+		/// rank, and the 1VS1REAL_GRADE grade of its points (also as the highest: no other is kept).
+		/// </summary>
+		[Op("request_event", "pvp_achieve_list")]
+		void PvpAchieveList(Call c)
+		{
+			int type = c.Int("pvp_type"), points = c.Player.Pvp(type)[0], grade = 0;
+			JSONObject items = JSONObject.CreateArray();
+			int row = type == (int)PVP_TYPE.MATCH_1VS1 ? RankRewardRow(c.Player) : 0;
+			if (row != 0)
+				items.Put(JSONObject.CreateObject().Put("itemid", tables.Int("BATTLE_REWARD", row, "V7")).Put("itemea", tables.Int("BATTLE_REWARD", row, "V8")).Put("itemgrade", 0));
+			for (int id = 1; tables.Cell("1VS1REAL_GRADE", id, "Grade") != string.Empty; id++)
+			{
+				if (points >= tables.Int("1VS1REAL_GRADE", id, "StartPoint") && points <= tables.Int("1VS1REAL_GRADE", id, "EndPoint"))
+					grade = tables.Int("1VS1REAL_GRADE", id, "Grade");
+			}
+			c.Put("achieve_list", JSONObject.CreateArray());
+			c.Put("rank_reward_list", items);
+			c.Put("set_grade", grade);
+			c.Put("high_grade", grade);
+		}
+
+		/// <summary>
+		/// The socket game server's claim of the reward of the account's 1vs1 rank: it goes to the
+		/// mailbox once a day. 0 when sent, 1 when it was already today, 2 when no reward fits.
+		/// </summary>
+		public int RankReward(long aid)
+		{
+			PlayerRecord p = Player(aid);
+			int row = p != null ? RankRewardRow(p) : 0;
+			if (row == 0)
+				return 2;
+			if (p.RankRewarded)
+				return 1;
+			p.RankRewarded = true;
+			SendMail(p, 0, "1vs1", "1vs1 rank reward", tables.Int("BATTLE_REWARD", row, "V7"), tables.Int("BATTLE_REWARD", row, "V8"));
+			return 0;
 		}
 
 		/// <summary>

@@ -57,6 +57,8 @@ namespace Servers.Web
 		// Party dungeon plays and clears, by dungeon (PARTY_DUNGEON key).
 		public readonly Dictionary<int, int> PartyPlays = new Dictionary<int, int>(), PartyClears = new Dictionary<int, int>();
 		public readonly Dictionary<int, int[]> PvpScores = new Dictionary<int, int[]>();
+		// Whether today's reward of the 1vs1 rank was mailed.
+		public bool RankRewarded;
 		public readonly Dictionary<int, int> ShopResets = new Dictionary<int, int>();
 		public DateTime FreeGachaDay;
 		public int PremiumFreeAt;
