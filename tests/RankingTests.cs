@@ -35,7 +35,7 @@ public class RankingTests
 		lock (web)
 		{
 			CharacterRecord rowan = web.Player(FriendTests.Account(web, 7201, "Rowan")).Characters[0];
-			rowan.Level = 10;
+			rowan.Level = 30;
 			// The battle power ranking ranks by the war point (the client shows a tenth of it).
 			power = (web.WarPoint(7201, rowan.Cid) / 10).ToString();
 			web.Player(FriendTests.Account(web, 7202, "Sela")).Pvp((int)PVP_TYPE.MATCH_FREE)[0] = 100000;
@@ -47,7 +47,7 @@ public class RankingTests
 		Assert.Equal("Ranking", board.transform.Find("Title").GetComponent<UILabel>().text);
 		Transform tabs = board.transform.Find("Tabs");
 		Assert.Equal(new[] { "Battle Power", "1vs1 Battle", "Free Battle" }, tabs.GetComponentsInChildren<RankingBtnInfo>().Select(b => b.BtnName.text));
-		Assert.Equal(new[] { "1", "Rowan", "Lv.10", power, "Battle Power" }, new[] { Row(board, 0).Rank.text, Row(board, 0).Name.text, Row(board, 0).Level.text, Row(board, 0).Score.text, Row(board, 0).RankType.text });
+		Assert.Equal(new[] { "1", "Rowan", "Lv.30", power, "Battle Power" }, new[] { Row(board, 0).Rank.text, Row(board, 0).Name.text, Row(board, 0).Level.text, Row(board, 0).Score.text, Row(board, 0).RankType.text });
 		Assert.Equal("battle_rank_flag03", Row(board, 0).RankFlag.spriteName);
 		AssertOwnRow(board, "character_rank", PVP_TYPE.WARPOINT, "Battle Power");
 
