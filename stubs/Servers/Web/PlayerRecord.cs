@@ -36,6 +36,8 @@ namespace Servers.Web
 		public int TutorialStep;
 		// Whether the account ever paid real money: billing never pays here, so only a test sets it.
 		public bool Paid;
+		// Whether friends' battle challenges reach the account (sent as "friend_pvp_flag").
+		public bool FriendBattle = true;
 		public long GuildId;
 		public readonly Dictionary<string, int> Points = new Dictionary<string, int>();
 		public readonly List<CharacterRecord> Characters = new List<CharacterRecord>();
@@ -55,6 +57,8 @@ namespace Servers.Web
 		// Party dungeon plays and clears, by dungeon (PARTY_DUNGEON key).
 		public readonly Dictionary<int, int> PartyPlays = new Dictionary<int, int>(), PartyClears = new Dictionary<int, int>();
 		public readonly Dictionary<int, int[]> PvpScores = new Dictionary<int, int[]>();
+		// Whether today's reward of the 1vs1 rank was mailed.
+		public bool RankRewarded;
 		public readonly Dictionary<int, int> ShopResets = new Dictionary<int, int>();
 		public DateTime FreeGachaDay;
 		public int PremiumFreeAt;
@@ -166,6 +170,7 @@ namespace Servers.Web
 				.Put("expedition_point", Point("expedition_point"))
 				.Put("login_day", LoginDay)
 				.Put("guildstate", GuildId != 0 ? "Y" : "N")
+				.Put("friend_pvp_flag", FriendBattle ? "Y" : "N")
 				.Put("tutorial", TutorialDone);
 		}
 
