@@ -484,7 +484,6 @@ public partial class Protocol
         /// 파티원 파티탈퇴
         /// </summary>
         CS_PARTY_EXIT,
-        SC_PARTY_EXIT,
 
         CS_PARTY_START,
         SC_PARTY_START,
@@ -553,6 +552,8 @@ public partial class Protocol
         CS_RELOAD_CHARACTER_DATA,
         SC_COMMON_ERROR,//서버 -> 클라이언트 에러 알림 전용 상태코드(ErrorCode)를 전달 한다
         SC_RELOAD_CHARACTER_DATA,
+        // A member left the party (told to the others); placed last so that no earlier id moves.
+        SC_PARTY_EXIT,
 
         CS_MOVE_SERVER_ONLY = 10000,
 

@@ -123,7 +123,7 @@ public class OverlordTests
 		me.OverlordPlays = OverlordPlaysADay;
 		GameSession.Click(Cells(lobby.TargetCell).Single(c => c.Name.text == "Ysolde").ChallengeBtn);
 		PopupControl refused = null;
-		Assert.True(GameSession.Until(() => (refused = GameSession.Find<PopupControl>(p => p.Message == "No Lord of Masters challenges are left today.")) != null), "the challenge was not refused");
+		Assert.True(GameSession.Until(() => (refused = GameSession.Find<PopupControl>(p => p.Message == "No more entries are left for today.")) != null), "the challenge was not refused");
 		GameSession.Click(refused.ConfirmButton);
 		Assert.Equal(CALRERO.PLAY_MODE.HOME, GAME.GetInstance().playMode);
 

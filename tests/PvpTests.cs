@@ -119,7 +119,7 @@ public class PvpTests
 		GameSession.Click(lobby.History.transform.Find("Reward"));
 		CommonRewardControl rewards = null;
 		Assert.True(GameSession.Until(() => (rewards = CommonRewardControl.GetInstance()) != null), "no reward window");
-		Assert.Equal(new[] { "1vs1 Rewards", "Rank Reward", "Current ranking : 1" },
+		Assert.Equal(new[] { "1 vs 1 Rewards", "Rank Reward", "Current ranking : 1" },
 			new[] { rewards.Title.text, rewards.TabGrid.transform.GetChild(0).GetComponent<RankingBtnInfo>().BtnName.text, rewards.RewardInfo.Title.text });
 		CommonResultItemCell item = rewards.RewardInfo.Items[0].GetComponent<CommonResultItemCell>();
 		Assert.Equal(new[] { "Crystal", "x100" }, new[] { item.ItemName.text, item.SoulPartsCnt.text });
@@ -130,14 +130,14 @@ public class PvpTests
 		Battle_RewardControl table = null;
 		Assert.True(GameSession.Until(() => (table = Find<Battle_RewardControl>()) != null), "no reward table");
 		BattleRewardItemControl[] rows = table.RewaradItems_1vs1;
-		Assert.Equal(new[] { "Rank Rewards", "Rank 1", "100", "Rank 2", "80" }, new[] { table.labelTitle.text, rows[0].labelRank.text, rows[0].labelCount.text, rows[1].labelRank.text, rows[1].labelCount.text });
+		Assert.Equal(new[] { "Rewards", "Rank 1", "100", "Rank 2", "80" }, new[] { table.labelTitle.text, rows[0].labelRank.text, rows[0].labelCount.text, rows[1].labelRank.text, rows[1].labelCount.text });
 		Assert.True(rows[0].PlayerRankChecker.enabled);
 		Assert.False(rows[1].PlayerRankChecker.enabled);
 		GameSession.Click(table.SeasonBtn);
 		Assert.Equal("2000", rows[0].labelCount.text);
 
 		// The claim mails the day's reward; a second claim is told it was taken.
-		foreach (string answer in new[] { "The reward was sent to your mailbox.", "You have already received this reward." })
+		foreach (string answer in new[] { "The 1 vs 1 reward was sent to your mailbox.", "The reward was already claimed." })
 		{
 			GameSession.Click(table.OneTapVsPlayer);
 			PopupControl told = null;
