@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Founding a guild: the name is checked with the server first, then the guild is made with the
-/// chosen mark and joining type (0 free, 1 by request) once the player confirms.
+/// prefab's mark and joining type (0 free, 1 by request) once the player confirms.
 /// </summary>
 public class UIGuildCreate : MonoBehaviour
 {
@@ -36,17 +36,6 @@ public class UIGuildCreate : MonoBehaviour
 	public void GuildNameCheckEnd()
 	{
 		this.CreateBtn.isEnabled = true;
-	}
-
-	public void SelectMark(int markId)
-	{
-		this.GuildMarkId = markId;
-		this.GuildMark.spriteName = "guild_mark_" + markId;
-	}
-
-	public void SelectType(int guildType)
-	{
-		this.GuildType = guildType;
 	}
 
 	public void OnClickCreate()

@@ -133,8 +133,8 @@ public class CraftingTests
 
 	/// <summary>
 	/// In the armor bag's accessory tab, the worn ring's Modify button (shown beside another grade 3
-	/// ring) puts the other ring's option in place of its attack option, for the gold of its
-	/// ITEM_GRADE_ACCESSORY row; the other ring is spent.
+	/// ring) adds the other ring's option in the option slot picked, beside its attack option, for the
+	/// gold of its ITEM_GRADE_ACCESSORY row; the other ring is spent.
 	/// </summary>
 	[Fact]
 	public void ModifiesTheWornRingWithAnother()
@@ -150,9 +150,12 @@ public class CraftingTests
 		Assert.Equal("Attack [FFFFFF]5", convert.m_kItemOptionLabels[0].text);
 		Assert.Equal("Health [FFFFFF]50", convert.m_kMaterialOptionLabels[0].text);
 		int gold = record.Gold;
+		// The second option slot, empty, is picked: the material's option is added there.
+		GameSession.Click(convert.m_kItemOptionLabels[1].GetComponent<UIButton>());
+		Assert.True(convert.m_kSelectSprites[1].enabled);
 		GameSession.Click(convert.m_kConvertBtn);
-		Assert.True(GameSession.Until(() => convert.m_kItemOptionLabels[0].text == "Health [FFFFFF]50"));
-		Assert.Equal("ParameterType_HP", worn.RandomOptions.Single().Type);
+		Assert.True(GameSession.Until(() => convert.m_kItemOptionLabels[1].text == "Health [FFFFFF]50"));
+		Assert.Equal(new[] { "ParameterType_AP", "ParameterType_HP" }, worn.RandomOptions.Select(o => o.Type));
 		Assert.Null(record.Item(material.Seq));
 		Assert.Equal(gold - 500, record.Gold);
 		Assert.Null(Cell(material.Seq));

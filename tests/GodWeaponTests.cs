@@ -84,6 +84,11 @@ public class GodWeaponTests
 		UILabel slot1 = orbs.m_kSlotObjects[0].GetComponentInChildren<UILabel>();
 		Assert.Equal("Orb of Might I", Bag(orbs)[0].text);
 		int held = Bag(orbs).Length;
+		// The bag's tabs show the orbs of one type (Might is type 1), the first tab all of them.
+		GameSession.Click(orbs.transform.Find("Tabs/Type2").GetComponent<UIButton>());
+		Assert.Empty(Bag(orbs));
+		GameSession.Click(orbs.transform.Find("Tabs/Type0").GetComponent<UIButton>());
+		Assert.Equal(held, Bag(orbs).Length);
 
 		GameSession.Click(orbs.m_kInvenObjects[0].GetComponent<UIButton>());
 		Assert.Equal("Orb of Might I", orbs.m_kOrbName.text);

@@ -104,6 +104,45 @@ public class GuildTests
 	}
 
 	[Fact]
+	public void MasterAcceptsAJoinRequestFromTheRequestsTab()
+	{
+		session.EnterTown();
+		WebOps web = session.Web;
+		PlayerRecord me = session.Record;
+		web.Dispatch("guild", me.Aid, JSONObject.CreateObject().Put("op", "guild_create").Put("guildname", "Wardens").Put("markindex", 4).Put("guildtype", 1));
+		me.Gold += 10000;
+		long guildId = me.GuildId;
+		long fern = FriendTests.Account(web, 7105, "Fern");
+		web.Dispatch("guild", fern, JSONObject.CreateObject().Put("op", "guild_join").Put("guildid", guildId));
+		Assert.Equal(0L, web.Player(fern).GuildId);
+
+		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.GuildBtn);
+		UIGuildBridge bridge = AnimateUI.GetInstance().Guild.GetComponent<UIGuildBridge>();
+		Assert.True(GameSession.Until(() => bridge.Pages[1].activeSelf && GameSession.Idle()));
+		UIGuildInfo info = bridge.GetComponentInChildren<UIGuildInfo>();
+		GameSession.Click(info.GuildManageBtn);
+		Assert.True(GameSession.Until(() => info.GuildManager != null && GameSession.Idle()));
+		UIGuildManager manager = info.GuildManager.GetComponent<UIGuildManager>();
+
+		// The requests tab lists Fern; picking the row and accepting makes Fern a member.
+		GameSession.Click(manager.transform.Find("RequestTab"));
+		UIGuildMemberCell request = null;
+		Assert.True(GameSession.Until(() => manager.Taps[1].activeSelf && (request = manager.Grids[1].GetComponentInChildren<UIGuildMemberCell>()) != null && GameSession.Idle()));
+		Assert.False(manager.Taps[0].activeSelf);
+		Assert.Equal("Fern", request.Name.text);
+		GameSession.Click(request);
+		GameSession.Click(manager.transform.Find("Requests/Accept"));
+		Assert.True(GameSession.Until(() => web.Player(fern).GuildId == guildId && manager.Grids[1].GetComponentInChildren<UIGuildMemberCell>() == null && GameSession.Idle()));
+		GameSession.Click(manager.transform.Find("MemberTab"));
+		Assert.True(GameSession.Until(() => manager.Taps[0].activeSelf && manager.Grids[0].GetComponentsInChildren<UIGuildMemberCell>().Length == 2 && GameSession.Idle()));
+
+		GameSession.Click(manager.transform.Find("Members/Disband"));
+		Confirm(bridge.TwoButtonPop);
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Guild == null));
+		Assert.Equal(0L, web.Player(fern).GuildId);
+	}
+
+	[Fact]
 	public void MasterWritesTheIntroductionAndAsksAMemberToTakeTheGuild()
 	{
 		session.EnterTown();

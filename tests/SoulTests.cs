@@ -32,6 +32,30 @@ public class SoulTests
 		Assert.True(GameSession.Until(() => SoulControl.GetInstance() == null && AnimateUI.GetInstance().SoulWindow == null));
 	}
 
+	/// <summary>
+	/// The skill soul list's sort button opens its choices (the one in use off); the one picked
+	/// becomes the list's sort and the button's title, and the choices close.
+	/// </summary>
+	[Fact]
+	public void TheSortButtonPicksTheSkillSoulListsSort()
+	{
+		SoulControl window = OpenSouls();
+		SoulFunctionControl func = window.SoulFunc;
+		GameSession.Click(func.SkillSoulSortTog);
+		Assert.True(func.SkillSortSelect.activeSelf);
+		Assert.False(func.SkillSoulSortInfo[0].ThisBtn.isEnabled);
+		Assert.Equal("By Level", func.SkillSoulSortInfo[1].ThisBtn.title.text);
+		GameSession.Click(func.SkillSoulSortInfo[1]);
+		Assert.False(func.SkillSortSelect.activeSelf);
+		Assert.Equal("By Level", func.SkillSoulSortTog.title.text);
+		Assert.Equal(1, GAME.GetInstance().SoulMgr.GetSortIndex(CALRERO.SLOT_STATE.ACTIVE));
+
+		GameSession.Click(func.SkillSoulSortTog);
+		GameSession.Click(func.SkillSoulSortInfo[0]);
+		Assert.Equal("By Parts", func.SkillSoulSortTog.title.text);
+		Close(window);
+	}
+
 	[Fact]
 	public void FromTheTownASoulIsEquippedIntoASlotAndLevelledUp()
 	{
