@@ -143,6 +143,53 @@ public class GuildTests
 	}
 
 	[Fact]
+	public void MemberDonatesCrystalsToTheGuild()
+	{
+		session.EnterTown();
+		PlayerRecord me = session.Record;
+		session.Web.Dispatch("guild", me.Aid, JSONObject.CreateObject().Put("op", "guild_create").Put("guildname", "Gilders").Put("markindex", 6).Put("guildtype", 0));
+		me.Gold += 10000;
+		stCharacterInfo hero = GAME.GetInstance().getSelectedCharacterInfo();
+		int level = hero.nLevel, cash = me.Cash, points = me.Point("contribution_point");
+		hero.nLevel = System.Math.Max(level, 10);
+
+		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.GuildBtn);
+		UIGuildBridge bridge = AnimateUI.GetInstance().Guild.GetComponent<UIGuildBridge>();
+		Assert.True(GameSession.Until(() => bridge.Pages[1].activeSelf && GameSession.Idle()));
+		UIGuildInfo info = bridge.GetComponentInChildren<UIGuildInfo>();
+
+		// The donate button opens the donation section: the three gifts at their CONST prices.
+		Assert.True(GameSession.Until(() => info.InfoGiveBtn.title.text == "Donate"));
+		GameSession.Click(info.InfoGiveBtn);
+		Assert.True(info.GiveSection.activeSelf && !info.InfoSection.activeSelf);
+		Assert.Equal("Crystal Gift", info.GiveTogBtns[1].title.text);
+		Assert.Equal(new[] { "10000", "20", "50" }, new[] { info.GiveToggleValue1.text, info.GiveToggleValue2.text, info.GiveToggleValue3.text });
+
+		// The crystal gift, picked and given: its price is spent, the guild gains its exp, the player's
+		// row shows the donation and today's list the gift; the button stays off for the day.
+		GameSession.Click(info.GiveTogBtns[1]);
+		Assert.True(info.GiveTogCheckers[1].enabled);
+		GameSession.Click(info.GiveBtn);
+		Assert.True(GameSession.Until(() => !info.GiveBtn.isEnabled && GameSession.Idle()));
+		Assert.Equal(cash - 20, me.Cash);
+		Assert.Equal(me.Cash, GAME.GetInstance().accountInfo.nCash);
+		Assert.Equal(30, session.Web.Dispatch("guild", me.Aid, JSONObject.CreateObject().Put("op", "guild_info"))["guildexp"].i);
+		Assert.Equal("30", info.GiveGridCtrl.GetComponentInChildren<UIGuildMemberCell>().Donation.text);
+		Assert.Equal(GameSession.PlayerName + " : Crystal Gift", info.GiveSection.transform.Find("List/Grid").GetComponentInChildren<UILabel>().text);
+
+		GameSession.Click(info.transform.Find("Give/BackBtn"));
+		Assert.True(info.InfoSection.activeSelf && !info.GiveSection.activeSelf);
+		me.Cash = cash;
+		me.Points["contribution_point"] = points;
+		hero.nLevel = level;
+		GameSession.Click(info.GuildManageBtn);
+		Assert.True(GameSession.Until(() => info.GuildManager != null && info.GuildManager.GetComponentInChildren<UIGuildMemberCell>() != null));
+		GameSession.Click(info.GuildManager.transform.Find("Members/Disband"));
+		Confirm(bridge.TwoButtonPop);
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Guild == null));
+	}
+
+	[Fact]
 	public void MasterWritesTheIntroductionAndAsksAMemberToTakeTheGuild()
 	{
 		session.EnterTown();

@@ -28,13 +28,17 @@ namespace Servers.Web
 
 	public partial class WebOps
 	{
-		// The stand-in's guild rules: founding price, size, and the donations (gold or crystal)
-		// with the contribution points and guild exp each gives.
+		// The stand-in's guild rules: founding price, size, and the contribution points and guild exp
+		// each donation (1 to 3) gives.
 		const int GuildCreateGold = 10000;
 		const int GuildMaxMembers = 30;
-		static readonly int[] DonationGold = { 0, 10000, 0, 0 };
-		static readonly int[] DonationCash = { 0, 0, 20, 50 };
 		static readonly int[] DonationExp = { 0, 10, 30, 80 };
+
+		/// <summary>A donation's price, as the client shows it: CONST's gold of the first, crystal of the others.</summary>
+		int DonationPrice(int kind, bool cash)
+		{
+			return cash == (kind > 1) ? tables.Const(kind == 1 ? "DEF_GUILD_DONATION_1_USE_GOLD" : "DEF_GUILD_DONATION_" + kind + "_USE_RUBY", 0) : 0;
+		}
 
 		readonly Dictionary<long, GuildRecord> guilds = new Dictionary<long, GuildRecord>();
 		long lastGuildId;
@@ -318,13 +322,14 @@ namespace Servers.Web
 					c.Fail(ERRORCODE.SYSTEM_PARAM_ERROR);
 					return;
 				}
-				if (p.Gold < DonationGold[kind] || p.Cash < DonationCash[kind])
+				int gold = DonationPrice(kind, false), cash = DonationPrice(kind, true);
+				if (p.Gold < gold || p.Cash < cash)
 				{
-					c.Fail(DonationGold[kind] > 0 ? ERRORCODE.NOT_ENOUGH_GOLD : ERRORCODE.NOT_ENOUGH_CASH);
+					c.Fail(gold > 0 ? ERRORCODE.NOT_ENOUGH_GOLD : ERRORCODE.NOT_ENOUGH_CASH);
 					return;
 				}
-				p.Gold -= DonationGold[kind];
-				p.Cash -= DonationCash[kind];
+				p.Gold -= gold;
+				p.Cash -= cash;
 				p.Points["contribution_point"] = p.Point("contribution_point") + DonationExp[kind];
 				guild.Exp += DonationExp[kind];
 				guild.Donated[p.Aid] = kind;
