@@ -39,11 +39,12 @@ public class UIGuildBridge : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A click asks the server for the tab's content; without a click the tab is shown, and the
-	/// guild tab of a player with no guild lists guilds to join.
+	/// The tab is shown; a click asks the server for its content, and without a click the guild tab
+	/// of a player with no guild lists guilds to join.
 	/// </summary>
 	public void SelectTap(int tap, bool bClick)
 	{
+		this.OnlyChangeTapInfo(tap);
 		if (bClick)
 		{
 			if (tap == TAP_RANKING)
@@ -56,7 +57,6 @@ public class UIGuildBridge : MonoBehaviour
 			}
 			return;
 		}
-		this.OnlyChangeTapInfo(tap);
 		if (tap == TAP_GUILD && !this.m_bHaveGuild)
 		{
 			this.InitPageInfo(0);

@@ -190,6 +190,49 @@ public class GuildTests
 	}
 
 	[Fact]
+	public void GuildPageAndRankingTabShowTheGuildsRankPointsAndAttendance()
+	{
+		session.EnterTown();
+		WebOps web = session.Web;
+		PlayerRecord me = session.Record;
+		web.Dispatch("guild", me.Aid, JSONObject.CreateObject().Put("op", "guild_create").Put("guildname", "Toppers").Put("markindex", 7).Put("guildtype", 0));
+		me.Gold += 10000;
+		web.Dispatch("guild", me.Aid, JSONObject.CreateObject().Put("op", "guild_state_change").Put("changetype", 4));
+		// The guild, the best by its exp, attended a day ago and made its points a week ago.
+		GuildRecord guild = web.Guild(me);
+		guild.Exp = 900;
+		guild.Day = guild.Day.AddDays(-1);
+		guild.Week = guild.Week.AddDays(-7);
+
+		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.GuildBtn);
+		UIGuildBridge bridge = AnimateUI.GetInstance().Guild.GetComponent<UIGuildBridge>();
+		Assert.True(GameSession.Until(() => bridge.Pages[1].activeSelf && GameSession.Idle()));
+		UIGuildInfo info = bridge.GetComponentInChildren<UIGuildInfo>();
+		Assert.Equal("1" + Data.GetString_UI("STRING_UI_BATTLE_CLEAR_009"), info.GuildRankingPoint.text);
+		Assert.Equal("900", info.GuildPointPoint.text);
+		Assert.Equal("Yesterday: 1 members", info.YesterdayCheckLabel.text);
+		Assert.Equal("Today: 0 members", info.TodayCheckLabel.text);
+
+		// The ranking tab lists the guilds, this one first with last week's points.
+		GameSession.Click(bridge.TapBtns[1]);
+		UIGuildInfoCell top = null;
+		Assert.True(GameSession.Until(() => bridge.Taps[1].activeSelf && (top = bridge.Taps[1].GetComponentInChildren<UIGuildInfoCell>()) != null && GameSession.Idle()));
+		Assert.False(bridge.Taps[0].activeSelf);
+		Assert.Equal("Toppers", top.GuildName2.text);
+		Assert.Equal("1", top.RankLabel.text);
+		Assert.EndsWith("(  Last week : 900  )", top.GuildPoint.text);
+		Assert.False(top.VisitBtn.gameObject.activeSelf);
+
+		GameSession.Click(bridge.TapBtns[0]);
+		Assert.True(GameSession.Until(() => bridge.Pages[1].activeSelf && bridge.Taps[0].activeSelf && GameSession.Idle()));
+		GameSession.Click(info.GuildManageBtn);
+		Assert.True(GameSession.Until(() => info.GuildManager != null && info.GuildManager.GetComponentInChildren<UIGuildMemberCell>() != null));
+		GameSession.Click(info.GuildManager.transform.Find("Members/Disband"));
+		Confirm(bridge.TwoButtonPop);
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Guild == null));
+	}
+
+	[Fact]
 	public void MasterWritesTheIntroductionAndAsksAMemberToTakeTheGuild()
 	{
 		session.EnterTown();

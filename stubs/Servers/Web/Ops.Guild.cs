@@ -1,7 +1,11 @@
 // Stands in for the game's web API server: guilds of this server's accounts (name check, founding,
 // info, search, joining, join requests, leaving and expelling, notices, attendance, donations,
-// disbanding, asking a member to take the guild over).
+// disbanding, asking a member to take the guild over). Guilds rank by guild exp, their ranking
+// points; attendance and donations count by the server's day, and last week's points are the
+// guild's exp when the week ended.
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using HTTP;
 
 namespace Servers.Web
@@ -22,8 +26,14 @@ namespace Servers.Web
 		public readonly List<long> Members = new List<long>();
 		public readonly List<long> Joiners = new List<long>();
 		public readonly List<long> Attended = new List<long>();
-		// The donation (1 to 3) each member made; one each.
+		// The donation (1 to 3) each member made today; one each.
 		public readonly Dictionary<long, int> Donated = new Dictionary<long, int>();
+		// The day Attended and Donated count, and yesterday's attendance.
+		public DateTime Day = DateTime.Today;
+		public int YesterdayAttended;
+		// The first day of the week the guild's exp was last looked at, and its exp when last week ended.
+		public DateTime Week = WebOps.WeekOf(DateTime.Today);
+		public int LastWeekExp;
 	}
 
 	public partial class WebOps
@@ -43,10 +53,44 @@ namespace Servers.Web
 		readonly Dictionary<long, GuildRecord> guilds = new Dictionary<long, GuildRecord>();
 		long lastGuildId;
 
-		GuildRecord Guild(PlayerRecord p)
+		/// <summary>The player's guild (its day and week brought up to date), or null.</summary>
+		public GuildRecord Guild(PlayerRecord p)
 		{
 			GuildRecord guild;
-			return p.GuildId != 0 && guilds.TryGetValue(p.GuildId, out guild) ? guild : null;
+			return p.GuildId != 0 && guilds.TryGetValue(p.GuildId, out guild) ? Rolled(guild) : null;
+		}
+
+		internal static DateTime WeekOf(DateTime day)
+		{
+			return day.AddDays(-(int)day.DayOfWeek);
+		}
+
+		/// <summary>
+		/// A new day keeps the last day's attendance as yesterday's (none when the last day was
+		/// earlier) and clears attendance and donations; a new week keeps the exp as last week's.
+		/// </summary>
+		static GuildRecord Rolled(GuildRecord guild)
+		{
+			DateTime today = DateTime.Today;
+			if (guild.Day != today)
+			{
+				guild.YesterdayAttended = guild.Day == today.AddDays(-1) ? guild.Attended.Count : 0;
+				guild.Attended.Clear();
+				guild.Donated.Clear();
+				guild.Day = today;
+			}
+			if (guild.Week != WeekOf(today))
+			{
+				guild.LastWeekExp = guild.Exp;
+				guild.Week = WeekOf(today);
+			}
+			return guild;
+		}
+
+		/// <summary>The guilds by guild exp, the highest first (the older first on equal exp).</summary>
+		List<GuildRecord> RankedGuilds()
+		{
+			return guilds.Values.Select(Rolled).OrderByDescending(g => g.Exp).ThenBy(g => g.Id).ToList();
 		}
 
 		string GuildName(PlayerRecord p)
@@ -101,9 +145,9 @@ namespace Servers.Web
 			c.Put("guildnotice", guild.Notice);
 			c.Put("guildusercnt", guild.Members.Count);
 			c.Put("guildmaxusercnt", GuildMaxMembers);
-			c.Put("guildrank", 0);
-			c.Put("guildrankingpoint", 0);
-			c.Put("yesterdaycheck", 0);
+			c.Put("guildrank", RankedGuilds().IndexOf(guild) + 1);
+			c.Put("guildrankingpoint", guild.Exp);
+			c.Put("yesterdaycheck", guild.YesterdayAttended);
 			c.Put("todaycheck", guild.Attended.Count);
 			c.Put("isattend", guild.Attended.Contains(c.Player.Aid) ? "Y" : "N");
 			c.Put("isdonate", guild.Donated.ContainsKey(c.Player.Aid) ? "Y" : "N");
@@ -173,7 +217,7 @@ namespace Servers.Web
 			long id;
 			GuildRecord guild;
 			if (long.TryParse(c.Str("guildid"), out id) && id != 0 && guilds.TryGetValue(id, out guild))
-				GuildInfoReply(c, guild, guild.Id == c.Player.GuildId);
+				GuildInfoReply(c, Rolled(guild), guild.Id == c.Player.GuildId);
 			else if ((guild = Guild(c.Player)) != null)
 				GuildInfoReply(c, guild, true);
 		}
@@ -381,13 +425,12 @@ namespace Servers.Web
 		}
 
 		/// <summary>
-		/// The guilds by guild exp, or the one named.
+		/// The guilds by guild exp, or the one named, with last week's exp.
 		/// </summary>
 		[Op("request_pvp", "guild_rank")]
 		void GuildRank(Call c)
 		{
-			List<GuildRecord> ranked = new List<GuildRecord>(guilds.Values);
-			ranked.Sort((a, b) => b.Exp.CompareTo(a.Exp));
+			List<GuildRecord> ranked = RankedGuilds();
 			JSONObject list = JSONObject.CreateArray();
 			string name = c.Str("guild_name");
 			for (int i = 0; i < ranked.Count; ++i)
@@ -397,7 +440,7 @@ namespace Servers.Web
 					continue;
 				PlayerRecord master = Player(guild.MasterAid);
 				list.Put(JSONObject.CreateObject().Put("gid", guild.Id).Put("guild_level", guild.Level).Put("point", guild.Exp)
-					.Put("last_point", 0).Put("rank", i + 1).Put("aid", guild.MasterAid).Put("guild_mark", guild.Mark)
+					.Put("last_point", guild.LastWeekExp).Put("rank", i + 1).Put("aid", guild.MasterAid).Put("guild_mark", guild.Mark)
 					.Put("guild_name", guild.Name).Put("username", master != null ? master.Name : string.Empty));
 			}
 			c.Put("top_pvp_rank_list", list);
