@@ -233,6 +233,38 @@ public class GuildTests
 	}
 
 	[Fact]
+	public void VisitOpensAnotherGuildsPage()
+	{
+		session.EnterTown();
+		WebOps web = session.Web;
+		long master = FriendTests.Account(web, 7106, "Moss");
+		web.Dispatch("guild", master, JSONObject.CreateObject().Put("op", "guild_create").Put("guildname", "Harbor").Put("markindex", 8).Put("guildtype", 1));
+		web.Dispatch("guild", master, JSONObject.CreateObject().Put("op", "guild_state_change").Put("changetype", 2).Put("changedata", "Ships welcome."));
+
+		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.GuildBtn);
+		UIGuildInfoCell cell = null;
+		Assert.True(GameSession.Until(() => (cell = GameSession.Find<UIGuildInfoCell>(c => c.GuildName1.text == "Harbor")) != null && GameSession.Idle()));
+
+		// Visit opens the guild's page over the list: its name, master, members and introduction.
+		GameSession.Click(cell.VisitBtn);
+		UIGuildInfo page = null;
+		Assert.True(GameSession.Until(() => (page = GameSession.Find<UIGuildInfo>(i => i.SharedFormMasterName != null)) != null && GameSession.Idle()));
+		Assert.Equal("Harbor", page.GuildName.text);
+		Assert.Equal("Master", page.MaterTitle.text);
+		Assert.Equal("Moss", page.SharedFormMasterName.text);
+		Assert.Equal("Members 1 / 30 members", page.GuildMemberLabel.text);
+		Assert.Equal("Ships welcome.", page.IntroduceLabel.text);
+		Assert.Equal("Moss", page.GridCtrl.GetComponentInChildren<UIGuildMemberCell>().Name.text);
+		Assert.False(GAME.GetInstance().guildInfo.bHaveGuild);
+
+		GameSession.Click(page.transform.Find("Close"));
+		Assert.True(GameSession.Until(() => GameSession.Find<UIGuildInfo>(i => i.SharedFormMasterName != null) == null));
+		GameSession.Click(AnimateUI.GetInstance().Guild.transform.Find("Close"));
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Guild == null));
+		web.Dispatch("guild", master, JSONObject.CreateObject().Put("op", "guild_state_change").Put("changetype", 5));
+	}
+
+	[Fact]
 	public void MasterWritesTheIntroductionAndAsksAMemberToTakeTheGuild()
 	{
 		session.EnterTown();
