@@ -313,6 +313,41 @@ public class GuildTests
 	}
 
 	[Fact]
+	public void AskedMemberTakesTheGuildOver()
+	{
+		session.EnterTown();
+		WebOps web = session.Web;
+		PlayerRecord me = session.Record;
+		long oren = FriendTests.Account(web, 7107, "Oren");
+		web.Dispatch("guild", oren, JSONObject.CreateObject().Put("op", "guild_create").Put("guildname", "Beacons").Put("markindex", 9).Put("guildtype", 0));
+		web.Dispatch("guild", me.Aid, JSONObject.CreateObject().Put("op", "guild_join").Put("guildid", web.Player(oren).GuildId));
+		web.Dispatch("guild", oren, JSONObject.CreateObject().Put("op", "guild_entrust_ask").Put("entrustid", me.Aid));
+
+		// The guild window asks the member; accepting closes it and makes the member the master.
+		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.GuildBtn);
+		UIGuildBridge bridge = AnimateUI.GetInstance().Guild.GetComponent<UIGuildBridge>();
+		Assert.True(GameSession.Until(() => bridge.TwoButtonPop != null && GameSession.Idle()));
+		Assert.Equal("Oren asks you to take the guild over as its master. Do you accept?", bridge.TwoButtonPop.Message);
+		Confirm(bridge.TwoButtonPop);
+		PopupControl told = null;
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Guild == null && (told = GameSession.Find<PopupControl>(p => p.Message == "You are now the master of Beacons.")) != null));
+		Confirm(told);
+		Assert.Equal(me.Aid, web.Guild(me).MasterAid);
+
+		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.GuildBtn);
+		bridge = AnimateUI.GetInstance().Guild.GetComponent<UIGuildBridge>();
+		UIGuildInfo info = null;
+		Assert.True(GameSession.Until(() => bridge.Pages[1].activeSelf && GameSession.Idle() && (info = bridge.GetComponentInChildren<UIGuildInfo>()).GuildManageBtn.title.text == "Manage"));
+		Assert.Null(GameSession.Find<PopupControl>(p => p.Message.StartsWith("Oren asks")));
+		GameSession.Click(info.GuildManageBtn);
+		Assert.True(GameSession.Until(() => info.GuildManager != null && info.GuildManager.GetComponentsInChildren<UIGuildMemberCell>().Length == 2));
+		GameSession.Click(info.GuildManager.transform.Find("Members/Disband"));
+		Confirm(bridge.TwoButtonPop);
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Guild == null));
+		Assert.Equal(0L, web.Player(oren).GuildId);
+	}
+
+	[Fact]
 	public void GuildSkillPanelShowsTheGuildsLevelAndYesterdaysAttendance()
 	{
 		session.EnterTown();

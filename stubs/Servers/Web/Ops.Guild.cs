@@ -1,6 +1,6 @@
 // Stands in for the game's web API server: guilds of this server's accounts (name check, founding,
 // info, search, joining, join requests, leaving and expelling, notices, attendance, donations,
-// disbanding, asking a member to take the guild over). Guilds rank by guild exp, their ranking
+// disbanding, handing the guild over to a member who accepts). Guilds rank by guild exp, their ranking
 // points; attendance and donations count by the server's day, and last week's points are the
 // guild's exp when the week ended.
 using System;
@@ -17,8 +17,9 @@ namespace Servers.Web
 		public int Mark;
 		public int Type;
 		public long MasterAid;
-		// The member the master asked to take the guild over; 0 when none.
-		public long EntrustAid;
+		// The member the master asked to take the guild over, and the last one who declined (told to
+		// the master once); 0 when none.
+		public long EntrustAid, EntrustDeclinedAid;
 		public string Introduce = string.Empty;
 		public string Notice = string.Empty;
 		public int Level = 1;
@@ -154,8 +155,13 @@ namespace Servers.Web
 			c.Put("guilddonationpoint", c.Player.Point("contribution_point"));
 			c.Put("guildexpbuff", 0);
 			c.Put("guildskillbuff", 0);
-			c.Put("popuptype", 0);
-			c.Put("resultaid", 0);
+			// The asked member is asked (popuptype 1) and the master told of a refusal once (2).
+			long me = c.Player.Aid;
+			int popup = !mine ? 0 : guild.EntrustAid == me ? 1 : guild.MasterAid == me && guild.EntrustDeclinedAid != 0 ? 2 : 0;
+			c.Put("popuptype", popup);
+			c.Put("resultaid", popup == 2 ? guild.EntrustDeclinedAid : 0);
+			if (popup == 2)
+				guild.EntrustDeclinedAid = 0;
 			c.Put("guildjoiner", Joiners(guild, guild.Members));
 			c.Put("donationlist", DonationList(guild));
 		}
@@ -422,6 +428,28 @@ namespace Servers.Web
 				return;
 			}
 			Guild(c.Player).EntrustAid = c.Long("entrustid");
+		}
+
+		/// <summary>
+		/// The asked member's answer: changetype 1 takes the guild over (the master becomes a member),
+		/// 0 declines.
+		/// </summary>
+		[Op("guild", "guild_entrust_reply")]
+		void GuildEntrustReply(Call c)
+		{
+			GuildRecord guild = MyGuild(c);
+			if (guild == null)
+				return;
+			if (guild.EntrustAid != c.Player.Aid)
+			{
+				c.Fail(ERRORCODE.GUILD_ENTRUST_CANCEL);
+				return;
+			}
+			guild.EntrustAid = 0;
+			if (c.Int("changetype") == 1)
+				guild.MasterAid = c.Player.Aid;
+			else
+				guild.EntrustDeclinedAid = c.Player.Aid;
 		}
 
 		/// <summary>
