@@ -15,6 +15,8 @@ public class UIGuildMemberCell : MonoBehaviour
 
 	public long JoinerAID;
 	public string JoinerName;
+	// The guild battle team a row of the team list stands for.
+	public int SquadID;
 
 	public void InitMember(JSONObject joiner, long masterAID)
 	{
@@ -62,6 +64,20 @@ public class UIGuildMemberCell : MonoBehaviour
 		{
 			manage.SelectMember(this);
 		}
+	}
+
+	public void OnClickJoinSquad()
+	{
+		NetClient.GetInstance().SendGWJoinSquad(this.SquadID);
+	}
+
+	/// <summary>
+	/// A guild battle team member's row: the player's own leaves the team, another's is put out by
+	/// the team's master.
+	/// </summary>
+	public void OnClickKickOutOrExit()
+	{
+		NetClient.GetInstance().SendGwKickOutOrExit(this.JoinerAID);
 	}
 
 	public void OnClickInfo()

@@ -2,8 +2,9 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// The members of a guild battle team while it is being made (rows of UIGuildMemberCell), and in
-/// the team list window the number of teams found.
+/// The members of a guild battle team while it is being made, a row each whose button puts the
+/// member out (the player's own row leaves the team), and in the team list window the guild's
+/// teams, a row each (its master) whose button joins it.
 /// </summary>
 public class UIGuildWarTeamGridCtrl : MonoBehaviour
 {
@@ -12,13 +13,7 @@ public class UIGuildWarTeamGridCtrl : MonoBehaviour
 
 	public void AddTeam(long aid, int level, int guildPoint, string name, int classType, bool bMaster, bool bReposition)
 	{
-		GameObject row = (GameObject)ResManager.Instance.Load("UI/UI_GuildMemberCell");
-		row.transform.parent = base.transform;
-		row.transform.localScale = Vector3.one;
-		row.transform.localPosition = Vector3.zero;
-		UIGuildMemberCell cell = row.GetComponent<UIGuildMemberCell>();
-		cell.InitWarMember(aid, level, guildPoint, name, classType, bMaster);
-		this.m_members.Add(cell);
+		this.AddRow(aid, level, guildPoint, name, classType, bMaster, true);
 		// The one who made the team starts the match.
 		if (bMaster && aid == GAME.CurrentAID)
 		{
@@ -28,6 +23,20 @@ public class UIGuildWarTeamGridCtrl : MonoBehaviour
 		{
 			base.GetComponent<UIGrid>().Reposition();
 		}
+	}
+
+	private UIGuildMemberCell AddRow(long aid, int level, int guildPoint, string name, int classType, bool bMaster, bool bTeam)
+	{
+		GameObject row = (GameObject)ResManager.Instance.Load("UI/UI_GuildWarTeamCell");
+		row.transform.parent = base.transform;
+		row.transform.localScale = Vector3.one;
+		row.transform.localPosition = Vector3.zero;
+		row.transform.Find("Out").gameObject.SetActive(bTeam);
+		row.transform.Find("Join").gameObject.SetActive(!bTeam);
+		UIGuildMemberCell cell = row.GetComponent<UIGuildMemberCell>();
+		cell.InitWarMember(aid, level, guildPoint, name, classType, bMaster);
+		this.m_members.Add(cell);
+		return cell;
 	}
 
 	public void RemoveTeam(long aid)
@@ -44,5 +53,21 @@ public class UIGuildWarTeamGridCtrl : MonoBehaviour
 	public void InitGrid(scGwSquadList squadList)
 	{
 		this.TeamCount.text = squadList.count.ToString();
+		foreach (UIGuildMemberCell row in this.m_members)
+		{
+			Object.Destroy(row.gameObject);
+		}
+		this.m_members.Clear();
+		for (int i = 0; i < squadList.count; i++)
+		{
+			stGwMember master = squadList.masters[i];
+			this.AddRow(master.AID, master.LEVEL, master.GuildExpPoint, master.userName, master.CLASS, true, false).SquadID = squadList.squadIDs[i];
+		}
+		base.GetComponent<UIGrid>().Reposition();
+	}
+
+	public void OnClickClose()
+	{
+		Object.Destroy(AnimateUI.GetInstance().m_GuildWarTeamList);
 	}
 }

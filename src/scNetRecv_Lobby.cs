@@ -413,10 +413,19 @@ public struct scGwExitSquad
 	}
 }
 
+/// <summary>
+/// The guild's battle teams: count of them, each its id and its master.
+/// </summary>
 [StructLayout(LayoutKind.Sequential, Pack = 1)]
 public struct scGwSquadList
 {
+	public const int MAX_COUNT = 10;
+
 	public int	count;
+	[MarshalAs(UnmanagedType.ByValArray, SizeConst = MAX_COUNT)]
+	public int[]	squadIDs;
+	[MarshalAs(UnmanagedType.ByValArray, SizeConst = MAX_COUNT)]
+	public stGwMember[]	masters;
 
 	internal scGwSquadList(byte[] binary)
 	{

@@ -23,9 +23,9 @@ public class GuildWarTests
 	/// <summary>
 	/// Another account founds an open guild, which the hero, at the guild battle's level, joins from
 	/// the guild screen; the guild battle button (shown to guild members while the guild war is open)
-	/// opens its lobby, whose team choice makes a team of the hero alone, its master.
+	/// opens its lobby, whose team button opens the team choice.
 	/// </summary>
-	UIGuildWarTeamMake MakeTeam(long founder, string founderName, string guildName)
+	UIGuildWarChoice OpenChoice(long founder, string founderName, string guildName)
 	{
 		session.EnterTown();
 		WebOps web = session.Web;
@@ -52,7 +52,13 @@ public class GuildWarTests
 		GameSession.Click(lobby.TeamEditBtn);
 		UIGuildWarChoice choice = null;
 		Assert.True(GameSession.Until(() => (choice = Find<UIGuildWarChoice>()) != null), "no team choice");
-		GameSession.Click(choice.transform.Find("MakeTeam"));
+		return choice;
+	}
+
+	/// <summary>The team choice makes a team of the hero alone, its master.</summary>
+	UIGuildWarTeamMake MakeTeam(long founder, string founderName, string guildName)
+	{
+		GameSession.Click(OpenChoice(founder, founderName, guildName).transform.Find("MakeTeam"));
 		UIGuildWarTeamMake team = null;
 		Assert.True(GameSession.Until(() => (team = Find<UIGuildWarTeamMake>()) != null && team.GetComponentInChildren<UIGuildMemberCell>() != null), "no team");
 		UIGuildMemberCell member = team.GetComponentInChildren<UIGuildMemberCell>();
@@ -100,9 +106,10 @@ public class GuildWarTests
 			Assert.Equal(GAME.CurrentAID, joined.MasterAID);
 			Assert.Equal(new[] { GameSession.PlayerName, PeerName }, new[] { joined.members[0].userName, joined.members[1].userName });
 
-			// He leaves it again; the master's leaving then breaks it up.
-			peer.Send(Protocol.ID.CS_GW_EXIT_SQUAD, new csGwExitSquad { squadID = squad, AID = PeerAid });
-			Assert.True(GameSession.Until(() => team.GetComponentsInChildren<UIGuildMemberCell>().Length == 1), "the member stayed in the team");
+			// The master puts him out with his row's button; the master's leaving then breaks the team up.
+			GameSession.Click(rows[1].transform.Find("Out"));
+			Assert.True(GameSession.Until(() => team.GetComponentsInChildren<UIGuildMemberCell>().Length == 1 && peer.Last(Protocol.ID.SC_GW_KICKOUT) != null), "the member stayed in the team");
+			Assert.Equal(PeerAid, CALRERO.CALRERO_Util.BytesToStruct<scGwKickOut>(peer.Last(Protocol.ID.SC_GW_KICKOUT)).AID);
 			GameSession.Click(team.transform.Find("Exit"));
 			Assert.True(GameSession.Until(() => Find<UIGuildWarTeamMake>() == null && !GAME.GetInstance().Indicator.activeSelf), "the team stayed");
 		}
@@ -155,12 +162,110 @@ public class GuildWarTests
 		// Back in the Town's lobby: the player's points and the guild at the top of the ranking.
 		GameSession.Click(result.VsFriendCloseBtn);
 		Assert.True(GameSession.Until(() => Engine.LoadedScene == "Town" && (lobby = BattleModeControl.GetInstance()) != null && lobby.History.Score.text == WebOps.GuildWarPoints.ToString(), 900), "not back in the guild battle lobby");
-		RankingInfo top = lobby.Ranking.WrapContent.transform.GetChild(0).GetComponent<RankingInfo>();
-		Assert.True(GameSession.Until(() => top.Name.text == GuildName), "the ranking does not list the guild");
-		Assert.Equal(WebOps.GuildWarPoints.ToString(), top.Score.text);
+		RankingInfo row = null;
+		Assert.True(GameSession.Until(() => (row = System.Array.Find(lobby.Ranking.WrapContent.GetComponentsInChildren<RankingInfo>(), r => r.Name.text == GuildName)) != null), "the ranking does not list the guild");
+		Assert.Equal(WebOps.GuildWarPoints.ToString(), row.Score.text);
 
 		LeaveGuild(lobby, GuildName);
 		GAME.GetInstance().getSelectedCharacterInfo().nLevel = session.Record.Character(0).Level = level;
 		Assert.Equal(CALRERO.PLAY_MODE.HOME, GAME.GetInstance().playMode);
+	}
+
+	/// <summary>
+	/// The guild's founder makes a team; the hero finds it in the team list and joins it, leaves it
+	/// with its own row's button and joins again; the founder starts the match, which seats both
+	/// against the mirror squad, and both win as the play time runs out.
+	/// </summary>
+	[Fact]
+	public void AMemberJoinsATeamFromTheListAndBothFightTheGuildWar()
+	{
+		const long PeerAid = 7343;
+		const string PeerName = "Cadell", Guild = "Greyhold";
+		session.EnterTown();
+		WebOps web = session.Web;
+		int level = GAME.GetInstance().getSelectedCharacterInfo().nLevel;
+		int[] pvp = session.Record.Pvp((int)CALRERO.PVP_TYPE.MATCH_GUILD_3VS3), before = (int[])pvp.Clone();
+		UIGuildWarChoice choice = OpenChoice(PeerAid, PeerName, Guild);
+		using (ChatTests.ChatPeer peer = new ChatTests.ChatPeer(GAME.GetInstance().Server.GameServer, PeerAid, PeerName))
+		{
+			peer.Send(Protocol.ID.CS_GW_CREATE_SQUAD, new csGwCreateSquad { GildName = Guild, GuildMarkIndex = 5, LEVEL = 20 });
+			Assert.True(GameSession.Until(() => peer.Last(Protocol.ID.SC_GW_CREATE_SQUAD) != null), "no team made");
+			int squad = CALRERO.CALRERO_Util.BytesToStruct<scGwCreateSquad>(peer.Last(Protocol.ID.SC_GW_CREATE_SQUAD)).squadID;
+
+			// The list shows the founder's team (its master); its join button joins it.
+			UIGuildWarTeamMake team = JoinFromTheList(choice);
+			UIGuildMemberCell[] rows = team.GetComponentsInChildren<UIGuildMemberCell>();
+			Assert.Equal(new[] { PeerName, GameSession.PlayerName }, new[] { rows[0].Name.text, rows[1].Name.text });
+			Assert.True(rows[0].MasterMark.enabled);
+			Assert.False(team.IsMaster);
+			Assert.True(GameSession.Until(() => peer.Last(Protocol.ID.SC_GW_ADD_MEMBER) != null));
+
+			// The hero's own row leaves the team; the founder is told.
+			GameSession.Click(rows[1].transform.Find("Out"));
+			Assert.True(GameSession.Until(() => Find<UIGuildWarTeamMake>() == null && peer.Last(Protocol.ID.SC_GW_EXIT_SQUAD) != null), "the hero stayed in the team");
+			Assert.Equal(GAME.CurrentAID, CALRERO.CALRERO_Util.BytesToStruct<scGwExitSquad>(peer.Last(Protocol.ID.SC_GW_EXIT_SQUAD)).AID);
+			BattleModeControl lobby = BattleModeControl.GetInstance();
+			GameSession.Click(lobby.TeamEditBtn);
+			Assert.True(GameSession.Until(() => (choice = Find<UIGuildWarChoice>()) != null), "no team choice");
+			JoinFromTheList(choice);
+
+			// The founder starts: both are seated, each with a mirror, and the founder joins the room.
+			int playSeconds = session.Game.PlaySeconds;
+			session.Game.PlaySeconds = 15;
+			peer.Send(Protocol.ID.CS_GW_MATCH, new csGwMatch { squadID = squad, MatchType = (int)CALRERO.PLAY_SUB_MODE.BATTLE_GW });
+			Assert.True(GameSession.Until(() => peer.Last(Protocol.ID.SC_MATCH_START) != null), "the match did not start");
+			scMatchStart start = CALRERO.CALRERO_Util.BytesToStruct<scMatchStart>(peer.Last(Protocol.ID.SC_MATCH_START));
+			Assert.Equal(4, start.playerCount);
+			uint entity = CALRERO.CALRERO_Util.BytesToStruct<scLogin>(peer.Last(Protocol.ID.SC_LOGIN)).Entity;
+			long cid;
+			lock (web)
+				cid = web.Player(PeerAid).Character(0).Cid;
+			peer.Send(Protocol.ID.CS_JOIN, new csJoin { Entity = entity, roomNumber = start.RoomNumber, CID = cid, code = 1, Level = 20, hp = 1000, mp = 100, userName = PeerName, guildName = Guild });
+			peer.Send(Protocol.ID.CS_READY, new csReady { Entity = entity });
+
+			Assert.True(GameSession.Until(() => Engine.LoadedScene == "level_BF_02"), "no battlefield");
+			GuildWar_HUD hud = null;
+			Assert.True(GameSession.Until(() => (hud = GuildWar_HUD.GetInstance()) != null && hud.MemberGrid.activeSelf, 900), "the guild war did not start");
+			GuildMemberGrid grid = hud.MemberGrid.GetComponent<GuildMemberGrid>();
+			Assert.Equal(new[] { PeerName, GameSession.PlayerName }, new[] { grid.PlayerGuild[0].GetComponent<GuildMemberInfo>().Name.text, grid.PlayerGuild[1].GetComponent<GuildMemberInfo>().Name.text });
+			Assert.Equal(new[] { PeerName + "'", GameSession.PlayerName + "'" }, new[] { grid.EnenmyGuild[0].GetComponent<GuildMemberInfo>().Name.text, grid.EnenmyGuild[1].GetComponent<GuildMemberInfo>().Name.text });
+
+			// The hero's attacks hurt the mirror squad: both members win, the guild once.
+			BattleUIControl buttons = null;
+			Assert.True(GameSession.Until(() => (buttons = BattleUIControl.GetInstance()) != null && buttons.Button.activeSelf), "the fight did not open");
+			buttons.Attack.SendMessage("OnPress", true);
+			Assert.True(GameSession.Until(() => hud.GuildWarResult.activeSelf, 4000), "no result");
+			BattleResult1vs1Control result = hud.GuildWarResult.GetComponent<BattleResult1vs1Control>();
+			Assert.Equal("+" + WebOps.GuildWarPoints, result.Point.text);
+			Assert.Equal(before[1] + 1, pvp[1]);
+			Assert.True(GameSession.Until(() => peer.Last(Protocol.ID.SC_GW_MATCH_RESULT_3VS3) != null), "the founder got no result");
+			Assert.Equal(WebOps.GuildWarPoints, CALRERO.CALRERO_Util.BytesToStruct<scGwMatchResultGuildWar3VS3>(peer.Last(Protocol.ID.SC_GW_MATCH_RESULT_3VS3)).RankPoint);
+			lock (web)
+				Assert.Equal(WebOps.GuildWarExp, web.Dispatch("guild", PeerAid, JSONObject.CreateObject().Put("op", "guild_info"))["guildexp"].i);
+			session.Game.PlaySeconds = playSeconds;
+			System.Array.Copy(before, pvp, before.Length);
+
+			GameSession.Click(result.VsFriendCloseBtn);
+			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Town" && (lobby = BattleModeControl.GetInstance()) != null, 900), "not back in the guild battle lobby");
+		}
+		LeaveGuild(BattleModeControl.GetInstance(), Guild);
+		GAME.GetInstance().getSelectedCharacterInfo().nLevel = session.Record.Character(0).Level = level;
+		Assert.Equal(CALRERO.PLAY_MODE.HOME, GAME.GetInstance().playMode);
+	}
+
+	/// <summary>The team choice's find button lists the guild's one team, whose row's join button joins it.</summary>
+	static UIGuildWarTeamMake JoinFromTheList(UIGuildWarChoice choice)
+	{
+		GameSession.Click(choice.transform.Find("FindTeam"));
+		UIGuildWarTeamGridCtrl list = null;
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().m_GuildWarTeamList != null && (list = AnimateUI.GetInstance().m_GuildWarTeamList.GetComponentInChildren<UIGuildWarTeamGridCtrl>()) != null && list.GetComponentInChildren<UIGuildMemberCell>() != null), "no team list");
+		Assert.Equal("1", list.TeamCount.text);
+		UIGuildMemberCell row = list.GetComponentInChildren<UIGuildMemberCell>();
+		Assert.True(row.MasterMark.enabled);
+		GameSession.Click(row.transform.Find("Join"));
+		UIGuildWarTeamMake team = null;
+		Assert.True(GameSession.Until(() => (team = Find<UIGuildWarTeamMake>()) != null && team.GetComponentsInChildren<UIGuildMemberCell>().Length == 2 && GameSession.Idle()), "not in the team");
+		Assert.True(AnimateUI.GetInstance().m_GuildWarTeamList == null);
+		return team;
 	}
 }

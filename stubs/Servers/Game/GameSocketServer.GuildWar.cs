@@ -1,12 +1,15 @@
 // Stands in for the game's socket game server (not rebuilt): the guild war (3vs3). A guild member makes
-// a squad, its master; other members of the guild join it, up to three, and leave it (the others are
-// told), and the master's leaving breaks it up; the master's match request puts the squad against the
-// mirror squad (the master alone fights): a mirror bot built from the master's own join, under
-// the guild's and the master's names marked as mirrors. The result moves the player's and the guild's
-// guild war record on the web stand-in (WebOps.GuildWarResult). A player plays a few guild wars a day
-// (the daily play count it is told at login and after each match).
+// a squad, its master; other members of the guild find the guild's squads, join one, up to three, and
+// leave it (the others are told), the master puts members out, and the master's leaving breaks it up;
+// the master's match request seats every member against the mirror squad: a mirror bot for each,
+// built from its member's own join, under the guild's and the members' names marked as mirrors. A side
+// with a player dead or gone loses, with a mirror dead wins; at the end of play time the side with
+// less of its hit points left loses. Each member's result moves its guild war record on the web
+// stand-in (WebOps.GuildWarResult), the master's the guild's too. A player plays a few guild wars a
+// day (the daily play count it is told at login and after each match).
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using CALRERO;
 
 namespace Servers
@@ -52,9 +55,17 @@ namespace Servers
 					return true;
 				case Protocol.ID.CS_GW_JOIN_SQUAD: JoinSquad(c, Read<csGwJoinSquad>(body)); return true;
 				case Protocol.ID.CS_GW_EXIT_SQUAD: ExitSquad(c); return true;
+				case Protocol.ID.CS_GW_KICKOUT: KickOut(c, Read<csGwKickOut>(body)); return true;
 				case Protocol.ID.CS_GW_SQUADLIST:
 					string guild = GuildOf(c);
-					Send(c, Protocol.ID.SC_GW_SQUADLIST, new scGwSquadList { count = squads.FindAll(s => s.GuildName == guild).Count });
+					List<Squad> found = squads.FindAll(s => s.GuildName == guild);
+					scGwSquadList list = new scGwSquadList { count = Math.Min(found.Count, scGwSquadList.MAX_COUNT), squadIDs = new int[scGwSquadList.MAX_COUNT], masters = new stGwMember[scGwSquadList.MAX_COUNT] };
+					for (int i = 0; i < list.count; i++)
+					{
+						list.squadIDs[i] = found[i].Id;
+						list.masters[i] = found[i].Members[found[i].Master];
+					}
+					Send(c, Protocol.ID.SC_GW_SQUADLIST, list);
 					return true;
 				case Protocol.ID.CS_GW_MATCH: GuildWarMatch(c, Read<csGwMatch>(body)); return true;
 			}
@@ -135,6 +146,18 @@ namespace Servers
 			squad.Members.Remove(c);
 		}
 
+		/// <summary>The master puts a member out of its squad; every member, the one put out too, is told.</summary>
+		void KickOut(Client c, csGwKickOut request)
+		{
+			Squad squad = squads.Find(s => s.Master == c && s.Id == request.squadID);
+			Client member = squad != null ? squad.Members.Keys.FirstOrDefault(x => x != c && x.Account.AID == request.AID) : null;
+			if (member == null)
+				return;
+			foreach (Client x in squad.Members.Keys)
+				Send(x, Protocol.ID.SC_GW_KICKOUT, new scGwKickOut { AID = request.AID });
+			squad.Members.Remove(member);
+		}
+
 		int GuildWarPlays(long aid)
 		{
 			if (guildWarDay != DateTime.Today)
@@ -155,34 +178,62 @@ namespace Servers
 			Send(c, Frame(Protocol.ID.SC_PVP_PLAY_COUNT, count.ToPacketData()));
 		}
 
-		/// <summary>The master starts the squad's match: it learns both squads, then the match.</summary>
+		/// <summary>
+		/// The master starts the squad's match: its members, the master first, are seated each with its
+		/// mirror bot, and each learns both squads, then the match.
+		/// </summary>
 		void GuildWarMatch(Client c, csGwMatch request)
 		{
 			Squad squad = squads.Find(s => s.Master == c && s.Id == request.squadID);
-			short result = squad == null ? MATCH_FAIL_NO_SQUAD : c.Member != null ? MATCH_ALREADY_JOIN_ROOM
-				: GuildWarPlays(c.Account.AID) >= GuildWarPlaysPerDay ? MATCH_DAILY_PLAY_LIMIT_CNT_EXCEED : MATCH_SUCCESS;
-			Send(c, Protocol.ID.SC_GW_MATCH_WAIT, new scGWMatchWait { Result = result });
+			List<Client> team = squad != null ? squad.Members.Keys.OrderBy(x => x != c).ToList() : new List<Client>();
+			short result = squad == null ? MATCH_FAIL_NO_SQUAD : team.Exists(x => x.Member != null) ? MATCH_ALREADY_JOIN_ROOM
+				: team.Exists(x => GuildWarPlays(x.Account.AID) >= GuildWarPlaysPerDay) ? MATCH_DAILY_PLAY_LIMIT_CNT_EXCEED : MATCH_SUCCESS;
 			if (result != MATCH_SUCCESS)
+			{
+				Send(c, Protocol.ID.SC_GW_MATCH_WAIT, new scGWMatchWait { Result = result });
 				return;
+			}
 			squads.Remove(squad);
-			guildWarPlays[c.Account.AID] = GuildWarPlays(c.Account.AID) + 1;
-			SendGuildWarPlays(c);
-			Member m = Seat(c, PLAY_SUB_MODE.BATTLE_GUILD_TEAM, 1);
-			m.Mirror.Name = MirrorName(c.Name);
-			stSquadInfo[] both = { SquadInfo(squad, squad.GuildName, c.Name), SquadInfo(squad, MirrorName(squad.GuildName), m.Mirror.Name) };
-			Send(c, Frame(Protocol.ID.SC_GW_MATCH_INFO, new scGwMatchInfo { squadInfos = both }.ToPacketData()));
-			StartMatch(c, m);
+			Room r = null;
+			foreach (Client x in team)
+			{
+				Send(x, Protocol.ID.SC_GW_MATCH_WAIT, new scGWMatchWait { Result = MATCH_SUCCESS });
+				guildWarPlays[x.Account.AID] = GuildWarPlays(x.Account.AID) + 1;
+				SendGuildWarPlays(x);
+				Member m = r == null ? Seat(x, PLAY_SUB_MODE.BATTLE_GUILD_TEAM, 1) : AddMember(r, x);
+				r = m.Room;
+				if (m.Mirror == null)
+				{
+					m.Mirror = AddMember(r, null);
+					m.Mirror.AID = m.AID;
+					m.Mirror.Group = m.Group;
+				}
+				m.Mirror.Name = MirrorName(squad.Members[x].userName);
+			}
+			stSquadInfo[] both = { SquadInfo(squad, team, squad.GuildName, false), SquadInfo(squad, team, MirrorName(squad.GuildName), true) };
+			foreach (Client x in team)
+			{
+				Send(x, Frame(Protocol.ID.SC_GW_MATCH_INFO, new scGwMatchInfo { squadInfos = both }.ToPacketData()));
+				StartMatch(x, x.Member);
+			}
 		}
 
 		/// <summary>
-		/// A squad of the master's character under a guild's and a member's name. An empty slot has
-		/// level 0 and a blank name that fills the name's ten characters (the client's member rows leave
-		/// such names out).
+		/// A squad's members (or their mirrors) under a guild's name. An empty slot has level 0 and a
+		/// blank name that fills the name's ten characters (the client's member rows leave such names out).
 		/// </summary>
-		stSquadInfo SquadInfo(Squad squad, string guildName, string name)
+		stSquadInfo SquadInfo(Squad squad, List<Client> team, string guildName, bool mirrors)
 		{
-			return new stSquadInfo { GuildName = guildName, GuildMarkIndex = squad.MarkIndex, squadPoint = squad.GuildPoint,
-				memberName = new[] { name, EmptySlot, EmptySlot }, memberClass = new[] { ClassOf(squad.Master), 0, 0 }, memberLevel = new[] { Math.Max(1, squad.Level), 0, 0 } };
+			stSquadInfo info = new stSquadInfo { GuildName = guildName, GuildMarkIndex = squad.MarkIndex, squadPoint = squad.GuildPoint,
+				memberName = new[] { EmptySlot, EmptySlot, EmptySlot }, memberClass = new int[SQUAD_SIZE], memberLevel = new int[SQUAD_SIZE] };
+			for (int i = 0; i < team.Count; i++)
+			{
+				stGwMember member = squad.Members[team[i]];
+				info.memberName[i] = mirrors ? MirrorName(member.userName) : member.userName;
+				info.memberClass[i] = member.CLASS;
+				info.memberLevel[i] = Math.Max(1, member.LEVEL);
+			}
+			return info;
 		}
 
 		/// <summary>The class of the player's selected character on its web record (1 without one).</summary>
@@ -201,9 +252,16 @@ namespace Servers
 			return 1;
 		}
 
-		/// <summary>A guild war's result to its player (1 a win, 0 a loss, 101 a draw); a win tells the wins in a row.</summary>
-		void GuildWarResult(Member x, int result)
+		/// <summary>
+		/// A guild war's result to its player, its squad's (1 a win, 0 a loss, 101 a draw): a side with a
+		/// player dead or gone loses, with a mirror dead wins, else the side with the smaller share of its
+		/// hit points loses. A win tells the wins in a row.
+		/// </summary>
+		void GuildWarResult(Member x)
 		{
+			List<Member> players = x.Room.Members.FindAll(y => y.Client != null), mirrors = x.Room.Members.FindAll(y => y.Client == null);
+			double ours = players.Sum(y => Share(y)), theirs = mirrors.Sum(y => Share(y));
+			int result = players.Exists(y => y.Dead || y.Left) ? LOSE : mirrors.Exists(y => y.Dead) ? WIN : ours > theirs ? WIN : ours < theirs ? LOSE : DRAW;
 			bool won = result == WIN;
 			int streak;
 			guildWarStreaks.TryGetValue(x.AID, out streak);
@@ -214,7 +272,7 @@ namespace Servers
 				lock (WebOps)
 				{
 					// The guild, the rank points won (or lost) and their total, the guild exp won and its total.
-					int[] totals = WebOps.GuildWarResult(x.AID, won);
+					int[] totals = WebOps.GuildWarResult(x.AID, won, x == players[0]);
 					if (totals != null)
 					{
 						packet.GuildID = totals[0];

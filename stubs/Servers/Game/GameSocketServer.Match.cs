@@ -233,7 +233,7 @@ namespace Servers
 
 		/// <summary>
 		/// The joiner learns every member, itself first, and the others learn the joiner; the mirror
-		/// bot takes the joiner's character under a name of its own.
+		/// bot takes the joiner's character under a name of its own, and the others learn it too.
 		/// </summary>
 		void Join(Member m, csJoin join)
 		{
@@ -254,7 +254,8 @@ namespace Servers
 			m.Joined = true;
 			m.JoinTime = (float)(DateTime.UtcNow - r.Created).TotalSeconds;
 			Member bot = m.Mirror;
-			if (bot != null && !bot.Joined)
+			bool botJoins = bot != null && !bot.Joined;
+			if (botJoins)
 			{
 				bot.Join = join;
 				bot.Join.Entity = bot.Entity;
@@ -275,6 +276,8 @@ namespace Servers
 					Send(m.Client, JoinFrame(r, other));
 			}
 			ToRoom(r, JoinFrame(r, m), false, m);
+			if (botJoins)
+				ToRoom(r, JoinFrame(r, bot), false, m);
 			// A free battle has no ready step: the joiner starts at once.
 			if (r.Mode == PLAY_SUB_MODE.BATTLE_FREE)
 				Send(m.Client, Frame(Protocol.ID.SC_START, new byte[0]));

@@ -120,7 +120,7 @@ namespace Servers
 			int result = loser == null ? DRAW : x == loser ? LOSE : WIN;
 			if (x.Room.Mode == PLAY_SUB_MODE.BATTLE_GUILD_TEAM)
 			{
-				GuildWarResult(x, result);
+				GuildWarResult(x);
 				return;
 			}
 			bool ruby = x.Room.Mode == PLAY_SUB_MODE.BATTLE_RUBY;

@@ -24,10 +24,11 @@ namespace Servers.Web
 		}
 
 		/// <summary>
-		/// A guild war won or lost by the player: its guild, the rank points won (negative when lost)
-		/// and the player's total, the guild exp won and the guild's; null for no such player.
+		/// A guild war won or lost by the player (its guild's record moved too when guildToo, once a
+		/// squad): its guild, the rank points won (negative when lost) and the player's total, the
+		/// guild exp won and the guild's; null for no such player.
 		/// </summary>
-		public int[] GuildWarResult(long aid, bool won)
+		public int[] GuildWarResult(long aid, bool won, bool guildToo)
 		{
 			PlayerRecord p = Player(aid);
 			if (p == null)
@@ -42,9 +43,12 @@ namespace Servers.Web
 				int[] score;
 				if (!guildWarScores.TryGetValue(guild.Id, out score))
 					guildWarScores[guild.Id] = score = new int[3];
-				Score(score, won);
 				exp = won ? GuildWarExp : 0;
-				guild.Exp += exp;
+				if (guildToo)
+				{
+					Score(score, won);
+					guild.Exp += exp;
+				}
 			}
 			return new[] { guild != null ? (int)guild.Id : 0, mine[0] - before, mine[0], exp, guild != null ? guild.Exp : 0 };
 		}
