@@ -32,6 +32,9 @@ public class GuildTests
 
 		// The name is checked first; the create button waits for the check, then asks to confirm.
 		UIGuildCreate create = bridge.GetComponentInChildren<UIGuildCreate>();
+		// A name is cut to the nine letters the guild war's squad request carries.
+		create.NameInput.value = "Oakholdstead";
+		Assert.Equal("Oakholdst", create.NameInput.value);
 		create.NameInput.value = "Oakhold";
 		Assert.False(create.CreateBtn.isEnabled);
 		GameSession.Click(create.transform.Find("NameCheckBtn"));
