@@ -70,10 +70,13 @@ public class FriendTests
 		Assert.Equal(new[] { tobin }, web.Player(me).Friends);
 		Assert.Equal(new[] { me }, web.Player(tobin).Friends);
 
-		// The list tab shows Tobin; deleting (with its confirmation) ends the friendship on both sides.
+		// The list tab shows Tobin, last logged in five hours ago; deleting (with its confirmation)
+		// ends the friendship on both sides.
+		web.Player(tobin).LastLogin = PlayerRecord.Now - 5 * 3600;
 		GameSession.Click(friends.TabGrid.GetComponent<FriendTabControl>().Tabs[0]);
 		Assert.True(GameSession.Until(() => friends.Mode[0].activeSelf && Rows(list.FriendGrid).Count == 1));
 		Assert.Equal("Tobin", Name(Rows(list.FriendGrid)[0]));
+		Assert.Equal("5", Rows(list.FriendGrid)[0].GetComponent<FriendListInfo>().LastAccess.text);
 		Assert.Equal("1", friends.Function.GetComponent<FriendListSortControl>().FriendCount.text);
 		GameSession.Click(Rows(list.FriendGrid)[0].transform.Find("Friend/Delete"));
 		Assert.Equal("Tobin", friends.TwoBtnPopup.GetComponent<PopupControl>().Message);

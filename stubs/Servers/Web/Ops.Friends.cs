@@ -1,5 +1,5 @@
 // Stands in for the game's web API server: friends among the accounts of this server (list, requests,
-// accept, decline, delete, search, key gifts, a friend's details).
+// accept, decline, delete, search, key gifts, a friend's details and the time since its last login).
 using System.Collections.Generic;
 using HTTP;
 
@@ -15,7 +15,7 @@ namespace Servers.Web
 			int sent;
 			me.GiftSent.TryGetValue(other.Aid, out sent);
 			return JSONObject.CreateObject().Put("friendaid", other.Aid).Put("friendname", other.Name)
-				.Put("friendlastconntime", 0)
+				.Put("friendlastconntime", PlayerRecord.Now - other.LastLogin)
 				.Put("keysendremaintime", System.Math.Max(0, sent + GiftInterval - PlayerRecord.Now)).Put("lastgiftsend", sent)
 				.Put("charinfo", other.CharInfo(other.Character(0)));
 		}
@@ -74,7 +74,7 @@ namespace Servers.Web
 				if (other != c.Player && other.Name == c.Str("friend_name"))
 				{
 					c.Put("account_simple_info", JSONObject.CreateObject().Put("aid", other.Aid).Put("username", other.Name)
-						.Put("friendlastconntime", 0).Put("charinfo", other.CharInfo(other.Character(0))));
+						.Put("friendlastconntime", PlayerRecord.Now - other.LastLogin).Put("charinfo", other.CharInfo(other.Character(0))));
 					return;
 				}
 			}

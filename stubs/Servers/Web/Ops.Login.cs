@@ -100,6 +100,7 @@ namespace Servers.Web
 				c.Fail(ERRORCODE.ACCOUNT_ID_ALREAD_CREATED_BUT_NEED_CHARACTER_CREATE);
 				return;
 			}
+			c.Player.LastLogin = PlayerRecord.Now;
 			AccountReply(c);
 		}
 

@@ -32,6 +32,8 @@ namespace Servers.Web
 		public int AttendRewarded;
 		// The server's date of the account's last request (WebOps.RollDay).
 		public DateTime Day;
+		// When the account last logged in (made, until its first login), in Unix seconds.
+		public int LastLogin = Now;
 		public int TutorialDone;
 		public int TutorialStep;
 		// Whether the account ever paid real money: billing never pays here, so only a test sets it.
