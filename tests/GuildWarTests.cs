@@ -210,6 +210,9 @@ public class GuildWarTests
 			JoinFromTheList(choice);
 
 			// The founder starts: both are seated, each with a mirror, and the founder joins the room.
+			// The hero fights with a sword it wears on the server; it goes again after the match.
+			ItemRecord sword = new ItemRecord { Seq = session.Record.NextSeq(), ItemId = BronzeSword, EquipCid = GAME.GetInstance().getSelectedCharacterInfo().nCID };
+			session.Record.Items.Add(sword);
 			int playSeconds = session.Game.PlaySeconds;
 			session.Game.PlaySeconds = 15;
 			peer.Send(Protocol.ID.CS_GW_MATCH, new csGwMatch { squadID = squad, MatchType = (int)CALRERO.PLAY_SUB_MODE.BATTLE_GW });
@@ -243,6 +246,7 @@ public class GuildWarTests
 			lock (web)
 				Assert.Equal(WebOps.GuildWarExp, web.Dispatch("guild", PeerAid, JSONObject.CreateObject().Put("op", "guild_info"))["guildexp"].i);
 			session.Game.PlaySeconds = playSeconds;
+			session.Record.Items.Remove(sword);
 			System.Array.Copy(before, pvp, before.Length);
 
 			GameSession.Click(result.VsFriendCloseBtn);
