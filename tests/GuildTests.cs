@@ -32,6 +32,9 @@ public class GuildTests
 
 		// The name is checked first; the create button waits for the check, then asks to confirm.
 		UIGuildCreate create = bridge.GetComponentInChildren<UIGuildCreate>();
+		// A name is cut to the nine letters the guild war's squad request carries.
+		create.NameInput.value = "Oakholdstead";
+		Assert.Equal("Oakholdst", create.NameInput.value);
 		create.NameInput.value = "Oakhold";
 		Assert.False(create.CreateBtn.isEnabled);
 		GameSession.Click(create.transform.Find("NameCheckBtn"));
@@ -104,6 +107,167 @@ public class GuildTests
 	}
 
 	[Fact]
+	public void MasterAcceptsAJoinRequestFromTheRequestsTab()
+	{
+		session.EnterTown();
+		WebOps web = session.Web;
+		PlayerRecord me = session.Record;
+		web.Dispatch("guild", me.Aid, JSONObject.CreateObject().Put("op", "guild_create").Put("guildname", "Wardens").Put("markindex", 4).Put("guildtype", 1));
+		me.Gold += 10000;
+		long guildId = me.GuildId;
+		long fern = FriendTests.Account(web, 7105, "Fern");
+		web.Dispatch("guild", fern, JSONObject.CreateObject().Put("op", "guild_join").Put("guildid", guildId));
+		Assert.Equal(0L, web.Player(fern).GuildId);
+
+		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.GuildBtn);
+		UIGuildBridge bridge = AnimateUI.GetInstance().Guild.GetComponent<UIGuildBridge>();
+		Assert.True(GameSession.Until(() => bridge.Pages[1].activeSelf && GameSession.Idle()));
+		UIGuildInfo info = bridge.GetComponentInChildren<UIGuildInfo>();
+		GameSession.Click(info.GuildManageBtn);
+		Assert.True(GameSession.Until(() => info.GuildManager != null && GameSession.Idle()));
+		UIGuildManager manager = info.GuildManager.GetComponent<UIGuildManager>();
+
+		// The requests tab lists Fern; picking the row and accepting makes Fern a member.
+		GameSession.Click(manager.transform.Find("RequestTab"));
+		UIGuildMemberCell request = null;
+		Assert.True(GameSession.Until(() => manager.Taps[1].activeSelf && (request = manager.Grids[1].GetComponentInChildren<UIGuildMemberCell>()) != null && GameSession.Idle()));
+		Assert.False(manager.Taps[0].activeSelf);
+		Assert.Equal("Fern", request.Name.text);
+		GameSession.Click(request);
+		GameSession.Click(manager.transform.Find("Requests/Accept"));
+		Assert.True(GameSession.Until(() => web.Player(fern).GuildId == guildId && manager.Grids[1].GetComponentInChildren<UIGuildMemberCell>() == null && GameSession.Idle()));
+		GameSession.Click(manager.transform.Find("MemberTab"));
+		Assert.True(GameSession.Until(() => manager.Taps[0].activeSelf && manager.Grids[0].GetComponentsInChildren<UIGuildMemberCell>().Length == 2 && GameSession.Idle()));
+
+		GameSession.Click(manager.transform.Find("Members/Disband"));
+		Confirm(bridge.TwoButtonPop);
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Guild == null));
+		Assert.Equal(0L, web.Player(fern).GuildId);
+	}
+
+	[Fact]
+	public void MemberDonatesCrystalsToTheGuild()
+	{
+		session.EnterTown();
+		PlayerRecord me = session.Record;
+		session.Web.Dispatch("guild", me.Aid, JSONObject.CreateObject().Put("op", "guild_create").Put("guildname", "Gilders").Put("markindex", 6).Put("guildtype", 0));
+		me.Gold += 10000;
+		stCharacterInfo hero = GAME.GetInstance().getSelectedCharacterInfo();
+		int level = hero.nLevel, cash = me.Cash, points = me.Point("contribution_point");
+		hero.nLevel = System.Math.Max(level, 10);
+
+		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.GuildBtn);
+		UIGuildBridge bridge = AnimateUI.GetInstance().Guild.GetComponent<UIGuildBridge>();
+		Assert.True(GameSession.Until(() => bridge.Pages[1].activeSelf && GameSession.Idle()));
+		UIGuildInfo info = bridge.GetComponentInChildren<UIGuildInfo>();
+
+		// The donate button opens the donation section: the three gifts at their CONST prices.
+		Assert.True(GameSession.Until(() => info.InfoGiveBtn.title.text == "Donate"));
+		GameSession.Click(info.InfoGiveBtn);
+		Assert.True(info.GiveSection.activeSelf && !info.InfoSection.activeSelf);
+		Assert.Equal("Crystal Gift", info.GiveTogBtns[1].title.text);
+		Assert.Equal(new[] { "10000", "20", "50" }, new[] { info.GiveToggleValue1.text, info.GiveToggleValue2.text, info.GiveToggleValue3.text });
+
+		// The crystal gift, picked and given: its price is spent, the guild gains its exp, the player's
+		// row shows the donation and today's list the gift; the button stays off for the day.
+		GameSession.Click(info.GiveTogBtns[1]);
+		Assert.True(info.GiveTogCheckers[1].enabled);
+		GameSession.Click(info.GiveBtn);
+		Assert.True(GameSession.Until(() => !info.GiveBtn.isEnabled && GameSession.Idle()));
+		Assert.Equal(cash - 20, me.Cash);
+		Assert.Equal(me.Cash, GAME.GetInstance().accountInfo.nCash);
+		Assert.Equal(30, session.Web.Dispatch("guild", me.Aid, JSONObject.CreateObject().Put("op", "guild_info"))["guildexp"].i);
+		Assert.Equal("30", info.GiveGridCtrl.GetComponentInChildren<UIGuildMemberCell>().Donation.text);
+		Assert.Equal(GameSession.PlayerName + " : Crystal Gift", info.GiveSection.transform.Find("List/Grid").GetComponentInChildren<UILabel>().text);
+
+		GameSession.Click(info.transform.Find("Give/BackBtn"));
+		Assert.True(info.InfoSection.activeSelf && !info.GiveSection.activeSelf);
+		me.Cash = cash;
+		me.Points["contribution_point"] = points;
+		hero.nLevel = level;
+		GameSession.Click(info.GuildManageBtn);
+		Assert.True(GameSession.Until(() => info.GuildManager != null && info.GuildManager.GetComponentInChildren<UIGuildMemberCell>() != null));
+		GameSession.Click(info.GuildManager.transform.Find("Members/Disband"));
+		Confirm(bridge.TwoButtonPop);
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Guild == null));
+	}
+
+	[Fact]
+	public void GuildPageAndRankingTabShowTheGuildsRankPointsAndAttendance()
+	{
+		session.EnterTown();
+		WebOps web = session.Web;
+		PlayerRecord me = session.Record;
+		web.Dispatch("guild", me.Aid, JSONObject.CreateObject().Put("op", "guild_create").Put("guildname", "Toppers").Put("markindex", 7).Put("guildtype", 0));
+		me.Gold += 10000;
+		web.Dispatch("guild", me.Aid, JSONObject.CreateObject().Put("op", "guild_state_change").Put("changetype", 4));
+		// The guild, the best by its exp, attended a day ago and made its points a week ago.
+		GuildRecord guild = web.Guild(me);
+		guild.Exp = 900;
+		guild.Day = guild.Day.AddDays(-1);
+		guild.Week = guild.Week.AddDays(-7);
+
+		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.GuildBtn);
+		UIGuildBridge bridge = AnimateUI.GetInstance().Guild.GetComponent<UIGuildBridge>();
+		Assert.True(GameSession.Until(() => bridge.Pages[1].activeSelf && GameSession.Idle()));
+		UIGuildInfo info = bridge.GetComponentInChildren<UIGuildInfo>();
+		Assert.Equal("1" + Data.GetString_UI("STRING_UI_BATTLE_CLEAR_009"), info.GuildRankingPoint.text);
+		Assert.Equal("900", info.GuildPointPoint.text);
+		Assert.Equal("Yesterday: 1 members", info.YesterdayCheckLabel.text);
+		Assert.Equal("Today: 0 members", info.TodayCheckLabel.text);
+
+		// The ranking tab lists the guilds, this one first with last week's points.
+		GameSession.Click(bridge.TapBtns[1]);
+		UIGuildInfoCell top = null;
+		Assert.True(GameSession.Until(() => bridge.Taps[1].activeSelf && (top = bridge.Taps[1].GetComponentInChildren<UIGuildInfoCell>()) != null && GameSession.Idle()));
+		Assert.False(bridge.Taps[0].activeSelf);
+		Assert.Equal("Toppers", top.GuildName2.text);
+		Assert.Equal("1", top.RankLabel.text);
+		Assert.EndsWith("(  Last week : 900  )", top.GuildPoint.text);
+		Assert.False(top.VisitBtn.gameObject.activeSelf);
+
+		GameSession.Click(bridge.TapBtns[0]);
+		Assert.True(GameSession.Until(() => bridge.Pages[1].activeSelf && bridge.Taps[0].activeSelf && GameSession.Idle()));
+		GameSession.Click(info.GuildManageBtn);
+		Assert.True(GameSession.Until(() => info.GuildManager != null && info.GuildManager.GetComponentInChildren<UIGuildMemberCell>() != null));
+		GameSession.Click(info.GuildManager.transform.Find("Members/Disband"));
+		Confirm(bridge.TwoButtonPop);
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Guild == null));
+	}
+
+	[Fact]
+	public void VisitOpensAnotherGuildsPage()
+	{
+		session.EnterTown();
+		WebOps web = session.Web;
+		long master = FriendTests.Account(web, 7106, "Moss");
+		web.Dispatch("guild", master, JSONObject.CreateObject().Put("op", "guild_create").Put("guildname", "Harbor").Put("markindex", 8).Put("guildtype", 1));
+		web.Dispatch("guild", master, JSONObject.CreateObject().Put("op", "guild_state_change").Put("changetype", 2).Put("changedata", "Ships welcome."));
+
+		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.GuildBtn);
+		UIGuildInfoCell cell = null;
+		Assert.True(GameSession.Until(() => (cell = GameSession.Find<UIGuildInfoCell>(c => c.GuildName1.text == "Harbor")) != null && GameSession.Idle()));
+
+		// Visit opens the guild's page over the list: its name, master, members and introduction.
+		GameSession.Click(cell.VisitBtn);
+		UIGuildInfo page = null;
+		Assert.True(GameSession.Until(() => (page = GameSession.Find<UIGuildInfo>(i => i.SharedFormMasterName != null)) != null && GameSession.Idle()));
+		Assert.Equal("Harbor", page.GuildName.text);
+		Assert.Equal("Master", page.MaterTitle.text);
+		Assert.Equal("Moss", page.SharedFormMasterName.text);
+		Assert.Equal("Members 1 / 30 members", page.GuildMemberLabel.text);
+		Assert.Equal("Ships welcome.", page.IntroduceLabel.text);
+		Assert.Equal("Moss", page.GridCtrl.GetComponentInChildren<UIGuildMemberCell>().Name.text);
+		Assert.False(GAME.GetInstance().guildInfo.bHaveGuild);
+
+		GameSession.Click(page.transform.Find("Close"));
+		Assert.True(GameSession.Until(() => GameSession.Find<UIGuildInfo>(i => i.SharedFormMasterName != null) == null));
+		GameSession.Click(AnimateUI.GetInstance().Guild.transform.Find("Close"));
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Guild == null));
+		web.Dispatch("guild", master, JSONObject.CreateObject().Put("op", "guild_state_change").Put("changetype", 5));
+	}
+
+	[Fact]
 	public void MasterWritesTheIntroductionAndAsksAMemberToTakeTheGuild()
 	{
 		session.EnterTown();
@@ -149,6 +313,41 @@ public class GuildTests
 		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Guild == null));
 		Assert.Equal(0L, me.GuildId);
 		Assert.Equal(0L, web.Player(ash).GuildId);
+	}
+
+	[Fact]
+	public void AskedMemberTakesTheGuildOver()
+	{
+		session.EnterTown();
+		WebOps web = session.Web;
+		PlayerRecord me = session.Record;
+		long oren = FriendTests.Account(web, 7107, "Oren");
+		web.Dispatch("guild", oren, JSONObject.CreateObject().Put("op", "guild_create").Put("guildname", "Beacons").Put("markindex", 9).Put("guildtype", 0));
+		web.Dispatch("guild", me.Aid, JSONObject.CreateObject().Put("op", "guild_join").Put("guildid", web.Player(oren).GuildId));
+		web.Dispatch("guild", oren, JSONObject.CreateObject().Put("op", "guild_entrust_ask").Put("entrustid", me.Aid));
+
+		// The guild window asks the member; accepting closes it and makes the member the master.
+		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.GuildBtn);
+		UIGuildBridge bridge = AnimateUI.GetInstance().Guild.GetComponent<UIGuildBridge>();
+		Assert.True(GameSession.Until(() => bridge.TwoButtonPop != null && GameSession.Idle()));
+		Assert.Equal("Oren asks you to take the guild over as its master. Do you accept?", bridge.TwoButtonPop.Message);
+		Confirm(bridge.TwoButtonPop);
+		PopupControl told = null;
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Guild == null && (told = GameSession.Find<PopupControl>(p => p.Message == "You are now the master of Beacons.")) != null));
+		Confirm(told);
+		Assert.Equal(me.Aid, web.Guild(me).MasterAid);
+
+		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.GuildBtn);
+		bridge = AnimateUI.GetInstance().Guild.GetComponent<UIGuildBridge>();
+		UIGuildInfo info = null;
+		Assert.True(GameSession.Until(() => bridge.Pages[1].activeSelf && GameSession.Idle() && (info = bridge.GetComponentInChildren<UIGuildInfo>()).GuildManageBtn.title.text == "Manage"));
+		Assert.Null(GameSession.Find<PopupControl>(p => p.Message.StartsWith("Oren asks")));
+		GameSession.Click(info.GuildManageBtn);
+		Assert.True(GameSession.Until(() => info.GuildManager != null && info.GuildManager.GetComponentsInChildren<UIGuildMemberCell>().Length == 2));
+		GameSession.Click(info.GuildManager.transform.Find("Members/Disband"));
+		Confirm(bridge.TwoButtonPop);
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Guild == null));
+		Assert.Equal(0L, web.Player(oren).GuildId);
 	}
 
 	[Fact]

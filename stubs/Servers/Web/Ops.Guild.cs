@@ -1,7 +1,11 @@
 // Stands in for the game's web API server: guilds of this server's accounts (name check, founding,
 // info, search, joining, join requests, leaving and expelling, notices, attendance, donations,
-// disbanding, asking a member to take the guild over).
+// disbanding, handing the guild over to a member who accepts). Guilds rank by guild exp, their ranking
+// points; attendance and donations count by the server's day, and last week's points are the
+// guild's exp when the week ended.
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using HTTP;
 
 namespace Servers.Web
@@ -13,8 +17,9 @@ namespace Servers.Web
 		public int Mark;
 		public int Type;
 		public long MasterAid;
-		// The member the master asked to take the guild over; 0 when none.
-		public long EntrustAid;
+		// The member the master asked to take the guild over, and the last one who declined (told to
+		// the master once); 0 when none.
+		public long EntrustAid, EntrustDeclinedAid;
 		public string Introduce = string.Empty;
 		public string Notice = string.Empty;
 		public int Level = 1;
@@ -22,27 +27,71 @@ namespace Servers.Web
 		public readonly List<long> Members = new List<long>();
 		public readonly List<long> Joiners = new List<long>();
 		public readonly List<long> Attended = new List<long>();
-		// The donation (1 to 3) each member made; one each.
+		// The donation (1 to 3) each member made today; one each.
 		public readonly Dictionary<long, int> Donated = new Dictionary<long, int>();
+		// The day Attended and Donated count, and yesterday's attendance.
+		public DateTime Day = DateTime.Today;
+		public int YesterdayAttended;
+		// The first day of the week the guild's exp was last looked at, and its exp when last week ended.
+		public DateTime Week = WebOps.WeekOf(DateTime.Today);
+		public int LastWeekExp;
 	}
 
 	public partial class WebOps
 	{
-		// The stand-in's guild rules: founding price, size, and the donations (gold or crystal)
-		// with the contribution points and guild exp each gives.
+		// The stand-in's guild rules: founding price, size, and the contribution points and guild exp
+		// each donation (1 to 3) gives.
 		const int GuildCreateGold = 10000;
 		const int GuildMaxMembers = 30;
-		static readonly int[] DonationGold = { 0, 10000, 0, 0 };
-		static readonly int[] DonationCash = { 0, 0, 20, 50 };
 		static readonly int[] DonationExp = { 0, 10, 30, 80 };
+
+		/// <summary>A donation's price, as the client shows it: CONST's gold of the first, crystal of the others.</summary>
+		int DonationPrice(int kind, bool cash)
+		{
+			return cash == (kind > 1) ? tables.Const(kind == 1 ? "DEF_GUILD_DONATION_1_USE_GOLD" : "DEF_GUILD_DONATION_" + kind + "_USE_RUBY", 0) : 0;
+		}
 
 		readonly Dictionary<long, GuildRecord> guilds = new Dictionary<long, GuildRecord>();
 		long lastGuildId;
 
-		GuildRecord Guild(PlayerRecord p)
+		/// <summary>The player's guild (its day and week brought up to date), or null.</summary>
+		public GuildRecord Guild(PlayerRecord p)
 		{
 			GuildRecord guild;
-			return p.GuildId != 0 && guilds.TryGetValue(p.GuildId, out guild) ? guild : null;
+			return p.GuildId != 0 && guilds.TryGetValue(p.GuildId, out guild) ? Rolled(guild) : null;
+		}
+
+		internal static DateTime WeekOf(DateTime day)
+		{
+			return day.AddDays(-(int)day.DayOfWeek);
+		}
+
+		/// <summary>
+		/// A new day keeps the last day's attendance as yesterday's (none when the last day was
+		/// earlier) and clears attendance and donations; a new week keeps the exp as last week's.
+		/// </summary>
+		static GuildRecord Rolled(GuildRecord guild)
+		{
+			DateTime today = DateTime.Today;
+			if (guild.Day != today)
+			{
+				guild.YesterdayAttended = guild.Day == today.AddDays(-1) ? guild.Attended.Count : 0;
+				guild.Attended.Clear();
+				guild.Donated.Clear();
+				guild.Day = today;
+			}
+			if (guild.Week != WeekOf(today))
+			{
+				guild.LastWeekExp = guild.Exp;
+				guild.Week = WeekOf(today);
+			}
+			return guild;
+		}
+
+		/// <summary>The guilds by guild exp, the highest first (the older first on equal exp).</summary>
+		List<GuildRecord> RankedGuilds()
+		{
+			return guilds.Values.Select(Rolled).OrderByDescending(g => g.Exp).ThenBy(g => g.Id).ToList();
 		}
 
 		string GuildName(PlayerRecord p)
@@ -97,17 +146,22 @@ namespace Servers.Web
 			c.Put("guildnotice", guild.Notice);
 			c.Put("guildusercnt", guild.Members.Count);
 			c.Put("guildmaxusercnt", GuildMaxMembers);
-			c.Put("guildrank", 0);
-			c.Put("guildrankingpoint", 0);
-			c.Put("yesterdaycheck", 0);
+			c.Put("guildrank", RankedGuilds().IndexOf(guild) + 1);
+			c.Put("guildrankingpoint", guild.Exp);
+			c.Put("yesterdaycheck", guild.YesterdayAttended);
 			c.Put("todaycheck", guild.Attended.Count);
 			c.Put("isattend", guild.Attended.Contains(c.Player.Aid) ? "Y" : "N");
 			c.Put("isdonate", guild.Donated.ContainsKey(c.Player.Aid) ? "Y" : "N");
 			c.Put("guilddonationpoint", c.Player.Point("contribution_point"));
 			c.Put("guildexpbuff", 0);
 			c.Put("guildskillbuff", 0);
-			c.Put("popuptype", 0);
-			c.Put("resultaid", 0);
+			// The asked member is asked (popuptype 1) and the master told of a refusal once (2).
+			long me = c.Player.Aid;
+			int popup = !mine ? 0 : guild.EntrustAid == me ? 1 : guild.MasterAid == me && guild.EntrustDeclinedAid != 0 ? 2 : 0;
+			c.Put("popuptype", popup);
+			c.Put("resultaid", popup == 2 ? guild.EntrustDeclinedAid : 0);
+			if (popup == 2)
+				guild.EntrustDeclinedAid = 0;
 			c.Put("guildjoiner", Joiners(guild, guild.Members));
 			c.Put("donationlist", DonationList(guild));
 		}
@@ -169,7 +223,7 @@ namespace Servers.Web
 			long id;
 			GuildRecord guild;
 			if (long.TryParse(c.Str("guildid"), out id) && id != 0 && guilds.TryGetValue(id, out guild))
-				GuildInfoReply(c, guild, guild.Id == c.Player.GuildId);
+				GuildInfoReply(c, Rolled(guild), guild.Id == c.Player.GuildId);
 			else if ((guild = Guild(c.Player)) != null)
 				GuildInfoReply(c, guild, true);
 		}
@@ -318,13 +372,14 @@ namespace Servers.Web
 					c.Fail(ERRORCODE.SYSTEM_PARAM_ERROR);
 					return;
 				}
-				if (p.Gold < DonationGold[kind] || p.Cash < DonationCash[kind])
+				int gold = DonationPrice(kind, false), cash = DonationPrice(kind, true);
+				if (p.Gold < gold || p.Cash < cash)
 				{
-					c.Fail(DonationGold[kind] > 0 ? ERRORCODE.NOT_ENOUGH_GOLD : ERRORCODE.NOT_ENOUGH_CASH);
+					c.Fail(gold > 0 ? ERRORCODE.NOT_ENOUGH_GOLD : ERRORCODE.NOT_ENOUGH_CASH);
 					return;
 				}
-				p.Gold -= DonationGold[kind];
-				p.Cash -= DonationCash[kind];
+				p.Gold -= gold;
+				p.Cash -= cash;
 				p.Points["contribution_point"] = p.Point("contribution_point") + DonationExp[kind];
 				guild.Exp += DonationExp[kind];
 				guild.Donated[p.Aid] = kind;
@@ -376,13 +431,34 @@ namespace Servers.Web
 		}
 
 		/// <summary>
-		/// The guilds by guild exp, or the one named.
+		/// The asked member's answer: changetype 1 takes the guild over (the master becomes a member),
+		/// 0 declines.
+		/// </summary>
+		[Op("guild", "guild_entrust_reply")]
+		void GuildEntrustReply(Call c)
+		{
+			GuildRecord guild = MyGuild(c);
+			if (guild == null)
+				return;
+			if (guild.EntrustAid != c.Player.Aid)
+			{
+				c.Fail(ERRORCODE.GUILD_ENTRUST_CANCEL);
+				return;
+			}
+			guild.EntrustAid = 0;
+			if (c.Int("changetype") == 1)
+				guild.MasterAid = c.Player.Aid;
+			else
+				guild.EntrustDeclinedAid = c.Player.Aid;
+		}
+
+		/// <summary>
+		/// The guilds by guild exp, or the one named, with last week's exp.
 		/// </summary>
 		[Op("request_pvp", "guild_rank")]
 		void GuildRank(Call c)
 		{
-			List<GuildRecord> ranked = new List<GuildRecord>(guilds.Values);
-			ranked.Sort((a, b) => b.Exp.CompareTo(a.Exp));
+			List<GuildRecord> ranked = RankedGuilds();
 			JSONObject list = JSONObject.CreateArray();
 			string name = c.Str("guild_name");
 			for (int i = 0; i < ranked.Count; ++i)
@@ -392,7 +468,7 @@ namespace Servers.Web
 					continue;
 				PlayerRecord master = Player(guild.MasterAid);
 				list.Put(JSONObject.CreateObject().Put("gid", guild.Id).Put("guild_level", guild.Level).Put("point", guild.Exp)
-					.Put("last_point", 0).Put("rank", i + 1).Put("aid", guild.MasterAid).Put("guild_mark", guild.Mark)
+					.Put("last_point", guild.LastWeekExp).Put("rank", i + 1).Put("aid", guild.MasterAid).Put("guild_mark", guild.Mark)
 					.Put("guild_name", guild.Name).Put("username", master != null ? master.Name : string.Empty));
 			}
 			c.Put("top_pvp_rank_list", list);
