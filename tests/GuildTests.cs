@@ -165,7 +165,7 @@ public class GuildTests
 		Assert.True(GameSession.Until(() => info.InfoGiveBtn.title.text == "Donate"));
 		GameSession.Click(info.InfoGiveBtn);
 		Assert.True(info.GiveSection.activeSelf && !info.InfoSection.activeSelf);
-		Assert.Equal("Crystal Gift", info.GiveTogBtns[1].title.text);
+		Assert.Equal("Crystal", info.GiveTogBtns[1].title.text);
 		Assert.Equal(new[] { "10000", "20", "50" }, new[] { info.GiveToggleValue1.text, info.GiveToggleValue2.text, info.GiveToggleValue3.text });
 
 		// The crystal gift, picked and given: its price is spent, the guild gains its exp, the player's
@@ -178,7 +178,7 @@ public class GuildTests
 		Assert.Equal(me.Cash, GAME.GetInstance().accountInfo.nCash);
 		Assert.Equal(30, session.Web.Dispatch("guild", me.Aid, JSONObject.CreateObject().Put("op", "guild_info"))["guildexp"].i);
 		Assert.Equal("30", info.GiveGridCtrl.GetComponentInChildren<UIGuildMemberCell>().Donation.text);
-		Assert.Equal(GameSession.PlayerName + " : Crystal Gift", info.GiveSection.transform.Find("List/Grid").GetComponentInChildren<UILabel>().text);
+		Assert.Equal(GameSession.PlayerName + " : Crystal", info.GiveSection.transform.Find("List/Grid").GetComponentInChildren<UILabel>().text);
 
 		GameSession.Click(info.transform.Find("Give/BackBtn"));
 		Assert.True(info.InfoSection.activeSelf && !info.GiveSection.activeSelf);
@@ -330,7 +330,7 @@ public class GuildTests
 		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.GuildBtn);
 		UIGuildBridge bridge = AnimateUI.GetInstance().Guild.GetComponent<UIGuildBridge>();
 		Assert.True(GameSession.Until(() => bridge.TwoButtonPop != null && GameSession.Idle()));
-		Assert.Equal("Oren asks you to take the guild over as its master. Do you accept?", bridge.TwoButtonPop.Message);
+		Assert.Equal("Oren wants to hand the guild over to you. Accept?", bridge.TwoButtonPop.Message);
 		Confirm(bridge.TwoButtonPop);
 		PopupControl told = null;
 		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Guild == null && (told = GameSession.Find<PopupControl>(p => p.Message == "You are now the master of Beacons.")) != null));
