@@ -455,20 +455,14 @@ public class ItemTooltipControl : MonoBehaviour {
                 }
             }
 
-            // This ends as the label of the last stat that was sought, not the first. It is used
-            // for the single fixed row below.
-            string strEquipOption = string.Empty;
             for (int j = 0; j < listEquipRandomOption.Count; j++) {
                 string optionIndex = string.Empty;
                 if (i == 0) {
                     optionIndex = "ParameterType_HP";
-                    strEquipOption = Data.GetString_UI("STRING_UI_ITEM_OPTION_HP");
                 } else if (i == 1) {
                     optionIndex = "ParameterType_AP";
-                    strEquipOption = Data.GetString_UI("STRING_UI_ITEM_OPTION_AP");
                 } else if (i == 2) {
                     optionIndex = "ParameterType_DFP";
-                    strEquipOption = Data.GetString_UI("STRING_UI_ITEM_OPTION_DFP");
                 }
 
                 if (listEquipRandomOption[j][2].Equals(optionIndex) && int.Parse(listEquipRandomOption[j][3]) == nEquipRatioType
@@ -481,7 +475,7 @@ public class ItemTooltipControl : MonoBehaviour {
             }
 
             OptionObjs[0].SetActive(true);
-            OptionIndex[0].text = strEquipOption;
+            OptionIndex[0].text = GAME.GetInstance().ItemMgr.GetOptionStrByType(soulEquipOptionArray[2]);
             OptionValue[0].text = attRange.first.ToString();
             // Only the minimum of the accessory's fixed value is shown. Random options start at
             // slot 1.

@@ -223,8 +223,9 @@ public class CraftingTests
 	}
 
 	/// <summary>
-	/// A grade 1 ring (as the server grants them) is listed in the armor bag's accessory tab; the other items'
-	/// tab opens with a potion in the bag (use items are the weapon bag's) and lists nothing. The
+	/// A grade 1 ring, as the server grants them (taken from a mail), shows its tooltip when its
+	/// reward icon is held and is listed in the armor bag's accessory tab; the other items' tab
+	/// opens with a potion in the bag (use items are the weapon bag's) and lists nothing. The
 	/// record loses the ring and the potion again.
 	/// </summary>
 	[Fact]
@@ -232,7 +233,26 @@ public class CraftingTests
 	{
 		session.EnterTown();
 		PlayerRecord record = session.Record;
-		ItemRecord ring = new ItemRecord { Seq = record.NextSeq(), ItemId = Ring, Grade = 1 };
+		AnimateUI town = AnimateUI.GetInstance();
+		lock (session.Web)
+			WebOps.SendMail(record, 0, "Keeper", "A ring", Ring, 1);
+		GameSession.Click(town.SideFuncBtn.MailBtn);
+		Assert.True(GameSession.Until(() => town.m_kMail != null));
+		GameSession.Click(town.m_kMail.transform.Find("AllTakeBtn"));
+		CommonReward reward = null;
+		Assert.True(GameSession.Until(() => (reward = Object.FindObjectOfType<CommonReward>()) != null));
+		ItemTooltipTouch icon = reward.GetComponentInChildren<CommonResultItemCell>().ItemTooltip;
+		icon.SendMessage("OnPress", true);
+		ItemTooltipControl tooltip = Object.FindObjectOfType<ItemTooltipControl>();
+		Assert.Equal("Copper Ring", tooltip.Index[0].text);
+		Assert.Equal("Health", tooltip.OptionIndex[0].text);
+		Assert.Equal("20", tooltip.OptionValue[0].text);
+		Assert.Equal("300", tooltip.SellPrice.text);
+		icon.SendMessage("OnPress", false);
+		GameSession.Click(reward.OkBtn);
+		GameSession.Click(town.m_kMail.transform.Find("CloseBtn"));
+		Assert.True(GameSession.Until(() => town.m_kMail == null && Object.FindObjectOfType<CommonReward>() == null));
+		ItemRecord ring = record.Items.Last(i => i.ItemId == Ring);
 		OpenBag(() => session.Web.Grant(record, Potion, 1), ring);
 		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.InventoryBtn);
 		Assert.True(GameSession.Until(() => InventoryControl.GetInstance() != null && InventoryControl.GetInstance().m_kArmorInfo.activeSelf));
@@ -245,6 +265,7 @@ public class CraftingTests
 		Close();
 
 		record.Items.Remove(ring);
+		record.Mails.RemoveAll(m => m.Title == "A ring");
 		ItemRecord potion = record.Items.Single(i => i.ItemId == Potion);
 		if (--potion.Count == 0)
 			record.Items.Remove(potion);
@@ -280,7 +301,7 @@ public class CraftingTests
 	{
 		PlayerRecord record = session.Record;
 		UINetManager.GetInstance().OnRequestTutorialEnd(GAME.CurrentAID);
-		record.Items.AddRange(items);
+		record.Items.AddRange(items.Except(record.Items));
 		if (grant != null)
 			grant();
 		UINetManager.GetInstance().OnRequestItemInfo(GAME.CurrentAID, GAME.GetInstance().getSelectedCharacterInfo().nCID);
