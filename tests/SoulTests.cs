@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.Linq;
 using Servers.Web;
 using Xunit;
@@ -12,12 +14,44 @@ public class SoulTests
 		this.session = session;
 	}
 
-	SoulControl OpenSouls()
+	/// <summary>
+	/// Opens the soul window from the Town's button, or, to show what a test changed on the
+	/// server's record, through the game's own soul list request (whose answer opens it).
+	/// </summary>
+	SoulControl OpenSouls(bool reload = false)
 	{
 		session.EnterTown();
-		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.SoulBtn);
+		if (reload)
+			UINetManager.GetInstance().RequestSoulList(GAME.CurrentAID, GAME.GetInstance().getSelectedCharacterInfo().nCID);
+		else
+			GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.SoulBtn);
 		Assert.True(GameSession.Until(() => SoulControl.GetInstance() != null && SoulControl.GetInstance().SoulWindow.activeSelf));
 		return SoulControl.GetInstance();
+	}
+
+	const int EmberCharm = 307000101, EmberRing = 307000102, FlameSigil = 307000103;
+
+	/// <summary>The soul gear the account keeps, given for a test and put back by Dispose.</summary>
+	sealed class GearKept : IDisposable
+	{
+		readonly PlayerRecord record;
+		readonly Dictionary<int, int> kept;
+
+		public GearKept(PlayerRecord record, params int[] pieces)
+		{
+			this.record = record;
+			kept = new Dictionary<int, int>(record.SoulEquipItems);
+			record.SoulEquipItems.Clear();
+			for (int i = 0; i < pieces.Length; i += 2)
+				record.SoulEquipItems[pieces[i]] = pieces[i + 1];
+		}
+
+		public void Dispose()
+		{
+			record.SoulEquipItems.Clear();
+			foreach (KeyValuePair<int, int> pair in kept)
+				record.SoulEquipItems.Add(pair.Key, pair.Value);
+		}
 	}
 
 	static SoulCardInfo[] Cards(SoulControl window)
@@ -77,9 +111,13 @@ public class SoulTests
 	[Fact]
 	public void AGradeUpSendsTheStackedLevelUpFirstAndTurnsTheSoulIntoItsNextGrade()
 	{
-		SoulControl window = OpenSouls();
-		SoulCardInfo card = Cards(window).Single(c => c.Soul.bActivate);
-		SoulRecord soul = session.Record.Soul(card.Soul.nSoulSeq);
+		// The soul wears the six pieces of its gear, which a grade up needs.
+		session.EnterTown();
+		SoulRecord soul = session.Record.Souls.First(s => s.SoulId == 100101);
+		soul.Gear.Clear();
+		soul.Gear.AddRange(new[] { EmberCharm, EmberRing, FlameSigil, EmberCharm, EmberRing, FlameSigil });
+		SoulControl window = OpenSouls(true);
+		SoulCardInfo card = Cards(window).Single(c => c.Soul.nSoulSeq == soul.Seq);
 		int level = soul.Level, gold = session.Record.Gold;
 
 		GameSession.Click(card);
@@ -95,6 +133,7 @@ public class SoulTests
 		Assert.Equal(gold - price - 1000, session.Record.Gold);
 		Assert.Equal("Uncommon", info.Info.Grade.text);
 		Assert.Equal("Blazing Slash", info.SkillInfo.SkillName.text);
+		Assert.Empty(soul.Gear);
 
 		GameSession.Click(result.ConfirmBtn);
 		Assert.True(info.InfoFunc.CloseBtn.isEnabled);
@@ -125,5 +164,65 @@ public class SoulTests
 		Assert.True(GameSession.Until(() => done == null));
 
 		Close(window);
+	}
+
+	[Fact]
+	public void ASoulWearsAPieceOfItsGearAndCraftsTheLackingOneFromItsMaterials()
+	{
+		// The second soul of the class, activated at level 2, and two charms and a ring kept.
+		session.EnterTown();
+		PlayerRecord record = session.Record;
+		SoulRecord soul = record.Souls.First(s => s.SoulId == 100201);
+		int gold = record.Gold;
+		using (new GearKept(record, EmberCharm, 3, EmberRing, 1))
+		{
+			soul.Level = 2;
+			soul.StarLevel = 1;
+			SoulControl window = OpenSouls(true);
+
+			// The soul gear tab lists the pieces kept.
+			GameSession.Click(window.SoulFunc.SoulEquipBtn);
+			Assert.True(window.SoulEquip.activeSelf);
+			InventoryItemInfo[] kept = window.SoulFunc.SoulEquipItemGrid.GetComponentsInChildren<InventoryItemInfo>();
+			Assert.Equal(new[] { "x3", "x1" }, kept.Select(k => k.ItemCount.text).OrderByDescending(t => t).ToArray());
+			GameSession.Click(window.SoulFunc.ActiveBtn);
+
+			// In the soul's information, a kept charm is ready for its first slot and the sigil can be
+			// crafted; the second ring is missing.
+			GameSession.Click(Cards(window).Single(c => c.Soul.nSoulSeq == soul.Seq));
+			SoulEquipControl gear = window.SoulInfo.SoulEquip;
+			Assert.Equal(new[] { "Equip", "Equip", "Craft", "Equip", "Not Owned", "Craft" }, gear.SoulEquipInfos.Select(g => g.EquipTitle.text).ToArray());
+
+			// The charm's popup puts it on.
+			GameSession.Click(gear.SoulEquipInfos[0]);
+			SoulEquipPopupInfo popup = UnityEngine.Object.FindObjectOfType<SoulEquipPopupInfo>();
+			Assert.Equal("Ember Charm", popup.Name.text);
+			GameSession.Click(popup.FunctionBtn);
+			Assert.True(GameSession.Until(() => popup == null && soul.Gear.Count == 1));
+			Assert.Equal(2, record.SoulEquipItems[EmberCharm]);
+			Assert.False(gear.SoulEquipInfos[0].EquipTitle.enabled);
+
+			// The sigil is crafted from two charms and the ring for 500 gold, then put on.
+			GameSession.Click(gear.SoulEquipInfos[2]);
+			SoulEquipCraftControl craft = SoulEquipCraftControl.GetInstance();
+			Assert.Equal("500", craft.CraftPrice.text);
+			GameSession.Click(craft.CraftBtn);
+			Assert.True(GameSession.Until(() => craft == null));
+			Assert.Equal(gold - 500, record.Gold);
+			Assert.Equal(new[] { FlameSigil }, record.SoulEquipItems.Keys.ToArray());
+			popup = UnityEngine.Object.FindObjectOfType<SoulEquipPopupInfo>();
+			Assert.Equal("Flame Sigil", popup.Name.text);
+			GameSession.Click(popup.FunctionBtn);
+			Assert.True(GameSession.Until(() => popup == null && soul.Gear.Count == 2));
+			Assert.Equal(new[] { EmberCharm, FlameSigil }, soul.Gear);
+			Assert.Empty(record.SoulEquipItems);
+
+			GameSession.Click(window.SoulInfo.InfoFunc.CloseBtn);
+			Close(window);
+		}
+		soul.Level = soul.StarLevel = 0;
+		soul.Gear.Clear();
+		record.Gold = gold;
+		Close(OpenSouls(true));
 	}
 }

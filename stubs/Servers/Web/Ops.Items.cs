@@ -106,7 +106,7 @@ namespace Servers.Web
 		{
 			JSONObject list = JSONObject.CreateArray();
 			foreach (KeyValuePair<int, int> pair in p.SoulEquipItems)
-				list.Put(JSONObject.CreateObject().Put("equipinvenseq", pair.Key).Put("itemid", pair.Key).Put("itemea", pair.Value));
+				list.Put(JSONObject.CreateObject().Put("equipinvenseq", SoulEquipSeq(p, pair.Key)).Put("itemid", pair.Key).Put("itemea", pair.Value));
 			return list;
 		}
 

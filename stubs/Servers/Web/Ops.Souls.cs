@@ -3,7 +3,8 @@
 // as a new player's first soul) and the passive souls it made. The tables set the prices as the
 // client reads them: soul parts activate a soul (SOUL_PARTS), gold raises its level (SKILL_LEVEL of its
 // star's SOUL_EVOLUTION row), parts its star level (SOUL_EVOLUTION) and gold its grade to the next
-// grade's SOUL row (GRADEUP_GOLD, NEXT_HON); slots open with the character's level or for crystal (CONST).
+// grade's SOUL row (GRADEUP_GOLD, NEXT_HON) once it wears its gear (Ops.SoulGear.cs); slots open with
+// the character's level or for crystal (CONST).
 using System;
 using System.Collections.Generic;
 using HTTP;
@@ -272,7 +273,8 @@ namespace Servers.Web
 		}
 
 		/// <summary>
-		/// Turns the soul into the next grade's row (NEXT_HON of its row) for the GRADEUP_GOLD of its row.
+		/// Turns the soul that wears its whole gear into the next grade's row (NEXT_HON of its row)
+		/// for the GRADEUP_GOLD of its row.
 		/// </summary>
 		[Op("request_soul", "active_soul_gradeup")]
 		void SoulGradeUp(Call c)
@@ -287,15 +289,29 @@ namespace Servers.Web
 				c.Fail(soul.Level == 0 ? ERRORCODE.SOUL_NOT_ACTIVATED : ERRORCODE.CANT_SOULUPGRADE_MAX);
 				return;
 			}
+			if (MissingGear(soul).Count > 0)
+			{
+				c.Fail(ERRORCODE.SOUL_ENHANCE_GRADE_NOT_ENOUGH_EQUIP);
+				return;
+			}
 			if (c.Player.Gold < cost)
 			{
 				c.Fail(ERRORCODE.NOT_ENOUGH_SOULUPGRADE_COST);
 				return;
 			}
 			c.Player.Gold -= cost;
+			GradeUp(soul, next);
+			SoulReply(c, soul);
+		}
+
+		/// <summary>
+		/// The soul becomes its next grade's row, which starts with none of its gear on.
+		/// </summary>
+		void GradeUp(SoulRecord soul, int next)
+		{
 			soul.SoulId = next;
 			soul.Grade++;
-			SoulReply(c, soul);
+			soul.Gear.Clear();
 		}
 
 		/// <summary>

@@ -2,7 +2,7 @@
 // record by the client's own rule (CharStatManager.CalCharWarpoint and the tables it reads): the PC_STAT
 // hit points of its level, the options of the gear it wears (weapon and cape options grow by the
 // ITEM_ENCHANT rate of their level), its legendary weapons' ITEM_ULTIMATE options and orbs, and its
-// equipped souls (the primary skill's SKILL stats, the star level's buff and the soul's own power). The
+// equipped souls (the primary skill's SKILL stats, their soul gear, the star level's buff and the soul's own power). The
 // socket game server answers the client's character reload with it; the gold expedition takes its hit
 // points as a hero's whole.
 using System;
@@ -98,7 +98,7 @@ namespace Servers.Web
 				}
 			}
 
-			// SoulManager.SetAddStat and Soul.CalcSkillSoulWP for each equipped soul, Soul.CalcSubSoulWP
+			// SoulManager.SetAddStat (with its gear) and Soul.CalcSkillSoulWP for each equipped soul, Soul.CalcSubSoulWP
 			// for each equipped sub soul.
 			float apSkill = 0f, hpSkill = 0f, dfpSkill = 0f;
 			int soulPoint = 0, subSoulPoint = 0;
@@ -117,6 +117,12 @@ namespace Servers.Web
 					apSkill += tables.Int("SKILL", skill, "ATT_POWER");
 					hpSkill += tables.Int("SKILL", skill, "ADD_HP");
 					dfpSkill += tables.Int("SKILL", skill, "DECREASE_DAMAGE");
+				}
+				foreach (int piece in soul.Gear)
+				{
+					apSkill += tables.Int("SOUL_EQUIP", piece, "ATT_POWER");
+					hpSkill += tables.Int("SOUL_EQUIP", piece, "ADD_HP");
+					dfpSkill += tables.Int("SOUL_EQUIP", piece, "DECREASE_DAMAGE");
 				}
 				int buff = tables.Int("SOUL_EVOLUTION", Evolution(soul, soul.StarLevel), "BUFF" + ch.Class);
 				if (buff > 0)

@@ -68,6 +68,8 @@ namespace Servers.Web
 		public int TreasureRefreshAt;
 		public readonly List<string> Coupons = new List<string>();
 		public readonly Dictionary<int, int> SoulEquipItems = new Dictionary<int, int>();
+		// The sequence of each soul gear item kept (by item id), given at its first listing.
+		public readonly Dictionary<int, int> SoulEquipSeqs = new Dictionary<int, int>();
 		public readonly long[] Group = new long[3];
 		// The Lord of Masters ladder: rank (0 before the first visit), plays made, challenges suffered.
 		public int OverlordRank, OverlordPlays;
@@ -279,6 +281,9 @@ namespace Servers.Web
 		public int StarLevel;
 		public int Parts;
 		public int Slot;
+		// The soul gear pieces worn (item ids) and the magic, rare and epic special buffs.
+		public readonly List<int> Gear = new List<int>();
+		public readonly int[] Buffs = new int[3];
 
 		public JSONObject ToJson()
 		{
@@ -290,13 +295,16 @@ namespace Servers.Web
 				.Put("slot_num", Slot);
 			if (Passive)
 				return json.Put("class_type", ClassType);
+			JSONObject gear = JSONObject.CreateArray();
+			foreach (int id in Gear)
+				gear.Put(id);
 			return json.Put("soulparts_ea", Parts)
 				.Put("grade", Grade)
 				.Put("starlevel", StarLevel)
-				.Put("special_buffid1", 0)
-				.Put("special_buffid2", 0)
-				.Put("special_buffid3", 0)
-				.Put("soulequip_id_list", JSONObject.CreateArray());
+				.Put("special_buffid1", Buffs[0])
+				.Put("special_buffid2", Buffs[1])
+				.Put("special_buffid3", Buffs[2])
+				.Put("soulequip_id_list", gear);
 		}
 	}
 }
