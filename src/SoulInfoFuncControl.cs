@@ -3,9 +3,9 @@ using CALRERO;
 using UnityEngine;
 
 /// <summary>
-/// The function buttons under a soul's information: level up, grade up and star up for a skill soul,
-/// grind for a sub soul, and close. A soul shown as a popup (another player's) gets no functions.
-/// Level ups are stacked on the soul and the gold shown, and SoulInfoControl sends the stack when
+/// The function buttons under a soul's information: level up, grade up (or the auto grade up) and
+/// star up for a skill soul, grind for a sub soul, and close. A soul shown as a popup (another
+/// player's) gets no functions. Level ups are stacked on the soul and the gold shown, and SoulInfoControl sends the stack when
 /// the information closes (or before an action that needs the new level).
 /// </summary>
 public class SoulInfoFuncControl : MonoBehaviour
@@ -102,10 +102,37 @@ public class SoulInfoFuncControl : MonoBehaviour
 		return true;
 	}
 
+	/// <summary>
+	/// A soul wearing the six pieces of its gear grades up at once. Otherwise the auto grade up is
+	/// offered when the missing pieces can be taken or crafted from the pieces kept, none needs a
+	/// level above the character's, and the gold covers the crafts, the soul's levels up to its
+	/// gear's and the grade up (SoulManager's CheckGradeUp_* fill the pieces used and the price).
+	/// </summary>
 	public void OnClickGradeUp()
 	{
-		if (!this.SendLevelUpStack(SOUL_DELAY_TYPE.SOUL_GRADEUP))
-			UINetManager.GetInstance().RequestSkillSoulGradeUp(GAME.CurrentAID, this.SelectedCID(), this.m_soul.nSoulSeq);
+		if (this.m_soul.nSoulEquipIDList.Count == 6)
+		{
+			if (!this.SendLevelUpStack(SOUL_DELAY_TYPE.SOUL_GRADEUP))
+				UINetManager.GetInstance().RequestSkillSoulGradeUp(GAME.CurrentAID, this.SelectedCID(), this.m_soul.nSoulSeq);
+			return;
+		}
+		SoulManager soulMgr = GAME.GetInstance().SoulMgr;
+		soulMgr.UsedEquipItemList.Clear();
+		soulMgr.ItemCntDic.Clear();
+		soulMgr.GradeUpPrice = 0;
+		if (!soulMgr.CheckGradeUp_Level(this.m_soul.nSoulID)
+			|| !soulMgr.CheckGradeUp_Item(this.m_soul.nSoulID, this.m_soul.nLevel, this.m_soul.nSoulEquipIDList)
+			|| !soulMgr.CheckGradeUp_Gold(this.m_soul.nSoulID, this.m_soul.nLevel, this.m_soul.nStarLevel))
+		{
+			PopupControl.SimplePopup(SoulInfoControl.GetInstance().transform, Vector3.zero, Data.GetString_MSG("STRING_MSG_SOUL_021"));
+			return;
+		}
+		GameObject popup = (GameObject)ResManager.Instance.Load("UI/UI_SoulAutoGradeUp");
+		popup.transform.parent = SoulInfoControl.GetInstance().transform;
+		popup.transform.localPosition = Vector3.zero;
+		popup.transform.localScale = Vector3.one;
+		popup.GetComponent<SoulAutoGradeUpControl>().InitAutoGradeUp(this.m_soul);
+		SoulInfoControl.GetInstance().GradeUpPopup = popup;
 	}
 
 	public void OnClickStarUp()

@@ -225,4 +225,52 @@ public class SoulTests
 		record.Gold = gold;
 		Close(OpenSouls(true));
 	}
+
+	[Fact]
+	public void AGradeUpWithoutTheWholeGearOffersTheAutoGradeUpWhichCraftsThePiecesAndPaysInGold()
+	{
+		// The class's first soul at level 1 (its hero at 2), in no slot, wearing nothing, with six
+		// charms and four rings kept: two of each go on, the rest crafts the two sigils, and the soul
+		// reaches the sigil's level 2.
+		session.EnterTown();
+		PlayerRecord record = session.Record;
+		CharacterRecord hero = record.Characters[0];
+		SoulRecord soul = record.Souls.First(s => s.SoulId == 100101 || s.SoulId == 100102);
+		int soulId = soul.SoulId, grade = soul.Grade, level = soul.Level, slot = soul.Slot, gold = record.Gold, heroLevel = hero.Level;
+		using (new GearKept(record, EmberCharm, 6, EmberRing, 4))
+		{
+			hero.Level = GAME.GetInstance().getSelectedCharacterInfo().nLevel = 2;
+			soul.SoulId = 100101;
+			soul.Grade = 1;
+			soul.Level = 1;
+			soul.Slot = 0;
+			soul.Gear.Clear();
+			SoulControl window = OpenSouls(true);
+			GameSession.Click(Cards(window).Single(c => c.Soul.nSoulSeq == soul.Seq));
+			GameSession.Click(window.SoulInfo.InfoFunc.GradeUpBtn);
+			SoulAutoGradeUpControl auto = UnityEngine.Object.FindObjectOfType<SoulAutoGradeUpControl>();
+			Assert.Equal("2500", auto.NeedGold.text);
+			Assert.Equal(new[] { " x4", " x6" }, auto.AddItemComponent.GetComponentsInChildren<CommonResultItemCell>().Select(i => i.ItemCnt.text).OrderBy(t => t).ToArray());
+
+			GameSession.Click(auto.ConfirmBtn);
+			SoulGradeUpControl result = null;
+			Assert.True(GameSession.Until(() => (result = UnityEngine.Object.FindObjectOfType<SoulGradeUpControl>()) != null));
+			Assert.True(auto == null);
+			Assert.Equal(100102, soul.SoulId);
+			Assert.Equal(2, soul.Level);
+			Assert.Equal(gold - 2500, record.Gold);
+			Assert.Empty(record.SoulEquipItems);
+			Assert.Equal("Uncommon", window.SoulInfo.Info.Grade.text);
+			GameSession.Click(result.ConfirmBtn);
+			GameSession.Click(window.SoulInfo.InfoFunc.CloseBtn);
+			Close(window);
+		}
+		soul.SoulId = soulId;
+		soul.Grade = grade;
+		soul.Level = level;
+		soul.Slot = slot;
+		record.Gold = gold;
+		hero.Level = GAME.GetInstance().getSelectedCharacterInfo().nLevel = heroLevel;
+		Close(OpenSouls(true));
+	}
 }
