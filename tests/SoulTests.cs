@@ -273,4 +273,42 @@ public class SoulTests
 		hero.Level = GAME.GetInstance().getSelectedCharacterInfo().nLevel = heroLevel;
 		Close(OpenSouls(true));
 	}
+
+	[Fact]
+	public void AGradeTwoSoulTakesTheVeteranAbilityItsGradeOpensFromTheChangeList()
+	{
+		// The class's first soul at grade 2 without an ability.
+		session.EnterTown();
+		PlayerRecord record = session.Record;
+		SoulRecord soul = record.Souls.First(s => s.SoulId == 100101 || s.SoulId == 100102);
+		int soulId = soul.SoulId, grade = soul.Grade;
+		soul.SoulId = 100102;
+		soul.Grade = 2;
+		soul.Buffs[0] = 0;
+		SoulControl window = OpenSouls(true);
+		GameSession.Click(Cards(window).Single(c => c.Soul.nSoulSeq == soul.Seq));
+		SkillAbilityControl ability = window.SoulInfo.SkillAbility;
+		GameSession.Click(ability.SkillAbilityBtn);
+		Assert.Equal("Veteran", ability.SkillInfos[0].Title.text);
+
+		// The change list shows the five Veteran abilities of the soul's star level; grade 2 opens the
+		// first alone, which the player picks and takes.
+		GameSession.Click(ability.ChangeAbilityBtn);
+		SoulRegrantListControl list = UnityEngine.Object.FindObjectOfType<SoulRegrantListControl>();
+		Assert.Equal(new[] { "Keen Edge", "Iron Skin", "Swift Step", "Deep Focus", "Battle Cry" }, list.RegrantListInfo.Select(r => r.AbilityName.text).ToArray());
+		Assert.Equal(new[] { false, true, true, true, true }, list.RegrantListInfo.Select(r => r.SlotLock).ToArray());
+		GameSession.Click(list.RegrantListInfo[0]);
+		GameSession.Click(list.RegrantBtn);
+		Assert.True(GameSession.Until(() => soul.Buffs[0] == 91020 && ability.SkillInfos[0].Title.text == "Keen Edge"));
+		Assert.Equal("Sharpens the soul skill's edge.", list.AbilityContentInfo.Content.text);
+
+		GameSession.Click(list.CloseBtn);
+		Assert.True(list == null);
+		GameSession.Click(window.SoulInfo.InfoFunc.CloseBtn);
+		Close(window);
+		soul.SoulId = soulId;
+		soul.Grade = grade;
+		soul.Buffs[0] = 0;
+		Close(OpenSouls(true));
+	}
 }

@@ -4,7 +4,8 @@
 // client reads them: soul parts activate a soul (SOUL_PARTS), gold raises its level (SKILL_LEVEL of its
 // star's SOUL_EVOLUTION row), parts its star level (SOUL_EVOLUTION) and gold its grade to the next
 // grade's SOUL row (GRADEUP_GOLD, NEXT_HON) once it wears its gear (Ops.SoulGear.cs); slots open with
-// the character's level or for crystal (CONST).
+// the character's level or for crystal (CONST). The grades open the special buffs (SP_BUFF groups of
+// SOUL_SKILL_GROUP), which the player picks.
 using System;
 using System.Collections.Generic;
 using HTTP;
@@ -268,6 +269,14 @@ namespace Servers.Web
 				return;
 			}
 			soul.Parts -= need;
+			// Each special buff becomes the same candidate of the new star level.
+			for (int place = 1; place <= 3; ++place)
+			{
+				int index = SkillSetCandidates(soul, place, soul.StarLevel).IndexOf(soul.Buffs[place - 1]);
+				List<int> next = SkillSetCandidates(soul, place, Math.Max(1, soul.StarLevel) + 1);
+				if (soul.Buffs[place - 1] != 0 && index >= 0 && index < next.Count)
+					soul.Buffs[place - 1] = next[index];
+			}
 			soul.StarLevel = Math.Max(1, soul.StarLevel) + 1;
 			SoulReply(c, soul);
 		}
@@ -312,6 +321,49 @@ namespace Servers.Web
 			soul.SoulId = next;
 			soul.Grade++;
 			soul.Gear.Clear();
+		}
+
+		/// <summary>
+		/// The candidate special buffs of the soul's magic, rare or epic place (1 to 3) at a star
+		/// level: the SOUL_SKILL_GROUP rows (in key order, five at most) of the SP_BUFF group that the
+		/// soul's SOUL row names for its class.
+		/// </summary>
+		List<int> SkillSetCandidates(SoulRecord soul, int place, int star)
+		{
+			string column = (place == 1 ? "SP_BUFF_M" : place == 2 ? "SP_BUFF_R" : "SP_BUFF_E") + soul.ClassType;
+			List<int> rows = tables.Ids("SOUL_SKILL_GROUP", "GROUP_ID", tables.Cell("SOUL", soul.SoulId, column));
+			rows.Sort();
+			List<int> buffs = new List<int>();
+			foreach (int row in rows)
+			{
+				if (tables.Int("SOUL_SKILL_GROUP", row, "LEVEL") == Math.Max(1, star) && buffs.Count < 5)
+					buffs.Add(tables.Int("SOUL_SKILL_GROUP", row, "BUFF_ID"));
+			}
+			return buffs;
+		}
+
+		/// <summary>
+		/// Sets the soul's magic, rare or epic special buff (setbuffpos 1 to 3) to the setgroup-th
+		/// candidate (1 to 5) at its star level, where its grade has opened that candidate: the
+		/// magic ones one at grade 2, three at 3 and five at 4, the rare ones so at 5, 6 and 7, the
+		/// epic one at 8.
+		/// </summary>
+		[Op("request_soul", "active_soul_skill_set")]
+		void SoulSkillSet(Call c)
+		{
+			SoulRecord soul = ActiveSoul(c);
+			if (soul == null)
+				return;
+			int place = c.Int("setbuffpos"), index = c.Int("setgroup");
+			int open = place == 3 ? (soul.Grade >= 8 ? 1 : 0) : Math.Min(5, 2 * (soul.Grade - (place == 1 ? 1 : 4)) - 1);
+			List<int> candidates = SkillSetCandidates(soul, place, soul.StarLevel);
+			if (place < 1 || place > 3 || index < 1 || index > open || index > candidates.Count)
+			{
+				c.Fail(ERRORCODE.FAIL_SOUL_CHANGE_BUFF);
+				return;
+			}
+			soul.Buffs[place - 1] = candidates[index - 1];
+			SoulReply(c, soul);
 		}
 
 		/// <summary>
