@@ -25,9 +25,9 @@ public class DungeonTests
 	}
 
 	/// <summary>
-	/// The server's record gives the hero world 1 cleared with three stars at level 10 or the one
-	/// given (as ten won stages would); the game's tutorial-end request, account refresh and
-	/// background clear-info request bring it to the client. Disposing it gives the record back its own stages and level.
+	/// The server's record gives the hero world 1 cleared with three stars at level 10 (as ten won
+	/// stages would); the game's tutorial-end request, account refresh and background clear-info
+	/// request bring it to the client. Disposing it gives the record back its own stages and level.
 	/// </summary>
 	internal sealed class WorldOneCleared : IDisposable
 	{
@@ -36,7 +36,7 @@ public class DungeonTests
 		readonly int lastStage, level;
 		readonly long exp;
 
-		public WorldOneCleared(PlayerRecord record, int heroLevel = 10)
+		public WorldOneCleared(PlayerRecord record)
 		{
 			this.record = record;
 			stages = new Dictionary<int, StageRecord>(record.Stages);
@@ -46,7 +46,7 @@ public class DungeonTests
 			for (int id = 1; id <= 10; id++)
 				record.Stages[id] = new StageRecord { WorldId = 1, StageId = id, Rank = 3, Count = 1 };
 			record.LastStageId = 10;
-			record.Characters[0].Level = Math.Max(level, heroLevel);
+			record.Characters[0].Level = Math.Max(level, 10);
 			Refresh(10);
 		}
 
@@ -133,9 +133,11 @@ public class DungeonTests
 		session.EnterTown();
 		Assert.True(GameSession.Until(InTown), "not in the Town");
 		PlayerRecord record = session.Record;
-		using (new WorldOneCleared(record, 15))
+		using (new WorldOneCleared(record))
 		{
-			int gold = record.Gold, keys = record.Key;
+			// The hero at level 15 (on both sides, as the party tests do), whose bonus soul is lent at it.
+			int gold = record.Gold, keys = record.Key, level = record.Characters[0].Level;
+			record.Characters[0].Level = GAME.GetInstance().getSelectedCharacterInfo().nLevel = 15;
 			GameSession.Click(OpenTile(CALRERO.MAIN_MODE_ITEM_TYPE.DARK));
 			DarkDungeonControl road = null;
 			Assert.True(GameSession.Until(() => (road = DarkDungeonControl.GetInstance()) != null), "no dark road");
@@ -153,6 +155,7 @@ public class DungeonTests
 			Assert.Equal(GAME.GetInstance().PicServiceCard, bonus.SelectedSoul.nSoulID);
 			// Lent at the hero's level 15, its skill strikes for its SKILL_LEVEL row of level 15.
 			Assert.EndsWith(" for 240% of attack.", bonus.SkillAbility.SkillBasicInfos[0].Info.text);
+			record.Characters[0].Level = GAME.GetInstance().getSelectedCharacterInfo().nLevel = level;
 			GameSession.Click(bonus.transform.Find("Dark"));
 			Pawn dummy = null;
 			Assert.True(GameSession.Until(() => (dummy = Find<Pawn>(p => p.bNPC)) != null), "no wave");
