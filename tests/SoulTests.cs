@@ -311,4 +311,69 @@ public class SoulTests
 		soul.Buffs[0] = 0;
 		Close(OpenSouls(true));
 	}
+
+	[Fact]
+	public void SubSoulsAreMadeFromStonesThenCrystalsAndGroundIntoExpOneThenByGrade()
+	{
+		// Two summon stones kept, with the content open (the tutorial ended).
+		session.EnterTown();
+		PlayerRecord record = session.Record;
+		CharacterRecord hero = record.Characters[0];
+		int stones = record.Stone, cash = record.Cash, exp = hero.PassiveSoulExp;
+		record.Stone = 2;
+		UINetManager.GetInstance().OnRequestTutorialEnd(GAME.CurrentAID);
+		UINetManager.GetInstance().RequestRefreshAccount(GAME.CurrentAID);
+		Assert.True(GameSession.Until(() => GAME.GetInstance().m_bTutorial && GAME.GetInstance().accountInfo.nStone == 2));
+		SoulControl window = OpenSouls(true);
+		GameSession.Click(window.SoulFunc.SubBtn);
+		Assert.True(window.SubSoul.activeSelf);
+
+		// The many-create makes the two the stones pay for and the five crystal makes of a day.
+		GameSession.Click(window.SoulFunc.SubSoulCreateBtn);
+		SubSoulCreateControl create = UnityEngine.Object.FindObjectOfType<SubSoulCreateControl>();
+		Assert.Equal("7 sub souls for 2 stones and 100 crystals.", create.Description.text);
+		GameSession.Click(create.MultiCreateBtn);
+		PopupControl ask = UnityEngine.Object.FindObjectOfType<PopupControl>();
+		Assert.Equal("Create 7 sub souls for 2 stones and 100 crystals?", ask.Message);
+		GameSession.Click(ask.ConfirmButton);
+		ShopGachaResultControl made = null;
+		Assert.True(GameSession.Until(() => (made = UnityEngine.Object.FindObjectOfType<ShopGachaResultControl>()) != null));
+		Assert.True(create == null);
+		Assert.Equal(7, made.ItemListRoot.GetComponentsInChildren<CommonResultItemCell>().Length);
+		Assert.Equal(7, record.Souls.Count(s => s.Passive && s.Cid == hero.Cid));
+		Assert.Equal(0, record.Stone);
+		Assert.Equal(cash - 100, record.Cash);
+		GameSession.Click(made.ExitBtn);
+
+		// One is ground from its card for its row's 50 exp.
+		SoulCardInfo card = window.SoulFunc.SubGrid.ActivateObjs[0].GetComponent<SoulCardInfo>();
+		Assert.Equal("Guardian Ward", card.SkillName.text);
+		GameSession.Click(card.GrindBtn);
+		SubSoulGrindControl grind = UnityEngine.Object.FindObjectOfType<SubSoulGrindControl>();
+		Assert.Equal("50", grind.Exp.text);
+		GameSession.Click(grind.GrindBtn);
+		Assert.True(GameSession.Until(() => grind == null && hero.PassiveSoulExp == exp + 50));
+		Assert.Equal(6, record.Souls.Count(s => s.Passive && s.Cid == hero.Cid));
+
+		// The grind by grade takes the six others of grade 1.
+		GameSession.Click(window.SoulFunc.SubSoulMultiGrindBtn);
+		GradeSellControl grades = UnityEngine.Object.FindObjectOfType<GradeSellControl>();
+		Assert.Equal("Low", grades.SubSoulGradeBtns[0].GetComponentInChildren<UILabel>().text);
+		Assert.True(GameSession.Until(() => grades.SubSoulGradeBtns[0].value));
+		GameSession.Click(grades.SellBtn.GetComponent<UIButton>());
+		CommonReward reward = null;
+		Assert.True(GameSession.Until(() => (reward = UnityEngine.Object.FindObjectOfType<CommonReward>()) != null));
+		Assert.Equal(0, record.Souls.Count(s => s.Passive && s.Cid == hero.Cid));
+		Assert.Equal(exp + 350, hero.PassiveSoulExp);
+		Assert.Equal((exp + 350).ToString(), window.SoulFunc.SubSoulExp.text);
+		GameSession.Click(reward.OkBtn);
+		Close(window);
+
+		record.Stone = stones;
+		record.Cash = cash;
+		record.PassiveSoulsBought = 0;
+		hero.PassiveSoulExp = exp;
+		UINetManager.GetInstance().RequestRefreshAccount(GAME.CurrentAID);
+		Assert.True(GameSession.Until(() => GAME.GetInstance().accountInfo.nCash == cash));
+	}
 }

@@ -125,6 +125,7 @@ namespace Servers.Web
 			p.OverlordPlays = 0;
 			p.Expedition.Resets = 0;
 			p.ShopResets.Clear();
+			p.PassiveSoulsBought = 0;
 			foreach (Goods g in catalogue)
 				p.ShopBuys.Remove(g.Id);
 		}

@@ -14,7 +14,6 @@ namespace Servers.Web
 {
 	public partial class WebOps
 	{
-		const int PassiveSoulStone = 10;
 		const int PassiveSoulExp = 100;
 		const int SoulSlotMax = 4;
 
@@ -86,7 +85,7 @@ namespace Servers.Web
 			long cid = c.Character.Cid;
 			c.Put("active_soullist", c.Player.SoulList(s => !s.Passive && s.Cid == cid));
 			c.Put("passive_soullist", c.Player.SoulList(s => s.Passive && s.Cid == cid));
-			c.Put("ruby_make_count", 0);
+			c.Put("ruby_make_count", c.Player.PassiveSoulsBought);
 		}
 
 		[Op("request_soul", "getsoullist_all")]
@@ -367,8 +366,9 @@ namespace Servers.Web
 		}
 
 		/// <summary>
-		/// Makes try_count passive souls from enchant stones: the PASSIVE_SOUL rows of grade 1 in
-		/// turn.
+		/// Makes try_count passive souls, the level 1 rows of grade 1 of PASSIVE_SOUL in turn: a
+		/// summon stone each while stones last, then DEF_PASSIVE_SOUL_COST_RUBY crystal each, up to
+		/// DEF_LIMIT_PASSIVE_SOUL_COST_RUBY a day (ruby_make_count), as the create window counts them.
 		/// </summary>
 		[Op("request_soul", "passive_soul_create")]
 		void PassiveSoulCreate(Call c)
@@ -377,17 +377,28 @@ namespace Servers.Web
 			CharacterRecord character = c.Character;
 			int tries = Math.Max(1, c.Int("try_count"));
 			List<int> kinds = tables.Ids("PASSIVE_SOUL", "GRADE", "1");
+			kinds.RemoveAll(id => tables.Int("PASSIVE_SOUL", id, "LEVEL") != 1);
+			kinds.Sort();
 			if (kinds.Count == 0)
 			{
 				c.Fail(ERRORCODE.SOUL_SYSTEM_INFO_NOT_FOUND);
 				return;
 			}
-			if (p.Stone < PassiveSoulStone * tries)
+			int stones = Math.Min(p.Stone, tries), bought = tries - stones;
+			int cost = bought * ConstValue("DEF_PASSIVE_SOUL_COST_RUBY");
+			if (bought > 0 && p.PassiveSoulsBought + bought > ConstValue("DEF_LIMIT_PASSIVE_SOUL_COST_RUBY"))
 			{
-				c.Fail(ERRORCODE.CANT_CREATED_PASSIVE_SOUL_NOSUMMONSTONE);
+				c.Fail(ERRORCODE.PASSIVE_SOUL_LIMIIT_OVER);
 				return;
 			}
-			p.Stone -= PassiveSoulStone * tries;
+			if (p.Cash < cost)
+			{
+				c.Fail(ERRORCODE.PASSIVE_SOUL_CREATE_RUBY_NOT_ENOUGH);
+				return;
+			}
+			p.Stone -= stones;
+			p.Cash -= cost;
+			p.PassiveSoulsBought += bought;
 			JSONObject made = JSONObject.CreateArray();
 			for (int i = 0; i < tries; ++i)
 			{
@@ -398,7 +409,39 @@ namespace Servers.Web
 			c.Put("passive_soul_info", made);
 			c.Put("retstone", p.Stone);
 			c.Put("retruby", p.Cash);
-			c.Put("ruby_make_count", 0);
+			c.Put("ruby_make_count", p.PassiveSoulsBought);
+		}
+
+		/// <summary>
+		/// Grinds the character's sub souls of soulseq_list (an equipped one too) into its passive
+		/// soul exp: the MATERIAL_EXP of each one's PASSIVE_SOUL row.
+		/// </summary>
+		[Op("request_soul", "passive_soul_extract")]
+		void PassiveSoulExtract(Call c)
+		{
+			PlayerRecord p = c.Player;
+			CharacterRecord character = c.Character;
+			JSONObject list = c.Param["soulseq_list"];
+			List<SoulRecord> souls = new List<SoulRecord>();
+			for (int i = 0; list != null && i < list.Count; ++i)
+			{
+				SoulRecord soul = p.Soul(list[i].i);
+				if (soul == null || !soul.Passive || soul.Cid != character.Cid || souls.Contains(soul))
+				{
+					c.Fail(ERRORCODE.SOUL_ID_NOT_FOUND);
+					return;
+				}
+				souls.Add(soul);
+			}
+			int exp = 0;
+			foreach (SoulRecord soul in souls)
+			{
+				exp += tables.Int("PASSIVE_SOUL", soul.SoulId, "MATERIAL_EXP");
+				p.Souls.Remove(soul);
+			}
+			character.PassiveSoulExp += exp;
+			c.Put("passive_soul_get_exp", exp);
+			c.Put("ret_passive_exp", character.PassiveSoulExp);
 		}
 
 		/// <summary>

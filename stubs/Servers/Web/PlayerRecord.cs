@@ -60,6 +60,8 @@ namespace Servers.Web
 		public int PremiumFreeAt;
 		// Special draws since the last sure rare soul (the gacha screen's special count).
 		public int SpecialGachaCount;
+		// The sub souls made for crystal today (ruby_make_count).
+		public int PassiveSoulsBought;
 		public readonly Dictionary<int, int> ShopBuys = new Dictionary<int, int>();
 		public readonly List<int> EventRewards = new List<int>();
 		public readonly Dictionary<int, DateTime> AchieveRewards = new Dictionary<int, DateTime>();
