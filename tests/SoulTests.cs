@@ -201,6 +201,8 @@ public class SoulTests
 			Assert.True(GameSession.Until(() => popup == null && soul.Gear.Count == 1));
 			Assert.Equal(2, record.SoulEquipItems[EmberCharm]);
 			Assert.False(gear.SoulEquipInfos[0].EquipTitle.enabled);
+			Assert.True(window.SoulInfo.SpeechInfo.gameObject.activeSelf);
+			Assert.Contains(window.SoulInfo.SpeechInfo.Speech.text, new[] { "This gear suits me well.", "I feel stronger already.", "One piece closer to my next grade." });
 
 			// The sigil is crafted from two charms and the ring for 500 gold, then put on.
 			GameSession.Click(gear.SoulEquipInfos[2]);
