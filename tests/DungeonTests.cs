@@ -135,7 +135,9 @@ public class DungeonTests
 		PlayerRecord record = session.Record;
 		using (new WorldOneCleared(record))
 		{
-			int gold = record.Gold, keys = record.Key;
+			// The hero at level 15 (on both sides, as the party tests do), whose bonus soul is lent at it.
+			int gold = record.Gold, keys = record.Key, level = record.Characters[0].Level;
+			record.Characters[0].Level = GAME.GetInstance().getSelectedCharacterInfo().nLevel = 15;
 			GameSession.Click(OpenTile(CALRERO.MAIN_MODE_ITEM_TYPE.DARK));
 			DarkDungeonControl road = null;
 			Assert.True(GameSession.Until(() => (road = DarkDungeonControl.GetInstance()) != null), "no dark road");
@@ -151,6 +153,9 @@ public class DungeonTests
 			SoulInfoControl bonus = null;
 			Assert.True(GameSession.Until(() => (bonus = Find<SoulInfoControl>()) != null), "no bonus card");
 			Assert.Equal(GAME.GetInstance().PicServiceCard, bonus.SelectedSoul.nSoulID);
+			// Lent at the hero's level 15, its skill strikes for its SKILL_LEVEL row of level 15.
+			Assert.EndsWith(" for 240% of attack.", bonus.SkillAbility.SkillBasicInfos[0].Info.text);
+			record.Characters[0].Level = GAME.GetInstance().getSelectedCharacterInfo().nLevel = level;
 			GameSession.Click(bonus.transform.Find("Dark"));
 			Pawn dummy = null;
 			Assert.True(GameSession.Until(() => (dummy = Find<Pawn>(p => p.bNPC)) != null), "no wave");

@@ -133,6 +133,7 @@ namespace Servers.Web
 			p.RankRewarded = false;
 			p.Expedition.Resets = 0;
 			p.ShopResets.Clear();
+			p.PassiveSoulsBought = 0;
 			foreach (Goods g in catalogue)
 				p.ShopBuys.Remove(g.Id);
 		}

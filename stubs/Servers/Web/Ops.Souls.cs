@@ -3,7 +3,9 @@
 // as a new player's first soul) and the passive souls it made. The tables set the prices as the
 // client reads them: soul parts activate a soul (SOUL_PARTS), gold raises its level (SKILL_LEVEL of its
 // star's SOUL_EVOLUTION row), parts its star level (SOUL_EVOLUTION) and gold its grade to the next
-// grade's SOUL row (GRADEUP_GOLD, NEXT_HON); slots open with the character's level or for crystal (CONST).
+// grade's SOUL row (GRADEUP_GOLD, NEXT_HON) once it wears its gear (Ops.SoulGear.cs); slots open with
+// the character's level or for crystal (CONST). The grades open the special buffs (SP_BUFF groups of
+// SOUL_SKILL_GROUP), which the player picks.
 using System;
 using System.Collections.Generic;
 using HTTP;
@@ -12,7 +14,6 @@ namespace Servers.Web
 {
 	public partial class WebOps
 	{
-		const int PassiveSoulStone = 10;
 		const int PassiveSoulExp = 100;
 		const int SoulSlotMax = 4;
 
@@ -84,7 +85,7 @@ namespace Servers.Web
 			long cid = c.Character.Cid;
 			c.Put("active_soullist", c.Player.SoulList(s => !s.Passive && s.Cid == cid));
 			c.Put("passive_soullist", c.Player.SoulList(s => s.Passive && s.Cid == cid));
-			c.Put("ruby_make_count", 0);
+			c.Put("ruby_make_count", c.Player.PassiveSoulsBought);
 		}
 
 		[Op("request_soul", "getsoullist_all")]
@@ -267,12 +268,21 @@ namespace Servers.Web
 				return;
 			}
 			soul.Parts -= need;
+			// Each special buff becomes the same candidate of the new star level.
+			for (int place = 1; place <= 3; ++place)
+			{
+				int index = SkillSetCandidates(soul, place, soul.StarLevel).IndexOf(soul.Buffs[place - 1]);
+				List<int> next = SkillSetCandidates(soul, place, Math.Max(1, soul.StarLevel) + 1);
+				if (soul.Buffs[place - 1] != 0 && index >= 0 && index < next.Count)
+					soul.Buffs[place - 1] = next[index];
+			}
 			soul.StarLevel = Math.Max(1, soul.StarLevel) + 1;
 			SoulReply(c, soul);
 		}
 
 		/// <summary>
-		/// Turns the soul into the next grade's row (NEXT_HON of its row) for the GRADEUP_GOLD of its row.
+		/// Turns the soul that wears its whole gear into the next grade's row (NEXT_HON of its row)
+		/// for the GRADEUP_GOLD of its row.
 		/// </summary>
 		[Op("request_soul", "active_soul_gradeup")]
 		void SoulGradeUp(Call c)
@@ -287,20 +297,78 @@ namespace Servers.Web
 				c.Fail(soul.Level == 0 ? ERRORCODE.SOUL_NOT_ACTIVATED : ERRORCODE.CANT_SOULUPGRADE_MAX);
 				return;
 			}
+			if (MissingGear(soul).Count > 0)
+			{
+				c.Fail(ERRORCODE.SOUL_ENHANCE_GRADE_NOT_ENOUGH_EQUIP);
+				return;
+			}
 			if (c.Player.Gold < cost)
 			{
 				c.Fail(ERRORCODE.NOT_ENOUGH_SOULUPGRADE_COST);
 				return;
 			}
 			c.Player.Gold -= cost;
-			soul.SoulId = next;
-			soul.Grade++;
+			GradeUp(soul, next);
 			SoulReply(c, soul);
 		}
 
 		/// <summary>
-		/// Makes try_count passive souls from enchant stones: the PASSIVE_SOUL rows of grade 1 in
-		/// turn.
+		/// The soul becomes its next grade's row, which starts with none of its gear on.
+		/// </summary>
+		void GradeUp(SoulRecord soul, int next)
+		{
+			soul.SoulId = next;
+			soul.Grade++;
+			soul.Gear.Clear();
+		}
+
+		/// <summary>
+		/// The candidate special buffs of the soul's magic, rare or epic place (1 to 3) at a star
+		/// level: the SOUL_SKILL_GROUP rows (in key order, five at most) of the SP_BUFF group that the
+		/// soul's SOUL row names for its class.
+		/// </summary>
+		List<int> SkillSetCandidates(SoulRecord soul, int place, int star)
+		{
+			string column = (place == 1 ? "SP_BUFF_M" : place == 2 ? "SP_BUFF_R" : "SP_BUFF_E") + soul.ClassType;
+			List<int> rows = tables.Ids("SOUL_SKILL_GROUP", "GROUP_ID", tables.Cell("SOUL", soul.SoulId, column));
+			rows.Sort();
+			List<int> buffs = new List<int>();
+			foreach (int row in rows)
+			{
+				if (tables.Int("SOUL_SKILL_GROUP", row, "LEVEL") == Math.Max(1, star) && buffs.Count < 5)
+					buffs.Add(tables.Int("SOUL_SKILL_GROUP", row, "BUFF_ID"));
+			}
+			return buffs;
+		}
+
+		/// <summary>
+		/// Sets the soul's magic, rare or epic special buff (setbuffpos 1 to 3) to the setgroup-th
+		/// candidate (1 to 5) at its star level, where its grade has opened that candidate: the
+		/// magic ones one at grade 2, three at 3 and five at 4, the rare ones so at 5, 6 and 7, the
+		/// epic one at 8.
+		/// </summary>
+		[Op("request_soul", "active_soul_skill_set")]
+		void SoulSkillSet(Call c)
+		{
+			SoulRecord soul = ActiveSoul(c);
+			if (soul == null)
+				return;
+			int place = c.Int("setbuffpos"), index = c.Int("setgroup");
+			int open = place == 3 ? (soul.Grade >= 8 ? 1 : 0) : Math.Min(5, 2 * (soul.Grade - (place == 1 ? 1 : 4)) - 1);
+			List<int> candidates = SkillSetCandidates(soul, place, soul.StarLevel);
+			if (place < 1 || place > 3 || index < 1 || index > open || index > candidates.Count)
+			{
+				c.Fail(ERRORCODE.FAIL_SOUL_CHANGE_BUFF);
+				return;
+			}
+			soul.Buffs[place - 1] = candidates[index - 1];
+			SoulReply(c, soul);
+		}
+
+		/// <summary>
+		/// Makes try_count passive souls, the level 1 rows of grade 1 of PASSIVE_SOUL in turn: a
+		/// summon stone each while stones last, then DEF_PASSIVE_SOUL_COST_RUBY crystal each, up to
+		/// DEF_LIMIT_PASSIVE_SOUL_COST_RUBY a day (ruby_make_count), as the create window counts them.
 		/// </summary>
 		[Op("request_soul", "passive_soul_create")]
 		void PassiveSoulCreate(Call c)
@@ -309,17 +377,28 @@ namespace Servers.Web
 			CharacterRecord character = c.Character;
 			int tries = Math.Max(1, c.Int("try_count"));
 			List<int> kinds = tables.Ids("PASSIVE_SOUL", "GRADE", "1");
+			kinds.RemoveAll(id => tables.Int("PASSIVE_SOUL", id, "LEVEL") != 1);
+			kinds.Sort();
 			if (kinds.Count == 0)
 			{
 				c.Fail(ERRORCODE.SOUL_SYSTEM_INFO_NOT_FOUND);
 				return;
 			}
-			if (p.Stone < PassiveSoulStone * tries)
+			int stones = Math.Min(p.Stone, tries), bought = tries - stones;
+			int cost = bought * ConstValue("DEF_PASSIVE_SOUL_COST_RUBY");
+			if (bought > 0 && p.PassiveSoulsBought + bought > ConstValue("DEF_LIMIT_PASSIVE_SOUL_COST_RUBY"))
 			{
-				c.Fail(ERRORCODE.CANT_CREATED_PASSIVE_SOUL_NOSUMMONSTONE);
+				c.Fail(ERRORCODE.PASSIVE_SOUL_LIMIIT_OVER);
 				return;
 			}
-			p.Stone -= PassiveSoulStone * tries;
+			if (p.Cash < cost)
+			{
+				c.Fail(ERRORCODE.PASSIVE_SOUL_CREATE_RUBY_NOT_ENOUGH);
+				return;
+			}
+			p.Stone -= stones;
+			p.Cash -= cost;
+			p.PassiveSoulsBought += bought;
 			JSONObject made = JSONObject.CreateArray();
 			for (int i = 0; i < tries; ++i)
 			{
@@ -330,7 +409,39 @@ namespace Servers.Web
 			c.Put("passive_soul_info", made);
 			c.Put("retstone", p.Stone);
 			c.Put("retruby", p.Cash);
-			c.Put("ruby_make_count", 0);
+			c.Put("ruby_make_count", p.PassiveSoulsBought);
+		}
+
+		/// <summary>
+		/// Grinds the character's sub souls of soulseq_list (an equipped one too) into its passive
+		/// soul exp: the MATERIAL_EXP of each one's PASSIVE_SOUL row.
+		/// </summary>
+		[Op("request_soul", "passive_soul_extract")]
+		void PassiveSoulExtract(Call c)
+		{
+			PlayerRecord p = c.Player;
+			CharacterRecord character = c.Character;
+			JSONObject list = c.Param["soulseq_list"];
+			List<SoulRecord> souls = new List<SoulRecord>();
+			for (int i = 0; list != null && i < list.Count; ++i)
+			{
+				SoulRecord soul = p.Soul(list[i].i);
+				if (soul == null || !soul.Passive || soul.Cid != character.Cid || souls.Contains(soul))
+				{
+					c.Fail(ERRORCODE.SOUL_ID_NOT_FOUND);
+					return;
+				}
+				souls.Add(soul);
+			}
+			int exp = 0;
+			foreach (SoulRecord soul in souls)
+			{
+				exp += tables.Int("PASSIVE_SOUL", soul.SoulId, "MATERIAL_EXP");
+				p.Souls.Remove(soul);
+			}
+			character.PassiveSoulExp += exp;
+			c.Put("passive_soul_get_exp", exp);
+			c.Put("ret_passive_exp", character.PassiveSoulExp);
 		}
 
 		/// <summary>
