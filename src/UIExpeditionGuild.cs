@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The expedition's guild hall: the player's heroes registered for hire (tab 0) and guild members'
-/// heroes to hire (tab 1), both shown by UIExpeditionGuildCellCtrl.
+/// heroes to hire (tab 1), both shown by UIExpeditionGuildCellCtrl; closing it refreshes the lobby.
 /// </summary>
 public class UIExpeditionGuild : MonoBehaviour
 {
@@ -37,5 +37,10 @@ public class UIExpeditionGuild : MonoBehaviour
 	public void OnClickMercenaryList()
 	{
 		UINetManager.GetInstance().OnReqGoldExpedition_Guild_MecenaryList(GAME.CurrentAID);
+	}
+
+	public void OnClickClose()
+	{
+		AnimateUI.GetInstance().CloseExpeditionGuild();
 	}
 }

@@ -424,4 +424,67 @@ public class DungeonTests
 		}
 		Assert.Equal(8, AnimateUI.GetInstance().transform.childCount);
 	}
+
+	[Fact]
+	public void GuildHallOffersTheHeroAndCallsOnAGuildMatesHero()
+	{
+		session.EnterTown();
+		Assert.True(GameSession.Until(InTown), "not in the Town");
+		WebOps web = session.Web;
+		PlayerRecord record = session.Record;
+		long wren = FriendTests.Account(web, 7108, "Wren");
+		web.Dispatch("guild", wren, JSONObject.CreateObject().Put("op", "guild_create").Put("guildname", "Hollow").Put("markindex", 3).Put("guildtype", 0));
+		web.Dispatch("guild", record.Aid, JSONObject.CreateObject().Put("op", "guild_join").Put("guildid", web.Player(wren).GuildId));
+		long mateHero = web.Player(wren).Characters[0].Cid;
+		web.Dispatch("gold_expedition", wren, JSONObject.CreateObject().Put("op", "mercenaryregister").Put("cid", mateHero));
+		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.GuildBtn);
+		Assert.True(GameSession.Until(() => GAME.GetInstance().guildInfo.bHaveGuild && GameSession.Idle()), "no guild");
+		GameSession.Click(AnimateUI.GetInstance().Guild.transform.Find("Close"));
+		int gold = record.Gold;
+		using (new WorldOneCleared(record))
+		{
+			GameSession.Click(OpenTile(CALRERO.MAIN_MODE_ITEM_TYPE.EXPEDITION, true));
+			UIExpeditionLoby lobby = null;
+			Assert.True(GameSession.Until(() => (lobby = Find<UIExpeditionLoby>()) != null && GameSession.Idle()), "no expedition lobby");
+
+			// The hall's first tab holds the player's hero; offered, it shows what its hires earned.
+			GameSession.Click(lobby.transform.Find("Guild"));
+			UIExpeditionGuildCell cell = null;
+			Assert.True(GameSession.Until(() => (cell = Find<UIExpeditionGuildCell>()) != null && GameSession.Idle()), "no guild hall");
+			Assert.Equal("Offer", cell.RegistBtnLabel.text);
+			GameSession.Click(cell.RegistBtn.transform);
+			PopupControl ask = null;
+			Assert.True(GameSession.Until(() => (ask = Find<PopupControl>(p => p.Message == "Offer your hero to your guild?")) != null), "no offer question");
+			GameSession.Click(ask.ConfirmButton);
+			Assert.True(GameSession.Until(() => (cell = Find<UIExpeditionGuildCell>(c => c.RegistBtnLabel.text == "Take Back")) != null && GameSession.Idle()), "the hero was not offered");
+			Assert.Equal(record.Characters[0].Cid, record.Expedition.OfferedCid);
+			Assert.Equal("[ffc300]0 [f0dcc8]Gold", cell.IncomeValue.text);
+
+			// The guild mates' tab: Wren's hero for its gold; calling on it pays Wren and closes the hall.
+			GameSession.Click(AnimateUI.GetInstance().ExpeditionGuild.GetComponent<UIExpeditionGuild>().TapBtns[1]);
+			Assert.True(GameSession.Until(() => (cell = Find<UIExpeditionGuildCell>(c => c.HireBtn.activeSelf)) != null && GameSession.Idle()), "no guild mates' heroes");
+			Assert.Equal("Wren", cell.Name.text);
+			Assert.Equal("100", cell.HireValue.text);
+			GameSession.Click(cell.HireBtn.transform);
+			Assert.True(GameSession.Until(() => (ask = Find<PopupControl>(p => p.Message == "Call on this guild hero?")) != null), "no call question");
+			GameSession.Click(ask.ConfirmButton);
+			Assert.True(GameSession.Until(() => AnimateUI.GetInstance().ExpeditionGuild == null && GameSession.Idle()), "the hall stayed open");
+			Assert.Equal(gold - 100, record.Gold);
+			Assert.Equal(gold - 100, GAME.GetInstance().accountInfo.nGold);
+			Assert.Equal(100, web.Player(wren).Expedition.OfferedIncome);
+			Assert.Equal(mateHero, record.Expedition.HiredCid);
+			GameSession.Click(lobby.transform.Find("Back"));
+			Assert.True(GameSession.Until(() => Find<UIExpeditionLoby>() == null && ModeBridgeControl.GetInstance() != null), "the expedition stayed open");
+			GameSession.Click(ModeBridgeControl.GetInstance().CloseBtn);
+			Assert.True(GameSession.Until(() => ModeBridgeControl.GetInstance() == null), "the bridge did not close");
+			record.Gold = gold;
+			record.Expedition.OfferedCid = record.Expedition.HiredAid = record.Expedition.HiredCid = 0;
+		}
+		web.Dispatch("guild", wren, JSONObject.CreateObject().Put("op", "guild_state_change").Put("changetype", 5));
+		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.GuildBtn);
+		Assert.True(GameSession.Until(() => !GAME.GetInstance().guildInfo.bHaveGuild && GameSession.Idle()), "the guild stayed");
+		GameSession.Click(AnimateUI.GetInstance().Guild.transform.Find("Close"));
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Guild == null));
+		Assert.Equal(8, AnimateUI.GetInstance().transform.childCount);
+	}
 }

@@ -3,6 +3,9 @@
 // after the player; the heroes' and the enemy's hit points carry over from fight to fight. A start
 // spends the stage's tickets and the chosen boosts' coin (BOOSTER_GROUP); a won fight pays its
 // expedition points and first reward item and opens the next stage; a start over goes back to stage 1.
+// The guild hall: a player offers one hero to the guild's mates and takes it back with what its hires
+// earned; a mate's offered hero is hired into the run for its gold (one in place of a hired hero for
+// DEF_EXPEDITION_HIRE_RUBY_COST crystal), which goes to its owner.
 using System;
 using System.Collections.Generic;
 using CALRERO;
@@ -19,11 +22,21 @@ namespace Servers.Web
 		public readonly Dictionary<long, int> Hp = new Dictionary<long, int>();
 		// The current stage's enemy hit points, -1 while untouched.
 		public int EnemyHp = -1;
+		// The hero offered to the guild's mates (0 when none), since when (Unix seconds) and what its
+		// hires earned.
+		public long OfferedCid;
+		public int OfferedAt, OfferedIncome;
+		// The guild mate's hero hired into the run, by its owner and cid (0 when none).
+		public long HiredAid, HiredCid;
 	}
 
 	public partial class WebOps
 	{
 		const int ExpeditionStages = 15;
+		// The stand-in's guild hero rules: a hire's gold by the hero's level, and how long an offered
+		// hero stays before it can be taken back.
+		const int HireGoldPerLevel = 100;
+		const int OfferSeconds = 1800;
 
 		/// <summary>
 		/// The EXPEDITION_DUNGEON row of the stage for a hero of this level, or 0.
@@ -231,6 +244,125 @@ namespace Servers.Web
 			c.Put("retgold", p.Gold);
 			c.Put("retruby", p.Cash);
 			c.Put("getitem", got);
+		}
+
+		static CharacterRecord Offered(PlayerRecord p)
+		{
+			return p.Expedition.OfferedCid == 0 ? null : p.Characters.Find(h => h.Cid == p.Expedition.OfferedCid);
+		}
+
+		static JSONObject HeroJson(CharacterRecord hero)
+		{
+			return JSONObject.CreateObject().Put("cid", hero.Cid).Put("class_type", hero.Class).Put("level", hero.Level);
+		}
+
+		[Op("gold_expedition", "registerlist")]
+		void ExpeditionOfferList(Call c)
+		{
+			ExpeditionRecord run = c.Player.Expedition;
+			CharacterRecord hero = Offered(c.Player);
+			JSONObject list = JSONObject.CreateArray();
+			if (hero != null)
+				list.Put(JSONObject.CreateObject().Put("char_info", HeroJson(hero)).Put("income_gold", run.OfferedIncome).Put("regtime", PlayerRecord.Now - run.OfferedAt));
+			c.Put("my_mercenary_info", list);
+		}
+
+		[Op("gold_expedition", "mercenaryregister")]
+		void ExpeditionOffer(Call c)
+		{
+			ExpeditionRecord run = c.Player.Expedition;
+			if (Guild(c.Player) == null)
+				c.Fail(ERRORCODE.GE_MERCENARY_REGIST_FAIL_NO_GUILD);
+			else if (run.OfferedCid != 0)
+				c.Fail(ERRORCODE.GOLDEXPEDITION_GUILD_MERCENARY_ONLYONE);
+			else if (!c.Player.Characters.Exists(h => h.Cid == c.Long("cid")))
+				c.Fail(ERRORCODE.GE_MERCENARY_INFO_NOT_FOUND);
+			else
+			{
+				run.OfferedCid = c.Long("cid");
+				run.OfferedAt = PlayerRecord.Now;
+				run.OfferedIncome = 0;
+			}
+		}
+
+		/// <summary>Takes the offered hero back, half an hour after it was offered, with its earnings.</summary>
+		[Op("gold_expedition", "mercenarycall")]
+		void ExpeditionTakeBack(Call c)
+		{
+			PlayerRecord p = c.Player;
+			if (p.Expedition.OfferedCid == 0 || p.Expedition.OfferedCid != c.Long("cid"))
+			{
+				c.Fail(ERRORCODE.GE_MERCENARY_INFO_NOT_FOUND);
+				return;
+			}
+			if (PlayerRecord.Now - p.Expedition.OfferedAt < OfferSeconds)
+			{
+				c.Fail(ERRORCODE.GOLDEXPEDITION_GUILD_MERCENARY_CALL_HALFHOUR);
+				return;
+			}
+			p.Gold += p.Expedition.OfferedIncome;
+			p.Expedition.OfferedCid = 0;
+			p.Expedition.OfferedIncome = 0;
+			c.Put("retgold", p.Gold);
+		}
+
+		/// <summary>The heroes the player's guild mates offered, with their owners and hire gold.</summary>
+		[Op("gold_expedition", "mercenarylist")]
+		void ExpeditionMercenaries(Call c)
+		{
+			GuildRecord guild = Guild(c.Player);
+			JSONObject list = JSONObject.CreateArray();
+			foreach (long aid in guild != null ? guild.Members : new List<long>())
+			{
+				PlayerRecord mate = Player(aid);
+				CharacterRecord hero = Offered(mate);
+				if (aid == c.Aid || hero == null)
+					continue;
+				int hp, warpoint = WarPoint(aid, hero.Cid, out hp);
+				list.Put(JSONObject.CreateObject().Put("char_info", HeroJson(hero).Put("maxhp", hp).Put("warpoint", warpoint))
+					.Put("income_gold", hero.Level * HireGoldPerLevel).Put("aid", aid).Put("ally_username", mate.Name));
+			}
+			c.Put("guild_mercenary_info", list);
+		}
+
+		/// <summary>
+		/// Hires a guild mate's offered hero into the run, in place of any hired before: the first
+		/// for the hero's gold, a later one for DEF_EXPEDITION_HIRE_RUBY_COST crystal (as the guild
+		/// hall prices it); the owner earns the hero's gold.
+		/// </summary>
+		[Op("gold_expedition", "mercenaryemploy")]
+		void ExpeditionHire(Call c)
+		{
+			PlayerRecord p = c.Player, mate = Player(c.Long("mercenary_aid"));
+			GuildRecord guild = Guild(p);
+			CharacterRecord hero = mate == null || mate == p || guild == null || guild.Id != c.Long("mercenary_gid") || mate.GuildId != guild.Id ? null : Offered(mate);
+			if (hero == null || hero.Cid != c.Long("mercenary_cid"))
+			{
+				c.Fail(ERRORCODE.GE_MERCENARY_INFO_NOT_FOUND);
+				return;
+			}
+			int gold = hero.Level * HireGoldPerLevel, cash = 0;
+			if (p.Expedition.HiredCid != 0)
+			{
+				cash = tables.Const("DEF_EXPEDITION_HIRE_RUBY_COST", 0);
+				if (p.Cash < cash)
+				{
+					c.Fail(ERRORCODE.NOT_ENOUGH_CASH);
+					return;
+				}
+			}
+			else if (p.Gold < gold)
+			{
+				c.Fail(ERRORCODE.NOT_ENOUGH_GOLD);
+				return;
+			}
+			p.Cash -= cash;
+			p.Gold -= cash == 0 ? gold : 0;
+			mate.Expedition.OfferedIncome += gold;
+			p.Expedition.HiredAid = mate.Aid;
+			p.Expedition.HiredCid = hero.Cid;
+			c.Put("retgold", p.Gold);
+			c.Put("retruby", p.Cash);
 		}
 	}
 }
