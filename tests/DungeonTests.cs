@@ -432,11 +432,11 @@ public class DungeonTests
 		Assert.True(GameSession.Until(InTown), "not in the Town");
 		WebOps web = session.Web;
 		PlayerRecord record = session.Record;
-		long wren = FriendTests.Account(web, 7108, "Wren");
-		web.Dispatch("guild", wren, JSONObject.CreateObject().Put("op", "guild_create").Put("guildname", "Hollow").Put("markindex", 3).Put("guildtype", 0));
-		web.Dispatch("guild", record.Aid, JSONObject.CreateObject().Put("op", "guild_join").Put("guildid", web.Player(wren).GuildId));
-		long mateHero = web.Player(wren).Characters[0].Cid;
-		web.Dispatch("gold_expedition", wren, JSONObject.CreateObject().Put("op", "mercenaryregister").Put("cid", mateHero));
+		long briar = FriendTests.Account(web, 7108, "Briar");
+		web.Dispatch("guild", briar, JSONObject.CreateObject().Put("op", "guild_create").Put("guildname", "Hollow").Put("markindex", 3).Put("guildtype", 0));
+		web.Dispatch("guild", record.Aid, JSONObject.CreateObject().Put("op", "guild_join").Put("guildid", web.Player(briar).GuildId));
+		long mateHero = web.Player(briar).Characters[0].Cid;
+		web.Dispatch("gold_expedition", briar, JSONObject.CreateObject().Put("op", "mercenaryregister").Put("cid", mateHero));
 		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.GuildBtn);
 		Assert.True(GameSession.Until(() => GAME.GetInstance().guildInfo.bHaveGuild && GameSession.Idle()), "no guild");
 		GameSession.Click(AnimateUI.GetInstance().Guild.transform.Find("Close"));
@@ -460,10 +460,10 @@ public class DungeonTests
 			Assert.Equal(record.Characters[0].Cid, record.Expedition.OfferedCid);
 			Assert.Equal("[ffc300]0 [f0dcc8]Gold", cell.IncomeValue.text);
 
-			// The guild mates' tab: Wren's hero for its gold; calling on it pays Wren and closes the hall.
+			// The guild mates' tab: Briar's hero for its gold; calling on it pays Briar and closes the hall.
 			GameSession.Click(AnimateUI.GetInstance().ExpeditionGuild.GetComponent<UIExpeditionGuild>().TapBtns[1]);
 			Assert.True(GameSession.Until(() => (cell = Find<UIExpeditionGuildCell>(c => c.HireBtn.activeSelf)) != null && GameSession.Idle()), "no guild mates' heroes");
-			Assert.Equal("Wren", cell.Name.text);
+			Assert.Equal("Briar", cell.Name.text);
 			Assert.Equal("100", cell.HireValue.text);
 			GameSession.Click(cell.HireBtn.transform);
 			Assert.True(GameSession.Until(() => (ask = Find<PopupControl>(p => p.Message == "Call on this guild hero?")) != null), "no call question");
@@ -471,7 +471,7 @@ public class DungeonTests
 			Assert.True(GameSession.Until(() => AnimateUI.GetInstance().ExpeditionGuild == null && GameSession.Idle()), "the hall stayed open");
 			Assert.Equal(gold - 100, record.Gold);
 			Assert.Equal(gold - 100, GAME.GetInstance().accountInfo.nGold);
-			Assert.Equal(100, web.Player(wren).Expedition.OfferedIncome);
+			Assert.Equal(100, web.Player(briar).Expedition.OfferedIncome);
 			Assert.Equal(mateHero, record.Expedition.HiredCid);
 			GameSession.Click(lobby.transform.Find("Back"));
 			Assert.True(GameSession.Until(() => Find<UIExpeditionLoby>() == null && ModeBridgeControl.GetInstance() != null), "the expedition stayed open");
@@ -480,7 +480,7 @@ public class DungeonTests
 			record.Gold = gold;
 			record.Expedition.OfferedCid = record.Expedition.HiredAid = record.Expedition.HiredCid = 0;
 		}
-		web.Dispatch("guild", wren, JSONObject.CreateObject().Put("op", "guild_state_change").Put("changetype", 5));
+		web.Dispatch("guild", briar, JSONObject.CreateObject().Put("op", "guild_state_change").Put("changetype", 5));
 		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.GuildBtn);
 		Assert.True(GameSession.Until(() => !GAME.GetInstance().guildInfo.bHaveGuild && GameSession.Idle()), "the guild stayed");
 		GameSession.Click(AnimateUI.GetInstance().Guild.transform.Find("Close"));
