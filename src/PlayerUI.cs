@@ -316,6 +316,11 @@ public class PlayerUI : MonoBehaviour
             // names below.
             if (spritearray [i2].name == "joystickSprite") {
 				nguiReceiver.setJoyStick (spritearray [i2]);
+				// The stick's press and release reach the receiver, as AnimateUI.SetJoystic does in the Town.
+				UIButtonMessage[] stick = spritearray [i2].GetComponents<UIButtonMessage> ();
+				for (int i3 = 0; i3 < stick.Length; i3++) {
+					stick [i3].target = gameObject;
+				}
 			}
 			else if (spritearray [i2].name == "AutoOff") {
 				AutoOff = spritearray [i2];

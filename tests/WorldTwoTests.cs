@@ -17,9 +17,10 @@ public class WorldTwoTests
 	/// <summary>
 	/// With world 1 cleared the stage map opens on world 2: its first stage's icon opens the stage's
 	/// info (after the world's levels are downloaded, on a device that lacks them), its start loads
-	/// world 2's level, whose goblin falls, and the first reward card is taken. Returns the result.
+	/// world 2's level, where the player plays (play, given the goblin), then the goblin falls, and
+	/// the first reward card is taken. Returns the result.
 	/// </summary>
-	internal static CommonResult PlayFirstStage()
+	internal static CommonResult PlayFirstStage(Action<Pawn> play = null)
 	{
 		MissionControl map = MissionTests.OpenStageMap("Mossy Caves");
 		Assert.Equal("2-1", map.CurrentPlate.MissionIconInfos[0].StageIndex.text);
@@ -32,7 +33,10 @@ public class WorldTwoTests
 		Assert.True(GameSession.Until(() => Engine.LoadedScene == "Level_Scenario_02"), "the stage did not load");
 		Pawn goblin = null;
 		Assert.True(GameSession.Until(() => (goblin = Find<Pawn>(p => p.bNPC)) != null && GAME.GetInstance().Player != null), "no goblin");
-		goblin.takeDamage(goblin.stat.HP, GAME.GetInstance().Player, true);
+		if (play != null)
+			play(goblin);
+		if (goblin.stat.HP > 0)
+			goblin.takeDamage(goblin.stat.HP, GAME.GetInstance().Player, true);
 
 		CommonResult result = MissionTests.TakeFirstCard();
 		return result;

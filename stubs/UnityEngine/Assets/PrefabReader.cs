@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine: reads the plain text prefabs of the resources folder (Unity's own
 // prefab format is not used). The format, one statement a line:
 //   # comment
-//   TypeName                a component of the current object (the root until a [path] line)
+//   TypeName                a component of the current object (the root until a [path] line); the
+//                           same name again under one object adds another component of that type
 //   	field = value        (indented) a field or property of the last component; "list[] = v" appends,
 //                           "a.b = v" and "list[2].b = v" reach into serializable values
 //   [Child/Path]            the current object becomes this child (path from the root; made as needed)
@@ -38,6 +39,7 @@ namespace UnityEngine
 				GameObject current = root;
 				Component component = null;
 				bool skip = false;
+				List<Type> declared = new List<Type>();
 				string[] lines = File.ReadAllLines(file);
 				for (int n = 0; n < lines.Length; n++)
 				{
@@ -50,13 +52,15 @@ namespace UnityEngine
 						current = Child(objects, line.Trim('[', ']', ' ').Trim('/'));
 						component = null;
 						skip = false;
+						declared.Clear();
 					}
 					else if (eq < 0 && !char.IsWhiteSpace(line[0]))
 					{
 						Type type = Resources.FindType(line.Trim(), typeof(Component));
 						skip = type == null;
 						if (skip) Debug.LogError(where + ": no component type " + line.Trim());
-						else component = current.m_Components.Find(c => c.GetType() == type) ?? current.AddComponent(type);
+						else component = (declared.Contains(type) ? null : current.m_Components.Find(c => c.GetType() == type)) ?? current.AddComponent(type);
+						declared.Add(type);
 					}
 					else if (eq > 0 && !skip)
 					{
