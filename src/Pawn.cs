@@ -2621,6 +2621,8 @@ public class Pawn : MonoBehaviour
 		if (bLogin)
 		{
 			base.gameObject.GetComponent<PlayerUI>().MissionUI.SetActive(true);
+			// The mission root hides itself until something is shown under it.
+			UINetManager.GetInstance().InGameMission.gameObject.SetActive(true);
 			this.DiePopup.transform.parent = UINetManager.GetInstance().InGameMission.transform.GetChild(0).transform;
 		}
 		else

@@ -56,4 +56,54 @@ public class BattlePlayTests
 			Assert.Equal(stop, hero.transform.position);
 		});
 	}
+
+	/// <summary>
+	/// The cave goblin, struck once, hits back: each stab lands at its attack clip's event and takes
+	/// what the client's rule gives (its NPC row's attack times its skill's AP percent, less the
+	/// hero's defence); the hero, down to its last hit points, falls to the next one, and the die
+	/// popup's return ends the stage as failed. The record gets back its key.
+	/// </summary>
+	[Fact]
+	public void TheGoblinHitsBackUntilTheHeroFalls()
+	{
+		session.EnterTown();
+		Assert.True(GameSession.Until(MissionTests.InTown), "not in the Town");
+		PlayerRecord record = session.Record;
+		using (new DungeonTests.WorldOneCleared(record))
+		{
+			int keys = record.Key;
+			MissionControl map = MissionTests.TouchFirstStage(MissionTests.OpenStageMap("Mossy Caves"), "Mossy Caves");
+			GameSession.Click(MissionTests.OpenStage(map, 0).EngageBtn);
+			Pawn goblin = null;
+			BattleUIControl hud = null;
+			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Level_Scenario_02" && (goblin = Find<Pawn>(p => p.bNPC)) != null
+				&& GAME.GetInstance().Player != null && (hud = BattleUIControl.GetInstance()) != null && hud.Button.activeSelf), "no goblin");
+			Pawn hero = GAME.GetInstance().Player;
+			goblin.stat.HP = goblin.stat.HPMax = 100000;
+			hud.Attack.SendMessage("OnPress", true);
+			Assert.True(GameSession.Until(() => goblin.stat.HP < goblin.stat.HPMax), "the goblin was not struck");
+			hud.Attack.SendMessage("OnPress", false);
+
+			int hp = hero.stat.HP;
+			Assert.True(GameSession.Until(() => hero.stat.HP < hp, 900), "the goblin did not hit back");
+			Assert.InRange(hp - hero.stat.HP, goblin.stat.ATTACK_MIN * goblin.SkillAp / 100 - hero.stat.DEFENCE_POINT, goblin.stat.ATTACK_MAX * goblin.SkillAp / 100 - hero.stat.DEFENCE_POINT);
+			Assert.True(hp - hero.stat.HP > 1);
+
+			hero.stat.HP = 1;
+			Assert.True(GameSession.Until(() => hero.bDied, 900), "the hero did not fall");
+			DiePopupControl die = null;
+			Assert.True(GameSession.Until(() => (die = Find<DiePopupControl>()) != null), "no die popup");
+			GameSession.Click(die.ReturnBtn);
+			CommonResult result = null;
+			Assert.True(GameSession.Until(() => (result = Find<CommonResult>()) != null && result.Faillabel.gameObject.activeInHierarchy
+				&& result.Faillabel.text == "Failed"), "no failure");
+			Assert.Equal(keys - 1, record.Key);
+			Assert.Equal(0, record.Stages[11].Rank);
+
+			GameSession.Click(result.transform.Find("BtnGroup/HomeBtn"));
+			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Loading"), "the result did not leave");
+			Assert.True(GameSession.Until(MissionTests.InTown, 900), "not back in the Town");
+			record.Key = keys;
+		}
+	}
 }

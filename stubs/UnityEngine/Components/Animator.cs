@@ -1,7 +1,9 @@
 // Stand-in for the Unity engine (UnityEngine.Animator): keeps its parameters and the state last played;
 // the state's normalized time runs on with the frame loop (one second a loop). Its controller's state
 // machine (RuntimeAnimatorController) picks the first state, takes the transitions that a trigger or a
-// bool starts and moves a state on when its clip has played.
+// bool starts and moves a state on when its clip has played. A state's clip is named as the state; the
+// clips' events, which a model's prefab lists ("clip, time, function" in m_ClipEvents), are sent to the
+// animator's object as the clip's time passes theirs.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -11,6 +13,7 @@ namespace UnityEngine
 		readonly Dictionary<int, object> m_Parameters = new Dictionary<int, object>();
 		string m_State = "";
 		float m_Time;
+		string[] m_ClipEvents = new string[0];
 
 		public Animator()
 		{
@@ -35,8 +38,16 @@ namespace UnityEngine
 
 		internal override void Tick()
 		{
+			string state = m_State;
+			float from = m_Time;
 			m_Time += Time.deltaTime * speed;
-			if (m_Controller == null || m_Time < 1f) return;
+			foreach (string clipEvent in m_ClipEvents)
+			{
+				string[] e = clipEvent.Split(',');
+				float at = float.Parse(e[1], System.Globalization.CultureInfo.InvariantCulture);
+				if (m_State == state && e[0].Trim() == state && from < at && m_Time >= at) gameObject.SendMessage(e[2].Trim(), SendMessageOptions.DontRequireReceiver);
+			}
+			if (m_State != state || m_Controller == null || m_Time < 1f) return;
 			foreach (string[] after in m_Controller.m_After)
 			{
 				if (after[0] == m_State && (after[1] == null || GetInteger(after[1]).ToString() == after[2]))
