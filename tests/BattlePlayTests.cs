@@ -87,7 +87,7 @@ public class BattlePlayTests
 			int hp = hero.stat.HP;
 			Assert.True(GameSession.Until(() => hero.stat.HP < hp, 900), "the goblin did not hit back");
 			Assert.InRange(hp - hero.stat.HP, goblin.stat.ATTACK_MIN * goblin.SkillAp / 100 - hero.stat.DEFENCE_POINT, goblin.stat.ATTACK_MAX * goblin.SkillAp / 100 - hero.stat.DEFENCE_POINT);
-			Assert.True(hp - hero.stat.HP > 1);
+			Assert.True(hp - hero.stat.HP > 1, $"hit {hp - hero.stat.HP}: def {hero.stat.DEFENCE_POINT} pow {hero.stat.DEFENCE_POWER} lvl {hero.stat.LEVEL} code {hero.CODE} ap {goblin.stat.ATTACK_MIN}-{goblin.stat.ATTACK_MAX} x{goblin.SkillAp}");
 
 			hero.stat.HP = 1;
 			Assert.True(GameSession.Until(() => hero.bDied, 900), "the hero did not fall");
@@ -105,5 +105,32 @@ public class BattlePlayTests
 			Assert.True(GameSession.Until(MissionTests.InTown, 900), "not back in the Town");
 			record.Key = keys;
 		}
+	}
+
+	/// <summary>
+	/// A monster's drop: the goblin, its HP down to a hit, falls to the hero's attack and drops one
+	/// of the five buffs of its DROP_GROUP row (one roll, always a buff); the hero standing there
+	/// walks into it and picks it up, and the buff's message shows.
+	/// </summary>
+	[Fact]
+	public void TheFallenGoblinsDropIsPickedUp()
+	{
+		PlayStageTwoOne(goblin =>
+		{
+			BattleUIControl hud = null;
+			Assert.True(GameSession.Until(() => (hud = BattleUIControl.GetInstance()) != null && hud.Button.activeSelf), "no HUD");
+			Pawn hero = GAME.GetInstance().Player;
+			goblin.stat.HP = 1;
+			DropItem drop = null;
+			hud.Attack.SendMessage("OnPress", true);
+			Assert.True(GameSession.Until(() => (drop = Find<DropItem>()) != null), "nothing dropped");
+			hud.Attack.SendMessage("OnPress", false);
+			Assert.True(goblin.bDied);
+			int code = drop._itemCode;
+			Assert.InRange(code, 1002, 1006);
+			Assert.True(GameSession.Until(() => drop == null), "the drop was not picked up");
+			string[] messages = { "Attack up 20%!", "Defence up 20%!", "30% of HP recovered!", "30% of MP recovered!", "Fever gauge +40!" };
+			Assert.Equal(messages[code - 1002], hero.PlayerUi.ImageMessageLabel.text);
+		});
 	}
 }

@@ -1,5 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine.Physics, RaycastHit, LayerMask): nothing is simulated and
-// casts hit nothing; OverlapSphere finds the enabled colliders whose box touches the sphere.
+// casts hit nothing; OverlapSphere finds the enabled colliders whose box touches the sphere. Each frame,
+// a collider whose box first meets a trigger collider's (one of the two with a rigidbody) sends
+// OnTriggerEnter: to the trigger's object with the collider, and to the collider's object with the trigger.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -86,6 +88,48 @@ namespace UnityEngine
 		public static void IgnoreCollision(Collider collider1, Collider collider2) { }
 		public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore) { }
 		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore) { }
+
+		// The pairs (a trigger, a collider inside it) met at the last frame.
+		static HashSet<KeyValuePair<Collider, Collider>> s_Inside = new HashSet<KeyValuePair<Collider, Collider>>();
+
+		internal static void SendTriggerEnters()
+		{
+			List<Collider> all = new List<Collider>();
+			foreach (Collider c in Object.FindObjectsOfType<Collider>())
+			{
+				if (c.enabled) all.Add(c);
+			}
+			Bounds[] box = new Bounds[all.Count];
+			Rigidbody[] body = new Rigidbody[all.Count];
+			for (int i = 0; i < all.Count; i++)
+			{
+				box[i] = all[i].bounds;
+				body[i] = all[i].attachedRigidbody;
+			}
+			HashSet<KeyValuePair<Collider, Collider>> inside = new HashSet<KeyValuePair<Collider, Collider>>();
+			List<KeyValuePair<Collider, Collider>> entered = new List<KeyValuePair<Collider, Collider>>();
+			for (int i = 0; i < all.Count; i++)
+			{
+				if (!all[i].isTrigger) continue;
+				for (int j = 0; j < all.Count; j++)
+				{
+					// Colliders of one object or one rigidbody do not meet; one of the two needs a rigidbody.
+					if (i == j || all[i].gameObject == all[j].gameObject || (body[i] == null ? body[j] == null : body[i] == body[j])) continue;
+					if (!box[i].Intersects(box[j])) continue;
+					KeyValuePair<Collider, Collider> pair = new KeyValuePair<Collider, Collider>(all[i], all[j]);
+					inside.Add(pair);
+					if (!s_Inside.Contains(pair)) entered.Add(pair);
+				}
+			}
+			s_Inside = inside;
+			foreach (KeyValuePair<Collider, Collider> pair in entered)
+			{
+				// A message before may have destroyed or turned off either one.
+				if (pair.Key == null || pair.Value == null || !pair.Key.enabled || !pair.Value.enabled) continue;
+				pair.Key.gameObject.SendMessage("OnTriggerEnter", pair.Value, SendMessageOptions.DontRequireReceiver);
+				if (!pair.Value.isTrigger && pair.Key != null && pair.Value != null) pair.Value.gameObject.SendMessage("OnTriggerEnter", pair.Key, SendMessageOptions.DontRequireReceiver);
+			}
+		}
 
 		public static Collider[] OverlapSphere(Vector3 position, float radius) { return OverlapSphere(position, radius, AllLayers); }
 

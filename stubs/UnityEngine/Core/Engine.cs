@@ -80,7 +80,7 @@ namespace UnityEngine
 			s_Scenes[name] = build;
 		}
 
-		/// <summary>Runs one frame: scene load, Start, FixedUpdate, Invoke, Update, coroutines, LateUpdate, end of frame, destruction.</summary>
+		/// <summary>Runs one frame: scene load, Start, FixedUpdate, trigger enters, Invoke, Update, coroutines, LateUpdate, end of frame, destruction.</summary>
 		public static void Step(float seconds)
 		{
 			Time.Advance(seconds);
@@ -93,6 +93,7 @@ namespace UnityEngine
 				if (routine != null) StartCoroutine(mb, routine, null);
 			}
 			CallAll("FixedUpdate");
+			Physics.SendTriggerEnters();
 			RunInvokes();
 			CallAll("Update");
 			ResumeCoroutines(false);
