@@ -133,4 +133,48 @@ public class BattlePlayTests
 			Assert.Equal(messages[code - 1002], hero.PlayerUi.ImageMessageLabel.text);
 		});
 	}
+
+	/// <summary>
+	/// Stage 2-1's boosts: the attack and heal boosts chosen on its info are paid at the start
+	/// (BOOSTER_GROUP: 20 and 30 crystals). While the record's crystal is short the server refuses
+	/// the start (the game shows the shortage and spends no key); with enough it takes both prices
+	/// and the level loads. The record gets back its crystal.
+	/// </summary>
+	[Fact]
+	public void AStagesBoostsArePaidAtItsStart()
+	{
+		session.EnterTown();
+		Assert.True(GameSession.Until(MissionTests.InTown), "not in the Town");
+		PlayerRecord record = session.Record;
+		int cash = record.Cash, raids = session.Web.Raids.Count;
+		using (new DungeonTests.WorldOneCleared(record))
+		{
+			int keys = record.Key;
+			MissionControl map = MissionTests.TouchFirstStage(MissionTests.OpenStageMap("Mossy Caves"), "Mossy Caves");
+			MissionPopupControl info = MissionTests.OpenStage(map, 0);
+			Assert.Equal(new[] { "20", "30" }, new[] { info.FuncPrice[0].text, info.FuncPrice[2].text });
+			GameSession.Click(info.BuffButton[0].transform);
+			GameSession.Click(info.BuffButton[2].transform);
+			Assert.True(info.FuncChecker[0].enabled && !info.FuncChecker[1].enabled && info.FuncChecker[2].enabled);
+
+			record.Cash = 49;
+			GameSession.Click(info.EngageBtn);
+			PopupControl shortage = null;
+			Assert.True(GameSession.Until(() => (shortage = Find<PopupControl>(p => p.Message == "Not enough crystals. Go to the crystal shop?")) != null), "no shortage");
+			Assert.Equal(new[] { 49, keys }, new[] { record.Cash, record.Key });
+			GameSession.Click(shortage.CancelButton);
+
+			record.Cash = cash;
+			Assert.True(GameSession.Until(() => info.EngageBtn.isEnabled && Find<PopupControl>() == null));
+			GameSession.Click(info.EngageBtn);
+			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Level_Scenario_02"), "the stage did not load");
+			Assert.Equal(new[] { cash - 50, keys - 1 }, new[] { record.Cash, record.Key });
+			Pawn goblin = null;
+			Assert.True(GameSession.Until(() => (goblin = Find<Pawn>(p => p.bNPC)) != null && GAME.GetInstance().Player != null), "no goblin");
+			goblin.takeDamage(goblin.stat.HP, GAME.GetInstance().Player, true);
+			WorldTwoTests.HomeThroughRaidBoss(MissionTests.TakeFirstCard());
+		}
+		session.Web.Raids.RemoveRange(raids, session.Web.Raids.Count - raids);
+		record.Cash = cash;
+	}
 }

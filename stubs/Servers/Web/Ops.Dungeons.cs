@@ -1,6 +1,7 @@
 // Stands in for the game's web API server: the elite dungeons (ELITE_DUNGEON) and the dark road
-// (GUERILLA_DUNGEON). A start spends the dungeon's keys and one of its tries of the day (the dark road
-// also lends a bonus soul of the hero's class for the run); a cleared result pays its gold and exp,
+// (GUERILLA_DUNGEON). A start spends the dungeon's keys, one of its tries of the day and the chosen
+// boosts' coin of BOOSTER_GROUP (the dark road also lends a bonus soul of the hero's class for the
+// run); a cleared result pays its gold and exp,
 // ranks the clear by time and records it, and the rank counts toward its world's stars. A sweep
 // repeats a three-star dark road or elite clear (an elite one any clear where VIP_FAVOR's
 // UNLOCK_1STARSWEEP allows): each run costs what a start does and pays what a clear does.
@@ -52,9 +53,10 @@ namespace Servers.Web
 		}
 
 		/// <summary>
-		/// Spends a start of the dungeon: its keys and a try; false (and the error) when none is left.
+		/// Spends a start of the dungeon: its keys, a try and the chosen boosts (booster1-3 of its
+		/// BOOSTER_GROUP row); false (and the error) when none is left or a boost's coin is short.
 		/// </summary>
-		static bool StartDungeon(Call c, StageRecord dungeon, int keys, int tries)
+		bool StartDungeon(Call c, StageRecord dungeon, int keys, int tries, int boosts)
 		{
 			PlayerRecord p = c.Player;
 			if (tries > 0 && dungeon.Count >= tries)
@@ -67,6 +69,8 @@ namespace Servers.Web
 				c.Fail(ERRORCODE.NO_KEY_ENTERDUNGEON);
 				return false;
 			}
+			if (!PayBoosts(c, BoostPrice(c, boosts, "booster")))
+				return false;
 			p.Key -= keys;
 			dungeon.Count++;
 			c.Put("key", p.Key);
@@ -124,7 +128,8 @@ namespace Servers.Web
 		{
 			int row = EliteRow(c.Int("dungeonid"));
 			StartDungeon(c, Dungeon(c.Player.EliteDungeons, c.Int("worldid"), c.Int("dungeonid")),
-				Math.Max(1, tables.Int("ELITE_DUNGEON", row, "CONDITION_PLAY_COIN")), tables.Int("ELITE_DUNGEON", row, "TRY_VALUE"));
+				Math.Max(1, tables.Int("ELITE_DUNGEON", row, "CONDITION_PLAY_COIN")), tables.Int("ELITE_DUNGEON", row, "TRY_VALUE"),
+				tables.Int("ELITE_DUNGEON", row, "BOOST_ID"));
 		}
 
 		[Op("request_scenario", "elite_result")]
@@ -142,7 +147,8 @@ namespace Servers.Web
 		{
 			int id = c.Int("dungeonid");
 			if (!StartDungeon(c, Dungeon(c.Player.DarkDungeons, c.Int("worldid"), id),
-				Math.Max(1, tables.Int("GUERILLA_DUNGEON", id, "PLAY_COIN")), tables.Int("GUERILLA_DUNGEON", id, "TRY_VALUE")))
+				Math.Max(1, tables.Int("GUERILLA_DUNGEON", id, "PLAY_COIN")), tables.Int("GUERILLA_DUNGEON", id, "TRY_VALUE"),
+				tables.Int("GUERILLA_DUNGEON", id, "BOOST_ID")))
 				return;
 			// The bonus card: one of the class's grade 1 souls, lent for the run at the character's level.
 			CharacterRecord character = c.Character;

@@ -150,6 +150,42 @@ namespace Servers.Web
 				.Put("equip_passive_soul", p.SoulList(s => s.Passive && s.Cid == enemy.Cid && s.Slot > 0));
 		}
 
+		/// <summary>
+		/// The price by coin of the boosts a start chose (field1-3 set) from its BOOSTER_GROUP row.
+		/// </summary>
+		Dictionary<eItemBuyPriceType, int> BoostPrice(Call c, int boosts, string field)
+		{
+			Dictionary<eItemBuyPriceType, int> price = new Dictionary<eItemBuyPriceType, int>();
+			for (int i = 1; i <= 3; i++)
+			{
+				if (c.Int(field + i) == 0)
+					continue;
+				eItemBuyPriceType coin = (eItemBuyPriceType)Enum.Parse(typeof(eItemBuyPriceType), tables.Cell("BOOSTER_GROUP", boosts, "BOOST" + i + "_COINTYPE"));
+				int sum;
+				price.TryGetValue(coin, out sum);
+				price[coin] = sum + tables.Int("BOOSTER_GROUP", boosts, "BOOST" + i + "_COINVALUE");
+			}
+			return price;
+		}
+
+		/// <summary>
+		/// Spends the boosts' price; false (and the error) when a coin is short.
+		/// </summary>
+		static bool PayBoosts(Call c, Dictionary<eItemBuyPriceType, int> price)
+		{
+			foreach (KeyValuePair<eItemBuyPriceType, int> pair in price)
+			{
+				if (Balance(c.Player, pair.Key, 0) < pair.Value)
+				{
+					c.Fail(pair.Key == eItemBuyPriceType.PriceType_PayGold ? ERRORCODE.NOT_ENOUGH_GOLD : ERRORCODE.NOT_ENOUGH_CASH);
+					return false;
+				}
+			}
+			foreach (KeyValuePair<eItemBuyPriceType, int> pair in price)
+				Balance(c.Player, pair.Key, -pair.Value);
+			return true;
+		}
+
 		[Op("gold_expedition", "playstart")]
 		void ExpeditionStart(Call c)
 		{
@@ -157,17 +193,7 @@ namespace Servers.Web
 			int stage = c.Int("stage"), row = ExpeditionRow(stage, c.Character.Level);
 			int tickets = tables.Int("EXPEDITION_DUNGEON", row, "CONDITION_TICKET");
 			// The chosen boosts (boost1-3) of the stage's BOOSTER_GROUP row, each for its coin.
-			int boosts = tables.Int("EXPEDITION_DUNGEON", row, "BOOST_ID");
-			Dictionary<eItemBuyPriceType, int> price = new Dictionary<eItemBuyPriceType, int>();
-			for (int i = 1; i <= 3; i++)
-			{
-				if (c.Int("boost" + i) == 0)
-					continue;
-				eItemBuyPriceType coin = (eItemBuyPriceType)Enum.Parse(typeof(eItemBuyPriceType), tables.Cell("BOOSTER_GROUP", boosts, "BOOST" + i + "_COINTYPE"));
-				int sum;
-				price.TryGetValue(coin, out sum);
-				price[coin] = sum + tables.Int("BOOSTER_GROUP", boosts, "BOOST" + i + "_COINVALUE");
-			}
+			Dictionary<eItemBuyPriceType, int> price = BoostPrice(c, tables.Int("EXPEDITION_DUNGEON", row, "BOOST_ID"), "boost");
 			if (stage != p.Expedition.ClearStage + 1)
 			{
 				c.Fail(ERRORCODE.GOLDEXPEDITION_FAIL_STAGE_PLAYSTART);
@@ -178,16 +204,8 @@ namespace Servers.Web
 				c.Fail(ERRORCODE.NOT_ENOUGH_TICKET);
 				return;
 			}
-			foreach (KeyValuePair<eItemBuyPriceType, int> pair in price)
-			{
-				if (Balance(p, pair.Key, 0) < pair.Value)
-				{
-					c.Fail(pair.Key == eItemBuyPriceType.PriceType_PayGold ? ERRORCODE.NOT_ENOUGH_GOLD : ERRORCODE.NOT_ENOUGH_CASH);
-					return;
-				}
-			}
-			foreach (KeyValuePair<eItemBuyPriceType, int> pair in price)
-				Balance(p, pair.Key, -pair.Value);
+			if (!PayBoosts(c, price))
+				return;
 			p.Ticket -= tickets;
 			c.Put("retticket", p.Ticket);
 			c.Put("deletedlist", JSONObject.CreateArray());

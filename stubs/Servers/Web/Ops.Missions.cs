@@ -1,5 +1,6 @@
-// Stands in for the game's web API server: scenario stages. A start spends the stage's keys; a cleared
-// result pays its gold and exp (MISSION_STAGE, EXP tables), ranks the clear by time and records it;
+// Stands in for the game's web API server: scenario stages. A start spends the stage's keys and the
+// chosen boosts' coin (BOOSTER_GROUP); a cleared result pays its gold and exp (MISSION_STAGE, EXP
+// tables), ranks the clear by time and records it;
 // sweeps repeat a three-star clear; world chapter boxes pay once each (the raid boss a stage may bring:
 // Ops.Raid.cs).
 using System;
@@ -95,6 +96,9 @@ namespace Servers.Web
 				c.Fail(ERRORCODE.NO_KEY_ENTERDUNGEON);
 				return;
 			}
+			// The chosen boosts (booster1-3) of the stage's BOOSTER_GROUP row, each for its coin.
+			if (!PayBoosts(c, BoostPrice(c, tables.Int("MISSION_STAGE", c.Int("stageid"), "BOOST_ID"), "booster")))
+				return;
 			p.Key -= keys;
 			stage.Count++;
 			c.Put("key", p.Key);
