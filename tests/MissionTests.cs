@@ -117,6 +117,8 @@ public class MissionTests
 		GameSession.Click(cards.Rewards[0].DoSelect.GetComponent<UIButton>());
 		Assert.True(GameSession.Until(() => cards.ConfitmBtn.gameObject.activeInHierarchy));
 		Assert.Equal("100 Gold", cards.Rewards[0].Name.text);
+		// The cards not picked show the stage's best rewards for the hero's class.
+		Assert.Equal(new[] { "Bronze Sword", "Leather Cap" }, new[] { cards.Rewards[1].Name.text, cards.Rewards[2].Name.text }.OrderBy(n => n));
 		GameSession.Click(cards.ConfitmBtn);
 		CommonResult result = null;
 		Assert.True(GameSession.Until(() => (result = Find<CommonResult>()) != null), "no result");

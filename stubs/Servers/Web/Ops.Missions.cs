@@ -74,9 +74,31 @@ namespace Servers.Web
 		/// </summary>
 		JSONObject PayStage(PlayerRecord p, CharacterRecord character, int stageId, int pickedGold, out int levels)
 		{
-			int gold = Math.Max(tables.Int("MISSION_STAGE", stageId, "BASE_REWARD_GOLD_MIN"), tables.Int("MISSION_STAGE", stageId, "BASE_REWARD_GOLD_MAX"));
 			levels = GainExp(character, tables.Int("MISSION_STAGE", stageId, "BEST_REWARD_EXP"));
-			return JSONObject.CreateArray().Put(Grant(p, GoldItem, (gold > 0 ? gold : StageGold) + Math.Max(0, pickedGold)));
+			return JSONObject.CreateArray().Put(Grant(p, GoldItem, StageGoldOf(stageId) + Math.Max(0, pickedGold)));
+		}
+
+		int StageGoldOf(int stageId)
+		{
+			int gold = Math.Max(tables.Int("MISSION_STAGE", stageId, "BASE_REWARD_GOLD_MIN"), tables.Int("MISSION_STAGE", stageId, "BASE_REWARD_GOLD_MAX"));
+			return gold > 0 ? gold : StageGold;
+		}
+
+		/// <summary>
+		/// The reward cards not picked: the stage's two best rewards for the character's class
+		/// (MISSION_STAGE BEST_REWARD_ITEM, BEST_REWARD_ITEM2), or its gold where the row names none.
+		/// </summary>
+		JSONObject StageCards(CharacterRecord character, int stageId)
+		{
+			JSONObject cards = JSONObject.CreateArray();
+			foreach (string best in new[] { "", "2" })
+			{
+				int item = tables.Int("MISSION_STAGE", stageId, "BEST_REWARD_ITEM" + best + "_PC" + character.Class);
+				cards.Put(item > 0
+					? JSONObject.CreateObject().Put("itemid", item).Put("itemea", 1).Put("grade", tables.Int("MISSION_STAGE", stageId, "REWARD_GRADE" + best + "_PC" + character.Class))
+					: JSONObject.CreateObject().Put("itemid", GoldItem).Put("itemea", StageGoldOf(stageId)).Put("grade", 1));
+			}
+			return cards;
 		}
 
 		[Op("request_scenario", "mission_start")]
@@ -140,9 +162,7 @@ namespace Servers.Web
 			JSONObject first = got.Count > 0 ? got[0] : null;
 			c.Put("showitem", JSONObject.CreateObject().Put("itemid", first != null ? first.GetInt("itemid") : GoldItem)
 				.Put("itemea", first != null ? first.GetInt("itemea") : 0).Put("grade", 1).Put("invenseq", first != null ? first.GetInt("itemseq") : 0));
-			c.Put("dummyitem", JSONObject.CreateArray()
-				.Put(JSONObject.CreateObject().Put("itemid", GoldItem).Put("itemea", StageGold).Put("grade", 1))
-				.Put(JSONObject.CreateObject().Put("itemid", KeyItem).Put("itemea", 1).Put("grade", 1)));
+			c.Put("dummyitem", StageCards(character, stageId));
 		}
 
 		static JSONObject TaskInfo(StageRecord stage, int rank)
