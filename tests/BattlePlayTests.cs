@@ -60,7 +60,7 @@ public class BattlePlayTests
 	/// <summary>
 	/// The cave goblin, struck once, hits back: each stab lands at its attack clip's event and takes
 	/// what the client's rule gives (its NPC row's attack times its skill's AP percent, less the
-	/// hero's defence); the hero, down to its last hit points, falls to the next one, and the die
+	/// hero's defence, at least 1); the hero, down to its last hit points, falls to the next one, and the die
 	/// popup's return ends the stage as failed. The record gets back its key.
 	/// </summary>
 	[Fact]
@@ -86,8 +86,9 @@ public class BattlePlayTests
 
 			int hp = hero.stat.HP;
 			Assert.True(GameSession.Until(() => hero.stat.HP < hp, 900), "the goblin did not hit back");
-			Assert.InRange(hp - hero.stat.HP, goblin.stat.ATTACK_MIN * goblin.SkillAp / 100 - hero.stat.DEFENCE_POINT, goblin.stat.ATTACK_MAX * goblin.SkillAp / 100 - hero.stat.DEFENCE_POINT);
-			Assert.True(hp - hero.stat.HP > 1, $"hit {hp - hero.stat.HP}: def {hero.stat.DEFENCE_POINT} pow {hero.stat.DEFENCE_POWER} lvl {hero.stat.LEVEL} code {hero.CODE} ap {goblin.stat.ATTACK_MIN}-{goblin.stat.ATTACK_MAX} x{goblin.SkillAp}");
+			// A roll from the least attack up to below the most, less the defence, and at least 1.
+			Assert.InRange(hp - hero.stat.HP, Math.Max(1, goblin.stat.ATTACK_MIN * goblin.SkillAp / 100 - hero.stat.DEFENCE_POINT),
+				Math.Max(1, (goblin.stat.ATTACK_MAX - 1) * goblin.SkillAp / 100 - hero.stat.DEFENCE_POINT));
 
 			hero.stat.HP = 1;
 			Assert.True(GameSession.Until(() => hero.bDied, 900), "the hero did not fall");

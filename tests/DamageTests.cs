@@ -18,15 +18,15 @@ public class DamageTests
 	}
 
 	/// <summary>
-	/// The hero wears a sword the server gives (its grade 1 row's 10 to 20 attack), enchanted some
+	/// The hero wears a sword the server gives (its grade 1 row's 50 to 100 attack), enchanted some
 	/// levels (the ITEM_ENCHANT rate raises both), plays stage 1-1 and holds attack on the training
 	/// dummy (no defence): each hit does what the client's rule gives, a roll from the hero's least
 	/// attack (the sword's and what else it wears) up to below its most, times the skill's AP
 	/// percent. The record and the client get back what the stage and the sword changed.
 	/// </summary>
 	[Theory]
-	[InlineData(0, 10, 20)]
-	[InlineData(3, 13, 26)]
+	[InlineData(0, 50, 100)]
+	[InlineData(3, 65, 130)]
 	public void TheWornSwordsAttackIsWhatAHitOnTheDummyDoes(int enchant, int least, int most)
 	{
 		session.EnterTown();

@@ -310,6 +310,20 @@ public class DungeonTests
 		using (new WorldOneCleared(record))
 		{
 			int tickets = record.Ticket, points = record.Point("expedition_point"), cash = record.Cash;
+			// The stage's enemy was fought before and is left with hit points for a few hits.
+			record.Expedition.EnemyHp = 300;
+			// The hero wears its legendary weapon (Dawnbreaker), which the war point counts; the
+			// client's own stats of the hero at its level come from the same rules.
+			CharacterRecord character = record.Characters[0];
+			UltimateRecord legend = record.Ultimates.FirstOrDefault(u => u.Cid == character.Cid);
+			bool lent = legend == null, worn = legend != null && legend.Equipped;
+			if (lent)
+				record.Ultimates.Add(legend = new UltimateRecord { Seq = record.NextSeq(), BaseId = 401000101, ItemId = 401000101, Cid = character.Cid, ClassType = character.Class });
+			legend.Equipped = true;
+			UINetManager.GetInstance().RequestRefreshAccount(GAME.CurrentAID);
+			Assert.True(GameSession.Until(() => GameSession.Idle() && GAME.GetInstance().getSelectedCharacterInfo().GetEquipGodWeapon() != null));
+			GAME.GetInstance().ChangeStat();
+			STAT own = GAME.GetInstance().GetComponent<CharStatManager>().CharStat[character.Class - 1];
 			GameSession.Click(OpenTile(CALRERO.MAIN_MODE_ITEM_TYPE.EXPEDITION, true));
 			UIExpeditionLoby lobby = null;
 			Assert.True(GameSession.Until(() => (lobby = Find<UIExpeditionLoby>()) != null && lobby.TitleLabel.text == "Gold Expedition"), "no expedition lobby");
@@ -338,10 +352,27 @@ public class DungeonTests
 			ExpeditionMgr fight = ExpeditionMgr.GetInstance();
 			Assert.True(GameSession.Until(() => fight.EnemyPlayer != null && fight.EnemyPlayer.pawn != null), "no enemy");
 			Assert.Equal(GameSession.PlayerName + "'", fight.battle1vs1UserControl[1].Name.text);
-			// The count down and the camera walk, then the enemy falls.
-			Assert.True(GameSession.Until(() => BattleUIControl.GetInstance() != null && BattleUIControl.GetInstance().Button.activeSelf), "the fight did not open");
-			Pawn enemy = fight.EnemyPlayer.pawn;
-			enemy.takeDamage(enemy.stat.HP, fight.myPlayer.pawn, true);
+			// The count down and the camera walk; the mirror, with the hero's gear, strikes the hero past
+			// its defence, and the hero's attacks, held, fell it.
+			BattleUIControl hud = null;
+			Assert.True(GameSession.Until(() => (hud = BattleUIControl.GetInstance()) != null && hud.Button.activeSelf), "the fight did not open");
+			Pawn enemy = fight.EnemyPlayer.pawn, hero = fight.myPlayer.pawn;
+			Assert.Equal(new[] { own.ATTACK_MIN, own.ATTACK_MAX, own.DEFENCE_POINT, own.HPMax, 300 },
+				new[] { enemy.stat.ATTACK_MIN, enemy.stat.ATTACK_MAX, enemy.stat.DEFENCE_POINT, enemy.stat.HPMax, enemy.stat.HP });
+			int heroHp = hero.stat.HP;
+			Assert.True(GameSession.Until(() => hero.stat.HP < heroHp), "the enemy did not strike");
+			Assert.True(heroHp - hero.stat.HP > 1, "a strike of " + (heroHp - hero.stat.HP));
+			hud.Attack.SendMessage("OnPress", true);
+			List<int> hits = new List<int>();
+			for (int hp = enemy.stat.HP, frame = 0; hp > 0 && frame < 600; hp = enemy.stat.HP, frame++)
+			{
+				Engine.Step(0.1f);
+				if (enemy.stat.HP < hp)
+					hits.Add(hp - enemy.stat.HP);
+			}
+			hud.Attack.SendMessage("OnPress", false);
+			Assert.Equal(0, enemy.stat.HP);
+			Assert.All(hits, hit => Assert.True(hit > 1));
 
 			CommonResult result = null;
 			Assert.True(GameSession.Until(() => (result = Find<CommonResult>()) != null), "no result");
@@ -356,6 +387,12 @@ public class DungeonTests
 			GameSession.Click(lobby.transform.Find("Back"));
 			Assert.True(GameSession.Until(() => Find<UIExpeditionLoby>() == null), "the expedition stayed open");
 			record.Cash = cash;
+			if (lent)
+				record.Ultimates.Remove(legend);
+			legend.Equipped = worn;
+			UINetManager.GetInstance().RequestRefreshAccount(GAME.CurrentAID);
+			Assert.True(GameSession.Until(() => GameSession.Idle() && (GAME.GetInstance().getSelectedCharacterInfo().GetEquipGodWeapon() != null) == worn));
+			GAME.GetInstance().ChangeStat();
 		}
 		Assert.Equal(8, AnimateUI.GetInstance().transform.childCount);
 	}

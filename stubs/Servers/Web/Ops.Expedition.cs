@@ -1,6 +1,6 @@
 // Stands in for the game's web API server: the gold expedition (EXPEDITION_DUNGEON), fifteen stages a
-// run. Each stage's enemy team is a mirror of the player's strongest hero (its gear and souls), named
-// after the player; the heroes' and the enemy's hit points carry over from fight to fight. A start
+// run. Each stage's enemy team is a mirror of the player's strongest hero (its gear, legendary weapons
+// and souls), named after the player; the heroes' and the enemy's hit points carry over from fight to fight. A start
 // spends the stage's tickets and the chosen boosts' coin (BOOSTER_GROUP); a won fight pays its
 // expedition points and first reward item and opens the next stage; a start over goes back to stage 1.
 using System;
@@ -134,9 +134,10 @@ namespace Servers.Web
 		}
 
 		/// <summary>
-		/// An enemy of "enemy_char_info" mirroring the character: its level, class, gear and souls.
+		/// An enemy of "enemy_char_info" mirroring the character: its level, class, gear, legendary
+		/// weapons and souls, all that the war point counts.
 		/// </summary>
-		static JSONObject MirrorJson(PlayerRecord p, CharacterRecord enemy)
+		JSONObject MirrorJson(PlayerRecord p, CharacterRecord enemy)
 		{
 			JSONObject gear = JSONObject.CreateArray();
 			foreach (ItemRecord item in p.Items)
@@ -145,7 +146,7 @@ namespace Servers.Web
 					gear.Put(item.ToJson().Put("cid", enemy.Cid));
 			}
 			return JSONObject.CreateObject().Put("cid", enemy.Cid).Put("level", enemy.Level)
-				.Put("Class", enemy.Class).Put("warpoint", 0).Put("equiplist", gear)
+				.Put("Class", enemy.Class).Put("warpoint", 0).Put("equiplist", gear).Put("equip_ultimate", Ultimates(p, enemy.Cid))
 				.Put("equip_active_soul", p.SoulList(s => !s.Passive && s.Cid == enemy.Cid && s.Slot > 0))
 				.Put("equip_passive_soul", p.SoulList(s => s.Passive && s.Cid == enemy.Cid && s.Slot > 0));
 		}
