@@ -1,6 +1,6 @@
 // Stands in for the game's web API server: the gold expedition (EXPEDITION_DUNGEON), fifteen stages a
-// run. Each stage's enemy team is a mirror of the player's strongest hero (its gear and souls), named
-// after the player; the heroes' and the enemy's hit points carry over from fight to fight. A start
+// run. Each stage's enemy team is a mirror of the player's strongest hero (its gear, legendary weapons
+// and souls), named after the player; the heroes' and the enemy's hit points carry over from fight to fight. A start
 // spends the stage's tickets and the chosen boosts' coin (BOOSTER_GROUP); a won fight pays its
 // expedition points and first reward item and opens the next stage; a start over goes back to stage 1.
 // The guild hall: a player offers one hero to the guild's mates and takes it back with what its hires
@@ -147,9 +147,10 @@ namespace Servers.Web
 		}
 
 		/// <summary>
-		/// An enemy of "enemy_char_info" mirroring the character: its level, class, gear and souls.
+		/// An enemy of "enemy_char_info" mirroring the character: its level, class, gear, legendary
+		/// weapons and souls, all that the war point counts.
 		/// </summary>
-		static JSONObject MirrorJson(PlayerRecord p, CharacterRecord enemy)
+		JSONObject MirrorJson(PlayerRecord p, CharacterRecord enemy)
 		{
 			JSONObject gear = JSONObject.CreateArray();
 			foreach (ItemRecord item in p.Items)
@@ -158,9 +159,45 @@ namespace Servers.Web
 					gear.Put(item.ToJson().Put("cid", enemy.Cid));
 			}
 			return JSONObject.CreateObject().Put("cid", enemy.Cid).Put("level", enemy.Level)
-				.Put("Class", enemy.Class).Put("warpoint", 0).Put("equiplist", gear)
+				.Put("Class", enemy.Class).Put("warpoint", 0).Put("equiplist", gear).Put("equip_ultimate", Ultimates(p, enemy.Cid))
 				.Put("equip_active_soul", p.SoulList(s => !s.Passive && s.Cid == enemy.Cid && s.Slot > 0))
 				.Put("equip_passive_soul", p.SoulList(s => s.Passive && s.Cid == enemy.Cid && s.Slot > 0));
+		}
+
+		/// <summary>
+		/// The price by coin of the boosts a start chose (field1-3 set) from its BOOSTER_GROUP row.
+		/// </summary>
+		Dictionary<eItemBuyPriceType, int> BoostPrice(Call c, int boosts, string field)
+		{
+			Dictionary<eItemBuyPriceType, int> price = new Dictionary<eItemBuyPriceType, int>();
+			for (int i = 1; i <= 3; i++)
+			{
+				if (c.Int(field + i) == 0)
+					continue;
+				eItemBuyPriceType coin = (eItemBuyPriceType)Enum.Parse(typeof(eItemBuyPriceType), tables.Cell("BOOSTER_GROUP", boosts, "BOOST" + i + "_COINTYPE"));
+				int sum;
+				price.TryGetValue(coin, out sum);
+				price[coin] = sum + tables.Int("BOOSTER_GROUP", boosts, "BOOST" + i + "_COINVALUE");
+			}
+			return price;
+		}
+
+		/// <summary>
+		/// Spends the boosts' price; false (and the error) when a coin is short.
+		/// </summary>
+		static bool PayBoosts(Call c, Dictionary<eItemBuyPriceType, int> price)
+		{
+			foreach (KeyValuePair<eItemBuyPriceType, int> pair in price)
+			{
+				if (Balance(c.Player, pair.Key, 0) < pair.Value)
+				{
+					c.Fail(pair.Key == eItemBuyPriceType.PriceType_PayGold ? ERRORCODE.NOT_ENOUGH_GOLD : ERRORCODE.NOT_ENOUGH_CASH);
+					return false;
+				}
+			}
+			foreach (KeyValuePair<eItemBuyPriceType, int> pair in price)
+				Balance(c.Player, pair.Key, -pair.Value);
+			return true;
 		}
 
 		[Op("gold_expedition", "playstart")]
@@ -170,17 +207,7 @@ namespace Servers.Web
 			int stage = c.Int("stage"), row = ExpeditionRow(stage, c.Character.Level);
 			int tickets = tables.Int("EXPEDITION_DUNGEON", row, "CONDITION_TICKET");
 			// The chosen boosts (boost1-3) of the stage's BOOSTER_GROUP row, each for its coin.
-			int boosts = tables.Int("EXPEDITION_DUNGEON", row, "BOOST_ID");
-			Dictionary<eItemBuyPriceType, int> price = new Dictionary<eItemBuyPriceType, int>();
-			for (int i = 1; i <= 3; i++)
-			{
-				if (c.Int("boost" + i) == 0)
-					continue;
-				eItemBuyPriceType coin = (eItemBuyPriceType)Enum.Parse(typeof(eItemBuyPriceType), tables.Cell("BOOSTER_GROUP", boosts, "BOOST" + i + "_COINTYPE"));
-				int sum;
-				price.TryGetValue(coin, out sum);
-				price[coin] = sum + tables.Int("BOOSTER_GROUP", boosts, "BOOST" + i + "_COINVALUE");
-			}
+			Dictionary<eItemBuyPriceType, int> price = BoostPrice(c, tables.Int("EXPEDITION_DUNGEON", row, "BOOST_ID"), "boost");
 			if (stage != p.Expedition.ClearStage + 1)
 			{
 				c.Fail(ERRORCODE.GOLDEXPEDITION_FAIL_STAGE_PLAYSTART);
@@ -191,16 +218,8 @@ namespace Servers.Web
 				c.Fail(ERRORCODE.NOT_ENOUGH_TICKET);
 				return;
 			}
-			foreach (KeyValuePair<eItemBuyPriceType, int> pair in price)
-			{
-				if (Balance(p, pair.Key, 0) < pair.Value)
-				{
-					c.Fail(pair.Key == eItemBuyPriceType.PriceType_PayGold ? ERRORCODE.NOT_ENOUGH_GOLD : ERRORCODE.NOT_ENOUGH_CASH);
-					return;
-				}
-			}
-			foreach (KeyValuePair<eItemBuyPriceType, int> pair in price)
-				Balance(p, pair.Key, -pair.Value);
+			if (!PayBoosts(c, price))
+				return;
 			p.Ticket -= tickets;
 			c.Put("retticket", p.Ticket);
 			c.Put("deletedlist", JSONObject.CreateArray());
