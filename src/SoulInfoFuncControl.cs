@@ -127,12 +127,9 @@ public class SoulInfoFuncControl : MonoBehaviour
 			PopupControl.SimplePopup(SoulInfoControl.GetInstance().transform, Vector3.zero, Data.GetString_MSG("STRING_MSG_SOUL_021"));
 			return;
 		}
-		GameObject popup = (GameObject)ResManager.Instance.Load("UI/UI_SoulAutoGradeUp");
-		popup.transform.parent = SoulInfoControl.GetInstance().transform;
-		popup.transform.localPosition = Vector3.zero;
-		popup.transform.localScale = Vector3.one;
-		popup.GetComponent<SoulAutoGradeUpControl>().InitAutoGradeUp(this.m_soul);
-		SoulInfoControl.GetInstance().GradeUpPopup = popup;
+		SoulAutoGradeUpControl popup = "UI/UI_SoulAutoGradeUp".CreatePrefab<SoulAutoGradeUpControl>(SoulInfoControl.GetInstance());
+		popup.InitAutoGradeUp(this.m_soul);
+		SoulInfoControl.GetInstance().GradeUpPopup = popup.gameObject;
 	}
 
 	public void OnClickStarUp()

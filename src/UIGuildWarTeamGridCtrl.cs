@@ -27,10 +27,7 @@ public class UIGuildWarTeamGridCtrl : MonoBehaviour
 
 	private UIGuildMemberCell AddRow(long aid, int level, int guildPoint, string name, int classType, bool bMaster, bool bTeam)
 	{
-		GameObject row = (GameObject)ResManager.Instance.Load("UI/UI_GuildWarTeamCell");
-		row.transform.parent = base.transform;
-		row.transform.localScale = Vector3.one;
-		row.transform.localPosition = Vector3.zero;
+		GameObject row = CALRERO.CALRERO_Util.CreatePrefab("UI/UI_GuildWarTeamCell", base.transform);
 		row.transform.Find("Out").gameObject.SetActive(bTeam);
 		row.transform.Find("Join").gameObject.SetActive(!bTeam);
 		UIGuildMemberCell cell = row.GetComponent<UIGuildMemberCell>();
