@@ -345,44 +345,25 @@ namespace Servers.Web
 			Dictionary<int, int> take = new Dictionary<int, int>();
 			for (int level = item.Level; level < item.Level + tries; ++level)
 			{
-				int row = Growth(item.ItemId) + (item.Grade - 1) * 6 + level;
-				int needLevel = tables.Int("ITEM_ENCHANT_ARM", row, "NEED_LEVEL");
-				if (level >= 5 || needLevel < 0 || tables.Cell("ITEM_ENCHANT_ARM", row, "NEED_LEVEL").Length == 0)
+				if (level >= 5)
 				{
 					c.Fail(ERRORCODE.ITEM_ENCHANCE_LEVEL_MAX);
 					return;
 				}
-				if (c.Character.Level < needLevel)
-				{
-					c.Fail(ERRORCODE.ITEM_EQUIP_NOT_ENOUGH_LEVEL);
+				if (!ArmorStep(c, item, level, ref gold, take))
 					return;
-				}
-				gold += tables.Int("ITEM_ENCHANT_ARM", row, "NEED_GOLD");
-				int material = tables.Int("ITEM_ENCHANT_ARM", row, "NEED_ITEM");
-				if (material != 0)
-				{
-					int count;
-					take.TryGetValue(material, out count);
-					take[material] = count + tables.Int("ITEM_ENCHANT_ARM", row, "NEED_ITEM_COUNT");
-				}
 			}
 			if (p.Gold < gold)
 			{
 				c.Fail(ERRORCODE.NOMONEY_REQUIREENCHANT);
 				return;
 			}
-			foreach (KeyValuePair<int, int> need in take)
+			if (!Has(p, take))
 			{
-				ItemRecord have = p.Items.Find(i => i.ItemId == need.Key);
-				if (have == null || have.Count < need.Value)
-				{
-					c.Fail(ERRORCODE.NOT_ENOUGH_USE_ITEM);
-					return;
-				}
+				c.Fail(ERRORCODE.NOT_ENOUGH_USE_ITEM);
+				return;
 			}
-			JSONObject deleted = JSONObject.CreateArray();
-			foreach (KeyValuePair<int, int> need in take)
-				deleted.Put(Take(p, p.Items.Find(i => i.ItemId == need.Key), need.Value));
+			JSONObject deleted = TakeAll(p, take);
 			p.Gold -= gold;
 			item.Level += tries;
 			GearOptions(p, item);
@@ -391,6 +372,30 @@ namespace Servers.Web
 			c.Put("success", 1);
 			c.Put("deletedlist", deleted);
 			c.Put("update_item_info", item.ToJson());
+		}
+
+		/// <summary>
+		/// Adds the price of an armor piece's ITEM_ENCHANT_ARM row at level (the item's growth table,
+		/// six rows a grade, one a level) to gold and take: the row's gold and material. Fails the call
+		/// at a row that asks level -1 or is missing, or one whose character level is not reached.
+		/// </summary>
+		bool ArmorStep(Call c, ItemRecord item, int level, ref int gold, Dictionary<int, int> take)
+		{
+			int row = Growth(item.ItemId) + (item.Grade - 1) * 6 + level;
+			int needLevel = tables.Int("ITEM_ENCHANT_ARM", row, "NEED_LEVEL");
+			if (needLevel < 0 || tables.Cell("ITEM_ENCHANT_ARM", row, "NEED_LEVEL").Length == 0)
+			{
+				c.Fail(ERRORCODE.ITEM_ENCHANCE_LEVEL_MAX);
+				return false;
+			}
+			if (c.Character.Level < needLevel)
+			{
+				c.Fail(ERRORCODE.ITEM_EQUIP_NOT_ENOUGH_LEVEL);
+				return false;
+			}
+			gold += tables.Int("ITEM_ENCHANT_ARM", row, "NEED_GOLD");
+			Need(take, tables.Int("ITEM_ENCHANT_ARM", row, "NEED_ITEM"), tables.Int("ITEM_ENCHANT_ARM", row, "NEED_ITEM_COUNT"));
+			return true;
 		}
 
 		/// <summary>
@@ -409,21 +414,15 @@ namespace Servers.Web
 				c.Fail(ERRORCODE.ITEM_ID_NOT_FOUND);
 				return;
 			}
-			int row = Growth(item.ItemId) + (item.Grade - 1) * 6 + item.Level;
-			int needLevel = tables.Int("ITEM_ENCHANT_ARM", row, "NEED_LEVEL");
-			if (item.Level != 5 || needLevel < 0 || tables.Cell("ITEM_ENCHANT_ARM", row, "NEED_LEVEL").Length == 0)
+			int gold = 0;
+			Dictionary<int, int> needs = new Dictionary<int, int>();
+			if (item.Level != 5)
 			{
 				c.Fail(ERRORCODE.ITEM_ENCHANCE_LEVEL_MAX);
 				return;
 			}
-			if (c.Character.Level < needLevel)
-			{
-				c.Fail(ERRORCODE.ITEM_EQUIP_NOT_ENOUGH_LEVEL);
+			if (!ArmorStep(c, item, item.Level, ref gold, needs))
 				return;
-			}
-			int gold = tables.Int("ITEM_ENCHANT_ARM", row, "NEED_GOLD");
-			Dictionary<int, int> needs = new Dictionary<int, int>();
-			Need(needs, tables.Int("ITEM_ENCHANT_ARM", row, "NEED_ITEM"), tables.Int("ITEM_ENCHANT_ARM", row, "NEED_ITEM_COUNT"));
 			if (p.Gold < gold)
 			{
 				c.Fail(ERRORCODE.NOMONEY_REQUIREENCHANT);
