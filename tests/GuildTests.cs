@@ -17,6 +17,25 @@ public class GuildTests
 		GameSession.Click(popup.ConfirmButton);
 	}
 
+	/// <summary>
+	/// The account founds a guild through the server's own op: joining is free (type 0) or by
+	/// request (type 1).
+	/// </summary>
+	static void Found(WebOps web, long aid, string name, int mark, int type)
+	{
+		web.Dispatch("guild", aid, JSONObject.CreateObject().Put("op", "guild_create").Put("guildname", name).Put("markindex", mark).Put("guildtype", type));
+	}
+
+	/// <summary>
+	/// The master disbands the guild from the manager's member tab; the guild window closes.
+	/// </summary>
+	static void Disband(UIGuildBridge bridge, Transform manager)
+	{
+		GameSession.Click(manager.Find("Members/Disband"));
+		Confirm(bridge.TwoButtonPop);
+		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Guild == null));
+	}
+
 	[Fact]
 	public void GuildIsFoundedShownWithItsMembersAndDisbanded()
 	{
@@ -62,9 +81,7 @@ public class GuildTests
 		// Management lists the members; disbanding (confirmed) closes the window and ends the guild.
 		GameSession.Click(info.GuildManageBtn);
 		Assert.True(GameSession.Until(() => info.GuildManager != null && info.GuildManager.GetComponentInChildren<UIGuildMemberCell>() != null));
-		GameSession.Click(info.GuildManager.transform.Find("Members/Disband"));
-		Confirm(bridge.TwoButtonPop);
-		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Guild == null));
+		Disband(bridge, info.GuildManager.transform);
 		Assert.Equal(0L, me.GuildId);
 		Assert.False(GAME.GetInstance().guildInfo.bHaveGuild);
 		Assert.Equal(0, web.Dispatch("guild", me.Aid, JSONObject.CreateObject().Put("op", "guild_recommend").Put("guildname", "Oakhold"))["guildlist"].Count);
@@ -76,7 +93,7 @@ public class GuildTests
 		session.EnterTown();
 		WebOps web = session.Web;
 		long master = FriendTests.Account(web, 7103, "Wren");
-		web.Dispatch("guild", master, JSONObject.CreateObject().Put("op", "guild_create").Put("guildname", "Ravens").Put("markindex", 3).Put("guildtype", 0));
+		Found(web, master, "Ravens", 3, 0);
 		long guildId = web.Player(master).GuildId;
 
 		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.GuildBtn);
@@ -112,7 +129,7 @@ public class GuildTests
 		session.EnterTown();
 		WebOps web = session.Web;
 		PlayerRecord me = session.Record;
-		web.Dispatch("guild", me.Aid, JSONObject.CreateObject().Put("op", "guild_create").Put("guildname", "Wardens").Put("markindex", 4).Put("guildtype", 1));
+		Found(web, me.Aid, "Wardens", 4, 1);
 		me.Gold += 10000;
 		long guildId = me.GuildId;
 		long fern = FriendTests.Account(web, 7105, "Fern");
@@ -139,9 +156,7 @@ public class GuildTests
 		GameSession.Click(manager.transform.Find("MemberTab"));
 		Assert.True(GameSession.Until(() => manager.Taps[0].activeSelf && manager.Grids[0].GetComponentsInChildren<UIGuildMemberCell>().Length == 2 && GameSession.Idle()));
 
-		GameSession.Click(manager.transform.Find("Members/Disband"));
-		Confirm(bridge.TwoButtonPop);
-		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Guild == null));
+		Disband(bridge, manager.transform);
 		Assert.Equal(0L, web.Player(fern).GuildId);
 	}
 
@@ -150,7 +165,7 @@ public class GuildTests
 	{
 		session.EnterTown();
 		PlayerRecord me = session.Record;
-		session.Web.Dispatch("guild", me.Aid, JSONObject.CreateObject().Put("op", "guild_create").Put("guildname", "Gilders").Put("markindex", 6).Put("guildtype", 0));
+		Found(session.Web, me.Aid, "Gilders", 6, 0);
 		me.Gold += 10000;
 		stCharacterInfo hero = GAME.GetInstance().getSelectedCharacterInfo();
 		int level = hero.nLevel, cash = me.Cash, points = me.Point("contribution_point");
@@ -187,9 +202,7 @@ public class GuildTests
 		hero.nLevel = level;
 		GameSession.Click(info.GuildManageBtn);
 		Assert.True(GameSession.Until(() => info.GuildManager != null && info.GuildManager.GetComponentInChildren<UIGuildMemberCell>() != null));
-		GameSession.Click(info.GuildManager.transform.Find("Members/Disband"));
-		Confirm(bridge.TwoButtonPop);
-		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Guild == null));
+		Disband(bridge, info.GuildManager.transform);
 	}
 
 	[Fact]
@@ -198,7 +211,7 @@ public class GuildTests
 		session.EnterTown();
 		WebOps web = session.Web;
 		PlayerRecord me = session.Record;
-		web.Dispatch("guild", me.Aid, JSONObject.CreateObject().Put("op", "guild_create").Put("guildname", "Toppers").Put("markindex", 7).Put("guildtype", 0));
+		Found(web, me.Aid, "Toppers", 7, 0);
 		me.Gold += 10000;
 		web.Dispatch("guild", me.Aid, JSONObject.CreateObject().Put("op", "guild_state_change").Put("changetype", 4));
 		// The guild, the best by its exp, attended a day ago and made its points a week ago.
@@ -230,9 +243,7 @@ public class GuildTests
 		Assert.True(GameSession.Until(() => bridge.Pages[1].activeSelf && bridge.Taps[0].activeSelf && GameSession.Idle()));
 		GameSession.Click(info.GuildManageBtn);
 		Assert.True(GameSession.Until(() => info.GuildManager != null && info.GuildManager.GetComponentInChildren<UIGuildMemberCell>() != null));
-		GameSession.Click(info.GuildManager.transform.Find("Members/Disband"));
-		Confirm(bridge.TwoButtonPop);
-		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Guild == null));
+		Disband(bridge, info.GuildManager.transform);
 	}
 
 	[Fact]
@@ -241,7 +252,7 @@ public class GuildTests
 		session.EnterTown();
 		WebOps web = session.Web;
 		long master = FriendTests.Account(web, 7106, "Moss");
-		web.Dispatch("guild", master, JSONObject.CreateObject().Put("op", "guild_create").Put("guildname", "Harbor").Put("markindex", 8).Put("guildtype", 1));
+		Found(web, master, "Harbor", 8, 1);
 		web.Dispatch("guild", master, JSONObject.CreateObject().Put("op", "guild_state_change").Put("changetype", 2).Put("changedata", "Ships welcome."));
 
 		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.GuildBtn);
@@ -273,7 +284,7 @@ public class GuildTests
 		session.EnterTown();
 		WebOps web = session.Web;
 		PlayerRecord me = session.Record;
-		web.Dispatch("guild", me.Aid, JSONObject.CreateObject().Put("op", "guild_create").Put("guildname", "Lanterns").Put("markindex", 1).Put("guildtype", 0));
+		Found(web, me.Aid, "Lanterns", 1, 0);
 		me.Gold += 10000;
 		long guildId = me.GuildId;
 		long ash = FriendTests.Account(web, 7104, "Ash");
@@ -308,9 +319,7 @@ public class GuildTests
 		Confirm(asked);
 		Assert.Equal(ash, web.Dispatch("guild", me.Aid, JSONObject.CreateObject().Put("op", "guild_entrust_check").Put("entrustid", ash))["prevaid"].i);
 
-		GameSession.Click(info.GuildManager.transform.Find("Members/Disband"));
-		Confirm(bridge.TwoButtonPop);
-		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Guild == null));
+		Disband(bridge, info.GuildManager.transform);
 		Assert.Equal(0L, me.GuildId);
 		Assert.Equal(0L, web.Player(ash).GuildId);
 	}
@@ -322,7 +331,7 @@ public class GuildTests
 		WebOps web = session.Web;
 		PlayerRecord me = session.Record;
 		long oren = FriendTests.Account(web, 7107, "Oren");
-		web.Dispatch("guild", oren, JSONObject.CreateObject().Put("op", "guild_create").Put("guildname", "Beacons").Put("markindex", 9).Put("guildtype", 0));
+		Found(web, oren, "Beacons", 9, 0);
 		web.Dispatch("guild", me.Aid, JSONObject.CreateObject().Put("op", "guild_join").Put("guildid", web.Player(oren).GuildId));
 		web.Dispatch("guild", oren, JSONObject.CreateObject().Put("op", "guild_entrust_ask").Put("entrustid", me.Aid));
 
@@ -344,9 +353,7 @@ public class GuildTests
 		Assert.Null(GameSession.Find<PopupControl>(p => p.Message.StartsWith("Oren asks")));
 		GameSession.Click(info.GuildManageBtn);
 		Assert.True(GameSession.Until(() => info.GuildManager != null && info.GuildManager.GetComponentsInChildren<UIGuildMemberCell>().Length == 2));
-		GameSession.Click(info.GuildManager.transform.Find("Members/Disband"));
-		Confirm(bridge.TwoButtonPop);
-		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Guild == null));
+		Disband(bridge, info.GuildManager.transform);
 		Assert.Equal(0L, web.Player(oren).GuildId);
 	}
 
@@ -355,7 +362,7 @@ public class GuildTests
 	{
 		session.EnterTown();
 		PlayerRecord me = session.Record;
-		session.Web.Dispatch("guild", me.Aid, JSONObject.CreateObject().Put("op", "guild_create").Put("guildname", "Embers").Put("markindex", 2).Put("guildtype", 0));
+		Found(session.Web, me.Aid, "Embers", 2, 0);
 		me.Gold += 10000;
 
 		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.GuildBtn);
@@ -374,9 +381,7 @@ public class GuildTests
 
 		GameSession.Click(info.GuildManageBtn);
 		Assert.True(GameSession.Until(() => info.GuildManager != null && info.GuildManager.GetComponentInChildren<UIGuildMemberCell>() != null));
-		GameSession.Click(info.GuildManager.transform.Find("Members/Disband"));
-		Confirm(bridge.TwoButtonPop);
-		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Guild == null));
+		Disband(bridge, info.GuildManager.transform);
 		Assert.Equal(0L, me.GuildId);
 	}
 }
