@@ -283,11 +283,10 @@ public partial class UINetManager : MonoBehaviour {
         JSONObject info = data.result;
         int nType = info.GetInt("guildstate");
 
-        // guildstate 0 means the request was only filed and joining is pending. Any other value
-        // means the player was joined automatically.
+        // guildstate 0 means the player joined at once (an open guild). Any other value means the
+        // request was filed and waits for the master.
         if( nType == 0 )
         {
-            // 길드 가입 요청
             HttpErrorManager.GetInstance().OpenWebMessage(AnimateUI.GetInstance().gameObject.transform, Data.GetString_MSG("STRING_MSG_GUILD_REQUEST_SUCCESS"), UI_ID.NONE);
             GetInstance().OnReqGuildInfo( string.Empty );
             // The guild id is taken from the bridge's TempGuildID, because this reply does not
@@ -298,7 +297,6 @@ public partial class UINetManager : MonoBehaviour {
         }
         else
         {
-            // 길드 가입 완료 -> 자동 가입
             HttpErrorManager.GetInstance().OpenWebMessage(AnimateUI.GetInstance().gameObject.transform, Data.GetString_MSG("STRING_MSG_GUILD_JOIN_SUCCESS"), UI_ID.NONE);
             GetInstance().OnReqGuildRecommendList(GAME.CurrentAID, string.Empty);
         }

@@ -106,9 +106,12 @@ public class GuildTests
 		Assert.Equal("Master : Wren", cell.MasterName1.text);
 		Assert.Equal("Join", cell.JoinBtn.title.text);
 
-		// An open guild takes the player at once: its page shows both members, and the player may leave.
+		// An open guild takes the player at once and says so: its page shows both members, and the player
+		// may leave.
 		GameSession.Click(cell.JoinBtn);
-		Assert.True(GameSession.Until(() => bridge.Pages[1].activeSelf && !GAME.GetInstance().Indicator.activeSelf));
+		PopupControl joined = null;
+		Assert.True(GameSession.Until(() => bridge.Pages[1].activeSelf && !GAME.GetInstance().Indicator.activeSelf && (joined = GameSession.Find<PopupControl>(p => p.Message == "You joined the guild.")) != null));
+		Confirm(joined);
 		UIGuildInfo info = bridge.GetComponentInChildren<UIGuildInfo>();
 		Assert.Equal("Ravens", info.GuildName.text);
 		Assert.Equal("2 / 30", bridge.MemberCount.text);
