@@ -27,11 +27,12 @@ public class BattlePlayTests
 	}
 
 	/// <summary>
-	/// The battle stick: held and dragged up, the hero runs the way the camera looks up the screen;
-	/// let go, it stops and the stick goes back to its rest point.
+	/// The battle stick: held and dragged up, the hero runs the way the camera looks up the screen,
+	/// its feet on the ground; let go, it stops and the stick goes back to its rest point. Dragged
+	/// down, it runs back to the goblin (which waits where the hero started), and its attack strikes it.
 	/// </summary>
 	[Fact]
-	public void TheStickWalksTheHero()
+	public void TheStickWalksTheHeroToTheGoblin()
 	{
 		PlayStageTwoOne(goblin =>
 		{
@@ -54,6 +55,15 @@ public class BattlePlayTests
 			Vector3 stop = hero.transform.position;
 			GameSession.Until(() => false, 5);
 			Assert.Equal(stop, hero.transform.position);
+			Assert.Equal(0f, stop.y);
+
+			stick.SendMessage("OnPress", true);
+			stick.localPosition = rest - new Vector3(0f, 60f, 0f);
+			Assert.True(GameSession.Until(() => Vector3.Distance(hero.transform.position, goblin.transform.position) < 1f, 20), "the hero did not reach the goblin");
+			stick.SendMessage("OnPress", false);
+			hud.Attack.SendMessage("OnPress", true);
+			Assert.True(GameSession.Until(() => goblin.stat.HP < goblin.stat.HPMax), "the goblin was not struck");
+			hud.Attack.SendMessage("OnPress", false);
 		});
 	}
 

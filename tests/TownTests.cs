@@ -132,6 +132,35 @@ public class TownTests
 		Assert.Equal(start, group.transform.localPosition);
 	}
 
+	/// <summary>
+	/// The Town's stick: held and dragged up, the hero runs the way the camera looks up the screen and
+	/// keeps its feet on the ground; let go, it stops. The hero is put back where it stood.
+	/// </summary>
+	[Fact]
+	public void TheStickWalksTheHeroOnTheGround()
+	{
+		session.EnterTown();
+		Assert.True(GameSession.Until(() => MissionTests.InTown() && Idle()), "not in the Town");
+		Transform stick = AnimateUI.GetInstance().JoyStickSprite.transform;
+		Pawn hero = GAME.GetInstance().Player;
+		Vector3 rest = stick.localPosition, start = hero.transform.position;
+		stick.SendMessage("OnPress", true);
+		stick.localPosition = rest + new Vector3(0f, 60f, 0f);
+		GameSession.Until(() => false, 10);
+		Vector3 way = hero.transform.position - start, up = GAME.GetInstance().CameracontrollerObj.GetComponent<CameraController>().CalculateDir(0f, 1f);
+		Assert.Equal(0f, hero.transform.position.y);
+		way.y = 0f;
+		Assert.True(way.magnitude > 1f, "the hero did not move");
+		Assert.True(Vector3.Angle(way, up) < 5f, "the hero ran " + way + ", not " + up);
+
+		stick.SendMessage("OnPress", false);
+		Assert.Equal(rest, stick.localPosition);
+		Vector3 stop = hero.transform.position;
+		GameSession.Until(() => false, 5);
+		Assert.Equal(stop, hero.transform.position);
+		hero.transform.position = start;
+	}
+
 	/// <summary>The events button asks for the running events; none runs here, and the player is told so.</summary>
 	[Fact]
 	public void EventsButtonTellsThatNoEventRuns()

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: colliders, character controller and rigidbody hold what callers set;
-// nothing is simulated (CharacterController.Move and Rigidbody.MovePosition move the transform).
+// nothing is simulated (CharacterController.Move and Rigidbody.MovePosition move the transform; a
+// CharacterController's move down stops at the level's floor, the plane y 0).
 namespace UnityEngine
 {
 	public class Collider : Component
@@ -98,11 +99,18 @@ namespace UnityEngine
 		public bool isGrounded { get; set; }
 		public Vector3 velocity { get; private set; }
 
+		/// <summary>
+		/// A level's floor is the plane y 0, where every level lays its points: a move down stops with
+		/// the capsule's foot on it and reports the contact (Below, isGrounded).
+		/// </summary>
 		public CollisionFlags Move(Vector3 motion)
 		{
+			float foot = bounds.min.y;
+			isGrounded = motion.y < 0f && foot + motion.y <= 0f;
+			if (isGrounded) motion.y = Mathf.Min(0f, -foot);
 			transform.position += motion;
 			velocity = Time.deltaTime > 0f ? motion / Time.deltaTime : Vector3.zero;
-			return CollisionFlags.None;
+			return isGrounded ? CollisionFlags.Below : CollisionFlags.None;
 		}
 
 		public bool SimpleMove(Vector3 speed)
