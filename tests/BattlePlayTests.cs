@@ -58,6 +58,67 @@ public class BattlePlayTests
 	}
 
 	/// <summary>
+	/// Stage 1-1's pause menu: the HUD's options button opens it and the play time stands; resume plays
+	/// on; leave asks again, cancel stays in the menu, and the confirm ends the stage unwon, whose result
+	/// goes home. The record gets back its key and the stage's tries.
+	/// </summary>
+	[Fact]
+	public void TheOptionsButtonPausesResumesAndLeavesTheStage()
+	{
+		session.EnterTown();
+		Assert.True(GameSession.Until(MissionTests.InTown), "not in the Town");
+		PlayerRecord record = session.Record;
+		int keys = record.Key;
+		StageRecord stage;
+		bool played = record.Stages.TryGetValue(1, out stage);
+		int count = played ? stage.Count : 0;
+		MissionControl map = MissionTests.TouchFirstStage(MissionTests.OpenStageMap());
+		GameSession.Click(MissionTests.OpenStage(map, 0).EngageBtn);
+		BattleUIControl hud = null;
+		Assert.True(GameSession.Until(() => Engine.LoadedScene == "Level_Scenario_01" && GAME.GetInstance().Player != null
+			&& (hud = BattleUIControl.GetInstance()) != null && hud.Button.activeSelf && hud.GameOption.activeInHierarchy), "no options button");
+		MissionChecker checker = GAME.GetInstance().missionChecker;
+
+		OptionBtnDelegate menu = null;
+		GameSession.Click(hud.GameOption.transform);
+		Assert.True(GameSession.Until(() => (menu = Find<OptionBtnDelegate>()) != null), "no pause menu");
+		float time = checker.fStagePlayTime;
+		GameSession.Until(() => false, 5);
+		Assert.Equal(time, checker.fStagePlayTime);
+		Assert.Equal(new[] { "Resume", "Leave" }, new[] { menu.FunctionBtn.transform.Find("ReturnBtn/Label").GetComponent<UILabel>().text,
+			menu.FunctionBtn.transform.Find("ExitBtn/Label").GetComponent<UILabel>().text });
+		GameSession.Click(menu.FunctionBtn.transform.Find("ReturnBtn"));
+		Assert.True(menu == null, "the menu stayed open");
+		GameSession.Until(() => false, 5);
+		Assert.True(checker.fStagePlayTime > time, "the play did not go on");
+
+		GameSession.Click(hud.GameOption.transform);
+		Assert.True(GameSession.Until(() => (menu = Find<OptionBtnDelegate>()) != null), "no pause menu");
+		PopupControl ask = null;
+		GameSession.Click(menu.ExitBtn);
+		Assert.True(GameSession.Until(() => (ask = Find<PopupControl>(p => p.Message == "Leave the stage? Nothing gained in it will be kept.")) != null), "leave did not ask");
+		GameSession.Click(ask.CancelButton);
+		Assert.True(GameSession.Until(() => ask == null), "cancel did not close");
+		Assert.True(menu != null && Engine.LoadedScene == "Level_Scenario_01", "cancel left the menu or the stage");
+
+		GameSession.Click(menu.ExitBtn);
+		Assert.True(GameSession.Until(() => (ask = Find<PopupControl>(p => p.Message == "Leave the stage? Nothing gained in it will be kept.")) != null), "leave did not ask");
+		GameSession.Click(ask.ConfirmButton);
+		CommonResult result = null;
+		Assert.True(GameSession.Until(() => (result = Find<CommonResult>()) != null && result.Faillabel.gameObject.activeInHierarchy), "the stage did not end");
+		Assert.True(menu == null, "the menu stayed open");
+		GameSession.Click(result.transform.Find("BtnGroup/HomeBtn"));
+		Assert.True(GameSession.Until(() => Engine.LoadedScene == "Loading"), "the result did not leave");
+		Assert.True(GameSession.Until(MissionTests.InTown, 900), "not back in the Town");
+		Assert.Equal(1f, Time.timeScale);
+		record.Key = keys;
+		if (!played)
+			record.Stages.Remove(1);
+		else
+			stage.Count = count;
+	}
+
+	/// <summary>
 	/// The cave goblin, struck once, hits back: each stab lands at its attack clip's event and takes
 	/// what the client's rule gives (its NPC row's attack times its skill's AP percent, less the
 	/// hero's defence, at least 1); the hero, down to its last hit points, falls to the next one, and the die
