@@ -161,6 +161,30 @@ public class TownTests
 		hero.transform.position = start;
 	}
 
+	/// <summary>
+	/// A Town NPC: the hero, walked with the stick toward the elder, comes into its trigger and sees one
+	/// of the elder's TOWN_NPC_DIALOGUE lines above it, gone after five seconds. The hero is put back.
+	/// </summary>
+	[Fact]
+	public void TheHeroWalkedToAnNpcSeesOneOfItsLines()
+	{
+		session.EnterTown();
+		Assert.True(GameSession.Until(() => MissionTests.InTown() && Idle()), "not in the Town");
+		NPCTextCtrl elder = Find<NPCTextCtrl>(n => n.NPCID == 1);
+		Transform stick = AnimateUI.GetInstance().JoyStickSprite.transform;
+		Pawn hero = GAME.GetInstance().Player;
+		CameraController view = GAME.GetInstance().CameracontrollerObj.GetComponent<CameraController>();
+		Vector3 rest = stick.localPosition, start = hero.transform.position, way = elder.transform.position - start;
+		Assert.False(elder.textObj.activeSelf);
+		stick.SendMessage("OnPress", true);
+		stick.localPosition = rest + new Vector3(Vector3.Dot(way, view.CalculateDir(1f, 0f)), Vector3.Dot(way, view.CalculateDir(0f, 1f)), 0f).normalized * 60f;
+		Assert.True(GameSession.Until(() => elder.textObj.activeSelf, 100), "no line");
+		stick.SendMessage("OnPress", false);
+		Assert.Contains(elder.text.text, new[] { "Welcome, traveller. Rest here before the road.", "Souls gather where heroes fight. Seek them out." });
+		Assert.True(GameSession.Until(() => !elder.textObj.activeSelf, 60), "the line stayed");
+		hero.transform.position = start;
+	}
+
 	/// <summary>The events button asks for the running events; none runs here, and the player is told so.</summary>
 	[Fact]
 	public void EventsButtonTellsThatNoEventRuns()
