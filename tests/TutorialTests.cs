@@ -1,3 +1,4 @@
+using System.IO;
 using Servers.Web;
 using UnityEngine;
 using Xunit;
@@ -37,5 +38,80 @@ public class TutorialTests
 		Assert.Equal(1, hero.Level);
 		Assert.Equal(hero.Level, GAME.GetInstance().getSelectedCharacterInfo().nLevel);
 		Assert.Equal(1, GAME.GetInstance().getSelectedCharacterInfo().nClassType);
+	}
+
+	/// <summary>
+	/// A new device's new account (Rookie, made on the nickname screen after a logout) has cleared
+	/// stages 1-1 to 1-3 at level 4. Its armor bag is shut with the game's message; clearing stage
+	/// 1-4 guides it onto the bag's button, whose touch opens the bag and saves the guide, so the bag
+	/// is open after a new login. The shared account's device file comes back at the end.
+	/// </summary>
+	[Fact]
+	public void ClearingStageFourGuidesANewPlayerIntoTheArmorBagWhichStaysOpen()
+	{
+		session.EnterTown();
+		string device = Path.Combine(Application.persistentDataPath, "userfile-dorvafen");
+		string shared = File.ReadAllText(device);
+		OptionTests.LogOut();
+		File.Delete(device);
+		try
+		{
+			session.LogInAgain("Rookie");
+			PlayerRecord record = session.Record;
+			Assert.Equal("Rookie", record.Name);
+			for (int id = 1; id <= 3; id++)
+				record.Stages[id] = new StageRecord { WorldId = 1, StageId = id, Rank = 3, Count = 1 };
+			record.LastStageId = 3;
+			record.Characters[0].Level = 4;
+			UINetManager.GetInstance().RequestRefreshAccount(GAME.CurrentAID);
+			UINetManager.GetInstance().OnRequestMissionModeInfoDumy(GAME.CurrentAID);
+			Assert.True(GameSession.Until(() => GAME.GetInstance().missionChecker.LastClearStageID == 3
+				&& GAME.GetInstance().getSelectedCharacterInfo().nLevel == 4 && GameSession.Idle()));
+
+			AnimateUI town = AnimateUI.GetInstance();
+			GameSession.Click(SideBtnControl.GetInstance().InventoryBtn);
+			PopupControl shut = null;
+			Assert.True(GameSession.Until(() => (shut = GameSession.Find<PopupControl>(p => p.Message == "Armor opens as the tutorial goes on.")) != null));
+			Assert.Null(town.Inventory);
+			Assert.True(GameSession.Until(() => shut == null), "the message stayed");
+
+			MissionControl map = MissionTests.TouchFirstStage(MissionTests.OpenStageMap());
+			GameSession.Click(MissionTests.OpenStage(map, 3).EngageBtn);
+			Pawn dummy = null;
+			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Level_Scenario_01"
+				&& (dummy = GameSession.Find<Pawn>(p => p.bNPC)) != null && GAME.GetInstance().Player != null), "no dummy");
+			dummy.takeDamage(dummy.stat.HP, GAME.GetInstance().Player, true);
+			GameSession.Click(MissionTests.TakeFirstCard().transform.Find("BtnGroup/HomeBtn"));
+			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Loading") && GameSession.Until(MissionTests.InTown, 900));
+			Assert.Equal(4, record.LastStageId);
+
+			// The guide: its text, and a copy of the bag's button over the dark background.
+			town = AnimateUI.GetInstance();
+			TutorialManager guide = TutorialManager.GetInstance();
+			Transform button = null;
+			Assert.True(GameSession.Until(() => guide.m_kTutorialObject != null
+				&& (button = guide.m_kTutorialObject.transform.Find("InventoryBtn(Clone)")) != null), "no guide");
+			Assert.Equal("Armor is open now: tap the armor bag.", guide.m_kTutorialObject.transform.Find("Text/Label").GetComponent<UILabel>().text);
+			GameSession.Click(button);
+			Assert.True(GameSession.Until(() => town.Inventory != null && guide.m_kTutorialObject == null), "the bag did not open");
+			Assert.Contains(13101, record.TutorialSaves);
+			GameSession.Click(InventoryControl.GetInstance().ReturnBtn.GetComponent<UIButton>());
+			Assert.True(GameSession.Until(() => town.Inventory == null));
+
+			OptionTests.LogOut();
+			session.LogInAgain();
+			Assert.Equal("Rookie", session.Record.Name);
+			GameSession.Click(SideBtnControl.GetInstance().InventoryBtn);
+			Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Inventory != null), "the bag is shut after a new login");
+			GameSession.Click(InventoryControl.GetInstance().ReturnBtn.GetComponent<UIButton>());
+			Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Inventory == null));
+		}
+		finally
+		{
+			File.WriteAllText(device, shared);
+			OptionTests.LogOut();
+			session.LogInAgain();
+		}
+		Assert.Equal(GameSession.PlayerName, session.Record.Name);
 	}
 }

@@ -187,9 +187,24 @@ namespace Servers.Web
 			c.Put("tutorial_info", TutorialInfo(p));
 		}
 
+		/// <summary>
+		/// The forced tutorial's step and the guided groups that a saved step has cleared: a group is
+		/// its steps' hundred (13101 clears 13100), as TutorialManager.CheckSkipTutorial clears them.
+		/// </summary>
 		static JSONObject TutorialInfo(PlayerRecord p)
 		{
-			return JSONObject.CreateObject().Put("forced_tutorial", p.TutorialStep).Put("conditional_tutorial", JSONObject.CreateArray());
+			List<int> groups = new List<int>();
+			JSONObject cleared = JSONObject.CreateArray();
+			foreach (int step in p.TutorialSaves)
+			{
+				int group = step - step % 100;
+				if (!groups.Contains(group))
+				{
+					groups.Add(group);
+					cleared.Put(group);
+				}
+			}
+			return JSONObject.CreateObject().Put("forced_tutorial", p.TutorialStep).Put("conditional_tutorial", cleared);
 		}
 
 		[Op("request_account", "change_character_group")]
@@ -263,7 +278,11 @@ namespace Servers.Web
 		[Op("request_background", "tutorial_set")]
 		void TutorialSet(Call c)
 		{
-			c.Player.TutorialStep = c.Int("step");
+			int step = c.Int("step");
+			if (step < 10000)
+				c.Player.TutorialStep = step;
+			else if (!c.Player.TutorialSaves.Contains(step))
+				c.Player.TutorialSaves.Add(step);
 			c.Put("account", c.Player.AccountJson());
 			c.Put("tutorial_info", TutorialInfo(c.Player));
 			c.Put("getitem", JSONObject.CreateArray());

@@ -35,7 +35,10 @@ namespace Servers.Web
 		// When the account last logged in (made, until its first login), in Unix seconds.
 		public int LastLogin = Now;
 		public int TutorialDone;
+		// The forced tutorial's last saved step; the steps saved in the guided tutorials' groups
+		// (10000 up, as TutorialManager numbers them) are kept, each one, in TutorialSaves.
 		public int TutorialStep;
+		public readonly List<int> TutorialSaves = new List<int>();
 		// Whether the account ever paid real money: billing never pays here, so only a test sets it.
 		public bool Paid;
 		// Whether friends' battle challenges reach the account (sent as "friend_pvp_flag").
