@@ -365,7 +365,7 @@ internal class WeaponRefining : MonoBehaviour
     }
 
     /// <summary>
-    /// Animates the exp bar of the option whose exp changed, then on a level-up refills it from
+    /// Animates the exp bar of the option whose exp or level changed, then on a level-up refills it from
     /// zero in the new level.
     /// </summary>
     IEnumerator OptionValue()
@@ -384,7 +384,8 @@ internal class WeaponRefining : MonoBehaviour
         // order; if none changed, option 0 is used with a zero gain.
         for (int i = 0; i < m_kItem.m_kRandomOptionList.Count; ++i)
         {
-            if (m_kItem.m_kRandomOptionList[i].nOptionExp != m_kUpdateItem.m_kRandomOptionList[i].nOptionExp)
+            if (m_kItem.m_kRandomOptionList[i].nOptionExp != m_kUpdateItem.m_kRandomOptionList[i].nOptionExp
+                || m_kItem.m_kRandomOptionList[i].nOptionLevel != m_kUpdateItem.m_kRandomOptionList[i].nOptionLevel)
             {
                 iLevel = m_kUpdateItem.m_kRandomOptionList[i].nOptionLevel;
                 iValue = m_kUpdateItem.m_kRandomOptionList[i].nOptionExp - m_kItem.m_kRandomOptionList[i].nOptionExp;

@@ -67,6 +67,61 @@ public class CraftingTests
 	}
 
 	/// <summary>
+	/// Refining the worn sword's Health option with exactly the 100 experience its level asks takes
+	/// it to level 1 with none left over: the result window opens on the level gained. The sword is
+	/// worn through the record, in place of the hero's weapon, and taken back.
+	/// </summary>
+	[Fact]
+	public void RefiningExactlyToALevelShowsTheResult()
+	{
+		session.EnterTown();
+		PlayerRecord record = session.Record;
+		long cid = GAME.GetInstance().getSelectedCharacterInfo().nCID;
+		ItemRecord worn = record.Items.FirstOrDefault(i => i.EquipCid == cid && GAME.GetInstance().ItemMgr.GetItemEquipType(i.ItemId) == E_ITEM_EQUIP_TYPE.E_ITEM_EQUIP_WEAPON);
+		ItemRecord sword = new ItemRecord { Seq = record.NextSeq(), ItemId = BronzeSword, Grade = 5, Level = 3, EquipCid = cid };
+		sword.RandomOptions.Add(new OptionRecord { Seq = record.NextSeq(), Type = "ParameterType_AP", Value = 30 });
+		sword.RandomOptions.Add(new OptionRecord { Seq = record.NextSeq(), Type = "ParameterType_HP", Value = 100 });
+		sword.RandomOptions.Add(new OptionRecord { Seq = record.NextSeq(), Type = "ParameterType_DFP", Value = 10 });
+		ItemRecord spare = new ItemRecord { Seq = record.NextSeq(), ItemId = IronSword, Grade = 5 };
+		if (worn != null)
+			worn.EquipCid = 0;
+		OpenBag(() => session.Web.Grant(record, Stone, 1), sword, spare);
+		Wear(sword, true);
+		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.WeaponBtn);
+		Assert.True(GameSession.Until(() => Cell(spare.Seq) != null));
+		GameSession.Click(Cell(spare.Seq));
+		GameSession.Click(InventoryControl.GetInstance().EquipItemInfo.GetComponent<EquipItemInfo>().m_kEventGroup[0].transform.Find("Refine").GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => InventoryControl.GetInstance().m_kRefiningObject != null));
+
+		Transform refining = InventoryControl.GetInstance().m_kRefiningObject.transform;
+		GameSession.Click(refining.Find("Options/Option2/Radio").GetComponent<UIButton>());
+		GameSession.Click(refining.GetComponentsInChildren<RefineMatItem>().Single(c => c.GetMaterialItem().nInvenSeq == spare.Seq));
+		Assert.Equal("+50", refining.Find("Refining/Value/After").GetComponent<UILabel>().text);
+		GameSession.Click(refining.Find("RefiningBtn").GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => refining.Find("RefiningBtn").gameObject.activeSelf && GameSession.Idle()));
+		Assert.Equal(new[] { 1, 0 }, new[] { sword.RandomOptions[1].Level, sword.RandomOptions[1].Exp });
+		Assert.Equal("RefineLv. 1", refining.Find("Options/Option2/Level").GetComponent<UILabel>().text);
+		Transform result = AnimateUI.GetInstance().transform.Find("UI_ItemResult(Clone)");
+		Assert.NotNull(result);
+		Assert.Equal("The option went up a level.", result.Find("Success").GetComponent<UILabel>().text);
+		GameSession.Click(result.Find("ConfirmBtn").GetComponent<UIButton>());
+		GameSession.Click(refining.Find("CloseBtn").GetComponent<UIButton>());
+		Close();
+
+		record.Items.Remove(sword);
+		if (worn != null)
+			worn.EquipCid = cid;
+		Wear(sword, false);
+	}
+
+	/// <summary>The game's account refresh shows the hero wearing the item, or not.</summary>
+	static void Wear(ItemRecord item, bool worn)
+	{
+		UINetManager.GetInstance().RequestRefreshAccount(GAME.CurrentAID);
+		Assert.True(GameSession.Until(() => GameSession.Idle() && (GAME.GetInstance().getSelectedCharacterInfo().GetItemToSeq(item.Seq) != null) == worn));
+	}
+
+	/// <summary>
 	/// In the weapon bag's cape tab the grade disassembly (grade 1, checked on a first visit) shows
 	/// what two capes break into and its gold, then breaks them into refining stones.
 	/// </summary>

@@ -462,6 +462,69 @@ public class DungeonTests
 		Assert.Equal(8, AnimateUI.GetInstance().transform.childCount);
 	}
 
+	/// <summary>
+	/// The hero, down to its last hit point, falls to the mirror in the first stage: the failure
+	/// result names the stage and offers the retry under its label.
+	/// </summary>
+	[Fact]
+	public void GoldExpeditionStageLostOffersTheRetry()
+	{
+		session.EnterTown();
+		Assert.True(GameSession.Until(InTown), "not in the Town");
+		PlayerRecord record = session.Record;
+		ExpeditionRecord run = record.Expedition;
+		int clear = run.ClearStage, enemyHp = run.EnemyHp, tickets = record.Ticket, cash = record.Cash;
+		Dictionary<long, int> hp = new Dictionary<long, int>(run.Hp);
+		using (new WorldOneCleared(record))
+		{
+			try
+			{
+				run.ClearStage = 0;
+				run.EnemyHp = -1;
+				run.Hp.Clear();
+				GameSession.Click(OpenTile(CALRERO.MAIN_MODE_ITEM_TYPE.EXPEDITION, true));
+				UIExpeditionLoby lobby = null;
+				Assert.True(GameSession.Until(() => (lobby = Find<UIExpeditionLoby>()) != null && lobby.CurDungeonId == 1), "no expedition lobby");
+				GameSession.Click(lobby.StageIcon[0].GetComponent<UIExpeditionStageIcon>());
+				UIExpeditionStageInfo stage = lobby.GetComponentInChildren<UIExpeditionStageInfo>();
+				Assert.True(GameSession.Until(() => stage.Ctrl.ItemList.Count == 1), "no stage info");
+				GameSession.Click(stage.transform.Find("Start"));
+				ExpeditionMgr fight = null;
+				Assert.True(GameSession.Until(() => Engine.LoadedScene == "Level_Expedition_01" && (fight = ExpeditionMgr.GetInstance()) != null
+					&& fight.myPlayer != null && fight.myPlayer.pawn != null && fight.EnemyPlayer != null && fight.EnemyPlayer.pawn != null), "no fight");
+				Pawn hero = fight.myPlayer.pawn;
+				hero.stat.HP = 1;
+				Assert.True(GameSession.Until(() => hero.bDied, 900), "the hero did not fall");
+
+				CommonResult result = null;
+				Assert.True(GameSession.Until(() => (result = Find<CommonResult>()) != null && result.ExpeditionRestart.activeSelf
+					&& result.Faillabel.text == "Failed" && GameSession.Idle()), "no failure");
+				Assert.Equal("[f0dcc8]1 / 15 Stage", result.FaillClearTime.text);
+				UIButton retry = result.ExpeditionRestart.GetComponent<UIButton>();
+				Assert.Equal(Data.GetString_UI("STRING_UI_SWEEP_RESULT_BUTTON_002"), retry.title.text);
+				Assert.NotEqual(string.Empty, retry.title.text);
+				Assert.Equal(0, run.Hp[record.Characters[0].Cid]);
+
+				GameSession.Click(result.transform.Find("BtnGroup/MapBtn"));
+				Assert.True(GameSession.Until(() => Engine.LoadedScene == "Loading"), "the result did not leave");
+				Assert.True(GameSession.Until(() => InTown() && (lobby = Find<UIExpeditionLoby>()) != null, 900), "not back in the expedition lobby");
+				GameSession.Click(lobby.transform.Find("Back"));
+				Assert.True(GameSession.Until(() => Find<UIExpeditionLoby>() == null), "the expedition stayed open");
+			}
+			finally
+			{
+				run.ClearStage = clear;
+				run.EnemyHp = enemyHp;
+				run.Hp.Clear();
+				foreach (KeyValuePair<long, int> pair in hp)
+					run.Hp.Add(pair.Key, pair.Value);
+				record.Ticket = tickets;
+				record.Cash = cash;
+			}
+		}
+		Assert.Equal(8, AnimateUI.GetInstance().transform.childCount);
+	}
+
 	[Fact]
 	public void GuildHallOffersTheHeroAndCallsOnAGuildMatesHero()
 	{

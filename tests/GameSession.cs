@@ -66,9 +66,10 @@ public sealed class GameSession : IDisposable
 
 	/// <summary>
 	/// Logs in from the login screen and waits for the Town, once; the job tests of the lobby's
-	/// screens start from there and leave the game in the Town with their screens closed.
+	/// screens start from there and leave the game in the Town with their screens closed. A new
+	/// account takes the nickname given.
 	/// </summary>
-	public void EnterTown()
+	public void EnterTown(string name = PlayerName)
 	{
 		if (inTown)
 			return;
@@ -78,10 +79,11 @@ public sealed class GameSession : IDisposable
 		if (lobby != null)
 		{
 			// A new account: a nickname, then a class and its create button.
-			lobby.IDField.value = PlayerName;
+			lobby.IDField.value = name;
 			Until(() => lobby.ConfirmBtn.isEnabled);
 			Click(lobby.ConfirmBtn);
-			Until(() => UnityEngine.Object.FindObjectOfType<ClassSelectControl>() != null);
+			if (!Until(() => UnityEngine.Object.FindObjectOfType<ClassSelectControl>() != null))
+				throw new InvalidOperationException("the nickname " + name + " was not taken");
 			Click(UnityEngine.Object.FindObjectOfType<ClassSelectControl>().Classes[0]);
 			Until(() => UnityEngine.Object.FindObjectOfType<ClassInfoControl>() != null);
 			Click(UnityEngine.Object.FindObjectOfType<ClassInfoControl>().Classes[0].transform.Find("Create"));
@@ -107,10 +109,10 @@ public sealed class GameSession : IDisposable
 	/// After a logout (the login screen's buttons up): logs in again from the login screen as
 	/// EnterTown does, back to the Town.
 	/// </summary>
-	public void LogInAgain()
+	public void LogInAgain(string name = PlayerName)
 	{
 		inTown = false;
-		EnterTown();
+		EnterTown(name);
 	}
 
 	/// <summary>The opening tutorial's tips in the order the player saw them (EnterTown plays it).</summary>

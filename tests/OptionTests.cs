@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -207,5 +208,57 @@ public class OptionTests
 		Assert.True(GameSession.Until(() => exit == null));
 		Assert.True(options.Option.InfoTab.activeInHierarchy);
 		Close(options);
+	}
+
+	/// <summary>
+	/// Deletes the logged-in account from the options with the confirm word: the game logs out.
+	/// </summary>
+	static void DeleteAccount()
+	{
+		OptionControl options = Open();
+		GameSession.Click(options.GameInfoBtn);
+		GameSession.Click(options.Option.DisconnectAccBtn);
+		ExitPopup exit = null;
+		Assert.True(GameSession.Until(() => (exit = GameSession.Find<ExitPopup>()) != null));
+		exit.m_kInputText.value = "delete";
+		GameSession.Click(exit.transform.Find("OkBtn"));
+		Assert.True(GameSession.Until(() => Engine.LoadedScene == "Login" && LoginControl.GetInstance() != null
+			&& LoginControl.GetInstance().LoginBtnPanel.activeSelf && GameSession.Idle()), "not logged out");
+	}
+
+	/// <summary>
+	/// On a new device (the shared account's login file set aside) a new account is made and deleted;
+	/// the device's next account takes the deleted one's nickname. It is deleted too, and the shared
+	/// account's file put back and logged in again.
+	/// </summary>
+	[Fact]
+	public void ADeletedAccountsNicknameIsFreeAgain()
+	{
+		session.EnterTown();
+		long aid = GAME.CurrentAID;
+		string device = Path.Combine(Application.persistentDataPath, "userfile-dorvafen"), kept = device + ".kept";
+		LogOut();
+		File.Move(device, kept);
+		try
+		{
+			session.LogInAgain("Quill");
+			long gone = GAME.CurrentAID;
+			Assert.NotEqual(aid, gone);
+			DeleteAccount();
+			lock (session.Web)
+				Assert.Null(session.Web.Player(gone));
+
+			session.LogInAgain("Quill");
+			Assert.NotEqual(gone, GAME.CurrentAID);
+			Assert.Equal("Quill", session.Record.Name);
+			DeleteAccount();
+		}
+		finally
+		{
+			File.Delete(device);
+			File.Move(kept, device);
+			session.LogInAgain();
+		}
+		Assert.Equal(aid, GAME.CurrentAID);
 	}
 }

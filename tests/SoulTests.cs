@@ -338,6 +338,40 @@ public class SoulTests
 		Close(OpenSouls(true));
 	}
 
+	/// <summary>
+	/// The day's crystal makes outlast a new login: with two made today, the sub soul create window
+	/// offers the three left.
+	/// </summary>
+	[Fact]
+	public void TheDaysCrystalMakesAreCountedAfterANewLogin()
+	{
+		session.EnterTown();
+		PlayerRecord record = session.Record;
+		int bought = record.PassiveSoulsBought;
+		record.PassiveSoulsBought = 2;
+		try
+		{
+			UINetManager.GetInstance().OnRequestTutorialEnd(GAME.CurrentAID);
+			Assert.True(GameSession.Until(() => GAME.GetInstance().m_bTutorial));
+			OptionTests.LogOut();
+			session.LogInAgain();
+			SoulControl window = OpenSouls();
+			GameSession.Click(window.SoulFunc.SubBtn);
+			GameSession.Click(window.SoulFunc.SubSoulCreateBtn);
+			SubSoulCreateControl create = GameSession.Find<SubSoulCreateControl>();
+			Assert.Equal(GAME.GetInstance().accountInfo.nCash + " (3 crystal makes left)", create.Ruby.text);
+			GameSession.Click(create.transform.Find("Close"));
+			Assert.True(GameSession.Until(() => create == null));
+			Close(window);
+		}
+		finally
+		{
+			record.PassiveSoulsBought = bought;
+			UINetManager.GetInstance().RequestRefreshAccount(GAME.CurrentAID);
+			Assert.True(GameSession.Until(() => GAME.GetInstance().SoulMgr.CreateCount == bought));
+		}
+	}
+
 	[Fact]
 	public void SubSoulsAreMadeFromStonesThenCrystalsAndGroundIntoExpOneThenByGrade()
 	{

@@ -64,7 +64,7 @@ namespace Servers
 
 		public int Port { get; private set; }
 
-		/// <summary>The web API stand-in's ops, whose records a coupon pays into (set by the start).</summary>
+		/// <summary>The web API stand-in's ops, whose records a coupon pays into and a withdrawal removes (set by the start).</summary>
 		public Web.WebOps WebOps { get; set; }
 
 		public void Dispose()
@@ -278,7 +278,7 @@ namespace Servers
 			return account;
 		}
 
-		/// <summary>Withdrawal: the account and its token are forgotten.</summary>
+		/// <summary>Withdrawal: the account and its token are forgotten, and its web record with them.</summary>
 		void ExitPlatform(Client c, csDORVAFENExitPlatform exit)
 		{
 			Account account;
@@ -287,6 +287,11 @@ namespace Servers
 				accounts.Remove(exit.AID);
 				if (account.Token != null)
 					byToken.Remove(account.Token);
+				if (WebOps != null)
+				{
+					lock (WebOps)
+						WebOps.RemovePlayer(exit.AID);
+				}
 			}
 			Send(c, Protocol.ID.SC_DORVAFEN_EXIT_PLATFORM, new scDORVAFENExitPlatform { Result = 0 });
 		}

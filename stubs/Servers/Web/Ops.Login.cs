@@ -170,7 +170,7 @@ namespace Servers.Web
 			c.Put("accountinven", p.ItemList(i => i.EquipCid == 0));
 			c.Put("soul_list", souls);
 			c.Put("soul_equip_item_list", SoulEquipItemList(p));
-			c.Put("ruby_make_count", 0);
+			c.Put("ruby_make_count", p.PassiveSoulsBought);
 			c.Put("charactergroup", group);
 			c.Put("lastclearstage", p.LastStageId);
 			c.Put("time_string", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));

@@ -58,6 +58,14 @@ namespace Servers.Web
 		}
 
 		/// <summary>
+		/// Forgets the account's record (its deletion), so that its nickname is free again.
+		/// </summary>
+		public void RemovePlayer(long aid)
+		{
+			players.Remove(aid);
+		}
+
+		/// <summary>
 		/// Answers one decrypted request of account aid (the form's "aid"). An op the stand-in does not know answers
 		/// System_Unknown_Operation, which the client shows as an error.
 		/// </summary>
