@@ -82,7 +82,8 @@ public sealed class GameSession : IDisposable
 			lobby.IDField.value = nickname;
 			Until(() => lobby.ConfirmBtn.isEnabled);
 			Click(lobby.ConfirmBtn);
-			Until(() => UnityEngine.Object.FindObjectOfType<ClassSelectControl>() != null);
+			if (!Until(() => UnityEngine.Object.FindObjectOfType<ClassSelectControl>() != null))
+				throw new InvalidOperationException("the nickname " + nickname + " was not taken");
 			Click(UnityEngine.Object.FindObjectOfType<ClassSelectControl>().Classes[0]);
 			Until(() => UnityEngine.Object.FindObjectOfType<ClassInfoControl>() != null);
 			Click(UnityEngine.Object.FindObjectOfType<ClassInfoControl>().Classes[0].transform.Find("Create"));
