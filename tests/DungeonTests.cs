@@ -501,8 +501,7 @@ public class DungeonTests
 					&& result.Faillabel.text == "Failed" && GameSession.Idle()), "no failure");
 				Assert.Equal("[f0dcc8]1 / 15 Stage", result.FaillClearTime.text);
 				UIButton retry = result.ExpeditionRestart.GetComponent<UIButton>();
-				Assert.Equal(Data.GetString_UI("STRING_UI_SWEEP_RESULT_BUTTON_002"), retry.title.text);
-				Assert.NotEqual(string.Empty, retry.title.text);
+				Assert.Equal("Retry", retry.title.text);
 				Assert.Equal(0, run.Hp[record.Characters[0].Cid]);
 
 				GameSession.Click(result.transform.Find("BtnGroup/MapBtn"));
