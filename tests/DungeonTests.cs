@@ -504,6 +504,25 @@ public class DungeonTests
 				Assert.Equal("Retry", retry.title.text);
 				Assert.Equal(0, run.Hp[record.Characters[0].Cid]);
 
+				// Retry opens the stage's info over the result; the fallen hero starts the stage again with
+				// the heal boost.
+				GameSession.Click(retry);
+				Assert.True(GameSession.Until(() => (stage = result.transform.parent.GetComponentInChildren<UIExpeditionStageInfo>()) != null
+					&& stage.Ctrl.ItemList.Count == 1 && GameSession.Idle()), "no stage info");
+				Assert.Equal("1 / 15 Stage", stage.StageTitle.text);
+				GameSession.Click(stage.transform.Find("Start"));
+				PopupControl noHealth = null;
+				Assert.True(GameSession.Until(() => (noHealth = Find<PopupControl>(p => p.Message == "Your hero has no health left.")) != null), "the fallen hero started");
+				GameSession.Click(noHealth.ConfirmButton);
+				GameSession.Click(stage.transform.Find("Boost3"));
+				GameSession.Click(stage.transform.Find("Start"));
+				Assert.True(GameSession.Until(() => Engine.LoadedScene == "Level_Expedition_01" && (fight = ExpeditionMgr.GetInstance()) != null
+					&& fight.myPlayer != null && fight.myPlayer.pawn != null && fight.myPlayer.pawn != hero && fight.EnemyPlayer != null && fight.EnemyPlayer.pawn != null, 900), "no fight again");
+				hero = fight.myPlayer.pawn;
+				hero.stat.HP = 1;
+				Assert.True(GameSession.Until(() => hero.bDied, 900), "the hero did not fall again");
+				Assert.True(GameSession.Until(() => (result = Find<CommonResult>()) != null && result.ExpeditionRestart.activeSelf && GameSession.Idle()), "no second failure");
+
 				GameSession.Click(result.transform.Find("BtnGroup/MapBtn"));
 				Assert.True(GameSession.Until(() => Engine.LoadedScene == "Loading"), "the result did not leave");
 				Assert.True(GameSession.Until(() => InTown() && (lobby = Find<UIExpeditionLoby>()) != null, 900), "not back in the expedition lobby");
