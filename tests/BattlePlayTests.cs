@@ -40,22 +40,8 @@ public class BattlePlayTests
 			Assert.True(GameSession.Until(() => (hud = BattleUIControl.GetInstance()) != null && hud.Button.activeSelf && hud.JoyStic.activeInHierarchy), "no stick");
 			Pawn hero = GAME.GetInstance().Player;
 			Transform stick = hud.JoyStic.transform.Find("joystickSprite");
-			Vector3 rest = stick.localPosition, start = hero.transform.position;
-			stick.SendMessage("OnPress", true);
-			stick.localPosition = rest + new Vector3(0f, 60f, 0f);
-			GameSession.Until(() => false, 10);
-			Vector3 way = hero.transform.position - start, up = GAME.GetInstance().CameracontrollerObj.GetComponent<CameraController>().CalculateDir(0f, 1f);
-			way.y = 0f;
-			Assert.True(way.magnitude > 1f, "the hero did not move");
-			Assert.True(Vector3.Angle(way, up) < 5f, "the hero ran " + way + ", not " + up);
-
-			stick.SendMessage("OnPress", false);
-			Assert.Equal(rest, stick.localPosition);
-			GameSession.Until(() => false, 2);
-			Vector3 stop = hero.transform.position;
-			GameSession.Until(() => false, 5);
-			Assert.Equal(stop, hero.transform.position);
-			Assert.Equal(0f, stop.y);
+			Vector3 rest = stick.localPosition;
+			RunsUpAndStops(stick, hero, 2);
 
 			stick.SendMessage("OnPress", true);
 			stick.localPosition = rest - new Vector3(0f, 60f, 0f);
@@ -65,6 +51,32 @@ public class BattlePlayTests
 			Assert.True(GameSession.Until(() => goblin.stat.HP < goblin.stat.HPMax), "the goblin was not struck");
 			hud.Attack.SendMessage("OnPress", false);
 		});
+	}
+
+	/// <summary>
+	/// The stick held and dragged up: the hero runs the way the camera looks up the screen, its feet on
+	/// the ground; let go (and settled for the frames given), the stick is back at its rest point and
+	/// the hero stands still on the ground.
+	/// </summary>
+	public static void RunsUpAndStops(Transform stick, Pawn hero, int settle)
+	{
+		Vector3 rest = stick.localPosition, start = hero.transform.position;
+		stick.SendMessage("OnPress", true);
+		stick.localPosition = rest + new Vector3(0f, 60f, 0f);
+		GameSession.Until(() => false, 10);
+		Vector3 way = hero.transform.position - start, up = GAME.GetInstance().CameracontrollerObj.GetComponent<CameraController>().CalculateDir(0f, 1f);
+		Assert.Equal(0f, hero.transform.position.y);
+		way.y = 0f;
+		Assert.True(way.magnitude > 1f, "the hero did not move");
+		Assert.True(Vector3.Angle(way, up) < 5f, "the hero ran " + way + ", not " + up);
+
+		stick.SendMessage("OnPress", false);
+		Assert.Equal(rest, stick.localPosition);
+		GameSession.Until(() => false, settle);
+		Vector3 stop = hero.transform.position;
+		GameSession.Until(() => false, 5);
+		Assert.Equal(stop, hero.transform.position);
+		Assert.Equal(0f, stop.y);
 	}
 
 	/// <summary>

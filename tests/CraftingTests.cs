@@ -26,10 +26,7 @@ public class CraftingTests
 	{
 		session.EnterTown();
 		PlayerRecord record = session.Record;
-		ItemRecord sword = new ItemRecord { Seq = record.NextSeq(), ItemId = BronzeSword, Grade = 5, Level = 3 };
-		sword.RandomOptions.Add(new OptionRecord { Seq = record.NextSeq(), Type = "ParameterType_AP", Value = 30 });
-		sword.RandomOptions.Add(new OptionRecord { Seq = record.NextSeq(), Type = "ParameterType_HP", Value = 100 });
-		sword.RandomOptions.Add(new OptionRecord { Seq = record.NextSeq(), Type = "ParameterType_DFP", Value = 10 });
+		ItemRecord sword = RefinableSword(record, 0);
 		ItemRecord spare = new ItemRecord { Seq = record.NextSeq(), ItemId = IronSword, Grade = 5 };
 		OpenBag(() => session.Web.Grant(record, Stone, 1), sword, spare);
 		int stones = Stones(record);
@@ -38,12 +35,9 @@ public class CraftingTests
 		GameSession.Click(Cell(sword.Seq));
 		GameSession.Click(Popup().EquipBtn.GetComponent<UIButton>());
 		Assert.True(GameSession.Until(() => sword.EquipCid != 0 && Cell(sword.Seq) == null));
-		GameSession.Click(Cell(spare.Seq));
-		GameSession.Click(InventoryControl.GetInstance().EquipItemInfo.GetComponent<EquipItemInfo>().m_kEventGroup[0].transform.Find("Refine").GetComponent<UIButton>());
-		Assert.True(GameSession.Until(() => InventoryControl.GetInstance().m_kRefiningObject != null));
 
 		// The refining screen (its class is the game's internal one): title, list, preview, button.
-		Transform refining = InventoryControl.GetInstance().m_kRefiningObject.transform;
+		Transform refining = OpenRefining(spare);
 		Assert.Equal("Bronze Sword", refining.Find("Title").GetComponent<UILabel>().text);
 		RefineMatItem[] cells = refining.GetComponentsInChildren<RefineMatItem>();
 		Assert.Equal(spare.Seq, cells.Single().GetMaterialItem().nInvenSeq);
@@ -78,10 +72,7 @@ public class CraftingTests
 		PlayerRecord record = session.Record;
 		long cid = GAME.GetInstance().getSelectedCharacterInfo().nCID;
 		ItemRecord worn = record.Items.FirstOrDefault(i => i.EquipCid == cid && GAME.GetInstance().ItemMgr.GetItemEquipType(i.ItemId) == E_ITEM_EQUIP_TYPE.E_ITEM_EQUIP_WEAPON);
-		ItemRecord sword = new ItemRecord { Seq = record.NextSeq(), ItemId = BronzeSword, Grade = 5, Level = 3, EquipCid = cid };
-		sword.RandomOptions.Add(new OptionRecord { Seq = record.NextSeq(), Type = "ParameterType_AP", Value = 30 });
-		sword.RandomOptions.Add(new OptionRecord { Seq = record.NextSeq(), Type = "ParameterType_HP", Value = 100 });
-		sword.RandomOptions.Add(new OptionRecord { Seq = record.NextSeq(), Type = "ParameterType_DFP", Value = 10 });
+		ItemRecord sword = RefinableSword(record, cid);
 		ItemRecord spare = new ItemRecord { Seq = record.NextSeq(), ItemId = IronSword, Grade = 5 };
 		if (worn != null)
 			worn.EquipCid = 0;
@@ -89,11 +80,7 @@ public class CraftingTests
 		Wear(sword, true);
 		GameSession.Click(AnimateUI.GetInstance().SideFuncBtn.WeaponBtn);
 		Assert.True(GameSession.Until(() => Cell(spare.Seq) != null));
-		GameSession.Click(Cell(spare.Seq));
-		GameSession.Click(InventoryControl.GetInstance().EquipItemInfo.GetComponent<EquipItemInfo>().m_kEventGroup[0].transform.Find("Refine").GetComponent<UIButton>());
-		Assert.True(GameSession.Until(() => InventoryControl.GetInstance().m_kRefiningObject != null));
-
-		Transform refining = InventoryControl.GetInstance().m_kRefiningObject.transform;
+		Transform refining = OpenRefining(spare);
 		GameSession.Click(refining.Find("Options/Option2/Radio").GetComponent<UIButton>());
 		GameSession.Click(refining.GetComponentsInChildren<RefineMatItem>().Single(c => c.GetMaterialItem().nInvenSeq == spare.Seq));
 		Assert.Equal("+50", refining.Find("Refining/Value/After").GetComponent<UILabel>().text);
@@ -112,6 +99,25 @@ public class CraftingTests
 		if (worn != null)
 			worn.EquipCid = cid;
 		Wear(sword, false);
+	}
+
+	/// <summary>A grade 5 bronze sword at level 3 with its attack, health and defence options, worn by the character given (0: none).</summary>
+	static ItemRecord RefinableSword(PlayerRecord record, long cid)
+	{
+		ItemRecord sword = new ItemRecord { Seq = record.NextSeq(), ItemId = BronzeSword, Grade = 5, Level = 3, EquipCid = cid };
+		sword.RandomOptions.Add(new OptionRecord { Seq = record.NextSeq(), Type = "ParameterType_AP", Value = 30 });
+		sword.RandomOptions.Add(new OptionRecord { Seq = record.NextSeq(), Type = "ParameterType_HP", Value = 100 });
+		sword.RandomOptions.Add(new OptionRecord { Seq = record.NextSeq(), Type = "ParameterType_DFP", Value = 10 });
+		return sword;
+	}
+
+	/// <summary>The spare's Refine button in the weapon bag opens the refining screen on the worn weapon.</summary>
+	static Transform OpenRefining(ItemRecord spare)
+	{
+		GameSession.Click(Cell(spare.Seq));
+		GameSession.Click(InventoryControl.GetInstance().EquipItemInfo.GetComponent<EquipItemInfo>().m_kEventGroup[0].transform.Find("Refine").GetComponent<UIButton>());
+		Assert.True(GameSession.Until(() => InventoryControl.GetInstance().m_kRefiningObject != null));
+		return InventoryControl.GetInstance().m_kRefiningObject.transform;
 	}
 
 	/// <summary>The game's account refresh shows the hero wearing the item, or not.</summary>

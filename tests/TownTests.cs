@@ -141,23 +141,9 @@ public class TownTests
 	{
 		session.EnterTown();
 		Assert.True(GameSession.Until(() => MissionTests.InTown() && Idle()), "not in the Town");
-		Transform stick = AnimateUI.GetInstance().JoyStickSprite.transform;
 		Pawn hero = GAME.GetInstance().Player;
-		Vector3 rest = stick.localPosition, start = hero.transform.position;
-		stick.SendMessage("OnPress", true);
-		stick.localPosition = rest + new Vector3(0f, 60f, 0f);
-		GameSession.Until(() => false, 10);
-		Vector3 way = hero.transform.position - start, up = GAME.GetInstance().CameracontrollerObj.GetComponent<CameraController>().CalculateDir(0f, 1f);
-		Assert.Equal(0f, hero.transform.position.y);
-		way.y = 0f;
-		Assert.True(way.magnitude > 1f, "the hero did not move");
-		Assert.True(Vector3.Angle(way, up) < 5f, "the hero ran " + way + ", not " + up);
-
-		stick.SendMessage("OnPress", false);
-		Assert.Equal(rest, stick.localPosition);
-		Vector3 stop = hero.transform.position;
-		GameSession.Until(() => false, 5);
-		Assert.Equal(stop, hero.transform.position);
+		Vector3 start = hero.transform.position;
+		BattlePlayTests.RunsUpAndStops(AnimateUI.GetInstance().JoyStickSprite.transform, hero, 0);
 		hero.transform.position = start;
 	}
 
