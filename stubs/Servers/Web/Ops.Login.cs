@@ -188,10 +188,12 @@ namespace Servers.Web
 		}
 
 		/// <summary>
-		/// The forced tutorial's step and the guided groups that a saved step has cleared: a group is
-		/// its steps' hundred (13101 clears 13100), as TutorialManager.CheckSkipTutorial clears them.
+		/// The forced tutorial's step (its end marker E_PASSIVE_TUTORIAL_MSG.FINISH once the step the
+		/// client starts from, step 0 read as 1 as TutorialManager.InitTutorial reads it, has no
+		/// TUTORIAL_OB1 row) and the guided groups that a saved step has cleared: a group is its
+		/// steps' hundred (13101 clears 13100), as TutorialManager.CheckSkipTutorial clears them.
 		/// </summary>
-		static JSONObject TutorialInfo(PlayerRecord p)
+		JSONObject TutorialInfo(PlayerRecord p)
 		{
 			List<int> groups = new List<int>();
 			JSONObject cleared = JSONObject.CreateArray();
@@ -204,7 +206,8 @@ namespace Servers.Web
 					cleared.Put(group);
 				}
 			}
-			return JSONObject.CreateObject().Put("forced_tutorial", p.TutorialStep).Put("conditional_tutorial", cleared);
+			int forced = tables.Cell("TUTORIAL_OB1", Math.Max(1, p.TutorialStep), "STEP") == string.Empty ? (int)CALRERO.E_PASSIVE_TUTORIAL_MSG.FINISH : p.TutorialStep;
+			return JSONObject.CreateObject().Put("forced_tutorial", forced).Put("conditional_tutorial", cleared);
 		}
 
 		[Op("request_account", "change_character_group")]
