@@ -44,4 +44,9 @@ public class RaidinfoCtrl : MonoBehaviour
 	{
 		this.SelectTab(this.Grids.Length - 1);
 	}
+
+	public void OnClickClose()
+	{
+		AnimateUI.GetInstance().CloseRaidBridge();
+	}
 }

@@ -29,6 +29,35 @@ public class RaidTests
 	}
 
 	[Fact]
+	public void TheRaidScreenOpensFromTheDungeonGateAndItsCloseGoesBackToTheGate()
+	{
+		session.EnterTown();
+		Assert.True(GameSession.Until(InTown), "not in the Town");
+		// The raid tile opens at level 10 once world 1 is cleared.
+		using (new DungeonTests.WorldOneCleared(session.Record))
+		{
+			GameSession.WalkTo(SideBtnControl.GetInstance().DungeonBtn);
+			ModeMainItemInfo tile = null;
+			Assert.True(GameSession.Until(() => (tile = Find<ModeMainItemInfo>(t => t.ModeType == CALRERO.MAIN_MODE_ITEM_TYPE.RAID)) != null), "no raid tile");
+			Assert.False(tile.Lock.enabled, "the raid tile is locked");
+			GameSession.Click(tile);
+			Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Raid != null && AnimateUI.GetInstance().Raid.GetComponent<RaidinfoCtrl>().IsRaidListComplate()), "no raid screen");
+
+			// Its close takes the player back to the gate, whose tiles take touches again.
+			Transform close = AnimateUI.GetInstance().Raid.transform.Find("Close");
+			Assert.True(close != null, "the raid screen has no close button");
+			GameSession.Click(close);
+			Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Raid == null), "the raid screen stayed open");
+			Assert.True(ModeBridgeControl.GetInstance() != null, "the gate is gone");
+			Assert.True(ModeBridgeControl.GetInstance().ColliderState, "the gate's tiles take no touch");
+			Assert.Equal(CALRERO.PLAY_SUB_MODE.NONE, GAME.GetInstance().playSubMode);
+			GameSession.Click(ModeBridgeControl.GetInstance().CloseBtn);
+			Assert.True(GameSession.Until(() => ModeBridgeControl.GetInstance() == null), "the gate stayed open");
+		}
+		Assert.Equal(8, AnimateUI.GetInstance().transform.childCount);
+	}
+
+	[Fact]
 	public void ARaidBossFoundAfterAStageIsJoinedKilledRewardedAndItsRecordShown()
 	{
 		session.EnterTown();
