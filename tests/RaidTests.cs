@@ -135,7 +135,7 @@ public class RaidTests
 		GameSession.Click(history.transform.Find("Close"));
 		Assert.True(GameSession.Until(() => Find<RaidHistoryCtrl>() == null), "the record stayed open");
 
-		AnimateUI.GetInstance().CloseRaidBridge();
+		GameSession.Click(AnimateUI.GetInstance().Raid.transform.Find("Close"));
 		Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Raid == null), "the raid bridge stayed open");
 		Assert.Equal(CALRERO.PLAY_SUB_MODE.NONE, GAME.GetInstance().playSubMode);
 		world1.Dispose();
