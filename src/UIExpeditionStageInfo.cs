@@ -387,7 +387,7 @@ public class UIExpeditionStageInfo : MonoBehaviour
 	
 	void ShowLackOfCash()
 	{
-		HttpErrorManager.GetInstance().OpenWebMessage(AnimateUI.GetInstance().gameObject.transform, Data.GetString_MSG("STRING_MSG_LOBBY_003"), CALRERO.UI_ID.SHOP_RUBY);
+		HttpErrorManager.GetInstance().OpenWebMessage(null != AnimateUI.GetInstance() ? AnimateUI.GetInstance().transform : MissionRootMgr.GetInstance().transform, Data.GetString_MSG("STRING_MSG_LOBBY_003"), CALRERO.UI_ID.SHOP_RUBY);
 	}
 
 	/// <summary>
@@ -508,7 +508,7 @@ public class UIExpeditionStageInfo : MonoBehaviour
 		// TicketValue holds the ticket cost from Stage_Data[6] and is parsed back here.
 		if(GAME.GetInstance().accountInfo.nPvpPoint < int.Parse(TicketValue.text))
 		{
-			HttpErrorManager.GetInstance().OpenWebMessage(AnimateUI.GetInstance().transform, Data.GetString_MSG("STRING_MSG_PVP_TICKET_SHORTAGE"), CALRERO.UI_ID.SHOP_TICKET);
+			HttpErrorManager.GetInstance().OpenWebMessage(null != AnimateUI.GetInstance() ? AnimateUI.GetInstance().transform : MissionRootMgr.GetInstance().transform, Data.GetString_MSG("STRING_MSG_PVP_TICKET_SHORTAGE"), CALRERO.UI_ID.SHOP_TICKET);
 		}
 		else
 		{

@@ -504,12 +504,34 @@ public class DungeonTests
 				Assert.Equal("Retry", retry.title.text);
 				Assert.Equal(0, run.Hp[record.Characters[0].Cid]);
 
-				// Retry opens the stage's info over the result; the fallen hero starts the stage again with
-				// the heal boost.
+				// Retry opens the stage's info over the result. With no ticket, Start offers the ticket shop
+				// and the level stays; a crystal short of the heal boost's 30, the boost offers the crystal
+				// shop and stays off; nothing is spent.
 				GameSession.Click(retry);
 				Assert.True(GameSession.Until(() => (stage = result.transform.parent.GetComponentInChildren<UIExpeditionStageInfo>()) != null
 					&& stage.Ctrl.ItemList.Count == 1 && GameSession.Idle()), "no stage info");
 				Assert.Equal("1 / 15 Stage", stage.StageTitle.text);
+				record.Ticket = 0;
+				record.Cash = 29;
+				UINetManager.GetInstance().RequestRefreshAccount(GAME.CurrentAID);
+				Assert.True(GameSession.Until(() => GameSession.Idle() && GAME.GetInstance().accountInfo.nPvpPoint == 0 && GAME.GetInstance().accountInfo.nCash == 29));
+				GameSession.Click(stage.transform.Find("Start"));
+				PopupControl shortage = null;
+				Assert.True(GameSession.Until(() => (shortage = Find<PopupControl>(p => p.Message == "Not enough tickets. Go to the shop?")) != null), "no ticket shortage");
+				GameSession.Click(shortage.CancelButton);
+				GameSession.Click(stage.transform.Find("Boost3"));
+				Assert.True(GameSession.Until(() => (shortage = Find<PopupControl>(p => p.Message == "You do not have enough crystals. Go to the shop?")) != null), "no crystal shortage");
+				GameSession.Click(shortage.CancelButton);
+				Assert.True(GameSession.Until(() => Find<PopupControl>() == null && GameSession.Idle()), "a shortage stayed open");
+				Assert.False(stage.FuncChecker[2].enabled);
+				Assert.Equal("Level_Expedition_01", Engine.LoadedScene);
+				Assert.Equal(new[] { 0, 29 }, new[] { record.Ticket, record.Cash });
+				record.Ticket = tickets;
+				record.Cash = cash;
+				UINetManager.GetInstance().RequestRefreshAccount(GAME.CurrentAID);
+				Assert.True(GameSession.Until(() => GameSession.Idle() && GAME.GetInstance().accountInfo.nPvpPoint == tickets && GAME.GetInstance().accountInfo.nCash == cash));
+
+				// The fallen hero starts the stage again with the heal boost.
 				GameSession.Click(stage.transform.Find("Start"));
 				PopupControl noHealth = null;
 				Assert.True(GameSession.Until(() => (noHealth = Find<PopupControl>(p => p.Message == "Your hero has no health left.")) != null), "the fallen hero started");
