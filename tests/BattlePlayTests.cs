@@ -80,64 +80,65 @@ public class BattlePlayTests
 	}
 
 	/// <summary>
-	/// Stage 1-1's pause menu: the HUD's options button opens it and the play time stands; resume plays
-	/// on; leave asks again, cancel stays in the menu, and the confirm ends the stage unwon, whose result
-	/// goes home. The record gets back its key and the stage's tries.
+	/// A new player's pause menu in stage 1-1: a new account (Leaver) of this device, which has played
+	/// the opening tutorial, logs in straight to the Town without having ended the tutorial. The HUD's
+	/// options button opens the menu and the play time stands; resume plays on; Leave is on and asks
+	/// again, cancel stays in the menu, and the confirm ends the stage unwon, whose result goes home to
+	/// the Town.
 	/// </summary>
 	[Fact]
-	public void TheOptionsButtonPausesResumesAndLeavesTheStage()
+	public void TheOptionsButtonPausesResumesAndLeavesANewPlayersStage()
 	{
 		session.EnterTown();
-		Assert.True(GameSession.Until(MissionTests.InTown), "not in the Town");
-		PlayerRecord record = session.Record;
-		int keys = record.Key;
-		StageRecord stage;
-		bool played = record.Stages.TryGetValue(1, out stage);
-		int count = played ? stage.Count : 0;
-		MissionControl map = MissionTests.TouchFirstStage(MissionTests.OpenStageMap());
-		GameSession.Click(MissionTests.OpenStage(map, 0).EngageBtn);
-		BattleUIControl hud = null;
-		Assert.True(GameSession.Until(() => Engine.LoadedScene == "Level_Scenario_01" && GAME.GetInstance().Player != null
-			&& (hud = BattleUIControl.GetInstance()) != null && hud.Button.activeSelf && hud.GameOption.activeInHierarchy), "no options button");
-		MissionChecker checker = GAME.GetInstance().missionChecker;
+		int tips = session.TutorialTips.Count;
+		session.AsNewAccount("Leaver", record =>
+		{
+			Assert.True(GameSession.Until(MissionTests.InTown), "not in the Town");
+			Assert.Equal(1, PlayerPrefs.GetInt("PlayTutorial"));
+			Assert.Equal(tips, session.TutorialTips.Count);
+			Assert.Equal(0, record.TutorialDone);
+			MissionControl map = MissionTests.TouchFirstStage(MissionTests.OpenStageMap());
+			GameSession.Click(MissionTests.OpenStage(map, 0).EngageBtn);
+			BattleUIControl hud = null;
+			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Level_Scenario_01" && GAME.GetInstance().Player != null
+				&& (hud = BattleUIControl.GetInstance()) != null && hud.Button.activeSelf && hud.GameOption.activeInHierarchy), "no options button");
+			MissionChecker checker = GAME.GetInstance().missionChecker;
 
-		OptionBtnDelegate menu = null;
-		GameSession.Click(hud.GameOption.transform);
-		Assert.True(GameSession.Until(() => (menu = Find<OptionBtnDelegate>()) != null), "no pause menu");
-		float time = checker.fStagePlayTime;
-		GameSession.Until(() => false, 5);
-		Assert.Equal(time, checker.fStagePlayTime);
-		Assert.Equal(new[] { "Resume", "Leave" }, new[] { menu.FunctionBtn.transform.Find("ReturnBtn/Label").GetComponent<UILabel>().text,
-			menu.FunctionBtn.transform.Find("ExitBtn/Label").GetComponent<UILabel>().text });
-		GameSession.Click(menu.FunctionBtn.transform.Find("ReturnBtn"));
-		Assert.True(menu == null, "the menu stayed open");
-		GameSession.Until(() => false, 5);
-		Assert.True(checker.fStagePlayTime > time, "the play did not go on");
+			OptionBtnDelegate menu = null;
+			GameSession.Click(hud.GameOption.transform);
+			Assert.True(GameSession.Until(() => (menu = Find<OptionBtnDelegate>()) != null), "no pause menu");
+			float time = checker.fStagePlayTime;
+			GameSession.Until(() => false, 5);
+			Assert.Equal(time, checker.fStagePlayTime);
+			Assert.Equal(new[] { "Resume", "Leave" }, new[] { menu.FunctionBtn.transform.Find("ReturnBtn/Label").GetComponent<UILabel>().text,
+				menu.FunctionBtn.transform.Find("ExitBtn/Label").GetComponent<UILabel>().text });
+			Assert.True(menu.ExitBtn.isEnabled, "Leave is off");
+			GameSession.Click(menu.FunctionBtn.transform.Find("ReturnBtn"));
+			Assert.True(menu == null, "the menu stayed open");
+			GameSession.Until(() => false, 5);
+			Assert.True(checker.fStagePlayTime > time, "the play did not go on");
 
-		GameSession.Click(hud.GameOption.transform);
-		Assert.True(GameSession.Until(() => (menu = Find<OptionBtnDelegate>()) != null), "no pause menu");
-		PopupControl ask = null;
-		GameSession.Click(menu.ExitBtn);
-		Assert.True(GameSession.Until(() => (ask = Find<PopupControl>(p => p.Message == "Leave the stage? Nothing gained in it will be kept.")) != null), "leave did not ask");
-		GameSession.Click(ask.CancelButton);
-		Assert.True(GameSession.Until(() => ask == null), "cancel did not close");
-		Assert.True(menu != null && Engine.LoadedScene == "Level_Scenario_01", "cancel left the menu or the stage");
+			GameSession.Click(hud.GameOption.transform);
+			Assert.True(GameSession.Until(() => (menu = Find<OptionBtnDelegate>()) != null), "no pause menu");
+			GameSession.Until(() => false, 1); // the menu's first frame (its Start) comes before a touch
+			PopupControl ask = null;
+			GameSession.Click(menu.ExitBtn);
+			Assert.True(GameSession.Until(() => (ask = Find<PopupControl>(p => p.Message == "Leave the stage? Nothing gained in it will be kept.")) != null), "leave did not ask");
+			GameSession.Click(ask.CancelButton);
+			Assert.True(GameSession.Until(() => ask == null), "cancel did not close");
+			Assert.True(menu != null && Engine.LoadedScene == "Level_Scenario_01", "cancel left the menu or the stage");
 
-		GameSession.Click(menu.ExitBtn);
-		Assert.True(GameSession.Until(() => (ask = Find<PopupControl>(p => p.Message == "Leave the stage? Nothing gained in it will be kept.")) != null), "leave did not ask");
-		GameSession.Click(ask.ConfirmButton);
-		CommonResult result = null;
-		Assert.True(GameSession.Until(() => (result = Find<CommonResult>()) != null && result.Faillabel.gameObject.activeInHierarchy), "the stage did not end");
-		Assert.True(menu == null, "the menu stayed open");
-		GameSession.Click(result.transform.Find("BtnGroup/HomeBtn"));
-		Assert.True(GameSession.Until(() => Engine.LoadedScene == "Loading"), "the result did not leave");
-		Assert.True(GameSession.Until(MissionTests.InTown, 900), "not back in the Town");
-		Assert.Equal(1f, Time.timeScale);
-		record.Key = keys;
-		if (!played)
-			record.Stages.Remove(1);
-		else
-			stage.Count = count;
+			GameSession.Click(menu.ExitBtn);
+			Assert.True(GameSession.Until(() => (ask = Find<PopupControl>(p => p.Message == "Leave the stage? Nothing gained in it will be kept.")) != null), "leave did not ask");
+			GameSession.Click(ask.ConfirmButton);
+			CommonResult result = null;
+			Assert.True(GameSession.Until(() => (result = Find<CommonResult>()) != null && result.Faillabel.gameObject.activeInHierarchy), "the stage did not end");
+			Assert.True(menu == null, "the menu stayed open");
+			GameSession.Click(result.transform.Find("BtnGroup/HomeBtn"));
+			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Loading"), "the result did not leave");
+			Assert.True(GameSession.Until(MissionTests.InTown, 900), "not back in the Town");
+			Assert.Equal(1f, Time.timeScale);
+		});
 	}
 
 	/// <summary>

@@ -115,8 +115,48 @@ public sealed class GameSession : IDisposable
 		EnterTown(nickname);
 	}
 
+	/// <summary>
+	/// Plays as a new player of this device: logs the shared account out, removes the device's
+	/// login file (userfile-dorvafen) so that the login makes a new account with the nickname given
+	/// (the device has played the opening tutorial, so its level 1 hero goes to the Town), and runs
+	/// play with the new account's record. At the end the shared account's file is put back and, from
+	/// the Town, the shared account logged in again; when play fails, its failure is the one reported.
+	/// </summary>
+	public void AsNewAccount(string nickname, Action<PlayerRecord> play)
+	{
+		EnterTown();
+		string device = Path.Combine(Application.persistentDataPath, "userfile-dorvafen");
+		string shared = File.ReadAllText(device);
+		OptionTests.LogOut();
+		File.Delete(device);
+		bool played = false;
+		try
+		{
+			LogInAgain(nickname);
+			Assert.Equal(nickname, Record.Name);
+			play(Record);
+			played = true;
+		}
+		finally
+		{
+			File.WriteAllText(device, shared);
+			try
+			{
+				OptionTests.LogOut();
+				LogInAgain();
+			}
+			catch (Exception) when (!played)
+			{
+			}
+		}
+		Assert.Equal(PlayerName, Record.Name);
+	}
+
 	/// <summary>The opening tutorial's tips in the order the player saw them (EnterTown plays it).</summary>
 	public readonly List<string> TutorialTips = new List<string>();
+
+	/// <summary>Whether the HUD showed its options button at any of the opening tutorial's tips.</summary>
+	public bool TutorialOptionsButton;
 
 	/// <summary>
 	/// Plays the opening tutorial as a player does: reads each of its four tips and, once a tip lets
@@ -133,9 +173,10 @@ public sealed class GameSession : IDisposable
 				&& tip.gameObject.activeInHierarchy && !tip.ClickBg.enabled))
 				throw new InvalidOperationException("the tutorial's tip " + step + " did not show");
 			TutorialTips.Add(tip.ExplainLabel.text);
+			BattleUIControl hud = BattleUIControl.GetInstance();
+			TutorialOptionsButton |= hud.GameOption.activeInHierarchy;
 			if (step == 1)
 				continue;
-			BattleUIControl hud = BattleUIControl.GetInstance();
 			Transform button = step == 3 ? hud.Button.transform.Find("skillButton1") : step == 4 ? hud.FeverButton.transform.Find("FeverBtn") : null;
 			if (button != null)
 			{

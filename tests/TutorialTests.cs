@@ -1,4 +1,3 @@
-using System.IO;
 using Servers.Web;
 using UnityEngine;
 using Xunit;
@@ -15,9 +14,9 @@ public class TutorialTests
 
 	/// <summary>
 	/// A new device sends the new level 1 hero to the opening tutorial before the Town (EnterTown
-	/// plays it, once): its four tips lead the guided fight, the cut scenes end it, the device keeps
-	/// "PlayTutorial" and the Town follows. The tutorial's hero is lent: the account's own hero is
-	/// still the server's level 1 Warrior.
+	/// plays it, once): its four tips lead the guided fight, whose HUD has no options button, the cut
+	/// scenes end it, the device keeps "PlayTutorial" and the Town follows. The tutorial's hero is
+	/// lent: the account's own hero is still the server's level 1 Warrior.
 	/// </summary>
 	[Fact]
 	public void TheOpeningTutorialIsPlayedThroughBeforeTheTown()
@@ -30,6 +29,7 @@ public class TutorialTests
 			"Skills hit harder: tap the skill button.",
 			"The fever gauge is full: tap it to unleash fever."
 		}, session.TutorialTips);
+		Assert.False(session.TutorialOptionsButton, "the opening tutorial showed the options button");
 		Assert.Equal(1, PlayerPrefs.GetInt("PlayTutorial"));
 		Assert.Equal("Town", Engine.LoadedScene);
 		Assert.False(GAME.GetInstance().IsPlayTutorial);
@@ -49,16 +49,8 @@ public class TutorialTests
 	[Fact]
 	public void ClearingStageFourGuidesANewPlayerIntoTheArmorBagWhichStaysOpen()
 	{
-		session.EnterTown();
-		string device = Path.Combine(Application.persistentDataPath, "userfile-dorvafen");
-		string shared = File.ReadAllText(device);
-		OptionTests.LogOut();
-		File.Delete(device);
-		try
+		session.AsNewAccount("Rookie", record =>
 		{
-			session.LogInAgain("Rookie");
-			PlayerRecord record = session.Record;
-			Assert.Equal("Rookie", record.Name);
 			for (int id = 1; id <= 3; id++)
 				record.Stages[id] = new StageRecord { WorldId = 1, StageId = id, Rank = 3, Count = 1 };
 			record.LastStageId = 3;
@@ -105,13 +97,6 @@ public class TutorialTests
 			Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Inventory != null), "the bag is shut after a new login");
 			GameSession.Click(InventoryControl.GetInstance().ReturnBtn.GetComponent<UIButton>());
 			Assert.True(GameSession.Until(() => AnimateUI.GetInstance().Inventory == null));
-		}
-		finally
-		{
-			File.WriteAllText(device, shared);
-			OptionTests.LogOut();
-			session.LogInAgain();
-		}
-		Assert.Equal(GameSession.PlayerName, session.Record.Name);
+		});
 	}
 }
