@@ -39,6 +39,8 @@ public class ClassTests
 			Assert.True(GameSession.Until(() => town.m_CharSelector == null && GAME.GetInstance().accountInfo.stCharInfo.Count == 2));
 		}
 		CharacterRecord master = record.Characters.Single(c => c.Class == 2);
+		int level = master.Level;
+		long exp = master.Exp;
 		CharacterTests.Switch(town, master.Cid);
 		Assert.True(GameSession.Until(() => town.m_CharSelector == null && GAME.GetInstance().getSelectedCharacterInfo().nCID == master.Cid && MissionTests.InTown()
 			&& town.transform.childCount == 8));
@@ -76,6 +78,8 @@ public class ClassTests
 		foreach (KeyValuePair<int, StageRecord> stage in stages)
 			record.Stages.Add(stage.Key, stage.Value);
 		record.LastStageId = lastStage;
+		master.Level = level;
+		master.Exp = exp;
 		if (bought)
 		{
 			record.Characters.Remove(master);

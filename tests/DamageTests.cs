@@ -35,7 +35,7 @@ public class DamageTests
 		CharacterRecord character = record.Characters.Single(c => c.Cid == GAME.GetInstance().getSelectedCharacterInfo().nCID);
 		ItemRecord worn = record.Items.FirstOrDefault(i => i.EquipCid == character.Cid
 			&& GAME.GetInstance().ItemMgr.GetItemEquipType(i.ItemId) == CALRERO.E_ITEM_EQUIP_TYPE.E_ITEM_EQUIP_WEAPON);
-		int gold = record.Gold, keys = record.Key, lastStage = record.LastStageId;
+		int gold = record.Gold, keys = record.Key, lastStage = record.LastStageId, level = character.Level;
 		long exp = character.Exp;
 		StageRecord stage;
 		bool played = record.Stages.TryGetValue(1, out stage);
@@ -86,6 +86,7 @@ public class DamageTests
 		record.Gold = gold;
 		record.Key = keys;
 		record.LastStageId = lastStage;
+		character.Level = level;
 		character.Exp = exp;
 		if (!played)
 			record.Stages.Remove(1);

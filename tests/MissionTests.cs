@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Servers.Web;
 using UnityEngine;
@@ -49,13 +50,34 @@ public class MissionTests
 	/// <summary>A won stage's reward cards: the first is picked and confirmed, and the result shows.</summary>
 	internal static CommonResult TakeFirstCard()
 	{
+		return Confirm(PickFirstCard());
+	}
+
+	/// <summary>The first of a won stage's reward cards is picked: all turn over and the confirm shows.</summary>
+	internal static ScenarioRewardControl PickFirstCard()
+	{
 		ScenarioRewardControl cards = null;
 		Assert.True(GameSession.Until(() => (cards = Find<ScenarioRewardControl>()) != null && cards.bRunCardActive), "no reward cards");
 		GameSession.Click(cards.Rewards[0].DoSelect.GetComponent<UIButton>());
 		Assert.True(GameSession.Until(() => cards.ConfitmBtn.gameObject.activeInHierarchy));
+		return cards;
+	}
+
+	/// <summary>The cards' confirm: a clear that raised the hero's level shows the level-up alarm first
+	/// (seen is shown it), which the player touches away once its close opens; then the result shows.</summary>
+	internal static CommonResult Confirm(ScenarioRewardControl cards, Action<LevelUpArlamInfo> seen = null)
+	{
 		GameSession.Click(cards.ConfitmBtn);
 		CommonResult result = null;
-		Assert.True(GameSession.Until(() => (result = Find<CommonResult>()) != null), "no result");
+		LevelUpArlamInfo alarm = null;
+		Assert.True(GameSession.Until(() => (result = Find<CommonResult>()) != null || (alarm = Find<LevelUpArlamInfo>()) != null), "no result");
+		if (alarm != null)
+		{
+			seen?.Invoke(alarm);
+			Assert.True(GameSession.Until(() => alarm.CloseBtn.isEnabled), "the level-up alarm stayed shut");
+			GameSession.Click(alarm.CloseBtn);
+			Assert.True(GameSession.Until(() => Find<LevelUpArlamInfo>() == null && (result = Find<CommonResult>()) != null), "no result");
+		}
 		return result;
 	}
 
@@ -90,7 +112,7 @@ public class MissionTests
 		session.EnterTown();
 		Assert.True(GameSession.Until(InTown), "not in the Town");
 		PlayerRecord record = session.Record;
-		int gold = record.Gold, keys = record.Key;
+		int gold = record.Gold, keys = record.Key, level = record.Characters[0].Level;
 		long exp = record.Characters[0].Exp;
 
 		MissionControl map = OpenStageMap();
@@ -112,20 +134,22 @@ public class MissionTests
 		dummy.takeDamage(dummy.stat.HP, GAME.GetInstance().Player, true);
 
 		// The reward cards: one is picked, then the result shows what the server paid.
-		ScenarioRewardControl cards = null;
-		Assert.True(GameSession.Until(() => (cards = Find<ScenarioRewardControl>()) != null && cards.bRunCardActive), "no reward cards");
-		GameSession.Click(cards.Rewards[0].DoSelect.GetComponent<UIButton>());
-		Assert.True(GameSession.Until(() => cards.ConfitmBtn.gameObject.activeInHierarchy));
+		ScenarioRewardControl cards = PickFirstCard();
 		Assert.Equal("100 Gold", cards.Rewards[0].Name.text);
 		// The cards not picked show the stage's best rewards for the hero's class.
 		Assert.Equal(new[] { "Bronze Sword", "Leather Cap" }, new[] { cards.Rewards[1].Name.text, cards.Rewards[2].Name.text }.OrderBy(n => n));
-		GameSession.Click(cards.ConfitmBtn);
-		CommonResult result = null;
-		Assert.True(GameSession.Until(() => (result = Find<CommonResult>()) != null), "no result");
+		// The clear's 30 exp reach the next level (its EXP row): the level-up alarm shows before the result.
+		long need = long.Parse(Data.GetInstance().GetExpData(level + 1)[0]);
+		LevelUpArlamInfo alarm = null;
+		CommonResult result = Confirm(cards, shown => alarm = shown);
+		Assert.NotNull(alarm);
+		Assert.Equal("Lv." + (level + 1), alarm.Level.text);
+		Assert.Equal("Soul limit : " + level, alarm.BeforeSoulLimit.text);
 		Assert.Equal("100", result.GainGoldLabel.text);
 		Assert.Equal("30", result.GainExpLabel.text);
 		Assert.Equal(gold + 100, record.Gold);
-		Assert.Equal(exp + 30, record.Characters[0].Exp);
+		Assert.Equal(new long[] { level + 1, exp + 30 - need }, new long[] { record.Characters[0].Level, record.Characters[0].Exp });
+		Assert.Equal(level + 1, GAME.GetInstance().getSelectedCharacterInfo().nLevel);
 		Assert.Equal(3, record.Stages[1].Rank);
 		Assert.Equal(gold + 100, GAME.GetInstance().accountInfo.nGold);
 
@@ -150,7 +174,70 @@ public class MissionTests
 		GameSession.Click(sweep.CloseBtn);
 
 		CloseToTown(info, map);
+		PutBackLevel(record, level, exp);
 		Assert.Equal(8, AnimateUI.GetInstance().transform.childCount);
+	}
+
+	/// <summary>
+	/// A new device's new account (Novice, made on the nickname screen after a logout) clears stage
+	/// 1-1 once: its exp reach level 2, which stage 1-2 asks, so 1-2's Engage is on without a replay
+	/// and loads the stage. The shared account's device file comes back at the end.
+	/// </summary>
+	[Fact]
+	public void ANewAccountClearsStageOneAndEntersStageTwoWithoutAReplay()
+	{
+		session.EnterTown();
+		string device = Path.Combine(Application.persistentDataPath, "userfile-dorvafen");
+		string shared = File.ReadAllText(device);
+		OptionTests.LogOut();
+		File.Delete(device);
+		try
+		{
+			session.LogInAgain("Novice");
+			PlayerRecord record = session.Record;
+			Assert.Equal("Novice", record.Name);
+			Assert.Equal(new long[] { 1, 0 }, new long[] { record.Characters[0].Level, record.Characters[0].Exp });
+
+			MissionControl map = TouchFirstStage(OpenStageMap());
+			GameSession.Click(OpenStage(map, 0).EngageBtn);
+			Pawn dummy = null;
+			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Level_Scenario_01"
+				&& (dummy = Find<Pawn>(p => p.bNPC)) != null && GAME.GetInstance().Player != null), "no dummy");
+			dummy.takeDamage(dummy.stat.HP, GAME.GetInstance().Player, true);
+			GameSession.Click(TakeFirstCard().transform.Find("BtnGroup/HomeBtn"));
+			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Loading") && GameSession.Until(InTown, 900), "not back in the Town");
+			Assert.Equal(2, GAME.GetInstance().getSelectedCharacterInfo().nLevel);
+
+			MissionPopupControl info = OpenStage(OpenStageMap(), 1);
+			Assert.Equal("1-2 Old Gate", info.Title.text);
+			Assert.True(info.EngageBtn.isEnabled, "stage 1-2's Engage is off");
+			GameSession.Click(info.EngageBtn);
+			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Level_Scenario_01"
+				&& (dummy = Find<Pawn>(p => p.bNPC)) != null && GAME.GetInstance().Player != null), "stage 1-2 did not load");
+			Assert.Equal(1, record.Stages[2].Count);
+			dummy.takeDamage(dummy.stat.HP, GAME.GetInstance().Player, true);
+			GameSession.Click(TakeFirstCard().transform.Find("BtnGroup/HomeBtn"));
+			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Loading") && GameSession.Until(InTown, 900), "not back in the Town");
+		}
+		finally
+		{
+			File.WriteAllText(device, shared);
+			OptionTests.LogOut();
+			session.LogInAgain();
+		}
+		Assert.Equal(GameSession.PlayerName, session.Record.Name);
+	}
+
+	/// <summary>Puts back the hero's level and exp on the record; the game's account refresh brings them,
+	/// and the Town's hero info shows them.</summary>
+	internal static void PutBackLevel(PlayerRecord record, int level, long exp)
+	{
+		record.Characters[0].Level = level;
+		record.Characters[0].Exp = exp;
+		UINetManager.GetInstance().RequestRefreshAccount(GAME.CurrentAID);
+		Assert.True(GameSession.Until(() => GAME.GetInstance().getSelectedCharacterInfo().nLevel == level
+			&& GAME.GetInstance().getSelectedCharacterInfo().nExp == exp && Idle()), "the hero's level was not put back");
+		GAME.GetInstance().ChangeStat();
 	}
 
 	/// <summary>A won stage 1-1's Restart shows the stage's info over the result; its start plays the
@@ -162,7 +249,7 @@ public class MissionTests
 		Assert.True(GameSession.Until(InTown), "not in the Town");
 		PlayerRecord record = session.Record;
 		Dictionary<int, StageRecord> stages = new Dictionary<int, StageRecord>(record.Stages);
-		int lastStage = record.LastStageId, gold = record.Gold, keys = record.Key;
+		int lastStage = record.LastStageId, gold = record.Gold, keys = record.Key, level = record.Characters[0].Level;
 		long exp = record.Characters[0].Exp;
 
 		MissionControl map = TouchFirstStage(OpenStageMap());
@@ -209,6 +296,7 @@ public class MissionTests
 		record.LastStageId = lastStage;
 		record.Gold = gold;
 		record.Key = keys;
+		record.Characters[0].Level = level;
 		record.Characters[0].Exp = exp;
 		Refresh(record, lastStage);
 		Assert.Equal(8, AnimateUI.GetInstance().transform.childCount);
@@ -226,7 +314,8 @@ public class MissionTests
 		Assert.True(GameSession.Until(InTown), "not in the Town");
 		PlayerRecord record = session.Record;
 		Dictionary<int, StageRecord> stages = new Dictionary<int, StageRecord>(record.Stages);
-		int lastStage = record.LastStageId;
+		int lastStage = record.LastStageId, level = record.Characters[0].Level;
+		long exp = record.Characters[0].Exp;
 		for (int id = 1; id <= 2; id++)
 			record.Stages[id] = new StageRecord { WorldId = 1, StageId = id, Rank = 3, Count = 1 };
 		record.LastStageId = 2;
@@ -258,6 +347,8 @@ public class MissionTests
 		foreach (KeyValuePair<int, StageRecord> stage in stages)
 			record.Stages.Add(stage.Key, stage.Value);
 		record.LastStageId = lastStage;
+		record.Characters[0].Level = level;
+		record.Characters[0].Exp = exp;
 		Refresh(record, lastStage);
 		Assert.Equal(8, AnimateUI.GetInstance().transform.childCount);
 	}
@@ -322,7 +413,7 @@ public class MissionTests
 	}
 
 	/// <summary>The game's tutorial-end request, account refresh and background clear-info request
-	/// bring the record's clears to the client.</summary>
+	/// bring the record's clears and the hero's level and exp to the client (the Town's hero info shows them).</summary>
 	static void Refresh(PlayerRecord record, int lastStage)
 	{
 		UINetManager.GetInstance().OnRequestTutorialEnd(GAME.CurrentAID);
@@ -330,6 +421,9 @@ public class MissionTests
 		UINetManager.GetInstance().OnRequestMissionModeInfoDumy(GAME.CurrentAID);
 		MissionChecker clears = GAME.GetInstance().missionChecker;
 		Assert.True(GameSession.Until(() => GAME.GetInstance().m_bTutorial && clears.LastClearStageID == lastStage
+			&& GAME.GetInstance().getSelectedCharacterInfo().nLevel == record.Characters[0].Level
+			&& GAME.GetInstance().getSelectedCharacterInfo().nExp == record.Characters[0].Exp
 			&& clears.StageClearCnt == record.Stages.Values.Count(s => s.Rank > 0)));
+		GAME.GetInstance().ChangeStat();
 	}
 }

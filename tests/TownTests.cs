@@ -272,6 +272,7 @@ public class TownTests
 		Assert.True(GameSession.Until(() => MissionTests.InTown() && Idle()), "not in the Town");
 		PlayerRecord record = session.Record;
 		int level = record.Characters[0].Level, next = level + 1;
+		long exp = record.Characters[0].Exp;
 		bool given = !record.Stages.ContainsKey(1);
 		if (given)
 			record.Stages[1] = new StageRecord { WorldId = 1, StageId = 1, Rank = 3 };
@@ -328,6 +329,7 @@ public class TownTests
 		GameSession.Click(window.Find("CloseBtn"));
 		Assert.True(GameSession.Until(() => Town().m_kEventWindow == null && Find<CommonReward>() == null && Idle()));
 		Assert.Equal(keys - 1, record.Key);
+		MissionTests.PutBackLevel(record, level, exp);
 	}
 
 	static AnimateUI Town()

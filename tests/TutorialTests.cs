@@ -83,7 +83,7 @@ public class TutorialTests
 			dummy.takeDamage(dummy.stat.HP, GAME.GetInstance().Player, true);
 			GameSession.Click(MissionTests.TakeFirstCard().transform.Find("BtnGroup/HomeBtn"));
 			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Loading") && GameSession.Until(MissionTests.InTown, 900));
-			Assert.Equal(4, record.LastStageId);
+			Assert.Equal(new[] { 4, 5 }, new[] { record.LastStageId, record.Characters[0].Level });
 
 			// The guide: its text, and a copy of the bag's button over the dark background.
 			town = AnimateUI.GetInstance();
