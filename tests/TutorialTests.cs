@@ -67,15 +67,8 @@ public class TutorialTests
 			Assert.Null(town.Inventory);
 			Assert.True(GameSession.Until(() => shut == null), "the message stayed");
 
-			MissionControl map = MissionTests.TouchFirstStage(MissionTests.OpenStageMap());
-			GameSession.Click(MissionTests.OpenStage(map, 3).EngageBtn);
-			Pawn dummy = null;
-			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Level_Scenario_01"
-				&& (dummy = GameSession.Find<Pawn>(p => p.bNPC)) != null && GAME.GetInstance().Player != null), "no dummy");
-			dummy.takeDamage(dummy.stat.HP, GAME.GetInstance().Player, true);
-			GameSession.Click(MissionTests.TakeFirstCard().transform.Find("BtnGroup/HomeBtn"));
-			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Loading") && GameSession.Until(MissionTests.InTown, 900));
-			Assert.Equal(4, record.LastStageId);
+			MissionTests.WinStage(MissionTests.OpenStage(MissionTests.TouchFirstStage(MissionTests.OpenStageMap()), 3).EngageBtn);
+			Assert.Equal(new[] { 4, 5 }, new[] { record.LastStageId, record.Characters[0].Level });
 
 			// The guide: its text, and a copy of the bag's button over the dark background.
 			town = AnimateUI.GetInstance();
