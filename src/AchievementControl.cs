@@ -147,7 +147,10 @@ public class AchievementControl : MonoBehaviour {
 	
 	public void OnClickMonthlyTab()
 	{
-		// Unlike the other tabs this handler has no bInit check.
+		// Like the other tabs this handler waits for bInit.
+		if(!bInit)
+			return;
+
 		nLoopType = 4;
 		InitTapItem(2);
 	}
