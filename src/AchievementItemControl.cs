@@ -489,8 +489,8 @@ public class AchievementItemControl : MonoBehaviour {
 	/// </summary>
 	public void OnClickReceive()
 	{
-		// The inventory check runs only when the first reward slot is hidden.
-		if(!bCheckRewardEnable())
+		// The inventory check runs when the first reward slot is hidden or the reward is an item.
+		if(!bCheckRewardEnable() || RewardLabel.text != string.Empty)
 			if(GAME.GetInstance().ItemMgr.CheckInvenFullAndShowUI())
 				return;
 
