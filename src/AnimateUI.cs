@@ -3716,9 +3716,9 @@ public class AnimateUI : MonoBehaviour
             {
                 GAME.GetInstance().accountInfo.nPvpInitTime = Data.GetConstInt("DEF_ENERGY_PVP_TIME_PERIOD");
                 int iPlusValue = Data.GetConstInt("DEF_ENERGY_PVP_TIME_INC_VALUE");
-                if (GAME.GetInstance().accountInfo.nPvpInitTime < GAME.GetInstance().accountInfo.nPvpInitTime)
+                if (GAME.GetInstance().accountInfo.nPvpPoint < GAME.GetInstance().accountInfo.nPvpMaxPoint)
                 {
-                    GAME.GetInstance().accountInfo.nPvpInitTime += iPlusValue;
+                    GAME.GetInstance().accountInfo.nPvpPoint += iPlusValue;
 
                     if (HomeUpperBtn != null)
                         HomeUpperBtn.SetKeyTimer(1);

@@ -139,16 +139,20 @@ namespace Servers
 		{
 			if (mode != PLAY_SUB_MODE.BATTLE_1VS1 || WebOps == null)
 				return true;
-			int left;
+			int left, charge;
 			lock (WebOps)
 			{
 				Web.PlayerRecord p = WebOps.Player(c.Account.AID);
 				int cost = WebOps.Tables.Const("DEF_PVP_SINGLE_PVPCOIN_CONSUME_VALUE", 0);
-				if (p == null || p.Ticket < cost)
+				if (p == null)
+					return false;
+				p.ChargeTickets();
+				if (p.Ticket < cost)
 					return false;
 				left = p.Ticket -= cost;
+				charge = p.ChargeTickets();
 			}
-			Send(c, Protocol.ID.SC_REMAIN_TICKET, new scRemainTicket { RemainTicket = left });
+			Send(c, Protocol.ID.SC_REMAIN_TICKET, new scRemainTicket { RemainTicket = left, RemainChargeSec = charge });
 			return true;
 		}
 

@@ -213,6 +213,7 @@ namespace Servers.Web
 				c.Fail(ERRORCODE.GOLDEXPEDITION_FAIL_STAGE_PLAYSTART);
 				return;
 			}
+			p.ChargeTickets();
 			if (p.Ticket < tickets)
 			{
 				c.Fail(ERRORCODE.NOT_ENOUGH_TICKET);

@@ -13,6 +13,8 @@ namespace Servers.Web
 		public const int StartCash = 1000;
 		public const int KeyMax = 50;
 		public const int TicketMax = 10;
+		// Seconds for one PvP ticket to come back: CONST DEF_ENERGY_PVP_TIME_PERIOD, set by WebOps.
+		public static int TicketPeriod;
 
 		public long Aid;
 		public string Name = string.Empty;
@@ -92,6 +94,8 @@ namespace Servers.Web
 		public int OverlordRank, OverlordPlays;
 		public readonly List<JSONObject> OverlordRecords = new List<JSONObject>();
 		int lastSeq;
+		// When the next PvP ticket comes back, in Unix seconds (0: the tickets are full).
+		int ticketDue;
 
 		public PlayerRecord(long aid, string name, string countryCode)
 		{
@@ -108,6 +112,21 @@ namespace Servers.Web
 		public static int Now
 		{
 			get { return (int)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds; }
+		}
+
+		/// <summary>
+		/// Adds the PvP tickets that came back by now, one each TicketPeriod seconds from when the
+		/// tickets fell short of TicketMax, and gives the seconds until the next one (0 when full).
+		/// </summary>
+		public int ChargeTickets()
+		{
+			if (Ticket < TicketMax && ticketDue == 0)
+				ticketDue = Now + TicketPeriod;
+			for (; Ticket < TicketMax && Now >= ticketDue; ticketDue += TicketPeriod)
+				Ticket++;
+			if (Ticket >= TicketMax)
+				ticketDue = 0;
+			return ticketDue == 0 ? 0 : ticketDue - Now;
 		}
 
 		/// <summary>
@@ -150,6 +169,7 @@ namespace Servers.Web
 		/// </summary>
 		public JSONObject AccountJson()
 		{
+			int ticketSec = ChargeTickets();
 			return JSONObject.CreateObject()
 				.Put("aid", Aid)
 				.Put("accountname", Name)
@@ -165,7 +185,7 @@ namespace Servers.Web
 				.Put("keyremainchargesec", 0)
 				.Put("ticket", Ticket)
 				.Put("ticketfillmax", TicketMax)
-				.Put("ticketremainchargesec", 0)
+				.Put("ticketremainchargesec", ticketSec)
 				.Put("servertime", Now)
 				.Put("medal", Medal)
 				.Put("laststageid", LastStageId)

@@ -35,6 +35,7 @@ namespace Servers.Web
 			this.webServer = webServer;
 			this.gameServer = gameServer;
 			this.tables = tables;
+			PlayerRecord.TicketPeriod = tables.Const("DEF_ENERGY_PVP_TIME_PERIOD", 0);
 			foreach (MethodInfo method in GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 			{
 				foreach (OpAttribute op in method.GetCustomAttributes(typeof(OpAttribute), false))
