@@ -503,7 +503,7 @@ class ArmorInfo : MonoBehaviour
         if (ItemManager.CheckItemAction(m_iNeedGold, new int[]{ m_iNeedItemID, 0 }, new int[]{ m_nNeedCnt, 0}, m_iNeedLevel, true, true) == true)
         {
             // Guards against repeat clicks while the coroutine waits.
-            m_kBtnObject.transform.GetChild(1).GetComponent<UIButton>().isEnabled = false;
+            m_kBtnObject.transform.GetChild(2).GetComponent<UIButton>().isEnabled = false;
             StartCoroutine(StartEvolutionArmor());
         }
     }
@@ -515,7 +515,7 @@ class ArmorInfo : MonoBehaviour
         if (ItemManager.CheckItemAction(m_iNeedGold, new int[]{ m_iNeedItemID, 0}, new int[]{ m_nNeedCnt, 0 }, m_iNeedLevel, true, true) == true)
         {
             UINetManager.GetInstance().OnRequestMetalWorkArmor(GAME.GetInstance().accountInfo.accountID, GAME.GetInstance().getSelectedCharacterInfo().nCID, m_kItemInfo.nInvenSeq);
-            m_kBtnObject.transform.GetChild(2).GetComponent<UIButton>().isEnabled = false;
+            m_kBtnObject.transform.GetChild(3).GetComponent<UIButton>().isEnabled = false;
         }
     }
 
