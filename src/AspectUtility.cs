@@ -117,7 +117,8 @@ public class AspectUtility : MonoBehaviour
 			backgroundCam.transform.localPosition = Vector3.zero;
 			backgroundCam.transform.localRotation = cam.transform.localRotation;
 			
-			if (GAME.GetInstance().playMode != PLAY_MODE.HOME && backgroundCam.gameObject.GetComponentInParent<AspectUtility>().LetterBox == null)
+			AspectUtility parentUtility = backgroundCam.gameObject.GetComponentInParent<AspectUtility>();
+			if (GAME.GetInstance().playMode != PLAY_MODE.HOME && (parentUtility == null ? LetterBox : parentUtility.LetterBox) == null)
 			{
 				backgroundCam.depth = 3.0f;
 				backgroundCam.cullingMask = 131072;
