@@ -72,7 +72,7 @@ internal class AttendEvent : MonoBehaviour
 		if(GAME.GetInstance().nRewardCheckCount == GAME.GetInstance().nDailyCheckCount) count = count - 1;
 
 		// Guards the index against running past the slot list once every day is claimed.
-		if( count <= GAME.GetInstance().nDailyCheckCount && count < m_kObjectList.Count )
+		if( count >= 0 && count <= GAME.GetInstance().nDailyCheckCount && count < m_kObjectList.Count )
 		{
 			m_kSelectObject.GetComponent<UISprite>().enabled = true;
 			m_kSelectObject.transform.parent = m_kObjectList[count].transform;
