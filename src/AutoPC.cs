@@ -373,6 +373,7 @@ public class AutoPC : MonoBehaviour
         StopCoroutine("delayedMoveToPN");
         moveToTarget();
 
+        StopCoroutine("ChasingTick");
         StartCoroutine("ChasingTick");
     }
 
@@ -416,6 +417,7 @@ public class AutoPC : MonoBehaviour
                 }
                 moveToTarget();
 
+                StopCoroutine("ChasingTick");
                 StartCoroutine("ChasingTick");
             }
         }
@@ -424,6 +426,7 @@ public class AutoPC : MonoBehaviour
     public void OnAttacking()
     {
         stopMove();
+        StopCoroutine("CheckMiddleRangeSkill");
         StopCoroutine("AttackingTick");
         StartCoroutine("AttackingTick");
     }
@@ -1173,7 +1176,7 @@ public class AutoPC : MonoBehaviour
         }
     }
 
-    void OnTriggerLeave(Collider other)
+    void OnTriggerExit(Collider other)
     {
         if (other.isTrigger)
             return;
