@@ -45,9 +45,9 @@ public class AutoSkillPC : MonoBehaviour
             {
                 if (fCountTime[i] != 0)
                 {
-                    // Restarts the cooldown coroutine with the seconds left. On resume a second
-                    // coroutine may now count the same slot, and each one decrements fCountTime,
-                    // so the remaining time can run down faster.
+                    // Restarts the cooldown coroutine with the seconds left. The running one is
+                    // stopped first, so only one coroutine decrements fCountTime for the slot.
+                    StopCoroutine("CooltimeChecker" + i);
                     SetCoolTime(i, fCountTime[i]);
                 }
             }
