@@ -138,6 +138,11 @@ public class BasicDropItem : MonoBehaviour
 				gameObject.transform.localPosition = Position;
 				Position = Vector3.zero;
 			}
+			else
+			{
+				gameObject.transform.localPosition = Position;
+				Position = Vector3.zero;
+			}
 			// Resting depths are restored on every release, including during the tutorial.
 			if (panel)
 			{
