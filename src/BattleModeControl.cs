@@ -294,10 +294,12 @@ public class BattleModeControl : MonoBehaviour
     /// <returns></returns>
     bool ticketable()
     {
-        // BATTLE_1VS1 and BATTLE_1VS1_BOT are checked against the single cost. Every other
-        // sub-mode, free-for-all included, is checked against the team cost.
+        // BATTLE_1VS1 and BATTLE_1VS1_BOT are checked against the single cost. Free-for-all is
+        // checked against its own cost, and every other sub-mode against the team cost.
         if(GAME.GetInstance().playSubMode == CALRERO.PLAY_SUB_MODE.BATTLE_1VS1 || GAME.GetInstance().playSubMode == CALRERO.PLAY_SUB_MODE.BATTLE_1VS1_BOT)
             return (GAME.GetInstance().accountInfo.nPvpPoint < Data.GetConstInt("DEF_PVP_SINGLE_PVPCOIN_CONSUME_VALUE")) ? false : true;
+        else if (GAME.GetInstance().playSubMode == CALRERO.PLAY_SUB_MODE.BATTLE_FREE)
+            return (GAME.GetInstance().accountInfo.nPvpPoint < Data.GetConstInt("DEF_PVP_FREEFORALL_PVPCOIN_CONSUME_VALUE")) ? false : true;
         else
             return (GAME.GetInstance().accountInfo.nPvpPoint < Data.GetConstInt("DEF_PVP_TEAM_PVPCOIN_CONSUME_VALUE")) ? false : true;
     }
