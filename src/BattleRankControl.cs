@@ -305,8 +305,8 @@ public class BattleRankControl : MonoBehaviour
     public void SetRankingInfo(GameObject _go, int _wrapIndex, int _realIndex, int _nDataIndex)
     {
         // In jump-to-player mode the data index is offset by three, presumably matching a
-        // three-row shift in the wrap content. An index under 3 would go negative here, and the
-        // Count guard does not catch that.
+        // three-row shift in the wrap content. An index under 3 would go negative here, so such
+        // rows are skipped.
         if (IsTopRank == true)
         {
             if (m_rankList.Count > _nDataIndex)
@@ -316,7 +316,7 @@ public class BattleRankControl : MonoBehaviour
         }
         else if (IsTopRank == false)
         {
-            if (m_rankList.Count > (_nDataIndex - 3))
+            if ((_nDataIndex - 3) >= 0 && m_rankList.Count > (_nDataIndex - 3))
             {
                 _go.GetComponent<RankingInfo>().Init1vs1RankInfo(m_rankList[(_nDataIndex - 3)]);
             }
