@@ -143,7 +143,7 @@ public class BattleResult1vs1Control : MonoBehaviour
 
             builder.Remove(0, builder.Length);
             builder.Append("( ");
-            builder.Append((bool)CurrentPoint);
+            builder.Append(Data.GetString_UI("STRING_UI_BATTLE_CLEAR_007"));
             builder.Append(" ");
             builder.Append(totalRankPoint);
             builder.Append(" )");
@@ -308,7 +308,7 @@ public class BattleResult1vs1Control : MonoBehaviour
 
         CurrentPoint.enabled = false;
 
-        Rank.text = guildExp.ToString();
+        Ruby.text = "+" + guildExp.ToString();
     }
     
     #endregion guild War
@@ -543,21 +543,21 @@ public class BattleResult1vs1Control : MonoBehaviour
             {
                 int nGrade = int.Parse(BATTLE_grade_Dic[i][(int)dataTable.Battle_1VS1_GradeCSV.Grade]);
                 int nGradeLevel = int.Parse(BATTLE_grade_Dic[i][(int)dataTable.Battle_1VS1_GradeCSV.Tier]);
-                if (nGrade > m_nGrade)              //승급
+                if (nGrade < m_nGrade)              //승급
                 {
                     VsPlayerGradeUp.text = Data.GetString_UI("STRING_UI_BATTLE_GRADEUP");
                 }
-                else if (nGrade < m_nGrade)         //강등
+                else if (nGrade > m_nGrade)         //강등
                 {
                     VsPlayerGradeUp.text = Data.GetString_UI("STRING_UI_BATTLE_DEMOTION");
                 }
                 else if (nGrade == m_nGrade)
                 {
-                    if (nGradeLevel > m_nGradeLevel)
+                    if (nGradeLevel < m_nGradeLevel)
                     {
                         VsPlayerGradeUp.text = Data.GetString_UI("STRING_UI_BATTLE_GRADEUP");
                     }
-                    else if (nGradeLevel < m_nGradeLevel)
+                    else if (nGradeLevel > m_nGradeLevel)
                     {
                         VsPlayerGradeUp.text = Data.GetString_UI("STRING_UI_BATTLE_DEMOTION");
                     }

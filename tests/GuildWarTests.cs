@@ -151,7 +151,7 @@ public class GuildWarTests
 		BattleResult1vs1Control result = hud.GuildWarResult.GetComponent<BattleResult1vs1Control>();
 		Assert.Equal("Victory", result.ResultTitle.text);
 		Assert.Equal("+" + WebOps.GuildWarPoints, result.Point.text);
-		Assert.Equal(WebOps.GuildWarExp.ToString(), result.Rank.text);
+		Assert.Equal("+" + WebOps.GuildWarExp, result.Ruby.text);
 		Assert.Equal(new[] { WebOps.GuildWarPoints, 1, 0 }, session.Record.Pvp((int)CALRERO.PVP_TYPE.MATCH_GUILD_3VS3));
 		lock (web)
 			Assert.Equal(WebOps.GuildWarExp, web.Dispatch("guild", master, JSONObject.CreateObject().Put("op", "guild_info"))["guildexp"].i);
