@@ -77,7 +77,7 @@ public class Battle_Free_HUD : MonoBehaviour {
 		readyTimerLabel.text = remainReadyTime + "!";
 		calcPlayTimerLabel();
 		
-		if (remainReadySec > 0) {
+		if (remainReadyTime > 0) {
 			StartCoroutine("CoStartReadyTimer", delay);
 		}
 		else {
