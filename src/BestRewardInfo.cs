@@ -23,7 +23,8 @@ public class BestRewardInfo : MonoBehaviour
             ItemName.enabled = false;
             IconSprite.enabled = false;
             ItemGrade.enabled = false;
-            SoulEquipMark.enabled = false;
+            if (SoulEquipMark != null)
+                SoulEquipMark.enabled = false;
         }
         else if (nItemID > 0)
         {
