@@ -6,8 +6,8 @@ using CALRERO.Attributes;
 using UnityEngine;
 
 /// <summary>
-/// One boost toggle on the mission screen; while unowned boosts are on, their summed price is kept
-/// in missionChecker.BoostFee.
+/// One boost toggle on the mission screen; while unowned cash-priced boosts are on, their summed
+/// price is kept in missionChecker.BoostFee.
 /// </summary>
 public class BoostBtnInfo : MonoBehaviour
 {
@@ -109,14 +109,14 @@ public class BoostBtnInfo : MonoBehaviour
             m_nUsed = 0;
             // Fees are only added and removed for boosts paid with cash, so turning a boost off
             // reverses exactly what turning it on added.
-            if (item == null)
+            if (item == null && boostList[12].Equals("PriceType_PayCash"))
             {
                 GAME.GetInstance().missionChecker.BoostFee -= int.Parse(boostList[13]);
             }
         }
         else
         {
-            if (item == null)
+            if (item == null && boostList[12].Equals("PriceType_PayCash"))
             {
                 // Cash must cover this price on top of fees already taken by other boosts, e.g. 50
                 // cash with 30 taken and a price of 30 is refused.
@@ -156,14 +156,14 @@ public class BoostBtnInfo : MonoBehaviour
             m_nUsed = 0;
             Checker.enabled = false;
             GAME.GetInstance().GetComponent<MissionChecker>().SetFunctionBtnUse(boostList[6], 0, 1, false);
-            if (item == null)
+            if (item == null && boostList[15].Equals("PriceType_PayCash"))
             {
                 GAME.GetInstance().missionChecker.BoostFee -= int.Parse(boostList[16]);
             }
         }
         else
         {
-            if (item == null)
+            if (item == null && boostList[15].Equals("PriceType_PayCash"))
             {
                 if (GAME.GetInstance().accountInfo.nCash < int.Parse(boostList[16]) + GAME.GetInstance().missionChecker.BoostFee)
                 {
@@ -201,14 +201,14 @@ public class BoostBtnInfo : MonoBehaviour
             m_nUsed = 0;
             Checker.enabled = false;
             GAME.GetInstance().GetComponent<MissionChecker>().SetFunctionBtnUse(boostList[9], 0, 2, false);
-            if (item == null)
+            if (item == null && boostList[18].Equals("PriceType_PayCash"))
             {
                 GAME.GetInstance().missionChecker.BoostFee -= int.Parse(boostList[19]);
             }
         }
         else
         {
-            if (item == null)
+            if (item == null && boostList[18].Equals("PriceType_PayCash"))
             {
                 if (GAME.GetInstance().accountInfo.nCash < int.Parse(boostList[19]) + GAME.GetInstance().missionChecker.BoostFee)
                 {
