@@ -48,6 +48,12 @@ public class BuffEffectManager : MonoBehaviour
 	private AddbuffInfo TempBuffinfo;
 
 	/// <summary>
+	/// Counts renewals of each move speed buff ID; a timer started before a renewal ends without
+	/// undoing anything.
+	/// </summary>
+	private Dictionary<int, int> MoveSpeedRenewCount = new Dictionary<int, int>();
+
+	/// <summary>
 	/// Animator parameter hashes are worked out once here rather than hashing the string on every
 	/// stun.
 	/// </summary>
@@ -1018,9 +1024,8 @@ public class BuffEffectManager : MonoBehaviour
 					yield break;
 				}
 
-				// These are substring tests and CurHP is tested first, so a CurHPBubble buff takes
-				// the plain CurHP branch.
-				if (buffinfo.EffectType.Contains("CurHP"))
+				// The plain types are matched exactly, so a CurHPBubble buff takes its own branch.
+				if (buffinfo.EffectType.Equals("CurHP"))
 				{
 					if (buffinfo.ValueType != "Percent")
 					{
@@ -1040,7 +1045,7 @@ public class BuffEffectManager : MonoBehaviour
 						target.addHP(((int)buffinfo.Value * buffinfo.relationpoint), buffinfo.buffID);
 					}
 				}
-				else if (buffinfo.EffectType.Contains("CurMP"))
+				else if (buffinfo.EffectType.Equals("CurMP"))
 				{
 					if (buffinfo.ValueType != "Percent")
 					{
@@ -1086,7 +1091,7 @@ public class BuffEffectManager : MonoBehaviour
 				// test used in the endless loop.
 				bool bNotSync = (GAME.GetInstance().playMode != CALRERO.PLAY_MODE.BATTLE || target == NetClient.GetInstance().myPlayer.pawn || GAME.GetInstance().playSubMode == CALRERO.PLAY_SUB_MODE.BATTLE_1VS1_BOT);
 
-				if (buffinfo.EffectType.Contains("CurHP") && bNotSync)
+				if (buffinfo.EffectType.Equals("CurHP") && bNotSync)
 				{
 					if (buffinfo.ValueType != "Percent")
 					{
@@ -1104,7 +1109,7 @@ public class BuffEffectManager : MonoBehaviour
 						target.addHP(((int)buffinfo.Value * buffinfo.relationpoint), buffinfo.buffID);
 					}
 				}
-				else if (buffinfo.EffectType.Contains("CurMP") && bNotSync)
+				else if (buffinfo.EffectType.Equals("CurMP") && bNotSync)
 				{
 					if (buffinfo.ValueType != "Percent")
 					{
@@ -1384,9 +1389,8 @@ public class BuffEffectManager : MonoBehaviour
 				}
 				break;
 
-			// The inner test repeats the outer one, so the removal branch under it never runs.
+			// Bubble form: the value is multiplied by the relation point.
 			case "CriticalRatingBuggle":
-				if (bAdd)
 				{
 					if (bAdd)
 					{
@@ -1682,13 +1686,17 @@ public class BuffEffectManager : MonoBehaviour
 				{
 					if (!CheckProtectionCondition(target, "Stun"))
 					{
+						target.BuffController.BuffList.Remove(buffinfo);
+						RemoveEffectPrefeb(target, buffinfo);
 						return;
 					}
 
-					// A pawn that is already stunned keeps its first stun; the new buff stays in
-					// the list with no timer started for it.
+					// A pawn that is already stunned keeps its first stun; the new buff is taken
+					// out of the list with no timer started for it.
 					if (target.curState == CALRERO.CHAR_STATE.STUN)
 					{
+						target.BuffController.BuffList.Remove(buffinfo);
+						RemoveEffectPrefeb(target, buffinfo);
 						return;
 					}
 
@@ -1729,11 +1737,15 @@ public class BuffEffectManager : MonoBehaviour
 				{
 					if (!CheckProtectionCondition(target, "Stun"))
 					{
+						target.BuffController.BuffList.Remove(buffinfo);
+						RemoveEffectPrefeb(target, buffinfo);
 						return;
 					}
 
 					if (target.curState == CALRERO.CHAR_STATE.STUN)
 					{
+						target.BuffController.BuffList.Remove(buffinfo);
+						RemoveEffectPrefeb(target, buffinfo);
 						return;
 					}
 
@@ -2369,13 +2381,12 @@ public class BuffEffectManager : MonoBehaviour
 				target.CalDefencePoint();
 				break;
 			case "GuildDefencePoint":
-				// Runs the same way for add and remove, and the guild-skill branch adds its value,
-				// so each call raises the protection again.
+				// Runs the same way for add and remove; the value is set, not added.
 				if (buffinfo.ValueType == "Percent")
 				{
 					if (target.BuffController.bHaveGuildSKillBuff)
 					{
-						target.DP_Stat.DEFENCE_POINT_GUILD_PER += (int)buffinfo.Value2;
+						target.DP_Stat.DEFENCE_POINT_GUILD_PER = (int)buffinfo.Value2;
 					}
 					else
 					{
@@ -3346,8 +3357,12 @@ public class BuffEffectManager : MonoBehaviour
 				if (BuffInfo[1].Equals("MoveSpeed"))
 				{
 					// StopCoroutine by name does not stop a coroutine started with an IEnumerator,
-					// as the one in AddPVPBuffState is.
+					// as the one in AddPVPBuffState is; the renewal count below makes that old
+					// timer end without undoing anything.
 					StopCoroutine("MoveSpeedSelfProcess");
+					int renewCount;
+					MoveSpeedRenewCount.TryGetValue(effectID, out renewCount);
+					MoveSpeedRenewCount[effectID] = renewCount + 1;
 					MoveSpeedValueRemove(target.BuffController.BuffList[target.BuffController.FindSameEffectID(effectID)]);
 				}
 				bAdd = false;
@@ -3482,7 +3497,15 @@ public class BuffEffectManager : MonoBehaviour
 	/// <param name="buffinfo">Buffinfo.</param>
 	private IEnumerator MoveSpeedSelfProcess(stBuffInfo buffinfo)
 	{
+		int startCount;
+		MoveSpeedRenewCount.TryGetValue(buffinfo.buffID, out startCount);
 		yield return new WaitForSeconds(buffinfo.lifeTime);
+		int currentCount;
+		MoveSpeedRenewCount.TryGetValue(buffinfo.buffID, out currentCount);
+		if (currentCount != startCount)
+		{
+			yield break;
+		}
 		int i = 0;
 		while (i < thisPawn.BuffController.BuffList.Count)
 		{
