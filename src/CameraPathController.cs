@@ -74,7 +74,7 @@ public class CameraPathController : MonoBehaviour
 	{
 		OnCameraPathStart();
 		// HEAD makes the path start from the current camera pose, and TAIL makes it return there.
-		// HEAD alone adds no end event, so OnCameraPathEnd is not reached through the path.
+		// Every link type adds an end event, so OnCameraPathEnd is reached through the path.
 		addCurCameraToCameraPath();
 		cameraPathGO.GetComponent<CameraPathAnimator>().Play();
 	}
@@ -91,6 +91,7 @@ public class CameraPathController : MonoBehaviour
 		{
 		case CAMERA_PATH_LINK_TYPE.HEAD:
 			AddPathPoint(Camera.main.transform.position, Camera.main.transform.forward, true);
+			AddEventToEndPath("OnCameraPathEnd");
 			break;
 		case CAMERA_PATH_LINK_TYPE.TAIL:
 			AddPathPoint(Camera.main.transform.position, Camera.main.transform.forward, false);
