@@ -77,9 +77,9 @@ public class CharChangerSlotCtrl : MonoBehaviour
 				// look.
 				if (ChangeState != SLotState.MAX) {
                     StateChange(ChangeState);
-                    // A slot told to go back to ENABLE before Start still gets its countdown
+                    // A slot told to go to CHANGE_COUNT before Start gets its countdown
                     // started here.
-                    if (ChangeState == SLotState.ENABLE) {
+                    if (ChangeState == SLotState.CHANGE_COUNT) {
                         ChangeCountStart();
                     }
 					
