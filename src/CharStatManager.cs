@@ -215,7 +215,7 @@ public class CharStatManager : MonoBehaviour
 			// attack can give a negative share of the total.
 			charStatWarpoint[1] = (int)(((tempStat.ATTACK_MAX + tempStat.ATTACK_MIN)/2 - iDEF_POWERLEVEL_DAMAGE_VALUE_1) * iDAMAGE_TO_POWERLEVEL);			
 			tempStat.CRITICAL =( tempApStat.CRITICAL_PROB_ITEM_VALUE
-				+ tempApStat.CRITICAL_PROB_TITLE_VALUE + tempApStat.CRITICAL_PROB_SKILL_BUFF_PER);			
+				+ tempApStat.CRITICAL_PROB_TITLE_VALUE + tempApStat.CRITICAL_PROB_SKILL_BUFF_PER + tempApStat.CRITICAL_PROB_GUILD_BUFF_PER);			
 			charStatWarpoint[2] = (int)(tempStat.CRITICAL * iDEF_POWERLEVEL_CPR_VALUE_1 * iCRI_PROB_TO_POWERLEVEL);
 			tempStat.CRITICAL_PROTECTION =( tempDpStat.CRITICAL_PROTECTION_SKILL_BUFF_PER
 				+ tempDpStat.CRITICAL_PROTECTION_TITLE_PER 
@@ -236,7 +236,7 @@ public class CharStatManager : MonoBehaviour
 			charStatWarpoint[5] =(int) calCRCalPowerValue;
 			
 			tempStat.DEFENCE_POINT =(int)((tempDpStat.DEFENCE_POINT_ITEM_VALUE + l_MainGodWeaponOption[(int)GodWeapon.OPTION_TYPE.DEFENSE_POWER].m_iOptionValue + l_SubGodWeaponOption[(int)GodWeapon.OPTION_TYPE.DEFENSE_POWER].m_iOptionValue)
-				* (1 + ( tempDpStat.DEFENCE_POINT_ITEM_PER + tempDpStat.DEFENCE_POINT_TITLE_PER + tempDpStat.DEFENCE_POINT_SKILL_PER )/ 100)
+				* (1 + ( tempDpStat.DEFENCE_POINT_ITEM_PER + tempDpStat.DEFENCE_POINT_TITLE_PER + tempDpStat.DEFENCE_POINT_SKILL_PER + tempDpStat.DEFENCE_POINT_GUILD_PER )/ 100)
 				+ tempDpStat.DEFENCE_POINT_SKILL_VALUE);			
 			charStatWarpoint[6] = (int)(tempStat.DEFENCE_POINT * iDMG_DEC_TO_POWERLEVEL);					
 			
