@@ -91,9 +91,12 @@ public class CharacterSpawn : MonoBehaviour
 		else if (GAME.GetInstance().getSelectedCharacterInfo().nClassType == 2)
 			strLight = "UI/UI_CharacterLight2";
 
-        m_kLightPrefab = (GameObject)ResManager.Instance.Load(strLight) as GameObject;
-        m_kLightPrefab.transform.parent = _player.transform;
-        m_kLightPrefab.transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+        m_kLightPrefab = string.IsNullOrEmpty(strLight) ? null : (GameObject)ResManager.Instance.Load(strLight) as GameObject;
+        if (m_kLightPrefab != null)
+        {
+            m_kLightPrefab.transform.parent = _player.transform;
+            m_kLightPrefab.transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+        }
 
         bool bEnable = false;
 
@@ -104,7 +107,8 @@ public class CharacterSpawn : MonoBehaviour
         _player.transform.parent = gameObject.transform;
 
         // The light is shown only while an inventory window exists.
-        m_kLightPrefab.SetActive(bEnable);
+        if (m_kLightPrefab != null)
+            m_kLightPrefab.SetActive(bEnable);
 
         return _player;
     }
@@ -144,6 +148,7 @@ public class CharacterSpawn : MonoBehaviour
 
 		playerAccountCharacter.GetComponent<SkinnedMeshRenderer>().castShadows = false;
 
+        m_kLightPrefab = null;
         if(friendData.GetSelectFriend().nClassType == 1)
         {
             GameObject lightResource = (GameObject)ResManager.Instance.Load("UI/UI_CharacterLight") as GameObject;
@@ -159,9 +164,9 @@ public class CharacterSpawn : MonoBehaviour
         
         playerAccountCharacter.transform.parent = gameObject.transform;
 
-        // For a class other than 1 or 2 no light is loaded, so a light from an earlier spawn, or
-        // null, is used here.
-        m_kLightPrefab.transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
+        // For a class other than 1 or 2 no light is loaded, so there is nothing to rotate here.
+        if (m_kLightPrefab != null)
+            m_kLightPrefab.transform.localRotation = new Quaternion(0f, 0f, 0f, 0f);
 
         return playerAccountCharacter;
     }
