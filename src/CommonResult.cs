@@ -502,7 +502,7 @@ public class CommonResult : MonoBehaviour
 					dropInfo.AddRankCnt(newInfo.nRank);
 					
 					checker.DarkDungeonInfoDic[nDarkDungeonID] = newInfo;
-					checker.MissionRewardInfos[(nDarkDungeonID-1)] = dropInfo;
+					checker.MissionRewardInfos[GAME.GetInstance().WorldID-1] = dropInfo;
 				}else if(!checker.DarkDungeonInfoDic.ContainsKey(nDarkDungeonID))
 				{						
 					newInfo.InitMissionInfo(GAME.GetInstance().WorldID, nDarkDungeonID, json.GetInt("rank"), 1);
@@ -519,7 +519,7 @@ public class CommonResult : MonoBehaviour
 		{
 			m_nStageID = GAME.GetInstance().StageID;
 			
-			SetPartyDungeonMode(bFail);
+			SetPartyDungeonMode(!bFail);
 			
 			BgmManager.GetInstance().stopBgm ();
 			
