@@ -352,6 +352,11 @@ public class CommonResultItemCell : MonoBehaviour
 			if( eEquipType != E_ITEM_EQUIP_TYPE.SOUL_EQUIP )
 			{
 				Grade.enabled = true;
+
+				strBuilder.Remove(0, strBuilder.Length);
+				strBuilder.Append("soulcard_rank_S0").Append(nUsedItemGrade);
+				Grade.spriteName = strBuilder.ToString();
+				Grade.MakePixelPerfect();
 			}
 			else if( eEquipType == E_ITEM_EQUIP_TYPE.SOUL_EQUIP )
 			{
