@@ -44,8 +44,13 @@ public class CommonResultItemCtrl : MonoBehaviour
 
 			}
 			
-		    // Dictionary.Add throws on a duplicate item ID. This overload does not merge
-		    // duplicates, unlike the JSON overload.
+		    // Repeated item IDs are merged by summing their counts, as in the JSON overload.
+		    Item existing;
+		    if(dicItems.TryGetValue(_itemList[i].nItemID, out existing))
+		    {
+		    	existing.nItemCnt += _itemList[i].nItemCnt;
+		    	continue;
+		    }
 		    dicItems.Add(_itemList[i].nItemID, _itemList[i]);			
 		}
 		
