@@ -212,7 +212,7 @@ public class CommonRewardInfo : MonoBehaviour {
             RewardBtn.title.text = strDes.ToString();
             RewardBtn.isEnabled = false;
         }
-        else if (m_rewardInfo.m_iCurrentValue[0] == m_rewardInfo.m_iMaxValue[0])
+        else
         {
             string strKey = string.Empty;
             if (GAME.GetInstance().playSubMode == CALRERO.PLAY_SUB_MODE.BATTLE_1VS1 || GAME.GetInstance().playSubMode == CALRERO.PLAY_SUB_MODE.BATTLE_1VS1_BOT)
