@@ -362,6 +362,10 @@ public class CommonShopItem : MonoBehaviour
 	        strbui.Append("x").Append(m_stShopItemInfo.nItemCnt);
         	ItemCnt.text = strbui.ToString();
         }
+        else
+        {
+        	ItemCnt.text = "";
+        }
 		
         // 이름		
         ItemName.text = Data.GetString_NAMING(m_stShopItemInfo.strNameCN1);
