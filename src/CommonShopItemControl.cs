@@ -93,8 +93,9 @@ public class CommonShopItemControl : MonoBehaviour
 			m_noTooltipText &= string.IsNullOrEmpty(tooltipText) || tooltipText == "xxx";
 		}
 
+		var items = new List<GameObject>(m_listItem);
 		for (int i = 0; i < loopLen; ++i)
-			StartCoroutine(CoInitItemWithTransition(m_listItem[i].GetComponent<CommonShopItem>(), i < ItemList.Count ? ItemList[i] : null, type, i >= originLen, 0));
+			StartCoroutine(CoInitItemWithTransition(items[i].GetComponent<CommonShopItem>(), i < ItemList.Count ? ItemList[i] : null, type, i >= originLen, 0));
 
 		StartCoroutine(CoInitFinished(false));
 	}
