@@ -41,6 +41,7 @@ public class CommonShopMain : MonoBehaviour
 	int		m_nResetPrice;
 	int		m_nRemainSec;
 	string	m_strRemainTitle;
+	Coroutine m_countTimeCo;
 
 	StringBuilder m_strBuild = new StringBuilder();
 
@@ -227,7 +228,8 @@ public class CommonShopMain : MonoBehaviour
 		RightShopBtn.SetActive(false);
 
 		// time count
-		StartCoroutine(CoCountTime(0.0f));
+		if (m_countTimeCo != null) StopCoroutine(m_countTimeCo);
+		m_countTimeCo = StartCoroutine(CoCountTime(0.0f));
 	}
 
 	void InitString(string title)
@@ -631,9 +633,9 @@ public class CommonShopMain : MonoBehaviour
 		m_nRemainSec--;
 
 		// Each tick starts a new coroutine to schedule the next one, so the countdown runs for as
-		// long as this component is active. Calling InitBlackMarket a second time starts a second
-		// chain that also decrements m_nRemainSec.
-		StartCoroutine(CoCountTime(1.0f));
+		// long as this component is active. Calling InitBlackMarket a second time stops the
+		// running chain before starting a new one.
+		m_countTimeCo = StartCoroutine(CoCountTime(1.0f));
 	}
 
 	enum ShopResetMode { Normal, Change, Renewal }
