@@ -230,7 +230,7 @@ public partial class Data
 		for (int i = 0; i < 3; i++) {
 			// Classes are keyed 1 to 3 and map to indexes 0 to 2; a missing class row throws and
 			// stops PostLoadData.
-			Att_MaxCPR[i] = float.Parse(PC_CLASS_CONST_Dic[i + 1][0]);
+			Att_MaxCPR[i] = float.Parse(PC_CLASS_CONST_Dic[i + 1][0], CultureInfo.InvariantCulture);
 		}
 	}
 
