@@ -95,9 +95,8 @@ public class EquipControl : MonoBehaviour
                 TabGrid[0].GetComponent<InventoryTabGrid>().ChangeMainTab(index);
             }
 
-            // index is used both as a tab value and as a position in TabGrid, so it must be a
-            // valid TabGrid index here.
-            TabGrid[index].GetComponent<InventoryTabGrid>().SelectMainTab(index, (int)CALRERO.INVEN_MAIN_TAB.ARMOR_2_3_TAB);
+            // The sub tab grid selects the entries for the main tab value in index.
+            TabGrid[1].GetComponent<InventoryTabGrid>().SelectMainTab(index, (int)CALRERO.INVEN_MAIN_TAB.ARMOR_2_3_TAB);
         }
         else
         {
