@@ -77,7 +77,8 @@ public class EquipDragDrop : MonoBehaviour
 			Ray mRay				= SoulControl.GetInstance().UpperCam.ScreenPointToRay(tmpScreenPos);
 			hits					= Physics.RaycastAll(mRay);
 
-			if(hits.Length > 0)
+			// A card taken off an equip slot is unequipped below even when the drop hits nothing.
+			if(hits.Length > 0 || m_soul.nEquipSlot > 0)
 			{
 				SkillSlotInfoAtHome tmpSlotInfo	= null;
 				
