@@ -1222,6 +1222,7 @@ public class ExpeditionMgr : MonoBehaviour {
 
         if (bMissionOver)
         {
+            bChangeLock = false;
             yield break;
         }
 
