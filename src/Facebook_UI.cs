@@ -30,15 +30,19 @@ public class Facebook_UI : MonoBehaviour {
     }
 
     public void OnClickTopTap2() {
+        TopTap[0].normalSprite   = "btn_tab";
         TopTap[1].normalSprite   = "btn_tab_now";
         TopTap[2].normalSprite   = "btn_tab";
+        Tap1Group.SetActive(false);
         Tap2Group.SetActive(true);
         Tap3Group.SetActive(false);
     }
 
     public void OnClickTopTap3() {
+        TopTap[0].normalSprite   = "btn_tab";
         TopTap[2].normalSprite   = "btn_tab_now";
         TopTap[1].normalSprite   = "btn_tab";
+        Tap1Group.SetActive(false);
         Tap2Group.SetActive(false);
         Tap3Group.SetActive(true);
     }
