@@ -161,6 +161,7 @@ public class GradeSellControl : MonoBehaviour
 		}
 		
 		JSONObject _obj = new JSONObject();
+		GAME.GetInstance().SoulMgr.SelectedGrindSoulDic.Clear();
 		
 		for(int i=0; i<m_grindList.Count; i++)
 		{
