@@ -160,6 +160,8 @@ public class GrindSoulCardInfo : MonoBehaviour
 	void IncreaseCnt()
 	{
 		m_bPressable = true;
+		if (m_nAddPatrs == m_soul.nSoulParts)
+			return;
 		DecreaseBtn.SetActive(true);
 		m_nAddPatrs++;
 		StringBuilder strBuild = new StringBuilder();
@@ -169,7 +171,8 @@ public class GrindSoulCardInfo : MonoBehaviour
 		SoulGrindControl.GetInstance().AddParts(m_soul.nSoulSeq, 1);
 		// The first repeat waits 0.5 seconds and each later one waits 0.1 seconds less, down to
 		// about 0.1 seconds. So 0.5, 0.4, 0.3, 0.2, 0.1, 0.1 and so on.
-		StartCoroutine("DelayOnPressSoulCard", m_fSoulCardPressTime);
+		if (m_nAddPatrs < m_soul.nSoulParts)
+			StartCoroutine("DelayOnPressSoulCard", m_fSoulCardPressTime);
 	}
 
 	//소멸 영혼 제거를 계속해서 누르고 있다면
@@ -183,6 +186,16 @@ public class GrindSoulCardInfo : MonoBehaviour
 		SoulPartsCnt.text = strBuild.ToString();
 
 		SoulGrindControl.GetInstance().AddParts(m_soul.nSoulSeq, -1);
+		if (m_nAddPatrs == 0)
+		{
+			DecreaseBtn.SetActive(false);
+			m_fDelayTime = 0.0f;
+			m_fDecreasePressTime = 0.3f;
+			m_bPressable = false;
+
+			m_bPressed = false;
+			return;
+		}
 		StartCoroutine("DelayOnPressDecrease", m_fDecreasePressTime);
 	}
 
