@@ -324,10 +324,10 @@ public class HitProc : MonoBehaviour
 		#region apply buff
 				List<string> BuffData;
 				List<int> Buff_Array;
-				if (!pawn.bDataPawn)
+				if (!AttackerPawn.bDataPawn)
 					Buff_Array = GAME.GetInstance().FindBuffBySkillIndex(nSKillIndex);
 				else 
-					Buff_Array = pawn.gameObject.GetComponent<AutoSkillPC>().FindBuffBySkillIndex(pawn.gameObject.GetComponent<Pawn>().nUseSkillIndex);
+					Buff_Array = attacker.GetComponent<AutoSkillPC>().FindBuffBySkillIndex(nSKillIndex);
 
 				if (Buff_Array != null)
 				{
