@@ -670,7 +670,7 @@ public class HttpErrorManager : MonoBehaviour
 				break;
 
 			case HTTP.ERRORCODE.FRIEND_EXCESS_WAITING_JOINFRIENDLIST:
-				if ( AnimateUI.GetInstance() && !AnimateUI.GetInstance().m_bHomeFriend )
+				if ( AnimateUI.GetInstance() && !AnimateUI.GetInstance().m_bHomeFriend && FriendControl.GetInstance() )
 				{
 					DestroyImmediate(FriendControl.GetInstance().TwoBtnPopup);
 				}
