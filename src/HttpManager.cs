@@ -337,7 +337,8 @@ public class HttpManager : MonoBehaviour
 	{
 		LogHttpError(data, null, data.httperror, data.req.param.Print());
 		data.req.resultcode = ERRORCODE.POST_DATA_ERROR;
-		failedRequests.Add(data);
+		if (!failedRequests.Contains(data))
+			failedRequests.Add(data);
 		
 		if (data.InvokeHandler() == false)
 		{
