@@ -218,38 +218,39 @@ public class InventoryItemInfo : MonoBehaviour
 					int iGrowthEquipID1 = GAME.GetInstance().ItemMgr.GetEquipGrowthID( equipSlotItem.nItemID );
 					iGrowthEquipID1 += equipSlotItem.nEnchantLevel;
 
-					// If the equipped weapon's growth row is missing, InitItem returns here, so
-					// the convert icon, the equip flag and the click handler set later in this
-					// method are never applied.
+					// If the equipped weapon's growth row is missing, the compare arrow is hidden
+					// and no comparison is made.
 					if ( !Data.GetInstance().ITEM_ENCHANT_Dic.ContainsKey( iGrowthEquipID1 ) )
 					{
-						return;
-					}
-
-					int rate1 = int.Parse( Data.GetInstance().ITEM_ENCHANT_Dic[iGrowthEquipID1][5] );
-					// Enchant rates are stored in hundredths of a percent: a base attack of 100
-					// with rate 2500 gives 100 + 100 * 0.25 = 125.
-					double dAttack = equipSlotItem.m_kBaseOptionList[0].nOptionValue + ( equipSlotItem.m_kBaseOptionList[0].nOptionValue * (rate1 * 0.0001f) );
-					iAtt = System.Convert.ToInt32( dAttack );
-
-					int iGrowthEquipID2 = GAME.GetInstance().ItemMgr.GetEquipGrowthID( m_item.nItemID );
-					iGrowthEquipID2 += m_item.nEnchantLevel;
-
-					// Unlike the equipped item above, this lookup is not checked first, so the
-					// inventory item's growth ID must exist in ITEM_ENCHANT_Dic.
-					rate1 = int.Parse( Data.GetInstance().ITEM_ENCHANT_Dic[iGrowthEquipID2][5] );
-					dAttack = m_item.m_kBaseOptionList[0].nOptionValue + ( m_item.m_kBaseOptionList[0].nOptionValue * (rate1 * 0.0001f) );
-					iReAtt = System.Convert.ToInt32( dAttack );
-
-					// The arrow stays up only when the inventory weapon's enchanted attack is
-					// strictly higher; an equal value hides it.
-					if ( iAtt < iReAtt )
-					{
-						CompareArrow.spriteName = "itemslot_arrow_up";
+						CompareArrow.enabled = false;
 					}
 					else
 					{
-						CompareArrow.enabled = false;
+						int rate1 = int.Parse( Data.GetInstance().ITEM_ENCHANT_Dic[iGrowthEquipID1][5] );
+						// Enchant rates are stored in hundredths of a percent: a base attack of 100
+						// with rate 2500 gives 100 + 100 * 0.25 = 125.
+						double dAttack = equipSlotItem.m_kBaseOptionList[0].nOptionValue + ( equipSlotItem.m_kBaseOptionList[0].nOptionValue * (rate1 * 0.0001f) );
+						iAtt = System.Convert.ToInt32( dAttack );
+
+						int iGrowthEquipID2 = GAME.GetInstance().ItemMgr.GetEquipGrowthID( m_item.nItemID );
+						iGrowthEquipID2 += m_item.nEnchantLevel;
+
+						// Unlike the equipped item above, this lookup is not checked first, so the
+						// inventory item's growth ID must exist in ITEM_ENCHANT_Dic.
+						rate1 = int.Parse( Data.GetInstance().ITEM_ENCHANT_Dic[iGrowthEquipID2][5] );
+						dAttack = m_item.m_kBaseOptionList[0].nOptionValue + ( m_item.m_kBaseOptionList[0].nOptionValue * (rate1 * 0.0001f) );
+						iReAtt = System.Convert.ToInt32( dAttack );
+
+						// The arrow stays up only when the inventory weapon's enchanted attack is
+						// strictly higher; an equal value hides it.
+						if ( iAtt < iReAtt )
+						{
+							CompareArrow.spriteName = "itemslot_arrow_up";
+						}
+						else
+						{
+							CompareArrow.enabled = false;
+						}
 					}
 				}
 				else if ( equipSlotItem != null && ( type == E_ITEM_EQUIP_TYPE.E_ITEM_EQUIP_CAPE || type == E_ITEM_EQUIP_TYPE.E_ITEM_EQUIP_ACCESSORY ) )
