@@ -18,6 +18,7 @@ public class ItemComponents : MonoBehaviour {
     public UISprite ReinforceChecker;
 
     public UISprite SlotBG;
+    string m_strSlotBGDefault;
 
     public GameObject State;
 
@@ -35,6 +36,8 @@ public class ItemComponents : MonoBehaviour {
     {
         m_Item = item;
         m_bTouch = bTouch;
+        if (m_strSlotBGDefault == null)
+            m_strSlotBGDefault = SlotBG.spriteName;
 
         ItemNameLabel.text = Data.GetString_NAMING(Data.GetInstance().ITEM_BASE_Dic[item.nItemID][0]);
 
@@ -85,6 +88,9 @@ public class ItemComponents : MonoBehaviour {
             TypeLabel.text = Data.GetString_UI("STRING_UI_BAG_LABEL_003");
             ValueLabel.text = item.nItemCnt.ToString();
             State.SetActive(false);
+            ItemLevel.text = "";
+            ItemGrade.enabled = false;
+            SlotBG.spriteName = m_strSlotBGDefault;
         }
 
         // m_Item was already assigned at the top of the method. This sets the same value again.
