@@ -42,10 +42,16 @@ public class ItemInfoPopupContorol : MonoBehaviour
         ItemName.text = Data.GetString_NAMING(kItemBaseData[0]);
         ItemPrice.text = kItemBaseData[7];
 
-        // Column 7 of the equip table holds the tier. An item without an equip entry makes this
-        // lookup throw.
-        int iTier = int.Parse(Data.GetInstance().ITEM_EQUIP_Dic[item.nItemID][7]);
-        Tier.text = "T " + iTier;
+        // Column 7 of the equip table holds the tier. An item without an equip entry has no tier.
+        if (Data.GetInstance().ITEM_EQUIP_Dic.ContainsKey(item.nItemID))
+        {
+            int iTier = int.Parse(Data.GetInstance().ITEM_EQUIP_Dic[item.nItemID][7]);
+            Tier.text = "T " + iTier;
+        }
+        else
+        {
+            Tier.text = "";
+        }
 
         InitItemIcon(m_stItem);
 		InitMainParam(m_stItem);
