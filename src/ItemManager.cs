@@ -449,6 +449,10 @@ public class ItemManager : ScriptableObject
 	{
 		CALRERO.E_ITEM_LIST_TYPE result = CALRERO.E_ITEM_LIST_TYPE.E_ITEM_LIST_EQUIP;
 		string itemClassStrByID = this.GetItemClassStrByID(_ItemID);
+		if (itemClassStrByID == null)
+		{
+			return result;
+		}
 		if (itemClassStrByID.Equals("ItemClass_Equip"))
 		{
 			CALRERO.E_ITEM_EQUIP_TYPE itemEquipType = this.GetItemEquipType(_ItemID);
@@ -1157,8 +1161,8 @@ public class ItemManager : ScriptableObject
 		}
 		else if (_szParameter == "ParameterType_RATE_HP")
 		{
-			// Rate options are stored in hundredths, so 250 becomes 2.5. MP rate is added
-			// unscaled, so it is 100 times larger than the other rates.
+			// Rate options are stored in hundredths, so 250 becomes 2.5. MP rate is scaled the
+			// same way.
 			_kDPState.HP_ITEM_PER += (float)_iValue * 0.01f;
 		}
 		else if (_szParameter == "ParameterType_MP")
@@ -1167,7 +1171,7 @@ public class ItemManager : ScriptableObject
 		}
 		else if (_szParameter == "ParameterType_RATE_MP")
 		{
-			_kDPState.MP_ITEM_PER += (float)_iValue;
+			_kDPState.MP_ITEM_PER += (float)_iValue * 0.01f;
 		}
 		else if (_szParameter == "ParameterType_AP")
 		{
@@ -1494,7 +1498,7 @@ public class ItemManager : ScriptableObject
 			int num = equipGrowthID + (_iGrade - 1) * 6 + _iLevel;
 			int num2 = num + 1;
 			int num3 = int.Parse(Data.GetInstance().ITEM_ENCHANT_ARM_Dic[equipGrowthID][0]);
-			if (num2 < baseToTableID + num3)
+			if (num2 < equipGrowthID + num3)
 			{
 				return num2;
 			}
