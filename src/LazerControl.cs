@@ -209,6 +209,7 @@ public class LazerControl : MonoBehaviour
         // loop, no target is locked and the beam runs at full length.
         GameObject NearTargetObj = OwnerPawn.gameObject;
         float nDistance = 0;
+        Target.RemoveAll(t => t == null);
         for(int i=0; i< Target.Count; i++)
         {
             TargetDistance = Vector3.Distance(OwnerPawn.gameObject.transform.position, Target[i].gameObject.transform.position);
