@@ -1047,10 +1047,9 @@ public class MissionChecker : MonoBehaviour
     /// <returns></returns>
     public bool CheckTimeattackEnd()
     {
-        // This compares against "TimeAttack" with a capital A, while StartMissionStage stores the
-        // table value and Update compares it with "Timeattack"; the two spellings are different
-        // strings and do not match each other.
-        if (m_strStageType == "TimeAttack" && !bCounttime)
+        // This compares against "Timeattack", the same spelling that StartMissionStage stores
+        // from the table and that Update compares it with.
+        if (m_strStageType == "Timeattack" && !bCounttime)
         {
             return true;
         }
