@@ -88,10 +88,9 @@ public class MissionClearRewardControl : MonoBehaviour
         }
 
 
-        // The full chest counts as claimable only on an exact match with STEP2. A count above
-        // STEP2 that is not yet claimed matches none of these branches and keeps the previous
-        // sprite and effects.
-        if (rewardInfo.nRankCnt == nAllTargetCnt && rewardInfo.bAllClear == false)
+        // The full chest counts as claimable once the count reaches STEP2 and it has not yet
+        // been claimed.
+        if (rewardInfo.nRankCnt >= nAllTargetCnt && rewardInfo.bAllClear == false)
         {// 보상을 수령할 수 있는 상태
             AllRewardAlram.enabled = true;
             AllReward.spriteName = "musinbox02";
