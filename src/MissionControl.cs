@@ -205,11 +205,11 @@ public class MissionControl : MonoBehaviour
         }
         else
         {
-            // A locked or uncleared current world blocks moving forward, except when the next
-            // world is the last one (WorldID+1 == m_worldMax), which passes this check.
+            // A locked or uncleared current world blocks moving forward, including when the next
+            // world is the last one (WorldID+1 == m_worldMax).
             if(GetInstance().CurrentPlate.StageClearState == STAGE_STATE.NONE_CLEAR || GetInstance().CurrentPlate.StageClearState == STAGE_STATE.LOCK)
             {
-                if (GAME.GetInstance().WorldID + 1 < m_worldMax)
+                if (GAME.GetInstance().WorldID + 1 <= m_worldMax)
                 {
                     // 다음 월드로 갈 수 있는 조건이 성립하지 않았습니다
                     PopupControl.SimplePopup(AnimateUI.GetInstance().transform, new Vector3(0, 220.0f), Data.GetString_MSG("STRING_MSG_WORLD_LOCK"), 1.0f);
