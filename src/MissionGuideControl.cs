@@ -30,8 +30,8 @@ public class MissionGuideControl : MonoBehaviour {
             return;
         }
         SetBtnEffect();
-        // The group id is taken before any stage-20 override, so the button target still follows
-        // the original row even if the override below replaces listWaypoint.
+        // The group id is taken here and taken again if the stage-20 override below replaces
+        // listWaypoint, so the button target follows the row in use.
         int nID = int.Parse(listWaypoint[0]);
 
         // 엘리트 던전 개방 안내인데 던전을 열어두로 바로버튼이 실행됨. 20스테이지 클리어후에 열려야정상.
@@ -40,6 +40,7 @@ public class MissionGuideControl : MonoBehaviour {
             // 10002.
             nClearID = 10002;
             listWaypoint = Data.GetInstance().MISSION_NAVI_Dic[nClearID];
+            nID = int.Parse(listWaypoint[0]);
         }
 
         List<string> listGroup = new List<string>();
