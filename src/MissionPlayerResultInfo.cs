@@ -112,6 +112,7 @@ public class MissionPlayerResultInfo : MonoBehaviour
 			return;
 		
 		m_nCurrentLevel = iLevel;
+		m_nInitLevel = iBeforeLevel;
 		m_Exp = iExp;
 		
 		PlayerLevel.text = Data.GetString_UI ("STRING_UI_HERO_ABILTIY_001") + iLevel;
@@ -217,11 +218,6 @@ public class MissionPlayerResultInfo : MonoBehaviour
 
 				m_NeedExp = long.Parse(Data.GetInstance().GetExpData (m_nInitLevel+1)[0]);
 
-				// Before the final level-up, the previous level's requirement is taken off the
-				// stored experience.
-				long nPreNeedExp = long.Parse(Data.GetInstance().GetExpData(m_nInitLevel)[0]);
-				if(m_nIncreaseLevel > 0)
-					m_Exp-=nPreNeedExp;
 				m_RemainderExp = m_Exp / (double)m_NeedExp;
 				PlayerLevel.text =  Data.GetString_UI ("STRING_UI_HERO_ABILTIY_001")+m_nInitLevel;
 		
