@@ -271,7 +271,11 @@ public class MissionPopupControl : MonoBehaviour
 					}
 					else if(GAME.GetInstance().missionChecker.StageClearCnt < GAME.GetInstance().StageID - 1)
 					{
-						m_scenarioInfo = GAME.GetInstance().missionChecker.ScenarioInfoDic[GAME.GetInstance().WorldID][GAME.GetInstance().StageID];
+						stMissionInfo missionInfo = new stMissionInfo();
+						missionInfo.InitMissionInfo(GAME.GetInstance().WorldID, GAME.GetInstance().StageID, 
+						                            0,0,0);
+						
+						m_scenarioInfo = missionInfo;
 						m_bSweepError = true;
 					}
 				}
