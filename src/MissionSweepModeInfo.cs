@@ -132,6 +132,14 @@ public class MissionSweepModeInfo : MonoBehaviour {
 
         }
 
+        if (TxMaxPlayCnt < 2)
+        {
+            MultiSweepBtn.isEnabled = false;
+            MultiNeedKey.alpha = 0.7f;
+
+            m_nSweepCnt = TxMaxPlayCnt;
+        }
+
         // VIP에 의한 다회 소탕 오픈시. //////////////////////////////////////////////////////////
         if (Data.GetVIPValue(CALRERO.VIP_TYPE.UNLOCK_5SWEEP_ELITE, GAME.GetInstance().accountInfo.nVipGrade) == 0)
         {
@@ -237,6 +245,14 @@ public class MissionSweepModeInfo : MonoBehaviour {
                 m_nSweepCnt = TxMaxPlayCnt;
             }
 
+        }
+
+        if (TxMaxPlayCnt < 2)
+        {
+            MultiSweepBtn.isEnabled = false;
+            MultiNeedKey.alpha = 0.7f;
+
+            m_nSweepCnt = TxMaxPlayCnt;
         }
 
         // VIP에 의한 다회 소탕 오픈시. //////////////////////////////////////////////////////////
