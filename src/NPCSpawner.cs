@@ -35,9 +35,9 @@ public class NPCSpawner : MonoBehaviour
 		ObjectPoolMgr.GetInstance();
 		if(GAME.GetInstance().playMode == CALRERO.PLAY_MODE.EXPEDITION)
 		{
-            // In expedition mode the counter starts at the number of spawn entries, then rises by
+            // In expedition mode the counter starts at zero, then rises by
             // one per NPC actually spawned.
-            mobMax = spawnDatum.Length;
+            mobMax = 0;
 		}
 		checkSpawnDatum(CALRERO.SPAWN_TYPE.TIME);
 
