@@ -87,11 +87,11 @@ public partial class NetClient : MonoBehaviour {
 			{
 				scRespawnRadiusEffectObj scPacket = new scRespawnRadiusEffectObj(packet.RawBytes);
 				// The local player's own radius effect is created locally, so only remote casters
-				// are replayed. targetEntity must belong to a known player, because .pawn is read
-				// before any null check.
+				// are replayed. A targetEntity that is not a known player is passed on as a null
+				// target pawn.
 				if (scPacket.Entity != myEntity)
 				{
-					Pawn TP = findNetPlayerBy((uint)scPacket.targetEntity).pawn;
+					Pawn TP = findNetPlayerBy((uint)scPacket.targetEntity) != null ? findNetPlayerBy((uint)scPacket.targetEntity).pawn : null;
 							
 					if (findNetPlayerBy(scPacket.Entity) != null)
 					{
@@ -107,7 +107,7 @@ public partial class NetClient : MonoBehaviour {
 				scRespawnRadiusEffectObjForBuff scPacket = new scRespawnRadiusEffectObjForBuff(packet.RawBytes);
 				if (scPacket.Entity != myEntity)
 				{
-					Pawn TP = findNetPlayerBy((uint)scPacket.targetEntity).pawn;
+					Pawn TP = findNetPlayerBy((uint)scPacket.targetEntity) != null ? findNetPlayerBy((uint)scPacket.targetEntity).pawn : null;
 									
 					if (findNetPlayerBy(scPacket.Entity) != null)
 					{
