@@ -46,7 +46,7 @@ public partial class NetClient : MonoBehaviour
 
     private void feverStartNetPlayer(uint entity)
     {
-        if(netPlayers[entity] != null)
+        if(netPlayers.ContainsKey(entity) && netPlayers[entity] != null)
         {
             netPlayers[entity].pawn.SimStartFever();
         }
