@@ -581,7 +581,7 @@ public partial class NetClient : MonoBehaviour
 	
 	public void SendCS_Party_Sweep_Play(int _nMatchType, PARTY_SUB_MATCH_TYPE _partySubMatchType = PARTY_SUB_MATCH_TYPE.NONE, int _nMapIndex = 0)
 	{
-		// The sweep flag is set before sending. The packet is tagged UdpSnd but still goes out
+		// The sweep flag is set before sending. The packet is tagged TcpSnd and goes out
 		// through TcpSend.
 		m_bPartySweep = true;
 		csSweepPlay csData = new csSweepPlay
@@ -592,7 +592,7 @@ public partial class NetClient : MonoBehaviour
 				PartySubMatchType = (int)_partySubMatchType,
 				MapIndex = _nMapIndex
 			};
-		_session.TcpSend(Packet.FromProtocol(Protocol.ID.CS_SWEEP_PLAY, csData, Packet.Tag.UdpSnd));
+		_session.TcpSend(Packet.FromProtocol(Protocol.ID.CS_SWEEP_PLAY, csData, Packet.Tag.TcpSnd));
 	}
 #endregion //sending packet
 
