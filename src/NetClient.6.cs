@@ -186,7 +186,8 @@ public partial class NetClient : MonoBehaviour
 					#endregion
 
 					// Packets queued before login are flushed after the session changes to GAME.
-					// The list is not cleared here, so a later login flushes them again.
+					// Each packet leaves the list once its send is confirmed (TcpSent), so a later
+					// login sends again only those still unconfirmed.
 					SendReservedPackets();
 
 					PushPlugin.Instance.CheckSendDeviceToken();
