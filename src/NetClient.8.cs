@@ -629,14 +629,15 @@ public partial class NetClient : MonoBehaviour
     {
         int cid_ = (int)scData.CID;
         int warpoint_ = scData.WarPoint;
-        // The total goes up by the reloaded character's war point while that class's slot is
-        // overwritten. nClassType is 1-based into CharWarpoint.
+        // The total takes the reloaded character's war point in place of that class's old slot
+        // value. nClassType is 1-based into CharWarpoint.
         GAME.GetInstance().gameObject.GetComponent<CharStatManager>().TotalWarpoint += warpoint_;
 
         for (int i = 0; i < GAME.GetInstance().accountInfo.stCharInfo.Count; i++)
         {
             if (GAME.GetInstance().accountInfo.stCharInfo[i].nCID == cid_)
             {                
+                GAME.GetInstance().gameObject.GetComponent<CharStatManager>().TotalWarpoint -= GAME.GetInstance().gameObject.GetComponent<CharStatManager>().CharWarpoint[GAME.GetInstance().accountInfo.stCharInfo[i].nClassType-1];
                 GAME.GetInstance().gameObject.GetComponent<CharStatManager>().CharWarpoint[GAME.GetInstance().accountInfo.stCharInfo[i].nClassType-1] = warpoint_;
                 break;
             }
