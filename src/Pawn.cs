@@ -366,12 +366,12 @@ public class Pawn : MonoBehaviour
 		if (this.bNPC)
 		{
 			List<string> npcStat = GAME.GetInstance().GetNPCStatByCode(this.CODE);
-			// In this NPC branch HP_SKILL_PER is used as a raw multiplier with no /100, unlike the
-			// player formula and the NPC MP branch.
-			this.stat.HPMax = (int)(float.Parse(npcStat[6]) * (1f + this.DP_Stat.HP_SKILL_PER) + this.DP_Stat.HP_SKILL_VALUE);
+			// In this NPC branch HP_SKILL_PER is a percentage divided by 100, as in the player
+			// formula and the NPC MP branch.
+			this.stat.HPMax = (int)(float.Parse(npcStat[6]) * (1f + this.DP_Stat.HP_SKILL_PER / 100f) + this.DP_Stat.HP_SKILL_VALUE);
 			// Only the buff portion is added to current HP, so a recomputation adds the full buff
 			// amount again rather than a delta.
-			this.stat.HP = this.stat.HP + (int)(float.Parse(npcStat[6]) * this.DP_Stat.HP_SKILL_PER + this.DP_Stat.HP_SKILL_VALUE);
+			this.stat.HP = this.stat.HP + (int)(float.Parse(npcStat[6]) * (this.DP_Stat.HP_SKILL_PER / 100f) + this.DP_Stat.HP_SKILL_VALUE);
 			this.stat.HP = Mathf.Clamp(this.stat.HP, 0, this.stat.HPMax);
 			return;
 		}
@@ -832,9 +832,9 @@ public class Pawn : MonoBehaviour
 		playerController.rangeWeapon = gameObject.GetComponent<RangeWeapon>();
 		pawn.BuffController = gameObject.AddComponent<BuffEffectManager>();
 		pawn.BuffController.thisPawn = pawn;
-		// This condition is true unless the pawn is both net and data, so remote players normally
-		// get the local guild info.
-		if (!bNet || !bData)
+		// Only the local player takes the local guild info. Remote and data pawns use the guild
+		// data carried in charData.
+		if (!bNet && !bData)
 		{
 			bool havebuff = false;
 			pawn.BuffController.SetGuildInfo(GAME.GetInstance().guildInfo.nGuildLevel, GAME.GetInstance().guildInfo.nYesterdayCheck, havebuff);
@@ -1758,9 +1758,9 @@ public class Pawn : MonoBehaviour
 			this.stat.HP = netCurHP;
 			this.stat.HP = Mathf.Clamp(this.stat.HP, 0, this.stat.HPMax);
 		}
-		// Reflection runs even when HP did not change. A reflected hit that itself triggers
-		// reflection on the attacker recurses back and forth.
-		if (this.BuffController.fReflectionValue != 0f)
+		// Reflection runs only for nonzero damage. A reflected hit may reflect back on the
+		// attacker, and the exchange ends once the truncated damage reaches zero.
+		if (this.BuffController.fReflectionValue != 0f && damage > 0)
 		{
 			attackerPawn.takeDamage((int)((float)damage * this.BuffController.fReflectionValue), this, false, false, false, false, false, -1, 0);
 		}
@@ -2627,7 +2627,7 @@ public class Pawn : MonoBehaviour
 		}
 		else
 		{
-			this.m_TwoBtnPopup.transform.parent = GameObject.Find("UI Root (2D)").transform;
+			this.DiePopup.transform.parent = GameObject.Find("UI Root (2D)").transform;
 		}
 		this.DiePopup.transform.localPosition = Vector3.zero;
 		this.DiePopup.transform.localScale = Vector3.one;
