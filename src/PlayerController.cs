@@ -1702,7 +1702,7 @@ public class PlayerController : Controller
 			return;
 		}
 		// Button 6 is still allowed while shocked.
-		if (this.CheckElectricShok() && nButtonIndex != 6)
+		if (this.CheckElectricShok() && nButtonIndex != 5)
 		{
 			this.ator.SetTrigger(this.Hash_tHit);
 			return;
@@ -2728,9 +2728,11 @@ public class PlayerController : Controller
 						{
 							this.pawn.rigidbody.collisionDetectionMode = CollisionDetectionMode.Discrete;
 						}
+						this.NextAttackState.bReady = false;
+						this.NextAttackState.nButtonIndex = 0;
+						return;
 					}
-					// When the current index is missing from SKILL_Dic, this lookup still runs
-					// after the cleanup above.
+					// This lookup runs only when the current index is present in SKILL_Dic.
 					List<string> list = global::Data.GetInstance().SKILL_Dic[this.pawn.nUseSkillIndex];
 					if (!this.AddRootDebuff)
 					{
@@ -2803,6 +2805,7 @@ public class PlayerController : Controller
 				{
 					this.pawn.rigidbody.collisionDetectionMode = CollisionDetectionMode.Discrete;
 				}
+				return;
 			}
 			List<string> list2 = global::Data.GetInstance().SKILL_Dic[this.pawn.nUseSkillIndex];
 			if (!this.AddRootDebuff)
