@@ -134,7 +134,7 @@ public class Projectile : MonoBehaviour
 
 				Vector3 tempdir = con.targetPC.transform.position - transform.position;
 				direction = tempdir;
-				con.transform.rotation = Quaternion.LookRotation(direction);
+				con.transform.rotation = Quaternion.LookRotation(new Vector3(direction.x, 0, direction.z));
 				transform.rotation = Quaternion.LookRotation(direction);
 				direction = transform.forward;
 			}
