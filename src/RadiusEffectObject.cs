@@ -341,11 +341,11 @@ public class RadiusEffectObject : MonoBehaviour
 			if (!col.gameObject.CompareTag("PAWN"))
 				continue;
 
-			// In other play modes, meeting a non-NPC pawn ends the whole loop, so targets later in
-			// the array are not hit, though the effect, sound and destroy still run.
+			// In other play modes, non-NPC pawns are skipped and the remaining targets are still
+			// checked.
 			if ((GAME.GetInstance().playMode != CALRERO.PLAY_MODE.BATTLE && GAME.GetInstance().playMode != CALRERO.PLAY_MODE.LOAD_OF_MASTER && GAME.GetInstance().playMode != CALRERO.PLAY_MODE.EXPEDITION) && !col.gameObject.GetComponentInChildren<Pawn>().bNPC)
 			{
-				return;
+				continue;
 			}
 
 			if (col.gameObject.GetComponent<Pawn>().teamType == owner.GetComponent<Pawn>().teamType && owner.GetComponent<Pawn>().teamType != CALRERO.TEAM_TYPE.ALL_ENEMY)
