@@ -52,8 +52,7 @@ public class RaidHistoryCellCtrl : MonoBehaviour {
 
 		// Your own row, or a screen without AnimateUI, hides the button that opens a player's
 		// info.
-		if(UseraID == GAME.GetInstance().accountInfo.accountID || AnimateUI.GetInstance() == null)
-			HomeBtn.SetActive(false);
+		HomeBtn.SetActive(!(UseraID == GAME.GetInstance().accountInfo.accountID || AnimateUI.GetInstance() == null));
 
 		if(classtype == 1)
 		{
