@@ -39,6 +39,7 @@ public class RaidHistoryGridCtrl : MonoBehaviour
 		JSONObject 	raiddetail = json["raiddetail"][0];
 
 		//공략자 정보를 뺀 리스트를 다시 구성한다
+		m_historyList = new JSONObject();
 		for(int i = 1; i < json["raiddetail"].Count; i++)
 		{
 			m_historyList.Put( json["raiddetail"][i] );
