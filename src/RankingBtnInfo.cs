@@ -89,6 +89,8 @@ public class RankingBtnInfo : MonoBehaviour
 		// throws FormatException.
 		int nChildrenCount = int.Parse( dataList[m_nBtnIndex][1] );
 
+		m_childrenKeyList.Clear();
+
 		for(int i = m_nBtnIndex + 1; i < m_nBtnIndex + nChildrenCount + 1; i++)
 		{
 			m_childrenKeyList.Add(i);
