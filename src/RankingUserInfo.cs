@@ -143,9 +143,9 @@ public class RankingUserInfo : MonoBehaviour {
 		strBuilder.Append(GAME.GetInstance().getSelectedCharacterInfo().nClassType);
 		ClassType.spriteName = strBuilder.ToString();
 
-		// Any positive current rank forces bLastWeek to false, so the change label is shown only
-		// when the rank is 0 or below and the caller passed true.
-		if (rankInfo.m_iRank > 0)
+		// A negative current rank forces bLastWeek to false, so the change label is shown only
+		// when the rank is 0 or above and the caller passed true.
+		if (rankInfo.m_iRank < 0)
 		{
 			bLastWeek = false;
 		}
