@@ -282,9 +282,9 @@ public class ResManager
 
     private Font GetSuitableFont(string fontName)
     {
-        // Names containing "Medium" or "Black" map to fMedium, which is the Regular face for Thai
-        // and the default languages. Every other name maps to fBold.
-        if (fontName.Contains("Medium") || fontName.Contains("Black"))
+        // Names containing "Medium" or "Regular" map to fMedium, which is the Regular face for Thai
+        // and the default languages. Every other name, including "Black", maps to fBold.
+        if (fontName.Contains("Medium") || fontName.Contains("Regular"))
         {
             return fMedium;
         }
