@@ -293,7 +293,7 @@ public class ScenarioRewardControl : MonoBehaviour {
 
 		for(int i = 0 ; i < Rewards.Length ; ++i) {
 			if(Rewards[i].DoSelect.activeSelf){
-				Rewards[i].DoSelect.GetComponent<BoxCollider>().enabled = true;
+				Rewards[i].DoSelect.GetComponent<BoxCollider>().enabled = false;
 			}
 		}
 	}
