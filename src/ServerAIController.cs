@@ -75,9 +75,9 @@ public class ServerAIController : MonoBehaviour
             }
         }
 
-        // If every slot is taken, the NPC falls back to a slot chosen by entity number. This only
-        // works for entities 1 to 6.
-        return meleePos[aiCon.NpcEntity - 1];
+        // If every slot is taken, the NPC falls back to a slot chosen by entity number. Entity
+        // numbers wrap around the six slots.
+        return meleePos[(aiCon.NpcEntity - 1) % meleePos.Length];
     }
 
     private Vector3[] getFixedSixMeleePos(Vector3 originPos, float originRadius, float attackRadius)
