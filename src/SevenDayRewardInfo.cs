@@ -25,6 +25,7 @@ public class SevenDayRewardInfo : MonoBehaviour
         GetBtn.GetComponentInChildren<UILabel>().text = Data.GetString_UI("STRING_UI_7EVENT_BT_003");
 
         eventid = json.GetInt("event_id");
+        GetBtn.GetComponent<UIButton>().isEnabled = true;
         if (!(AnimateUI.GetInstance().m_SevendayEvent.GetComponent<SevenDayevent>().IsEnableGetByDayCount() && json.GetString("clearflag") == "Y" && json.GetString("rewardflag") == "N"))
         {
             GetBtn.GetComponent<UIButton>().isEnabled = false;
