@@ -88,17 +88,17 @@ public class SkillSlotControl : MonoBehaviour
                 SkillButtons[i].GetComponent<SkillSlotInfoAtHome>().Lock.gameObject.SetActive(false);
                 for (int y = 0; y < equiped.Count; y++)
                 {
-                    // A soul is matched by its 1-based nEquipSlot. The index passed on is y+1, its
-                    // position in the equipped list, not the slot number.
+                    // A soul is matched by its 1-based nEquipSlot. The index passed on is i+1, the
+                    // slot number, not its position in the equipped list.
                     if (equiped[y].nEquipSlot == i + 1)
                     {
                         if (equiped[y].eCardType == SLOT_STATE.ACTIVE)
                         {
-                            SkillButtons[i].GetComponent<SkillSlotInfoAtHome>().InitSkillSlot(equiped[y], y + 1, GAME.GetInstance().SoulMgr.SelectedClass, false, m_eSlotType, SlotCount);
+                            SkillButtons[i].GetComponent<SkillSlotInfoAtHome>().InitSkillSlot(equiped[y], i + 1, GAME.GetInstance().SoulMgr.SelectedClass, false, m_eSlotType, SlotCount);
                         }
                         else if (equiped[y].eCardType == SLOT_STATE.PASSIVE)
                         {
-                            SkillButtons[i].GetComponent<SkillSlotInfoAtHome>().InitSubSkillSlot(equiped[y], y + 1, false, m_eSlotType, SlotCount);
+                            SkillButtons[i].GetComponent<SkillSlotInfoAtHome>().InitSubSkillSlot(equiped[y], i + 1, false, m_eSlotType, SlotCount);
                         }
                     }
                 }
