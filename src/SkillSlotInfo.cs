@@ -159,12 +159,12 @@ public class SkillSlotInfo : MonoBehaviour
         {
             TimeSpan timeSpan = DateTime.Now - fPauseStartTime;
             float num = (float)timeSpan.TotalMilliseconds / 1000f;
-            if (fCountTime - num >= 0f)
+            float num2 = fCountTime - fCountTime * Mathf.Clamp01(t);
+            if (num2 - num >= 0f)
             {
-                fCountTime -= num;
-                // t keeps its progress fraction and only the remaining seconds shrink, so the
-                // shown number jumps down while the fill continues from where it was.
-                t += Time.deltaTime / (fCountTime + CoolTimeSafeValue);
+                // The hidden seconds advance t against the full duration, so the fill and the
+                // shown number both continue from the remaining time.
+                t += num / (fCountTime + CoolTimeSafeValue);
                 CoolTIme();
             }
             else
