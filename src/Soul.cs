@@ -121,7 +121,7 @@ public class Soul
     public void SetSoulStarLevelWP(int _nClassType)
     {
 		//소울 스타레벨 당 포스
-        int[] nStarInfo = GAME.GetInstance().SoulMgr.GetSoulBuffEffectValue(nSoulID, nStarLevel, (int)CALRERO.CLASSTAG.PROTOTYPE);
+        int[] nStarInfo = GAME.GetInstance().SoulMgr.GetSoulBuffEffectValue(nSoulID, nStarLevel, _nClassType);
 
         // The two terms are the same value, so the average equals nStarInfo[0]; for example 30 +
         // 30 gives 60, halved to 30, then multiplied by DAMAGE_TO_POWERLEVEL.
