@@ -39,6 +39,10 @@ public class SoulCardBtnInfo : MonoBehaviour
 		}
 		
 		Face.enabled = true;
+		if(GradeBG != null)
+			GradeBG.enabled = true;
+		if(Grade != null)
+			Grade.enabled = true;
 
 		if(Name != null)
 		{
