@@ -100,7 +100,7 @@ public class SoulEquipControl : MonoBehaviour{
             bool bIsCraftable = GAME.GetInstance().SoulMgr.IsCraftable(soulEquipIDList[i]);
             bool bInInven = GAME.GetInstance().SoulMgr.SoulEquipItemDic.ContainsKey(soulEquipIDList[i]);
             bool bIsMaterialFull = false;
-            if (bIsCraftable && !bInInven)
+            if (bIsCraftable)
             {
                 bIsMaterialFull = GAME.GetInstance().SoulMgr.CheckCraftMaterial(soulEquipIDList[i], false);
             }
