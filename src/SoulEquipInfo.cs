@@ -163,8 +163,8 @@ public class SoulEquipInfo : MonoBehaviour
 		{
 			nMaterialInvenCnt = GAME.GetInstance().SoulMgr.SoulEquipItemDic[m_nItemID].nItemCnt;
 		}
-		// Each material slot overwrites IsCraftable, so after several slots only the last one
-		// initialised decides it.
+		// The first material slot sets IsCraftable from its own count, and any later slot that is
+		// short clears it.
 		if (nMaterialInvenCnt < nMaterialCnt)
 		{
 			// "[ff0000]...[-]" is NGUI colour markup; 2 held of 5 needed shows as a red "2"
@@ -175,7 +175,8 @@ public class SoulEquipInfo : MonoBehaviour
 		else if (nMaterialInvenCnt >= nMaterialCnt)
 		{
 			strBuilder.Append(nMaterialInvenCnt).Append("/").Append(nMaterialCnt);
-			SoulEquipCraftControl.GetInstance().IsCraftable = true;
+			if (nIndex == 0)
+				SoulEquipCraftControl.GetInstance().IsCraftable = true;
 		}
 		MaterialCnt.text = strBuilder.ToString();
 
