@@ -462,6 +462,8 @@ public class SoulFunctionControl : MonoBehaviour
 	/// </summary>
 	public void SetDeckBtnState(SLOT_STATE eType, int nIndex)
 	{
+		m_nDeckIndex = nIndex + 1;
+		
 		// For an eType other than ACTIVE or PASSIVE this array of null entries is used and the
 		// loop throws on ThisBtn.
 		SelectDeckInfo[] DeckInfoArray = new SelectDeckInfo[5];
