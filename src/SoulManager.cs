@@ -2688,15 +2688,15 @@ public class SoulManager : ScriptableObject
 
 	public CALRERO.SOUL_GRADE GetSoulGradeEnum(int _nGrade)
 	{
-		// Grade numbers map to tiers: 1 to 2 is NORMAL, 3 to 4 MAGIC, 5 to 7 RARE. Values that
-		// match no range fall back to NORMAL.
+		// Grade numbers map to tiers: 1 to 2 is NORMAL, 3 to 4 MAGIC, 5 to 7 RARE, 8 and above
+		// EPIC.
 		if(_nGrade <= 2)
 			return CALRERO.SOUL_GRADE.NORMAL;
 		else if(_nGrade > 2 && _nGrade <= 4)
 			return CALRERO.SOUL_GRADE.MAGIC;
 		else if(_nGrade > 4 && _nGrade <= 7)
 			return CALRERO.SOUL_GRADE.RARE;
-		else if(_nGrade > 8)
+		else if(_nGrade >= 8)
 			return CALRERO.SOUL_GRADE.EPIC;
 		return CALRERO.SOUL_GRADE.NORMAL;
 	}
