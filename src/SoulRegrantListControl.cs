@@ -365,6 +365,7 @@ public class SoulRegrantListControl : MonoBehaviour {
 		m_nCurSelectedIndex = 0;
 		m_nIndexOffset = 0;
 		m_nSelectedBuffID = m_soul.nMagicBuffID;
+		m_bSelectedIconLock = false;
 		GradeLight.spriteName = "soul_change_light01";
 		if(m_soul.bNewMagicAbility) { m_bCheckMagicTab = true; }
 		GAME.GetInstance().SoulMgr.DeleteAbilityNewFlag(m_soul.nSoulSeq, CALRERO.SOUL_GRADE.MAGIC);
@@ -379,6 +380,7 @@ public class SoulRegrantListControl : MonoBehaviour {
 		m_nCurSelectedIndex = 0;
 		m_nIndexOffset = 0;
 		m_nSelectedBuffID = m_soul.nRareBuffID;
+		m_bSelectedIconLock = false;
 		GradeLight.spriteName = "soul_change_light02";
 		if(m_soul.bNewRareAbility) { m_bCheckRareTab = true; }
 		GAME.GetInstance().SoulMgr.DeleteAbilityNewFlag(m_soul.nSoulSeq, CALRERO.SOUL_GRADE.RARE);
@@ -391,6 +393,7 @@ public class SoulRegrantListControl : MonoBehaviour {
 	{
 		m_nIndexOffset = 0;
 		m_nSelectedBuffID = m_soul.nEpicBuffID;
+		m_bSelectedIconLock = false;
 		if(m_soul.bNewEpicAbility) { m_bCheckEpicTab = true; }
 		GAME.GetInstance().SoulMgr.DeleteAbilityNewFlag(m_soul.nSoulSeq, CALRERO.SOUL_GRADE.EPIC);
 
