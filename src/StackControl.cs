@@ -173,7 +173,7 @@ public class StackControl : MonoBehaviour
 
 			// The covered screen is deactivated only after its slide finishes so the exit stays
 			// visible.
-			StartCoroutine(DelayedHide(oldNode.GetComponent<TweenPosition>().duration, oldNode));
+			StartCoroutine(DelayedHideCovered(oldNode.GetComponent<TweenPosition>().duration, oldNode));
 		}
 
 		GameObject animateObject = (GameObject)Instantiate(AnimateNode) as GameObject;
@@ -318,10 +318,14 @@ public class StackControl : MonoBehaviour
 			}
 			else if (itemList.Contains(children))
 			{
-				// Popping a screen that is not on top destroys it at once with no animation, and
-				// its callbacks entry stays in place.
+				// Popping a screen that is not on top destroys it and its wrapper at once with no
+				// animation, and its callbacks entry is removed with it.
+				GameObject wrapper = children.transform.parent.gameObject;
+				int index = itemList.IndexOf(children);
 				DestroyImmediate(children);
+				DestroyImmediate(wrapper);
 				itemList.Remove(children);
+				callbackList.RemoveAt(index);
 
 				return true;
 			}
@@ -354,6 +358,15 @@ public class StackControl : MonoBehaviour
 
 		// bChild is never set here, so targets are always hidden.
 		if(!bChild)
+			target.SetActive(false);
+	}
+
+	private IEnumerator DelayedHideCovered(float delay, GameObject target)
+	{
+		yield return new WaitForSeconds(delay);
+
+		// Skipped when the screen has become the top again in the meantime.
+		if (!bChild && target != null && (itemList.Count == 0 || itemList[itemList.Count - 1].transform.parent.gameObject != target))
 			target.SetActive(false);
 	}
 
