@@ -109,6 +109,7 @@ public class TrailObject : MonoBehaviour {
 			{
 				m_bStart = false;
 				m_nPointIndex = 0;
+				m_fAccel = 0f;
 				SoundManager.GetInstance().UISoundPlay("UI_SND_ITEM_EXPUP_2", this.gameObject.transform);
 
 				Trail.transform.localPosition = Vector3.zero;
