@@ -251,7 +251,9 @@ public class TreasureShopMain : MonoBehaviour {
 	{
 		// Saves the remaining seconds and the close time so Start on the next opening can subtract
 		// the time spent away.
-		GAME.GetInstance().TreasureShopList.Put("shopremainsec", (int)nRemainTime);
+		if(GAME.GetInstance().TreasureShopList != null) {
+			GAME.GetInstance().TreasureShopList.Put("shopremainsec", (int)nRemainTime);
+		}
 		GAME.GetInstance().CloseTime		= DateTime.Now;
 		AnimateUI.GetInstance().CloseTreasureShop();
 	}
