@@ -979,7 +979,7 @@ internal class TutorialControl : MonoBehaviour
         if (m_kActionObject != null)
         {
             GameObject kEnableActionObject = null;
-            if (m_kActionObject.transform.childCount > 0)
+            if (m_kActionObject.transform.childCount > 0 || m_kTutorialInfo.m_eSubMode != TUTORIAL_SUB_MODE.E_NONE)
             {
                 kEnableActionObject = m_kActionObject;
             }
