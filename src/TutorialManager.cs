@@ -567,7 +567,7 @@ public class TutorialManager : MonoBehaviour {
 					
 					if (m_kTutorialObject == null)
 					{
-						m_kTutorialObject = CreateTutorialObject();
+						CreateTutorialObject();
 					}
 
 					if (m_kTutorialObject.activeSelf == false)
@@ -1239,6 +1239,7 @@ public class TutorialManager : MonoBehaviour {
 								GAME.GetInstance().m_iTutorialStep = _kConditionTutorial.m_iNextStep;
 								m_kTutorialInfo = _kConditionTutorial;
 								StartTutorial(m_kTutorialInfo.m_iPassiveStep, true);
+								yield break;
 							}
 						}
 						break;
