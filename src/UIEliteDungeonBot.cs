@@ -34,6 +34,7 @@ public class UIEliteDungeonBot : MonoBehaviour
     private int buffPrice;
     private int boostid;
     private List<string> DungeonData;
+    private bool clearTimeShifted;
 
     void Start() 
     {
@@ -92,11 +93,12 @@ public class UIEliteDungeonBot : MonoBehaviour
         ClearTime2.text = GAME.GetInstance().MakeTimeString(int.Parse(DungeonData[12]));
         ClearTime3.text = GAME.GetInstance().MakeTimeString(int.Parse(DungeonData[11]));
 
-        if (!GAME.GetInstance().IsWideScreen)
+        if (!GAME.GetInstance().IsWideScreen && !clearTimeShifted)
         {
-            // On non-wide screens the clear-time group shifts 60 units left. This runs on every
-            // InitData call, so each call moves it again.
+            // On non-wide screens the clear-time group shifts 60 units left. This happens only on
+            // the first InitData call.
             ClearTimeTran.localPosition = new Vector3(ClearTimeTran.localPosition.x - 60f, ClearTimeTran.localPosition.y);
+            clearTimeShifted = true;
         }
 	}
 
@@ -205,6 +207,9 @@ public class UIEliteDungeonBot : MonoBehaviour
         if ( Data.GetInstance().ITEM_BASE_Dic[_nItemID][2].Equals("ItemClass_Equip"))
         {
             int TierIndex = GAME.GetInstance().ItemMgr.GetTierByItemID( _nItemID );
+            ItemGradeMark[_nIndex].enabled = true;
+            ItemTierBG[_nIndex].enabled = true;
+            ItemTier[_nIndex].enabled = true;
             SB.Remove(0, SB.Length);
             // GetTierColor takes a zero-based index, while tiers count from 1, hence TierIndex -
             // 1.
