@@ -51,13 +51,13 @@ public class UIExpeditionGuildCellCtrl : MonoBehaviour {
 		for(int i=0;i < j.Count; i++){
 			JSONObject jru = j[i]["char_info"];
 			int type = jru.GetInt("class_type");
-			// Entries with class type 0 are skipped; cells keep the server index i, so a skipped
-			// entry leaves a gap while count still drives the second loop.
+			// Entries with class type 0 are skipped; registered cells are filled in order by count,
+			// which then also drives the second loop.
 			if(type == 0)
 				continue;
 			count++;
 			// Class types are 1-based, so index stat tables with type - 1.
-			m_listItem[i].GetComponent<UIExpeditionGuildCell>().InitCellInfo(0, jru.GetLong("cid"), type, jru.GetInt("level"), CharStatMgr.CharStat[type - 1].HPMax,  CharStatMgr.CharWarpoint[type - 1], j[i].GetInt("income_gold"), j[i].GetInt("regtime"), null);
+			m_listItem[count - 1].GetComponent<UIExpeditionGuildCell>().InitCellInfo(0, jru.GetLong("cid"), type, jru.GetInt("level"), CharStatMgr.CharStat[type - 1].HPMax,  CharStatMgr.CharWarpoint[type - 1], j[i].GetInt("income_gold"), j[i].GetInt("regtime"), null);
 		}
 
 		for(int i=0;i<GAME.GetInstance().accountInfo.stCharInfo.Count;i++){
