@@ -248,6 +248,7 @@ public class UIGuildInfo : MonoBehaviour
 		}
 		else
 		{
+			this.bGuildMaster = false;
 			// A non-master gets a centred title with no icon, since the manage sprite is hidden.
 			this.GuildManageBtn.title.transform.localPosition = Vector3.zero;
 			this.GuildManageBtn.title.text = Data.GetString_UI("STRING_UI_GUILD_LEAVE");
