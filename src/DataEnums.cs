@@ -47,6 +47,7 @@ public enum PVECONTENT
 {
 	SCENARIO = 1 << 0,
 	DARK = 1 << 1,
+	ELITE = 1 << 2,
 }
 
 /// <summary>

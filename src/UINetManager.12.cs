@@ -591,7 +591,7 @@ public partial class UINetManager : MonoBehaviour
 
         GAME.GetInstance().m_bPVE_SENARIO = IsSetMask(nCheckContents, ((long)PVECONTENT.SCENARIO));
         GAME.GetInstance().m_bPVE_DARK = IsSetMask(nCheckContents, ((long)PVECONTENT.DARK));
-        GAME.GetInstance().m_bPVE_ELITE = IsSetMask(nCheckContents, ((long)PVECONTENT.SCENARIO));
+        GAME.GetInstance().m_bPVE_ELITE = IsSetMask(nCheckContents, ((long)PVECONTENT.ELITE));
 
         GAME.GetInstance().m_expTimeList.first = nOpenStart;
         GAME.GetInstance().m_expTimeList.second = nOpenEnd;
@@ -933,7 +933,7 @@ public partial class UINetManager : MonoBehaviour
         // Only when this reply was requested by ReceiveCheckRefresh with friend handling on does
         // the parked friend list get processed; clearing the flag stops a second mission-mode
         // reply from reopening the popup.
-        if (bCheckRefreshToFriend && m_bRefreshModeInfo)
+        if (bCheckRefreshToFriend && m_bRefreshModeInfo && m_jsonTempFriendList != null)
         {
             CheckRefleshFriendInfo(m_jsonTempFriendList);
             bCheckRefreshToFriend = false;
