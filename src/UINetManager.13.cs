@@ -19,15 +19,15 @@ public partial class UINetManager : MonoBehaviour
 		GAME.GetInstance().getSelectedCharacterInfo().stGodWeaponList.Add(kGodWeaponItem);
 
 		/// 궁극기 해금 연출
-		GameObject kObj = (GameObject)(ResManager.Instance.Load("Effect/EF_UI_GodWeapon_Lvup_Finish"));
-		// The effect is parented to m_kGodWeapon before the null check further down, so it assumes
-		// the weapon panel is open when an unlock reply arrives.
-		kObj.transform.parent = AnimateUI.GetInstance().m_kGodWeapon.transform;
-		kObj.transform.localPosition = Vector3.zero;
-		kObj.transform.localScale = Vector3.one;
-
 		if(AnimateUI.GetInstance().m_kGodWeapon != null)
 		{
+			GameObject kObj = (GameObject)(ResManager.Instance.Load("Effect/EF_UI_GodWeapon_Lvup_Finish"));
+			// The effect is parented to m_kGodWeapon, so it is only shown while the weapon panel
+			// is open.
+			kObj.transform.parent = AnimateUI.GetInstance().m_kGodWeapon.transform;
+			kObj.transform.localPosition = Vector3.zero;
+			kObj.transform.localScale = Vector3.one;
+
 			AnimateUI.GetInstance().m_kGodWeapon.GetComponent<GodWeapon>().SetWeaponInfo(kGodWeaponItem.m_iBaseItemID);
 		}
 
@@ -173,10 +173,11 @@ public partial class UINetManager : MonoBehaviour
 		}
 
 		// 장착중인 모델 변경
-		AnimateUI.GetInstance().ChangeGodWeapon(kGodEquipItem.m_iItemID);
+		if(kGodEquipItem != null)
+			AnimateUI.GetInstance().ChangeGodWeapon(kGodEquipItem.m_iItemID);
 
 		// 궁극기 정보 셋팅
-		if(AnimateUI.GetInstance().m_kGodWeapon != null)
+		if(kGodEquipItem != null && AnimateUI.GetInstance().m_kGodWeapon != null)
 		{
 			AnimateUI.GetInstance().m_kGodWeapon.GetComponent<GodWeapon>().SetWeaponInfo(kGodEquipItem.m_iBaseItemID);
 		}
@@ -204,7 +205,7 @@ public partial class UINetManager : MonoBehaviour
 		// 기본템 장착
 		AnimateUI.GetInstance().ChangeGodWeapon(0);
 		// 궁극기 정보 셋팅
-		if(AnimateUI.GetInstance().m_kGodWeapon != null)
+		if(kGodWeaponItem != null && AnimateUI.GetInstance().m_kGodWeapon != null)
 		{
 			AnimateUI.GetInstance().m_kGodWeapon.GetComponent<GodWeapon>().SetWeaponInfo(kGodWeaponItem.m_iBaseItemID);
 		}
@@ -243,10 +244,13 @@ public partial class UINetManager : MonoBehaviour
 		if(kGodWeaponItem.m_iLevel == Data.GetConstInt("DEF_ULTIMATE_ENCHANT_LIMIT"))
 		{
 			//인챈트 최대 레벨일 때 리소스 주입
-			GameObject kObj = (GameObject)(ResManager.Instance.Load("Effect/EF_UI_GodWeapon_Lvup_Finish"));
-			kObj.transform.parent = AnimateUI.GetInstance().m_kGodWeapon.transform;
-			kObj.transform.localPosition = Vector3.zero;
-			kObj.transform.localScale = Vector3.one;
+			if(AnimateUI.GetInstance().m_kGodWeapon != null)
+			{
+				GameObject kObj = (GameObject)(ResManager.Instance.Load("Effect/EF_UI_GodWeapon_Lvup_Finish"));
+				kObj.transform.parent = AnimateUI.GetInstance().m_kGodWeapon.transform;
+				kObj.transform.localPosition = Vector3.zero;
+				kObj.transform.localScale = Vector3.one;
+			}
 		
 			//최대 강화까지 성공했을 때의 사운드
 			SoundManager.GetInstance().UISoundPlay("UI_SND_ETC_GODWEAPON_POLISH3", gameObject.transform);
