@@ -233,9 +233,9 @@ public partial class UINetManager : MonoBehaviour {
         List<CALRERO.EventInfo> kEventListInfo = new List<CALRERO.EventInfo>();
 
         JSONObject json_eventListArray = json["event_list"];
-		// The version cap starts from the first entry's currentvalue1, so an empty event_list
-		// fails here before the loop runs.
-		int MaxVersion = json_eventListArray[0].GetInt("currentvalue1");
+		// The version cap starts from the first entry's currentvalue1, or 0 when event_list
+		// is empty.
+		int MaxVersion = json_eventListArray.Count > 0 ? json_eventListArray[0].GetInt("currentvalue1") : 0;
 		GAME.GetInstance().is_UpdateReward = false;
         for (int i = 0; i < json_eventListArray.Count; i++)
         {
@@ -288,7 +288,7 @@ public partial class UINetManager : MonoBehaviour {
                 // For group type 4, only entries at or above the running client's version are
                 // kept; when a newer one appears, the list is cleared so only the highest version
                 // survives. Example: client at 5, entries 5, 7, 6 leave only the 7 entry.
-                if (newEventInfo.m_iCurrentValue[0] >= CALRERO.PlatformSupport.current_wp_version)
+                if (newEventInfo.m_iCurrentValue[0] >= CALRERO.PlatformSupport.current_wp_version && newEventInfo.m_iCurrentValue[0] >= MaxVersion)
                 {
                     kEventListInfo.Add(newEventInfo);
 					
