@@ -824,6 +824,11 @@ public partial class UINetManager : MonoBehaviour
 	{
 		m_eFriendListType = eType;
 		GAME.GetInstance().OpenIndicator(INDICATOR_MODE.MIDDLE);
+		string szTemp = GAME.GetInstance().Server.WebServer;
+		if (bGlobalFriend)
+		{
+			GAME.GetInstance().Server.WebServer = NetClient.GetInstance().GetOtherPlayerWebIP();
+		}
 		HttpManager.GetInstance().send2(new WebRequest
 		{
 			url = HTTP.URL.REQUEST_FRIEND,
@@ -835,8 +840,6 @@ public partial class UINetManager : MonoBehaviour
 		});
 		if (bGlobalFriend)
 		{
-			string szTemp = GAME.GetInstance().Server.WebServer;
-			GAME.GetInstance().Server.WebServer = NetClient.GetInstance().GetOtherPlayerWebIP();
 			GAME.GetInstance().Server.WebServer = szTemp;
 		}
 	}
