@@ -40,7 +40,8 @@ public class UIObjectMoveFadeOut : MonoBehaviour {
 
 	void Start()
 	{
-		scriptOwner = gameObject;
+		if (scriptOwner == null)
+			scriptOwner = gameObject;
 	}
 
 	public void SetOwner(GameObject obj)
@@ -121,6 +122,13 @@ public class UIObjectMoveFadeOut : MonoBehaviour {
 		CountTIme = time;
 		strdirection = direction;
 		bOutStart = true;
+		if (bReturn)
+		{
+			BackupPos = gameObject.transform.position;
+			BackupLocalPos = gameObject.transform.localPosition;
+			BackupScale = gameObject.transform.localScale;
+			NeedReturn = bReturn;
+		}
 	}
 
 	public void MoveFade(int type, float time = 2f, bool bReturn = false)
