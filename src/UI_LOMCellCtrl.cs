@@ -57,10 +57,10 @@ public class UI_LOMCellCtrl : MonoBehaviour {
             }
             else if(rankingline == 0)
             {
-                if (myranking == 0)
+                if (myranking == 0 && i > 0)
                 {
                     // An unranked player is shown one below the last listed cell; with no
-                    // opponents there is no previous cell and this fails.
+                    // opponents there is no previous cell and the ranking is shown as given.
                     int newranking = int.Parse(m_listItem[i - 1].GetComponent<UI_LOMEnemyInfoCell>().Rank.text)+1;
                     m_listItem[i].GetComponent<UI_LOMEnemyInfoCell>().InitCellInfo(true, newranking, 0, 0, null, 0, 0, 0, 0, 0, 0);
                 }
