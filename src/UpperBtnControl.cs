@@ -353,6 +353,7 @@ public class UpperBtnControl : MonoBehaviour {
 			// before reassigning m_parent.
 			m_parent.GetComponentInChildren<TweenPosition>().PlayReverse();
 			StartCoroutine(DelayDestroy(m_upperMenu));
+			m_upperMenu = null;
 		}
 	}
 	
@@ -360,7 +361,7 @@ public class UpperBtnControl : MonoBehaviour {
 	{
 		yield return new WaitForEndOfFrame();
 		// Waiting for end of frame lets the current frame finish with the old menu before it is
-		// removed; the field already points at the new menu by then, so only the captured argument
+		// removed; the field no longer refers to the old menu by then, so only the captured argument
 		// is destroyed.
 		DestroyImmediate(menu);
 	}
@@ -393,8 +394,8 @@ public class UpperBtnControl : MonoBehaviour {
 	}
 
 	public bool bIsMenu(){
-		// True while a strip is shown. Right after DestroyMenu it still reads true until a new
-		// strip replaces the field or the destroyed object compares equal to null.
+		// True while a strip is shown. DestroyMenu clears the field at once, so right after it
+		// this reads false until a new strip is set.
 		return m_upperMenu == null ? false : true;
 	}
 }
