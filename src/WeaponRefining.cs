@@ -236,6 +236,7 @@ internal class WeaponRefining : MonoBehaviour
             SetRefiningInfo(kItem);
         }
 
+        m_nRubyCnt = 0;
         m_kMaterialObject.GetComponent<ItemMaterialInfo>().InitRefiningMaterialInfo(m_kItem.m_kRandomOptionList[m_iSelectOptionIndex].szOptionType, m_kItem.m_kRandomOptionList[m_iSelectOptionIndex].nOptionLevel, int.Parse(Data.GetInstance().ITEM_EQUIP_Dic[m_kItem.nItemID][7]), ref m_iNeedItemID, ref m_nNeedItemCnt, false);
     }
 
