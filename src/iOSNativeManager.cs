@@ -717,11 +717,10 @@ public class stAccountInfo
             scPvpPlayCount countData = PvPPlayCountDic[(CALRERO.PLAY_SUB_MODE)scData.pvptype];
             for(int i=0; i< countData.PlayCountOfMode.Length; i++)
             {
-                // This compares MapIndex minus 1 with mapindex, but the write uses mapindex minus
-                // 1 as the array index, so the entry written is not necessarily entry i.
+                // This compares MapIndex minus 1 with mapindex and writes to the matching entry i.
                 if((long)(countData.PlayCountOfMode[i].MapIndex-1) == scData.mapindex)
                 {
-                    countData.PlayCountOfMode[scData.mapindex - 1].resetcount = (uint)scData.currentresetcount;
+                    countData.PlayCountOfMode[i].resetcount = (uint)scData.currentresetcount;
                 }
             }
         }
