@@ -87,6 +87,7 @@ public class FriendBattleTests
 			Assert.Equal("Victory", result.ResultTitle.text);
 			Assert.True(result.BtnGroup1.activeSelf);
 			Assert.Equal(new[] { score[0], score[1] + 1, score[2] }, session.Record.Pvp((int)CALRERO.PVP_TYPE.MATCH_FRIEND_1VS1));
+			Assert.Equal("( Total " + score[0] + " )", result.CurrentPoint.text);
 
 			session.Record.Items.Remove(sword);
 			GameSession.Click(result.VsFriendCloseBtn);
