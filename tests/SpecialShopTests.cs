@@ -327,6 +327,12 @@ public class SpecialShopTests
 		Assert.NotNull(Find<CommonShopItem>(i => i.ItemName.text == "Refining Stone"));
 		// Each cell is drawn anew under the reset effect.
 		Assert.True(GameSession.Until(() => UnityEngine.Object.FindObjectsOfType<CommonShopItem>().All(i => i.ItemRoot.transform.Find("EF_UI_Store_Resetfx(Clone)") != null)));
+		// After the reset the time left still counts down one second a second.
+		Func<double> left = () => TimeSpan.Parse(market.ResetTimeTitle.text.Substring(market.ResetTimeTitle.text.Length - 8)).TotalSeconds;
+		double before = left();
+		for (int i = 0; i < 10; i++)
+			Engine.Step(1f);
+		Assert.InRange(before - left(), 9, 11);
 
 		// The day's reset is used: the button asks for a higher VIP level instead.
 		GameSession.Click(market.BlackMaketResetBtn);
