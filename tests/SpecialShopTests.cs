@@ -431,8 +431,12 @@ public class SpecialShopTests
 		GrindSoulCardInfo card = grind.AddSoulItem.GetComponentsInChildren<GrindSoulCardInfo>().Single();
 		Assert.Equal("Stone Warden", card.SoulName.text);
 		Assert.Equal("0/5", card.SoulPartsCnt.text);
-		for (int i = 0; i < 5; i++)
+		for (int i = 0; i < 4; i++)
 			GameSession.Click(card);
+		// Held, the card adds the last part and stops at the soul's five.
+		card.SendMessage("OnPress", true);
+		GameSession.Until(() => false, 20);
+		card.SendMessage("OnPress", false);
 		Assert.Equal("5/5", card.SoulPartsCnt.text);
 		Assert.Equal((5 * rate).ToString(), grind.GetMarketPoint.text);
 
