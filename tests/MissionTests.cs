@@ -131,6 +131,9 @@ public class MissionTests
 		MissionIconInfo first = map.CurrentPlate.MissionIconInfos[0];
 		Assert.Equal("1-1", first.StageIndex.text);
 		Assert.False(map.CurrentPlate.MissionIconInfos[1].GetComponent<BoxCollider>().enabled);
+		// World 1 is not cleared, so the next world's arrow keeps the map on it.
+		GameSession.Click(map.NextWorldBtn);
+		Assert.Equal("Training Grounds", map.WorldMapName.text);
 		map = TouchFirstStage(map);
 		MissionPopupControl info = OpenStage(map, 0);
 		Assert.Equal("1-1 Dummy Yard", info.Title.text);
