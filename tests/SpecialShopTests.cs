@@ -49,6 +49,8 @@ public class SpecialShopTests
 		AchievementItemControl treasure = null;
 		Assert.True(GameSession.Until(() => (treasure = Find<AchievementItemControl>(a => a.m_achieveID == 1004)) != null));
 		Assert.Equal("Buy 1 box at the treasure shop [ff0000](0/[00ff00]1[ff0000])[-]", treasure.TitleLabel.text);
+		int refreshAt = record.TreasureRefreshAt;
+		record.TreasureRefreshAt = PlayerRecord.Now + 20;
 		GameSession.Click(treasure.ReceiveButton);
 		Assert.True(GameSession.Until(() => town.TreasureShop != null && town.Achievement == null && Idle()));
 		TreasureShopMain shop = town.TreasureShop.GetComponent<TreasureShopMain>();
@@ -83,6 +85,13 @@ public class SpecialShopTests
 		Assert.True(GameSession.Until(() => town.TreasureShop == null && UnityEngine.Object.FindObjectOfType<CommonReward>() == null));
 		Assert.Equal(1, record.TreasureBought);
 		record.TreasureBought = 0;
+
+		// Opened again, the shop closes itself when its boxes' time runs out and tells of new ones.
+		town.RequestTreasureShopList();
+		Assert.True(GameSession.Until(() => town.TreasureShop != null));
+		Assert.True(GameSession.Until(() => town.TreasureShop == null, 300), "the shop stayed open");
+		GameSession.Click(Popup("The treasure shop has new boxes.").ConfirmButton);
+		record.TreasureRefreshAt = refreshAt;
 	}
 
 	[Fact]
