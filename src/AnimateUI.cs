@@ -862,7 +862,8 @@ public class AnimateUI : MonoBehaviour
             m_kMail.SetActive(false);
         }
 
-        CharacterSpawn.m_kLightPrefab.SetActive(true);
+        if (CharacterSpawn.m_kLightPrefab != null)
+            CharacterSpawn.m_kLightPrefab.SetActive(true);
 
         // The chat button is moved to layer 13 while the inventory is open. CloseInventory sets it
         // back to layer 5.
@@ -4187,7 +4188,8 @@ public class AnimateUI : MonoBehaviour
             PlayForward(CALRERO.UI_ANIMATION.COMMON_SHOP);
         }
 
-        CharacterSpawn.m_kLightPrefab.SetActive(false);
+        if (CharacterSpawn.m_kLightPrefab != null)
+            CharacterSpawn.m_kLightPrefab.SetActive(false);
         JoyStick.GetComponentInChildren<BoxCollider>().enabled = true;
         PlayReverse(CALRERO.UI_ANIMATION.UIPAWN_SOLO);
         PlayReverse(CALRERO.UI_ANIMATION.BUFF_ALPHA);
