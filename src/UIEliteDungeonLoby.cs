@@ -90,8 +90,8 @@ public class UIEliteDungeonLoby : UnityEngine.MonoBehaviour
                 }
             }
 
-            // With no clears it becomes 1, which is not a dungeon key. FindIndexByDungeonID then
-            // returns 0, so the boss index is 0.
+            // With no clears it becomes 1, the first elite dungeon's id, so FindIndexByDungeonID
+            // gives its index, 1.
             if (lastclear == 1000)
             {
                 lastclear = 1;
