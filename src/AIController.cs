@@ -3,6 +3,7 @@ using System.Collections;
 using CALRERO;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Globalization;
 public class AIController : Controller
 {
     // 워프 관련.
@@ -161,19 +162,19 @@ public class AIController : Controller
         this.aiData.NPC_CODE = int.Parse(ai[0]);
         this.aiData.SKILL_PHASE_ID = int.Parse(ai[1]);
         this.aiData.responseType = (RESPONSE_TYPE)int.Parse(ai[2]);
-        this.aiData.MOVE_SPEED_RATIO = float.Parse(ai[3]);
+        this.aiData.MOVE_SPEED_RATIO = float.Parse(ai[3], CultureInfo.InvariantCulture);
         this.aiData.intervalChangeType = (INTERVAL_CHANGE_TYPE)int.Parse(ai[4]);
-        this.aiData.ATTACK_INTERVAL_MIN = float.Parse(ai[5]);
-        this.aiData.ATTACK_INTERVAL_MAX = float.Parse(ai[6]);
-        this.aiData.INTERVAL_CHANGE_CONDITION_1 = float.Parse(ai[7]);
-        this.aiData.ATTACK_INTERVAL_MIN_1 = float.Parse(ai[8]);
-        this.aiData.ATTACK_INTERVAL_MAX_1 = float.Parse(ai[9]);
-        this.aiData.INTERVAL_CHANGE_CONDITION_2 = float.Parse(ai[10]);
-        this.aiData.ATTACK_INTERVAL_MIN_2 = float.Parse(ai[11]);
-        this.aiData.ATTACK_INTERVAL_MAX_2 = float.Parse(ai[12]);
-        this.RUN_SPEED = float.Parse(ai[13]);
-        this.WALK_SPEED = float.Parse(ai[14]);
-        this.ATTACK_WALK_SPEED = float.Parse(ai[15]);
+        this.aiData.ATTACK_INTERVAL_MIN = float.Parse(ai[5], CultureInfo.InvariantCulture);
+        this.aiData.ATTACK_INTERVAL_MAX = float.Parse(ai[6], CultureInfo.InvariantCulture);
+        this.aiData.INTERVAL_CHANGE_CONDITION_1 = float.Parse(ai[7], CultureInfo.InvariantCulture);
+        this.aiData.ATTACK_INTERVAL_MIN_1 = float.Parse(ai[8], CultureInfo.InvariantCulture);
+        this.aiData.ATTACK_INTERVAL_MAX_1 = float.Parse(ai[9], CultureInfo.InvariantCulture);
+        this.aiData.INTERVAL_CHANGE_CONDITION_2 = float.Parse(ai[10], CultureInfo.InvariantCulture);
+        this.aiData.ATTACK_INTERVAL_MIN_2 = float.Parse(ai[11], CultureInfo.InvariantCulture);
+        this.aiData.ATTACK_INTERVAL_MAX_2 = float.Parse(ai[12], CultureInfo.InvariantCulture);
+        this.RUN_SPEED = float.Parse(ai[13], CultureInfo.InvariantCulture);
+        this.WALK_SPEED = float.Parse(ai[14], CultureInfo.InvariantCulture);
+        this.ATTACK_WALK_SPEED = float.Parse(ai[15], CultureInfo.InvariantCulture);
     }
 
     public void initSkillData()
@@ -195,7 +196,7 @@ public class AIController : Controller
         {
             skillPhase.Phase[i].PHASE_SKILL_ID = int.Parse(phase[2 + 3 * i]);
             skillPhase.Phase[i].PHASE_SKILL_ACTIVATE_TYPE = (PHASE_ACTIVATE_TYPE)int.Parse(phase[3 + 3 * i]);
-            skillPhase.Phase[i].PHASE_SKILL_ACTIVATE_VALUE = float.Parse(phase[4 + 3 * i]);
+            skillPhase.Phase[i].PHASE_SKILL_ACTIVATE_VALUE = float.Parse(phase[4 + 3 * i], CultureInfo.InvariantCulture);
         }
         skillPhase.Phase[3].PHASE_SKILL_ID = int.Parse(phase[11]);
 
@@ -996,9 +997,9 @@ public class AIController : Controller
             {
                 List<string> aniTime = Data.GetInstance().AniTime_Dic[int.Parse(skillData[14]) + i];
 
-                if (float.Parse(aniTime[7]) != 0.0f)
+                if (float.Parse(aniTime[7], CultureInfo.InvariantCulture) != 0.0f)
                 {
-                    StartCoroutine(SimRadiusAttackEffect(aniTime[3], float.Parse(aniTime[7])));
+                    StartCoroutine(SimRadiusAttackEffect(aniTime[3], float.Parse(aniTime[7], CultureInfo.InvariantCulture)));
                 }
             }
         }

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Holds every timed buff and debuff on one pawn and runs its effects: the list of active buffs,
@@ -366,7 +367,7 @@ public class BuffEffectManager : MonoBehaviour
 			{
 				// A renewal of a timed buff sets stopkey, so the timer coroutine still running for
 				// the old copy exits without undoing the effect again.
-				if (float.Parse(BuffInfo[3]) != 0)
+				if (float.Parse(BuffInfo[3], CultureInfo.InvariantCulture) != 0)
 				{
 					target.BuffController.stopkey = BuffInfo[1];
 				}
@@ -408,11 +409,11 @@ public class BuffEffectManager : MonoBehaviour
 		Buffinfo.EffectPrefeb = BuffInfo[0];
 		Buffinfo.EffectType = BuffInfo[1];
 		Buffinfo.ValueType = BuffInfo[2];
-		Buffinfo.Value = float.Parse(BuffInfo[5]);
+		Buffinfo.Value = float.Parse(BuffInfo[5], CultureInfo.InvariantCulture);
 
-		Buffinfo.Value2 = double.Parse(BuffInfo[6]);
-		Buffinfo.lifeTime = float.Parse(BuffInfo[3]);
-		Buffinfo.CheckTime = float.Parse(BuffInfo[4]);
+		Buffinfo.Value2 = double.Parse(BuffInfo[6], CultureInfo.InvariantCulture);
+		Buffinfo.lifeTime = float.Parse(BuffInfo[3], CultureInfo.InvariantCulture);
+		Buffinfo.CheckTime = float.Parse(BuffInfo[4], CultureInfo.InvariantCulture);
 		Buffinfo.Overlap = Overlap;
 		Buffinfo.CasterPawn = casterPawn;
 		// Relation point and skill AP are taken only from a caster other than the target. A
@@ -560,19 +561,19 @@ public class BuffEffectManager : MonoBehaviour
 		switch (Data.GetInstance().NPC_Dic[target.CODE][22])
 		{
 			case "hmn":
-				scale = new Vector3(float.Parse(EffectScaleInfo[2]), float.Parse(EffectScaleInfo[3]), float.Parse(EffectScaleInfo[4]));
+				scale = new Vector3(float.Parse(EffectScaleInfo[2], CultureInfo.InvariantCulture), float.Parse(EffectScaleInfo[3], CultureInfo.InvariantCulture), float.Parse(EffectScaleInfo[4], CultureInfo.InvariantCulture));
 				break;
 			case "hmb":
-				scale = new Vector3(float.Parse(EffectScaleInfo[5]), float.Parse(EffectScaleInfo[6]), float.Parse(EffectScaleInfo[7]));
+				scale = new Vector3(float.Parse(EffectScaleInfo[5], CultureInfo.InvariantCulture), float.Parse(EffectScaleInfo[6], CultureInfo.InvariantCulture), float.Parse(EffectScaleInfo[7], CultureInfo.InvariantCulture));
 				break;
 			case "hmp":
-				scale = new Vector3(float.Parse(EffectScaleInfo[8]), float.Parse(EffectScaleInfo[9]), float.Parse(EffectScaleInfo[10]));
+				scale = new Vector3(float.Parse(EffectScaleInfo[8], CultureInfo.InvariantCulture), float.Parse(EffectScaleInfo[9], CultureInfo.InvariantCulture), float.Parse(EffectScaleInfo[10], CultureInfo.InvariantCulture));
 				break;
 			case "cwb":
-				scale = new Vector3(float.Parse(EffectScaleInfo[11]), float.Parse(EffectScaleInfo[12]), float.Parse(EffectScaleInfo[13]));
+				scale = new Vector3(float.Parse(EffectScaleInfo[11], CultureInfo.InvariantCulture), float.Parse(EffectScaleInfo[12], CultureInfo.InvariantCulture), float.Parse(EffectScaleInfo[13], CultureInfo.InvariantCulture));
 				break;
 			case "cwc":
-				scale = new Vector3(float.Parse(EffectScaleInfo[14]), float.Parse(EffectScaleInfo[15]), float.Parse(EffectScaleInfo[16]));
+				scale = new Vector3(float.Parse(EffectScaleInfo[14], CultureInfo.InvariantCulture), float.Parse(EffectScaleInfo[15], CultureInfo.InvariantCulture), float.Parse(EffectScaleInfo[16], CultureInfo.InvariantCulture));
 				break;
 			case "chos":
 			case "jnbi":
@@ -590,10 +591,10 @@ public class BuffEffectManager : MonoBehaviour
 			case "hozo":
 			case "dont":
 			case "knwb":
-				scale = new Vector3(float.Parse(EffectScaleInfo[17]), float.Parse(EffectScaleInfo[18]), float.Parse(EffectScaleInfo[19]));
+				scale = new Vector3(float.Parse(EffectScaleInfo[17], CultureInfo.InvariantCulture), float.Parse(EffectScaleInfo[18], CultureInfo.InvariantCulture), float.Parse(EffectScaleInfo[19], CultureInfo.InvariantCulture));
 				break;
 			case "hmt":
-				scale = new Vector3(float.Parse(EffectScaleInfo[20]), float.Parse(EffectScaleInfo[21]), float.Parse(EffectScaleInfo[22]));
+				scale = new Vector3(float.Parse(EffectScaleInfo[20], CultureInfo.InvariantCulture), float.Parse(EffectScaleInfo[21], CultureInfo.InvariantCulture), float.Parse(EffectScaleInfo[22], CultureInfo.InvariantCulture));
 				break;
 			default:
 				scale = Vector3.one; // 이펙트 정보가 없으면 디폴트값 1 , 1 , 1
@@ -3379,7 +3380,7 @@ public class BuffEffectManager : MonoBehaviour
 		Buffinfo.Target = target;
 
 		Buffinfo.EffectPrefeb = BuffInfo[0];
-		Buffinfo.lifeTime = float.Parse(BuffInfo[3]);
+		Buffinfo.lifeTime = float.Parse(BuffInfo[3], CultureInfo.InvariantCulture);
 		Buffinfo.EffectType = BuffInfo[1];
 		Buffinfo.ValueType = BuffInfo[2];
 		Buffinfo.Value = value1;

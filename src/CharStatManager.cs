@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 public class CharStatManager : MonoBehaviour
 {
@@ -70,7 +71,7 @@ public class CharStatManager : MonoBehaviour
 							// The guild bonus grows with the yesterday mission count and is
 							// clamped to 0..str[6]; e.g. 2 per success with 4 successes and a cap
 							// of 5 gives 5. All three class slots get the same value.
-							CharApStat[0].AP_GUILD_BUFF_PER = Mathf.Clamp(float.Parse(str[5]) * YesterdayMissionSuccess, 0, int.Parse(str[6]) );
+							CharApStat[0].AP_GUILD_BUFF_PER = Mathf.Clamp(float.Parse(str[5], CultureInfo.InvariantCulture) * YesterdayMissionSuccess, 0, int.Parse(str[6]) );
 							CharApStat[1].AP_GUILD_BUFF_PER = CharApStat[0].AP_GUILD_BUFF_PER;
 							CharApStat[2].AP_GUILD_BUFF_PER = CharApStat[0].AP_GUILD_BUFF_PER;
 						}
@@ -79,7 +80,7 @@ public class CharStatManager : MonoBehaviour
 					case "GuildCriticalRating" :
 						if( str[2] == "Percent")
 						{
-							CharApStat[0].CRITICAL_RATING_GUILD_BUFF_PER = Mathf.Clamp(float.Parse(str[5]) * YesterdayMissionSuccess, 0, int.Parse(str[6]) );
+							CharApStat[0].CRITICAL_RATING_GUILD_BUFF_PER = Mathf.Clamp(float.Parse(str[5], CultureInfo.InvariantCulture) * YesterdayMissionSuccess, 0, int.Parse(str[6]) );
 							CharApStat[1].CRITICAL_RATING_GUILD_BUFF_PER = CharApStat[0].CRITICAL_RATING_GUILD_BUFF_PER;
 							CharApStat[2].CRITICAL_RATING_GUILD_BUFF_PER = CharApStat[0].CRITICAL_RATING_GUILD_BUFF_PER;
 						}
@@ -88,7 +89,7 @@ public class CharStatManager : MonoBehaviour
 					case "GuildCriticalProb" :
 						if( str[2] == "Percent")
 						{
-							CharApStat[0].CRITICAL_PROB_GUILD_BUFF_PER = (int)Mathf.Clamp(float.Parse(str[5]) * YesterdayMissionSuccess, 0, int.Parse(str[6]) );
+							CharApStat[0].CRITICAL_PROB_GUILD_BUFF_PER = (int)Mathf.Clamp(float.Parse(str[5], CultureInfo.InvariantCulture) * YesterdayMissionSuccess, 0, int.Parse(str[6]) );
 							CharApStat[1].CRITICAL_PROB_GUILD_BUFF_PER =  CharApStat[0].CRITICAL_PROB_GUILD_BUFF_PER;
 							CharApStat[2].CRITICAL_PROB_GUILD_BUFF_PER = CharApStat[0].CRITICAL_PROB_GUILD_BUFF_PER;
 						}
@@ -97,7 +98,7 @@ public class CharStatManager : MonoBehaviour
 					case "GuildDefencePoint" :
 						if( str[2] == "Percent")
 						{
-							CharDpStat[0].DEFENCE_POINT_GUILD_PER = (int)Mathf.Clamp(float.Parse(str[5]) * YesterdayMissionSuccess, 0, int.Parse(str[6]) );
+							CharDpStat[0].DEFENCE_POINT_GUILD_PER = (int)Mathf.Clamp(float.Parse(str[5], CultureInfo.InvariantCulture) * YesterdayMissionSuccess, 0, int.Parse(str[6]) );
 							CharDpStat[1].DEFENCE_POINT_GUILD_PER = CharDpStat[0].DEFENCE_POINT_GUILD_PER;
 							CharDpStat[2].DEFENCE_POINT_GUILD_PER = CharDpStat[0].DEFENCE_POINT_GUILD_PER;
 						}
@@ -106,7 +107,7 @@ public class CharStatManager : MonoBehaviour
 					case "GuildHP" :
 						if( str[2] == "Percent")
 						{
-							CharDpStat[0].HP_GUILD_PER = Mathf.Clamp(float.Parse(str[5]) * YesterdayMissionSuccess, 0, int.Parse(str[6]) );
+							CharDpStat[0].HP_GUILD_PER = Mathf.Clamp(float.Parse(str[5], CultureInfo.InvariantCulture) * YesterdayMissionSuccess, 0, int.Parse(str[6]) );
 							CharDpStat[1].HP_GUILD_PER = CharDpStat[0].HP_GUILD_PER;
 							CharDpStat[2].HP_GUILD_PER = CharDpStat[0].HP_GUILD_PER;
 						}

@@ -4,6 +4,7 @@ using CALRERO;
 using CALRERO.Attributes;
 using UnityEngine;
 using Object = UnityEngine.Object;
+using System.Globalization;
 
 public class EquipItemInfo : MonoBehaviour
 {
@@ -358,7 +359,7 @@ public class EquipItemInfo : MonoBehaviour
 			SellTitle.text = Data.GetString_UI("STRING_UI_SOUL_INFOWINDOW_MENU_006");
 			EquipLevel.text = Data.GetString_UI("STRING_UI_BAG_MENU_010") + " : " + 1;
 
-			float fPrice = float.Parse(Data.GetInstance().ITEM_BASE_Dic[m_item.nItemID][7]);
+			float fPrice = float.Parse(Data.GetInstance().ITEM_BASE_Dic[m_item.nItemID][7], CultureInfo.InvariantCulture);
 			SellPrice.text = Mathf.Ceil(fPrice).ToString();
 			return;
 		}

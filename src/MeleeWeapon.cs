@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public class MeleeWeapon : Weapon {
 
@@ -25,9 +26,9 @@ public class MeleeWeapon : Weapon {
             var skilldata = Data.GetInstance().SKILL_Dic[ownerPawn.nUseSkillIndex];
 
             // Column 25 is a forward offset; when it is 0 the hit is centred on the owner.
-            if (float.Parse(skilldata[25]) != 0)
+            if (float.Parse(skilldata[25], CultureInfo.InvariantCulture) != 0)
             {
-                this.TargetPos = ownerPawn.transform.position + ownerPawn.transform.forward * float.Parse(skilldata[25]);
+                this.TargetPos = ownerPawn.transform.position + ownerPawn.transform.forward * float.Parse(skilldata[25], CultureInfo.InvariantCulture);
             }
             else
                 this.TargetPos = owner.transform.position;
@@ -37,13 +38,13 @@ public class MeleeWeapon : Weapon {
             // TargetPos.
             if (int.Parse(skilldata[12]) == 0)
             {
-                CheckWeaponHit(TargetPos, float.Parse(skilldata[24]), float.Parse(skilldata[23]));
+                CheckWeaponHit(TargetPos, float.Parse(skilldata[24], CultureInfo.InvariantCulture), float.Parse(skilldata[23], CultureInfo.InvariantCulture));
             }
             else
             {
-                var TargetPos2 = this.TargetPos + ownerPawn.transform.forward * float.Parse(skilldata[24]);;
+                var TargetPos2 = this.TargetPos + ownerPawn.transform.forward * float.Parse(skilldata[24], CultureInfo.InvariantCulture);;
                 //피격테스트 디버그
-                CheckWeaponHitCapsule(TargetPos, TargetPos2, ownerPawn.transform.forward, float.Parse(skilldata[23]), float.Parse(skilldata[24]));
+                CheckWeaponHitCapsule(TargetPos, TargetPos2, ownerPawn.transform.forward, float.Parse(skilldata[23], CultureInfo.InvariantCulture), float.Parse(skilldata[24], CultureInfo.InvariantCulture));
 
                 // The debug objects are loaded once and then moved each attack to mirror the
                 // capsule; the half-height centre offset lines the capsule up with TargetPos to
@@ -62,9 +63,9 @@ public class MeleeWeapon : Weapon {
                     DebugObj2.transform.localPosition = TargetPos2;
                     DebugObj.transform.localPosition = TargetPos;
                     DebugObj.transform.forward = ownerPawn.transform.forward;
-                    DebugObj.GetComponent<CapsuleCollider>().center = new Vector3(0,0, float.Parse(skilldata[24]) / 2f);
-                    DebugObj.GetComponent<CapsuleCollider>().radius = float.Parse(skilldata[23]);
-                    DebugObj.GetComponent<CapsuleCollider>().height = float.Parse(skilldata[24]);
+                    DebugObj.GetComponent<CapsuleCollider>().center = new Vector3(0,0, float.Parse(skilldata[24], CultureInfo.InvariantCulture) / 2f);
+                    DebugObj.GetComponent<CapsuleCollider>().radius = float.Parse(skilldata[23], CultureInfo.InvariantCulture);
+                    DebugObj.GetComponent<CapsuleCollider>().height = float.Parse(skilldata[24], CultureInfo.InvariantCulture);
                 }
 
                 

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Reflection;
 using Ionic.Zlib;
+using System.Globalization;
 
 public class MissionChecker : MonoBehaviour
 {
@@ -824,9 +825,9 @@ public class MissionChecker : MonoBehaviour
             m_strStageType = stageData2[10];
             if (m_strStageType == "Timeattack")
             {
-                fStageClearTime = float.Parse(stageData2[12]);
-                f3StarTime = float.Parse(stageData2[13]);
-                f2StarTime = float.Parse(stageData2[14]);
+                fStageClearTime = float.Parse(stageData2[12], CultureInfo.InvariantCulture);
+                f3StarTime = float.Parse(stageData2[13], CultureInfo.InvariantCulture);
+                f2StarTime = float.Parse(stageData2[14], CultureInfo.InvariantCulture);
 				
 				StringBuilder kTimeStr = new StringBuilder();
 
@@ -915,9 +916,9 @@ public class MissionChecker : MonoBehaviour
 
         PlayerPawn.PlayerUi.MissionInfo.text = string.Empty;
         int dungeonid = int.Parse(Data.GetInstance().Mission_World_Dic[GAME.GetInstance().WorldID][13]);
-        fStageClearTime = float.Parse(Data.GetInstance().GUERILLA_DUNGEON_Dic[dungeonid][9]);
-        f3StarTime = float.Parse(Data.GetInstance().GUERILLA_DUNGEON_Dic[dungeonid][10]);
-        f2StarTime = float.Parse(Data.GetInstance().GUERILLA_DUNGEON_Dic[dungeonid][11]);
+        fStageClearTime = float.Parse(Data.GetInstance().GUERILLA_DUNGEON_Dic[dungeonid][9], CultureInfo.InvariantCulture);
+        f3StarTime = float.Parse(Data.GetInstance().GUERILLA_DUNGEON_Dic[dungeonid][10], CultureInfo.InvariantCulture);
+        f2StarTime = float.Parse(Data.GetInstance().GUERILLA_DUNGEON_Dic[dungeonid][11], CultureInfo.InvariantCulture);
         bGuerrilla = true;
         bCounttime = true;
         fStagePlayTime = 0f;
@@ -945,9 +946,9 @@ public class MissionChecker : MonoBehaviour
         if (!bGuerrilla)
         {
             int dungeonid = int.Parse(Data.GetInstance().Mission_World_Dic[GAME.GetInstance().WorldID][13]);
-            fStageClearTime = float.Parse(Data.GetInstance().GUERILLA_DUNGEON_Dic[dungeonid][9]);
-            f3StarTime = float.Parse(Data.GetInstance().GUERILLA_DUNGEON_Dic[dungeonid][10]);
-            f2StarTime = float.Parse(Data.GetInstance().GUERILLA_DUNGEON_Dic[dungeonid][11]);
+            fStageClearTime = float.Parse(Data.GetInstance().GUERILLA_DUNGEON_Dic[dungeonid][9], CultureInfo.InvariantCulture);
+            f3StarTime = float.Parse(Data.GetInstance().GUERILLA_DUNGEON_Dic[dungeonid][10], CultureInfo.InvariantCulture);
+            f2StarTime = float.Parse(Data.GetInstance().GUERILLA_DUNGEON_Dic[dungeonid][11], CultureInfo.InvariantCulture);
             bGuerrilla = true;
             bCounttime = true;
             fStagePlayTime = 0f;
@@ -1579,10 +1580,10 @@ public class MissionChecker : MonoBehaviour
                 List<string> eliteData = Data.GetInstance().ELITE_DUNGEON_Dic[GAME.GetInstance().EliteDungeonID];
                 // Columns 11 and 12 hold the 3-star and 2-star limits for elite dungeons; they are
                 // easy to swap by mistake.
-                f2StarTime = float.Parse(eliteData[12]);
-                f3StarTime = float.Parse(eliteData[11]);
+                f2StarTime = float.Parse(eliteData[12], CultureInfo.InvariantCulture);
+                f3StarTime = float.Parse(eliteData[11], CultureInfo.InvariantCulture);
                 bEliteDungeon = true;
-                fStageClearTime = float.Parse(eliteData[10]);
+                fStageClearTime = float.Parse(eliteData[10], CultureInfo.InvariantCulture);
                 SetTime(type);
                 if (EliteAuto)
                 {

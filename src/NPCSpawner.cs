@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 
 public class NPCSpawner : MonoBehaviour
@@ -234,7 +235,7 @@ public class NPCSpawner : MonoBehaviour
                 go.GetComponent<Pawn>().stat.HP = GAME.GetInstance().GetComponent<MissionChecker>().StartBossHP;
 				// The boss bar shows current HP over table MAX_HP as a fraction; for example 500
 				// of 1000 gives 0.5. The end-of-frame wait lets the player UI set up first.
-				StartCoroutine(DelaySetBossHP(go.GetComponent<Pawn>().stat.HP / float.Parse(Data.GetInstance().NPC_Dic[go.GetComponent<Pawn>().CODE][(int)CALRERO.NPC.HP])));
+				StartCoroutine(DelaySetBossHP(go.GetComponent<Pawn>().stat.HP / float.Parse(Data.GetInstance().NPC_Dic[go.GetComponent<Pawn>().CODE][(int)CALRERO.NPC.HP], CultureInfo.InvariantCulture)));
                 go.GetComponent<Pawn>().IsRaidBoss = true;
             }
 			else if (Raidboss && GAME.GetInstance().playMode ==  CALRERO.PLAY_MODE.ELITE)
@@ -246,7 +247,7 @@ public class NPCSpawner : MonoBehaviour
 					string strName = Data.GetString_NAMING(Data.GetInstance().NPC_Dic[data.aiCODE][(int)CALRERO.NPC.NAMING_CN]);
 					GAME.GetInstance().Player.PlayerUi.spawnBossInfo(strName,Data.GetInstance().NPC_Dic[data.aiCODE][(int)CALRERO.NPC.GAUGE_ICON]);
 					GAME.GetInstance().GetComponent<MissionChecker>().ScenarioBoss = go.GetComponent<Pawn>();
-					go.GetComponent<Pawn>().showEffectBy("Effect/EF_BOSS_DECAL",  float.Parse(Data.GetInstance().NPC_Dic[data.aiCODE][(int)CALRERO.NPC.SHADER_Y]));
+					go.GetComponent<Pawn>().showEffectBy("Effect/EF_BOSS_DECAL",  float.Parse(Data.GetInstance().NPC_Dic[data.aiCODE][(int)CALRERO.NPC.SHADER_Y], CultureInfo.InvariantCulture));
 				}
 				
 			}

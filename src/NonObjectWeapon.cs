@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 
 public class NonObjectWeapon : Weapon
 {
@@ -42,9 +43,9 @@ public class NonObjectWeapon : Weapon
         var skilldata = Data.GetInstance().SKILL_Dic[OwnerPawn.nUseSkillIndex];
         // A positive column 29 sets a fixed forward offset; otherwise column 26 picks the target
         // kind. Non-AI controllers fall back to the zero vector for SINGLE and MULTI.
-        if (float.Parse(skilldata[29]) > 0)
+        if (float.Parse(skilldata[29], CultureInfo.InvariantCulture) > 0)
         {
-            TargetPos = OwnerPawn.transform.position + OwnerPawn.transform.forward * float.Parse(skilldata[29]);
+            TargetPos = OwnerPawn.transform.position + OwnerPawn.transform.forward * float.Parse(skilldata[29], CultureInfo.InvariantCulture);
         }
         else
         {
@@ -108,7 +109,7 @@ public class NonObjectWeapon : Weapon
         }
         LastPos = TargetPos;
         if(bSim == false)
-            CheckWeaponHit(TargetPos, float.Parse(skilldata[28]) + OwnerPawn.BUFF_Stat.RADIUS_RANGE_VALUE, float.Parse(skilldata[27]));
+            CheckWeaponHit(TargetPos, float.Parse(skilldata[28], CultureInfo.InvariantCulture) + OwnerPawn.BUFF_Stat.RADIUS_RANGE_VALUE, float.Parse(skilldata[27], CultureInfo.InvariantCulture));
         // The radius effect starts even for simulated attacks.
         owner.GetComponent<Controller>().StartRadiusEffect();
 

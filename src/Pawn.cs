@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using CALRERO;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// One fighting character, player or NPC. The static Spawn, HomeSpawn and SpawnNPC factories build
@@ -279,8 +280,8 @@ public class Pawn : MonoBehaviour
 			List<string> npcStat = GAME.GetInstance().GetNPCStatByCode(this.CODE);
 			// The trailing *1f has no effect. The truncation to int happens after the flat value
 			// is added.
-			this.stat.ATTACK_MAX = (int)((float.Parse(npcStat[8]) * (1f + this.AP_Stat.AP_SKILL_BUFF_PER / 100f) + this.AP_Stat.AP_SKILL_BUFF_VALUE) * 1f);
-			this.stat.ATTACK_MIN = (int)((float.Parse(npcStat[9]) * (1f + this.AP_Stat.AP_SKILL_BUFF_PER / 100f) + this.AP_Stat.AP_SKILL_BUFF_VALUE) * 1f);
+			this.stat.ATTACK_MAX = (int)((float.Parse(npcStat[8], CultureInfo.InvariantCulture) * (1f + this.AP_Stat.AP_SKILL_BUFF_PER / 100f) + this.AP_Stat.AP_SKILL_BUFF_VALUE) * 1f);
+			this.stat.ATTACK_MIN = (int)((float.Parse(npcStat[9], CultureInfo.InvariantCulture) * (1f + this.AP_Stat.AP_SKILL_BUFF_PER / 100f) + this.AP_Stat.AP_SKILL_BUFF_VALUE) * 1f);
 			return;
 		}
 		List<GodWeaponOption> mainOptionList = GodWeaponUtil.GetOptionList(GAME.GetInstance().getSelectedCharacterInfo().stGodWeaponList, 0, 0);
@@ -310,7 +311,7 @@ public class Pawn : MonoBehaviour
 		if (this.bNPC)
 		{
 			List<string> npcStat = GAME.GetInstance().GetNPCStatByCode(this.CODE);
-			this.stat.CRITICAL_PROTECTION = float.Parse(npcStat[12]) * (1f + this.DP_Stat.CRITICAL_PROTECTION_SKILL_BUFF_PER / 100f) + this.DP_Stat.CRITICAL_PROTECTION_SKILL_BUFF_VALUE;
+			this.stat.CRITICAL_PROTECTION = float.Parse(npcStat[12], CultureInfo.InvariantCulture) * (1f + this.DP_Stat.CRITICAL_PROTECTION_SKILL_BUFF_PER / 100f) + this.DP_Stat.CRITICAL_PROTECTION_SKILL_BUFF_VALUE;
 			return;
 		}
 		this.stat.CRITICAL_PROTECTION = this.DP_Stat.CRITICAL_PROTECTION_SKILL_BUFF_PER + this.DP_Stat.CRITICAL_PROTECTION_TITLE_PER + this.DP_Stat.CRITICAL_PROTECTION_ITEM_PER;
@@ -368,10 +369,10 @@ public class Pawn : MonoBehaviour
 			List<string> npcStat = GAME.GetInstance().GetNPCStatByCode(this.CODE);
 			// In this NPC branch HP_SKILL_PER is a percentage divided by 100, as in the player
 			// formula and the NPC MP branch.
-			this.stat.HPMax = (int)(float.Parse(npcStat[6]) * (1f + this.DP_Stat.HP_SKILL_PER / 100f) + this.DP_Stat.HP_SKILL_VALUE);
+			this.stat.HPMax = (int)(float.Parse(npcStat[6], CultureInfo.InvariantCulture) * (1f + this.DP_Stat.HP_SKILL_PER / 100f) + this.DP_Stat.HP_SKILL_VALUE);
 			// Only the buff portion is added to current HP, so a recomputation adds the full buff
 			// amount again rather than a delta.
-			this.stat.HP = this.stat.HP + (int)(float.Parse(npcStat[6]) * (this.DP_Stat.HP_SKILL_PER / 100f) + this.DP_Stat.HP_SKILL_VALUE);
+			this.stat.HP = this.stat.HP + (int)(float.Parse(npcStat[6], CultureInfo.InvariantCulture) * (this.DP_Stat.HP_SKILL_PER / 100f) + this.DP_Stat.HP_SKILL_VALUE);
 			this.stat.HP = Mathf.Clamp(this.stat.HP, 0, this.stat.HPMax);
 			return;
 		}
@@ -410,8 +411,8 @@ public class Pawn : MonoBehaviour
 		if (this.bNPC)
 		{
 			List<string> npcStat = GAME.GetInstance().GetNPCStatByCode(this.CODE);
-			this.stat.MPMax = (int)(float.Parse(npcStat[7]) * (1f + this.DP_Stat.MP_SKILL_PER / 100f) + this.DP_Stat.MP_SKILL_VALUE);
-			this.stat.MP = this.stat.MP + (int)(float.Parse(npcStat[7]) * (this.DP_Stat.MP_SKILL_PER / 100f) + this.DP_Stat.MP_SKILL_VALUE);
+			this.stat.MPMax = (int)(float.Parse(npcStat[7], CultureInfo.InvariantCulture) * (1f + this.DP_Stat.MP_SKILL_PER / 100f) + this.DP_Stat.MP_SKILL_VALUE);
+			this.stat.MP = this.stat.MP + (int)(float.Parse(npcStat[7], CultureInfo.InvariantCulture) * (this.DP_Stat.MP_SKILL_PER / 100f) + this.DP_Stat.MP_SKILL_VALUE);
 			this.stat.MP = Mathf.Clamp(this.stat.MP, 0, this.stat.MPMax);
 			return;
 		}
@@ -452,11 +453,11 @@ public class Pawn : MonoBehaviour
 		this.stat.MPMax = this.stat.MP;
 		this.stat.ATTACK_MAX = int.Parse(npcStat[8]);
 		this.stat.ATTACK_MIN = int.Parse(npcStat[9]);
-		this.stat.CRITICAL = float.Parse(npcStat[11]);
-		this.stat.CRITICAL_PROTECTION = float.Parse(npcStat[12]);
+		this.stat.CRITICAL = float.Parse(npcStat[11], CultureInfo.InvariantCulture);
+		this.stat.CRITICAL_PROTECTION = float.Parse(npcStat[12], CultureInfo.InvariantCulture);
 		this.stat.LEVEL = int.Parse(npcStat[5]);
 		this.stat.CRITICAL_RATING = Mathf.Min(3f, Data.GetConstFloat("DEF_PARAMETER_CR_BASE_VALUE") / 100f);
-		this.stat.MAX_CRITICAL_PROP = float.Parse(npcStat[13]);
+		this.stat.MAX_CRITICAL_PROP = float.Parse(npcStat[13], CultureInfo.InvariantCulture);
 		this.stat.DEFENCE_POINT = int.Parse(npcStat[10]);
 		this.npcData.NPC_TYPE = int.Parse(npcStat[3]);
 		this.npcData.GRADE = int.Parse(npcStat[4]);
@@ -1082,7 +1083,7 @@ public class Pawn : MonoBehaviour
 		aicontroller.initAIData(aiCode);
 		pawn.controller = aicontroller;
 		aicontroller.pawn = pawn;
-		aicontroller.DefaultSuperArmor = float.Parse(Data.GetInstance().NPC_Dic[npcCode][27]);
+		aicontroller.DefaultSuperArmor = float.Parse(Data.GetInstance().NPC_Dic[npcCode][27], CultureInfo.InvariantCulture);
 		aicontroller.superArmorDefence = aicontroller.DefaultSuperArmor;
 		if (!Data.GetInstance().NPC_Dic[npcCode][23].Equals("no"))
 		{
@@ -1115,20 +1116,20 @@ public class Pawn : MonoBehaviour
 				GAME.GetInstance().Player.PlayerUi.spawnBossInfo(bossName, Data.GetInstance().NPC_Dic[npcCode][5]);
 			}
 			GAME.GetInstance().GetComponent<MissionChecker>().ScenarioBoss = pawn;
-			pawn.showEffectBy("Effect/EF_BOSS_DECAL", float.Parse(Data.GetInstance().NPC_Dic[npcCode][26]));
+			pawn.showEffectBy("Effect/EF_BOSS_DECAL", float.Parse(Data.GetInstance().NPC_Dic[npcCode][26], CultureInfo.InvariantCulture));
 		}
 		else if (GAME.GetInstance().playMode != PLAY_MODE.ELITE && (int.Parse(Data.GetInstance().NPC_Dic[npcCode][4]) == 5 || int.Parse(Data.GetInstance().NPC_Dic[npcCode][4]) == 6))
 		{
 			string bossName = Data.GetString_NAMING(Data.GetInstance().NPC_Dic[npcCode][0]);
 			GAME.GetInstance().Player.PlayerUi.spawnBossInfo(bossName, Data.GetInstance().NPC_Dic[npcCode][5]);
 			GAME.GetInstance().GetComponent<MissionChecker>().ScenarioBoss = pawn;
-			pawn.showEffectBy("Effect/EF_BOSS_DECAL", float.Parse(Data.GetInstance().NPC_Dic[npcCode][26]));
+			pawn.showEffectBy("Effect/EF_BOSS_DECAL", float.Parse(Data.GetInstance().NPC_Dic[npcCode][26], CultureInfo.InvariantCulture));
 		}
 		if (int.Parse(Data.GetInstance().NPC_Dic[npcCode][4]) > 1)
 		{
 			aicontroller.ReadyBossSuperAmorMaterial();
 		}
-		gameObject.transform.localScale = Vector3.one * float.Parse(Data.GetInstance().NPC_Dic[npcCode][26]);
+		gameObject.transform.localScale = Vector3.one * float.Parse(Data.GetInstance().NPC_Dic[npcCode][26], CultureInfo.InvariantCulture);
 		if (GAME.GetInstance().playSubMode == PLAY_SUB_MODE.SCENARIO || GAME.GetInstance().playSubMode == PLAY_SUB_MODE.BATTLE_PARTY)
 		{
 			NPCDirectionMgr.GetInstance().AddNPC(pawn, false);
@@ -1147,7 +1148,7 @@ public class Pawn : MonoBehaviour
 	{
 		int grade = int.Parse(Data.GetInstance().NPC_Dic[int.Parse(Data.GetInstance().AI_Dic[code][0])][4]);
 		string type = Data.GetInstance().NPC_Dic[int.Parse(Data.GetInstance().AI_Dic[code][0])][22];
-		float scale = float.Parse(Data.GetInstance().NPC_Dic[int.Parse(Data.GetInstance().AI_Dic[code][0])][26]);
+		float scale = float.Parse(Data.GetInstance().NPC_Dic[int.Parse(Data.GetInstance().AI_Dic[code][0])][26], CultureInfo.InvariantCulture);
 		this.CharacterUI.CreateHPGage(grade, type, scale);
 	}
 
@@ -1178,7 +1179,7 @@ public class Pawn : MonoBehaviour
 		capsuleCollider.height = 3f;
 		if (root.GetComponent<Pawn>().bNPC)
 		{
-			capsuleCollider.radius = float.Parse(Data.GetInstance().NPC_Dic[root.GetComponent<Pawn>().CODE][25]);
+			capsuleCollider.radius = float.Parse(Data.GetInstance().NPC_Dic[root.GetComponent<Pawn>().CODE][25], CultureInfo.InvariantCulture);
 			if (GAME.GetInstance().playSubMode == PLAY_SUB_MODE.BATTLE_PARTY)
 			{
 				capsuleCollider.radius *= 0.5f;
@@ -1814,19 +1815,19 @@ public class Pawn : MonoBehaviour
 			{
 				// Boss bars use the NPC table's base HP (column 6), so HP buffs can push the ratio
 				// above 1.
-				GAME.GetInstance().Player.PlayerUi.BossHP((float)this.stat.HP / float.Parse(Data.GetInstance().NPC_Dic[this.CODE][6]));
+				GAME.GetInstance().Player.PlayerUi.BossHP((float)this.stat.HP / float.Parse(Data.GetInstance().NPC_Dic[this.CODE][6], CultureInfo.InvariantCulture));
 			}
 			else if (int.Parse(Data.GetInstance().NPC_Dic[this.CODE][4]) == 5 || int.Parse(Data.GetInstance().NPC_Dic[this.CODE][4]) == 6)
 			{
-				GAME.GetInstance().Player.PlayerUi.BossHP((float)this.stat.HP / float.Parse(Data.GetInstance().NPC_Dic[this.CODE][6]));
+				GAME.GetInstance().Player.PlayerUi.BossHP((float)this.stat.HP / float.Parse(Data.GetInstance().NPC_Dic[this.CODE][6], CultureInfo.InvariantCulture));
 			}
 			else if (int.Parse(Data.GetInstance().NPC_Dic[this.CODE][4]) == 4 && GAME.GetInstance().playSubMode == PLAY_SUB_MODE.GUERILLA)
 			{
-				this.CharacterUI.SetHP((float)this.stat.HP / float.Parse(Data.GetInstance().NPC_Dic[this.CODE][6]));
+				this.CharacterUI.SetHP((float)this.stat.HP / float.Parse(Data.GetInstance().NPC_Dic[this.CODE][6], CultureInfo.InvariantCulture));
 			}
 			else if (int.Parse(Data.GetInstance().NPC_Dic[this.CODE][4]) < 4)
 			{
-				this.CharacterUI.SetHP((float)this.stat.HP / float.Parse(Data.GetInstance().NPC_Dic[this.CODE][6]));
+				this.CharacterUI.SetHP((float)this.stat.HP / float.Parse(Data.GetInstance().NPC_Dic[this.CODE][6], CultureInfo.InvariantCulture));
 			}
 			if (this.IsRaidBoss)
 			{
@@ -2076,11 +2077,11 @@ public class Pawn : MonoBehaviour
 		{
 			if (int.Parse(Data.GetInstance().NPC_Dic[this.CODE][4]) == 4 && GAME.GetInstance().playSubMode != PLAY_SUB_MODE.GUERILLA)
 			{
-				GAME.GetInstance().Player.PlayerUi.BossHP((float)this.stat.HP / float.Parse(Data.GetInstance().NPC_Dic[this.CODE][6]));
+				GAME.GetInstance().Player.PlayerUi.BossHP((float)this.stat.HP / float.Parse(Data.GetInstance().NPC_Dic[this.CODE][6], CultureInfo.InvariantCulture));
 			}
 			else if (int.Parse(Data.GetInstance().NPC_Dic[this.CODE][4]) == 5 || int.Parse(Data.GetInstance().NPC_Dic[this.CODE][4]) == 6)
 			{
-				GAME.GetInstance().Player.PlayerUi.BossHP((float)this.stat.HP / float.Parse(Data.GetInstance().NPC_Dic[this.CODE][6]));
+				GAME.GetInstance().Player.PlayerUi.BossHP((float)this.stat.HP / float.Parse(Data.GetInstance().NPC_Dic[this.CODE][6], CultureInfo.InvariantCulture));
 			}
 			if (this.IsRaidBoss)
 			{
@@ -2297,7 +2298,7 @@ public class Pawn : MonoBehaviour
 		for (int i = 0; i < nDropGroupNum; i++)
 		{
 			List<string> dropGroup = Data.GetInstance().Droup_Group_Dic[nDropGroupStartID + i];
-			accumulated += float.Parse(dropGroup[8]) / 1000000f;
+			accumulated += float.Parse(dropGroup[8], CultureInfo.InvariantCulture) / 1000000f;
 			if (accumulated >= roll)
 			{
 				if (dropGroup[2] == "Gold")
@@ -2749,7 +2750,7 @@ public class Pawn : MonoBehaviour
 				GAME.GetInstance().Player.PlayerUi.spawnBossInfo(name, Data.GetInstance().NPC_Dic[GAME.GetInstance().GetComponent<MissionChecker>().ScenarioBoss.CODE][5]);
 				yield return new WaitForEndOfFrame();
 				// Waiting one frame lets spawnBossInfo build the bar before its value is set.
-				GAME.GetInstance().Player.PlayerUi.BossHP(GAME.GetInstance().GetComponent<MissionChecker>().ScenarioBoss.stat.HP / float.Parse(Data.GetInstance().NPC_Dic[GAME.GetInstance().GetComponent<MissionChecker>().ScenarioBoss.CODE][6]));
+				GAME.GetInstance().Player.PlayerUi.BossHP(GAME.GetInstance().GetComponent<MissionChecker>().ScenarioBoss.stat.HP / float.Parse(Data.GetInstance().NPC_Dic[GAME.GetInstance().GetComponent<MissionChecker>().ScenarioBoss.CODE][6], CultureInfo.InvariantCulture));
 			}
 		}
 		yield break;
@@ -3365,7 +3366,7 @@ public class Pawn : MonoBehaviour
 		if (this.nUseSkillIndex != 0)
 		{
 			List<string> skillData = Data.GetInstance().SKILL_Dic[this.nUseSkillIndex];
-			this.SkillAp *= float.Parse(skillData[46 + this.nChargingStep]);
+			this.SkillAp *= float.Parse(skillData[46 + this.nChargingStep], CultureInfo.InvariantCulture);
 		}
 	}
 
@@ -3374,7 +3375,7 @@ public class Pawn : MonoBehaviour
 		AIController aicontroller = this.controller as AIController;
 		if (aicontroller)
 		{
-			aicontroller.attackRadius = float.Parse(skillData[30]);
+			aicontroller.attackRadius = float.Parse(skillData[30], CultureInfo.InvariantCulture);
 		}
 	}
 
@@ -3543,7 +3544,7 @@ public class Pawn : MonoBehaviour
 				{
 					return;
 				}
-				if (float.Parse(skillData[28]) != 0f && skillData[17] != "0" && callfromRadiusAttack)
+				if (float.Parse(skillData[28], CultureInfo.InvariantCulture) != 0f && skillData[17] != "0" && callfromRadiusAttack)
 				{
 					GameObject radiusEffect = this.GetEffectObj(skillData[17], 0);
 					if (radiusEffect != null)

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
 using Random = UnityEngine.Random;
+using System.Globalization;
 
 public class PlayerController : Controller
 {
@@ -1538,37 +1539,37 @@ public class PlayerController : Controller
 			}
 			// Each nonzero ratio column starts its own waiter. A zero value means that event is
 			// absent for this row.
-			if (float.Parse(nextdata[5]) != 0f)
+			if (float.Parse(nextdata[5], CultureInfo.InvariantCulture) != 0f)
 			{
-				base.StartCoroutine(this.StartAttack_yield(strAniName, float.Parse(nextdata[5]), int.Parse(nextdata[2])));
+				base.StartCoroutine(this.StartAttack_yield(strAniName, float.Parse(nextdata[5], CultureInfo.InvariantCulture), int.Parse(nextdata[2])));
 			}
-			if (float.Parse(nextdata[6]) != 0f)
+			if (float.Parse(nextdata[6], CultureInfo.InvariantCulture) != 0f)
 			{
-				base.StartCoroutine(this.StartSubAttack_yield(strAniName, float.Parse(nextdata[6]), int.Parse(nextdata[2])));
+				base.StartCoroutine(this.StartSubAttack_yield(strAniName, float.Parse(nextdata[6], CultureInfo.InvariantCulture), int.Parse(nextdata[2])));
 			}
-			if (float.Parse(nextdata[7]) != 0f)
+			if (float.Parse(nextdata[7], CultureInfo.InvariantCulture) != 0f)
 			{
-				base.StartCoroutine(this.RadiusAttack_yield(strAniName, float.Parse(nextdata[7]), int.Parse(nextdata[2])));
+				base.StartCoroutine(this.RadiusAttack_yield(strAniName, float.Parse(nextdata[7], CultureInfo.InvariantCulture), int.Parse(nextdata[2])));
 			}
-			if (float.Parse(nextdata[8]) != 0f)
+			if (float.Parse(nextdata[8], CultureInfo.InvariantCulture) != 0f)
 			{
-				base.StartCoroutine(this.PreInput_yield(strAniName, float.Parse(nextdata[8])));
+				base.StartCoroutine(this.PreInput_yield(strAniName, float.Parse(nextdata[8], CultureInfo.InvariantCulture)));
 			}
-			if (float.Parse(nextdata[9]) != 0f)
+			if (float.Parse(nextdata[9], CultureInfo.InvariantCulture) != 0f)
 			{
-				base.StartCoroutine(this.Projectile_yield(strAniName, float.Parse(nextdata[9])));
+				base.StartCoroutine(this.Projectile_yield(strAniName, float.Parse(nextdata[9], CultureInfo.InvariantCulture)));
 			}
-			if (float.Parse(nextdata[10]) != 0f)
+			if (float.Parse(nextdata[10], CultureInfo.InvariantCulture) != 0f)
 			{
-				base.StartCoroutine(this.CountAttack_Start_yield(strAniName, float.Parse(nextdata[10])));
+				base.StartCoroutine(this.CountAttack_Start_yield(strAniName, float.Parse(nextdata[10], CultureInfo.InvariantCulture)));
 			}
-			if (float.Parse(nextdata[11]) != 0f)
+			if (float.Parse(nextdata[11], CultureInfo.InvariantCulture) != 0f)
 			{
-				base.StartCoroutine(this.CountAttack_End_yield(strAniName, float.Parse(nextdata[11])));
+				base.StartCoroutine(this.CountAttack_End_yield(strAniName, float.Parse(nextdata[11], CultureInfo.InvariantCulture)));
 			}
-			if (float.Parse(nextdata[13]) != 0f)
+			if (float.Parse(nextdata[13], CultureInfo.InvariantCulture) != 0f)
 			{
-				base.StartCoroutine(this.StartRangeAttack_yield(strAniName, float.Parse(nextdata[13]), int.Parse(nextdata[2])));
+				base.StartCoroutine(this.StartRangeAttack_yield(strAniName, float.Parse(nextdata[13], CultureInfo.InvariantCulture), int.Parse(nextdata[2])));
 			}
 		}
 		yield break;
@@ -1629,7 +1630,7 @@ public class PlayerController : Controller
 		base.StartCoroutine(this.disableTurnBetweenComboAttack());
 		if (!this.bMoveInputContinue && list[21].Equals("On"))
 		{
-			this.CheckAutoTarget(float.Parse(list[22]), 0f);
+			this.CheckAutoTarget(float.Parse(list[22], CultureInfo.InvariantCulture), 0f);
 		}
 		if (this.netPlayerType == NET_PLAYER.OWNER)
 		{
@@ -1808,7 +1809,7 @@ public class PlayerController : Controller
 			{
 				if (!this.bMoveInputContinue && list2[21].Equals("On"))
 				{
-					this.CheckAutoTarget(float.Parse(list2[22]), 0f);
+					this.CheckAutoTarget(float.Parse(list2[22], CultureInfo.InvariantCulture), 0f);
 				}
 				this.bUseSkillfromBtnFornet = bcallFromButton;
 				if (this.autopcCon)
@@ -1935,7 +1936,7 @@ public class PlayerController : Controller
 			int num3 = this.pawn.GetSkillBuffValue("SuperArmorDefense", int.Parse(list[6]));
 			this.superArmorOffence = int.Parse(list[19]) + num2;
 			this.superArmorDefence = int.Parse(list[20]) + num3;
-			if (float.Parse(list[28]) > 0f)
+			if (float.Parse(list[28], CultureInfo.InvariantCulture) > 0f)
 			{
 				this.pawn.CurAttackType = 2;
 			}
@@ -1958,15 +1959,15 @@ public class PlayerController : Controller
 			if (int.Parse(list[7]) == 1)
 			{
 				this.useSkillButtonIndex = num;
-				if (float.Parse(list[31]) != 0f)
+				if (float.Parse(list[31], CultureInfo.InvariantCulture) != 0f)
 				{
-					this.SkillCooltim = float.Parse(list[31]) + num4 - GAME.GetInstance().SkillButtonCoolTime[num];
+					this.SkillCooltim = float.Parse(list[31], CultureInfo.InvariantCulture) + num4 - GAME.GetInstance().SkillButtonCoolTime[num];
 				}
 			}
 			this.curAttackType = (ATTACK)(int.Parse(list[8]));
 			if (!this.bMoveInputContinue && list[21].Equals("On"))
 			{
-				this.CheckAutoTarget(float.Parse(list[22]), 0f);
+				this.CheckAutoTarget(float.Parse(list[22], CultureInfo.InvariantCulture), 0f);
 			}
 			// Skills with no AniTime entry (column 14 is "0") have no timed events. They summon,
 			// play sounds, and end immediately through PreInput at the bottom.
@@ -2007,7 +2008,7 @@ public class PlayerController : Controller
 				this.ator.SetBool(this.Hash_bCharging, true);
 				if (fixCooltime == 0f)
 				{
-					this.SkillCooltim = float.Parse(list[31]) + num4 - GAME.GetInstance().SkillButtonCoolTime[num];
+					this.SkillCooltim = float.Parse(list[31], CultureInfo.InvariantCulture) + num4 - GAME.GetInstance().SkillButtonCoolTime[num];
 				}
 				else
 				{
@@ -2046,7 +2047,7 @@ public class PlayerController : Controller
 				this.bStopMovingForSkill = true;
 				if (fixCooltime == 0f)
 				{
-					this.SkillCooltim = float.Parse(list[31]) + num4 - GAME.GetInstance().SkillButtonCoolTime[num];
+					this.SkillCooltim = float.Parse(list[31], CultureInfo.InvariantCulture) + num4 - GAME.GetInstance().SkillButtonCoolTime[num];
 				}
 				else
 				{
@@ -2091,9 +2092,9 @@ public class PlayerController : Controller
 				{
 					if (!this.bForData)
 					{
-						this.pawn.PlayerUi.StartCooltime(num, float.Parse(list[31]) + num4 - GAME.GetInstance().SkillButtonCoolTime[num], false);
+						this.pawn.PlayerUi.StartCooltime(num, float.Parse(list[31], CultureInfo.InvariantCulture) + num4 - GAME.GetInstance().SkillButtonCoolTime[num], false);
 					}
-					this.gameObject.GetComponent<AutoSkillPC>().SetCoolTime(num, float.Parse(list[31]) + num4 - GAME.GetInstance().SkillButtonCoolTime[num]);
+					this.gameObject.GetComponent<AutoSkillPC>().SetCoolTime(num, float.Parse(list[31], CultureInfo.InvariantCulture) + num4 - GAME.GetInstance().SkillButtonCoolTime[num]);
 				}
 				else
 				{
@@ -2171,7 +2172,7 @@ public class PlayerController : Controller
 			// The buff value is added to the negated cost here, while DoSkillPase2 subtracts it.
 			this.pawn.addMP(-int.Parse(list[33]) + num3, 0);
 		}
-		if (float.Parse(list[28]) > 0f)
+		if (float.Parse(list[28], CultureInfo.InvariantCulture) > 0f)
 		{
 			this.pawn.CurAttackType = 2;
 		}
@@ -2186,7 +2187,7 @@ public class PlayerController : Controller
 		this.curAttackType = (ATTACK)(int.Parse(list[8]));
 		if (!this.bMoveInputContinue && list[21].Equals("On"))
 		{
-			this.CheckAutoTarget(float.Parse(list[22]), 0f);
+			this.CheckAutoTarget(float.Parse(list[22], CultureInfo.InvariantCulture), 0f);
 		}
 		if (!list[14].Equals("0"))
 		{
@@ -2416,7 +2417,7 @@ public class PlayerController : Controller
 		// gives step 3.
 		for (int i = 0; i < int.Parse(list[45]); i++)
 		{
-			if (this.fchargingTime < float.Parse(list[44]) * (float)(i + 1))
+			if (this.fchargingTime < float.Parse(list[44], CultureInfo.InvariantCulture) * (float)(i + 1))
 			{
 				return i;
 			}
@@ -2499,17 +2500,17 @@ public class PlayerController : Controller
 				List<string> list2 = global::Data.GetInstance().AniTime_Dic[int.Parse(list[14])];
 				if (!this.bMoveInputContinue && list[21].Equals("On"))
 				{
-					this.CheckAutoTarget(float.Parse(list[22]), 0f);
+					this.CheckAutoTarget(float.Parse(list[22], CultureInfo.InvariantCulture), 0f);
 				}
 				for (int i = 0; i < int.Parse(list2[1]); i++)
 				{
 					List<string> list3 = global::Data.GetInstance().AniTime_Dic[int.Parse(list[14]) + i];
-					if (float.Parse(list3[5]) != 0f)
+					if (float.Parse(list3[5], CultureInfo.InvariantCulture) != 0f)
 					{
 						// Each whirlwind loop adds the loop count to the ratio, because
 						// normalizedTime keeps growing past 1 while a looping state repeats. The
 						// hits then land in the current pass and not the first one.
-						base.StartCoroutine(this.StartAttack_yield(list3[3], float.Parse(list3[5]) + (float)this.whilewindloopcount, int.Parse(list3[2])));
+						base.StartCoroutine(this.StartAttack_yield(list3[3], float.Parse(list3[5], CultureInfo.InvariantCulture) + (float)this.whilewindloopcount, int.Parse(list3[2])));
 					}
 				}
 				this.whilewindloopcount++;
@@ -2946,7 +2947,7 @@ public class PlayerController : Controller
 						// applied after spawning.
 						if (!list3[51].Equals("0"))
 						{
-							position = target.transform.position + this.pawn.gameObject.transform.forward * float.Parse(list3[51]);
+							position = target.transform.position + this.pawn.gameObject.transform.forward * float.Parse(list3[51], CultureInfo.InvariantCulture);
 						}
 					}
 					NetClient.GetInstance().SendRespawnRadiusEffectObj(projectileID, target, skillLevel, bAddOwner, position, generationSkill);
@@ -2958,7 +2959,7 @@ public class PlayerController : Controller
 				return;
 			}
 			GameObject gameObject = (GameObject)ResManager.Instance.Load("Weapon/RadiusEffectObject");
-			gameObject.GetComponent<RadiusEffectObject>().InitObjInfo(this.pawn.gameObject, OBJECT_PURPOSE.CONTINUSE_ATTACK, (ATTACK)(int.Parse(list[3])), float.Parse(list[10]), float.Parse(list[8]), float.Parse(list[12]), float.Parse(list[6]), float.Parse(list[5]), skillLevel, float.Parse(list[11]), list[15], int.Parse(list[17]), generationSkill, int.Parse(list[21]), bSim);
+			gameObject.GetComponent<RadiusEffectObject>().InitObjInfo(this.pawn.gameObject, OBJECT_PURPOSE.CONTINUSE_ATTACK, (ATTACK)(int.Parse(list[3])), float.Parse(list[10], CultureInfo.InvariantCulture), float.Parse(list[8], CultureInfo.InvariantCulture), float.Parse(list[12], CultureInfo.InvariantCulture), float.Parse(list[6], CultureInfo.InvariantCulture), float.Parse(list[5], CultureInfo.InvariantCulture), skillLevel, float.Parse(list[11], CultureInfo.InvariantCulture), list[15], int.Parse(list[17]), generationSkill, int.Parse(list[21]), bSim);
 			if (bSim)
 			{
 				gameObject.transform.position = new Vector3(simPosX, simPosY, simPosZ);
@@ -2985,7 +2986,7 @@ public class PlayerController : Controller
 					list = global::Data.GetInstance().SKILL_Dic[this.pawn.nUseSkillIndex];
 					if (!list[51].Equals("0"))
 					{
-						gameObject.transform.position += this.pawn.gameObject.transform.forward * float.Parse(list[51]);
+						gameObject.transform.position += this.pawn.gameObject.transform.forward * float.Parse(list[51], CultureInfo.InvariantCulture);
 					}
 				}
 			}
@@ -3007,7 +3008,7 @@ public class PlayerController : Controller
 		Obj.transform.position = this.pawn.gameObject.transform.position;
 		Obj.transform.rotation = this.pawn.gameObject.transform.rotation;
 		Obj.transform.parent = this.pawn.gameObject.transform;
-		Obj.GetComponent<LazerControl>().InitLazerObj(this.pawn.gameObject, float.Parse(data[12]), int.Parse(data[10]), skilllevel, float.Parse(data[5]), bSim);
+		Obj.GetComponent<LazerControl>().InitLazerObj(this.pawn.gameObject, float.Parse(data[12], CultureInfo.InvariantCulture), int.Parse(data[10]), skilllevel, float.Parse(data[5], CultureInfo.InvariantCulture), bSim);
 		yield break;
 	}
 
@@ -3042,7 +3043,7 @@ public class PlayerController : Controller
 			num = 6;
 		}
 		GameObject gameObject = (GameObject)ResManager.Instance.Load("Weapon/RadiusEffectObject");
-		gameObject.GetComponent<RadiusEffectObject>().InitObjInfo(this.pawn.gameObject, OBJECT_PURPOSE.BUFF, float.Parse(list[8]), float.Parse(list[12]), float.Parse(list[6]), int.Parse(list[19]), num, skillindex, int.Parse(list[21]), bSim);
+		gameObject.GetComponent<RadiusEffectObject>().InitObjInfo(this.pawn.gameObject, OBJECT_PURPOSE.BUFF, float.Parse(list[8], CultureInfo.InvariantCulture), float.Parse(list[12], CultureInfo.InvariantCulture), float.Parse(list[6], CultureInfo.InvariantCulture), int.Parse(list[19]), num, skillindex, int.Parse(list[21]), bSim);
 		if (bSim)
 		{
 			gameObject.transform.position = new Vector3(simPosX, simPosY, simPosZ);
@@ -3066,7 +3067,7 @@ public class PlayerController : Controller
 			list = global::Data.GetInstance().SKILL_Dic[this.pawn.nUseSkillIndex];
 			if (!list[51].Equals("0"))
 			{
-				gameObject.transform.position += this.pawn.gameObject.transform.forward * float.Parse(list[51]);
+				gameObject.transform.position += this.pawn.gameObject.transform.forward * float.Parse(list[51], CultureInfo.InvariantCulture);
 			}
 		}
 		gameObject.GetComponent<RadiusEffectObject>().ActiveObj();
@@ -3255,9 +3256,9 @@ public class PlayerController : Controller
 			for (int i = 0; i < int.Parse(list2[1]); i++)
 			{
 				List<string> list3 = global::Data.GetInstance().AniTime_Dic[int.Parse(list[14]) + i];
-				if (float.Parse(list3[7]) != 0f)
+				if (float.Parse(list3[7], CultureInfo.InvariantCulture) != 0f)
 				{
-					base.StartCoroutine(this.SimRadiusAttackEffect(list3[3], float.Parse(list3[7])));
+					base.StartCoroutine(this.SimRadiusAttackEffect(list3[3], float.Parse(list3[7], CultureInfo.InvariantCulture)));
 				}
 			}
 		}
@@ -3642,7 +3643,7 @@ public class PlayerController : Controller
 					});
 					if (this.pawn.PlayerUi)
 					{
-						this.pawn.PlayerUi.UIControl.BuffIcon.GetComponent<BuffIconControl>().SetIngameBuf(0, float.Parse(list2[3]));
+						this.pawn.PlayerUi.UIControl.BuffIcon.GetComponent<BuffIconControl>().SetIngameBuf(0, float.Parse(list2[3], CultureInfo.InvariantCulture));
 					}
 					break;
 				case 1003:
@@ -3652,7 +3653,7 @@ public class PlayerController : Controller
 					});
 					if (this.pawn.PlayerUi)
 					{
-						this.pawn.PlayerUi.UIControl.BuffIcon.GetComponent<BuffIconControl>().SetIngameBuf(1, float.Parse(list2[3]));
+						this.pawn.PlayerUi.UIControl.BuffIcon.GetComponent<BuffIconControl>().SetIngameBuf(1, float.Parse(list2[3], CultureInfo.InvariantCulture));
 					}
 					break;
 				case 1004:

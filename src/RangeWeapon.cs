@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 /// <summary>
 /// Weapon that spawns projectiles set up from the skill and projectile tables.
@@ -64,7 +65,7 @@ public class RangeWeapon : Weapon
 			// Skill row column 51 gives the projectile size and column 50 the projectile table
 			// key.
 			List<string> projectileData = Data.GetInstance().SKILL_Dic[skillIndex];
-			float size = float.Parse(projectileData[51]);
+			float size = float.Parse(projectileData[51], CultureInfo.InvariantCulture);
 			projectileData = Data.GetInstance().PROJECTILE_Dic[int.Parse(projectileData[50])];
 
 			projectileRes = ResManager.Instance.LoadOnly("Weapon/" + projectileData[0]);
@@ -81,8 +82,8 @@ public class RangeWeapon : Weapon
 				proj.transform.position = owner.GetComponent<Pawn>().transform.position;
 			}
 
-			projectile.init(skillIndex, con, this, float.Parse(projectileData[7]), int.Parse(projectileData[13]), float.Parse(projectileData[6]), 
-							projectileData[15], projectileData[14], float.Parse(projectileData[11]), int.Parse(projectileData[3]), size, float.Parse(projectileData[5]), float.Parse(projectileData[4]),
+			projectile.init(skillIndex, con, this, float.Parse(projectileData[7], CultureInfo.InvariantCulture), int.Parse(projectileData[13]), float.Parse(projectileData[6], CultureInfo.InvariantCulture), 
+							projectileData[15], projectileData[14], float.Parse(projectileData[11], CultureInfo.InvariantCulture), int.Parse(projectileData[3]), size, float.Parse(projectileData[5], CultureInfo.InvariantCulture), float.Parse(projectileData[4], CultureInfo.InvariantCulture),
 							0, 0, false);
 
 		}
@@ -92,7 +93,7 @@ public class RangeWeapon : Weapon
 	void spawnProjectile()
 	{
 		List<string> projectileData = Data.GetInstance().SKILL_Dic[owner.GetComponent<Pawn>().nUseSkillIndex];
-		float size = float.Parse(projectileData[51]);
+		float size = float.Parse(projectileData[51], CultureInfo.InvariantCulture);
 		projectileData = Data.GetInstance().PROJECTILE_Dic[int.Parse(projectileData[50])];
 		
 		projectileRes = ResManager.Instance.LoadOnly("Weapon/"+projectileData[0]);
@@ -111,13 +112,13 @@ public class RangeWeapon : Weapon
 		// Projectile type "4" uses the other init overload and aims at con.targetPC.
 		if (projectileData[2].Equals("4"))
 		{
-			projectile.init(owner.GetComponent<Pawn>().nUseSkillIndex, con, this, float.Parse(projectileData[9]), float.Parse(projectileData[6]), con.targetPC, owner.GetComponent<Pawn>().SkillAp, float.Parse(projectileData[11]), projectileData[15], int.Parse(projectileData[17]));
+			projectile.init(owner.GetComponent<Pawn>().nUseSkillIndex, con, this, float.Parse(projectileData[9], CultureInfo.InvariantCulture), float.Parse(projectileData[6], CultureInfo.InvariantCulture), con.targetPC, owner.GetComponent<Pawn>().SkillAp, float.Parse(projectileData[11], CultureInfo.InvariantCulture), projectileData[15], int.Parse(projectileData[17]));
 		}
 		else
 		{
-			projectile.init(owner.GetComponent<Pawn>().nUseSkillIndex, con, this, float.Parse(projectileData[7]), int.Parse(projectileData[13]), float.Parse(projectileData[6]),
-							projectileData[15], projectileData[14], float.Parse(projectileData[11]), int.Parse(projectileData[3]), size, float.Parse(projectileData[5]), float.Parse(projectileData[4]), 
-			                owner.GetComponent<Pawn>().SkillAp, float.Parse(projectileData[1]), int.Parse(projectileData[2]) == 5);
+			projectile.init(owner.GetComponent<Pawn>().nUseSkillIndex, con, this, float.Parse(projectileData[7], CultureInfo.InvariantCulture), int.Parse(projectileData[13]), float.Parse(projectileData[6], CultureInfo.InvariantCulture),
+							projectileData[15], projectileData[14], float.Parse(projectileData[11], CultureInfo.InvariantCulture), int.Parse(projectileData[3]), size, float.Parse(projectileData[5], CultureInfo.InvariantCulture), float.Parse(projectileData[4], CultureInfo.InvariantCulture), 
+			                owner.GetComponent<Pawn>().SkillAp, float.Parse(projectileData[1], CultureInfo.InvariantCulture), int.Parse(projectileData[2]) == 5);
 		}
 
 		// Only the owning client tells the server, so mirrored or remote shots are not sent again.

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using CALRERO;
+using System.Globalization;
 
 public class SkillAbilityChangeInfo : MonoBehaviour {
 
@@ -23,8 +24,8 @@ public class SkillAbilityChangeInfo : MonoBehaviour {
 		// Walks every add-stat column of the skill row, ATTACK_POWER to CRI_PROB; SKILL_ADD_STAT's
 		// values are those column indices.
 		for(int i = (int)SKILL_ADD_STAT.ATTACK_POWER; i <= (int)SKILL_ADD_STAT.CRI_PROB; i++) {			
-			float fOriginValue			= float.Parse(originData[i]);
-			float fNextValue			= float.Parse(nextData[i]);
+			float fOriginValue			= float.Parse(originData[i], CultureInfo.InvariantCulture);
+			float fNextValue			= float.Parse(nextData[i], CultureInfo.InvariantCulture);
 
 			CheckValue((SKILL_ADD_STAT)i, fOriginValue, fNextValue);
 		}

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using CALRERO;
 using CALRERO.Networking;
 using System.Text;
+using System.Globalization;
 
 /// <summary>
 /// 스킬 기본 정보 (각 등급별 정보).
@@ -345,13 +346,13 @@ public class SkillAbilityInfo : MonoBehaviour
     private void SetSkillStat(int nPrimaryID)
     {
         List<string> skill = Data.GetInstance().SKILL_Dic[nPrimaryID];
-        SetAddValue(SKILL_ADD_STAT.ATTACK_POWER, float.Parse(skill[65]));
-        SetAddValue(SKILL_ADD_STAT.ADD_SKILL_AP, float.Parse(skill[66]));
-        SetAddValue(SKILL_ADD_STAT.ADD_HP, float.Parse(skill[67]));
-        SetAddValue(SKILL_ADD_STAT.ADD_MP, float.Parse(skill[68]));
-        SetAddValue(SKILL_ADD_STAT.DECREASE_DAMAGE, float.Parse(skill[69]));
-        SetAddValue(SKILL_ADD_STAT.DECREASE_COOLTIME, float.Parse(skill[70]));
-        SetAddValue(SKILL_ADD_STAT.CRI_PROB, float.Parse(skill[71]));
+        SetAddValue(SKILL_ADD_STAT.ATTACK_POWER, float.Parse(skill[65], CultureInfo.InvariantCulture));
+        SetAddValue(SKILL_ADD_STAT.ADD_SKILL_AP, float.Parse(skill[66], CultureInfo.InvariantCulture));
+        SetAddValue(SKILL_ADD_STAT.ADD_HP, float.Parse(skill[67], CultureInfo.InvariantCulture));
+        SetAddValue(SKILL_ADD_STAT.ADD_MP, float.Parse(skill[68], CultureInfo.InvariantCulture));
+        SetAddValue(SKILL_ADD_STAT.DECREASE_DAMAGE, float.Parse(skill[69], CultureInfo.InvariantCulture));
+        SetAddValue(SKILL_ADD_STAT.DECREASE_COOLTIME, float.Parse(skill[70], CultureInfo.InvariantCulture));
+        SetAddValue(SKILL_ADD_STAT.CRI_PROB, float.Parse(skill[71], CultureInfo.InvariantCulture));
     }
 
     /// <summary>
@@ -361,13 +362,13 @@ public class SkillAbilityInfo : MonoBehaviour
     private void SetSkillStatOnSoulEquip(int nItemID)
     {
         List<string> skill = Data.GetInstance().SOUL_EQUIP_Dic[nItemID];
-        SetAddValue(SKILL_ADD_STAT.ATTACK_POWER, float.Parse(skill[6]));
-        SetAddValue(SKILL_ADD_STAT.ADD_SKILL_AP, float.Parse(skill[7]));
-        SetAddValue(SKILL_ADD_STAT.ADD_HP, float.Parse(skill[9]));
-        SetAddValue(SKILL_ADD_STAT.ADD_MP, float.Parse(skill[10]));
-        SetAddValue(SKILL_ADD_STAT.DECREASE_DAMAGE, float.Parse(skill[12]));
-        SetAddValue(SKILL_ADD_STAT.DECREASE_COOLTIME, float.Parse(skill[8]));
-        SetAddValue(SKILL_ADD_STAT.CRI_PROB, float.Parse(skill[11]));
+        SetAddValue(SKILL_ADD_STAT.ATTACK_POWER, float.Parse(skill[6], CultureInfo.InvariantCulture));
+        SetAddValue(SKILL_ADD_STAT.ADD_SKILL_AP, float.Parse(skill[7], CultureInfo.InvariantCulture));
+        SetAddValue(SKILL_ADD_STAT.ADD_HP, float.Parse(skill[9], CultureInfo.InvariantCulture));
+        SetAddValue(SKILL_ADD_STAT.ADD_MP, float.Parse(skill[10], CultureInfo.InvariantCulture));
+        SetAddValue(SKILL_ADD_STAT.DECREASE_DAMAGE, float.Parse(skill[12], CultureInfo.InvariantCulture));
+        SetAddValue(SKILL_ADD_STAT.DECREASE_COOLTIME, float.Parse(skill[8], CultureInfo.InvariantCulture));
+        SetAddValue(SKILL_ADD_STAT.CRI_PROB, float.Parse(skill[11], CultureInfo.InvariantCulture));
     }
 
     /// <summary>

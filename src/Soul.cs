@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using System.Globalization;
 
 [System.Serializable()]
 public class Soul
@@ -142,7 +143,7 @@ public class Soul
         nAddActiveWarPointInfo[0] += int.Parse(activeInfo[(int)CALRERO.SKILL_ADD_STAT.ATTACK_POWER]);
         nAddActiveWarPointInfo[1] += int.Parse(activeInfo[(int)CALRERO.SKILL_ADD_STAT.ADD_HP]);
         nAddActiveWarPointInfo[2] += int.Parse(activeInfo[(int)CALRERO.SKILL_ADD_STAT.DECREASE_DAMAGE]);
-        AddActiveCoolInfo += float.Parse(activeInfo[(int)CALRERO.SKILL_ADD_STAT.DECREASE_COOLTIME]);
+        AddActiveCoolInfo += float.Parse(activeInfo[(int)CALRERO.SKILL_ADD_STAT.DECREASE_COOLTIME], CultureInfo.InvariantCulture);
 
         nWarPoint += ((nAddActiveWarPointInfo[0] + nAddActiveWarPointInfo[0]) / 2) * Data.GetConstInt("DAMAGE_TO_POWERLEVEL");
         nWarPoint += nAddActiveWarPointInfo[1] * Data.GetConstInt("HP_TO_POWERLEVEL");
@@ -165,7 +166,7 @@ public class Soul
         nAddEquipWarPointInfo[0] += int.Parse(equipInfo[(int)CALRERO.SOUL_EQUIP.ATT_POWER]);
         nAddEquipWarPointInfo[1] += int.Parse(equipInfo[(int)CALRERO.SOUL_EQUIP.ADD_HP]);
         nAddEquipWarPointInfo[2] += int.Parse(equipInfo[(int)CALRERO.SOUL_EQUIP.DECREASE_DAMAGE]);
-        AddEquipCool += float.Parse(equipInfo[(int)CALRERO.SOUL_EQUIP.COOLTIME]);
+        AddEquipCool += float.Parse(equipInfo[(int)CALRERO.SOUL_EQUIP.COOLTIME], CultureInfo.InvariantCulture);
 
         nWarPoint += ((nAddEquipWarPointInfo[0] + nAddEquipWarPointInfo[0]) / 2) * Data.GetConstInt("DAMAGE_TO_POWERLEVEL");
         nWarPoint += nAddEquipWarPointInfo[1] * Data.GetConstInt("HP_TO_POWERLEVEL");

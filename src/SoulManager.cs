@@ -3,6 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using LitJson;
+using System.Globalization;
 
 public class SoulManager : ScriptableObject
 {
@@ -324,7 +325,7 @@ public class SoulManager : ScriptableObject
 		for(int i=0; i<soul.nSoulEquipIDList.Count; i++)
 		{
 			List<string> equipData = Data.GetInstance().SOUL_EQUIP_Dic[soul.nSoulEquipIDList[i]];
-			fTotalReduceCoolTime += float.Parse(equipData[8]);
+			fTotalReduceCoolTime += float.Parse(equipData[8], CultureInfo.InvariantCulture);
 		}
 
 		// The primary skill's column in SOUL depends on class: 12, 13 or 14.
@@ -332,7 +333,7 @@ public class SoulManager : ScriptableObject
 		int nPrimaryID = int.Parse(Data.GetInstance().SOUL_Dic[soul.nSoulID][nPrimaryIndex]);
 		List<string> data = Data.GetInstance().SKILL_Dic[nPrimaryID];
 
-		fTotalReduceCoolTime += float.Parse(data[70]);
+		fTotalReduceCoolTime += float.Parse(data[70], CultureInfo.InvariantCulture);
 		soul.fReduceCoolTime = fTotalReduceCoolTime;
 	}
 
@@ -1456,7 +1457,7 @@ public class SoulManager : ScriptableObject
 		else if (str.Contains("{0:d}") && str.Contains("{1:f1}"))
 		{
 			iSmallParam 	= int.Parse(SoulEffectIndex[0]);
-			fBigParam 		= float.Parse(SoulEffectIndex[1]);
+			fBigParam 		= float.Parse(SoulEffectIndex[1], CultureInfo.InvariantCulture);
 			str = string.Format(str, iSmallParam, fBigParam);
 		}
 		else if (str.Contains("{0:d}"))
@@ -1466,19 +1467,19 @@ public class SoulManager : ScriptableObject
 		}
 		else if (str.Contains("{0:f1}") && str.Contains("{1:f1}"))
 		{
-			fSmallParam 	= float.Parse(SoulEffectIndex[0]);
-			fBigParam 		= float.Parse(SoulEffectIndex[1]);
+			fSmallParam 	= float.Parse(SoulEffectIndex[0], CultureInfo.InvariantCulture);
+			fBigParam 		= float.Parse(SoulEffectIndex[1], CultureInfo.InvariantCulture);
 			str = string.Format(str, fSmallParam, fBigParam);
 		}
 		else if (str.Contains("{0:f1}") && str.Contains("{1:d}"))
 		{
-			fSmallParam 	= float.Parse(SoulEffectIndex[0]);
+			fSmallParam 	= float.Parse(SoulEffectIndex[0], CultureInfo.InvariantCulture);
 			iBigParam 		= int.Parse(SoulEffectIndex[1]);
 			str = string.Format(str, fSmallParam, iBigParam);
 		}
 		else if (str.Contains("{0:f1}"))
 		{
-			fSmallParam 	= float.Parse(SoulEffectIndex[0]);
+			fSmallParam 	= float.Parse(SoulEffectIndex[0], CultureInfo.InvariantCulture);
 			str = string.Format(str, fSmallParam);
 		}
 
@@ -2778,24 +2779,24 @@ public class SoulManager : ScriptableObject
 		
 		if(bNpc == true)
 		{
-			addRatio[0] = float.Parse(tmpList[1]);
+			addRatio[0] = float.Parse(tmpList[1], CultureInfo.InvariantCulture);
 		}
 		else
 		{		
 			if(nClassType == 1)
 			{
-				addRatio[0] = float.Parse(tmpList[1]);
-				addRatio[1] = float.Parse(tmpList[2]);
+				addRatio[0] = float.Parse(tmpList[1], CultureInfo.InvariantCulture);
+				addRatio[1] = float.Parse(tmpList[2], CultureInfo.InvariantCulture);
 			}
 			else if(nClassType == 2)
 			{
-				addRatio[0] = float.Parse(tmpList[4]);
-				addRatio[1] = float.Parse(tmpList[5]);
+				addRatio[0] = float.Parse(tmpList[4], CultureInfo.InvariantCulture);
+				addRatio[1] = float.Parse(tmpList[5], CultureInfo.InvariantCulture);
 			}
 			else if(nClassType == 3)
 			{
-				addRatio[0] = float.Parse(tmpList[7]);
-				addRatio[1] = float.Parse(tmpList[8]);
+				addRatio[0] = float.Parse(tmpList[7], CultureInfo.InvariantCulture);
+				addRatio[1] = float.Parse(tmpList[8], CultureInfo.InvariantCulture);
 			}
 		}
 		return addRatio;
@@ -3585,9 +3586,9 @@ public class SoulManager : ScriptableObject
 		int nBegin = 6;
 		for(int i=nBegin; i<13; i++)
 		{
-			if(float.Parse(tmpList[i]) > 0)
+			if(float.Parse(tmpList[i], CultureInfo.InvariantCulture) > 0)
 			{
-				resultDic.Add((CALRERO.SOUL_EQUIP)i, float.Parse(tmpList[i]));
+				resultDic.Add((CALRERO.SOUL_EQUIP)i, float.Parse(tmpList[i], CultureInfo.InvariantCulture));
 			}
 		}
 		return resultDic;
@@ -4645,7 +4646,7 @@ public class SoulManager : ScriptableObject
 		// Index layout shared by every stat list: int 0 attack, 1 HP, 2 HP percent, 3 and 4
 		// critical rating, 5 critical chance, 6 MP, 7 MP percent, 8 defence. Float 0 and 1 are
 		// percent stats, applied by AddStat.
-		fAddList[0] += float.Parse(data[11]);
+		fAddList[0] += float.Parse(data[11], CultureInfo.InvariantCulture);
 		
 		// Max HP (Value)
 		nAddList[1] += int.Parse(data[9]);
@@ -4663,7 +4664,7 @@ public class SoulManager : ScriptableObject
 		
 		// Attack Power (Value / Percent)
 		nAddList[0] += int.Parse(data[65]);
-		fAddList[0] += float.Parse(data[71]);
+		fAddList[0] += float.Parse(data[71], CultureInfo.InvariantCulture);
 		
 		// Max HP (Value)
 		nAddList[1] += int.Parse(data[67]);
@@ -4717,11 +4718,11 @@ public class SoulManager : ScriptableObject
 		}
 		else if(data[1].Equals ("CriticalProbability") && data[2].Equals ("Percent"))
 		{
-			fBuffList[0] += float.Parse (data[5]);
+			fBuffList[0] += float.Parse (data[5], CultureInfo.InvariantCulture);
 		}
 		else if(data[1].Equals ("AttackPower") && data[2].Equals ("Percent"))
 		{
-			fBuffList[1] += float.Parse (data[5]);
+			fBuffList[1] += float.Parse (data[5], CultureInfo.InvariantCulture);
 		}
 	}
 	#endregion

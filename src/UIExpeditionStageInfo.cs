@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Text;
 using System.Collections.Generic;
+using System.Globalization;
 
 
 
@@ -526,7 +527,7 @@ public class UIExpeditionStageInfo : MonoBehaviour
 				{
 					if(0 != ExpeditionMgr.GetInstance().MycharList[i].nCid)
 					{
-						ExpeditionMgr.GetInstance().MycharList[i].nCurHp += (int)(ExpeditionMgr.GetInstance().MycharList[i].nMaxHp * float.Parse(BoostInfo[(int)GameBooster.ElementType.ELEMENT_VALUE + 6])/100f);
+						ExpeditionMgr.GetInstance().MycharList[i].nCurHp += (int)(ExpeditionMgr.GetInstance().MycharList[i].nMaxHp * float.Parse(BoostInfo[(int)GameBooster.ElementType.ELEMENT_VALUE + 6], CultureInfo.InvariantCulture)/100f);
 						ExpeditionMgr.GetInstance().MycharList[i].nCurHp = Mathf.Clamp(ExpeditionMgr.GetInstance().MycharList[i].nCurHp, 0, (int)ExpeditionMgr.GetInstance().MycharList[i].nMaxHp);
 					}
 				}

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using System.Globalization;
 
 /// <summary>
 /// Panel for one guild. InitGuildInfo fills it for the player's own guild and InitOtherGuildInfo
@@ -381,7 +382,7 @@ public class UIGuildInfo : MonoBehaviour
 			}
 			// Floating-point division keeps the fraction. A row of "0" would give infinity or NaN,
 			// and int.Parse throws on any row that is not numeric.
-			result = (float)(curExp - num) / float.Parse(Data.GetInstance().GUILD_Dic[this.guildLevel + 1][0]);
+			result = (float)(curExp - num) / float.Parse(Data.GetInstance().GUILD_Dic[this.guildLevel + 1][0], CultureInfo.InvariantCulture);
 		}
 		else
 		{

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using CALRERO;
 using Thinksquirrel.Utilities;
+using System.Globalization;
 
 public class Weapon : MonoBehaviour
 {
@@ -103,9 +104,9 @@ public class Weapon : MonoBehaviour
 							// becomes the default of 1. This throws if the column does not parse
 							// as a float.
 							List<string> skillDatas = Data.GetInstance().SKILL_Dic[pawn.nUseSkillIndex];
-							if (float.Parse(skillDatas[11]) != 0f)
+							if (float.Parse(skillDatas[11], CultureInfo.InvariantCulture) != 0f)
 							{
-								pushDistance = float.Parse(skillDatas[11]);
+								pushDistance = float.Parse(skillDatas[11], CultureInfo.InvariantCulture);
 							}
 							else
 							{
