@@ -22,14 +22,14 @@ internal class BuyEvent : MonoBehaviour
 	/// <summary>
 	/// A zero flag disables the matching button; a nonzero flag leaves it unchanged.
 	/// </summary>
-	public void noUseBtn ( int flag1 , int flag2 )
+	public void noUseBtn ( int useBtn1 , int useBtn2 )
 	{
-		if (flag1 == 0)
+		if (useBtn1 == 0)
 		{
 			Btn1.enabled = false;
 		}
 
-		if (flag2 == 0)
+		if (useBtn2 == 0)
 		{
 			Btn2.enabled = false;
 		}

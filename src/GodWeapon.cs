@@ -90,8 +90,8 @@ public class GodWeapon : MonoBehaviour
 	}
 	private void InitSetWeaponList()
 	{
-		int num = 0;
-		int num2 = -1;
+		int weaponIndex = 0;
+		int openIndex = -1;
 		// Collects weapons whose class column matches the selected character, in dictionary order;
 		// that order fixes each button's index.
 		using (Dictionary<int, List<string>>.Enumerator enumerator = Data.GetInstance().ULTIMATE_Dic.GetEnumerator())
@@ -101,30 +101,30 @@ public class GodWeapon : MonoBehaviour
 				KeyValuePair<int, List<string>> current = enumerator.Current;
 				if (SafeConvert.ToInt32(current.Value[1]) == GAME.GetInstance().getSelectedCharacterInfo().nClassType)
 				{
-					this.m_iWeaponID[num] = current.Key;
-					UISprite[] componentsInChildren = this.m_kWeaponList[num].GetComponentsInChildren<UISprite>();
+					this.m_iWeaponID[weaponIndex] = current.Key;
+					UISprite[] componentsInChildren = this.m_kWeaponList[weaponIndex].GetComponentsInChildren<UISprite>();
 					componentsInChildren[1].atlas = ResManager.Instance.LoadAtlas(string.Format("Atlas/{0}", current.Value[37]));
 					componentsInChildren[1].spriteName = string.Format("{0}_mini", current.Value[38]);
 					componentsInChildren[1].MakePixelPerfect();
-					this.m_kWeaponList[num].GetComponentInChildren<UILabel>().text = Data.GetString_NAMING(Data.GetInstance().ITEM_BASE_Dic[current.Key][0]);
-					this.m_kWeaponList[num].GetComponent<UIButton>().Index = num;
+					this.m_kWeaponList[weaponIndex].GetComponentInChildren<UILabel>().text = Data.GetString_NAMING(Data.GetInstance().ITEM_BASE_Dic[current.Key][0]);
+					this.m_kWeaponList[weaponIndex].GetComponent<UIButton>().Index = weaponIndex;
 					bool flag = GAME.GetInstance().ItemMgr.IsGodWeaponNewFlag(current.Key);
 					// Opens on the first weapon that has a new flag, or on the first weapon if
 					// none does.
-					if (flag && num2 == -1)
+					if (flag && openIndex == -1)
 					{
-						num2 = num;
+						openIndex = weaponIndex;
 					}
 					componentsInChildren[2].gameObject.SetActive(flag);
-					num++;
+					weaponIndex++;
 				}
 			}
 		}
-		if (num2 == -1)
+		if (openIndex == -1)
 		{
-			num2 = 0;
+			openIndex = 0;
 		}
-		this.OnClickWeaponList(num2);
+		this.OnClickWeaponList(openIndex);
 	}
 	public void OnClickWeaponList(int _iWeaponIndex)
 	{
@@ -274,10 +274,10 @@ public class GodWeapon : MonoBehaviour
 	{
 		if (_kGodWeaponItem != null)
 		{
-			int num = SafeConvert.ToInt32(Data.GetInstance().ITEM_ULTIMATE_Dic[_kGodWeaponItem.m_iItemID][4]);
+			int enchantLevel = SafeConvert.ToInt32(Data.GetInstance().ITEM_ULTIMATE_Dic[_kGodWeaponItem.m_iItemID][4]);
 			// The max-level effect appears only once the enchant column reaches the limit; below
 			// it, effects already on the sprite are kept.
-			if (num >= Data.GetConstInt("DEF_ULTIMATE_ENCHANT_LIMIT"))
+			if (enchantLevel >= Data.GetConstInt("DEF_ULTIMATE_ENCHANT_LIMIT"))
 			{
 				NGUITools.DestroyChildren(this.m_kWeaponSprite.transform);
 				string text = Data.GetInstance().ULTIMATE_Dic[_kGodWeaponItem.m_iBaseItemID][39];

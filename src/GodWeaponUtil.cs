@@ -21,16 +21,16 @@ public class GodWeaponUtil
 		{
 		// Uses the highest level among all of the account's characters, not the selected one.
 		case "Class":
-			int num2 = 0;
+			int maxLevel = 0;
 			for (int k = 0; k < GAME.GetInstance().accountInfo.stCharInfo.Count; k++)
 			{
-				if (num2 < GAME.GetInstance().accountInfo.stCharInfo[k].nLevel)
+				if (maxLevel < GAME.GetInstance().accountInfo.stCharInfo[k].nLevel)
 				{
-					num2 = GAME.GetInstance().accountInfo.stCharInfo[k].nLevel;
+					maxLevel = GAME.GetInstance().accountInfo.stCharInfo[k].nLevel;
 				}
 			}
-			result = string.Format("[FF6400]{0}[-]/{1}", num2, _TriggerValue3);
-			if (num2 >= _TriggerValue3)
+			result = string.Format("[FF6400]{0}[-]/{1}", maxLevel, _TriggerValue3);
+			if (maxLevel >= _TriggerValue3)
 			{
 				bLock = false;
 			}
@@ -66,19 +66,19 @@ public class GodWeaponUtil
 		{
 			// The stage ID divided by 10 picks the scenario group, e.g. stage 35 reads group 3;
 			// stages 0 to 9 fall back to group 1.
-			int num3 = _TriggerValue1 / 10;
-			if (num3 == 0)
+			int scenarioGroup = _TriggerValue1 / 10;
+			if (scenarioGroup == 0)
 			{
-				num3 = 1;
+				scenarioGroup = 1;
 			}
-			int num4 = 0;
-			if (GAME.GetInstance().missionChecker.ScenarioInfoDic.ContainsKey(num3))
+			int stageID = 0;
+			if (GAME.GetInstance().missionChecker.ScenarioInfoDic.ContainsKey(scenarioGroup))
 			{
-				List<CALRERO.stMissionInfo> list = GAME.GetInstance().missionChecker.ScenarioInfoDic[num3];
+				List<CALRERO.stMissionInfo> list = GAME.GetInstance().missionChecker.ScenarioInfoDic[scenarioGroup];
 				for (int k = 0; k < list.Count; k++)
 				{
-					num4 = list[k].nStageID;
-					if (num4 == _TriggerValue1)
+					stageID = list[k].nStageID;
+					if (stageID == _TriggerValue1)
 					{
 						if (list[k].nRank > 0)
 						{
@@ -94,35 +94,35 @@ public class GodWeaponUtil
 		}
 		case "Clear_Guerilla_First":
 		{
-			bool flag = false;
+			bool cleared = false;
 			if (GAME.GetInstance().missionChecker.DarkDungeonInfoDic.ContainsKey(_TriggerValue1))
 			{
 				if (GAME.GetInstance().missionChecker.DarkDungeonInfoDic[_TriggerValue1].nRank > 0)
 				{
-					flag = true;
+					cleared = true;
 					bLock = false;
 				}
 			}
-			result = string.Format("[FF6400]{0}[-]/{1}", (!flag) ? 0 : 1, 1);
+			result = string.Format("[FF6400]{0}[-]/{1}", (!cleared) ? 0 : 1, 1);
 			break;
 		}
 		case "Clear_Elite_First":
 		{
-			bool flag2 = false;
+			bool cleared = false;
 			if (GAME.GetInstance().missionChecker.EliteDungeonInfoDic.ContainsKey(_TriggerValue1))
 			{
 				if (GAME.GetInstance().missionChecker.EliteDungeonInfoDic[_TriggerValue1].nRank > 0)
 				{
-					flag2 = true;
+					cleared = true;
 					bLock = false;
 				}
 			}
-			result = string.Format("[FF6400]{0}[-]/{1}", (!flag2) ? 0 : 1, 1);
+			result = string.Format("[FF6400]{0}[-]/{1}", (!cleared) ? 0 : 1, 1);
 			break;
 		}
 		case "Soul_Lv":
 		{
-			int num4 = 0;
+			int bestValue = 0;
 			// The indexer throws if the selected character has no soul list.
 			List<Soul> list2 = GAME.GetInstance().SoulMgr.SkillSoulDic[GAME.GetInstance().accountInfo.nSelectedCharIndex];
 			for (int k = 0; k < list2.Count; k++)
@@ -132,11 +132,11 @@ public class GodWeaponUtil
 				// not be the true maximum.
 				if (_TriggerValue1 == 1)
 				{
-					if (num4 < (int)list2[k].nLevel)
+					if (bestValue < (int)list2[k].nLevel)
 					{
-						num4 = (int)list2[k].nLevel;
+						bestValue = (int)list2[k].nLevel;
 					}
-					if (num4 >= _TriggerValue3)
+					if (bestValue >= _TriggerValue3)
 					{
 						bLock = false;
 						break;
@@ -144,11 +144,11 @@ public class GodWeaponUtil
 				}
 				else if (_TriggerValue1 == 2)
 				{
-					if (num4 < (int)list2[k].nGrade)
+					if (bestValue < (int)list2[k].nGrade)
 					{
-						num4 = (int)list2[k].nGrade;
+						bestValue = (int)list2[k].nGrade;
 					}
-					if (num4 >= _TriggerValue3)
+					if (bestValue >= _TriggerValue3)
 					{
 						bLock = false;
 						break;
@@ -156,23 +156,23 @@ public class GodWeaponUtil
 				}
 				else if (_TriggerValue1 == 3)
 				{
-					if (num4 < list2[k].nStarLevel)
+					if (bestValue < list2[k].nStarLevel)
 					{
-						num4 = list2[k].nStarLevel;
+						bestValue = list2[k].nStarLevel;
 					}
-					if (num4 >= _TriggerValue3)
+					if (bestValue >= _TriggerValue3)
 					{
 						bLock = false;
 						break;
 					}
 				}
 			}
-			result = string.Format("[FF6400]{0}[-]/{1}", num4, _TriggerValue3);
+			result = string.Format("[FF6400]{0}[-]/{1}", bestValue, _TriggerValue3);
 			break;
 		}
 		case "Soul_Acquire":
 		{
-			int num6 = 0;
+			int soulCount = 0;
 			List<Soul> list3 = GAME.GetInstance().SoulMgr.SkillSoulDic[GAME.GetInstance().accountInfo.nSelectedCharIndex];
 			// With trigger value 1 at 0, this counts activated souls; otherwise it counts souls
 			// whose chosen stat reaches trigger value 2, e.g. three souls at or above level 20
@@ -194,29 +194,29 @@ public class GodWeaponUtil
 					{
 						if ((int)list3[k].nLevel >= _TriggerValue2)
 						{
-							num6++;
+							soulCount++;
 						}
 					}
 					else if (_TriggerValue1 == 2)
 					{
 						if ((int)list3[k].nGrade >= _TriggerValue2)
 						{
-							num6++;
+							soulCount++;
 						}
 					}
 					else if (_TriggerValue1 == 3)
 					{
 						if (list3[k].nStarLevel >= _TriggerValue2)
 						{
-							num6++;
+							soulCount++;
 						}
 					}
 				}
-				if (num6 >= _TriggerValue3)
+				if (soulCount >= _TriggerValue3)
 				{
 					bLock = false;
 				}
-				result = string.Format("[FF6400]{0}[-]/{1}", num6, _TriggerValue3);
+				result = string.Format("[FF6400]{0}[-]/{1}", soulCount, _TriggerValue3);
 			}
 			break;
 		}
@@ -258,45 +258,45 @@ public class GodWeaponUtil
 		{
 			if (iOptionType == 0)
 			{
-				int num = _kGodWeaponList[k].m_iItemID;
+				int itemID = _kGodWeaponList[k].m_iItemID;
 				// When an enchant ID is given, the weapon whose base ID matches that enchant row's
 				// first column is read with the enchant's row instead, to preview the enchanted
 				// result.
 				if (_iEnchantID != 0 && _kGodWeaponList[k].m_iBaseItemID == SafeConvert.ToInt32(Data.GetInstance().ITEM_ULTIMATE_Dic[_iEnchantID][0]))
 				{
-					num = _iEnchantID;
+					itemID = _iEnchantID;
 				}
 				for (int l = 0; l < 4; l++)
 				{
-					string text = string.Empty;
-					int num2 = 0;
+					string optionType = string.Empty;
+					int optionValue = 0;
 					// Columns 6 to 9 of the weapon row hold up to four option IDs; 0 means an
 					// empty slot.
-					int num3 = SafeConvert.ToInt32(Data.GetInstance().ITEM_ULTIMATE_Dic[num][6 + l]);
-					if (num3 != 0)
+					int optionID = SafeConvert.ToInt32(Data.GetInstance().ITEM_ULTIMATE_Dic[itemID][6 + l]);
+					if (optionID != 0)
 					{
-						text = Data.GetInstance().ITEM_OPTION_Dic[num3][2];
-						num2 = SafeConvert.ToInt32(Data.GetInstance().ITEM_OPTION_Dic[num3][7]);
+						optionType = Data.GetInstance().ITEM_OPTION_Dic[optionID][2];
+						optionValue = SafeConvert.ToInt32(Data.GetInstance().ITEM_OPTION_Dic[optionID][7]);
 					}
-					if (text.Length > 0)
+					if (optionType.Length > 0)
 					{
 						// The match is by substring and order matters: "AP" is tested before "MP",
 						// so an option type containing both counts as AP.
-						if (text.Contains("AP"))
+						if (optionType.Contains("AP"))
 						{
-							list[0].m_iOptionValue += num2;
+							list[0].m_iOptionValue += optionValue;
 						}
-						else if (text.Contains("HP"))
+						else if (optionType.Contains("HP"))
 						{
-							list[1].m_iOptionValue += num2;
+							list[1].m_iOptionValue += optionValue;
 						}
-						else if (text.Contains("MP"))
+						else if (optionType.Contains("MP"))
 						{
-							list[2].m_iOptionValue += num2;
+							list[2].m_iOptionValue += optionValue;
 						}
-						else if (text.Contains("DFP"))
+						else if (optionType.Contains("DFP"))
 						{
-							list[3].m_iOptionValue += num2;
+							list[3].m_iOptionValue += optionValue;
 						}
 					}
 				}

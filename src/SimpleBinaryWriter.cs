@@ -48,15 +48,15 @@ public class SimpleBinaryWriter
 	/// </summary>
 	private void GrowBuffer(int neededSize)
 	{
-		int num = this.count + neededSize;
-		if (this.data.Length < num)
+		int requiredSize = this.count + neededSize;
+		if (this.data.Length < requiredSize)
 		{
-			int num2 = this.data.Length;
-			while (num2 < num)
+			int newSize = this.data.Length;
+			while (newSize < requiredSize)
 			{
-				num2 += Math.Max(num2 / 2, 1);
+				newSize += Math.Max(newSize / 2, 1);
 			}
-			this.SetBlockSize(num2);
+			this.SetBlockSize(newSize);
 		}
 	}
 
@@ -75,10 +75,10 @@ public class SimpleBinaryWriter
 	/// </summary>
 	private void WriteArray(Array arr)
 	{
-		int num = Buffer.ByteLength(arr);
-		this.GrowBuffer(num);
-		Buffer.BlockCopy(arr, 0, this.data, this.count, num);
-		this.count += num;
+		int byteLength = Buffer.ByteLength(arr);
+		this.GrowBuffer(byteLength);
+		Buffer.BlockCopy(arr, 0, this.data, this.count, byteLength);
+		this.count += byteLength;
 	}
 
 	public void WriteByte(byte b)
@@ -180,9 +180,9 @@ public class SimpleBinaryWriter
 	public void WriteString(string s, int bytesSize, Encoding encoding)
 	{
 		byte[] bytes = encoding.GetBytes(s);
-		int num = Math.Min(bytes.Length, bytesSize - 1);
+		int copyLength = Math.Min(bytes.Length, bytesSize - 1);
 		this.GrowBuffer(bytesSize);
-		Buffer.BlockCopy(bytes, 0, this.data, this.count, num);
+		Buffer.BlockCopy(bytes, 0, this.data, this.count, copyLength);
 		this.count += bytesSize;
 	}
 

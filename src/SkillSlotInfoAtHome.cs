@@ -228,7 +228,7 @@ public class SkillSlotInfoAtHome : MonoBehaviour
         List<string> atrStringArray = Data.GetInstance().SOUL_PASSIVE_Dic[selectedSoul.nSoulID];
         // Column 2 of the passive soul table is the type that is compared against the souls
         // already equipped.
-        int num = int.Parse(atrStringArray[2]);
+        int selectedType = int.Parse(atrStringArray[2]);
         // Any equipped passive soul of the same type blocks the equip with message 047. Exceptions
         // are: the selected soul is already equipped, it is the soul in this slot, or the soul
         // shares this slot and column 3 differs.
@@ -240,8 +240,8 @@ public class SkillSlotInfoAtHome : MonoBehaviour
             }
             Soul soul = GAME.GetInstance().accountInfo.stCharInfo[selectedCharIndex].EquipSubSoulDic[key];
             List<string> atrStringArray2 = Data.GetInstance().SOUL_PASSIVE_Dic[soul.nSoulID];
-            int num2 = SafeConvert.ToInt32(atrStringArray2[2]);
-            if (num != num2)
+            int equippedType = SafeConvert.ToInt32(atrStringArray2[2]);
+            if (selectedType != equippedType)
             {
                 continue;
             }
@@ -283,24 +283,24 @@ public class SkillSlotInfoAtHome : MonoBehaviour
 
     public void OnClickUnlockSlot()
     {
-        int num = 0;
+        int expandCost = 0;
         if (m_eSlotType == SLOT_STATE.ACTIVE)
         {
             // Cost keys exist only for an open count from 0 to 3. Outside that range the cost
             // stays 0. Example: 2 open slots read "..._EQUIPSLOT3_EXPAND_COST".
             if (m_nOpenSlotCnt >= 0 && m_nOpenSlotCnt < 4)
             {
-                num = Data.GetConstInt($"DEF_ACTIVE_SOUL_EQUIPSLOT{m_nOpenSlotCnt + 1}_EXPAND_COST");
+                expandCost = Data.GetConstInt($"DEF_ACTIVE_SOUL_EQUIPSLOT{m_nOpenSlotCnt + 1}_EXPAND_COST");
             }
         }
         else if (m_eSlotType == SLOT_STATE.PASSIVE && m_nOpenSlotCnt >= 0 && m_nOpenSlotCnt < 4)
         {
-            num = Data.GetConstInt($"DEF_PASSIVE_SOUL_EQUIPSLOT{m_nOpenSlotCnt + 1}_EXPAND_COST");
+            expandCost = Data.GetConstInt($"DEF_PASSIVE_SOUL_EQUIPSLOT{m_nOpenSlotCnt + 1}_EXPAND_COST");
         }
         // The cost is kept so the confirm step checks the same amount the popup showed.
-        m_nSlotExpandCost = num;
+        m_nSlotExpandCost = expandCost;
         PopupControl popupControl = PopupControl.TwoButton(AnimateUI.GetInstance());
-        popupControl.Message = Data.GetString_MSG("STRING_MSG_POPUPGUIDE_SLOT", num);
+        popupControl.Message = Data.GetString_MSG("STRING_MSG_POPUPGUIDE_SLOT", expandCost);
         popupControl.SetConfirmBtn(OnClickUnlockConfirm, null);
         m_popupObject = popupControl.gameObject;
     }
