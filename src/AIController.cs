@@ -321,7 +321,7 @@ public class AIController : Controller
     {
         // The current material is backed up so that the super-armor material can later be swapped
         // back.
-        SkinnedMeshRenderer cr = this.pawn.transform.GetComponentInChildren<SkinnedMeshRenderer>() as SkinnedMeshRenderer;
+        SkinnedMeshRenderer cr = this.pawn.transform.GetComponentInChildren<SkinnedMeshRenderer>();
         Object o = ResManager.Instance.LoadOnly(
             "NPC/Materials/" +GAME.GetInstance().getNPCResVariation(this.pawn.CODE) + "_s"
             );
@@ -1101,7 +1101,7 @@ public class AIController : Controller
             return;
         List<string> nData = Data.GetInstance().HON_EFFECT_Dic[int.Parse(skillData[18])];
 
-        eyeanimation = this.gameObject.GetComponentInChildren<Animation>() as Animation;
+        eyeanimation = this.gameObject.GetComponentInChildren<Animation>();
 
         if (eyeanimation != null)
         {

@@ -118,7 +118,7 @@ public class AddItem : MonoBehaviour
         bool preserveOld = false)
     {
         // Each call to the factory clones source, so source itself is never added to the list.
-        var factory = new ItemFactory(() => Instantiate(source) as GameObject);
+        var factory = new ItemFactory(() => Instantiate(source));
         return InitItems(itemCount, factory, scale,
             addIndexObject, updateCollider, preserveOld);
     }

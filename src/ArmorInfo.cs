@@ -247,7 +247,7 @@ class ArmorInfo : MonoBehaviour
                 {
                     // Progress percentage is shown only at level 5 grade 5, capped at 100.
                     // Example: 3 held of 4 needed gives 75.
-                    equipPer = itemHave >= m_nNeedCnt ? 100f : (((float)itemHave / (float)m_nNeedCnt) * 100);
+                    equipPer = itemHave >= m_nNeedCnt ? 100f : ((itemHave / (float)m_nNeedCnt) * 100);
                 }
             }
 

@@ -70,7 +70,7 @@ public class AspectUtility : MonoBehaviour
          	else
 				currentAspectRatio = (float)Screen.width / (float)Screen.height;
 		#else
-		currentAspectRatio = (float)Screen.width / (float)Screen.height;
+		currentAspectRatio = Screen.width / (float)Screen.height;
 		#endif
 
 

@@ -37,7 +37,7 @@ public class AttandanceControl : MonoBehaviour
         // (x+220, y-110).
         for (int i = 1; i < 28; i++)
         {
-            GameObject item = (GameObject)GameObject.Instantiate(ItemOriginal.gameObject);
+            GameObject item = GameObject.Instantiate(ItemOriginal.gameObject);
 
             int offX = i % 7;
             int offY = i / 7;

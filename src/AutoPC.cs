@@ -1368,7 +1368,7 @@ public class AutoPC : MonoBehaviour
 
             if (GAME.GetInstance().playSubMode != PLAY_SUB_MODE.LOAD_OF_MASTER)
             {
-                Screen.sleepTimeout = (int)SleepTimeout.SystemSetting;
+                Screen.sleepTimeout = SleepTimeout.SystemSetting;
             }
         }
         else
@@ -1392,7 +1392,7 @@ public class AutoPC : MonoBehaviour
 
             pc.pawn.PlayerUi.AutoReleasedOn();
             pc.bUseRush = false;
-            Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+            Screen.sleepTimeout = SleepTimeout.NeverSleep;
         }
 
         setAuto(bUseAuto);

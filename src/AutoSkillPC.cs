@@ -257,7 +257,7 @@ public class AutoSkillPC : MonoBehaviour
 
         // Heal only fires at 60% HP or less. For example, 600/1000 = 0.6 passes, but 601/1000 is
         // refused.
-        if (strBtnInfo[btnindex].type == SKILL_TYPE.HEAL && (float)OwnerPawn.stat.HP / (float)OwnerPawn.stat.HPMax > 0.6f)
+        if (strBtnInfo[btnindex].type == SKILL_TYPE.HEAL && OwnerPawn.stat.HP / (float)OwnerPawn.stat.HPMax > 0.6f)
             return false;
 
         // Middle-range skills are returned only by the middle-range query, and the normal query

@@ -72,8 +72,8 @@ public class Battle1vs1PlayerInfo : MonoBehaviour
         if(bchange)
         {
             
-            Mp.value = (float)CurMP/(float)m_nMaxMP;
-            Hp.value = (float)CurHP/(float)m_nMaxHP;
+            Mp.value = CurMP/(float)m_nMaxMP;
+            Hp.value = CurHP/(float)m_nMaxHP;
             
             for(int i=0;i<Relations.Length;i++)
             {
@@ -171,14 +171,14 @@ public class Battle1vs1PlayerInfo : MonoBehaviour
         Hp.value += 0.01f;
         Mp.value += 0.01f;
 
-        if (Hp.value < ((float)CurHP/(float)m_nMaxHP))
+        if (Hp.value < (CurHP/(float)m_nMaxHP))
         {
             StartCoroutine(CoShowGauge(0.001f));
         }
         else
         {
             // Mana climbs at the HP pace, so it is snapped to its exact ratio once HP is done.
-            Mp.value = (float)CurMP / (float)m_nMaxMP; 
+            Mp.value = CurMP / (float)m_nMaxMP; 
             
             // Lighting all five bubbles and then clearing them without the effect leaves them
             // empty after the intro.
@@ -197,21 +197,21 @@ public class Battle1vs1PlayerInfo : MonoBehaviour
     {
         CurHP += (int)added;
         CurHP = Mathf.Clamp(CurHP, 0, m_nMaxHP);
-        Hp.value = (float)CurHP/(float)m_nMaxHP;
+        Hp.value = CurHP/(float)m_nMaxHP;
     }
     
     public void SetCurHP(int ncurHP)
     {
         CurHP = ncurHP;
         CurHP = Mathf.Clamp(CurHP, 0, m_nMaxHP);
-        Hp.value = (float)CurHP / (float)m_nMaxHP;
+        Hp.value = CurHP / (float)m_nMaxHP;
     }
 
     public void addMP(float added)
     {
         CurMP += (int)added;
         CurMP = Mathf.Clamp(CurMP, 0, m_nMaxMP);
-        Mp.value = (float)CurMP/(float)m_nMaxMP;
+        Mp.value = CurMP/(float)m_nMaxMP;
     }
 
     /// <summary>
@@ -221,7 +221,7 @@ public class Battle1vs1PlayerInfo : MonoBehaviour
     {
         CurMP = (int)curmp;
         m_nMaxMP = (int)maxmp;
-        Mp.value = (float)CurMP/(float)m_nMaxMP;
+        Mp.value = CurMP/(float)m_nMaxMP;
     }
 
     /// <summary>
@@ -231,7 +231,7 @@ public class Battle1vs1PlayerInfo : MonoBehaviour
     {
         this.CurHP = curHP;
         this.m_nMaxHP = maxHP;
-        Hp.value = (float)CurHP / (float)m_nMaxHP;
+        Hp.value = CurHP / (float)m_nMaxHP;
     }
 
     public void changeCharacter(int hp, int maxhp, int mp, int maxmp, int classcode)

@@ -49,7 +49,7 @@ public class BattlePowerControl : MonoBehaviour
         var ch = GAME.GetInstance().getSelectedCharacterInfo();
         // Table columns go in the order armor, weapon, accessory, soul, so indexes 1 and 0 are
         // crossed.
-        var recomm = Data.GetInstance().COMBATPOWER_Dic[(int)ch.nLevel];
+        var recomm = Data.GetInstance().COMBATPOWER_Dic[ch.nLevel];
         WeaponCell.recommPower = SafeConvert.ToInt32(recomm[1]) / 10;
         ArmorCell.recommPower = SafeConvert.ToInt32(recomm[0]) / 10;
         AccessoryCell.recommPower = SafeConvert.ToInt32(recomm[2]) / 10;
@@ -61,7 +61,7 @@ public class BattlePowerControl : MonoBehaviour
         int soul = ch.CalcWarpoint(COMBATPOWER.SOUL) / 10;
 
         int charType = GAME.GetInstance().getSelectedCharacterInfo().nClassType - 1;
-        int globalWarp = ((GAME)GAME.GetInstance()).GetComponent<CharStatManager>().CharWarpoint[charType] / 10;
+        int globalWarp = GAME.GetInstance().GetComponent<CharStatManager>().CharWarpoint[charType] / 10;
 
         // 현재 전투력에 해당하는 값이 합계와 차이가 있을 경우 분배하는 부분
         int def = weapon + armor + accsy + soul;
@@ -69,8 +69,8 @@ public class BattlePowerControl : MonoBehaviour
         if (globalWarp > def)
         {
             def = globalWarp - def;
-            remain = (int)(def % 3);
-            remain_each = (int)(def != 0 ? def / 3 : 0);
+            remain = def % 3;
+            remain_each = def != 0 ? def / 3 : 0;
         }
 
         WeaponCell.currentPower = weapon + remain_each + remain;

@@ -1585,7 +1585,7 @@ public class BuffEffectManager : MonoBehaviour
 				}
 				if (target.PlayerUi)
 				{
-					target.PlayerUi.HP.value = (float)target.stat.HP / (float)target.stat.HPMax;
+					target.PlayerUi.HP.value = target.stat.HP / (float)target.stat.HPMax;
 					target.PlayerUi.HPInfo.text = target.stat.HP + " / " + target.stat.HPMax;
 				}
 				break;
@@ -1606,7 +1606,7 @@ public class BuffEffectManager : MonoBehaviour
 					target.CalHPStat(false);
 					if (target.PlayerUi)
 					{
-						target.PlayerUi.HP.value = (float)target.stat.HP / (float)target.stat.HPMax;
+						target.PlayerUi.HP.value = target.stat.HP / (float)target.stat.HPMax;
 						target.PlayerUi.HPInfo.text = target.stat.HP + " / " + target.stat.HPMax;
 					}
 				}
@@ -1640,7 +1640,7 @@ public class BuffEffectManager : MonoBehaviour
 
 				if (target.PlayerUi)
 				{
-					target.PlayerUi.MP.value = (float)target.stat.MP / (float)target.stat.MPMax;
+					target.PlayerUi.MP.value = target.stat.MP / (float)target.stat.MPMax;
 					target.PlayerUi.MPInfo.text = target.stat.MP + " / " + target.stat.MPMax;
 				}
 
@@ -2068,7 +2068,7 @@ public class BuffEffectManager : MonoBehaviour
 							}
 							else
 							{
-								target.addHP((int)(((float)target.stat.HPMax * buffinfo.Value) / 100.0f), buffinfo.buffID);
+								target.addHP((int)((target.stat.HPMax * buffinfo.Value) / 100.0f), buffinfo.buffID);
 							}
 						}
 						BuffList.Remove(buffinfo);
@@ -2092,7 +2092,7 @@ public class BuffEffectManager : MonoBehaviour
 							}
 							else
 							{
-								target.addMP((int)(((float)target.stat.MPMax * buffinfo.Value) / 100.0f), buffinfo.buffID);
+								target.addMP((int)((target.stat.MPMax * buffinfo.Value) / 100.0f), buffinfo.buffID);
 							}
 						}
 						BuffList.Remove(buffinfo);
@@ -2583,14 +2583,14 @@ public class BuffEffectManager : MonoBehaviour
 						{
 							// HP thresholds are a percentage of the maximum. For example HPMax
 							// 2000 with a threshold of 30 gives 600, and the test is HP <= 600.
-							if (attacker.stat.HP <= (int)((float)(attacker.stat.HPMax * int.Parse(buffData[11])) / 100.0f))
+							if (attacker.stat.HP <= (int)(attacker.stat.HPMax * int.Parse(buffData[11]) / 100.0f))
 							{
 								bCon = true;
 							}
 						}
 						else
 						{
-							if (attacker.stat.HP >= (int)((float)(attacker.stat.HPMax * int.Parse(buffData[11])) / 100.0f))
+							if (attacker.stat.HP >= (int)(attacker.stat.HPMax * int.Parse(buffData[11]) / 100.0f))
 							{
 								bCon = true;
 							}
@@ -2600,14 +2600,14 @@ public class BuffEffectManager : MonoBehaviour
 					{
 						if (buffData[10] == "Below")
 						{
-							if (attacker.stat.MP <= (int)((float)(attacker.stat.MPMax * int.Parse(buffData[11])) / 100.0f))
+							if (attacker.stat.MP <= (int)(attacker.stat.MPMax * int.Parse(buffData[11]) / 100.0f))
 							{
 								bCon = true;
 							}
 						}
 						else
 						{
-							if (attacker.stat.MP >= (int)((float)(attacker.stat.MPMax * int.Parse(buffData[11])) / 100.0f))
+							if (attacker.stat.MP >= (int)(attacker.stat.MPMax * int.Parse(buffData[11]) / 100.0f))
 							{
 								bCon = true;
 							}
@@ -2634,7 +2634,7 @@ public class BuffEffectManager : MonoBehaviour
 					{
 						if (buffData[10] == "Below")
 						{
-							if (target.stat.HP <= (int)((float)(target.stat.HPMax * int.Parse(buffData[11])) / 100.0f))
+							if (target.stat.HP <= (int)(target.stat.HPMax * int.Parse(buffData[11]) / 100.0f))
 							{
 								bCon = true;
 							}
@@ -2660,7 +2660,7 @@ public class BuffEffectManager : MonoBehaviour
 					{
 						if (buffData[10] == "Below")
 						{
-							if (target.stat.HP <= (int)((float)(target.stat.HPMax * int.Parse(buffData[11])) / 100.0f))
+							if (target.stat.HP <= (int)(target.stat.HPMax * int.Parse(buffData[11]) / 100.0f))
 							{
 								bCon = true;
 							}
@@ -2676,7 +2676,7 @@ public class BuffEffectManager : MonoBehaviour
 					{
 						if (buffData[10] == "Below")
 						{
-							if (target.stat.HP <= (int)((float)(target.stat.HPMax * int.Parse(buffData[11])) / 100.0f))
+							if (target.stat.HP <= (int)(target.stat.HPMax * int.Parse(buffData[11]) / 100.0f))
 							{
 								bCon = true;
 							}
@@ -2697,7 +2697,7 @@ public class BuffEffectManager : MonoBehaviour
 					{
 						if (buffData[10] == "Above")
 						{
-							if (target.stat.MP >= (int)((float)(target.stat.MPMax * int.Parse(buffData[11])) / 100.0f))
+							if (target.stat.MP >= (int)(target.stat.MPMax * int.Parse(buffData[11]) / 100.0f))
 							{
 								bCon = true;
 							}
@@ -2835,14 +2835,14 @@ public class BuffEffectManager : MonoBehaviour
 					{
 						if (buffData[10] == "Below")
 						{
-							if (target.stat.HP <= (int)((float)(target.stat.HPMax * int.Parse(buffData[11])) / 100.0f))
+							if (target.stat.HP <= (int)(target.stat.HPMax * int.Parse(buffData[11]) / 100.0f))
 							{
 								bCon = true;
 							}
 						}
 						else
 						{
-							if (target.stat.HP >= (int)((float)(target.stat.HPMax * int.Parse(buffData[11])) / 100.0f))
+							if (target.stat.HP >= (int)(target.stat.HPMax * int.Parse(buffData[11]) / 100.0f))
 							{
 								bCon = true;
 							}
@@ -3591,7 +3591,7 @@ public class BuffEffectManager : MonoBehaviour
 					thisPawn.CalHPStat(false);
 					if (thisPawn.PlayerUi)
 					{
-						thisPawn.PlayerUi.HP.value = (float)thisPawn.stat.HP / (float)thisPawn.stat.HPMax;
+						thisPawn.PlayerUi.HP.value = thisPawn.stat.HP / (float)thisPawn.stat.HPMax;
 						thisPawn.PlayerUi.HPInfo.text = thisPawn.stat.HP + " / " + thisPawn.stat.HPMax;
 					}
 				}
@@ -3624,7 +3624,7 @@ public class BuffEffectManager : MonoBehaviour
 
 				if (thisPawn.PlayerUi)
 				{
-					thisPawn.PlayerUi.MP.value = (float)thisPawn.stat.MP / (float)thisPawn.stat.MPMax;
+					thisPawn.PlayerUi.MP.value = thisPawn.stat.MP / (float)thisPawn.stat.MPMax;
 					thisPawn.PlayerUi.MPInfo.text = thisPawn.stat.MP + " / " + thisPawn.stat.MPMax;
 				}
 				break;

@@ -27,7 +27,7 @@ public class CharacterBaseInfo : MonoBehaviour
         ClassIcon.spriteName = "info_character_class0" + classType;
         WarPointTitle.text = Data.GetString_UI("STRING_UI_HERO_ABILTIY_BATTLE_POWER");
 
-        int nWarPoint = ((GAME)GAME.GetInstance()).GetComponent<CharStatManager>().CharWarpoint[GAME.GetInstance().getSelectedCharacterInfo().nClassType - 1] / 10;
+        int nWarPoint = GAME.GetInstance().GetComponent<CharStatManager>().CharWarpoint[GAME.GetInstance().getSelectedCharacterInfo().nClassType - 1] / 10;
 
         WarPoint.text = nWarPoint.ToString();
 
@@ -85,16 +85,16 @@ public class CharacterBaseInfo : MonoBehaviour
 
         // Progress is current exp over the next level's table value; at the maximum level the bar
         // is shown empty.
-        if ((int)GAME.GetInstance().getSelectedCharacterInfo().nLevel + 1 <= Data.GetConstInt("DEF_CHARTER_MAX_LEVEL"))
+        if (GAME.GetInstance().getSelectedCharacterInfo().nLevel + 1 <= Data.GetConstInt("DEF_CHARTER_MAX_LEVEL"))
         {
-            System.Collections.Generic.List<string> strData = Data.GetInstance().GetExpData((int)GAME.GetInstance().getSelectedCharacterInfo().nLevel + 1);
+            System.Collections.Generic.List<string> strData = Data.GetInstance().GetExpData(GAME.GetInstance().getSelectedCharacterInfo().nLevel + 1);
 
             m_NextExp = long.Parse(strData[0]);
-            m_CalcExp = (double)m_CurExp / (double)m_NextExp;
+            m_CalcExp = m_CurExp / (double)m_NextExp;
 
             Exp.value = (float)m_CalcExp;
         }
-        else if ((int)GAME.GetInstance().getSelectedCharacterInfo().nLevel + 1 > Data.GetConstInt("DEF_CHARTER_MAX_LEVEL"))
+        else if (GAME.GetInstance().getSelectedCharacterInfo().nLevel + 1 > Data.GetConstInt("DEF_CHARTER_MAX_LEVEL"))
         {
             Exp.value = 0f;
         }
@@ -105,6 +105,6 @@ public class CharacterBaseInfo : MonoBehaviour
     /// </summary>
     public void SetWarPoint()
     {
-        WarPoint.text = ((GAME)GAME.GetInstance()).GetComponent<CharStatManager>().CharWarpoint[GAME.GetInstance().getSelectedCharacterInfo().nClassType - 1].ToString();
+        WarPoint.text = GAME.GetInstance().GetComponent<CharStatManager>().CharWarpoint[GAME.GetInstance().getSelectedCharacterInfo().nClassType - 1].ToString();
     }
 }

@@ -42,8 +42,8 @@ public class CharacterSpawn : MonoBehaviour
         for(int i = 0; i < GAME.GetInstance().accountInfo.stCharInfo.Count; i++) 
         {
 			int nClass = GAME.GetInstance().accountInfo.stCharInfo[i].nClassType - 1;
-			APSTAT ap = ((GAME)GAME.GetInstance()).GetComponent<CharStatManager>().CharApStat[nClass];
-			DPSTAT dp = ((GAME)GAME.GetInstance()).GetComponent<CharStatManager>().CharDpStat[nClass];
+			APSTAT ap = GAME.GetInstance().GetComponent<CharStatManager>().CharApStat[nClass];
+			DPSTAT dp = GAME.GetInstance().GetComponent<CharStatManager>().CharDpStat[nClass];
             
             GAME.GetInstance().ItemMgr.SetItemOptionStat(ap, dp, GAME.GetInstance().accountInfo.stCharInfo[i].stItemList);
             ap.InitSomeData();
@@ -58,7 +58,7 @@ public class CharacterSpawn : MonoBehaviour
             }               
 		}
 
-        ((GAME)GAME.GetInstance()).GetComponent<CharStatManager>().CalCharWarpoint(false);
+        GAME.GetInstance().GetComponent<CharStatManager>().CalCharWarpoint(false);
 
         _player = UIPawn.Spawn(GAME.GetInstance().accountInfo.stCharInfo[nIndex].nClassType, GAME.GetInstance().accountInfo.stCharInfo[nIndex].nCID, nIndex, bTouchEnable);
         _player.transform.position = Vector3.zero;
@@ -117,8 +117,8 @@ public class CharacterSpawn : MonoBehaviour
     {
         GameObject playerAccountCharacter = null;
 
-        APSTAT apStat = ((GAME)GAME.GetInstance()).GetComponent<CharStatManager>().FriendApStat;
-        DPSTAT dpStat = ((GAME)GAME.GetInstance()).GetComponent<CharStatManager>().FriendDpStat;
+        APSTAT apStat = GAME.GetInstance().GetComponent<CharStatManager>().FriendApStat;
+        DPSTAT dpStat = GAME.GetInstance().GetComponent<CharStatManager>().FriendDpStat;
         GAME.GetInstance().ItemMgr.SetItemOptionStat(apStat, dpStat, FriendInfoControl.GetInstance().FriendData.GetEquipItem(CALRERO.E_ITEM_LIST_TYPE.E_ITEM_LIST_EQUIP));
 
         playerAccountCharacter = UIPawn.FriendSpawn(friendData, out _pawn);
@@ -152,7 +152,7 @@ public class CharacterSpawn : MonoBehaviour
         }
         else if(friendData.GetSelectFriend().nClassType == 2)
         {
-            GameObject lightResource = (GameObject)ResManager.Instance.Load("UI/UI_CharacterLight2") as GameObject;
+            GameObject lightResource = (GameObject)ResManager.Instance.Load("UI/UI_CharacterLight2");
             lightResource.transform.parent = playerAccountCharacter.transform;
             m_kLightPrefab = lightResource;
         }

@@ -30,7 +30,7 @@ public class ClassSelectControl : MonoBehaviour
         {
             if (i != nIndex)
             {
-                Classes[i].Title.color = new Color((float)135 / ColorValue, (float)115 / ColorValue, (float)90 / ColorValue);
+                Classes[i].Title.color = new Color(135 / ColorValue, 115 / ColorValue, 90 / ColorValue);
                 Classes[i].IsSelected = false;
             }
             else if(i == nIndex)

@@ -294,7 +294,7 @@ public class CommonShopItem : MonoBehaviour
 		}
 		// Example: 30 parts owned with a goal of 50 gives a slider value of 0.6 and the label
 		// "30/50".
-		SoulPartsProg.value = (float)nGetParts / (float)goalCount;
+		SoulPartsProg.value = nGetParts / (float)goalCount;
 		System.Text.StringBuilder strbui = new System.Text.StringBuilder();
 		strbui.Append(nGetParts).Append("/").Append(goalCount);
 		SoulPartsCount.text = strbui.ToString();

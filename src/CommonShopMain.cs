@@ -434,11 +434,11 @@ public class CommonShopMain : MonoBehaviour
 		{
 			if (next)
 			{
-				menu = (MAIN_MODE_ITEM_TYPE) (menu + 1);
+				menu = menu + 1;
 			}
 			else
 			{
-				menu = (MAIN_MODE_ITEM_TYPE) (menu - 1);
+				menu = menu - 1;
 			}
 
 			// The ends wrap. Stepping back from first lands on last, and stepping past last lands

@@ -17,7 +17,7 @@ public class DoFadeInOut : MonoBehaviour
 	void Awake()
 	{
 		string bundlename = "Effect/Hon_Fresnel+Tex2d_Last";
-		Changerenderer = gameObject.GetComponentInChildren<SkinnedMeshRenderer>() as SkinnedMeshRenderer;
+		Changerenderer = gameObject.GetComponentInChildren<SkinnedMeshRenderer>();
         Changerenderer.material.shader = Shader.Find(bundlename);
 		ChangeColor=Changerenderer.material.color;
 		ChangeColor.a = 0.0f;

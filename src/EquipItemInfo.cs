@@ -231,10 +231,10 @@ public class EquipItemInfo : MonoBehaviour
 
 	public void ChangeCharacter(bool bAccessory = false)
 	{
-		CharacterSpawn characterSpawn = (CharacterSpawn)GameObject.Find("PlayerPanel").GetComponentInChildren<CharacterSpawn>();
+		CharacterSpawn characterSpawn = GameObject.Find("PlayerPanel").GetComponentInChildren<CharacterSpawn>();
 		if (characterSpawn == null)
 		{
-			characterSpawn = (CharacterSpawn)GameObject.Find("PlayerPanel").GetComponentInChildren<CharacterSpawn>();
+			characterSpawn = GameObject.Find("PlayerPanel").GetComponentInChildren<CharacterSpawn>();
 
 		}
         // The old character model is removed at once, before the new one spawns. Otherwise the
@@ -435,7 +435,7 @@ public class EquipItemInfo : MonoBehaviour
 		// List type 0 gets enhance, refine and unequip. Any other list type gets the two option
 		// actions and unequip. The strings and callbacks share indices, so both lists must stay in
 		// the same order.
-		if ((int)iteListType == 0)
+		if (iteListType == 0)
 		{
 			eventStrType = new string[] { "STRING_UI_BAG_MENU_001", "STRING_UI_BAG_REFINING", "STRING_UI_BAG_COSTUME_UNDRESS" };
 		}
@@ -446,7 +446,7 @@ public class EquipItemInfo : MonoBehaviour
 		}
 
 		var eventCallback = new List<EventDelegate.Callback>();
-		if ((int)iteListType == 0)
+		if (iteListType == 0)
 		{
 			eventCallback.Add(OnClickItemEnchant);
 			eventCallback.Add(OnClickItemRefining);

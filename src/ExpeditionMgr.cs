@@ -503,7 +503,7 @@ public class ExpeditionMgr : MonoBehaviour {
         StartEffect();
 
 
-        Screen.sleepTimeout = ( int )SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
         if (GAME.GetInstance().playSubMode == CALRERO.PLAY_SUB_MODE.BATTLE_1VS1_BOT)
         {
@@ -1001,7 +1001,7 @@ public class ExpeditionMgr : MonoBehaviour {
     {
         yield return new WaitForSeconds(time);
         EnemyPlayer.GO.GetComponentInChildren<AutoPC>().setAuto(true);
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
     }
 
     /// <summary>
@@ -1053,7 +1053,7 @@ public class ExpeditionMgr : MonoBehaviour {
                 if (GAME.GetInstance().CharChangeCtrl.slotControl[i] != null)
                 {
                     GAME.GetInstance().CharChangeCtrl.slotControl[i].StateChange(CharChangerSlotCtrl.SLotState.USE);
-                    GAME.GetInstance().CharChangeCtrl.SetHPState(i, (float)MycharList[MyCharCurrentIndex].nCurHp / (float)MycharList[MyCharCurrentIndex].nMaxHp);
+                    GAME.GetInstance().CharChangeCtrl.SetHPState(i, MycharList[MyCharCurrentIndex].nCurHp / (float)MycharList[MyCharCurrentIndex].nMaxHp);
                 }
             }
             else
@@ -1067,7 +1067,7 @@ public class ExpeditionMgr : MonoBehaviour {
                     else
                     {
                         GAME.GetInstance().CharChangeCtrl.slotControl[i].StateChange(CharChangerSlotCtrl.SLotState.CHANGE_COUNT);
-                        GAME.GetInstance().CharChangeCtrl.SetHPState(i, (float)MycharList[i].nCurHp / (float)MycharList[i].nMaxHp);                        
+                        GAME.GetInstance().CharChangeCtrl.SetHPState(i, MycharList[i].nCurHp / (float)MycharList[i].nMaxHp);                        
                     }
                     
                 }
@@ -1080,7 +1080,7 @@ public class ExpeditionMgr : MonoBehaviour {
                     else
                     {
                         GAME.GetInstance().CharChangeCtrl.slotControl[i].StateChange(CharChangerSlotCtrl.SLotState.ENABLE);
-                        GAME.GetInstance().CharChangeCtrl.SetHPState(i, (float)MycharList[i].nCurHp / (float)MycharList[i].nMaxHp);
+                        GAME.GetInstance().CharChangeCtrl.SetHPState(i, MycharList[i].nCurHp / (float)MycharList[i].nMaxHp);
                     }
                 }
             }

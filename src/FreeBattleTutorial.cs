@@ -37,7 +37,7 @@ public class FreeBattleTutorial : MonoBehaviour
 		// characterInfo.
 		NetClient.GetInstance().battleFreeHUD.battleUserInfoManager.addUserAndArrange(7, GAME.GetInstance().getSelectedCharacterInfo().nLevel, 0, 8, GAME.GetInstance().accountInfo.strAccountName, 0, 0, true);
 		
-		SpawnPoint[] sPoints = (SpawnPoint[])FindObjectsOfType<SpawnPoint>();
+		SpawnPoint[] sPoints = FindObjectsOfType<SpawnPoint>();
 		foreach (SpawnPoint temp in sPoints)
 		{
 			if (temp.spawnPointType == SPAWN_POINT_TYPE.ITEM)

@@ -1003,7 +1003,7 @@ public class GAME : MonoBehaviour
 		StartPvpTime = (int)Time.time;
 
 		// HD 16:9 기준.
-		float ratio = (float)Screen.width / (float)Screen.height;
+		float ratio = Screen.width / (float)Screen.height;
 		string ratio2 = string.Format("{0:f2}", ratio);
 
 		// The ratio is rounded to two decimals before the compare. Example: 1024x768 gives 1.3333,

@@ -77,7 +77,7 @@ public class GachaControl : MonoBehaviour
 			// shows the required level.
 			if (vipGrade < GachaTraits.vipGachaUnlockLevel) {
 				VIPBtnGO.FindChild("ShadeObject").SetActive(true);
-				vipBtn.Label2.text = Data.GetString_UI("STRING_UI_GACHA_DESC_VIP", (int)GachaTraits.vipGachaUnlockLevel);
+				vipBtn.Label2.text = Data.GetString_UI("STRING_UI_GACHA_DESC_VIP", GachaTraits.vipGachaUnlockLevel);
 			}
 		}
 

@@ -539,7 +539,7 @@ public class GodWeaponLevelUp : IWeaponBase
         Renderer kMat = kEffectObj.GetComponentInChildren<Renderer>();
 
         if (kMat != null)
-            kMat.material.SetFloat("_Mask_Offset", (float)iCurEnchant);
+            kMat.material.SetFloat("_Mask_Offset", iCurEnchant);
     }
 
     /// <summary>

@@ -132,9 +132,9 @@ public class GodWeaponUtil
 				// not be the true maximum.
 				if (_TriggerValue1 == 1)
 				{
-					if (bestValue < (int)list2[k].nLevel)
+					if (bestValue < list2[k].nLevel)
 					{
-						bestValue = (int)list2[k].nLevel;
+						bestValue = list2[k].nLevel;
 					}
 					if (bestValue >= _TriggerValue3)
 					{
@@ -144,9 +144,9 @@ public class GodWeaponUtil
 				}
 				else if (_TriggerValue1 == 2)
 				{
-					if (bestValue < (int)list2[k].nGrade)
+					if (bestValue < list2[k].nGrade)
 					{
-						bestValue = (int)list2[k].nGrade;
+						bestValue = list2[k].nGrade;
 					}
 					if (bestValue >= _TriggerValue3)
 					{
@@ -192,14 +192,14 @@ public class GodWeaponUtil
 				{
 					if (_TriggerValue1 == 1)
 					{
-						if ((int)list3[k].nLevel >= _TriggerValue2)
+						if (list3[k].nLevel >= _TriggerValue2)
 						{
 							soulCount++;
 						}
 					}
 					else if (_TriggerValue1 == 2)
 					{
-						if ((int)list3[k].nGrade >= _TriggerValue2)
+						if (list3[k].nGrade >= _TriggerValue2)
 						{
 							soulCount++;
 						}

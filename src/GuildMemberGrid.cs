@@ -27,11 +27,11 @@ public class GuildMemberGrid : MonoBehaviour {
         }
         for (int i = 0; i < PlayerGuild.Length; i++) {
             if (pSwap) {
-                PlayerGuild[i].GetComponent<GuildMemberInfo>().InitGuildMember(stInfos[1].memberName[i], (int)stInfos[1].GuildMarkIndex, 100, false);
-                EnenmyGuild[i].GetComponent<GuildMemberInfo>().InitGuildMember(stInfos[0].memberName[i], (int)stInfos[0].GuildMarkIndex, 100, true);
+                PlayerGuild[i].GetComponent<GuildMemberInfo>().InitGuildMember(stInfos[1].memberName[i], stInfos[1].GuildMarkIndex, 100, false);
+                EnenmyGuild[i].GetComponent<GuildMemberInfo>().InitGuildMember(stInfos[0].memberName[i], stInfos[0].GuildMarkIndex, 100, true);
             } else if (!pSwap) {
-                PlayerGuild[i].GetComponent<GuildMemberInfo>().InitGuildMember(stInfos[0].memberName[i], (int)stInfos[0].GuildMarkIndex, 100, false);
-                EnenmyGuild[i].GetComponent<GuildMemberInfo>().InitGuildMember(stInfos[1].memberName[i], (int)stInfos[1].GuildMarkIndex, 100, true);
+                PlayerGuild[i].GetComponent<GuildMemberInfo>().InitGuildMember(stInfos[0].memberName[i], stInfos[0].GuildMarkIndex, 100, false);
+                EnenmyGuild[i].GetComponent<GuildMemberInfo>().InitGuildMember(stInfos[1].memberName[i], stInfos[1].GuildMarkIndex, 100, true);
             }
         }
 

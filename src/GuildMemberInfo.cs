@@ -57,7 +57,7 @@ public class GuildMemberInfo : MonoBehaviour {
     public void SetHP(int nDamage) {
         m_nCurrentHP -= nDamage;
 
-        HP.value = (float)m_nCurrentHP / (float)m_nMaxHP;
+        HP.value = m_nCurrentHP / (float)m_nMaxHP;
 
         if (HP.value < 0)
             HP.value = 0f;

@@ -96,7 +96,7 @@ public class GuildWar_HUD : MonoBehaviour {
         else if (nMarkIndex <= 240)
             Atlasindex = 2;
 
-        UIAtlas pAtlas = (UIAtlas)(ResManager.Instance.LoadAtlas("Atlas/GuildMarkAtlas_" + Atlasindex.ToString()));
+        UIAtlas pAtlas = ResManager.Instance.LoadAtlas("Atlas/GuildMarkAtlas_" + Atlasindex.ToString());
 
         return pAtlas;
     }
@@ -205,7 +205,7 @@ public class GuildWar_HUD : MonoBehaviour {
         GuildWarResult.SetActive(true);
         StartCoroutine("DelaySetPos");
         BattleResult1vs1Control ctrl = GuildWarResult.GetComponent<BattleResult1vs1Control>();
-        ctrl.InitGuildWarResult(scData.WinLoseCount > 0 ? true : false,  scData.WinLoseCount, scData.RankPoint, (int)scData.GuildExpPoint);
+        ctrl.InitGuildWarResult(scData.WinLoseCount > 0 ? true : false,  scData.WinLoseCount, scData.RankPoint, scData.GuildExpPoint);
         if(DiePopup != null) {
             DiePopup.SetActive(false);
         }

@@ -402,7 +402,7 @@ public class InventoryItemInfo : MonoBehaviour
 		if ( type == E_ITEM_EQUIP_TYPE.E_ITEM_EQUIP_WEAPON || type == E_ITEM_EQUIP_TYPE.E_ITEM_EQUIP_CAPE )
 		{
 			// The bar fills by enchant level over the max enchant count; level 5 of 10 gives 0.5.
-			Exp.value = (float)item.nEnchantLevel / (float)Data.GetConstInt("DEF_ITEM_MAX_ENCHANT_CNT");
+			Exp.value = item.nEnchantLevel / (float)Data.GetConstInt("DEF_ITEM_MAX_ENCHANT_CNT");
 			string szTemp = Data.GetString_UI("STRING_UI_BAG_LABEL_009");
 			szTemp = szTemp + "   [ffc300]{0:d}[-] / [f0dcc8]{1:D}[-]";
 			ReinforceTitle.text = string.Format( szTemp, item.nEnchantLevel, Data.GetConstInt("DEF_ITEM_MAX_ENCHANT_CNT") ); 

@@ -1175,7 +1175,7 @@ public class ItemManager : ScriptableObject
 		}
 		else if (_szParameter == "ParameterType_RATE_AP")
 		{
-			_kAPState.AP_ITEM_OPTION_PER += (float)_iValue * 0.01f;
+			_kAPState.AP_ITEM_OPTION_PER += _iValue * 0.01f;
 		}
 		else if (_szParameter == "ParameterType_DFP")
 		{
@@ -1183,23 +1183,23 @@ public class ItemManager : ScriptableObject
 		}
 		else if (_szParameter == "ParameterType_RATE_DFP")
 		{
-			_kDPState.DEFENCE_POINT_ITEM_PER += (float)_iValue * 0.01f;
+			_kDPState.DEFENCE_POINT_ITEM_PER += _iValue * 0.01f;
 		}
 		else if (_szParameter == "ParameterType_CPR")
 		{
-			_kAPState.CRITICAL_PROB_ITEM_VALUE += (float)_iValue * 0.01f;
+			_kAPState.CRITICAL_PROB_ITEM_VALUE += _iValue * 0.01f;
 		}
 		else if (_szParameter == "ParameterType_CP")
 		{
-			_kDPState.CRITICAL_PROTECTION_ITEM_PER += (float)_iValue * 0.01f;
+			_kDPState.CRITICAL_PROTECTION_ITEM_PER += _iValue * 0.01f;
 		}
 		else if (_szParameter == "ParameterType_CR")
 		{
-			_kAPState.CRITICAL_RATING_ITEM_PER += (float)_iValue * 0.01f;
+			_kAPState.CRITICAL_RATING_ITEM_PER += _iValue * 0.01f;
 		}
 		else if (_szParameter == "ParameterType_DCR")
 		{
-			_kDPState.DECREASE_CRIRICAL_RATING_ITEM_PER += (float)_iValue * 0.01f;
+			_kDPState.DECREASE_CRIRICAL_RATING_ITEM_PER += _iValue * 0.01f;
 		}
 	}
 
@@ -1242,7 +1242,7 @@ public class ItemManager : ScriptableObject
 					int num2 = this.GetEquipGrowthID(kItemList[i].nItemID);
 					num2 += kItemList[i].nEnchantLevel;
 					int num3 = CALRERO.SafeConvert.ToInt32(Data.GetInstance().ITEM_ENCHANT_Dic[num2][5]);
-					double num4 = (double)((float)num * ((float)num3 * 0.0001f));
+					double num4 = (double)(num * (num3 * 0.0001f));
 					num += Convert.ToInt32(num4);
 				}
 				this.SetParameterOption(_kAPStat, _kDPStat, optionList[j].szOptionType, num);
@@ -1324,7 +1324,7 @@ public class ItemManager : ScriptableObject
 				string text3 = Data.GetInstance().ITEM_ENCHANT_ARM_Dic[baseToTableID][4 + num2];
 				int num3 = int.Parse(Data.GetInstance().ITEM_ENCHANT_ARM_Dic[baseToTableID][5 + num2]);
 				list.Add(this.GetOptionStrByType(text3));
-				list.Add(this.GetOptionValue(text3, (float)num3));
+				list.Add(this.GetOptionValue(text3, num3));
 				num++;
 				num2 += 2;
 			}
@@ -1902,19 +1902,19 @@ public class ItemManager : ScriptableObject
 			int num2 = GAME.GetInstance().getSelectedCharacterInfo().nClassType - 1;
 			// The class type is 1-based and the stat arrays are 0-based. Percent bonuses are whole
 			// percentages here, so they are divided by 100.
-			num = (int)((float)_iValue * (1f + GAME.GetInstance().GetComponent<CharStatManager>().CharDpStat[num2].HP_ITEM_PER / 100f) * constFloat);
+			num = (int)(_iValue * (1f + GAME.GetInstance().GetComponent<CharStatManager>().CharDpStat[num2].HP_ITEM_PER / 100f) * constFloat);
 			break;
 		}
 		case "ParameterType_AP":
 		{
 			int num3 = GAME.GetInstance().getSelectedCharacterInfo().nClassType - 1;
-			num = (int)((float)_iValue * (1f + GAME.GetInstance().GetComponent<CharStatManager>().CharApStat[num3].AP_ITEM_OPTION_PER / 100f) * constFloat2);
+			num = (int)(_iValue * (1f + GAME.GetInstance().GetComponent<CharStatManager>().CharApStat[num3].AP_ITEM_OPTION_PER / 100f) * constFloat2);
 			break;
 		}
 		case "ParameterType_DFP":
 		{
 			int num4 = GAME.GetInstance().getSelectedCharacterInfo().nClassType - 1;
-			num = (int)((float)_iValue * (1f + GAME.GetInstance().GetComponent<CharStatManager>().CharDpStat[num4].DEFENCE_POINT_ITEM_PER / 100f) * constFloat11);
+			num = (int)(_iValue * (1f + GAME.GetInstance().GetComponent<CharStatManager>().CharDpStat[num4].DEFENCE_POINT_ITEM_PER / 100f) * constFloat11);
 			break;
 		}
 		case "ParameterType_CPR":
@@ -1926,17 +1926,17 @@ public class ItemManager : ScriptableObject
 			num = _iValue * (int)constFloat4 * (int)constFloat10 / 100;
 			break;
 		case "ParameterType_CR":
-			num = (int)((float)_iValue * constFloat6 * constFloat7) / 10000;
+			num = (int)(_iValue * constFloat6 * constFloat7) / 10000;
 			break;
 		case "ParameterType_DCR":
-			num = (int)((float)_iValue * constFloat5 * constFloat8) / 10000;
+			num = (int)(_iValue * constFloat5 * constFloat8) / 10000;
 			break;
 		case "ParameterType_AP_WPN":
 		{
 			int num5 = GAME.GetInstance().getSelectedCharacterInfo().nClassType - 1;
 			// For weapon attack, the value combined from min and max is halved and the damage
 			// baseline is subtracted before scaling.
-			num = (int)(((float)(_iValue / 2) - constFloat12) * (1f + GAME.GetInstance().GetComponent<CharStatManager>().CharApStat[num5].AP_ITEM_OPTION_PER / 100f) * constFloat2);
+			num = (int)((_iValue / 2 - constFloat12) * (1f + GAME.GetInstance().GetComponent<CharStatManager>().CharApStat[num5].AP_ITEM_OPTION_PER / 100f) * constFloat2);
 			break;
 		}
 		}
@@ -2002,7 +2002,7 @@ public class ItemManager : ScriptableObject
 					int num2 = this.GetEquipGrowthID(_kItem.nItemID);
 					num2 += _kItem.nEnchantLevel;
 					int num3 = Convert.ToInt32(Data.GetInstance().ITEM_ENCHANT_Dic[num2][5]);
-					double num4 = (double)((float)num * ((float)num3 * 0.0001f));
+					double num4 = (double)(num * (num3 * 0.0001f));
 					num += Convert.ToInt32(num4);
 				}
 				if (bType)
@@ -2022,7 +2022,7 @@ public class ItemManager : ScriptableObject
 					int num6 = this.GetEquipGrowthID(_kItem.nItemID);
 					num6 += _kItem.nEnchantLevel;
 					int num7 = Convert.ToInt32(Data.GetInstance().ITEM_ENCHANT_Dic[num6][5]);
-					double num8 = (double)((float)num5 * ((float)num7 * 0.0001f));
+					double num8 = (double)(num5 * (num7 * 0.0001f));
 					num5 += Convert.ToInt32(num8);
 				}
 				if (bType)

@@ -91,7 +91,7 @@ public class LobbyControl : MonoBehaviour
 
         // Content type 0 loads the scene directly; any other value goes through the contents
         // loader.
-        return (int)ResManager.Instance.contentsType == 0 ? CoLocalLoader() : CoContentsLoader();
+        return ResManager.Instance.contentsType == 0 ? CoLocalLoader() : CoContentsLoader();
         
     }
 

@@ -1241,7 +1241,7 @@ public class MissionChecker : MonoBehaviour
 			case "HP2":
 				// The result is HP as a whole percentage. Example: 350 out of 1000 gives 35. An
 				// HPMax of 0 would give a non-finite value.
-				float checkHP = ((float)PlayerPawn.stat.HP / (float)PlayerPawn.stat.HPMax) * 100;
+				float checkHP = (PlayerPawn.stat.HP / (float)PlayerPawn.stat.HPMax) * 100;
 				nTask = (int)checkHP;
 				break;
 			case "Item":

@@ -47,7 +47,7 @@ public class MissionClearRewardControl : MonoBehaviour
     {
         // Progress is the ratio of the rank count to the full-reward target, so reaching STEP2
         // fills the bar. At 15 of 30 the bar reads 0.5. Integer targets are read again below.
-        ClearProgress.value = (float)rewardInfo.nRankCnt / (float)Data.GetConstFloat("DEF_SCENARIO_COMPLETE_GIFT_STEP2");
+        ClearProgress.value = rewardInfo.nRankCnt / (float)Data.GetConstFloat("DEF_SCENARIO_COMPLETE_GIFT_STEP2");
         
         int nHalfTargetCnt = Data.GetConstInt("DEF_SCENARIO_COMPLETE_GIFT_STEP1");
         int nAllTargetCnt = Data.GetConstInt("DEF_SCENARIO_COMPLETE_GIFT_STEP2");

@@ -95,7 +95,7 @@ public class MultiCharManager
 		CharacterData charData = GetCharData(entity);
 		if (charData == null || charData.MaxHp <= 0)
 			return 0f;
-		return (float)charData.Hp / (float)charData.MaxHp;
+		return charData.Hp / (float)charData.MaxHp;
 	}
 
 	/// <summary>

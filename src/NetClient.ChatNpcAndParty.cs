@@ -338,8 +338,8 @@ public partial class NetClient : MonoBehaviour
         if(observeeEntity > 0)
         {
             ObservingEntity = observeeEntity;
-            GameObject.FindObjectOfType<HPGageGroupControl>().UseCameraSet((uint)observeeEntity);
-            GAME.GetInstance().CameracontrollerObj.GetComponent<CameraController>().targetTR = findNetPlayerBy((uint)observeeEntity).pawn.gameObject.transform;
+            GameObject.FindObjectOfType<HPGageGroupControl>().UseCameraSet(observeeEntity);
+            GAME.GetInstance().CameracontrollerObj.GetComponent<CameraController>().targetTR = findNetPlayerBy(observeeEntity).pawn.gameObject.transform;
         }
     }
 
@@ -515,7 +515,7 @@ public partial class NetClient : MonoBehaviour
         {
             this._PartyID = scData.PartyID;
             this._PartyMasterID = GAME.CurrentAID;
-            GameObject.FindObjectOfType<PartyDungeon>().OpenPartyDungeonJoin((long)scData.PartyID, -1);
+            GameObject.FindObjectOfType<PartyDungeon>().OpenPartyDungeonJoin(scData.PartyID, -1);
         }
         else if (scData.Result == 2)
         {

@@ -672,8 +672,8 @@ public partial class NetClient : MonoBehaviour
 		// battelResultGO must already be built by CoDelayedShowResult; that runs after a 1 second
 		// delay, which is shorter than the 1.1 second wait here.
 		BattleResult1vs1Control resultScript = battelResultGO.GetComponent<BattleResult1vs1Control>();
-		resultScript.InitResult1vs1(scData.WinResult, (int)scData.StraightWinCount, (int)scData.StraightLoseCount, (int)scData.RankPoint, 
-		                            (int)scData.TotalRankPoint, (int)scData.BeforeTotalRankPoint, (long)scData.Rubby, (int)scData.HonorPoint, (long)scData.EnemyAID);
+		resultScript.InitResult1vs1(scData.WinResult, (int)scData.StraightWinCount, (int)scData.StraightLoseCount, scData.RankPoint, 
+		                            scData.TotalRankPoint, scData.BeforeTotalRankPoint, scData.Rubby, scData.HonorPoint, scData.EnemyAID);
 	}
 
 	  
@@ -707,9 +707,9 @@ public partial class NetClient : MonoBehaviour
 				// 0, so i = 5 fills slot 2 of the second list with rank 6. The grid order comes
 				// from FindObjectsOfType, so this relies on that lookup order.
 				if (i < 3)
-					rankControlArray[1].m_listRank[i].GetComponent<RankingInfo>().InitRankInfo((int)i + 1, (int)scData.Results[i].ClassCode, scData.Results[i].UserName, (int)scData.Results[i].KillCount, (int)scData.Results[i].DeathCount, (int)scData.Results[i].GamePoint);
+					rankControlArray[1].m_listRank[i].GetComponent<RankingInfo>().InitRankInfo(i + 1, scData.Results[i].ClassCode, scData.Results[i].UserName, (int)scData.Results[i].KillCount, (int)scData.Results[i].DeathCount, (int)scData.Results[i].GamePoint);
 				else
-					rankControlArray[0].m_listRank[(i - 3)].GetComponent<RankingInfo>().InitRankInfo((int)i + 1, (int)scData.Results[i].ClassCode, scData.Results[i].UserName, (int)scData.Results[i].KillCount, (int)scData.Results[i].DeathCount, (int)scData.Results[i].GamePoint);
+					rankControlArray[0].m_listRank[(i - 3)].GetComponent<RankingInfo>().InitRankInfo(i + 1, scData.Results[i].ClassCode, scData.Results[i].UserName, (int)scData.Results[i].KillCount, (int)scData.Results[i].DeathCount, (int)scData.Results[i].GamePoint);
 			}
 		}
 	}

@@ -561,7 +561,7 @@ public partial class NetClient : MonoBehaviour
                 // Start points are matched by 1-based playerIndex, wrapping by list size: with 4
                 // points, playerIndex 1 maps to point 1, 4 to 4 and 5 back to 1. Index 0 gives
                 // (0+3)%4+1 = 4, the last point. An empty list divides by zero here.
-                if (point.playerIndex == (long)((long)(playerIndex + resurrectionPoints.Count - 1) % resurrectionPoints.Count) + 1)
+                if (point.playerIndex == (playerIndex + resurrectionPoints.Count - 1) % resurrectionPoints.Count + 1)
                 {
                     return point;
                 }
@@ -574,7 +574,7 @@ public partial class NetClient : MonoBehaviour
                 // Same wrap as for resurrection points: with 3 start points, playerIndex 2 maps to
                 // point 2 and playerIndex 6 to point 3. A scene with no start points throws on the
                 // modulo.
-                if (point.playerIndex == (long)((long)(playerIndex + startPoints.Count - 1) % startPoints.Count) + 1)
+                if (point.playerIndex == (playerIndex + startPoints.Count - 1) % startPoints.Count + 1)
                 {
                     return point;
                 }

@@ -63,7 +63,7 @@ public partial class NetClient : MonoBehaviour
             int[] nCurHps = multiCharManager.GetCurHPAllChar(myEntity);
             int[] nMaxHps = multiCharManager.GetMaxHpAllChar(myEntity);
             for (int i = 0; i < nCurHps.Length; i++)
-                GAME.GetInstance().CharChangeCtrl.SetHPBackupValue(i, (float)nCurHps[i] / (float)nMaxHps[i]);
+                GAME.GetInstance().CharChangeCtrl.SetHPBackupValue(i, nCurHps[i] / (float)nMaxHps[i]);
 
             myPlayer.pawn.AddExchangeEffect();
             // Cooldowns are applied on a short delay so the new pawn's skill UI exists before the

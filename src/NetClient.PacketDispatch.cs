@@ -405,7 +405,7 @@ public partial class NetClient : MonoBehaviour {
 				if(scPacket.Entity != (int)myEntity)
 					UINetManager.GetInstance().strFriendName = scPacket.userName;
 
-				if ((int)resultCode == 0)
+				if (resultCode == 0)
 				{
 					// The character data must be registered before GetCharData can return it for
 					// this entity.
@@ -582,7 +582,7 @@ public partial class NetClient : MonoBehaviour {
 				if(scPacket.Entity != (int)myEntity)
 					UINetManager.GetInstance().strFriendName = scPacket.userName;
 
-				if ((int)resultCode == 0)
+				if (resultCode == 0)
 				{
 					// SC_JOIN carries the character fields inline, unlike SC_JOIN_MULTI. The
 					// CharacterData is built here instead of being taken from multiCharManager.
@@ -1438,12 +1438,12 @@ public partial class NetClient : MonoBehaviour {
 				}
 				else if (scPacket.count == 0)
 				{
-					HttpErrorManager.GetInstance().OpenWebMessage(((Component)AnimateUI.GetInstance()).gameObject.transform, Data.GetString_MSG("STRING_MSG_GUILD_G3VS3_NOSEARCHRESULT"));
+					HttpErrorManager.GetInstance().OpenWebMessage(AnimateUI.GetInstance().gameObject.transform, Data.GetString_MSG("STRING_MSG_GUILD_G3VS3_NOSEARCHRESULT"));
 					// The chat button is moved to layer 12, the layer this code uses for the
 					// notice.
-					NGUITools.SetLayer(((Component)SideBtnControl.GetInstance().ChatBtn).gameObject, 12);
+					NGUITools.SetLayer(SideBtnControl.GetInstance().ChatBtn.gameObject, 12);
 					GameObject gwChoice = (GameObject)ResManager.Instance.Load("UI/UI_GuildWarChoice");
-					gwChoice.transform.parent = ((Component)AnimateUI.GetInstance()).gameObject.transform;
+					gwChoice.transform.parent = AnimateUI.GetInstance().gameObject.transform;
 					gwChoice.transform.localPosition = Vector3.zero;
 					gwChoice.transform.localScale = Vector3.one;
 				}

@@ -854,7 +854,7 @@ public partial class NetClient : MonoBehaviour
     public void QueuePacket(Packet packet)
     {
         // recvMsg holds the protocol name of the last packet queued here.
-        recvMsg = ((Protocol.ID)(int)packet.header.PID).ToString();
+        recvMsg = ((Protocol.ID)packet.header.PID).ToString();
         packet.SetTag(Packet.Tag.GeneratedLocal);
         // The packet is handled as if it came in over TCP, so it is processed in FixedUpdate and
         // never sent to the server. This needs a session to exist.

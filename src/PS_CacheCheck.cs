@@ -21,6 +21,6 @@ public class PS_CacheCheck : MonoBehaviour
 	{
 		state = newState;
 		if (progressBar != null)
-			progressBar.value = (float)((int)state + 1) / (float)CACHECHECK_STATE.CCS_MAX;
+			progressBar.value = ((int)state + 1) / (float)CACHECHECK_STATE.CCS_MAX;
 	}
 }

@@ -16,7 +16,7 @@ internal class PartyContributionItem : MonoBehaviour
 		}
 		else
 		{
-			szDamagePercent = string.Format("({0:F2}%)", ((float)scData.Damage / (float)iTotalDamage) * 100.0f);
+			szDamagePercent = string.Format("({0:F2}%)", (scData.Damage / (float)iTotalDamage) * 100.0f);
 		}
 		
 		string[] strings = { _iIndex.ToString(), scData.userName + " - " + Data.GetString_UI("STRING_UI_AVATARMAKE_NAME_00" + scData.ClassCode), Data.GetString_UI("STRING_UI_PARTY_ACHIEVE_LABEL_DAMAGE"), scData.Damage.ToString(), szDamagePercent };

@@ -260,7 +260,7 @@ public class PartyDungeon : MonoBehaviour
 				GAME.GetInstance().missionChecker.PartyMapIndex = m_iSelectDungeon;
 				int reqLevel = GAME.GetInstance().getSelectedCharacterInfo().nLevel; 
 				int mapIndex = m_iSelectDungeon;
-				NetClient.GetInstance().SendMatch((int)reqLevel, 6, PARTY_SUB_MATCH_TYPE.RANDOM, mapIndex);
+				NetClient.GetInstance().SendMatch(reqLevel, 6, PARTY_SUB_MATCH_TYPE.RANDOM, mapIndex);
 			}
 		}
 	}

@@ -182,7 +182,7 @@ public class Pawn : MonoBehaviour
 	{
 		// Each level row holds HP and MP pairs per class: columns 0/1 for class 1, 2/3 for class 2
 		// and 4/5 for class 3. Any other CODE leaves BaseHP and BaseMP at zero.
-		List<string> charStatByLevel = GAME.GetInstance().GetCharStatByLevel((int)charData.Level);
+		List<string> charStatByLevel = GAME.GetInstance().GetCharStatByLevel(charData.Level);
 		if (this.CODE == 1)
 		{
 			this.stat.BaseHP = int.Parse(charStatByLevel[0]);
@@ -219,7 +219,7 @@ public class Pawn : MonoBehaviour
 		// Flat values are summed first, then scaled by the summed percentages. Example: base 1000,
 		// item +200, no options, item 10% and guild 5% gives (1200) × 1.15 = 1380. Current HP
 		// starts full.
-		this.stat.HP = (int)(((float)this.stat.BaseHP + this.DP_Stat.HP_ITEM_VALUE + this.DP_Stat.HP_TITLE_VALUE + this.DP_Stat.HP_SKILL_VALUE + (float)mainOptionValue + (float)subOptionValue) * (1f + (this.DP_Stat.HP_ITEM_PER + this.DP_Stat.HP_TITLE_PER + this.DP_Stat.HP_SKILL_PER + this.DP_Stat.HP_GUILD_PER) / 100f));
+		this.stat.HP = (int)((stat.BaseHP + this.DP_Stat.HP_ITEM_VALUE + this.DP_Stat.HP_TITLE_VALUE + this.DP_Stat.HP_SKILL_VALUE + mainOptionValue + subOptionValue) * (1f + (this.DP_Stat.HP_ITEM_PER + this.DP_Stat.HP_TITLE_PER + this.DP_Stat.HP_SKILL_PER + this.DP_Stat.HP_GUILD_PER) / 100f));
 		this.stat.HPMax = this.stat.HP;
 		if (!this.bDataPawn)
 		{
@@ -231,7 +231,7 @@ public class Pawn : MonoBehaviour
 			mainOptionValue = 0;
 			subOptionValue = 0;
 		}
-		this.stat.MP = (int)(((float)this.stat.BaseMP + this.DP_Stat.MP_ITEM_VALUE + this.DP_Stat.MP_TITLE_VALUE + this.DP_Stat.MP_SKILL_VALUE + (float)mainOptionValue + (float)subOptionValue) * (1f + (this.DP_Stat.MP_ITEM_PER + this.DP_Stat.MP_TITLE_PER + this.DP_Stat.MP_SKILL_PER) / 100f));
+		this.stat.MP = (int)((stat.BaseMP + this.DP_Stat.MP_ITEM_VALUE + this.DP_Stat.MP_TITLE_VALUE + this.DP_Stat.MP_SKILL_VALUE + mainOptionValue + subOptionValue) * (1f + (this.DP_Stat.MP_ITEM_PER + this.DP_Stat.MP_TITLE_PER + this.DP_Stat.MP_SKILL_PER) / 100f));
 		this.stat.MPMax = this.stat.MP;
 		if (!this.bDataPawn)
 		{
@@ -245,8 +245,8 @@ public class Pawn : MonoBehaviour
 		}
 		// The flat skill buff value is added after the percentage multiply, so it is not scaled.
 		// Example: weapon 100, item +20, 10% buff, +5 flat gives 120 × 1.1 + 5 = 137.
-		this.stat.ATTACK_MAX = (int)(((float)this.AP_Stat.AP_WEAPON_MAX + this.AP_Stat.AP_ITEM_OPTION_VALUE + (float)mainOptionValue + (float)subOptionValue) * (1f + this.AP_Stat.AP_SKILL_BUFF_PER / 100f + this.AP_Stat.AP_GUILD_BUFF_PER / 100f + this.AP_Stat.AP_ITEM_OPTION_PER / 100f + this.AP_Stat.AP_TITLE_REWARD_PER / 100f) + this.AP_Stat.AP_SKILL_BUFF_VALUE);
-		this.stat.ATTACK_MIN = (int)(((float)this.AP_Stat.AP_WEAPON_MIN + this.AP_Stat.AP_ITEM_OPTION_VALUE + (float)mainOptionValue + (float)subOptionValue) * (1f + this.AP_Stat.AP_SKILL_BUFF_PER / 100f + this.AP_Stat.AP_GUILD_BUFF_PER / 100f + this.AP_Stat.AP_ITEM_OPTION_PER / 100f + this.AP_Stat.AP_TITLE_REWARD_PER / 100f) + this.AP_Stat.AP_SKILL_BUFF_VALUE);
+		this.stat.ATTACK_MAX = (int)((AP_Stat.AP_WEAPON_MAX + this.AP_Stat.AP_ITEM_OPTION_VALUE + mainOptionValue + subOptionValue) * (1f + this.AP_Stat.AP_SKILL_BUFF_PER / 100f + this.AP_Stat.AP_GUILD_BUFF_PER / 100f + this.AP_Stat.AP_ITEM_OPTION_PER / 100f + this.AP_Stat.AP_TITLE_REWARD_PER / 100f) + this.AP_Stat.AP_SKILL_BUFF_VALUE);
+		this.stat.ATTACK_MIN = (int)((AP_Stat.AP_WEAPON_MIN + this.AP_Stat.AP_ITEM_OPTION_VALUE + mainOptionValue + subOptionValue) * (1f + this.AP_Stat.AP_SKILL_BUFF_PER / 100f + this.AP_Stat.AP_GUILD_BUFF_PER / 100f + this.AP_Stat.AP_ITEM_OPTION_PER / 100f + this.AP_Stat.AP_TITLE_REWARD_PER / 100f) + this.AP_Stat.AP_SKILL_BUFF_VALUE);
 		this.stat.CRITICAL = this.AP_Stat.CRITICAL_PROB_ITEM_VALUE + this.AP_Stat.CRITICAL_PROB_TITLE_VALUE + this.AP_Stat.CRITICAL_PROB_SKILL_BUFF_VALUE;
 		this.stat.CRITICAL_PROTECTION = this.DP_Stat.CRITICAL_PROTECTION_SKILL_BUFF_PER + this.DP_Stat.CRITICAL_PROTECTION_TITLE_PER + this.DP_Stat.CRITICAL_PROTECTION_ITEM_PER;
 		// The result is stored as a fraction, base plus bonuses divided by 100, and capped at 3.
@@ -265,7 +265,7 @@ public class Pawn : MonoBehaviour
 			mainOptionValue = 0;
 			subOptionValue = 0;
 		}
-		this.stat.DEFENCE_POINT = (int)(((float)this.DP_Stat.DEFENCE_POINT_ITEM_VALUE + (float)mainOptionValue + (float)subOptionValue) * (1f + (this.DP_Stat.DEFENCE_POINT_ITEM_PER + this.DP_Stat.DEFENCE_POINT_TITLE_PER + this.DP_Stat.DEFENCE_POINT_SKILL_PER) / 100f) + this.DP_Stat.DEFENCE_POINT_SKILL_VALUE);
+		this.stat.DEFENCE_POINT = (int)((DP_Stat.DEFENCE_POINT_ITEM_VALUE + (float)mainOptionValue + subOptionValue) * (1f + (this.DP_Stat.DEFENCE_POINT_ITEM_PER + this.DP_Stat.DEFENCE_POINT_TITLE_PER + this.DP_Stat.DEFENCE_POINT_SKILL_PER) / 100f) + this.DP_Stat.DEFENCE_POINT_SKILL_VALUE);
 	}
 
 	/// <summary>
@@ -297,8 +297,8 @@ public class Pawn : MonoBehaviour
 			mainOptionValue = 0;
 			subOptionValue = 0;
 		}
-		this.stat.ATTACK_MAX = (int)(((float)this.AP_Stat.AP_WEAPON_MAX + this.AP_Stat.AP_ITEM_OPTION_VALUE + (float)mainOptionValue + (float)subOptionValue) * (1f + this.AP_Stat.AP_SKILL_BUFF_PER / 100f + this.AP_Stat.AP_GUILD_BUFF_PER / 100f + this.AP_Stat.AP_ITEM_OPTION_PER / 100f + this.AP_Stat.AP_TITLE_REWARD_PER / 100f) + this.AP_Stat.AP_SKILL_BUFF_VALUE);
-		this.stat.ATTACK_MIN = (int)(((float)this.AP_Stat.AP_WEAPON_MIN + this.AP_Stat.AP_ITEM_OPTION_VALUE + (float)mainOptionValue + (float)subOptionValue) * (1f + this.AP_Stat.AP_SKILL_BUFF_PER / 100f + this.AP_Stat.AP_GUILD_BUFF_PER / 100f + this.AP_Stat.AP_ITEM_OPTION_PER / 100f + this.AP_Stat.AP_TITLE_REWARD_PER / 100f) + this.AP_Stat.AP_SKILL_BUFF_VALUE);
+		this.stat.ATTACK_MAX = (int)((AP_Stat.AP_WEAPON_MAX + this.AP_Stat.AP_ITEM_OPTION_VALUE + mainOptionValue + subOptionValue) * (1f + this.AP_Stat.AP_SKILL_BUFF_PER / 100f + this.AP_Stat.AP_GUILD_BUFF_PER / 100f + this.AP_Stat.AP_ITEM_OPTION_PER / 100f + this.AP_Stat.AP_TITLE_REWARD_PER / 100f) + this.AP_Stat.AP_SKILL_BUFF_VALUE);
+		this.stat.ATTACK_MIN = (int)((AP_Stat.AP_WEAPON_MIN + this.AP_Stat.AP_ITEM_OPTION_VALUE + mainOptionValue + subOptionValue) * (1f + this.AP_Stat.AP_SKILL_BUFF_PER / 100f + this.AP_Stat.AP_GUILD_BUFF_PER / 100f + this.AP_Stat.AP_ITEM_OPTION_PER / 100f + this.AP_Stat.AP_TITLE_REWARD_PER / 100f) + this.AP_Stat.AP_SKILL_BUFF_VALUE);
 	}
 
 	/// <summary>
@@ -353,7 +353,7 @@ public class Pawn : MonoBehaviour
 			mainOptionValue = 0;
 			subOptionValue = 0;
 		}
-		this.stat.DEFENCE_POINT = (int)(((float)this.DP_Stat.DEFENCE_POINT_ITEM_VALUE + (float)mainOptionValue + (float)subOptionValue) * (1f + (this.DP_Stat.DEFENCE_POINT_ITEM_PER + this.DP_Stat.DEFENCE_POINT_TITLE_PER + this.DP_Stat.DEFENCE_POINT_SKILL_PER) / 100f) + this.DP_Stat.DEFENCE_POINT_SKILL_VALUE);
+		this.stat.DEFENCE_POINT = (int)((DP_Stat.DEFENCE_POINT_ITEM_VALUE + (float)mainOptionValue + subOptionValue) * (1f + (this.DP_Stat.DEFENCE_POINT_ITEM_PER + this.DP_Stat.DEFENCE_POINT_TITLE_PER + this.DP_Stat.DEFENCE_POINT_SKILL_PER) / 100f) + this.DP_Stat.DEFENCE_POINT_SKILL_VALUE);
 	}
 
 	/// <summary>
@@ -391,7 +391,7 @@ public class Pawn : MonoBehaviour
 		}
 		int prevHPMax = this.stat.HPMax;
 		float hpRate = 1f + (this.DP_Stat.HP_ITEM_PER + this.DP_Stat.HP_TITLE_PER + this.DP_Stat.HP_SKILL_PER + this.DP_Stat.HP_GUILD_PER) / 100f;
-		this.stat.HPMax = (int)(((float)this.stat.BaseHP + this.DP_Stat.HP_ITEM_VALUE + this.DP_Stat.HP_TITLE_VALUE + this.DP_Stat.HP_SKILL_VALUE + (float)mainOptionValue + (float)subOptionValue) * hpRate);
+		this.stat.HPMax = (int)((stat.BaseHP + this.DP_Stat.HP_ITEM_VALUE + this.DP_Stat.HP_TITLE_VALUE + this.DP_Stat.HP_SKILL_VALUE + mainOptionValue + subOptionValue) * hpRate);
 		// When bChekMax is false, HP always moves by the change in max. When it is true, HP moves
 		// only if it already exceeds the new max.
 		if (!bChekMax || this.stat.HP > this.stat.HPMax)
@@ -430,7 +430,7 @@ public class Pawn : MonoBehaviour
 			subOptionValue = 0;
 		}
 		int prevMPMax = this.stat.MPMax;
-		this.stat.MPMax = (int)(((float)this.stat.BaseMP + this.DP_Stat.MP_ITEM_VALUE + this.DP_Stat.MP_TITLE_VALUE + this.DP_Stat.MP_SKILL_VALUE + (float)mainOptionValue + (float)subOptionValue) * (1f + (this.DP_Stat.MP_ITEM_PER + this.DP_Stat.MP_TITLE_PER + this.DP_Stat.MP_SKILL_PER) / 100f));
+		this.stat.MPMax = (int)((stat.BaseMP + this.DP_Stat.MP_ITEM_VALUE + this.DP_Stat.MP_TITLE_VALUE + this.DP_Stat.MP_SKILL_VALUE + mainOptionValue + subOptionValue) * (1f + (this.DP_Stat.MP_ITEM_PER + this.DP_Stat.MP_TITLE_PER + this.DP_Stat.MP_SKILL_PER) / 100f));
 		this.stat.MP = this.stat.MP + this.stat.MPMax - prevMPMax;
 		this.stat.MP = Mathf.Clamp(this.stat.MP, 0, this.stat.MPMax);
 	}
@@ -476,10 +476,10 @@ public class Pawn : MonoBehaviour
 	/// </summary>
 	public void SetStatByServer(CharacterData charData, bool itsMe)
 	{
-		this.stat.HPMax = (int)charData.MaxHp;
-		this.stat.HP = (int)charData.Hp;
-		this.stat.MPMax = (int)charData.MaxMp;
-		this.stat.MP = (int)charData.Mp;
+		this.stat.HPMax = charData.MaxHp;
+		this.stat.HP = charData.Hp;
+		this.stat.MPMax = charData.MaxMp;
+		this.stat.MP = charData.Mp;
 	}
 
 	/// <summary>
@@ -729,7 +729,7 @@ public class Pawn : MonoBehaviour
 		}
 		foreach (IDGL part in charData.partIDGLs)
 		{
-			Pawn.makeCharacter(part.ID, nCostumeID, (int)part.GRADE, (int)part.LEVEL, charResNameByCode, combineInstances, transforms, bones, materials, hasCostume);
+			Pawn.makeCharacter(part.ID, nCostumeID, part.GRADE, part.LEVEL, charResNameByCode, combineInstances, transforms, bones, materials, hasCostume);
 		}
 		// Submeshes are kept separate (mergeSubMeshes false), so each submesh lines up with the
 		// material added in the same order by makeCharacter.
@@ -768,7 +768,7 @@ public class Pawn : MonoBehaviour
 			NavMeshAgent navMeshAgent = gameObject.AddComponent<NavMeshAgent>();
 			navMeshAgent.enabled = false;
 		}
-		int weaponLevel = (int)charData.weaponIDGL.LEVEL;
+		int weaponLevel = charData.weaponIDGL.LEVEL;
 		string weaponName = string.Empty;
 		// Weapon priority is all-in-one costume first, then god weapon, then the equipped weapon.
 		// Class 2 uses the dual "ds" attachment.
@@ -841,7 +841,7 @@ public class Pawn : MonoBehaviour
 		}
 		else
 		{
-			pawn.BuffController.SetGuildInfo((int)charData.GuildLevel, charData.GuildAttendence, charData.HaveGuildSkillBuff);
+			pawn.BuffController.SetGuildInfo(charData.GuildLevel, charData.GuildAttendence, charData.HaveGuildSkillBuff);
 		}
 		GameObject rushTrail = (GameObject)ResManager.Instance.Load("Effect/RushTrail_new");
 		rushTrail.transform.position = gameObject.transform.position;
@@ -923,7 +923,7 @@ public class Pawn : MonoBehaviour
 		}
 		foreach (IDGL part in charData.partIDGLs)
 		{
-			Pawn.makeCharacter(part.ID, nCostumeID, (int)part.GRADE, (int)part.LEVEL, charResNameByCode, combineInstances, transforms, bones, materials, hasCostume);
+			Pawn.makeCharacter(part.ID, nCostumeID, part.GRADE, part.LEVEL, charResNameByCode, combineInstances, transforms, bones, materials, hasCostume);
 		}
 		SkinnedMeshRenderer skinnedMeshRenderer = gameObject.GetComponent<SkinnedMeshRenderer>();
 		skinnedMeshRenderer.sharedMesh = new Mesh();
@@ -950,7 +950,7 @@ public class Pawn : MonoBehaviour
 		}
 		AutoPC autoPC = gameObject.AddComponent<AutoPC>();
 		autoPC.pc = playerController;
-		int weaponLevel = (int)charData.weaponIDGL.LEVEL;
+		int weaponLevel = charData.weaponIDGL.LEVEL;
 		string weaponName = string.Empty;
 		if (allInOneCostume)
 		{
@@ -969,7 +969,7 @@ public class Pawn : MonoBehaviour
 		else
 		{
 			// Unlike Spawn, home uses the weapon's real grade and level for the model.
-			weaponName = GAME.GetInstance().ItemMgr.GetResModelByIDGradeNLevel(charData.weaponIDGL.ID, (int)charData.weaponIDGL.GRADE, (int)charData.weaponIDGL.LEVEL);
+			weaponName = GAME.GetInstance().ItemMgr.GetResModelByIDGradeNLevel(charData.weaponIDGL.ID, charData.weaponIDGL.GRADE, charData.weaponIDGL.LEVEL);
 			Pawn.makeWeapon(gameObject, playerController, weaponName, null, (charData.code == 2) ? "ds" : string.Empty, weaponLevel, 0, null);
 		}
 		gameObject.GetComponentInChildren<SkinnedMeshRenderer>().receiveShadows = false;
@@ -1702,7 +1702,7 @@ public class Pawn : MonoBehaviour
 				{
 					if (skillID == GAME.GetInstance().SkillButton[i])
 					{
-						GAME.GetInstance().missionChecker.SetDmg(GAME.GetInstance().SkillButtonSoulGroupID[i], (int)GAME.GetInstance().SkillButtonSoulStarLevel[i], (int)GAME.GetInstance().SkillButtonLinkedLevel[i], damage, attackerPawn.CODE, false);
+						GAME.GetInstance().missionChecker.SetDmg(GAME.GetInstance().SkillButtonSoulGroupID[i], GAME.GetInstance().SkillButtonSoulStarLevel[i], GAME.GetInstance().SkillButtonLinkedLevel[i], damage, attackerPawn.CODE, false);
 						foundSkillButton = true;
 						break;
 					}
@@ -1814,19 +1814,19 @@ public class Pawn : MonoBehaviour
 			{
 				// Boss bars use the NPC table's base HP (column 6), so HP buffs can push the ratio
 				// above 1.
-				GAME.GetInstance().Player.PlayerUi.BossHP((float)this.stat.HP / float.Parse(Data.GetInstance().NPC_Dic[this.CODE][6]));
+				GAME.GetInstance().Player.PlayerUi.BossHP(stat.HP / float.Parse(Data.GetInstance().NPC_Dic[this.CODE][6]));
 			}
 			else if (int.Parse(Data.GetInstance().NPC_Dic[this.CODE][4]) == 5 || int.Parse(Data.GetInstance().NPC_Dic[this.CODE][4]) == 6)
 			{
-				GAME.GetInstance().Player.PlayerUi.BossHP((float)this.stat.HP / float.Parse(Data.GetInstance().NPC_Dic[this.CODE][6]));
+				GAME.GetInstance().Player.PlayerUi.BossHP(stat.HP / float.Parse(Data.GetInstance().NPC_Dic[this.CODE][6]));
 			}
 			else if (int.Parse(Data.GetInstance().NPC_Dic[this.CODE][4]) == 4 && GAME.GetInstance().playSubMode == PLAY_SUB_MODE.GUERILLA)
 			{
-				this.CharacterUI.SetHP((float)this.stat.HP / float.Parse(Data.GetInstance().NPC_Dic[this.CODE][6]));
+				this.CharacterUI.SetHP(stat.HP / float.Parse(Data.GetInstance().NPC_Dic[this.CODE][6]));
 			}
 			else if (int.Parse(Data.GetInstance().NPC_Dic[this.CODE][4]) < 4)
 			{
-				this.CharacterUI.SetHP((float)this.stat.HP / float.Parse(Data.GetInstance().NPC_Dic[this.CODE][6]));
+				this.CharacterUI.SetHP(stat.HP / float.Parse(Data.GetInstance().NPC_Dic[this.CODE][6]));
 			}
 			if (this.IsRaidBoss)
 			{
@@ -2076,11 +2076,11 @@ public class Pawn : MonoBehaviour
 		{
 			if (int.Parse(Data.GetInstance().NPC_Dic[this.CODE][4]) == 4 && GAME.GetInstance().playSubMode != PLAY_SUB_MODE.GUERILLA)
 			{
-				GAME.GetInstance().Player.PlayerUi.BossHP((float)this.stat.HP / float.Parse(Data.GetInstance().NPC_Dic[this.CODE][6]));
+				GAME.GetInstance().Player.PlayerUi.BossHP(stat.HP / float.Parse(Data.GetInstance().NPC_Dic[this.CODE][6]));
 			}
 			else if (int.Parse(Data.GetInstance().NPC_Dic[this.CODE][4]) == 5 || int.Parse(Data.GetInstance().NPC_Dic[this.CODE][4]) == 6)
 			{
-				GAME.GetInstance().Player.PlayerUi.BossHP((float)this.stat.HP / float.Parse(Data.GetInstance().NPC_Dic[this.CODE][6]));
+				GAME.GetInstance().Player.PlayerUi.BossHP(stat.HP / float.Parse(Data.GetInstance().NPC_Dic[this.CODE][6]));
 			}
 			if (this.IsRaidBoss)
 			{
@@ -2205,15 +2205,15 @@ public class Pawn : MonoBehaviour
 			return;
 		}
 		// The first lookup is not used. It throws if the killed pawn's level is not in EXP_Dic.
-		List<string> expData = Data.GetInstance().EXP_Dic[(int)killedPawn.stat.LEVEL];
+		List<string> expData = Data.GetInstance().EXP_Dic[killedPawn.stat.LEVEL];
 		List<string> npcStat = GAME.GetInstance().GetNPCStatByCode(killedPawn.CODE);
 		int npcExp = int.Parse(npcStat[15]);
 		if (!GAME.GetInstance().missionChecker.IsResurrection)
 		{
-			this.stat.EXP += (int)((float)npcExp * this.BUFF_Stat.EXP_INCREASE_PER);
+			this.stat.EXP += (int)(npcExp * this.BUFF_Stat.EXP_INCREASE_PER);
 		}
 		GAME.GetInstance().GetComponent<MissionChecker>().GainExp += npcExp;
-		expData = Data.GetInstance().EXP_Dic[(int)(this.stat.LEVEL + 1)];
+		expData = Data.GetInstance().EXP_Dic[this.stat.LEVEL + 1];
 		if (this.stat.EXP >= int.Parse(expData[0]))
 		{
 			this.m_nIncreaseLevel++;
@@ -2230,12 +2230,12 @@ public class Pawn : MonoBehaviour
 			levelupEffect.transform.parent = base.transform;
 			base.StartCoroutine("LevelupAlarm");
 		}
-		expData = Data.GetInstance().EXP_Dic[(int)(this.stat.LEVEL + 1)];
+		expData = Data.GetInstance().EXP_Dic[this.stat.LEVEL + 1];
 		if (this.PlayerUi)
 		{
-			this.PlayerUi.HP.value = (float)this.stat.HP / (float)this.stat.HPMax;
+			this.PlayerUi.HP.value = stat.HP / (float)this.stat.HPMax;
 			this.PlayerUi.HPInfo.text = this.stat.HP + " / " + this.stat.HPMax;
-			this.PlayerUi.MP.value = (float)this.stat.MP / (float)this.stat.MPMax;
+			this.PlayerUi.MP.value = stat.MP / (float)this.stat.MPMax;
 			this.PlayerUi.MPInfo.text = this.stat.MP + " / " + this.stat.MPMax;
 			this.PlayerUi.CheckWarningState();
 			this.PlayerUi.CheckSKillButtonEnableByMP(false);
@@ -2305,7 +2305,7 @@ public class Pawn : MonoBehaviour
 					// The gold buff raises the exclusive upper bound of the range, then the
 					// percentage scales the result.
 					gold = UnityEngine.Random.Range(int.Parse(dropGroup[6]), int.Parse(dropGroup[7]) + this.BUFF_Stat.GOLD_VALUE);
-					gold = (int)((float)gold * (1f + this.BUFF_Stat.GOLD_PER / 100f));
+					gold = (int)(gold * (1f + this.BUFF_Stat.GOLD_PER / 100f));
 					GAME.GetInstance().ItemMgr.DropGold += gold;
 					// A zero position means no world drop, so the sound and coin effect are
 					// skipped.
@@ -2401,7 +2401,7 @@ public class Pawn : MonoBehaviour
 			this.RemoveAttackEffect();
 			this.BuffController.ClearAllBuffstate();
 			// 0, 0.5 or 1.0. 1.5 is reserved for deaths that start from a knock.
-			float dieBlend = (float)UnityEngine.Random.Range(0, 3) * 0.5f;
+			float dieBlend = UnityEngine.Random.Range(0, 3) * 0.5f;
 			if (this.bDownDyingAnim)
 			{
 				AnimationInfo[] currentAnimationClipState = this.controller.ator.GetCurrentAnimationClipState(0);
@@ -2826,7 +2826,7 @@ public class Pawn : MonoBehaviour
 				body.mass = 100f;
 				body.drag = 0f;
 				body.angularDrag = 0f;
-				float knockbackBlend = (float)UnityEngine.Random.Range(0, 3) * 0.5f;
+				float knockbackBlend = UnityEngine.Random.Range(0, 3) * 0.5f;
 				this.controller.ator.SetFloat(this.Hash_BC_Knockback, knockbackBlend);
 				if (!this.controller.AddRootDebuff)
 				{
@@ -3175,10 +3175,10 @@ public class Pawn : MonoBehaviour
 
 	private void fillHP(float per)
 	{
-		this.stat.HP = (int)((float)this.stat.HPMax * per);
+		this.stat.HP = (int)(stat.HPMax * per);
 		if (this.PlayerUi)
 		{
-			this.PlayerUi.HP.value = (float)this.stat.HP / (float)this.stat.HPMax;
+			this.PlayerUi.HP.value = stat.HP / (float)this.stat.HPMax;
 			this.PlayerUi.HPInfo.text = this.stat.HP + " / " + this.stat.HPMax;
 		}
 		else if (this.CharacterUI)
@@ -3190,10 +3190,10 @@ public class Pawn : MonoBehaviour
 
 	private void fillMP(float per)
 	{
-		this.stat.MP = (int)((float)this.stat.MPMax * per);
+		this.stat.MP = (int)(stat.MPMax * per);
 		if (this.PlayerUi)
 		{
-			this.PlayerUi.MP.value = (float)this.stat.MP / (float)this.stat.MPMax;
+			this.PlayerUi.MP.value = stat.MP / (float)this.stat.MPMax;
 			this.PlayerUi.MPInfo.text = this.stat.MP + " / " + this.stat.MPMax;
 		}
 	}
@@ -3335,14 +3335,14 @@ public class Pawn : MonoBehaviour
 			if (skillLevelData != null)
 			{
 				float[] skillAddStat = GAME.GetInstance().SoulMgr.GetSkillAddStat(skillID, nSoulLevel, this.CODE, this.bNPC);
-				this.SkillAp = skillAddStat[0] * (1f + (float)this.GetSkillBuffPercent("SkillAP", int.Parse(skillData[6])) / 100f) + (float)this.GetSkillBuffValue("SkillAP", int.Parse(skillData[6]));
+				this.SkillAp = skillAddStat[0] * (1f + this.GetSkillBuffPercent("SkillAP", int.Parse(skillData[6])) / 100f) + this.GetSkillBuffValue("SkillAP", int.Parse(skillData[6]));
 				if (this.bNPC)
 				{
 					this.setNPCSkillData(skillData);
 				}
 				else if (skillData[36].Equals("Cal2"))
 				{
-					this.SkillAp = skillAddStat[0] * (1f + (float)this.GetSkillBuffPercent("SkillAP", int.Parse(skillData[6])) / 100f) + skillAddStat[1] * (float)this.RelationPoint + (float)this.GetSkillBuffValue("SkillAP", int.Parse(skillData[6]));
+					this.SkillAp = skillAddStat[0] * (1f + this.GetSkillBuffPercent("SkillAP", int.Parse(skillData[6])) / 100f) + skillAddStat[1] * RelationPoint + this.GetSkillBuffValue("SkillAP", int.Parse(skillData[6]));
 				}
 			}
 			this.controller.ator.SetInteger(this.Hash_nSequenceNum, int.Parse(skillData[13]));
@@ -3991,7 +3991,7 @@ public class Pawn : MonoBehaviour
 		{
 			if (this.PlayerUi)
 			{
-				this.PlayerUi.SetFeverGage((float)this.Fevercount / 50f);
+				this.PlayerUi.SetFeverGage(Fevercount / 50f);
 			}
 			if (this.Fevercount >= 50)
 			{
@@ -4017,7 +4017,7 @@ public class Pawn : MonoBehaviour
 		{
 			if (this.PlayerUi)
 			{
-				this.PlayerUi.SetFeverGage((float)this.Fevercount / 70f);
+				this.PlayerUi.SetFeverGage(Fevercount / 70f);
 			}
 			if (this.Fevercount >= 70)
 			{
@@ -4043,7 +4043,7 @@ public class Pawn : MonoBehaviour
 		{
 			if (this.PlayerUi)
 			{
-				this.PlayerUi.SetFeverGage((float)this.Fevercount / 70f);
+				this.PlayerUi.SetFeverGage(Fevercount / 70f);
 			}
 			if (this.Fevercount >= 70)
 			{

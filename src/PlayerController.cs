@@ -1950,7 +1950,7 @@ public class PlayerController : Controller
 			// The Cooltime buff is stored scaled by 10000. For example, 5000 becomes 0.5s added to
 			// the base cooldown in column 31, and the per-button SkillButtonCoolTime reduction is
 			// then subtracted.
-			float num4 = (float)this.pawn.GetSkillBuffValue("Cooltime", int.Parse(list[6]));
+			float num4 = this.pawn.GetSkillBuffValue("Cooltime", int.Parse(list[6]));
 			num4 /= 10000f;
 			// Type 1 skills start their cooldown in EndSKill rather than here. Charge types (2)
 			// and hold types (5) start it in CancelSkill. All other types start it at the bottom
@@ -2416,7 +2416,7 @@ public class PlayerController : Controller
 		// gives step 3.
 		for (int i = 0; i < int.Parse(list[45]); i++)
 		{
-			if (this.fchargingTime < float.Parse(list[44]) * (float)(i + 1))
+			if (this.fchargingTime < float.Parse(list[44]) * (i + 1))
 			{
 				return i;
 			}
@@ -2509,7 +2509,7 @@ public class PlayerController : Controller
 						// Each whirlwind loop adds the loop count to the ratio, because
 						// normalizedTime keeps growing past 1 while a looping state repeats. The
 						// hits then land in the current pass and not the first one.
-						base.StartCoroutine(this.StartAttack_yield(list3[3], float.Parse(list3[5]) + (float)this.whilewindloopcount, int.Parse(list3[2])));
+						base.StartCoroutine(this.StartAttack_yield(list3[3], float.Parse(list3[5]) + whilewindloopcount, int.Parse(list3[2])));
 					}
 				}
 				this.whilewindloopcount++;

@@ -1108,7 +1108,7 @@ public class PlayerUI : MonoBehaviour
         
 		// The warning shows below 10% health; for example, 99 HP out of 1000 is 9.9%. The float
 		// casts avoid integer division, which would give 0 below full health.
-		if(((float)PlayerPawn.stat.HP / (float)PlayerPawn.stat.HPMax)*100 < 10)
+		if((PlayerPawn.stat.HP / (float)PlayerPawn.stat.HPMax)*100 < 10)
 		{
             UIControl.Warnig.SetActive(true);
 		}

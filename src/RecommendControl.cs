@@ -38,7 +38,7 @@ public class RecommendControl : MonoBehaviour
 	}
 	private GameObject MakeSocialButton(string normal, string pressed, string callbackFunction)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(this.SocialIconOriginal) as GameObject;
+		GameObject gameObject = UnityEngine.Object.Instantiate(this.SocialIconOriginal);
 		gameObject.transform.parent = this.SocialIconOriginal.transform.parent;
 		gameObject.transform.localPosition = this.SocialIconOriginal.transform.localPosition;
 		gameObject.transform.localScale = Vector3.one;

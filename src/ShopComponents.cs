@@ -206,7 +206,7 @@ public class ShopComponents : MonoBehaviour
                 }
 
                 // The grade is clamped to at least 1. For example, grade 3 gives "shop_slot_03".
-                ItemGradeSprite.spriteName = string.Format("shop_slot_{0:D2}", Mathf.Max(1, (int)data.grade));
+                ItemGradeSprite.spriteName = string.Format("shop_slot_{0:D2}", Mathf.Max(1, data.grade));
 
                 // no Tooltip
                 m_itemId = 0;

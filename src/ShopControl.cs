@@ -115,7 +115,7 @@ public class ShopControl : MonoBehaviour
         // When the player is at max level, maxExp comes from the level below it and curExp is
         // clamped to it, so the gauge stops at 1. For example, 12000 total against a cap of 10000
         // shows 10000/10000. A level-up cost of zero would make this divide by zero.
-        gauge.value = (float)curExp / (float)maxExp;
+        gauge.value = curExp / (float)maxExp;
         gaugeLabel.text = string.Format("{0}/{1}", curExp, maxExp);
         lblBenefit.text = Data.GetString_UI("STRING_UI_SHOP_BUTTON_003");
     }

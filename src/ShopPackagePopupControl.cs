@@ -107,7 +107,7 @@ public class ShopPackagePopupControl : MonoBehaviour
             if (!b7Day) {
 	            // Grade is clamped to at least 1 and zero-padded, so grade 0 or 1 gives
 	            // "itemslot02_01" and grade 12 gives "itemslot02_12".
-	            numBase.spriteName = string.Format("itemslot02_{0:D2}", (int)Mathf.Max(data.nEnchantGrade, 1));
+	            numBase.spriteName = string.Format("itemslot02_{0:D2}", Mathf.Max(data.nEnchantGrade, 1));
             } else {
 	            numBase.spriteName = "itemslot02_01";
             }
@@ -127,7 +127,7 @@ public class ShopPackagePopupControl : MonoBehaviour
                     && itemEquip != E_ITEM_EQUIP_TYPE.E_ITEM_EQUIP_CAPE)
                 {
                     rankIcon.gameObject.SetActive(true);
-                    rankIcon.spriteName = string.Format("rank_ES_c{0:D2}", (int)Mathf.Max(data.nEnchantGrade, 1));
+                    rankIcon.spriteName = string.Format("rank_ES_c{0:D2}", Mathf.Max(data.nEnchantGrade, 1));
                     rankIcon.MakePixelPerfect();
                 }
             }

@@ -24,7 +24,7 @@ public class SimpleBinaryReader
 	{
 		get
 		{
-			return (long)this.index;
+			return index;
 		}
 	}
 

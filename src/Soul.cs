@@ -255,7 +255,7 @@ public class Soul
         nWarPoint = (int)(((value1 / value2) * (nLevel - 1) + 1) * star * grade * value3);
 
         //칭호에서 넘어온 포스
-        int[] nStarInfo = GAME.GetInstance().SoulMgr.GetSoulBuffEffectValue(nSoulID, nStarLevel, (int)GAME.GetInstance().getSelectedCharacterInfo().nClassType);
+        int[] nStarInfo = GAME.GetInstance().SoulMgr.GetSoulBuffEffectValue(nSoulID, nStarLevel, GAME.GetInstance().getSelectedCharacterInfo().nClassType);
 
         // These conversions use float constants and truncate each term separately, so rounding can
         // differ from the int versions used elsewhere.

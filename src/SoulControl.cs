@@ -145,7 +145,7 @@ public class SoulControl : MonoBehaviour {
             if (anchor.side == UIAnchor.Side.TopLeft) {
                 if (anchor.uiCamera != null) 
                 {
-                    anchor.relativeOffset.x = -((Camera)anchor.uiCamera).rect.y;
+                    anchor.relativeOffset.x = -anchor.uiCamera.rect.y;
                 }
                 else
                 {

@@ -200,7 +200,7 @@ public class SoulInfo : MonoBehaviour
 		LevelSliderTitle.text = build.ToString();
 
 		// Fill ratio, e.g. level 6 of max 20 gives 0.3.
-		LevelSlider.value = (float)soul.nLevel/(float)MaxLevel;
+		LevelSlider.value = soul.nLevel/(float)MaxLevel;
 	}
 	
 	public void InitCreateSoulInfo(Soul soul)

@@ -176,7 +176,7 @@ public class StackControl : MonoBehaviour
 			StartCoroutine(DelayedHide(oldNode.GetComponent<TweenPosition>().duration, oldNode));
 		}
 
-		GameObject animateObject = (GameObject)Instantiate(AnimateNode) as GameObject;
+		GameObject animateObject = Instantiate(AnimateNode);
 		animateObject.SetActive(true);
 
 		animateObject.transform.parent = this.gameObject.transform;

@@ -91,7 +91,7 @@ public class TreasureShopMain : MonoBehaviour {
 
 		// Fill is buys over the bonus threshold. Example: 3 buys with a threshold of 10 gives 0.3;
 		// values past the threshold are not capped here.
-		BuyCountSlider.value	= (float)nBuyCount / (float)Data.GetConstInt("DEF_GACHASTORE_SPEICAL_COUNT_01");
+		BuyCountSlider.value	= nBuyCount / (float)Data.GetConstInt("DEF_GACHASTORE_SPEICAL_COUNT_01");
 		BuyCount.text			= nBuyCount + "/" + Data.GetConstInt("DEF_GACHASTORE_SPEICAL_COUNT_01");
 	}
 
@@ -396,7 +396,7 @@ public class TreasureShopMain : MonoBehaviour {
 			TreasureExplain.text		= Data.GetString_UI("STRING_UI_GACHASHOP_SPECIAL_OPEN");
 			// Number of bonus boxes ready to open is the count divided by the threshold, using
 			// integer division. Example: 23 buys with a threshold of 10 shows 2.
-			CountLabel.text				= string.Format(Data.GetString_UI("STRING_UI_GACHASHOP_SPECIAL_OPENCOUNT"), nBuyCount / (int)Data.GetConstInt("DEF_GACHASTORE_SPEICAL_COUNT_01"));
+			CountLabel.text				= string.Format(Data.GetString_UI("STRING_UI_GACHASHOP_SPECIAL_OPENCOUNT"), nBuyCount / Data.GetConstInt("DEF_GACHASTORE_SPEICAL_COUNT_01"));
 		}
 	}
 

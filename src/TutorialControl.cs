@@ -446,7 +446,7 @@ internal class TutorialControl : MonoBehaviour
     /// </summary>
     GameObject CreateaActionObject(GameObject _kActionObject)
     {
-        GameObject kActionObject = (GameObject)Instantiate(_kActionObject);
+        GameObject kActionObject = Instantiate(_kActionObject);
         // Removes the copy's UIPlaySound so the copy does not play its own click sound. Clicks on
         // the copy are passed on to the original.
         UIPlaySound kPlaySound = kActionObject.GetComponentInChildren<UIPlaySound>();
@@ -552,13 +552,13 @@ internal class TutorialControl : MonoBehaviour
             m_kHandObject.SetActive(true);
             for (int i = 0; i < iSubMax; ++i)
             {
-                GameObject kHandObject = (GameObject)Instantiate(m_kHandObject);
+                GameObject kHandObject = Instantiate(m_kHandObject);
                 kHandObject.transform.parent = arrCollierWithClick[i].transform;
                 // The hand is offset a quarter of its width right and down from its target.
                 // Example: a 100-wide sprite gives (25, -25).
                 kHandObject.transform.localPosition = new Vector3(kHandObject.GetComponent<UISprite>().localSize.x * 0.25f, kHandObject.GetComponent<UISprite>().localSize.x * -0.25f);
                 // 이펙트 추가
-                GameObject kEffectObject = (GameObject)Instantiate(m_kEffectObject);
+                GameObject kEffectObject = Instantiate(m_kEffectObject);
                 kEffectObject.SetActive(true);
                 kEffectObject.transform.parent = arrCollierWithClick[i].transform;
                 kEffectObject.transform.localScale = Vector3.one * 0.5f;

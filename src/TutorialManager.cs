@@ -618,8 +618,8 @@ public class TutorialManager : MonoBehaviour {
 			case CALRERO.SHORTCUT_TYPE.DARK_DUNGEON:
 			case CALRERO.SHORTCUT_TYPE.ELITE_DUNGEON:
 				// 월드, 스테이지 설정
-				GAME.GetInstance().WorldID = (int)iWorldID;
-				GAME.GetInstance().StageID = (int)iStageID;
+				GAME.GetInstance().WorldID = iWorldID;
+				GAME.GetInstance().StageID = iStageID;
 				UINetManager.GetInstance().RequestMissionModeInfo(GAME.GetInstance().accountInfo.accountID, GAME.GetInstance().getSelectedCharacterInfo().nCID);
 				break;
             
@@ -1440,8 +1440,8 @@ public class TutorialManager : MonoBehaviour {
 		// 13103 / 13100 = 1.
 		if (m_kTutorialInfo != null
 			&& m_iPassiveStep > 10000
-			&& m_iPassiveStep >= (int)iIndex
-			&& m_iPassiveStep / (int)iIndex < 100)
+			&& m_iPassiveStep >= iIndex
+			&& m_iPassiveStep / iIndex < 100)
 		{
 			// The lock animation plays only during the first sub-steps of the group (13100 to
 			// 13104), and only when a callback is waiting to open the menu. Step 20100 never
@@ -1857,7 +1857,7 @@ public class TutorialManager : MonoBehaviour {
 
 		// Find returns 0 when no element matches, so bReturn is true only when eClearStep is
 		// absent from the cleared list, or when eClearStep itself is 0.
-		if (m_ClearConditionTutorialList.Find(Step => (int)Step == (int)eClearStep) == 0)
+		if (m_ClearConditionTutorialList.Find(Step => Step == (int)eClearStep) == 0)
 		{
 			bReturn = true;
 		}

@@ -19,7 +19,7 @@ public class UIExpeditionCharIcon : MonoBehaviour
 		this.Level.text = Data.GetString_UI("STRING_UI_HERO_ABILTIY_001") + level;
 		this.Name.text = name;
 		this.WarPoint.text = warPoint.ToString();
-		this.HP.value = (maxHp > 0) ? (float)curHp / (float)maxHp : 0f;
+		this.HP.value = (maxHp > 0) ? curHp / (float)maxHp : 0f;
 		// A dropped expedition card carries its team slot, not the character id.
 		this.DropItem.ncid = index;
 	}

@@ -78,7 +78,7 @@ public class UIExpeditionGuildCell : MonoBehaviour {
 		}
 
 		else if(type == 2){
-			naid = (long)regtime;
+			naid = regtime;
 			Income.SetActive(false);
 			HPObj.SetActive(true);
 			RegistBtn.SetActive(false);

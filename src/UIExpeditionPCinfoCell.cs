@@ -42,7 +42,7 @@ public class UIExpeditionPCinfoCell : MonoBehaviour {
 		}else{
 			hp = curhp;
 			HPValue.text = hp.ToString() + "/" +  ExpeditionMgr.GetInstance().StageEnemyMaxHP[index];
-			HPslider.value = (float)hp/(float)ExpeditionMgr.GetInstance().StageEnemyMaxHP[index];
+			HPslider.value = hp/(float)ExpeditionMgr.GetInstance().StageEnemyMaxHP[index];
 		}
 
 		System.Collections.Generic.List<Soul> PCSkillList = new System.Collections.Generic.List<Soul>();

@@ -92,7 +92,7 @@ public class UIExpeditionStageInfo : MonoBehaviour
 					else
 						CharIcon1.spriteName = "expedition_class_pc02s";
 					// Fraction of max HP; e.g. 350 / 500 gives 0.7 on the slider.
-					HPSlider1.value = (float)ExpeditionMgr.GetInstance().MycharList[i].nCurHp / (float)ExpeditionMgr.GetInstance().MycharList[i].nMaxHp;
+					HPSlider1.value = ExpeditionMgr.GetInstance().MycharList[i].nCurHp / (float)ExpeditionMgr.GetInstance().MycharList[i].nMaxHp;
 					HPValueLabel1.text = ExpeditionMgr.GetInstance().MycharList[i].nCurHp.ToString() + "/" + ExpeditionMgr.GetInstance().MycharList[i].nMaxHp.ToString();
 					// War point is stored at ten times the shown value; integer division
 					// truncates, so 1239 shows as 123.
@@ -105,7 +105,7 @@ public class UIExpeditionStageInfo : MonoBehaviour
 						CharIcon2.spriteName = "expedition_class_pc01s";
 					else
 						CharIcon2.spriteName = "expedition_class_pc02s";
-					HPSlider2.value = (float)ExpeditionMgr.GetInstance().MycharList[i].nCurHp / (float)ExpeditionMgr.GetInstance().MycharList[i].nMaxHp;
+					HPSlider2.value = ExpeditionMgr.GetInstance().MycharList[i].nCurHp / (float)ExpeditionMgr.GetInstance().MycharList[i].nMaxHp;
 					HPValueLabel2.text = ExpeditionMgr.GetInstance().MycharList[i].nCurHp.ToString() + "/" + ExpeditionMgr.GetInstance().MycharList[i].nMaxHp.ToString();
 					WarpointValue2.text = string.Format("{0}", ExpeditionMgr.GetInstance().MycharList[i].nWarPoint/10);
 				}
@@ -527,7 +527,7 @@ public class UIExpeditionStageInfo : MonoBehaviour
 					if(0 != ExpeditionMgr.GetInstance().MycharList[i].nCid)
 					{
 						ExpeditionMgr.GetInstance().MycharList[i].nCurHp += (int)(ExpeditionMgr.GetInstance().MycharList[i].nMaxHp * float.Parse(BoostInfo[(int)GameBooster.ElementType.ELEMENT_VALUE + 6])/100f);
-						ExpeditionMgr.GetInstance().MycharList[i].nCurHp = Mathf.Clamp(ExpeditionMgr.GetInstance().MycharList[i].nCurHp, 0, (int)ExpeditionMgr.GetInstance().MycharList[i].nMaxHp);
+						ExpeditionMgr.GetInstance().MycharList[i].nCurHp = Mathf.Clamp(ExpeditionMgr.GetInstance().MycharList[i].nCurHp, 0, ExpeditionMgr.GetInstance().MycharList[i].nMaxHp);
 					}
 				}
 			}
@@ -553,7 +553,7 @@ public class UIExpeditionStageInfo : MonoBehaviour
 					{
 						// Every start also heals 10% of max HP, truncated: max 805 heals 80.
 						ExpeditionMgr.GetInstance().MycharList[i].nCurHp += (int)(ExpeditionMgr.GetInstance().MycharList[i].nMaxHp * 0.1f);
-						ExpeditionMgr.GetInstance().MycharList[i].nCurHp = Mathf.Clamp(ExpeditionMgr.GetInstance().MycharList[i].nCurHp, 0, (int)ExpeditionMgr.GetInstance().MycharList[i].nMaxHp);
+						ExpeditionMgr.GetInstance().MycharList[i].nCurHp = Mathf.Clamp(ExpeditionMgr.GetInstance().MycharList[i].nCurHp, 0, ExpeditionMgr.GetInstance().MycharList[i].nMaxHp);
 					}
 				}
 

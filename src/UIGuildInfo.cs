@@ -380,7 +380,7 @@ public class UIGuildInfo : MonoBehaviour
 			}
 			// Floating-point division keeps the fraction. A row of "0" would give infinity or NaN,
 			// and int.Parse throws on any row that is not numeric.
-			result = (float)(curExp - num) / float.Parse(Data.GetInstance().GUILD_Dic[this.guildLevel + 1][0]);
+			result = (curExp - num) / float.Parse(Data.GetInstance().GUILD_Dic[this.guildLevel + 1][0]);
 		}
 		else
 		{

@@ -38,7 +38,7 @@ public partial class UINetManager : MonoBehaviour
         int  tabIndex = InventoryControl.GetInstance().m_eInvenType == CALRERO.INVEN_TYPE.INVEN_WEAPON ? 0 : 1;
         InventoryTabGrid tabGrid = InventoryControl.GetInstance().Equip.GetComponent<EquipControl>().TabGrid[tabIndex].GetComponent<InventoryTabGrid>();
         // Selecting the same tabs again rebuilds the grid after the item has moved.
-        tabGrid.SelectMainTab((int) GAME.GetInstance().ItemMgr.MainTabIndex, tabGrid.TabIndex);
+        tabGrid.SelectMainTab(GAME.GetInstance().ItemMgr.MainTabIndex, tabGrid.TabIndex);
 
         // 착용 전과 후의 전투력을 비교하고 상승폭을 차이 데이터에 참고한다.
         int nWarpointBeforeFit = 0, nWarpointAfterFit = 0;
@@ -114,7 +114,7 @@ public partial class UINetManager : MonoBehaviour
         GameObject.DestroyObject(InventoryControl.GetInstance().InventoryItemInfo);
         int tabIndex = InventoryControl.GetInstance().m_eInvenType == CALRERO.INVEN_TYPE.INVEN_WEAPON ? 0 : 1;
         InventoryTabGrid tabGrid = InventoryControl.GetInstance().Equip.GetComponent<EquipControl>().TabGrid[tabIndex].GetComponent<InventoryTabGrid>();
-        tabGrid.SelectMainTab((int)GAME.GetInstance().ItemMgr.MainTabIndex, tabGrid.TabIndex);
+        tabGrid.SelectMainTab(GAME.GetInstance().ItemMgr.MainTabIndex, tabGrid.TabIndex);
 
 
         // 착용 전과 후의 전투력을 비교하고 상승폭을 차이 데이터에 참고한다.

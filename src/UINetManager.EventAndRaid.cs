@@ -120,7 +120,7 @@ public partial class UINetManager : MonoBehaviour {
         {
             for (int i = 0; i < json_eventTypeList.Count; i++)
             {
-                int tempType = (int)json_eventTypeList[i].GetInt("event_group_type");
+                int tempType = json_eventTypeList[i].GetInt("event_group_type");
 
                 CALRERO.stEventListInfo stEventInfo = new CALRERO.stEventListInfo();
                 stEventInfo.m_iGroupType = json_eventTypeList[i].GetInt("event_group_type");
@@ -209,7 +209,7 @@ public partial class UINetManager : MonoBehaviour {
         int tempGroupType = 0;
         if (json_eventTypeList != null && json_eventTypeList.Count > 0)
         {
-            tempGroupType = (int)json_eventTypeList[0].GetInt("event_group_type");
+            tempGroupType = json_eventTypeList[0].GetInt("event_group_type");
             for (int i = 0; i < json_eventTypeList.Count; i++)
             {
                 CALRERO.stEventListInfo stEventInfo = new CALRERO.stEventListInfo();
@@ -269,7 +269,7 @@ public partial class UINetManager : MonoBehaviour {
 
             // tempGroupType comes from the first entry of event_type_info_list, so every event in
             // this reply is treated as group 4 or not, never mixed per entry.
-            if ((int)tempGroupType == 4)
+            if (tempGroupType == 4)
             {
 
                 GAME.GetInstance().is_UpdateReward = true;
@@ -327,7 +327,7 @@ public partial class UINetManager : MonoBehaviour {
 		{
 			PopupControl.SimplePopup(AnimateUI.GetInstance().transform, new Vector3(0,0), Data.GetString_MSG("STRING_MSG_EVENT_ERROR_07"), 1);
 		}
-        else if ((!GAME.GetInstance().bUpdateReward || GAME.GetInstance().is_NewVersion || GAME.GetInstance().is_GotUpdateReward) && (int)tempGroupType == 4)
+        else if ((!GAME.GetInstance().bUpdateReward || GAME.GetInstance().is_NewVersion || GAME.GetInstance().is_GotUpdateReward) && tempGroupType == 4)
         {
             if (AnimateUI.GetInstance() != null)
             {
@@ -346,7 +346,7 @@ public partial class UINetManager : MonoBehaviour {
                 objEventWindow.transform.parent = AnimateUI.GetInstance().transform;
                 objEventWindow.transform.localPosition = Vector3.zero;
                 objEventWindow.transform.localScale = Vector3.one;
-                AnimateUI.GetInstance().m_kEventWindow = objEventWindow as GameObject;
+                AnimateUI.GetInstance().m_kEventWindow = objEventWindow;
 
                 isAddedEventWindow = true;
             }
@@ -633,8 +633,8 @@ public partial class UINetManager : MonoBehaviour {
         {
             for (int i=0; i < json_dungeonTime.Count; i++)
             {
-                GAME.GetInstance().GuerrillaStart.Add((int)json_dungeonTime[i].GetInt( "starttime"));
-                GAME.GetInstance().GuerrillaEnd.Add((int)json_dungeonTime[i].GetInt("endtime"));
+                GAME.GetInstance().GuerrillaStart.Add(json_dungeonTime[i].GetInt( "starttime"));
+                GAME.GetInstance().GuerrillaEnd.Add(json_dungeonTime[i].GetInt("endtime"));
             }
         }
 

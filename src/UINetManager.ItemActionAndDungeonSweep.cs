@@ -61,7 +61,7 @@ public partial class UINetManager : UnityEngine.MonoBehaviour {
         // The list to patch follows the current main tab, but when the inventory type is 0 the
         // equip list is always used regardless of tab.
         CALRERO.E_ITEM_LIST_TYPE listType = (CALRERO.E_ITEM_LIST_TYPE)GAME.GetInstance().ItemMgr.MainTabIndex;
-        if (InventoryControl.GetInstance() != null && (int)InventoryControl.GetInstance().m_eInvenType == 0) {
+        if (InventoryControl.GetInstance() != null && InventoryControl.GetInstance().m_eInvenType == 0) {
             listType = CALRERO.E_ITEM_LIST_TYPE.E_ITEM_LIST_EQUIP;
         }
         Item invenItem = GAME.GetInstance().ItemMgr.GetItemToSeq(listType, updatedItem.nInvenSeq);
@@ -192,7 +192,7 @@ public partial class UINetManager : UnityEngine.MonoBehaviour {
         }
         if (InventoryControl.GetInstance() != null) {
             // Inventory type 0 selects tab grid 0; every other type selects grid 1.
-            int tabIndex = (int)InventoryControl.GetInstance().m_eInvenType == 0 ? 0 : 1;
+            int tabIndex = InventoryControl.GetInstance().m_eInvenType == 0 ? 0 : 1;
             InventoryTabGrid tabGrid = InventoryControl.GetInstance().Equip.GetComponent<EquipControl>().TabGrid[tabIndex].GetComponent<InventoryTabGrid>();
             tabGrid.SelectMainTab(GAME.GetInstance().ItemMgr.MainTabIndex, tabGrid.TabIndex);
             // The result popup is skipped for armor enchant, optionadd and refining, which show
@@ -232,7 +232,7 @@ public partial class UINetManager : UnityEngine.MonoBehaviour {
             rewardObj.transform.localPosition = UnityEngine.Vector3.zero;
             rewardObj.GetComponent<CommonReward>().InitItem(result["getitem"], false, false);
             SoundManager.GetInstance().UISoundPlay("UI_SND_ETC_REWARD", base.gameObject.transform);
-            int tabIndex = (int)InventoryControl.GetInstance().m_eInvenType == 0 ? 0 : 1;
+            int tabIndex = InventoryControl.GetInstance().m_eInvenType == 0 ? 0 : 1;
             InventoryTabGrid tabGrid = InventoryControl.GetInstance().Equip.GetComponent<EquipControl>().TabGrid[tabIndex].GetComponent<InventoryTabGrid>();
             tabGrid.SelectMainTab(GAME.GetInstance().ItemMgr.MainTabIndex, tabGrid.TabIndex);
             InventoryControl.GetInstance().Equip.GetComponent<EquipControl>().SetInvenCnt();

@@ -41,7 +41,7 @@ public partial class UINetManager : MonoBehaviour
 		// DelayType holds an action queued until this level-up reply arrived. Each branch resets
 		// it to MAX before sending the queued request, so a later reply does not fire the same
 		// request again.
-		if( (int)GAME.GetInstance().SoulMgr.DelayType == 0 )
+		if(GAME.GetInstance().SoulMgr.DelayType == 0 )
 		{
 			GAME.GetInstance().SoulMgr.DelayType = CALRERO.SOUL_DELAY_TYPE.MAX;
 			// 스킬 소울이 변경이 일어났을 경우 
@@ -199,7 +199,7 @@ public partial class UINetManager : MonoBehaviour
 		for( int i = 0; i < soulJsonList.Count; i++ )
 		{
 			Soul soul = new Soul();
-			soul = GetJsonSubSoulInfo( soulJsonList[i] as JSONObject );
+			soul = GetJsonSubSoulInfo( soulJsonList[i] );
 			changeSubSoulList.Add( soul );
 		}
 		

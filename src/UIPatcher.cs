@@ -21,7 +21,7 @@ public class UIPatcher : MonoBehaviour {
 	void Init()
 	{
 		// Keeps the screen awake during long downloads.
-		Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		string[] str = new string[] { "PS_CacheCheck", "Panel_Starter_1", "Panel_Starter_2", "PS_StageUpdate", "PS_LangsUpdate" };
 
 		for (int i=0; i<str.Length; ++i) {

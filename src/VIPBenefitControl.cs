@@ -69,7 +69,7 @@ public class VIPBenefitControl : MonoBehaviour
 
         stAccountInfo accountInfo = GAME.GetInstance().accountInfo;
         int vipGrade     = accountInfo.nVipGrade;
-        int vipExp       = (int)accountInfo.nVipTotalExp;
+        int vipExp       = accountInfo.nVipTotalExp;
         int vipMaxLevel  = Data.GetVIPMaxLevel();
         int vipNextExp;
 

@@ -208,7 +208,7 @@ public class Weapon : MonoBehaviour
 
 							// Enum value 0 means no attack type was passed, so the controller's
 							// current attack type is used instead.
-							if((int)attackType != 0)
+							if(attackType != 0)
 								hit.Hit(groupIndex, owner, attackType, pushDistance, saOffence, false, 0, FixSkillAP, 0, 0, -1, skillID);
 							else
 								hit.Hit(groupIndex, owner, cont.curAttackType, pushDistance, saOffence, false, 0, FixSkillAP, 0, 0, -1, skillID);

@@ -104,7 +104,7 @@ internal class WeaponRefining : MonoBehaviour
             GameObject kValueObject = m_kOptionObject[i].transform.GetChild(1).gameObject;
             // Slider fill is current exp over the exp needed for this level, e.g. 30 of 120 gives
             // 0.25.
-            kValueObject.GetComponent<UISlider>().value = (float)m_kItem.m_kRandomOptionList[i].nOptionExp / fMaxExp;
+            kValueObject.GetComponent<UISlider>().value = m_kItem.m_kRandomOptionList[i].nOptionExp / fMaxExp;
             
         }
     }
@@ -425,7 +425,7 @@ internal class WeaponRefining : MonoBehaviour
         // Each pass lasts about one second of frame time, with the bar moving linearly across it.
         while (true)
         {
-            kExpObject.GetComponent<UISlider>().value = ((float)m_kItem.m_kRandomOptionList[iOptionIndex].nOptionExp + (float)iValue * fTime) / fNeedExp;
+            kExpObject.GetComponent<UISlider>().value = (m_kItem.m_kRandomOptionList[iOptionIndex].nOptionExp + iValue * fTime) / fNeedExp;
             fTime += Time.deltaTime;            
             yield return new WaitForEndOfFrame();
             if (fTime >= 1.0f)
@@ -445,7 +445,7 @@ internal class WeaponRefining : MonoBehaviour
 
             while (true)
             {
-                kExpObject.GetComponent<UISlider>().value = ((float)iSubValue * fTime) / fNeedExp;
+                kExpObject.GetComponent<UISlider>().value = (iSubValue * fTime) / fNeedExp;
                 fTime += Time.deltaTime;
                 yield return new WaitForEndOfFrame();
                 if (fTime >= 1.0f)
