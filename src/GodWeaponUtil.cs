@@ -16,8 +16,7 @@ public class GodWeaponUtil
 	{
 		string result = null;
 		bLock = true;
-		string key = _szTriggerType;
-		switch (key)
+		switch (_szTriggerType)
 		{
 		// Uses the highest level among all of the account's characters, not the selected one.
 		case "Class":

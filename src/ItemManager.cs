@@ -837,8 +837,7 @@ public class ItemManager : ScriptableObject
 	{
 		// Case-insensitive match. Subscription counts as a point item here, while
 		// CheckPropertyItem does not credit it and passive soul is left out.
-		string text = ItemManager.GetItemType(itemid).ToLower();
-		switch (text)
+		switch (ItemManager.GetItemType(itemid).ToLower())
 		{
 		case "itemtype_getgold":
 		case "itemtype_getpvecoin":
@@ -1894,8 +1893,7 @@ public class ItemManager : ScriptableObject
 		float constFloat11 = Data.GetConstFloat("DMG_DEC_TO_POWERLEVEL");
 		float constFloat12 = Data.GetConstFloat("DEF_POWERLEVEL_DAMAGE_VALUE_1");
 		int num = 0;
-		string text = _szParam;
-		switch (text)
+		switch (_szParam)
 		{
 		case "ParameterType_HP":
 		{

@@ -160,8 +160,7 @@ public class PlayerController : Controller
 		}
 		List<string> list2 = Data.GetInstance().HON_EFFECT_Dic[int.Parse(list[18])];
 		GameObject gameObject = null;
-		string text = list2[1];
-		switch (text)
+		switch (list2[1])
 		{
 		case "hon_knwu_001a":
 			if (this.Kwonwoo != null)
@@ -2531,8 +2530,7 @@ public class PlayerController : Controller
 			return;
 		}
 		list = global::Data.GetInstance().HON_EFFECT_Dic[int.Parse(list[18])];
-		string text = list[1];
-		switch (text)
+		switch (list[1])
 		{
 		case "hon_knwu_001a":
 			if (this.Kwonwoo == null)

@@ -296,10 +296,9 @@ public class ScenarioControl : MonoBehaviour
 			}
 			NPCDirectionMgr.GetInstance().bUseDirectionMgr = false;
 			CameraPathController[] array = UnityEngine.Object.FindObjectsOfType<CameraPathController>();
-			CameraPathController[] array2 = array;
-			for (int i = 0; i < array2.Length; i++)
+			for (int i = 0; i < array.Length; i++)
 			{
-				CameraPathController cameraPathController = array2[i];
+				CameraPathController cameraPathController = array[i];
 				if (cameraPathController.cameraPathType == CAMERA_PATH_TYPE.STAGE_START)
 				{
 					cameraPathController.playCameraPath();
