@@ -1867,78 +1867,78 @@ public class ItemManager : ScriptableObject
 	{
 		Dictionary<string, int> dictionary = new Dictionary<string, int>();
 		this.SetOptionValue(dictionary, _kItem, true);
-		int num = 0;
+		int warPoint = 0;
 		foreach (KeyValuePair<string, int> keyValuePair in dictionary)
 		{
 			if (keyValuePair.Value != 0)
 			{
-				num += this.GetOptionWarPoint(keyValuePair.Key, keyValuePair.Value);
+				warPoint += this.GetOptionWarPoint(keyValuePair.Key, keyValuePair.Value);
 			}
 		}
-		_kItem.nWarpoint = num;
+		_kItem.nWarpoint = warPoint;
 	}
 
 	private int GetOptionWarPoint(string _szParam, int _iValue)
 	{
-		float constFloat = Data.GetConstFloat("HP_TO_POWERLEVEL");
-		float constFloat2 = Data.GetConstFloat("DAMAGE_TO_POWERLEVEL");
-		float constFloat3 = Data.GetConstFloat("DEF_POWERLEVEL_CPR_VALUE_1");
-		float constFloat4 = Data.GetConstFloat("DEF_POWERLEVEL_CP_VALUE_1");
-		float constFloat5 = Data.GetConstFloat("DEF_POWERLEVEL_DCR_VALUE_1");
-		float constFloat6 = Data.GetConstFloat("DEF_POWERLEVEL_CR_VALUE_2");
-		float constFloat7 = Data.GetConstFloat("CRI_DMG_TO_POWERLEVEL");
-		float constFloat8 = Data.GetConstFloat("CRI_DMG_PROTECT_TO_POWERLEVEL");
-		float constFloat9 = Data.GetConstFloat("CRI_PROB_TO_POWERLEVEL");
-		float constFloat10 = Data.GetConstFloat("CRI_PROTECT_TO_POWERLEVEL");
-		float constFloat11 = Data.GetConstFloat("DMG_DEC_TO_POWERLEVEL");
-		float constFloat12 = Data.GetConstFloat("DEF_POWERLEVEL_DAMAGE_VALUE_1");
-		int num = 0;
+		float hpToPowerLevel = Data.GetConstFloat("HP_TO_POWERLEVEL");
+		float damageToPowerLevel = Data.GetConstFloat("DAMAGE_TO_POWERLEVEL");
+		float cprValue = Data.GetConstFloat("DEF_POWERLEVEL_CPR_VALUE_1");
+		float cpValue = Data.GetConstFloat("DEF_POWERLEVEL_CP_VALUE_1");
+		float dcrValue = Data.GetConstFloat("DEF_POWERLEVEL_DCR_VALUE_1");
+		float crValue = Data.GetConstFloat("DEF_POWERLEVEL_CR_VALUE_2");
+		float critDmgToPowerLevel = Data.GetConstFloat("CRI_DMG_TO_POWERLEVEL");
+		float critDmgProtectToPowerLevel = Data.GetConstFloat("CRI_DMG_PROTECT_TO_POWERLEVEL");
+		float critProbToPowerLevel = Data.GetConstFloat("CRI_PROB_TO_POWERLEVEL");
+		float critProtectToPowerLevel = Data.GetConstFloat("CRI_PROTECT_TO_POWERLEVEL");
+		float dmgDecToPowerLevel = Data.GetConstFloat("DMG_DEC_TO_POWERLEVEL");
+		float damageValue = Data.GetConstFloat("DEF_POWERLEVEL_DAMAGE_VALUE_1");
+		int warPoint = 0;
 		switch (_szParam)
 		{
 		case "ParameterType_HP":
 		{
-			int num2 = GAME.GetInstance().getSelectedCharacterInfo().nClassType - 1;
+			int classIndex = GAME.GetInstance().getSelectedCharacterInfo().nClassType - 1;
 			// The class type is 1-based and the stat arrays are 0-based. Percent bonuses are whole
 			// percentages here, so they are divided by 100.
-			num = (int)(_iValue * (1f + GAME.GetInstance().GetComponent<CharStatManager>().CharDpStat[num2].HP_ITEM_PER / 100f) * constFloat);
+			warPoint = (int)(_iValue * (1f + GAME.GetInstance().GetComponent<CharStatManager>().CharDpStat[classIndex].HP_ITEM_PER / 100f) * hpToPowerLevel);
 			break;
 		}
 		case "ParameterType_AP":
 		{
-			int num3 = GAME.GetInstance().getSelectedCharacterInfo().nClassType - 1;
-			num = (int)(_iValue * (1f + GAME.GetInstance().GetComponent<CharStatManager>().CharApStat[num3].AP_ITEM_OPTION_PER / 100f) * constFloat2);
+			int classIndex = GAME.GetInstance().getSelectedCharacterInfo().nClassType - 1;
+			warPoint = (int)(_iValue * (1f + GAME.GetInstance().GetComponent<CharStatManager>().CharApStat[classIndex].AP_ITEM_OPTION_PER / 100f) * damageToPowerLevel);
 			break;
 		}
 		case "ParameterType_DFP":
 		{
-			int num4 = GAME.GetInstance().getSelectedCharacterInfo().nClassType - 1;
-			num = (int)(_iValue * (1f + GAME.GetInstance().GetComponent<CharStatManager>().CharDpStat[num4].DEFENCE_POINT_ITEM_PER / 100f) * constFloat11);
+			int classIndex = GAME.GetInstance().getSelectedCharacterInfo().nClassType - 1;
+			warPoint = (int)(_iValue * (1f + GAME.GetInstance().GetComponent<CharStatManager>().CharDpStat[classIndex].DEFENCE_POINT_ITEM_PER / 100f) * dmgDecToPowerLevel);
 			break;
 		}
 		case "ParameterType_CPR":
 			// The constants are cast to int before multiplying, so fractional constants are
 			// truncated.
-			num = _iValue * (int)constFloat3 * (int)constFloat9 / 100;
+			warPoint = _iValue * (int)cprValue * (int)critProbToPowerLevel / 100;
 			break;
 		case "ParameterType_CP":
-			num = _iValue * (int)constFloat4 * (int)constFloat10 / 100;
+			warPoint = _iValue * (int)cpValue * (int)critProtectToPowerLevel / 100;
 			break;
 		case "ParameterType_CR":
-			num = (int)(_iValue * constFloat6 * constFloat7) / 10000;
+			warPoint = (int)(_iValue * crValue * critDmgToPowerLevel) / 10000;
 			break;
 		case "ParameterType_DCR":
-			num = (int)(_iValue * constFloat5 * constFloat8) / 10000;
+			warPoint = (int)(_iValue * dcrValue * critDmgProtectToPowerLevel) / 10000;
 			break;
 		case "ParameterType_AP_WPN":
 		{
-			int num5 = GAME.GetInstance().getSelectedCharacterInfo().nClassType - 1;
+			int classIndex = GAME.GetInstance().getSelectedCharacterInfo().nClassType - 1;
 			// For weapon attack, the value combined from min and max is halved and the damage
 			// baseline is subtracted before scaling.
-			num = (int)((_iValue / 2 - constFloat12) * (1f + GAME.GetInstance().GetComponent<CharStatManager>().CharApStat[num5].AP_ITEM_OPTION_PER / 100f) * constFloat2);
+			warPoint = (int)((_iValue / 2 - damageValue) * (1f + GAME.GetInstance().GetComponent<CharStatManager>().CharApStat[classIndex].AP_ITEM_OPTION_PER / 100f) * damageToPowerLevel);
 			break;
 		}
 		}
-		return num;
+		return warPoint;
 	}
 
 	/// <summary>
