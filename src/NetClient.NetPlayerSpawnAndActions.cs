@@ -64,7 +64,7 @@ public partial class NetClient : MonoBehaviour
 
 		for(int team=0; team<2; ++team)
 		{
-			for(int squadIdx=0; squadIdx<3; ++squadIdx)
+			for(int squadIdx=0; squadIdx<stSquadInfo.MEMBER_COUNT; ++squadIdx)
 			{
 				// A level of zero or below leaves the squad slot empty, so that member gets no
 				// spawn point and findStartPointByName would throw on the missing key.
@@ -73,7 +73,7 @@ public partial class NetClient : MonoBehaviour
 					// Slot index is team*3+squad, so team 0 takes 0..2 and team 1 takes 3..5;
 					// findStartPointByName adds 1 to match the 1-based SpawnPoint.playerIndex. A
 					// name appearing twice makes Add throw.
-					guildWarSpawnPointDic.Add(scData.squadInfos[team].memberName[squadIdx], team * 3 + squadIdx);
+					guildWarSpawnPointDic.Add(scData.squadInfos[team].memberName[squadIdx], team * stSquadInfo.MEMBER_COUNT + squadIdx);
 				}
 			}
 		}

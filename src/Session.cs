@@ -272,22 +272,22 @@ public class Session
             {
                 // Each frame starts with a 16-byte header. Bytes left over from the previous read
                 // may already cover part or all of it.
-                FillBufferUntil(mTcpSocket, ref pos, buffer, 16);
+                FillBufferUntil(mTcpSocket, ref pos, buffer, Header.SIZE);
 
                 Header header = new Header(buffer, 0);
-                if (header.Identity != 4660)
+                if (header.Identity != Protocol.AF_NETWORKPACKET_IDENTITY)
                 {
 					throw new System.IO.IOException("Invalid packet (Identity=" + header.Identity + ")");
 				}
                 // The size includes the 16-byte header and must fit the 8192-byte read buffer, or
                 // the frame cannot be assembled in place.
-                if (header.GetPacketSize() < 16 || header.GetPacketSize() > buffer.Length)
+                if (header.GetPacketSize() < Header.SIZE || header.GetPacketSize() > buffer.Length)
                 {
                     throw new System.IO.IOException("Invalid packet (Size=" + header.GetPacketSize() + ")");
                 }
                 FillBufferUntil(mTcpSocket, ref pos, buffer, header.GetPacketSize());
 
-                Packet packet = Packet.FromBytes(header, buffer, 16);
+                Packet packet = Packet.FromBytes(header, buffer, Header.SIZE);
 				packet.SetTag(Packet.Tag.TcpRcv);
                 packet.Decrypt();
 
@@ -526,7 +526,7 @@ public class Session
                 return;
 
             Header header = new Header(readBuffer, 0);
-            Packet packet = Packet.FromBytes(header, readBuffer, 16);
+            Packet packet = Packet.FromBytes(header, readBuffer, Header.SIZE);
             packet.SetTag(Packet.Tag.UdpRcv);
             packet.Decrypt();
 
