@@ -442,7 +442,7 @@ public class PlayerController : Controller
 
 	private void moveTranslateByCharacterController()
 	{
-		float num = 0f;
+		float moveDebuff = 0f;
 		if (this.CurrentAnimationIsMoveable())
 		{
 			if (this.pawn.CODE == 1)
@@ -457,25 +457,25 @@ public class PlayerController : Controller
 			{
 				this.fMove = this.fPC3MoveSpeed * Time.deltaTime;
 			}
-			float num2 = this.fMove;
+			float moveStep = this.fMove;
 			// MoveDebuff is a percent change clamped at -60. For example, -30 on a speed step of
 			// 0.133 gives 0.093.
 			if (this.MoveDebuff < -60f)
 			{
-				num = -60f;
+				moveDebuff = -60f;
 			}
 			else
 			{
-				num = this.MoveDebuff;
+				moveDebuff = this.MoveDebuff;
 			}
-			if (num != 0f)
+			if (moveDebuff != 0f)
 			{
-				num2 = this.fMove + this.fMove * num / 100f;
+				moveStep = this.fMove + this.fMove * moveDebuff / 100f;
 			}
-			this.ChangeRunMotionSpeed(num);
+			this.ChangeRunMotionSpeed(moveDebuff);
 			Vector3 forward = this.pawn.transform.forward;
 			forward.y = this.verticalSpeed;
-			this.collisionFlags = base.gameObject.GetComponentInChildren<CharacterController>().Move(forward * num2);
+			this.collisionFlags = base.gameObject.GetComponentInChildren<CharacterController>().Move(forward * moveStep);
 		}
 	}
 
@@ -599,7 +599,7 @@ public class PlayerController : Controller
 	public Collider CheckAutoTarget(float RadiusLimit = 0f, float AngleLimit = 0f)
 	{
 		Collider collider = base.gameObject.transform.collider;
-		float num = 0f;
+		float nearestDistance = 0f;
 		float radiusLimit = 6f;
 		float angleLimit = 360f;
 		if (RadiusLimit != 0f)
@@ -639,39 +639,39 @@ public class PlayerController : Controller
 			{
 				if (array[i].gameObject.GetComponent<Pawn>() && !array[i].gameObject.GetComponent<Pawn>().isHpZero() && array[i].gameObject.GetComponent<Pawn>().teamType != base.gameObject.GetComponent<Pawn>().teamType || array[i].gameObject.GetComponent<Pawn>().teamType == TEAM_TYPE.ALL_ENEMY)
 				{
-					float num2 = Vector3.Distance(base.gameObject.transform.position, array[i].gameObject.transform.position);
-					if (num2 <= radiusLimit)
+					float distance = Vector3.Distance(base.gameObject.transform.position, array[i].gameObject.transform.position);
+					if (distance <= radiusLimit)
 					{
-						float num3 = this.ContAngle(base.gameObject.transform.forward, array[i].gameObject.transform.position - base.gameObject.transform.position);
-						if (num3 <= angleLimit / 2f || num3 >= 360f - angleLimit / 2f)
+						float angle = this.ContAngle(base.gameObject.transform.forward, array[i].gameObject.transform.position - base.gameObject.transform.position);
+						if (angle <= angleLimit / 2f || angle >= 360f - angleLimit / 2f)
 						{
-							// num starting at 0 means nothing is chosen yet. On equal distance,
+							// nearestDistance starting at 0 means nothing is chosen yet. On equal distance,
 							// the target with the smaller angle from forward wins, with angles
 							// above 180 folded to 360 minus the angle.
-							if (num == 0f)
+							if (nearestDistance == 0f)
 							{
-								num = num2;
+								nearestDistance = distance;
 								collider = array[i];
 							}
-							else if (num > num2)
+							else if (nearestDistance > distance)
 							{
-								num = num2;
+								nearestDistance = distance;
 								collider = array[i];
 							}
-							else if (num == num2 && num != 0f)
+							else if (nearestDistance == distance && nearestDistance != 0f)
 							{
-								float num4 = this.ContAngle(base.gameObject.transform.forward, collider.gameObject.transform.position - base.gameObject.transform.position);
-								if (num3 >= 360f - angleLimit / 2f)
+								float nearestAngle = this.ContAngle(base.gameObject.transform.forward, collider.gameObject.transform.position - base.gameObject.transform.position);
+								if (angle >= 360f - angleLimit / 2f)
 								{
-									num3 = 360f - num3;
+									angle = 360f - angle;
 								}
-								if (num4 >= 360f - angleLimit / 2f)
+								if (nearestAngle >= 360f - angleLimit / 2f)
 								{
-									num4 = 360f - num4;
+									nearestAngle = 360f - nearestAngle;
 								}
-								if (num3 < num4)
+								if (angle < nearestAngle)
 								{
-									num = num2;
+									nearestDistance = distance;
 									collider = array[i];
 								}
 							}
@@ -1617,10 +1617,10 @@ public class PlayerController : Controller
 		{
 			base.StartCoroutine(this.AttackTimeSync(int.Parse(list[14]), skillindex));
 		}
-		int num = this.pawn.GetSkillBuffValue("SuperArmorAttack", int.Parse(list[6]));
-		int num2 = this.pawn.GetSkillBuffValue("SuperArmorDefense", int.Parse(list[6]));
-		this.superArmorOffence = int.Parse(list[19]) + num;
-		this.superArmorDefence = int.Parse(list[20]) + num2;
+		int superArmorAttackBuff = this.pawn.GetSkillBuffValue("SuperArmorAttack", int.Parse(list[6]));
+		int superArmorDefenseBuff = this.pawn.GetSkillBuffValue("SuperArmorDefense", int.Parse(list[6]));
+		this.superArmorOffence = int.Parse(list[19]) + superArmorAttackBuff;
+		this.superArmorDefence = int.Parse(list[20]) + superArmorDefenseBuff;
 		this.curAttackType = (ATTACK)(int.Parse(list[8]));
 		this.pawn.SetSkillIndex(skillindex, 1, 0, 0);
 		this.pawn.BuffController.CheckPassiveBuff(BUFF_APPLY_TYPE.PASSIVE_SKILL_USE, null, this.pawn, false);
@@ -1849,14 +1849,14 @@ public class PlayerController : Controller
 		}
 		this.bDoingSkilStep1Charging = false;
 		this.Stop();
-		int num = 0;
+		int buttonIndex = 0;
 		if (!this.bForData)
 		{
 			for (int i = 0; i < GAME.GetInstance().SkillButton.Length; i++)
 			{
 				if (GAME.GetInstance().SkillButton[i] == nSkillIndex)
 				{
-					num = i;
+					buttonIndex = i;
 					break;
 				}
 			}
@@ -1867,7 +1867,7 @@ public class PlayerController : Controller
 			{
 				if (this.gameObject.GetComponent<AutoSkillPC>().strBtnInfo[j].SkillIndex == nSkillIndex)
 				{
-					num = j;
+					buttonIndex = j;
 					break;
 				}
 			}
@@ -1884,21 +1884,21 @@ public class PlayerController : Controller
 		List<string> list;
 		if (!this.bForData)
 		{
-			list = global::Data.GetInstance().SKILL_Dic[GAME.GetInstance().SkillButton[num]];
+			list = global::Data.GetInstance().SKILL_Dic[GAME.GetInstance().SkillButton[buttonIndex]];
 		}
 		else
 		{
-			list = global::Data.GetInstance().SKILL_Dic[this.gameObject.GetComponent<AutoSkillPC>().strBtnInfo[num].SkillIndex];
+			list = global::Data.GetInstance().SKILL_Dic[this.gameObject.GetComponent<AutoSkillPC>().strBtnInfo[buttonIndex].SkillIndex];
 		}
 		this.pawn.BuffController.DelayAddBuff.Clear();
 		if (!this.bForData)
 		{
-			this.pawn.SetSkillIndex(GAME.GetInstance().SkillButton[num], GAME.GetInstance().SkillButtonLinkedLevel[num], GAME.GetInstance().SkillButtonSoulGroupID[num], GAME.GetInstance().SkillButtonSoulStarLevel[num]);
+			this.pawn.SetSkillIndex(GAME.GetInstance().SkillButton[buttonIndex], GAME.GetInstance().SkillButtonLinkedLevel[buttonIndex], GAME.GetInstance().SkillButtonSoulGroupID[buttonIndex], GAME.GetInstance().SkillButtonSoulStarLevel[buttonIndex]);
 			this.NetSendSkillIndex = 0;
 		}
 		else
 		{
-			this.pawn.SetSkillIndex(this.gameObject.GetComponent<AutoSkillPC>().strBtnInfo[num].SkillIndex, this.gameObject.GetComponent<AutoSkillPC>().strBtnInfo[num].SoulLevel, this.gameObject.GetComponent<AutoSkillPC>().strBtnInfo[num].nSoulGroupID, this.gameObject.GetComponent<AutoSkillPC>().strBtnInfo[num].SoulStarLevel);
+			this.pawn.SetSkillIndex(this.gameObject.GetComponent<AutoSkillPC>().strBtnInfo[buttonIndex].SkillIndex, this.gameObject.GetComponent<AutoSkillPC>().strBtnInfo[buttonIndex].SoulLevel, this.gameObject.GetComponent<AutoSkillPC>().strBtnInfo[buttonIndex].nSoulGroupID, this.gameObject.GetComponent<AutoSkillPC>().strBtnInfo[buttonIndex].SoulStarLevel);
 		}
 		this.pawn.BuffController.CheckPassiveBuff(BUFF_APPLY_TYPE.NONE, null, this.pawn, false);
 		this.pawn.BuffController.CheckPassiveBuff(BUFF_APPLY_TYPE.PASSIVE_SKILL_USE, null, this.pawn, false);
@@ -1930,10 +1930,10 @@ public class PlayerController : Controller
 					this.pawn.BuffController.CheckBuffByState(BUFF_APPLY_TYPE.SKILL_USE, null, this.pawn, Data, false, false);
 				}
 			}
-			int num2 = this.pawn.GetSkillBuffValue("SuperArmorAttack", int.Parse(list[6]));
-			int num3 = this.pawn.GetSkillBuffValue("SuperArmorDefense", int.Parse(list[6]));
-			this.superArmorOffence = int.Parse(list[19]) + num2;
-			this.superArmorDefence = int.Parse(list[20]) + num3;
+			int superArmorAttackBuff = this.pawn.GetSkillBuffValue("SuperArmorAttack", int.Parse(list[6]));
+			int superArmorDefenseBuff = this.pawn.GetSkillBuffValue("SuperArmorDefense", int.Parse(list[6]));
+			this.superArmorOffence = int.Parse(list[19]) + superArmorAttackBuff;
+			this.superArmorDefence = int.Parse(list[20]) + superArmorDefenseBuff;
 			if (float.Parse(list[28]) > 0f)
 			{
 				this.pawn.CurAttackType = 2;
@@ -1949,17 +1949,17 @@ public class PlayerController : Controller
 			// The Cooltime buff is stored scaled by 10000. For example, 5000 becomes 0.5s added to
 			// the base cooldown in column 31, and the per-button SkillButtonCoolTime reduction is
 			// then subtracted.
-			float num4 = this.pawn.GetSkillBuffValue("Cooltime", int.Parse(list[6]));
-			num4 /= 10000f;
+			float cooltimeBuff = this.pawn.GetSkillBuffValue("Cooltime", int.Parse(list[6]));
+			cooltimeBuff /= 10000f;
 			// Type 1 skills start their cooldown in EndSKill rather than here. Charge types (2)
 			// and hold types (5) start it in CancelSkill. All other types start it at the bottom
 			// of this method.
 			if (int.Parse(list[7]) == 1)
 			{
-				this.useSkillButtonIndex = num;
+				this.useSkillButtonIndex = buttonIndex;
 				if (float.Parse(list[31]) != 0f)
 				{
-					this.SkillCooltim = float.Parse(list[31]) + num4 - GAME.GetInstance().SkillButtonCoolTime[num];
+					this.SkillCooltim = float.Parse(list[31]) + cooltimeBuff - GAME.GetInstance().SkillButtonCoolTime[buttonIndex];
 				}
 			}
 			this.curAttackType = (ATTACK)(int.Parse(list[8]));
@@ -2001,12 +2001,12 @@ public class PlayerController : Controller
 			}
 			if (int.Parse(list[7]) == 2)
 			{
-				this.nChargingButtonNum = num;
+				this.nChargingButtonNum = buttonIndex;
 				this.nCurrentChargingStep = 0;
 				this.ator.SetBool(this.Hash_bCharging, true);
 				if (fixCooltime == 0f)
 				{
-					this.SkillCooltim = float.Parse(list[31]) + num4 - GAME.GetInstance().SkillButtonCoolTime[num];
+					this.SkillCooltim = float.Parse(list[31]) + cooltimeBuff - GAME.GetInstance().SkillButtonCoolTime[buttonIndex];
 				}
 				else
 				{
@@ -2014,13 +2014,13 @@ public class PlayerController : Controller
 				}
 				if (this.alreadyCancle)
 				{
-					this.CancelSkill(num, false);
+					this.CancelSkill(buttonIndex, false);
 				}
 				if (this.bNextAttackIsCharging)
 				{
 					this.alreadyCancle = true;
 					this.bNextAttackIsCharging = false;
-					this.CancelSkill(num, false);
+					this.CancelSkill(buttonIndex, false);
 				}
 				if (mpvalue == 0)
 				{
@@ -2045,7 +2045,7 @@ public class PlayerController : Controller
 				this.bStopMovingForSkill = true;
 				if (fixCooltime == 0f)
 				{
-					this.SkillCooltim = float.Parse(list[31]) + num4 - GAME.GetInstance().SkillButtonCoolTime[num];
+					this.SkillCooltim = float.Parse(list[31]) + cooltimeBuff - GAME.GetInstance().SkillButtonCoolTime[buttonIndex];
 				}
 				else
 				{
@@ -2090,14 +2090,14 @@ public class PlayerController : Controller
 				{
 					if (!this.bForData)
 					{
-						this.pawn.PlayerUi.StartCooltime(num, float.Parse(list[31]) + num4 - GAME.GetInstance().SkillButtonCoolTime[num], false);
+						this.pawn.PlayerUi.StartCooltime(buttonIndex, float.Parse(list[31]) + cooltimeBuff - GAME.GetInstance().SkillButtonCoolTime[buttonIndex], false);
 					}
-					this.gameObject.GetComponent<AutoSkillPC>().SetCoolTime(num, float.Parse(list[31]) + num4 - GAME.GetInstance().SkillButtonCoolTime[num]);
+					this.gameObject.GetComponent<AutoSkillPC>().SetCoolTime(buttonIndex, float.Parse(list[31]) + cooltimeBuff - GAME.GetInstance().SkillButtonCoolTime[buttonIndex]);
 				}
 				else
 				{
-					this.pawn.PlayerUi.StartCooltime(num, fixCooltime, false);
-					this.gameObject.GetComponent<AutoSkillPC>().SetCoolTime(num, fixCooltime);
+					this.pawn.PlayerUi.StartCooltime(buttonIndex, fixCooltime, false);
+					this.gameObject.GetComponent<AutoSkillPC>().SetCoolTime(buttonIndex, fixCooltime);
 				}
 			}
 			if (list[34].Equals("BubbleAdd"))
@@ -2155,20 +2155,20 @@ public class PlayerController : Controller
 				this.pawn.BuffController.CheckBuffByState(BUFF_APPLY_TYPE.SKILL_USE, null, this.pawn, Data, false, false);
 			}
 		}
-		int num = this.pawn.GetSkillBuffValue("SuperArmorAttack", int.Parse(list[6]));
-		int num2 = this.pawn.GetSkillBuffValue("SuperArmorDefense", int.Parse(list[6]));
-		this.superArmorOffence = int.Parse(list[19]) + num;
-		this.superArmorDefence = int.Parse(list[20]) + num2;
-		int num3 = this.pawn.GetSkillBuffValue("MPValue", int.Parse(list[6]));
-		num3 += this.pawn.GetSkillBuffValue("MPValueBubble", int.Parse(list[6]));
+		int superArmorAttackBuff = this.pawn.GetSkillBuffValue("SuperArmorAttack", int.Parse(list[6]));
+		int superArmorDefenseBuff = this.pawn.GetSkillBuffValue("SuperArmorDefense", int.Parse(list[6]));
+		this.superArmorOffence = int.Parse(list[19]) + superArmorAttackBuff;
+		this.superArmorDefence = int.Parse(list[20]) + superArmorDefenseBuff;
+		int mpBuff = this.pawn.GetSkillBuffValue("MPValue", int.Parse(list[6]));
+		mpBuff += this.pawn.GetSkillBuffValue("MPValueBubble", int.Parse(list[6]));
 		if (list[32].Equals("MPRecovery"))
 		{
-			this.pawn.addMP(int.Parse(list[33]) + num3, 0);
+			this.pawn.addMP(int.Parse(list[33]) + mpBuff, 0);
 		}
 		else
 		{
 			// The buff value is added to the negated cost here, while DoSkillPase2 subtracts it.
-			this.pawn.addMP(-int.Parse(list[33]) + num3, 0);
+			this.pawn.addMP(-int.Parse(list[33]) + mpBuff, 0);
 		}
 		if (float.Parse(list[28]) > 0f)
 		{
@@ -2308,7 +2308,7 @@ public class PlayerController : Controller
 			this.gameObject.GetComponent<AutoSkillPC>().SetCoolTime(nButtonIndex, this.SkillCooltim);
 			this.bChargingStart = false;
 			this.StopChargingSound(this.nCurrentChargingStep);
-			int num = 0;
+			int chargingStep = 0;
 			Transform transform = base.transform.Find(this.strCurrentChargingEffname);
 			// The name guard stops an empty-name lookup from destroying the player itself.
 			if (transform && transform.name != base.transform.name)
@@ -2323,13 +2323,13 @@ public class PlayerController : Controller
 			this.strCurrentChargingEffname = string.Empty;
 			this.strNewChargingEffname = string.Empty;
 			this.ator.SetBool(this.Hash_bCharging, false);
-			num = this.CalChargingStep();
+			chargingStep = this.CalChargingStep();
 			this.fchargingTime = 0f;
 			// A charge release keeps the skill and applies the reached step to attack power. Slot
 			// 5, or a release outside a skill, clears the skill instead.
 			if (this.bDoingSkill && nButtonIndex != 5)
 			{
-				this.pawn.nChargingStep = num;
+				this.pawn.nChargingStep = chargingStep;
 				this.pawn.SetChargingStepAP();
 			}
 			else
@@ -3027,17 +3027,17 @@ public class PlayerController : Controller
 		{
 			return;
 		}
-		int num = 0;
+		int effectType = 0;
 		if (list[2].Equals("3"))
 		{
-			num = 3;
+			effectType = 3;
 		}
 		else if (list[2].Equals("6"))
 		{
-			num = 6;
+			effectType = 6;
 		}
 		GameObject gameObject = (GameObject)ResManager.Instance.Load("Weapon/RadiusEffectObject");
-		gameObject.GetComponent<RadiusEffectObject>().InitObjInfo(this.pawn.gameObject, OBJECT_PURPOSE.BUFF, float.Parse(list[8]), float.Parse(list[12]), float.Parse(list[6]), int.Parse(list[19]), num, skillindex, int.Parse(list[21]), bSim);
+		gameObject.GetComponent<RadiusEffectObject>().InitObjInfo(this.pawn.gameObject, OBJECT_PURPOSE.BUFF, float.Parse(list[8]), float.Parse(list[12]), float.Parse(list[6]), int.Parse(list[19]), effectType, skillindex, int.Parse(list[21]), bSim);
 		if (bSim)
 		{
 			gameObject.transform.position = new Vector3(simPosX, simPosY, simPosZ);
@@ -3566,29 +3566,29 @@ public class PlayerController : Controller
 
 	public void AttractRadiusTargets(float RadiusLimit = 0f, float AngleLimit = 0f)
 	{
-		float num = 1.5f;
-		float num2 = 360f;
+		float radiusLimit = 1.5f;
+		float angleLimit = 360f;
 		if (RadiusLimit != 0f)
 		{
-			num = RadiusLimit;
+			radiusLimit = RadiusLimit;
 		}
 		if (AngleLimit != 0f)
 		{
-			num2 = AngleLimit;
+			angleLimit = AngleLimit;
 		}
 		LayerMask mask = 2098176;
-		Collider[] array = Physics.OverlapSphere(base.gameObject.transform.position, num, mask);
+		Collider[] array = Physics.OverlapSphere(base.gameObject.transform.position, radiusLimit, mask);
 		for (int i = 0; i < array.Length; i++)
 		{
 			if (array[i].CompareTag("PAWN") && array[i].gameObject.GetComponent<Pawn>().targetable())
 			{
 				if (array[i].gameObject.GetComponent<Pawn>().teamType != base.gameObject.GetComponent<Pawn>().teamType || array[i].gameObject.GetComponent<Pawn>().teamType == TEAM_TYPE.ALL_ENEMY)
 				{
-					float num3 = Vector3.Distance(base.gameObject.transform.position, array[i].gameObject.transform.position);
-					if (num3 <= num)
+					float distance = Vector3.Distance(base.gameObject.transform.position, array[i].gameObject.transform.position);
+					if (distance <= radiusLimit)
 					{
-						float num4 = this.ContAngle(base.gameObject.transform.forward, array[i].gameObject.transform.position - base.gameObject.transform.position);
-						if (num4 <= num2 / 2f || num4 >= 360f - num2 / 2f)
+						float angle = this.ContAngle(base.gameObject.transform.forward, array[i].gameObject.transform.position - base.gameObject.transform.position);
+						if (angle <= angleLimit / 2f || angle >= 360f - angleLimit / 2f)
 						{
 							if (array[i].gameObject.GetComponent<Pawn>().bNPC)
 							{
@@ -3613,7 +3613,7 @@ public class PlayerController : Controller
 
 	public void GetItem(DROP_ITEM_CODE itemCode, int spawnIndex, bool bServerConfirm = false, int itemID = 0)
 	{
-		int num = (int)itemCode;
+		int buffCode = (int)itemCode;
 		// spawnIndex -1 marks a pickup that is not reported to the server.
 		if (this.netPlayerType == NET_PLAYER.OWNER && !bServerConfirm && spawnIndex != -1)
 		{
@@ -3623,15 +3623,15 @@ public class PlayerController : Controller
 		// waits for the server to confirm.
 		if (GAME.GetInstance().playMode != PLAY_MODE.BATTLE || (GAME.GetInstance().playMode == PLAY_MODE.BATTLE && bServerConfirm) || GAME.GetInstance().playSubMode == PLAY_SUB_MODE.BATTLE_FREE_TUTORIAL)
 		{
-			if (this.DoBuffItem(num))
+			if (this.DoBuffItem(buffCode))
 			{
-				List<string> list = global::Data.GetInstance().BUFF_Dic[num];
+				List<string> list = global::Data.GetInstance().BUFF_Dic[buffCode];
 				List<string> list2 = global::Data.GetInstance().BUFF_EFFECT_Dic[int.Parse(list[12])];
-				string text = null;
-				switch (num)
+				string message = null;
+				switch (buffCode)
 				{
 				case 1002:
-					text = global::Data.GetString_MSG("STRING_MSG_MISSION_BREAKBOX_ATKUP", new object[]
+					message = global::Data.GetString_MSG("STRING_MSG_MISSION_BREAKBOX_ATKUP", new object[]
 					{
 						int.Parse(list2[5])
 					});
@@ -3641,7 +3641,7 @@ public class PlayerController : Controller
 					}
 					break;
 				case 1003:
-					text = global::Data.GetString_MSG("STRING_MSG_MISSION_BREAKBOX_DEFUP", new object[]
+					message = global::Data.GetString_MSG("STRING_MSG_MISSION_BREAKBOX_DEFUP", new object[]
 					{
 						int.Parse(list2[5])
 					});
@@ -3651,7 +3651,7 @@ public class PlayerController : Controller
 					}
 					break;
 				case 1004:
-					text = global::Data.GetString_MSG("STRING_MSG_MISSION_BREAKBOX_HEALHP", new object[]
+					message = global::Data.GetString_MSG("STRING_MSG_MISSION_BREAKBOX_HEALHP", new object[]
 					{
 						int.Parse(list2[5])
 					});
@@ -3661,7 +3661,7 @@ public class PlayerController : Controller
 					}
 					break;
 				case 1005:
-					text = global::Data.GetString_MSG("STRING_MSG_MISSION_BREAKBOX_HEALMP", new object[]
+					message = global::Data.GetString_MSG("STRING_MSG_MISSION_BREAKBOX_HEALMP", new object[]
 					{
 						int.Parse(list2[5])
 					});
@@ -3671,14 +3671,14 @@ public class PlayerController : Controller
 					}
 					break;
 				case 1006:
-					text = global::Data.GetString_MSG("STRING_MSG_MISSION_BREAKBOX_HEALFEVER", new object[]
+					message = global::Data.GetString_MSG("STRING_MSG_MISSION_BREAKBOX_HEALFEVER", new object[]
 					{
 						int.Parse(list2[5])
 					});
 					break;
 				}
 				SoundManager.GetInstance().UISoundPlay("UI_SND_ETC_POTIONUSE", base.gameObject.transform);
-				this.pawn.ShowInstanceMessgae(text, true);
+				this.pawn.ShowInstanceMessgae(message, true);
 			}
 		}
 	}
