@@ -194,41 +194,41 @@ public class ItemManager : ScriptableObject
 		// every "ItemClass_Use" item from list 2.
 		if (eInvenType == CALRERO.INVEN_TYPE.INVEN_WEAPON)
 		{
-			int num = 0;
+			int weaponCount = 0;
 			for (int i = 0; i < this.m_kItemList[0].Count; i++)
 			{
 				if (this.GetItemEquipType(this.m_kItemList[0][i].nItemID) == CALRERO.E_ITEM_EQUIP_TYPE.E_ITEM_EQUIP_WEAPON && !this.m_kItemList[0][i].bEqiup)
 				{
-					num++;
+					weaponCount++;
 				}
 				else if (this.GetItemEquipType(this.m_kItemList[0][i].nItemID) == CALRERO.E_ITEM_EQUIP_TYPE.E_ITEM_EQUIP_CAPE && !this.m_kItemList[0][i].bEqiup)
 				{
-					num++;
+					weaponCount++;
 				}
 				else if (this.GetItemEquipType(this.m_kItemList[0][i].nItemID) == CALRERO.E_ITEM_EQUIP_TYPE.E_ITEM_EQUIP_COSTUME && !this.m_kItemList[0][i].bEqiup)
 				{
-					num++;
+					weaponCount++;
 				}
 			}
 			// Use-class items are counted against the weapon inventory, and the armor branch below
 			// subtracts them again so they are not counted twice.
-			List<Item> list = this.m_kItemList[2].FindAll((Item item) => GAME.GetInstance().ItemMgr.GetItemClassStrByID(item.nItemID) == "ItemClass_Use");
-			num += list.Count;
-			return num;
+			List<Item> useItems = this.m_kItemList[2].FindAll((Item item) => GAME.GetInstance().ItemMgr.GetItemClassStrByID(item.nItemID) == "ItemClass_Use");
+			weaponCount += useItems.Count;
+			return weaponCount;
 		}
 
 		if (eInvenType == CALRERO.INVEN_TYPE.INVEN_ARMOR)
 		{
-			int num2 = 0;
+			int excludedCount = 0;
 			// The DEF_ULTIMATE_BRAKE material is also left out of the armor count, so holding it
 			// never fills the armor inventory.
-			List<Item> list2 = this.m_kItemList[2].FindAll((Item item) => item.nItemID == Data.GetConstInt("DEF_ULTIMATE_BRAKE"));
-			num2 = list2.Count;
-			List<Item> list3 = this.m_kItemList[2].FindAll((Item item) => GAME.GetInstance().ItemMgr.GetItemClassStrByID(item.nItemID) == "ItemClass_Use");
-			num2 += list3.Count;
+			List<Item> brakeItems = this.m_kItemList[2].FindAll((Item item) => item.nItemID == Data.GetConstInt("DEF_ULTIMATE_BRAKE"));
+			excludedCount = brakeItems.Count;
+			List<Item> useItems = this.m_kItemList[2].FindAll((Item item) => GAME.GetInstance().ItemMgr.GetItemClassStrByID(item.nItemID) == "ItemClass_Use");
+			excludedCount += useItems.Count;
 			// Example: list 1 holds 10, list 2 holds 8, of which 3 are use items and 1 is the
 			// brake item. The armor count is 10 + 8 - 4 = 14.
-			return this.m_kItemList[1].Count + this.m_kItemList[2].Count - num2;
+			return this.m_kItemList[1].Count + this.m_kItemList[2].Count - excludedCount;
 		}
 		return 0;
 	}
@@ -1056,46 +1056,46 @@ public class ItemManager : ScriptableObject
 
 	public string GetItemIcon(int nItemID, int iLevel = 0, int iGrade = 1, bool useSlice = false)
 	{
-		int num = (!useSlice) ? 0 : 1;
+		int columnOffset = (!useSlice) ? 0 : 1;
 		// An icon name longer than five characters in the base row overrides the table-derived
 		// icon. useSlice picks the next column (the sprite instead of the atlas).
-		if (Data.GetInstance().ITEM_BASE_Dic[nItemID][8 + num].Length > 5)
+		if (Data.GetInstance().ITEM_BASE_Dic[nItemID][8 + columnOffset].Length > 5)
 		{
-			return Data.GetInstance().ITEM_BASE_Dic[nItemID][8 + num];
+			return Data.GetInstance().ITEM_BASE_Dic[nItemID][8 + columnOffset];
 		}
 		int baseToTableID = this.GetBaseToTableID(nItemID);
 		if (this.GetItemClassStrByID(nItemID).Equals("ItemClass_Costume"))
 		{
-			return Data.GetInstance().ITEM_COSTUME_Dic[baseToTableID][11 + num];
+			return Data.GetInstance().ITEM_COSTUME_Dic[baseToTableID][11 + columnOffset];
 		}
 		if (baseToTableID != 0)
 		{
-			int num2 = int.Parse(Data.GetInstance().ITEM_EQUIP_Dic[baseToTableID][3]);
+			int tableID = int.Parse(Data.GetInstance().ITEM_EQUIP_Dic[baseToTableID][3]);
 			if (Data.GetInstance().ITEM_EQUIP_Dic[nItemID][2] == "GrowthType_Weapon")
 			{
-				num2 += iGrade - 1;
-				return Data.GetInstance().ITEM_GRADE_WEAPON_Dic[num2][11 + num];
+				tableID += iGrade - 1;
+				return Data.GetInstance().ITEM_GRADE_WEAPON_Dic[tableID][11 + columnOffset];
 			}
 			if (Data.GetInstance().ITEM_EQUIP_Dic[nItemID][2] == "GrowthType_Armor")
 			{
-				num2 = num2 + (iGrade - 1) * 6 + iLevel;
-				return Data.GetInstance().ITEM_ENCHANT_ARM_Dic[num2][16 + num];
+				tableID = tableID + (iGrade - 1) * 6 + iLevel;
+				return Data.GetInstance().ITEM_ENCHANT_ARM_Dic[tableID][16 + columnOffset];
 			}
 			if (Data.GetInstance().ITEM_EQUIP_Dic[nItemID][2] == "GrowthType_Accessory")
 			{
-				num2 = int.Parse(Data.GetInstance().ITEM_EQUIP_Dic[baseToTableID][4]);
+				tableID = int.Parse(Data.GetInstance().ITEM_EQUIP_Dic[baseToTableID][4]);
 				// Accessory grade is clamped to at least 1, so a grade 0 item reads the first
 				// grade row.
 				if (iGrade < 1)
 				{
 					iGrade = 1;
 				}
-				return Data.GetInstance().ITEM_GRADE_ACCESSORY_Dic[num2 + (iGrade - 1)][8 + num];
+				return Data.GetInstance().ITEM_GRADE_ACCESSORY_Dic[tableID + (iGrade - 1)][8 + columnOffset];
 			}
 			if (Data.GetInstance().ITEM_EQUIP_Dic[nItemID][2] == "GrowthType_Cape")
 			{
-				num2 = int.Parse(Data.GetInstance().ITEM_EQUIP_Dic[baseToTableID][4]);
-				return Data.GetInstance().ITEM_CAPE_Dic[num2][5 + num];
+				tableID = int.Parse(Data.GetInstance().ITEM_EQUIP_Dic[baseToTableID][4]);
+				return Data.GetInstance().ITEM_CAPE_Dic[tableID][5 + columnOffset];
 			}
 		}
 		// A single space is returned instead of null, so string concatenation by callers does not
@@ -1232,19 +1232,19 @@ public class ItemManager : ScriptableObject
 			List<ItemOption> optionList = this.GetOptionList(kItemList[i]);
 			for (int j = 0; j < optionList.Count; j++)
 			{
-				int num = optionList[j].nOptionValue + optionList[j].nOptionAddValue;
+				int optionValue = optionList[j].nOptionValue + optionList[j].nOptionAddValue;
 				if (itemEquipType == CALRERO.E_ITEM_EQUIP_TYPE.E_ITEM_EQUIP_WEAPON || itemEquipType == CALRERO.E_ITEM_EQUIP_TYPE.E_ITEM_EQUIP_CAPE)
 				{
 					// Weapon and cape options scale with the enchant row's column 5 in
 					// ten-thousandths. For example, option 200 with bonus 1500 gives 200 + 30 =
 					// 230.
-					int num2 = this.GetEquipGrowthID(kItemList[i].nItemID);
-					num2 += kItemList[i].nEnchantLevel;
-					int num3 = CALRERO.SafeConvert.ToInt32(Data.GetInstance().ITEM_ENCHANT_Dic[num2][5]);
-					double num4 = (double)(num * (num3 * 0.0001f));
-					num += Convert.ToInt32(num4);
+					int enchantID = this.GetEquipGrowthID(kItemList[i].nItemID);
+					enchantID += kItemList[i].nEnchantLevel;
+					int enchantBonus = CALRERO.SafeConvert.ToInt32(Data.GetInstance().ITEM_ENCHANT_Dic[enchantID][5]);
+					double bonus = (double)(optionValue * (enchantBonus * 0.0001f));
+					optionValue += Convert.ToInt32(bonus);
 				}
-				this.SetParameterOption(_kAPStat, _kDPStat, optionList[j].szOptionType, num);
+				this.SetParameterOption(_kAPStat, _kDPStat, optionList[j].szOptionType, optionValue);
 			}
 		}
 	}
@@ -1296,18 +1296,18 @@ public class ItemManager : ScriptableObject
 
 	public List<string> getMainOptionParamater(int _iItemID, int _iGrade, int _iLevel)
 	{
-		string text = " ";
-		string text2 = " ";
+		string optionName = " ";
+		string emptyValue = " ";
 		List<string> list = new List<string>();
 		int baseToTableID = this.GetBaseToTableID(_iItemID);
-		int num;
+		int optionIndex;
 		if (Data.GetInstance().ITEM_EQUIP_Dic[baseToTableID][2] == "GrowthType_Weapon")
 		{
-			for (num = 0; num < 2; num++)
+			for (optionIndex = 0; optionIndex < 2; optionIndex++)
 			{
-				text = Data.GetString_UI((num != 1) ? "STRING_UI_BAG_LABEL_008" : "STRING_UI_BAG_LABEL_007");
-				list.Add(text);
-				list.Add(text2);
+				optionName = Data.GetString_UI((optionIndex != 1) ? "STRING_UI_BAG_LABEL_008" : "STRING_UI_BAG_LABEL_007");
+				list.Add(optionName);
+				list.Add(emptyValue);
 			}
 			return list;
 		}
@@ -1316,16 +1316,16 @@ public class ItemManager : ScriptableObject
 			// This steps 6 rows per grade, adding the grade instead of the level. For example,
 			// grade 2 from start 100 gives 100 + 5 + 2 = 107.
 			baseToTableID = baseToTableID + (_iGrade - 1) * 5 + _iGrade;
-			num = 0;
-			int num2 = 0;
-			while (num < 2)
+			optionIndex = 0;
+			int columnOffset = 0;
+			while (optionIndex < 2)
 			{
-				string text3 = Data.GetInstance().ITEM_ENCHANT_ARM_Dic[baseToTableID][4 + num2];
-				int num3 = int.Parse(Data.GetInstance().ITEM_ENCHANT_ARM_Dic[baseToTableID][5 + num2]);
-				list.Add(this.GetOptionStrByType(text3));
-				list.Add(this.GetOptionValue(text3, num3));
-				num++;
-				num2 += 2;
+				string optionType = Data.GetInstance().ITEM_ENCHANT_ARM_Dic[baseToTableID][4 + columnOffset];
+				int optionValue = int.Parse(Data.GetInstance().ITEM_ENCHANT_ARM_Dic[baseToTableID][5 + columnOffset]);
+				list.Add(this.GetOptionStrByType(optionType));
+				list.Add(this.GetOptionValue(optionType, optionValue));
+				optionIndex++;
+				columnOffset += 2;
 			}
 			return list;
 		}
@@ -1333,8 +1333,8 @@ public class ItemManager : ScriptableObject
 		{
 			return list;
 		}
-		list.Add(text);
-		list.Add(text2);
+		list.Add(optionName);
+		list.Add(emptyValue);
 		return list;
 	}
 
@@ -1504,24 +1504,24 @@ public class ItemManager : ScriptableObject
 
 	public int GetRefiningTableID(int iItemID, string szOptionType, int iOptionLevel, int iItemTier)
 	{
-		int num2 = int.Parse(Data.GetInstance().ITEM_EQUIP_Dic[iItemID][7]);
-		int num3 = 0;
+		int tier = int.Parse(Data.GetInstance().ITEM_EQUIP_Dic[iItemID][7]);
+		int refiningID = 0;
 		if (szOptionType.Equals("ParameterType_AP"))
 		{
 			// Refining IDs are the type base (100000 for HP, 200000 for AP, 300000 for DFP) + tier
 			// * 100 + level + 1. For example, AP at tier 3, level 4 gives 200305. The iItemTier
 			// parameter is not used.
-			num3 = 200000 + num2 * 100 + iOptionLevel + 1;
+			refiningID = 200000 + tier * 100 + iOptionLevel + 1;
 		}
 		else if (szOptionType.Equals("ParameterType_DFP"))
 		{
-			num3 = 300000 + num2 * 100 + iOptionLevel + 1;
+			refiningID = 300000 + tier * 100 + iOptionLevel + 1;
 		}
 		else if (szOptionType.Equals("ParameterType_HP"))
 		{
-			num3 = 100000 + num2 * 100 + iOptionLevel + 1;
+			refiningID = 100000 + tier * 100 + iOptionLevel + 1;
 		}
-		return num3;
+		return refiningID;
 	}
 
 	public string GetOptionIcon(string szOptionType)
@@ -1720,73 +1720,73 @@ public class ItemManager : ScriptableObject
 
 	private bool CheckWeaponAction(int _iTableID, bool bRefine = false)
 	{
-		bool flag = false;
-		int num = 0;
+		bool canUpgrade = false;
+		int goldCost = 0;
 		if (!bRefine)
 		{
-			num = int.Parse(Data.GetInstance().ITEM_ENCHANT_Dic[_iTableID][6]);
+			goldCost = int.Parse(Data.GetInstance().ITEM_ENCHANT_Dic[_iTableID][6]);
 		}
 		// Gold is checked before materials. The first material pair must succeed before the second
 		// is examined.
-		if (GAME.GetInstance().accountInfo.nGold >= num)
+		if (GAME.GetInstance().accountInfo.nGold >= goldCost)
 		{
 			for (int i = 0; i < 2; i++)
 			{
 				int material_itemcode = 0;
-				int num2 = 0;
+				int materialCount = 0;
 				if (!bRefine)
 				{
 					material_itemcode = CALRERO.SafeConvert.ToInt32(Data.GetInstance().ITEM_ENCHANT_Dic[_iTableID][7 + i * 2]);
-					num2 = CALRERO.SafeConvert.ToInt32(Data.GetInstance().ITEM_ENCHANT_Dic[_iTableID][8 + i * 2]);
+					materialCount = CALRERO.SafeConvert.ToInt32(Data.GetInstance().ITEM_ENCHANT_Dic[_iTableID][8 + i * 2]);
 				}
 				if (material_itemcode != 0)
 				{
 					Item itemToID = this.GetItemToID(CALRERO.E_ITEM_LIST_TYPE.E_ITEM_LIST_ETC, material_itemcode);
 					if (itemToID != null)
 					{
-						if (i > 0 && !flag)
+						if (i > 0 && !canUpgrade)
 						{
-							return flag;
+							return canUpgrade;
 						}
 						// This uses strictly greater, so owning exactly the required count does
 						// not count as upgradable.
-						if (itemToID.nItemCnt > num2)
+						if (itemToID.nItemCnt > materialCount)
 						{
-							flag = true;
+							canUpgrade = true;
 						}
 						else
 						{
-							flag = false;
+							canUpgrade = false;
 						}
 					}
 					else
 					{
-						flag = false;
+						canUpgrade = false;
 					}
 				}
 			}
 		}
-		return flag;
+		return canUpgrade;
 	}
 
 	private bool CheckArmorAction(int _iTableID)
 	{
 		bool result = false;
-		int num = Convert.ToInt32(Data.GetInstance().ITEM_ENCHANT_ARM_Dic[_iTableID][9]);
-		int num2 = Convert.ToInt32(Data.GetInstance().ITEM_ENCHANT_ARM_Dic[_iTableID][10]);
-		int num3 = Convert.ToInt32(Data.GetInstance().ITEM_ENCHANT_ARM_Dic[_iTableID][11]);
-		int num4 = CALRERO.SafeConvert.ToInt32(Data.GetInstance().ITEM_ENCHANT_ARM_Dic[_iTableID][8]);
+		int goldCost = Convert.ToInt32(Data.GetInstance().ITEM_ENCHANT_ARM_Dic[_iTableID][9]);
+		int materialItemCode = Convert.ToInt32(Data.GetInstance().ITEM_ENCHANT_ARM_Dic[_iTableID][10]);
+		int materialCount = Convert.ToInt32(Data.GetInstance().ITEM_ENCHANT_ARM_Dic[_iTableID][11]);
+		int requiredLevel = CALRERO.SafeConvert.ToInt32(Data.GetInstance().ITEM_ENCHANT_ARM_Dic[_iTableID][8]);
 		// A required level of -1 marks a row with no further enhancement.
-		if (num4 == -1)
+		if (requiredLevel == -1)
 		{
 			return false;
 		}
-		if (GAME.GetInstance().getSelectedCharacterInfo().nLevel >= num4 && GAME.GetInstance().accountInfo.nGold >= num)
+		if (GAME.GetInstance().getSelectedCharacterInfo().nLevel >= requiredLevel && GAME.GetInstance().accountInfo.nGold >= goldCost)
 		{
-			if (num2 != 0)
+			if (materialItemCode != 0)
 			{
-				Item itemToID = this.GetItemToID(CALRERO.E_ITEM_LIST_TYPE.E_ITEM_LIST_ETC, num2);
-				if (itemToID != null && itemToID.nItemCnt >= num3)
+				Item itemToID = this.GetItemToID(CALRERO.E_ITEM_LIST_TYPE.E_ITEM_LIST_ETC, materialItemCode);
+				if (itemToID != null && itemToID.nItemCnt >= materialCount)
 				{
 					result = true;
 				}
@@ -1838,8 +1838,8 @@ public class ItemManager : ScriptableObject
 		CALRERO.E_ITEM_EQUIP_TYPE itemEquipType = this.GetItemEquipType(_kItem.nItemID);
 		if (itemEquipType == CALRERO.E_ITEM_EQUIP_TYPE.E_ITEM_EQUIP_WEAPON)
 		{
-			int num = GAME.GetInstance().ItemMgr.GetEquipGrowthID(_kItem.nItemID) + _kItem.nEnchantLevel;
-			result = this.CheckWeaponAction(num, false);
+			int tableID = GAME.GetInstance().ItemMgr.GetEquipGrowthID(_kItem.nItemID) + _kItem.nEnchantLevel;
+			result = this.CheckWeaponAction(tableID, false);
 			if (result)
 			{
 				return result;
@@ -1847,14 +1847,14 @@ public class ItemManager : ScriptableObject
 		}
 		else if (itemEquipType == CALRERO.E_ITEM_EQUIP_TYPE.E_ITEM_EQUIP_ARMOR)
 		{
-			int num2 = this.GetEquipGrowthID(_kItem.nItemID);
-			num2 = num2 + (_kItem.nEnchantGrade - 1) * 6 + _kItem.nEnchantLevel;
-			result = this.CheckArmorAction(num2);
+			int tableID = this.GetEquipGrowthID(_kItem.nItemID);
+			tableID = tableID + (_kItem.nEnchantGrade - 1) * 6 + _kItem.nEnchantLevel;
+			result = this.CheckArmorAction(tableID);
 		}
 		else if (itemEquipType == CALRERO.E_ITEM_EQUIP_TYPE.E_ITEM_EQUIP_CAPE)
 		{
-			int num3 = GAME.GetInstance().ItemMgr.GetEquipGrowthID(_kItem.nItemID) + _kItem.nEnchantLevel;
-			result = this.CheckWeaponAction(num3, false);
+			int tableID = GAME.GetInstance().ItemMgr.GetEquipGrowthID(_kItem.nItemID) + _kItem.nEnchantLevel;
+			result = this.CheckWeaponAction(tableID, false);
 		}
 		else if (itemEquipType == CALRERO.E_ITEM_EQUIP_TYPE.E_ITEM_EQUIP_ACCESSORY)
 		{
@@ -1985,51 +1985,51 @@ public class ItemManager : ScriptableObject
 		for (int i = 0; i < optionList.Count; i++)
 		{
 			CALRERO.E_ITEM_EQUIP_TYPE itemEquipType = this.GetItemEquipType(_kItem.nItemID);
-			string text = optionList[i].szOptionType;
+			string optionType = optionList[i].szOptionType;
 			// Every AP_* option is merged under one weapon attack key, so min and max add
 			// together.
-			if (text.Contains("AP_"))
+			if (optionType.Contains("AP_"))
 			{
-				text = "ParameterType_AP_WPN";
+				optionType = "ParameterType_AP_WPN";
 			}
-			if (_kValueDic.ContainsKey(text))
+			if (_kValueDic.ContainsKey(optionType))
 			{
-				int num = optionList[i].nOptionValue + optionList[i].nOptionAddValue;
+				int optionValue = optionList[i].nOptionValue + optionList[i].nOptionAddValue;
 				if (itemEquipType == CALRERO.E_ITEM_EQUIP_TYPE.E_ITEM_EQUIP_WEAPON || itemEquipType == CALRERO.E_ITEM_EQUIP_TYPE.E_ITEM_EQUIP_CAPE)
 				{
-					int num2 = this.GetEquipGrowthID(_kItem.nItemID);
-					num2 += _kItem.nEnchantLevel;
-					int num3 = Convert.ToInt32(Data.GetInstance().ITEM_ENCHANT_Dic[num2][5]);
-					double num4 = (double)(num * (num3 * 0.0001f));
-					num += Convert.ToInt32(num4);
+					int enchantID = this.GetEquipGrowthID(_kItem.nItemID);
+					enchantID += _kItem.nEnchantLevel;
+					int enchantBonus = Convert.ToInt32(Data.GetInstance().ITEM_ENCHANT_Dic[enchantID][5]);
+					double bonus = (double)(optionValue * (enchantBonus * 0.0001f));
+					optionValue += Convert.ToInt32(bonus);
 				}
 				if (bType)
 				{
-					_kValueDic[text] += num;
+					_kValueDic[optionType] += optionValue;
 				}
 				else
 				{
-					_kValueDic[text] -= num;
+					_kValueDic[optionType] -= optionValue;
 				}
 			}
 			else
 			{
-				int num5 = optionList[i].nOptionValue + optionList[i].nOptionAddValue;
+				int optionValue = optionList[i].nOptionValue + optionList[i].nOptionAddValue;
 				if (itemEquipType == CALRERO.E_ITEM_EQUIP_TYPE.E_ITEM_EQUIP_WEAPON || itemEquipType == CALRERO.E_ITEM_EQUIP_TYPE.E_ITEM_EQUIP_CAPE)
 				{
-					int num6 = this.GetEquipGrowthID(_kItem.nItemID);
-					num6 += _kItem.nEnchantLevel;
-					int num7 = Convert.ToInt32(Data.GetInstance().ITEM_ENCHANT_Dic[num6][5]);
-					double num8 = (double)(num5 * (num7 * 0.0001f));
-					num5 += Convert.ToInt32(num8);
+					int enchantID = this.GetEquipGrowthID(_kItem.nItemID);
+					enchantID += _kItem.nEnchantLevel;
+					int enchantBonus = Convert.ToInt32(Data.GetInstance().ITEM_ENCHANT_Dic[enchantID][5]);
+					double bonus = (double)(optionValue * (enchantBonus * 0.0001f));
+					optionValue += Convert.ToInt32(bonus);
 				}
 				if (bType)
 				{
-					_kValueDic.Add(text, num5);
+					_kValueDic.Add(optionType, optionValue);
 				}
 				else
 				{
-					_kValueDic.Add(text, -num5);
+					_kValueDic.Add(optionType, -optionValue);
 				}
 			}
 		}
@@ -2037,9 +2037,9 @@ public class ItemManager : ScriptableObject
 
 	private void SetWarPointData(List<string> kDataList, int iWarPoint, bool bBefore)
 	{
-		int num = (!bBefore) ? 1 : 0;
-		this.m_iWarPoint[num] = iWarPoint;
-		this.m_kWarPointDataList[num] = kDataList;
+		int slot = (!bBefore) ? 1 : 0;
+		this.m_iWarPoint[slot] = iWarPoint;
+		this.m_kWarPointDataList[slot] = kDataList;
 	}
 
 	public void SetChangWarpointClear()
@@ -2152,13 +2152,13 @@ public class ItemManager : ScriptableObject
 		{
 			return -1;
 		}
-		int num = CALRERO.SafeConvert.ToInt32(Data.GetInstance().ITEM_ORB_Dic[a.m_iOrbID][1]);
-		int num2 = CALRERO.SafeConvert.ToInt32(Data.GetInstance().ITEM_ORB_Dic[b.m_iOrbID][1]);
-		if (num < num2)
+		int orbLevelA = CALRERO.SafeConvert.ToInt32(Data.GetInstance().ITEM_ORB_Dic[a.m_iOrbID][1]);
+		int orbLevelB = CALRERO.SafeConvert.ToInt32(Data.GetInstance().ITEM_ORB_Dic[b.m_iOrbID][1]);
+		if (orbLevelA < orbLevelB)
 		{
 			return 1;
 		}
-		if (num > num2)
+		if (orbLevelA > orbLevelB)
 		{
 			return -1;
 		}
@@ -2194,38 +2194,38 @@ public class ItemManager : ScriptableObject
 	private void SetOrbStackToSort()
 	{
 		this.m_kOrbDic.Clear();
-		int num = 0;
-		int num2 = 0;
-		while (num2 < this.m_kOrbItemList.Count)
+		int stackIndex = 0;
+		int startIndex = 0;
+		while (startIndex < this.m_kOrbItemList.Count)
 		{
-			List<GodWeaponOrbItem> list = new List<GodWeaponOrbItem>();
-			GodWeaponOrbItem godWeaponOrbItem = this.m_kOrbItemList[num2];
-			list.Add(godWeaponOrbItem);
-			int i = num2;
+			List<GodWeaponOrbItem> stack = new List<GodWeaponOrbItem>();
+			GodWeaponOrbItem godWeaponOrbItem = this.m_kOrbItemList[startIndex];
+			stack.Add(godWeaponOrbItem);
+			int i = startIndex;
 			while (i < this.m_kOrbItemList.Count)
 			{
 				if (i + 1 >= this.m_kOrbItemList.Count)
 				{
-					num2 = i + 1;
+					startIndex = i + 1;
 					break;
 				}
 				if (godWeaponOrbItem.m_iOrbID == this.m_kOrbItemList[i + 1].m_iOrbID && godWeaponOrbItem.m_iExp == this.m_kOrbItemList[i + 1].m_iExp)
 				{
-					list.Add(this.m_kOrbItemList[i + 1]);
+					stack.Add(this.m_kOrbItemList[i + 1]);
 				}
 				else
 				{
-					num2 = i + 1;
+					startIndex = i + 1;
 					break;
 				}
 				i++;
 			}
-			this.m_kOrbDic.Add(num, list);
-			if (num2 >= this.m_kOrbItemList.Count)
+			this.m_kOrbDic.Add(stackIndex, stack);
+			if (startIndex >= this.m_kOrbItemList.Count)
 			{
 				break;
 			}
-			num++;
+			stackIndex++;
 		}
 	}
 
@@ -2269,27 +2269,27 @@ public class ItemManager : ScriptableObject
 	{
 		List<GodWeaponOption> optionList = GodWeaponUtil.GetOptionList(GAME.GetInstance().accountInfo.stCharInfo[_iIndex].stGodWeaponList, 0, 0);
 		List<GodWeaponOption> optionList2 = GodWeaponUtil.GetOptionList(GAME.GetInstance().accountInfo.stCharInfo[_iIndex].stGodWeaponList, 1, 0);
-		int num = 0;
+		int warPoint = 0;
 		for (int i = 0; i < optionList.Count; i++)
 		{
-			num += this.GetOptionWarPoint(optionList[i].m_szOptionType, optionList[i].m_iOptionValue);
+			warPoint += this.GetOptionWarPoint(optionList[i].m_szOptionType, optionList[i].m_iOptionValue);
 		}
 		for (int j = 0; j < optionList2.Count; j++)
 		{
-			num += this.GetOptionWarPoint(optionList2[j].m_szOptionType, optionList2[j].m_iOptionValue);
+			warPoint += this.GetOptionWarPoint(optionList2[j].m_szOptionType, optionList2[j].m_iOptionValue);
 		}
-		return num;
+		return warPoint;
 	}
 
 	public bool IsGodWeaponNewMark()
 	{
 		foreach (KeyValuePair<int, List<string>> keyValuePair in Data.GetInstance().ULTIMATE_Dic)
 		{
-			int num = CALRERO.SafeConvert.ToInt32(Data.GetInstance().ULTIMATE_Dic[keyValuePair.Key][1]);
-			if (num == GAME.GetInstance().getSelectedCharacterInfo().nClassType)
+			int classType = CALRERO.SafeConvert.ToInt32(Data.GetInstance().ULTIMATE_Dic[keyValuePair.Key][1]);
+			if (classType == GAME.GetInstance().getSelectedCharacterInfo().nClassType)
 			{
-				bool flag = this.IsGodWeaponNewFlag(keyValuePair.Key);
-				if (flag)
+				bool isNew = this.IsGodWeaponNewFlag(keyValuePair.Key);
+				if (isNew)
 				{
 					return true;
 				}
@@ -2303,21 +2303,21 @@ public class ItemManager : ScriptableObject
 		GodWeaponItem godWeaponToID = GAME.GetInstance().getSelectedCharacterInfo().GetGodWeaponToID(_iGodWeaponID);
 		if (godWeaponToID == null)
 		{
-			bool flag = this.IsGodWeaponActive(_iGodWeaponID);
-			if (flag)
+			bool canActivate = this.IsGodWeaponActive(_iGodWeaponID);
+			if (canActivate)
 			{
 				return true;
 			}
 		}
 		else
 		{
-			bool flag2 = this.IsGodWeaponLevelup(godWeaponToID);
-			if (flag2)
+			bool canLevelUp = this.IsGodWeaponLevelup(godWeaponToID);
+			if (canLevelUp)
 			{
 				return true;
 			}
-			bool flag3 = this.IsGodWeaponOrbCheckList(godWeaponToID);
-			if (flag3)
+			bool canFillOrb = this.IsGodWeaponOrbCheckList(godWeaponToID);
+			if (canFillOrb)
 			{
 				return true;
 			}
@@ -2327,31 +2327,31 @@ public class ItemManager : ScriptableObject
 
 	public bool IsGodWeaponActive(int _iGodWeaponID)
 	{
-		bool flag = true;
+		bool active = true;
 		List<string> list = Data.GetInstance().ULTIMATE_Dic[_iGodWeaponID];
 		int i = 0;
-		int num = 8;
+		int column = 8;
 		// Five trigger entries of four columns each, starting at column 8. Any met trigger among
 		// the first four blocks activation, and an unmet fifth trigger forces it to true.
 		while (i < 5)
 		{
-			bool flag2 = false;
-			GodWeaponUtil.GetTriggerData(list[num], CALRERO.SafeConvert.ToInt32(list[num + 1]), CALRERO.SafeConvert.ToInt32(list[num + 2]), CALRERO.SafeConvert.ToInt32(list[num + 3]), out flag2);
-			if (flag2)
+			bool locked = false;
+			GodWeaponUtil.GetTriggerData(list[column], CALRERO.SafeConvert.ToInt32(list[column + 1]), CALRERO.SafeConvert.ToInt32(list[column + 2]), CALRERO.SafeConvert.ToInt32(list[column + 3]), out locked);
+			if (locked)
 			{
 				if (i != 4)
 				{
-					flag = false;
+					active = false;
 				}
 			}
-			else if (!flag2 && i == 4)
+			else if (!locked && i == 4)
 			{
-				flag = true;
+				active = true;
 			}
 			i++;
-			num += 4;
+			column += 4;
 		}
-		if (flag)
+		if (active)
 		{
 			return true;
 		}
@@ -2370,9 +2370,9 @@ public class ItemManager : ScriptableObject
 			Item itemToID = this.GetItemToID(CALRERO.E_ITEM_LIST_TYPE.E_ITEM_LIST_ETC, constInt);
 			// Level-up needs both the brake material count (column 14) and the gold (column 10)
 			// from the item's row.
-			int num = CALRERO.SafeConvert.ToInt32(Data.GetInstance().ITEM_ULTIMATE_Dic[_kGodWeaponItem.m_iItemID][14]);
-			int num2 = CALRERO.SafeConvert.ToInt32(Data.GetInstance().ITEM_ULTIMATE_Dic[_kGodWeaponItem.m_iItemID][10]);
-			if (itemToID != null && itemToID.nItemCnt >= num && GAME.GetInstance().accountInfo.nGold >= num2)
+			int brakeCount = CALRERO.SafeConvert.ToInt32(Data.GetInstance().ITEM_ULTIMATE_Dic[_kGodWeaponItem.m_iItemID][14]);
+			int goldCost = CALRERO.SafeConvert.ToInt32(Data.GetInstance().ITEM_ULTIMATE_Dic[_kGodWeaponItem.m_iItemID][10]);
+			if (itemToID != null && itemToID.nItemCnt >= brakeCount && GAME.GetInstance().accountInfo.nGold >= goldCost)
 			{
 				return true;
 			}
@@ -2391,8 +2391,8 @@ public class ItemManager : ScriptableObject
 		// is non-zero and an orb of that type is owned.
 		for (int i = 0; i < 6; i++)
 		{
-			int num = CALRERO.SafeConvert.ToInt32(Data.GetInstance().ULTIMATE_Dic[_kGodWeaponItem.m_iBaseItemID][28 + i]);
-			if (_kGodWeaponItem.m_iLevel >= num)
+			int unlockLevel = CALRERO.SafeConvert.ToInt32(Data.GetInstance().ULTIMATE_Dic[_kGodWeaponItem.m_iBaseItemID][28 + i]);
+			if (_kGodWeaponItem.m_iLevel >= unlockLevel)
 			{
 				GodWeaponOrbItem godWeaponOrbItem = _kGodWeaponItem.m_kOrbList.Find((GodWeaponOrbItem item) => item.m_iSlotNum == i + 1);
 				if (godWeaponOrbItem == null)
@@ -2406,8 +2406,8 @@ public class ItemManager : ScriptableObject
 				}
 				else
 				{
-					int num2 = CALRERO.SafeConvert.ToInt32(Data.GetInstance().ITEM_ORB_Dic[godWeaponOrbItem.m_iOrbID][4]);
-					if (num2 != 0)
+					int nextOrbID = CALRERO.SafeConvert.ToInt32(Data.GetInstance().ITEM_ORB_Dic[godWeaponOrbItem.m_iOrbID][4]);
+					if (nextOrbID != 0)
 					{
 						GodWeaponOrbItem godWeaponOrbItem3 = this.m_kOrbItemList.Find((GodWeaponOrbItem item) => item.m_iOrbType == godWeaponOrbItem.m_iOrbType);
 						if (godWeaponOrbItem3 != null)
