@@ -36,7 +36,7 @@ public class InfiniteListPopulator : MonoBehaviour
 		}
 		for (int i = 0; i < dataList.Count; ++i)
 		{
-			GameObject cell = (GameObject)Instantiate(itemPrefab, table);
+			GameObject cell = Instantiate(itemPrefab, table);
 			cell.transform.localScale = Vector3.one;
 			cell.GetComponent<InfiniteItemBehavior>().itemDataIndex = i;
 			m_cells.Add(cell);

@@ -50,21 +50,21 @@ namespace Servers.Web
 				{
 					int value = option.Value + option.AddValue;
 					if (growth == "GrowthType_Weapon" || growth == "GrowthType_Cape")
-						value += Convert.ToInt32((double)((float)value * ((float)tables.Int("ITEM_ENCHANT", growthId + item.Level, "ENCHANT_RATE") * 0.0001f)));
+						value += Convert.ToInt32((double)(value * (tables.Int("ITEM_ENCHANT", growthId + item.Level, "ENCHANT_RATE") * 0.0001f)));
 					switch (option.Type)
 					{
 					case "ParameterType_AP_MIN": apMin += value; break;
 					case "ParameterType_AP_MAX": apMax += value; break;
 					case "ParameterType_HP": hpItem += value; break;
-					case "ParameterType_RATE_HP": hpPer += (float)value * 0.01f; break;
+					case "ParameterType_RATE_HP": hpPer += value * 0.01f; break;
 					case "ParameterType_AP": apValue += value; break;
-					case "ParameterType_RATE_AP": apPer += (float)value * 0.01f; break;
+					case "ParameterType_RATE_AP": apPer += value * 0.01f; break;
 					case "ParameterType_DFP": dfpItem += value; break;
-					case "ParameterType_RATE_DFP": dfpPer += (float)value * 0.01f; break;
-					case "ParameterType_CPR": criProb += (float)value * 0.01f; break;
-					case "ParameterType_CP": criProtect += (float)value * 0.01f; break;
-					case "ParameterType_CR": criRating += (float)value * 0.01f; break;
-					case "ParameterType_DCR": criDecrease += (float)value * 0.01f; break;
+					case "ParameterType_RATE_DFP": dfpPer += value * 0.01f; break;
+					case "ParameterType_CPR": criProb += value * 0.01f; break;
+					case "ParameterType_CP": criProtect += value * 0.01f; break;
+					case "ParameterType_CR": criRating += value * 0.01f; break;
+					case "ParameterType_DCR": criDecrease += value * 0.01f; break;
 					}
 				}
 			}
