@@ -1590,7 +1590,7 @@ public class BuffEffectManager : MonoBehaviour
 				}
 				if (target.PlayerUi)
 				{
-					target.PlayerUi.HP.value = (float)target.stat.HP / (float)target.stat.HPMax;
+					target.PlayerUi.HP.value = target.stat.HP / (float)target.stat.HPMax;
 					target.PlayerUi.HPInfo.text = target.stat.HP + " / " + target.stat.HPMax;
 				}
 				break;
@@ -1611,7 +1611,7 @@ public class BuffEffectManager : MonoBehaviour
 					target.CalHPStat(false);
 					if (target.PlayerUi)
 					{
-						target.PlayerUi.HP.value = (float)target.stat.HP / (float)target.stat.HPMax;
+						target.PlayerUi.HP.value = target.stat.HP / (float)target.stat.HPMax;
 						target.PlayerUi.HPInfo.text = target.stat.HP + " / " + target.stat.HPMax;
 					}
 				}
@@ -1645,7 +1645,7 @@ public class BuffEffectManager : MonoBehaviour
 
 				if (target.PlayerUi)
 				{
-					target.PlayerUi.MP.value = (float)target.stat.MP / (float)target.stat.MPMax;
+					target.PlayerUi.MP.value = target.stat.MP / (float)target.stat.MPMax;
 					target.PlayerUi.MPInfo.text = target.stat.MP + " / " + target.stat.MPMax;
 				}
 
@@ -2081,7 +2081,7 @@ public class BuffEffectManager : MonoBehaviour
 							}
 							else
 							{
-								target.addHP((int)(((float)target.stat.HPMax * buffinfo.Value) / 100.0f), buffinfo.buffID);
+								target.addHP((int)((target.stat.HPMax * buffinfo.Value) / 100.0f), buffinfo.buffID);
 							}
 						}
 						BuffList.Remove(buffinfo);
@@ -2105,7 +2105,7 @@ public class BuffEffectManager : MonoBehaviour
 							}
 							else
 							{
-								target.addMP((int)(((float)target.stat.MPMax * buffinfo.Value) / 100.0f), buffinfo.buffID);
+								target.addMP((int)((target.stat.MPMax * buffinfo.Value) / 100.0f), buffinfo.buffID);
 							}
 						}
 						BuffList.Remove(buffinfo);
@@ -2595,14 +2595,14 @@ public class BuffEffectManager : MonoBehaviour
 						{
 							// HP thresholds are a percentage of the maximum. For example HPMax
 							// 2000 with a threshold of 30 gives 600, and the test is HP <= 600.
-							if (attacker.stat.HP <= (int)((float)(attacker.stat.HPMax * int.Parse(buffData[11])) / 100.0f))
+							if (attacker.stat.HP <= (int)(attacker.stat.HPMax * int.Parse(buffData[11]) / 100.0f))
 							{
 								bCon = true;
 							}
 						}
 						else
 						{
-							if (attacker.stat.HP >= (int)((float)(attacker.stat.HPMax * int.Parse(buffData[11])) / 100.0f))
+							if (attacker.stat.HP >= (int)(attacker.stat.HPMax * int.Parse(buffData[11]) / 100.0f))
 							{
 								bCon = true;
 							}
@@ -2612,14 +2612,14 @@ public class BuffEffectManager : MonoBehaviour
 					{
 						if (buffData[10] == "Below")
 						{
-							if (attacker.stat.MP <= (int)((float)(attacker.stat.MPMax * int.Parse(buffData[11])) / 100.0f))
+							if (attacker.stat.MP <= (int)(attacker.stat.MPMax * int.Parse(buffData[11]) / 100.0f))
 							{
 								bCon = true;
 							}
 						}
 						else
 						{
-							if (attacker.stat.MP >= (int)((float)(attacker.stat.MPMax * int.Parse(buffData[11])) / 100.0f))
+							if (attacker.stat.MP >= (int)(attacker.stat.MPMax * int.Parse(buffData[11]) / 100.0f))
 							{
 								bCon = true;
 							}
@@ -2646,7 +2646,7 @@ public class BuffEffectManager : MonoBehaviour
 					{
 						if (buffData[10] == "Below")
 						{
-							if (target.stat.HP <= (int)((float)(target.stat.HPMax * int.Parse(buffData[11])) / 100.0f))
+							if (target.stat.HP <= (int)(target.stat.HPMax * int.Parse(buffData[11]) / 100.0f))
 							{
 								bCon = true;
 							}
@@ -2672,7 +2672,7 @@ public class BuffEffectManager : MonoBehaviour
 					{
 						if (buffData[10] == "Below")
 						{
-							if (target.stat.HP <= (int)((float)(target.stat.HPMax * int.Parse(buffData[11])) / 100.0f))
+							if (target.stat.HP <= (int)(target.stat.HPMax * int.Parse(buffData[11]) / 100.0f))
 							{
 								bCon = true;
 							}
@@ -2688,7 +2688,7 @@ public class BuffEffectManager : MonoBehaviour
 					{
 						if (buffData[10] == "Below")
 						{
-							if (target.stat.HP <= (int)((float)(target.stat.HPMax * int.Parse(buffData[11])) / 100.0f))
+							if (target.stat.HP <= (int)(target.stat.HPMax * int.Parse(buffData[11]) / 100.0f))
 							{
 								bCon = true;
 							}
@@ -2709,7 +2709,7 @@ public class BuffEffectManager : MonoBehaviour
 					{
 						if (buffData[10] == "Above")
 						{
-							if (target.stat.MP >= (int)((float)(target.stat.MPMax * int.Parse(buffData[11])) / 100.0f))
+							if (target.stat.MP >= (int)(target.stat.MPMax * int.Parse(buffData[11]) / 100.0f))
 							{
 								bCon = true;
 							}
@@ -2847,14 +2847,14 @@ public class BuffEffectManager : MonoBehaviour
 					{
 						if (buffData[10] == "Below")
 						{
-							if (target.stat.HP <= (int)((float)(target.stat.HPMax * int.Parse(buffData[11])) / 100.0f))
+							if (target.stat.HP <= (int)(target.stat.HPMax * int.Parse(buffData[11]) / 100.0f))
 							{
 								bCon = true;
 							}
 						}
 						else
 						{
-							if (target.stat.HP >= (int)((float)(target.stat.HPMax * int.Parse(buffData[11])) / 100.0f))
+							if (target.stat.HP >= (int)(target.stat.HPMax * int.Parse(buffData[11]) / 100.0f))
 							{
 								bCon = true;
 							}
@@ -3615,7 +3615,7 @@ public class BuffEffectManager : MonoBehaviour
 					thisPawn.CalHPStat(false);
 					if (thisPawn.PlayerUi)
 					{
-						thisPawn.PlayerUi.HP.value = (float)thisPawn.stat.HP / (float)thisPawn.stat.HPMax;
+						thisPawn.PlayerUi.HP.value = thisPawn.stat.HP / (float)thisPawn.stat.HPMax;
 						thisPawn.PlayerUi.HPInfo.text = thisPawn.stat.HP + " / " + thisPawn.stat.HPMax;
 					}
 				}
@@ -3648,7 +3648,7 @@ public class BuffEffectManager : MonoBehaviour
 
 				if (thisPawn.PlayerUi)
 				{
-					thisPawn.PlayerUi.MP.value = (float)thisPawn.stat.MP / (float)thisPawn.stat.MPMax;
+					thisPawn.PlayerUi.MP.value = thisPawn.stat.MP / (float)thisPawn.stat.MPMax;
 					thisPawn.PlayerUi.MPInfo.text = thisPawn.stat.MP + " / " + thisPawn.stat.MPMax;
 				}
 				break;

@@ -64,7 +64,7 @@ public partial class NetClient : MonoBehaviour
 
 		for(int team=0; team<2; ++team)
 		{
-			for(int squadIdx=0; squadIdx<3; ++squadIdx)
+			for(int squadIdx=0; squadIdx<stSquadInfo.MEMBER_COUNT; ++squadIdx)
 			{
 				// A level of zero or below leaves the squad slot empty, so that member gets no
 				// spawn point and findStartPointByName would throw on the missing key.
@@ -73,7 +73,7 @@ public partial class NetClient : MonoBehaviour
 					// Slot index is team*3+squad, so team 0 takes 0..2 and team 1 takes 3..5;
 					// findStartPointByName adds 1 to match the 1-based SpawnPoint.playerIndex. A
 					// name appearing twice makes Add throw.
-					guildWarSpawnPointDic.Add(scData.squadInfos[team].memberName[squadIdx], team * 3 + squadIdx);
+					guildWarSpawnPointDic.Add(scData.squadInfos[team].memberName[squadIdx], team * stSquadInfo.MEMBER_COUNT + squadIdx);
 				}
 			}
 		}
@@ -561,7 +561,7 @@ public partial class NetClient : MonoBehaviour
                 // Start points are matched by 1-based playerIndex, wrapping by list size: with 4
                 // points, playerIndex 1 maps to point 1, 4 to 4 and 5 back to 1. Index 0 gives
                 // (0+3)%4+1 = 4, the last point. An empty list divides by zero here.
-                if (point.playerIndex == (long)((long)(playerIndex + resurrectionPoints.Count - 1) % resurrectionPoints.Count) + 1)
+                if (point.playerIndex == (playerIndex + resurrectionPoints.Count - 1) % resurrectionPoints.Count + 1)
                 {
                     return point;
                 }
@@ -574,7 +574,7 @@ public partial class NetClient : MonoBehaviour
                 // Same wrap as for resurrection points: with 3 start points, playerIndex 2 maps to
                 // point 2 and playerIndex 6 to point 3. A scene with no start points throws on the
                 // modulo.
-                if (point.playerIndex == (long)((long)(playerIndex + startPoints.Count - 1) % startPoints.Count) + 1)
+                if (point.playerIndex == (playerIndex + startPoints.Count - 1) % startPoints.Count + 1)
                 {
                     return point;
                 }
