@@ -4435,8 +4435,6 @@ public class Pawn : MonoBehaviour
 	[HideInInspector]
 	public GameObject DiePopup;
 
-	private GameObject m_TwoBtnPopup;
-
 	private long m_nCID;
 
 	private int m_nPawnIndex;
