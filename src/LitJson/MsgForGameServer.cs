@@ -33,6 +33,7 @@ public struct csNpcSpawn
     [MarshalAs(UnmanagedType.Struct)]
     public VECTOR4 npcRot;
     
+    [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 40)]
     public String pathNodeName;
 }
 
