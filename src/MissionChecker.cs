@@ -333,8 +333,8 @@ public class MissionChecker : MonoBehaviour
 
     /// <summary>
     /// A time-attack stage counts as cleared only when the limit in column 12 is greater than the
-    /// truncated play time. A boss stage counts as cleared when that NPC was killed at least once.
-    /// Every other type always counts as cleared.
+    /// truncated play time. A boss stage counts as cleared when the NPC whose ID is in column 12
+    /// was killed at least once. Every other type always counts as cleared.
     /// </summary>
     public void MissionEnd()
     {
@@ -346,7 +346,7 @@ public class MissionChecker : MonoBehaviour
         EndMissionStage();
 
         int CheckValue;
-        if (StageType == "Timeattack")
+        if (StageType == "Timeattack" || StageType == "Boss")
         {
             CheckValue = int.Parse(stageData[12]);
         }
