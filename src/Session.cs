@@ -229,12 +229,12 @@ public class Session
 
     public bool IsValidIP(string ip)
     {
-        if (Regex.IsMatch(ip, @"[0-9]{1,3}\.[0-9]{1,3}\.[0-9]{1,3}\.[0-9]{1,3}"))
+        if (Regex.IsMatch(ip, @"^[0-9]{1,3}\.[0-9]{1,3}\.[0-9]{1,3}\.[0-9]{1,3}$"))
         {
             string[] splitValues = ip.Split('.');
-            // The pattern is unanchored, so the split count limits the parts. Only the first four
-            // parts are range-checked.
-            if (splitValues.Length == 4 || splitValues.Length == 6)
+            // The pattern is anchored, so only four parts of one to three digits get here, and
+            // each part is range-checked.
+            if (splitValues.Length == 4)
                 if (int.Parse(splitValues[0]) < 256 && int.Parse(splitValues[1]) < 256
                     & int.Parse(splitValues[2]) < 256 & int.Parse(splitValues[3]) < 256)
                     return true;
