@@ -425,14 +425,14 @@ public partial class UINetManager : MonoBehaviour
 			}
 			else if(GAME.GetInstance().accountInfo.stCharInfo[i].nCID != GAME.GetInstance().missionChecker.EngageCID)
 			{
-				// Every other character keeps its own cid, class and skill exp but takes level and
-				// exp from the same reply, and is marked "N".
+				// Every other character keeps its own cid, level, class, skill exp and exp, since
+				// the reply carries only the engaged character, and is marked "N".
 				GAME.GetInstance().accountInfo.stCharInfo[i].SetCharacterInfo(
 					GAME.GetInstance().accountInfo.stCharInfo[i].nCID,
-					json.GetInt("level"),
+					GAME.GetInstance().accountInfo.stCharInfo[i].nLevel,
 					GAME.GetInstance().accountInfo.stCharInfo[i].nClassType,
 					GAME.GetInstance().accountInfo.stCharInfo[i].nSkillExp,
-					json.GetLong("exp"),
+					GAME.GetInstance().accountInfo.stCharInfo[i].nExp,
 					"N",
 					false);
 			}

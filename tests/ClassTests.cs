@@ -19,7 +19,8 @@ public class ClassTests
 	/// The Sword Master (class 2), bought into a free slot if the account lacks it and made the
 	/// character played in the character selection, plays stage 1-1: its hero spawns with its own
 	/// animator and twin blades, and its attack lands on the training dummy. Then the Warrior is
-	/// played again, and a Sword Master bought here and the stage's clear go from the record.
+	/// played again, with its own level and exp, and a Sword Master bought here and the stage's clear
+	/// go from the record.
 	/// </summary>
 	[Fact]
 	public void ASwordMasterPlaysAScenarioStageAndHitsTheDummy()
@@ -74,6 +75,10 @@ public class ClassTests
 		// and the game's account refresh and clear-info request bring that to the Town.
 		CharacterTests.Switch(town = AnimateUI.GetInstance(), warrior.Cid);
 		Assert.True(GameSession.Until(() => town.m_CharSelector == null && GAME.GetInstance().getSelectedCharacterInfo().nCID == warrior.Cid));
+		// The Warrior keeps its own level and exp through the Sword Master's clear.
+		Assert.NotEqual((warrior.Level, warrior.Exp), (master.Level, master.Exp));
+		Assert.Equal(warrior.Level.ToString(), town.HomeCharacterInfo.GetComponent<CharacterBaseInfo>().Level.text);
+		Assert.Equal(warrior.Exp, GAME.GetInstance().getSelectedCharacterInfo().nExp);
 		record.Stages.Clear();
 		foreach (KeyValuePair<int, StageRecord> stage in stages)
 			record.Stages.Add(stage.Key, stage.Value);
