@@ -56,9 +56,8 @@ public partial class UINetManager : MonoBehaviour {
                     }
                 }
 
-                // The skill buff is applied before SetGuildBuffInfo stores the new buff values.
-                // Any buff time changed by this reply is picked up by CharStatManager only on the
-                // next call.
+                // The skill buff reads only the guild level and yesterday count that SetGuildInfo
+                // stored above; the buff values stored below are not read by CharStatManager.
                 GAME.GetInstance().GetComponent<CharStatManager>().SetGuildSKillBuff();
 
                 GAME.GetInstance().accountInfo.SetGuildBuffInfo(info.GetInt("guildexpbuff"), info.GetInt("guildskillbuff"));
