@@ -588,9 +588,9 @@ public class ItemTooltipControl : MonoBehaviour {
         ToneBG.height += (m_nExtendRatio * 30) + 42;
         LightSet.transform.localPosition += new Vector3(0f, (-m_nExtendRatio * 30) - 42);
         
-        // i - 1 is the last filled slot. The price row goes 52 units under it. This assumes at
-        // least one slot was filled, since i = 0 would index -1.
-        float fPricePos = OptionGrid.transform.localPosition.y + OptionObjs[i-1].transform.localPosition.y - 52f;
+        // i - 1 is the last filled slot. The price row goes 52 units under it, or under the grid
+        // itself when no slot was filled (armour, or a costume with no options).
+        float fPricePos = OptionGrid.transform.localPosition.y + (i > 0 ? OptionObjs[i-1].transform.localPosition.y : 0f) - 52f;
         SellPriceObj.transform.localPosition = new Vector3(0f, fPricePos);
         SellPrice.text = equipItemBaseArray[7];
         

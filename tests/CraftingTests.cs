@@ -7,7 +7,7 @@ using Xunit;
 [Collection("Game")]
 public class CraftingTests
 {
-	const int BronzeSword = 101000101, IronSword = 101000201, Stone = 304000101, Cape = 120000101, Ring = 130000101, Potion = 302000001;
+	const int BronzeSword = 101000101, IronSword = 101000201, Stone = 304000101, Cape = 120000101, Ring = 130000101, Potion = 302000001, LeatherCap = 110000100;
 
 	readonly GameSession session;
 
@@ -287,10 +287,11 @@ public class CraftingTests
 	}
 
 	/// <summary>
-	/// A grade 1 ring, as the server grants them (taken from a mail), shows its tooltip when its
-	/// reward icon is held and is listed in the armor bag's accessory tab; the other items' tab
-	/// opens with a potion in the bag (use items are the weapon bag's) and lists nothing. The
-	/// record loses the ring and the potion again.
+	/// A grade 1 ring, as the server grants them (taken from a mail, with a cap from another), shows
+	/// its tooltip when its reward icon is held (so does the cap, which has no option rows: its price
+	/// sits under the option grid) and is listed in the armor bag's accessory tab; the other items'
+	/// tab opens with a potion in the bag (use items are the weapon bag's) and lists nothing. The
+	/// record loses the ring, the cap and the potion again.
 	/// </summary>
 	[Fact]
 	public void ListsAGradeOneRingInTheArmorBag()
@@ -299,19 +300,31 @@ public class CraftingTests
 		PlayerRecord record = session.Record;
 		AnimateUI town = AnimateUI.GetInstance();
 		lock (session.Web)
+		{
 			WebOps.SendMail(record, 0, "Keeper", "A ring", Ring, 1);
+			WebOps.SendMail(record, 0, "Keeper", "A cap", LeatherCap, 1);
+		}
 		GameSession.Click(town.SideFuncBtn.MailBtn);
 		Assert.True(GameSession.Until(() => town.m_kMail != null));
 		GameSession.Click(town.m_kMail.transform.Find("AllTakeBtn"));
 		CommonReward reward = null;
 		Assert.True(GameSession.Until(() => (reward = Object.FindObjectOfType<CommonReward>()) != null));
-		ItemTooltipTouch icon = reward.GetComponentInChildren<CommonResultItemCell>().ItemTooltip;
+		CommonResultItemCell[] cells = reward.GetComponentsInChildren<CommonResultItemCell>();
+		ItemTooltipTouch icon = cells.Single(c => c.ItemName.text == "Copper Ring").ItemTooltip;
 		icon.SendMessage("OnPress", true);
 		ItemTooltipControl tooltip = Object.FindObjectOfType<ItemTooltipControl>();
 		Assert.Equal("Copper Ring", tooltip.Index[0].text);
 		Assert.Equal("Health", tooltip.OptionIndex[0].text);
 		Assert.Equal("20", tooltip.OptionValue[0].text);
 		Assert.Equal("300", tooltip.SellPrice.text);
+		icon.SendMessage("OnPress", false);
+		Assert.True(GameSession.Until(() => Object.FindObjectOfType<ItemTooltipControl>() == null));
+		icon = cells.Single(c => c.ItemName.text == "Leather Cap").ItemTooltip;
+		icon.SendMessage("OnPress", true);
+		tooltip = Object.FindObjectOfType<ItemTooltipControl>();
+		Assert.Equal("Leather Cap", tooltip.Index[0].text);
+		Assert.Equal("0", tooltip.SellPrice.text);
+		Assert.Equal(tooltip.OptionGrid.transform.localPosition.y - 52f, tooltip.SellPriceObj.transform.localPosition.y);
 		icon.SendMessage("OnPress", false);
 		GameSession.Click(reward.OkBtn);
 		GameSession.Click(town.m_kMail.transform.Find("CloseBtn"));
@@ -329,7 +342,8 @@ public class CraftingTests
 		Close();
 
 		record.Items.Remove(ring);
-		record.Mails.RemoveAll(m => m.Title == "A ring");
+		record.Items.Remove(record.Items.Last(i => i.ItemId == LeatherCap));
+		record.Mails.RemoveAll(m => m.Title == "A ring" || m.Title == "A cap");
 		ItemRecord potion = record.Items.Single(i => i.ItemId == Potion);
 		if (--potion.Count == 0)
 			record.Items.Remove(potion);
