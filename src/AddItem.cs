@@ -215,10 +215,11 @@ public class AddItem : MonoBehaviour
         int state = m_listItem.Count;
         if (diff < 0)
         {
-            // Removes the last -diff entries from the list only, without destroying them. With a
-            // count of 5 and a diff of -2, indices 4 and 3 are removed.
+            // Destroys and removes the last -diff items. With a count of 5 and a diff of -2,
+            // indices 4 and 3 are removed.
             for (int i = state - 1; i >= Mathf.Max(0, state + diff); i--)
             {
+                DestroyImmediate(m_listItem[i]);
                 m_listItem.RemoveAt(i);
             }
 
