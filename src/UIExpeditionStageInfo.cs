@@ -115,14 +115,16 @@ public class UIExpeditionStageInfo : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Clears all three buff flags and the MissionChecker boost selection first, so a reopened
-	/// panel starts with no boosts chosen.
+	/// Clears all three buff flags, their checkmarks, the price total and the MissionChecker boost
+	/// selection first, so a reopened panel starts with no boosts chosen.
 	/// </summary>
 	public void InitStageData(JSONObject json)
 	{
 		ExpeditionMgr.GetInstance().bUseDFBuff = false;
 		ExpeditionMgr.GetInstance().bUseHPBuff = false;
 		ExpeditionMgr.GetInstance().bUseOFBuff = false;
+		FuncChecker[0].enabled = FuncChecker[1].enabled = FuncChecker[2].enabled = false;
+		functionMoney = 0;
 		GAME.GetInstance().GetComponent<MissionChecker>().FunctionBtnClear();
 
 		nStageID = json.GetInt("stage");

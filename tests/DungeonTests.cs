@@ -350,6 +350,13 @@ public class DungeonTests
 			GameSession.Click(stage.transform.Find("Boost1"));
 			GameSession.Click(stage.transform.Find("Boost3"));
 			Assert.True(stage.FuncChecker[0].enabled && !stage.FuncChecker[1].enabled && stage.FuncChecker[2].enabled);
+			// Closed and opened again, the stage's info starts with no boost chosen; they are chosen again.
+			GameSession.Click(stage.transform.Find("Close"));
+			GameSession.Click(first);
+			Assert.True(GameSession.Until(() => !stage.FuncChecker[0].enabled && !stage.FuncChecker[2].enabled && GameSession.Idle()), "the boosts stayed chosen");
+			GameSession.Click(stage.transform.Find("Boost1"));
+			GameSession.Click(stage.transform.Find("Boost3"));
+			Assert.True(stage.FuncChecker[0].enabled && !stage.FuncChecker[1].enabled && stage.FuncChecker[2].enabled);
 			GameSession.Click(stage.transform.Find("Start"));
 			Assert.True(GameSession.Until(() => Engine.LoadedScene == "Level_Expedition_01"), "no arena");
 			Assert.Equal(tickets - 1, record.Ticket);
