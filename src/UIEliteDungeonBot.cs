@@ -311,14 +311,15 @@ public class UIEliteDungeonBot : MonoBehaviour
 
         if (!BuffSelect[0].enabled)
         {
-            // The cash check only applies when the boost item is not owned. It compares the sum of
-            // boosts already picked plus this one, e.g. 30 + 50 against 70 cash refuses.
-            if (buffPrice + int.Parse(BoosterData[13]) > GAME.GetInstance().accountInfo.nCash && item == null)
+            // The cash check only applies when the boost item is not owned and is priced in cash.
+            // It compares the sum of boosts already picked plus this one, e.g. 30 + 50 against 70
+            // cash refuses.
+            if (buffPrice + int.Parse(BoosterData[13]) > GAME.GetInstance().accountInfo.nCash && item == null && BoosterData[12].Equals("PriceType_PayCash"))
             {
                 HttpErrorManager.GetInstance().OpenWebMessage(AnimateUI.GetInstance().gameObject.transform, Data.GetString_MSG("STRING_MSG_LOBBY_003"), UI_ID.SHOP_RUBY);
                 return;
             }
-            if (item == null)
+            if (item == null && BoosterData[12].Equals("PriceType_PayCash"))
                 buffPrice += int.Parse(BuffCost[0].text);
             BuffSelect[0].enabled = true;
             BuffBtns[0].tweenTarget.GetComponent<UISprite>().spriteName = "btn_buff_down";
@@ -328,7 +329,7 @@ public class UIEliteDungeonBot : MonoBehaviour
         }
         else
         {
-            if (item == null)
+            if (item == null && BoosterData[12].Equals("PriceType_PayCash"))
                 buffPrice -= int.Parse(BuffCost[0].text);
             BuffSelect[0].enabled = false;
             BuffBtns[0].tweenTarget.GetComponent<UISprite>().spriteName = "btn_buff";
@@ -357,12 +358,12 @@ public class UIEliteDungeonBot : MonoBehaviour
 
         if (!BuffSelect[1].enabled)
         {
-            if (buffPrice + int.Parse(BoosterData[16]) > GAME.GetInstance().accountInfo.nCash && item == null)
+            if (buffPrice + int.Parse(BoosterData[16]) > GAME.GetInstance().accountInfo.nCash && item == null && BoosterData[15].Equals("PriceType_PayCash"))
             {
                 HttpErrorManager.GetInstance().OpenWebMessage(AnimateUI.GetInstance().gameObject.transform, Data.GetString_MSG("STRING_MSG_LOBBY_003"), UI_ID.SHOP_RUBY);
                 return;
             }
-            if (item == null)
+            if (item == null && BoosterData[15].Equals("PriceType_PayCash"))
                 buffPrice += int.Parse(BuffCost[1].text);
             BuffSelect[1].enabled = true;
             BuffBtns[1].tweenTarget.GetComponent<UISprite>().spriteName = "btn_buff_down";
@@ -372,7 +373,7 @@ public class UIEliteDungeonBot : MonoBehaviour
         }
         else
         {
-            if (item == null)
+            if (item == null && BoosterData[15].Equals("PriceType_PayCash"))
                 buffPrice -= int.Parse(BuffCost[1].text);
             BuffSelect[1].enabled = false;
             BuffBtns[1].tweenTarget.GetComponent<UISprite>().spriteName = "btn_buff";
@@ -399,12 +400,12 @@ public class UIEliteDungeonBot : MonoBehaviour
 
         if (!BuffSelect[2].enabled)
         {
-            if (buffPrice + int.Parse(BoosterData[19]) > GAME.GetInstance().accountInfo.nCash && item == null)
+            if (buffPrice + int.Parse(BoosterData[19]) > GAME.GetInstance().accountInfo.nCash && item == null && BoosterData[18].Equals("PriceType_PayCash"))
             {
                 HttpErrorManager.GetInstance().OpenWebMessage(AnimateUI.GetInstance().gameObject.transform, Data.GetString_MSG("STRING_MSG_LOBBY_003"), UI_ID.SHOP_RUBY);
                 return;
             }
-            if (item == null)
+            if (item == null && BoosterData[18].Equals("PriceType_PayCash"))
                 buffPrice += int.Parse(BuffCost[2].text);
             BuffSelect[2].enabled = true;
             BuffBtns[2].tweenTarget.GetComponent<UISprite>().spriteName = "btn_buff_down";
@@ -414,7 +415,7 @@ public class UIEliteDungeonBot : MonoBehaviour
         }
         else
         {
-            if (item == null)
+            if (item == null && BoosterData[18].Equals("PriceType_PayCash"))
                 buffPrice -= int.Parse(BuffCost[2].text);
             BuffSelect[2].enabled = false;
             BuffBtns[2].tweenTarget.GetComponent<UISprite>().spriteName = "btn_buff";

@@ -46,8 +46,8 @@ public class UIExpeditionStageInfo : MonoBehaviour
 	/// </summary>
 	int		boostid = 0;
 	/// <summary>
-	/// Running total of the prices of boosts toggled on that no owned item pays for, so each new
-	/// toggle checks cash against everything already chosen.
+	/// Running total of the cash prices of boosts toggled on that no owned item pays for, so each
+	/// new toggle checks cash against everything already chosen.
 	/// </summary>
 	int		functionMoney = 0;
 	int		functionTicket = 0;
@@ -238,7 +238,8 @@ public class UIExpeditionStageInfo : MonoBehaviour
 	
 	/// <summary>
 	/// Toggles the first boost, which drives bUseOFBuff. Turning it off sends value 0 to
-	/// MissionChecker; the price only counts toward functionMoney when no owned item covers it.
+	/// MissionChecker; the price only counts toward functionMoney when no owned item covers it and
+	/// it is paid in cash.
 	/// </summary>
 	public void OnClickFunction1Btn()
 	{
@@ -258,7 +259,7 @@ public class UIExpeditionStageInfo : MonoBehaviour
 				FuncChecker[0].enabled = false;
 				GAME.GetInstance().GetComponent<MissionChecker>().SetFunctionBtnUse(BoostInfo[(int)GameBooster.ElementType.ELEMENT_SE_ID] ,0, 0 , false);
 				ExpeditionMgr.GetInstance().bUseOFBuff = false;
-				if(null == item)
+				if(null == item && BoostInfo[(int)GameBooster.ElementType.ELEMENT_PRICE_TYPE].Equals("PriceType_PayCash"))
 				{
 					functionMoney -= int.Parse(BoostInfo[(int)GameBooster.ElementType.ELEMENT_PRICE_COUNT]);
 				}
@@ -266,9 +267,10 @@ public class UIExpeditionStageInfo : MonoBehaviour
 			else
 			{
 				// The new price plus all already selected paid boosts must fit in nCash; e.g. cash
-				// 100, 60 selected and a price of 50 is refused. An owned item skips the check.
+				// 100, 60 selected and a price of 50 is refused. An owned item or a gold price
+				// skips the check.
 				if(GAME.GetInstance().accountInfo.nCash < (int.Parse(BoostInfo[(int)GameBooster.ElementType.ELEMENT_PRICE_COUNT]) + functionMoney) 
-				   && null == item)
+				   && null == item && BoostInfo[(int)GameBooster.ElementType.ELEMENT_PRICE_TYPE].Equals("PriceType_PayCash"))
 				{
 					ShowLackOfCash();
 					return;
@@ -276,7 +278,7 @@ public class UIExpeditionStageInfo : MonoBehaviour
 				
 				FuncChecker[0].enabled = true;
 				GAME.GetInstance().GetComponent<MissionChecker>().SetFunctionBtnUse(BoostInfo[(int)GameBooster.ElementType.ELEMENT_SE_ID] ,int.Parse( BoostInfo[(int)GameBooster.ElementType.ELEMENT_VALUE]), 0, false );
-				if(null == item)
+				if(null == item && BoostInfo[(int)GameBooster.ElementType.ELEMENT_PRICE_TYPE].Equals("PriceType_PayCash"))
 				{
 					functionMoney += int.Parse(BoostInfo[(int)GameBooster.ElementType.ELEMENT_PRICE_COUNT]);
 				}
@@ -308,7 +310,7 @@ public class UIExpeditionStageInfo : MonoBehaviour
 				GAME.GetInstance().GetComponent<MissionChecker>().SetFunctionBtnUse(BoostInfo[(int)GameBooster.ElementType.ELEMENT_SE_ID + 3] ,0, 1, false);
 				ExpeditionMgr.GetInstance().bUseDFBuff = false;
 				
-				if(null == item)
+				if(null == item && BoostInfo[(int)GameBooster.ElementType.ELEMENT_PRICE_TYPE + 3].Equals("PriceType_PayCash"))
 				{
 					functionMoney -= int.Parse(BoostInfo[(int)GameBooster.ElementType.ELEMENT_PRICE_COUNT + 3]);
 				}
@@ -317,7 +319,7 @@ public class UIExpeditionStageInfo : MonoBehaviour
 			else
 			{
 				if(GAME.GetInstance().accountInfo.nCash < int.Parse(BoostInfo[(int)GameBooster.ElementType.ELEMENT_PRICE_COUNT + 3]) + functionMoney
-				   && null == item)
+				   && null == item && BoostInfo[(int)GameBooster.ElementType.ELEMENT_PRICE_TYPE + 3].Equals("PriceType_PayCash"))
 				{
 					ShowLackOfCash();
 					return;
@@ -326,7 +328,7 @@ public class UIExpeditionStageInfo : MonoBehaviour
 				FuncChecker[1].enabled = true;
 				GAME.GetInstance().GetComponent<MissionChecker>().SetFunctionBtnUse(BoostInfo[(int)GameBooster.ElementType.ELEMENT_SE_ID + 3], int.Parse(BoostInfo[(int)GameBooster.ElementType.ELEMENT_VALUE + 3]), 1, false);
 
-				if(null == item)
+				if(null == item && BoostInfo[(int)GameBooster.ElementType.ELEMENT_PRICE_TYPE + 3].Equals("PriceType_PayCash"))
 				{
 					functionMoney += int.Parse(BoostInfo[(int)GameBooster.ElementType.ELEMENT_PRICE_COUNT + 3]);
 				}
@@ -361,7 +363,7 @@ public class UIExpeditionStageInfo : MonoBehaviour
 				ExpeditionMgr.GetInstance().bUseHPBuff = false;
 				GAME.GetInstance().GetComponent<MissionChecker>().SetFunctionBtnUse(BoostInfo[(int)GameBooster.ElementType.ELEMENT_SE_ID + 6], 0, 2, false);
 
-				if(null == item)
+				if(null == item && BoostInfo[(int)GameBooster.ElementType.ELEMENT_PRICE_TYPE + 6].Equals("PriceType_PayCash"))
 				{
 					functionMoney -= int.Parse(BoostInfo[(int)GameBooster.ElementType.ELEMENT_PRICE_COUNT + 6]);
 				}
@@ -369,7 +371,7 @@ public class UIExpeditionStageInfo : MonoBehaviour
 			}
 			else
 			{
-				if(null == item
+				if(null == item && BoostInfo[(int)GameBooster.ElementType.ELEMENT_PRICE_TYPE + 6].Equals("PriceType_PayCash")
 				   && GAME.GetInstance().accountInfo.nCash < ( int.Parse( BoostInfo[(int)GameBooster.ElementType.ELEMENT_PRICE_COUNT + 6]) + functionMoney))
 				{
 					ShowLackOfCash();
@@ -378,7 +380,7 @@ public class UIExpeditionStageInfo : MonoBehaviour
 				
 				FuncChecker[2].enabled = true;
 				GAME.GetInstance().GetComponent<MissionChecker>().SetFunctionBtnUse(BoostInfo[(int)GameBooster.ElementType.ELEMENT_SE_ID + 6], int.Parse(BoostInfo[(int)GameBooster.ElementType.ELEMENT_VALUE + 6]), 2, false);
-				if(null == item)
+				if(null == item && BoostInfo[(int)GameBooster.ElementType.ELEMENT_PRICE_TYPE + 6].Equals("PriceType_PayCash"))
 				{
 					functionMoney += int.Parse(BoostInfo[(int)GameBooster.ElementType.ELEMENT_PRICE_COUNT + 6]);
 				}
