@@ -55,13 +55,6 @@ public class OptionBtnDelegate : MonoBehaviour
 
 		// Raises the popup's panel by 120 so it draws above this menu.
 		popup.GetComponent<UIPanel>().depth += 120;// 팝업에 depth 120추가
-
-        // The 1VS1 win count is reset as soon as the exit popup opens, even if the player then
-        // cancels.
-        if (GAME.GetInstance().is1VS1Like())//결투에서는 종료 승리 수 초기화.
-        {
-            NetClient.GetInstance().WinCount1VS1 = 0;
-        }
     }
 	/// <summary>
 	/// Restart popup; the same m_exitPopup field holds whichever popup was opened last, and
@@ -102,6 +95,11 @@ public class OptionBtnDelegate : MonoBehaviour
 	{
 		// Time must run again before results are sent and the menu closes.
 		Time.timeScale = 1.0f;
+
+        if (GAME.GetInstance().is1VS1Like())//결투에서는 종료 승리 수 초기화.
+        {
+            NetClient.GetInstance().WinCount1VS1 = 0;
+        }
 
 		if (GAME.GetInstance().playSubMode == PLAY_SUB_MODE.SCENARIO) // 영웅 스토리 중지
 		{

@@ -85,6 +85,28 @@ public class PvpTests
 		Assert.True(GameSession.Until(() => top.Name.text == GameSession.PlayerName), "the ranking does not list the player");
 		Assert.Equal("10", top.Score.text);
 
+		// A second match: Leave in the pause menu, then cancel, keeps the win streak; Leave confirmed
+		// ends it (a defeat) and the game comes back to the 1vs1 lobby.
+		Assert.Equal(1, net.WinCount1VS1);
+		GameSession.Click(BattleModeControl.GetInstance().EngageBtn);
+		Assert.True(GameSession.Until(() => Engine.LoadedScene == "Level_Arena_01" && (hud = BattleUIControl.GetInstance()) != null && hud.Button.activeSelf && hud.GameOption.activeInHierarchy), "the second fight did not open");
+		OptionBtnDelegate menu = null;
+		GameSession.Click(hud.GameOption.transform);
+		Assert.True(GameSession.Until(() => (menu = Find<OptionBtnDelegate>()) != null), "no pause menu");
+		GameSession.Until(() => false, 1); // the menu's first frame (its Start) comes before a touch
+		PopupControl ask = null;
+		GameSession.Click(menu.ExitBtn);
+		Assert.True(GameSession.Until(() => (ask = Find<PopupControl>(p => p.Message == "Leave the battle? It counts as a defeat.")) != null), "leave did not ask");
+		GameSession.Click(ask.CancelButton);
+		Assert.True(GameSession.Until(() => ask == null), "cancel did not close");
+		Assert.Equal(1, net.WinCount1VS1);
+		GameSession.Click(menu.ExitBtn);
+		Assert.True(GameSession.Until(() => (ask = Find<PopupControl>(p => p.Message == "Leave the battle? It counts as a defeat.")) != null), "leave did not ask");
+		GameSession.Click(ask.ConfirmButton);
+		Assert.Equal(0, net.WinCount1VS1);
+		Assert.True(GameSession.Until(() => Engine.LoadedScene == "Town" && BattleModeControl.GetInstance() != null, 900), "not back in the Town's 1vs1 lobby");
+		Assert.Equal(new[] { 0, 1, 1 }, session.Record.Pvp((int)CALRERO.PVP_TYPE.MATCH_1VS1));
+
 		GameSession.Click(BattleModeControl.GetInstance().ReturnBtn);
 		Assert.True(GameSession.Until(() => BattleModeControl.GetInstance() == null && ModeBridgeControl.GetInstance() != null), "the lobby did not close");
 		GameSession.Click(ModeBridgeControl.GetInstance().CloseBtn);
