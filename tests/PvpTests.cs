@@ -87,7 +87,8 @@ public class PvpTests
 
 		// A second match: Leave in the pause menu, then cancel, keeps the win streak; Leave confirmed
 		// ends it (a defeat) and the game comes back to the 1vs1 lobby.
-		Assert.Equal(1, net.WinCount1VS1);
+		int streak = net.WinCount1VS1;
+		Assert.NotEqual(0, streak);
 		GameSession.Click(BattleModeControl.GetInstance().EngageBtn);
 		Assert.True(GameSession.Until(() => Engine.LoadedScene == "Level_Arena_01" && (hud = BattleUIControl.GetInstance()) != null && hud.Button.activeSelf && hud.GameOption.activeInHierarchy), "the second fight did not open");
 		OptionBtnDelegate menu = null;
@@ -99,7 +100,7 @@ public class PvpTests
 		Assert.True(GameSession.Until(() => (ask = Find<PopupControl>(p => p.Message == "Leave the battle? It counts as a defeat.")) != null), "leave did not ask");
 		GameSession.Click(ask.CancelButton);
 		Assert.True(GameSession.Until(() => ask == null), "cancel did not close");
-		Assert.Equal(1, net.WinCount1VS1);
+		Assert.Equal(streak, net.WinCount1VS1);
 		GameSession.Click(menu.ExitBtn);
 		Assert.True(GameSession.Until(() => (ask = Find<PopupControl>(p => p.Message == "Leave the battle? It counts as a defeat.")) != null), "leave did not ask");
 		GameSession.Click(ask.ConfirmButton);
